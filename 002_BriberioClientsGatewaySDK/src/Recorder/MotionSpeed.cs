@@ -1,0 +1,12 @@
+namespace Briberio.Clients.Gateway.SDK.Recorder
+{
+    /// <summary>
+    /// Speed for camera motion.
+    /// </summary>
+    public enum MotionSpeed
+    {
+        Slow,
+        Medium,
+        Fast
+    }
+}

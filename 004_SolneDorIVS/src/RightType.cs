@@ -1,0 +1,28 @@
+namespace SolneDor.IVS {
+    /// <summary>
+    /// Values are stored as long. Members count up from the nearest explicit value, so 4 and 5 are
+    /// deliberately left unused.
+    /// </summary>
+    public enum RightType : long {
+        Unknown = -1,
+        CameraRecorded = 1,
+        CameraLive,
+        CameraPTZ,
+
+        MapUse = 6,
+        ButtonUse,
+
+        CameraPreset,
+        CameraExport,
+        ReportMode,
+
+        LayerUse,
+        CameraPTZPriority,
+        VerticalSolutions,
+        MpegAudio,
+        PrivacyZones,
+        LPGroupUse,
+        LPGroupChange,
+        ReferenceImageCreate,
+    }
+}

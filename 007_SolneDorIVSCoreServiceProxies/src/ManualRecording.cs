@@ -1,0 +1,6 @@
+using SolneDor.IVS.Events;
+using SolneDor.IVS.Globals;
+
+namespace SolneDor.IVS.CoreServiceProxies
+{	
+}

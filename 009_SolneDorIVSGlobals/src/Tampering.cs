@@ -1,0 +1,17 @@
+namespace SolneDor.IVS.Globals
+{
+	public class Tampering : Trigger
+	{
+		public Tampering()
+			: this(-1L, "unnamed")
+		{ }
+
+		public long DeadTime = 5000;
+
+		public Tampering(long id, string name)
+            : base(id, name, EntityType.INPUT_TAMPERING, 10040L)
+        {
+        }
+	}
+
+}

@@ -1,0 +1,17 @@
+namespace SolneDor.IVS.Globals
+{
+	public class VideoLoss : Trigger
+	{
+		public VideoLoss()
+			: this(-1L, "unnamed")
+		{ }
+
+		public long DeadTime = 5000;
+
+		public VideoLoss(long id, string name)
+            : base(id, name, EntityType.INPUT_VIDEOLOST, 10041L)
+        {
+        }
+	}
+
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+using DirectShowLib;
+using GenericSampleSourceFilterClasses;
+
+namespace SolneDor.IVS.Renderer
+{
+    public class AudioHandlerAxisG711Audio : AudioHandler
+    {
+        public AudioHandlerAxisG711Audio(int MyGraphNumber)
+        {
+            // Synchronized wrapper around MyAudioBuffer. This handler keeps the base queue limits.
+            this.mySyncdAudioBuffer = ArrayList.Synchronized(this.MyAudioBuffer);
+            this.MyAudioNumber = MyGraphNumber;
+        }
+
+
+        internal override AMMediaType GetAudioMediaType(short bitrate)
+        {//see axsdk_autolipsync for complete extension of this
+
+            AMMediaType mediaType = new AMMediaType();
+            // The subtype GUID carries format tag 0x1EF in its first field, matching wFormatTag
+            // below.
+            Guid subTypeAudioCodec = new Guid("{000001EF-0000-0010-8000-00AA00389B71}"); //AxisMEDIASUBTYPE_RAW_MEDS
+            Guid majorTypeAudioCodec = new Guid("{73647561-0000-0010-8000-00AA00389B71}"); //MEDIATYPE_Audio
+            Guid formatTypeAudioCodec = new Guid("05589f81-c356-11ce-bf01-00aa0055595a");  //GUID_NULL   KSDATAFORMAT_SPECIFIER_AUDIOINFO
+
+            mediaType.majorType = majorTypeAudioCodec;
+            mediaType.subType = subTypeAudioCodec;
+            mediaType.formatType = formatTypeAudioCodec;
+            mediaType.fixedSizeSamples = true;
+            mediaType.temporalCompression = false;
+            mediaType.sampleSize = 240; //max size of Audio Buffer size in Axis Server
+
+            WaveFormatEx lFormatBlock = new WaveFormatEx();
+            lFormatBlock.wFormatTag = (short)0x1EF;   //Same All types ULAW, WAVE, DAVT and AAC
+            lFormatBlock.nChannels = (short)1;
+            lFormatBlock.nSamplesPerSec = (int)8000; // 8000; (AudioChannel = 8kHz, nSamplesPerSecweird = bitrate * dataRateCorrection)
+            // This value ignores the bitrate argument. With 8000 samples at 16 bits, it equals
+            // 16000 bytes per second.
+            lFormatBlock.nAvgBytesPerSec = (int)16000; //Hard coded in axis system
+            lFormatBlock.wBitsPerSample = (short)16; //Hard coded in Axis system
+            // 16 bits on 1 channel gives a block align of 2 bytes.
+            lFormatBlock.nBlockAlign = (short)(lFormatBlock.wBitsPerSample * lFormatBlock.nChannels / 8); //not in Axis System, should be set though to nBlockSize 
+            lFormatBlock.cbSize = (short)18;  //Extension size
+
+            mediaType.formatSize = Marshal.SizeOf(typeof(WaveFormatEx));
+            mediaType.formatPtr = Marshal.AllocCoTaskMem(mediaType.formatSize);
+            // Allocated with AllocCoTaskMem, and freed by the caller through
+            // DsUtils.FreeAMMediaType.
+            Marshal.StructureToPtr(lFormatBlock, mediaType.formatPtr, true);
+            return mediaType;
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections;
+using System.Runtime.InteropServices;
+using DirectShowLib;
+using GenericSampleSourceFilterClasses;
+
+namespace SolneDor.IVS.Renderer
+{
+    public class AudioHandlerPanasonicG726Audio : AudioHandler
+    {
+        public AudioHandlerPanasonicG726Audio(int MyGraphNumber)
+        {
+            // Synchronized wrapper around MyAudioBuffer. This handler keeps the base queue limits.
+            this.mySyncdAudioBuffer = ArrayList.Synchronized(this.MyAudioBuffer);
+            this.MyAudioNumber = MyGraphNumber;
+        }
+
+
+        internal override AMMediaType GetAudioMediaType(short bitrate)
+        {//see axsdk_autolipsync for complete extension of this
+
+            AMMediaType mediaType = new AMMediaType();
+            // Shares the 0x2EF subtype and format tag with AudioHandlerAxisG726Audio. The two
+            // handlers differ only in sample size.
+            Guid subTypeAudioCodec = new Guid("{000002EF-0000-0010-8000-00AA00389B71}"); //AxisMEDIASUBTYPE_RAW_MEDS
+            Guid majorTypeAudioCodec = new Guid("{73647561-0000-0010-8000-00AA00389B71}"); //MEDIATYPE_Audio
+            Guid formatTypeAudioCodec = new Guid("05589f81-c356-11ce-bf01-00aa0055595a");  //GUID_NULL   KSDATAFORMAT_SPECIFIER_AUDIOINFO
+
+            mediaType.majorType = majorTypeAudioCodec;
+            mediaType.subType = subTypeAudioCodec;
+            mediaType.formatType = formatTypeAudioCodec;
+            mediaType.fixedSizeSamples = true;
+            mediaType.temporalCompression = false;
+            // 184 bytes per body at 4 bits per sample. At 8 bits per sample the body is 368 bytes,
+            // which would exceed this size.
+            mediaType.sampleSize = 184; //max size of Audio Buffer size in Panasonic Server
+            //body size 184 with 4 bit and 368 with 8 bit
+
+            WaveFormatEx lFormatBlock = new WaveFormatEx();
+            lFormatBlock.wFormatTag = (short)0x2EF;   //WAVE_FORMAT_AXQ-G726-16
+            lFormatBlock.nChannels = (short)1;
+            lFormatBlock.nSamplesPerSec = (int)4000; // 8000; (AudioChannel = 8kHz, nSamplesPerSecweird = bitrate * dataRateCorrection)
+            lFormatBlock.nAvgBytesPerSec = (int)16000; //Hard coded in axis system
+            // A bitrate of 32 gives 4 bits per sample, so the block align below comes out as 0 in
+            // integer division.
+            lFormatBlock.wBitsPerSample = (short)(bitrate/8);
+            lFormatBlock.nBlockAlign = (short)(lFormatBlock.wBitsPerSample * lFormatBlock.nChannels / 8); //not in Axis System, should be set though to nBlockSize 
+            lFormatBlock.cbSize = (short)18; //Extension size
+
+            mediaType.formatSize = Marshal.SizeOf(typeof(WaveFormatEx));
+            mediaType.formatPtr = Marshal.AllocCoTaskMem(mediaType.formatSize);
+            // Allocated with AllocCoTaskMem, and freed by the caller through
+            // DsUtils.FreeAMMediaType.
+            Marshal.StructureToPtr(lFormatBlock, mediaType.formatPtr, true);
+            return mediaType;
+        }
+    }
+}

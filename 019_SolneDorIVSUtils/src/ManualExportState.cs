@@ -1,0 +1,22 @@
+namespace SolneDor.IVS.Utils
+{
+    using System;
+
+    /// <summary>
+    /// Plain holder of progress values for a manual export; nothing in this class checks or ties
+    /// the fields to each other.
+    /// </summary>
+    internal class ManualExportState
+    {
+        internal int CameraCount;
+        internal float CameraProgress;
+        internal int CurrentCameraIndex;
+        internal string CurrentCameraName;
+        internal long DataProcessed;
+        internal long DataTransferred;
+        internal DateTime DataTransferStarted;
+        internal long DataTransferTotalSize;
+        internal int State;
+        internal bool TransferToClient;
+    }
+}
