@@ -535,7 +535,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_state = ProxyState.NONE;
 				return new Error(ErrorCode.INITIALIZING_SRPC);
 			}
-			_srpc.OnError = Action;
+			_srpc.OnError = onSrpcError;
 			// The queue sends through this SRPC connection and reports timeouts and overflows with
 			// these error codes.
 			_queue = new Queue(30);

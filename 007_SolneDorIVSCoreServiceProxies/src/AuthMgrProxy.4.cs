@@ -46,7 +46,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 return new Error(ErrorCode.Proxy_CallFailure);
             }
 
-            GObject gObj = new GObject(GObject.TYPE.CHAR, "SetUser");
+            GObject gObj = new GObject(GObject.TYPE.STRUCT, "SetUser", false);
             gObj.AddChild(new GObject(_currentUserID));
             gObj.AddChild(new GObject(info.ID));
             gObj.AddChild(new GObject(info.Name));
@@ -128,7 +128,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             string md5Pass = Utilities.CreateMD5(pass);
             string md5Pass2 = (pass2 == null ? null : Utilities.CreateMD5(pass2));
 
-            GObject gObj = new GObject(GObject.TYPE.CHAR, "SetPassword");
+            GObject gObj = new GObject(GObject.TYPE.STRUCT, "SetPassword", false);
             gObj.AddChild(new GObject(_currentUserID));
             gObj.AddChild(new GObject(userID));
             gObj.AddChild(new GObject(md5Pass));
@@ -264,7 +264,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 return new Error(ErrorCode.Proxy_CallFailure);
             }
 
-            GObject gObj = new GObject(GObject.TYPE.CHAR, "SetGroup");
+            GObject gObj = new GObject(GObject.TYPE.STRUCT, "SetGroup", false);
             gObj.AddChild(new GObject(_currentUserID));
             gObj.AddChild(new GObject(info.ID));
             gObj.AddChild(new GObject(info.Name));

@@ -6,9 +6,7 @@ using System.DirectoryServices;
 using System.Timers;
 using System.Globalization;
 using SolneDor.IVS.Events;
-using SolneDor.IVS.Exceptions;
 using SolneDor.IVS.Globals;
-using SolneDor.IVS.Utilities;
 
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.CoreServiceProxies.RPC;

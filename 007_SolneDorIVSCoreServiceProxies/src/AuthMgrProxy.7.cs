@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.CoreServiceProxies.RPC;
-using SolneDor.IVS.CoreServiceProxies.Utils;
-using SolneDor.IVS.CoreServiceProxies.DebugRPC;
 using System.Threading;
 using System.Timers;
 
@@ -744,19 +742,14 @@ namespace SolneDor.IVS.CoreServiceProxies
         }
 
         private delegate Error AddGroupDelegate(GroupInfo info, int timeout, ref Action<Error> cb);
-        private delegate Error AddRightDelegate(Right right, int timeout, ref Action<Error> cb);
         private delegate Error AddUserDelegate(UserInfo info, string passwd, int timeout, ref Action<Error> cb);
-        private delegate Error AddUserToGroupDelegate(long userID, long groupID, int timeout, ref Action<Error> cb);
         private delegate Error DeleteGroupDelegate(GroupEntity group, int timeout, ref Action<Error> cb);
         private delegate Error DeleteUserDelegate(UserEntity user, int timeout, ref Action<Error> cb);
         private delegate Error GetGroupInfoDelegate(long id, int timeout, ref GetGroupInfoCallback cb, out GroupInfo info);
-        private delegate Error GetGroupPermissionsDelegate(long id, int timeout, ref GetGroupPermissionsCallback cb, out List<Right> list);
         private delegate Error GetUserInfoDelegate(long id, int timeout, ref GetUserInfoCallback cb, out UserInfo info);
         private delegate Error InitDelegate(int timeout, ref Action<Error> cb);
         private delegate Error IsAdministratorDelegate(string user, string pass, string pass2, int timeout, ref Action<Error> cb);
         private delegate Error IsAuthorizedDelegate(string user, string pass, string pass2, int timeout, ref Action<Error> cb);
-        private delegate Error RemoveRightDelegate(Right right, int timeout, ref Action<Error> cb);
-        private delegate Error RemoveUserFromGroupDelegate(long userID, long groupID, int timeout, ref Action<Error> cb);
         private delegate Error SetActiveDirectoryEnabledDelegate(bool enabled, int timeout, ref Action<Error> cb);
         private delegate Error SetActiveDirectoryUserDelegate(int timeout, ref Action<Error> cb);
         private delegate Error SetExpertModeDelegate(bool mode, int timeout, ref Action<Error> cb);

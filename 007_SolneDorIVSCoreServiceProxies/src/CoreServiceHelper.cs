@@ -8,7 +8,6 @@ using System.Threading;
 using log4net;
 
 using SolneDor.IVS.CoreServiceProxies.RPC;
-using SolneDor.IVS.DbInterface.Help;
 using SolneDor.IVS.Events;
 using SolneDor.IVS.Globals;
 

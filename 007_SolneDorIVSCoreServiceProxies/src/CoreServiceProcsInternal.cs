@@ -1,13 +1,11 @@
 using System;
 using System.Collections;
-using SolneDor.IVS.Common;
 using SolneDor.IVS.Events;
 using SolneDor.IVS.Globals;
 using System.Drawing.Imaging;
 using log4net;
 using SolneDor.IVS.CoreServiceProxies.RPC;
 using System.Runtime.CompilerServices;
-using SolneDor.IVS.CoreServiceProxies.Database;
 
 
 namespace SolneDor.IVS.CoreServiceProxies

@@ -6,7 +6,7 @@ namespace SolneDor.IVS.CoreServiceProxies
   using System.Net.Sockets;
   using SolneDor.IVS.CoreServiceProxies.RPC;
   using SolneDor.IVS.Globals;
-  using SolneDor.IVS.Globals.Configuration;
+  using static SolneDor.IVS.Globals.Configuration;
   using System.IO;
   using System.Net.Security;
 
@@ -277,7 +277,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       key2Use.IV = iv;
 
       Conf.GetInstallationSettings(_installationID).CryptoInfo = key2Use;
-      Conf.GetInstallationSettings(_installationID).CryptoMethod = CryptoMethod.CryptoMethod3Des;
+      Conf.GetInstallationSettings(_installationID).CryptoMethod = CryptoMethod.TripleDES;
 
       return Error.OK;
     }
@@ -362,7 +362,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       key2Use.IV = iv;
 
       Conf.GetInstallationSettings(_installationID).CryptoInfo = key2Use;
-      Conf.GetInstallationSettings(_installationID).CryptoMethod = CryptoMethod.CryptoMethod3Des;
+      Conf.GetInstallationSettings(_installationID).CryptoMethod = CryptoMethod.TripleDES;
 
       return Error.OK;
     } 

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SolneDor.IVS.Globals;
-using SolneDor.IVS.Globals.Configuration;
-using SolneDor.IVS.Globals.DataSet;
+using static SolneDor.IVS.Globals.Configuration;
 
 namespace SolneDor.IVS.CoreServiceProxies
 {

@@ -3,8 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using SolneDor.IVS.Globals;
-using SolneDor.IVS.Globals.Configuration;
-using SolneDor.IVS.Globals.DataSet;
+using static SolneDor.IVS.Globals.Configuration;
 
 namespace SolneDor.IVS.CoreServiceProxies
 {

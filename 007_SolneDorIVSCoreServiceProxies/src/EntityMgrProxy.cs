@@ -1221,11 +1221,81 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				// Without encryption, any stored crypto method and info are cleared so that no
 				// stale settings are used.
 				if( !encryption ) {
-					installationSettings.CryptoMethod = CryptoMethod.NONE;
+					installationSettings.CryptoMethod = CryptoMethod.None;
 					installationSettings.CryptoInfo = null;
 				}
 			}
 			return result;
+		}
+
+		/// <summary>
+		/// Second part of the login after Init (and the encryption key): type tree, admin and user
+		/// trees, ID and event ID ranges, entity cache, image blobs, licence, NAT mapping and the
+		/// watchdog. Only then is the proxy Connected.
+		/// </summary>
+		public override Error Init2() {
+			string method = "[" + getName() + ".Init2]";
+			_log.Info( method );
+			List<KeyValuePair<String, long>> initTimes = new List<KeyValuePair<String, long>>();
+			DateTime stepStart = DateTime.Now;
+			Action<String> step = ( name ) => {
+				DateTime now = DateTime.Now;
+				initTimes.Add( new KeyValuePair<String, long>( name, (long)( now - stepStart ).TotalMilliseconds ) );
+				stepStart = now;
+			};
+			Error result;
+			if( ( result = getTypeTree() ) != Error.OK ) {
+				_log.Error( method + " Type tree [ " + result + " ]" );
+				_state = ProxyState.NotConnected;
+				return result;
+			}
+			step( "getTypeTree" );
+			if( ( result = getTree( TreeType.ADMIN_TREE ) ) != Error.OK
+				|| ( result = getTree( TreeType.USER_TREE ) ) != Error.OK ) {
+				_log.Error( method + " Entity trees [ " + result + " ]" );
+				_state = ProxyState.NotConnected;
+				return result;
+			}
+			step( "getTree" );
+			if( ( result = GetNewIDRange() ) != Error.OK
+				|| ( result = GetNewEventIDRange() ) != Error.OK ) {
+				_log.Error( method + " Ticket ranges [ " + result + " ]" );
+				_state = ProxyState.NotConnected;
+				return result;
+			}
+			step( "getTickets" );
+			Error cacheResult = _entityCache.AddEntityIDs( _cachedEntityIDs.ToArray() );
+			if( cacheResult != Error.OK ) {
+				_log.Warn( method + " Entity cache [ " + cacheResult + " ]" );
+			}
+			step( "entityCache" );
+			if( ( result = getBlobs() ) != Error.OK ) {
+				_log.Error( method + " Image blobs [ " + result + " ]" );
+				_state = ProxyState.NotConnected;
+				return result;
+			}
+			step( "getBlobs" );
+			License license;
+			if( ( result = getLicense( out license ) ) != Error.OK ) {
+				_log.Error( method + " License [ " + result + " ]" );
+				_state = ProxyState.NotConnected;
+				return result;
+			}
+			_licMgr = new LicenseManager( license );
+			step( "getLicense" );
+			Error natResult = getNatMapping();
+			if( natResult != Error.OK ) {
+				_log.Warn( method + " NAT mapping [ " + natResult + " ]" );
+			}
+			_lastSRPCTimerTick = DateTime.Now;
+			SrpcConnection.OnWatchdogTick -= onSRPCTimerElapsed;
+			SrpcConnection.OnWatchdogTick += onSRPCTimerElapsed;
+			// Like a reconnected connection, every frame read or sent now re-arms the watchdog.
+			_srpc.UseWatchdog = true;
+			SrpcConnection.StartWatchdog( InstallationID );
+			_state = ProxyState.Connected;
+			printInitTimes( _log.Info, initTimes );
+			return Error.OK;
 		}
 
 		private void printInitTimes( Action<Object> logger, List<KeyValuePair<String, long>> initTimes ) {
@@ -2267,8 +2337,11 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			foreach( long imageMediaID in mediaIDToBlobID.Keys ) {
 				long imageBlobID = mediaIDToBlobID[ imageMediaID ];
-				// The source blob must already be in the map, and the media ID must not be, or
-				// this throws.
+				// Media IDs whose source blob the server did not deliver are skipped; the media ID
+				// must not be in the map yet, or this throws.
+				if( !_idToBlob.ContainsKey( imageBlobID ) ) {
+					continue;
+				}
 				IImageBlob origional = _idToBlob[ imageBlobID ];
 				IImageBlob cycle = new ImageBlob( origional );
 				cycle.ID = imageMediaID;

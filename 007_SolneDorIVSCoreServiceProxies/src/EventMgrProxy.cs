@@ -312,10 +312,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			// try to detect server version for background compatibility with old rpc serialization behavior
 			byte[] version = emProxy.VersionAsBytes;
-			// Old serialization is chosen only when both bytes are within the limits. For example,
-			// 5.3 and 4.2 select it, but 5.4 and 6.0 do not. Any other version keeps the current
-			// setting of _useNewEventSerialization.
-			if (version[0] <= 5 && version[1] <= 3)
+			// Old serialization is chosen for servers before 5.4. For example, 5.3, 4.2 and 4.5
+			// select it, but 5.4 and 6.0 do not. Any other version keeps the current setting of
+			// _useNewEventSerialization.
+			if (version[0] < 5 || (version[0] == 5 && version[1] <= 3))
 			{
 				this._useNewEventSerialization = false;
 			}

@@ -2,10 +2,7 @@ using System;
 using System.Threading;
 
 using log4net;
-using SolneDor.IVS.Network;
 
-using SolneDor.IVS.NetworkData;
-using SolneDor.IVS.Data;
 
 namespace SolneDor.IVS.CoreServiceProxies
 {

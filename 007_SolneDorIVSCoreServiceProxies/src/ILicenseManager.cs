@@ -4,13 +4,11 @@ using System.Collections.Generic;
 using System.Security.Cryptography;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.Events;
-using SolneDor.IVS.Common;
 
 using log4net;
 using System.Drawing.Imaging;
 using System.Windows.Forms;
 using SolneDor.IVS.CoreServiceProxies.RPC;
-using SolneDor.IVS.CoreServiceProxies.Database;
 
 namespace SolneDor.IVS.CoreServiceProxies
 {
@@ -181,7 +179,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 		int NumberOfEyevisNetpix { get; }
 		/// <summary> List of all types for distributions. </summary>
 		List<String> EnabledManufacturers { get; }
-		/// <summary> Is IVS broadcasted by JVC </summary>
-		bool IsJVCVersion { get; }
+		/// <summary> Is IVS broadcasted by DALVITRO </summary>
+		bool IsDALVITROVersion { get; }
 	}
 }

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using SolneDor.IVS.Events;
 using SolneDor.IVS.Globals;
 using System.Security.Cryptography;
-using SolneDor.IVS.Common;
 using SolneDor.IVS.CoreServiceProxies.RPC;
-using SolneDor.IVS.CoreServiceProxies.Database;
 
 namespace SolneDor.IVS.CoreServiceProxies
 {

@@ -18,6 +18,8 @@ namespace SolneDor.IVS.CoreServiceProxies
 		/// <summary> Handled and set aside. </summary>
 		Deferred = 3,
 		/// <summary> Processed and controled by operator </summary>
+		/// <summary> Processing taken back: neither new nor processed. </summary>
+		Open = 4,
 		Processed = 5,
 	}
 

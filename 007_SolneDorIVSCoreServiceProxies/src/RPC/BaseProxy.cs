@@ -1,8 +1,6 @@
-using SolneDor.IVS.Common;
 using SolneDor.IVS.Events;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.CoreServiceProxies.RPC;
-using SolneDor.IVS.CoreServiceProxies.Database;
 using System.Security.Cryptography;
 
 namespace SolneDor.IVS.CoreServiceProxies.RPC

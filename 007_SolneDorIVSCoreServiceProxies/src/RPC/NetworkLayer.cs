@@ -662,7 +662,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                         }
                         header = null;
                         gObject = null;
-                        onError(new Error(ErrorCode.NETWORK_ERROR));
+                        onError(new Error(ErrorCode.EConnConnectionLost));
                         break;
                     }
                     catch (Exception exc)
@@ -718,7 +718,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                         }
                         header = null;
                         gObject = null;
-                        onError(new Error(ErrorCode.NETWORK_ERROR));
+                        onError(new Error(ErrorCode.EConnConnectionLost));
                         break;
                     }
                     catch (Exception exc)
@@ -741,7 +741,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                     {
                         // An indication of a close of underlying socket 
                         // (lets hope, we dont makes loops here
-                        onError(new Error(ErrorCode.CONNECTION_ERROR));
+                        onError(new Error(ErrorCode.EConnConnectionLost));
                         System.Threading.Thread.Sleep(100);
                         break;
                     }

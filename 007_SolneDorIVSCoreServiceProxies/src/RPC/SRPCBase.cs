@@ -2,9 +2,7 @@ using SolneDor.IVS.Globals;
 using SolneDor.IVS.Events;
 using System.Threading;
 using System.Security.Cryptography;
-using SolneDor.IVS.Common;
 using SolneDor.IVS.CoreServiceProxies.RPC;
-using SolneDor.IVS.CoreServiceProxies.Database;
 
 namespace SolneDor.IVS.CoreServiceProxies.RPC
 {

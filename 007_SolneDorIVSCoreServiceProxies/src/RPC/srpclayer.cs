@@ -26,6 +26,10 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
         // State of the Connection
         private SRPCState _state;
 
+        // Frame types of sent requests and responses
+        private const byte proto_Req = (byte)SrpcConnection.TYPE.REQ;
+        private const byte proto_Rsp = (byte)SrpcConnection.TYPE.RSP;
+
         // Running number of sent requests
         private static long _reqNo;
 
