@@ -1,0 +1,145 @@
+// Stand-in core server: event manager requests (service 4): subscription, announcements, event
+// queries, and the Notify pushes to subscribed clients (events and triggered alarms).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using SolneDor.IVS.Globals;
+
+namespace SolneDor.IVS.CoreServer
+{
+    public partial class CoreServer
+    {
+        private long _nextServerEventID = -1;
+
+        private void registerEventHandlers()
+        {
+            Register("Subscribe", (s, req) =>
+            {
+                // [client or service ID, profile, feature set, types, ...]
+                HashSet<long> types = new HashSet<long>();
+                GObject t = Arg(req, 3);
+                if (t != null)
+                    foreach (GObject c in t.GetChildren())
+                        types.Add(c.AsInt8);
+                s.SubscribedTypes = types;
+                return Reply(req).With(new[] { new GObject("result", 0) });
+            });
+            Register("Announce", (s, req) =>
+            {
+                StoredEvent ev = fromBytes(Arg(req, 0).AsByteArray);
+                store(ev);
+                notify(ev);
+                return Reply(req).With(new[] { new GObject("result", 0) });
+            });
+            RequestHandler query = (s, req) =>
+            {
+                HashSet<long> ids = longSet(Arg(req, 0));
+                HashSet<long> types = longSet(Arg(req, 1));
+                HashSet<long> sources = longSet(Arg(req, 2));
+                HashSet<long> causes = longSet(Arg(req, 3));
+                long start = Arg(req, 4) == null ? long.MinValue : Arg(req, 4).AsInt8;
+                long stop = Arg(req, 5) == null ? long.MaxValue : Arg(req, 5).AsInt8;
+                int max = Arg(req, 6) == null ? int.MaxValue : Arg(req, 6).AsInt4;
+                GObject rsp = Reply(req);
+                foreach (StoredEvent ev in Events)
+                {
+                    if (rsp.ChildCount >= max)
+                        break;
+                    if ((ids == null || ids.Contains(ev.ID)) && (types == null || types.Contains(ev.Type))
+                        && (sources == null || sources.Contains(ev.SourceID)) && (causes == null || causes.Contains(ev.CauseID))
+                        && ev.TimeMs >= start && ev.TimeMs <= stop)
+                        rsp.AddChild(new GObject("event", toBytes(ev)));
+                }
+                return rsp;
+            };
+            Register("GetEvents", query);
+            Register("GetEventSlices", query);
+        }
+
+        /// <summary> Every event the server knows, oldest first. </summary>
+        public IList<StoredEvent> Events
+        {
+            get
+            {
+                lock (_inst.Events)
+                    return new List<StoredEvent>(_inst.Events);
+            }
+        }
+
+        /// <summary>
+        /// Creates an event at the server and pushes it (Notify) to every subscribed client.
+        /// </summary>
+        public StoredEvent PushEvent(long type, long sourceID, long causeID, byte[] cnf)
+        {
+            StoredEvent ev = new StoredEvent();
+            lock (_ticketLock)
+            {
+                if (_nextServerEventID < 0)
+                    _nextServerEventID = _inst.EventTicketStart - 1000 + 500;
+                ev.ID = _nextServerEventID++;
+            }
+            ev.Type = type;
+            ev.SourceID = sourceID;
+            ev.CauseID = causeID;
+            ev.TimeMs = NowMs;
+            ev.Cnf = cnf ?? new byte[0];
+            store(ev);
+            notify(ev);
+            return ev;
+        }
+
+        private void store(StoredEvent ev)
+        {
+            lock (_inst.Events)
+                _inst.Events.Add(ev);
+        }
+
+        private void notify(StoredEvent ev)
+        {
+            foreach (Session s in Sessions)
+            {
+                HashSet<long> types = s.SubscribedTypes;
+                if (types == null || (types.Count > 0 && !types.Contains(ev.Type)))
+                    continue;
+                GObject notify = Struct("Notify");
+                notify.AddChild(new GObject("event", toBytes(ev)));
+                s.Push(notify);
+            }
+        }
+
+        /// <summary> Event ID, type, source, cause and time as 8-byte values, then the Cnf. </summary>
+        private static byte[] toBytes(StoredEvent ev)
+        {
+            byte[] b = new byte[40 + ev.Cnf.Length];
+            int offset = 0;
+            GObject.PutIntX(ev.ID, b, 8, ref offset);
+            GObject.PutIntX(ev.Type, b, 8, ref offset);
+            GObject.PutIntX(ev.SourceID, b, 8, ref offset);
+            GObject.PutIntX(ev.CauseID, b, 8, ref offset);
+            GObject.PutIntX(ev.TimeMs, b, 8, ref offset);
+            Array.Copy(ev.Cnf, 0, b, offset, ev.Cnf.Length);
+            return b;
+        }
+
+        private static StoredEvent fromBytes(byte[] b)
+        {
+            StoredEvent ev = new StoredEvent();
+            int offset = 0;
+            ev.ID = GObject.ReadIntX(b, 8, ref offset);
+            ev.Type = GObject.ReadIntX(b, 8, ref offset);
+            ev.SourceID = GObject.ReadIntX(b, 8, ref offset);
+            ev.CauseID = GObject.ReadIntX(b, 8, ref offset);
+            ev.TimeMs = GObject.ReadIntX(b, 8, ref offset);
+            ev.Cnf = new byte[b.Length - offset];
+            Array.Copy(b, offset, ev.Cnf, 0, ev.Cnf.Length);
+            return ev;
+        }
+
+        private static HashSet<long> longSet(GObject list)
+        {
+            if (list == null)
+                return null;
+            return new HashSet<long>(list.GetChildren().Select(c => c.AsInt8));
+        }
+    }
+}
