@@ -1168,6 +1168,81 @@ namespace SolneDor.IVS.CoreServiceProxies
             return Error.OK;
         }
 
+        /// <summary>
+        /// Confirms a triggered alarm. conclusion: the operator's confirmation, announced to the
+        /// server for alarms that are not low priority. direct: called outside a scan of the
+        /// triggered alarms, so an ended alarm is removed here and the next alarm may start.
+        /// </summary>
+        private void alarmConfirmed(ITriggeredAlarm tAlarm, string comment, bool conclusion, bool direct)
+        {
+            string myName = "[" + getName() + ".alarmConfirmed]";
+
+            IVSEventArgs args;
+            bool setNewActiveAlarm = false;
+            TriggeredAlarm myAlarm = getTriggeredAlarm(tAlarm.InstallationID, tAlarm.EventID);
+            if (myAlarm == null)
+            {
+                // no local alarm
+                _log.Warn(myName + " myAlarm == null");
+                return;
+            }
+
+            if (myAlarm == _activeAlarm)
+            {
+                // stop the active alarm
+                args = createEvent(EventType.alarm_nonactive, myAlarm);
+                fireAlarmEvent(args);
+                _activeAlarm = null;
+                setNewActiveAlarm = direct && _handleAlarms && _liveMode;
+            }
+
+            myAlarm.Status = AlarmStatus.Processed;
+            if (conclusion && !myAlarm.Alarm.IsLowPriorityAlarm)
+            {
+                AlarmConfirmedArgs e = createEvent(EventType.alarm_conclusion_confirmed, myAlarm) as AlarmConfirmedArgs;
+                e.UserComment = comment;
+                e.ActiveDirectoryUser = CoreServiceHelper.GetIAuthMgrProxy(e.InstallationID).ActiveDirectoryUsername;
+                CoreServiceHelper.BeginAnnounce(e);
+            }
+            if (direct && myAlarm.Processed && myAlarm.AlarmEnded)
+                lock (this)
+                    _idToTriggeredAlarm.Remove(myAlarm.InstallationID, myAlarm.EventID);
+            args = createEvent(EventType.alarm_locally_confirmed, myAlarm);
+            fireAlarmEvent(args);
+
+            if (setNewActiveAlarm)
+            {
+                ITriggeredAlarm nextAlarm = getNextAlarmToStart();
+                if (nextAlarm != null)
+                    AlarmActivated(nextAlarm);
+            }
+        }
+
+        /// <summary>
+        /// Arms the single-shot timer for the earliest end time of the triggered alarms that have
+        /// not ended yet; with none it stays stopped.
+        /// </summary>
+        private void startTimer()
+        {
+            DateTime next = DateTime.MaxValue;
+            lock (this)
+            {
+                if (_timer == null || _idToTriggeredAlarm == null)
+                    return;
+                foreach (var tAlarm in _idToTriggeredAlarm.Values)
+                {
+                    if (!tAlarm.AlarmEnded && tAlarm.EndTime < next)
+                        next = tAlarm.EndTime;
+                }
+                _timer.Stop();
+                if (next == DateTime.MaxValue)
+                    return;
+                double interval = (next - DateTime.Now).TotalMilliseconds;
+                _timer.Interval = Math.Min(Math.Max(interval, 100), int.MaxValue);
+                _timer.Start();
+            }
+        }
+
         private void onTimerElapsed(object sender, ElapsedEventArgs e)
         {
             onTimerElapsed();

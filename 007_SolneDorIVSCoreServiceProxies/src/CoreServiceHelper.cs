@@ -1955,6 +1955,17 @@ namespace SolneDor.IVS.CoreServiceProxies
 
     #region Additional Functions
 
+    /// <summary>
+    /// Writes a diagnostic line to the helper's log.
+    /// </summary>
+    internal static void Trace (string message)
+    {
+      if (_log.IsDebugEnabled)
+      {
+        _log.Debug ("[CoreServiceHelper.Trace] " + message);
+      }
+    }
+
     public static Profile GetProfile ()
     {
       Profile p = null;

@@ -180,7 +180,8 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                     if (entry != null && !entry.HasResult)
                         entry.Result = new SrpcResult() { err = new Error(ErrorCode.ClientDisconnected) };
                 }
-                System.Threading.Monitor.PulseAll(_entries.SyncRoot);
+                // An empty entry wakes the worker, waiting or not yet waiting, so it ends.
+                _entries.Enqueue(null);
             }
         }
     }
