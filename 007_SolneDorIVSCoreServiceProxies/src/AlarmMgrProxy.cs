@@ -1190,7 +1190,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (myAlarm == _activeAlarm)
             {
                 // stop the active alarm
-                args = createEvent(EventType.alarm_nonactive, myAlarm);
+                args = createEvent(EventType.AlarmDeactivated, myAlarm);
                 fireAlarmEvent(args);
                 _activeAlarm = null;
                 setNewActiveAlarm = direct && _handleAlarms && _liveMode;
@@ -1199,7 +1199,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             myAlarm.Status = AlarmStatus.Processed;
             if (conclusion && !myAlarm.Alarm.IsLowPriorityAlarm)
             {
-                AlarmConfirmedArgs e = createEvent(EventType.alarm_conclusion_confirmed, myAlarm) as AlarmConfirmedArgs;
+                AlarmConfirmedArgs e = createEvent(EventType.AlarmConfirmed, myAlarm) as AlarmConfirmedArgs;
                 e.UserComment = comment;
                 e.ActiveDirectoryUser = CoreServiceHelper.GetIAuthMgrProxy(e.InstallationID).ActiveDirectoryUsername;
                 CoreServiceHelper.BeginAnnounce(e);
@@ -1207,7 +1207,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (direct && myAlarm.Processed && myAlarm.AlarmEnded)
                 lock (this)
                     _idToTriggeredAlarm.Remove(myAlarm.InstallationID, myAlarm.EventID);
-            args = createEvent(EventType.alarm_locally_confirmed, myAlarm);
+            args = createEvent(EventType.AlarmLocalConfirmed, myAlarm);
             fireAlarmEvent(args);
 
             if (setNewActiveAlarm)

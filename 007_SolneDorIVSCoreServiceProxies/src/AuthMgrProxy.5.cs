@@ -273,11 +273,11 @@ namespace SolneDor.IVS.CoreServiceProxies
 
             // Added users and groups have no local entity yet, so they get the next free local ID
             // as their source.
-            if ((long)args.Type == (long)IVSEventType.UserAdded)
+            if ((long)args.Type == (long)EventType.UserAdded)
             {
                 args.SourceID = CoreServiceHelper.GetIEntityMgrProxy(InstallationID).NextID;
             }
-            else if ((long)args.Type == (long)IVSEventType.UserRemoved)
+            else if ((long)args.Type == (long)EventType.UserRemoved)
             {
                 // Known users and groups have their service ID replaced by the local EntityID
                 // before forwarding.
@@ -297,7 +297,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 }
                 args.SourceID = user.EntityID;
             }
-            else if ((long)args.Type == (long)IVSEventType.UserUpdated)
+            else if ((long)args.Type == (long)EventType.UserUpdated)
             {
                 UserEntity user = getUserEntityByUserID(((UserUpdatedArgs)args).UserID);
                 if (user == null && args.SourceID == _userEntity.UserID)
@@ -311,11 +311,11 @@ namespace SolneDor.IVS.CoreServiceProxies
                 }
                 args.SourceID = user.EntityID;
             }
-            else if ((long)args.Type == (long)IVSEventType.GroupAdded)
+            else if ((long)args.Type == (long)EventType.GroupAdded)
             {
                 args.SourceID = CoreServiceHelper.GetIEntityMgrProxy(InstallationID).NextID;
             }
-            else if ((long)args.Type == (long)IVSEventType.GroupRemoved)
+            else if ((long)args.Type == (long)EventType.GroupRemoved)
             {
                 GroupEntity group = getGroupEntityByGroupID(((GroupRemovedArgs)args).GroupID);
                 // Groups of the current user may be missing from the general lookup, so the cached
@@ -338,7 +338,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 }
                 args.SourceID = group.EntityID;
             }
-            else if ((long)args.Type == (long)IVSEventType.GroupUpdated)
+            else if ((long)args.Type == (long)EventType.GroupUpdated)
             {
                 GroupEntity group = getGroupEntityByGroupID(((GroupUpdatedArgs)args).GroupID);
                 if (group == null && _groupsOfCurrentUser != null)
@@ -360,7 +360,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
                 args.SourceID = group.EntityID;
             }
-            else if ((long)args.Type == (long)IVSEventType.UserAddedToGroup)
+            else if ((long)args.Type == (long)EventType.UserAddedToGroup)
             {
                 UserEntity user = getUserEntityByUserID(((UserAddedToGroupArgs)args).UserID);
                 if (user == null && args.SourceID == _userEntity.UserID)
@@ -374,7 +374,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 }
                 args.SourceID = user.EntityID;
             }
-            else if ((long)args.Type == (long)IVSEventType.UserRemovedFromGroup)
+            else if ((long)args.Type == (long)EventType.UserRemovedFromGroup)
             {
                 UserEntity user = getUserEntityByUserID(((UserRemovedFromGroupArgs)args).UserID);
                 if (user == null && args.SourceID == _userEntity.UserID)

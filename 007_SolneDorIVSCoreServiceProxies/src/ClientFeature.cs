@@ -59,6 +59,21 @@ namespace SolneDor.IVS.CoreServiceProxies
 		/// Client Feature: CIT
 		/// </summary>
 		CITMode						=	12,
+		// The same 13 features under the names of the feature-set table (ClientFeatureSet), in
+		// the same order.
+		MonitorTab = LiveMode,
+		ViewTab = PTZControl,
+		PlaybackTab = Buttons,
+		DeviceTab = IO,
+		PortTab = Alerts,
+		ServerTab = Patrol,
+		ProfileTab = Map,
+		Exit = SIP,
+		AllowSetup = ArchiveMode,
+		AllowMultiTrack = Export,
+		AllowConfigServer = ReportMode,
+		AllowMade4 = ConfigMode,
+		AllowAlarmCenter = CITMode,
 		/// <summary>
 		///  The actual amount of client features. 
 		/// </summary>

@@ -1246,21 +1246,21 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			Error result;
 			if( ( result = getTypeTree() ) != Error.OK ) {
 				_log.Error( method + " Type tree [ " + result + " ]" );
-				_state = ProxyState.NotConnected;
+				_state = ProxyState.Uninitialized;
 				return result;
 			}
 			step( "getTypeTree" );
-			if( ( result = getTree( TreeType.ADMIN_TREE ) ) != Error.OK
-				|| ( result = getTree( TreeType.USER_TREE ) ) != Error.OK ) {
+			if( ( result = getTree( TreeType.Admin ) ) != Error.OK
+				|| ( result = getTree( TreeType.User ) ) != Error.OK ) {
 				_log.Error( method + " Entity trees [ " + result + " ]" );
-				_state = ProxyState.NotConnected;
+				_state = ProxyState.Uninitialized;
 				return result;
 			}
 			step( "getTree" );
 			if( ( result = GetNewIDRange() ) != Error.OK
 				|| ( result = GetNewEventIDRange() ) != Error.OK ) {
 				_log.Error( method + " Ticket ranges [ " + result + " ]" );
-				_state = ProxyState.NotConnected;
+				_state = ProxyState.Uninitialized;
 				return result;
 			}
 			step( "getTickets" );
@@ -1271,14 +1271,14 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			step( "entityCache" );
 			if( ( result = getBlobs() ) != Error.OK ) {
 				_log.Error( method + " Image blobs [ " + result + " ]" );
-				_state = ProxyState.NotConnected;
+				_state = ProxyState.Uninitialized;
 				return result;
 			}
 			step( "getBlobs" );
 			License license;
 			if( ( result = getLicense( out license ) ) != Error.OK ) {
 				_log.Error( method + " License [ " + result + " ]" );
-				_state = ProxyState.NotConnected;
+				_state = ProxyState.Uninitialized;
 				return result;
 			}
 			_licMgr = new LicenseManager( license );
@@ -1293,7 +1293,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// Like a reconnected connection, every frame read or sent now re-arms the watchdog.
 			_srpc.UseWatchdog = true;
 			SrpcConnection.StartWatchdog( InstallationID );
-			_state = ProxyState.Connected;
+			_state = ProxyState.Ready;
 			printInitTimes( _log.Info, initTimes );
 			return Error.OK;
 		}
@@ -3791,7 +3791,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 					_log.Error( method + " Invalid GObject : " + entityPart );
 					return new Error( ErrorCode.ERR_INVALID_GOBJ );
 				}
-				Entity entity = Entity.FromGObject( entityPart, true );
+				IEntity entity = Entity.FromGObject( entityPart, true );
 				entity.InstallationID = InstallationID;
 				entities.Add( entity );
 			}

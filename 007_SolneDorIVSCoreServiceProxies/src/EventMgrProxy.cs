@@ -349,7 +349,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			_log.Info(method + " EvtMgr Proxy Initialized");
 
 			//We are a service, so we always play with the highest featureset
-			this.ClientFeatureSet = (int)_globals.ClientFeatureSet.AllInOne;
+			this.ClientFeatureSet = global::SolneDor.IVS.CoreServiceProxies.ClientFeatureSet.MASTER;
 
 			return Error.OK;
 		}
@@ -842,7 +842,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if (profilecomment.Profile.ClientFeatureSet < 0)
 			{
 				//Use the default featureset
-				profilecomment.Profile.ClientFeatureSet = (int)_globals.ClientFeatureSet.AllInOne;
+				profilecomment.Profile.ClientFeatureSet = global::SolneDor.IVS.CoreServiceProxies.ClientFeatureSet.MASTER;
 			}
 
 			_globals.GObject request;

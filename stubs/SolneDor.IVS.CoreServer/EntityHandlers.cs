@@ -90,7 +90,7 @@ namespace SolneDor.IVS.CoreServer
                 if (!_inst.UserNodes.TryGetValue(rootID, out node) || node != _inst.UserRoot)
                 {
                     if (!_inst.AdminNodes.TryGetValue(rootID, out node))
-                        throw new ServerError(ErrorCode.EVENTING_ERR_ENTITY_UNKNOWN);
+                        throw new ServerError(ErrorCode.EntPUnknown);
                 }
                 HashSet<long> types = typeFilter(Arg(req, 1));
                 return Reply(req).With(nodeToGObject(node, withCnf, types).GetChildren());
@@ -99,7 +99,7 @@ namespace SolneDor.IVS.CoreServer
             {
                 InstEntity e;
                 if (!_inst.Entities.TryGetValue(Arg(req, 0).AsInt8, out e))
-                    throw new ServerError(ErrorCode.EVENTING_NO_ENTITY);
+                    throw new ServerError(ErrorCode.EntIDNotFound);
                 bool withCnf = Arg(req, 1) == null || Arg(req, 1).AsBoolean;
                 return Reply(req).With(entityToGObject(e, withCnf, "entity").GetChildren());
             });
@@ -111,7 +111,7 @@ namespace SolneDor.IVS.CoreServer
                 {
                     InstEntity e;
                     if (!_inst.Entities.TryGetValue(id.AsInt8, out e))
-                        throw new ServerError(ErrorCode.InvalidEntityID);
+                        throw new ServerError(ErrorCode.EntIDNotFound);
                     rsp.AddChild(entityToGObject(e, withCnf, "entity"));
                 }
                 return rsp;
@@ -137,13 +137,13 @@ namespace SolneDor.IVS.CoreServer
             });
             Register("GetBlobByID", (s, req) =>
             {
-                throw new ServerError(ErrorCode.EVENTING_NO_ENTITY);
+                throw new ServerError(ErrorCode.EntIDNotFound);
             });
             Register("LocateEntityByID", (s, req) =>
             {
                 long id = Arg(req, 0).AsInt8;
                 if (!_inst.Entities.ContainsKey(id) && !ServiceTypes.ContainsKey(id))
-                    throw new ServerError(ErrorCode.EVENTING_ERR_ENTITY_UNKNOWN);
+                    throw new ServerError(ErrorCode.EntPUnknown);
                 // Every service and device of the installation is served here.
                 GObject rsp = Reply(req);
                 rsp.AddChild(new GObject("id", id));
