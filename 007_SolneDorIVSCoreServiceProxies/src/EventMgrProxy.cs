@@ -1028,9 +1028,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 
 
-			// Log events skip the Initialized check, so they can be announced during init or
-			// reconnect.
-			if ((EventType)evt.Type != EventType.Log && ! checkState(_globals.ProxyState.Initialized, method)) {
+			// Log events skip the state check, so they can be announced during init or reconnect.
+			// Others need the proxy initializing or initialized: the log-on announcement goes out
+			// while the subscription is still initializing.
+			if ((EventType)evt.Type != EventType.Log && ! checkStates(new _globals.ProxyState[] {_globals.ProxyState.Initializing, _globals.ProxyState.Initialized}, method)) {
 				return new Error(ErrorCode.ErrEvmWrapperWrongState);
 			}
 

@@ -11,7 +11,7 @@ namespace SolneDor.IVS.CoreServer
         private void registerAuthHandlers()
         {
             Register("IsLDAPMode", (s, req) => Reply(req).With(new[] { new GObject("ldap", false) }));
-            Register("IsExpertMode", (s, req) => Reply(req).With(new[] { new GObject("expert", false) }));
+            Register("IsExpertMode", (s, req) => Reply(req).With(new[] { new GObject("expert", _inst.ExpertMode) }));
             Register("GetUserList", (s, req) =>
             {
                 GObject rsp = Reply(req);

@@ -21,6 +21,8 @@ namespace SolneDor.IVS.CoreServer
                 if (t != null)
                     foreach (GObject c in t.GetChildren())
                         types.Add(c.AsInt8);
+                // No types, or the invalid type 0 alone, subscribes to every event.
+                types.Remove(0);
                 s.SubscribedTypes = types;
                 return Reply(req).With(new[] { new GObject("result", 0) });
             });

@@ -71,6 +71,8 @@ namespace SolneDor.IVS.CoreServer
         public Guid ID;
         public string Name;
         public int[] Version = new int[] { 5, 4, 0 };
+        /// <summary> Expert mode: rights count per right type, not per entity. </summary>
+        public bool ExpertMode;
         public long TicketStart = 1000000;
         public long EventTicketStart = 100000000000L;
         public TypeNode TypeRoot;
@@ -91,6 +93,8 @@ namespace SolneDor.IVS.CoreServer
             inst.Name = (string)root.Attribute("name") ?? "";
             if (root.Attribute("version") != null)
                 inst.Version = ((string)root.Attribute("version")).Split('.').Select(s => int.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+            if (root.Attribute("expertMode") != null)
+                inst.ExpertMode = (bool)root.Attribute("expertMode");
             if (root.Attribute("ticketStart") != null)
                 inst.TicketStart = (long)root.Attribute("ticketStart");
             if (root.Attribute("eventTicketStart") != null)
