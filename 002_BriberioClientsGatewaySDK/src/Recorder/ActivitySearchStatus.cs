@@ -20,6 +20,10 @@ namespace Briberio.Clients.Gateway.SDK.Recorder
         /// <summary>
         /// The channel id identifies to channel defined in the profile.
         /// </summary>
-        InvalidChannelId
+        InvalidChannelId,
+        /// <summary>
+        /// The search succeeded; the table holds the activity.
+        /// </summary>
+        Success
     }
 }

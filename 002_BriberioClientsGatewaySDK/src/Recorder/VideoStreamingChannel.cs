@@ -3,6 +3,7 @@ using System.Net.Sockets;
 using Briberio.Clients.Gateway.SDK.Core;
 using Briberio.Clients.Gateway.SDK.Events;
 using System.Drawing;
+using Briberio.Clients.Gateway.SDK.Utils;
 
 namespace Briberio.Clients.Gateway.SDK.Recorder
 {
