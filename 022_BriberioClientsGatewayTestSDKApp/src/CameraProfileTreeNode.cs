@@ -32,7 +32,7 @@ namespace Briberio.Clients.Gateway.TestSDKApplication
             get
             {
                 // If the camera is offline, then it is not possible to create the activity channel
-                if (this.DeviceNode.State == DeviceStatus.Offline)
+                if (this.DeviceNode.State == DeviceStatus.Disconnected)
                     return null;
 
                 // If channel is not initialised, create it.
@@ -60,10 +60,16 @@ namespace Briberio.Clients.Gateway.TestSDKApplication
                 return;
             }
 
+            // The event comes on the SDK's reader thread, which must not wait for the dialog: the
+            // dialog is shown modal on the thread of the tree view.
+            if (TreeView != null && TreeView.InvokeRequired)
+            {
+                TreeView.BeginInvoke(new EventHandler<ActivitySearchEventArgs>(OnActivitySearchEventReceived), new object[] { aSource, aArgs });
+                return;
+            }
+
             // Open a dialog for displaying activity search event results.
             ActivitySearchDialog activityDialog = new ActivitySearchDialog( aArgs);
-            // ShowDialog blocks until the dialog is closed, so this handler does not return before
-            // then.
             activityDialog.ShowDialog();
         }
     }

@@ -31,7 +31,7 @@ namespace Briberio.Clients.Gateway.TestSDKApplication
             get
             {
                 // If the device is offline, then it is not possible to create the output channel
-                if (this.DeviceNode.State == DeviceStatus.Offline)
+                if (this.DeviceNode.State == DeviceStatus.Disconnected)
                     return null;
 
                 // If channel is not initialised, create it.

@@ -610,12 +610,13 @@ namespace Briberio.Clients.Gateway.TestSDKApplication {
             }
             else
             {
-                // Only NotifyChanged events are handled. Losing ownership closes the dome state
-                // and hides the countdown label.
-                if (e.EventType == PtzEventType.NotifyChanged) {
+                // Only StatusChanged events are handled. A dome reserved by another user is taken
+                // back when allowed; any other status closes the dome state and hides the
+                // countdown label.
+                if (e.EventType == PtzEventType.StatusChanged) {
                     Console.WriteLine("Ptz camera status is: " + _ptzCamera.PtzStatus.ToString());
                     
-                    if (_ptzCamera.PtzStatus != PtzStatus.Owner) {
+                    if (_ptzCamera.PtzStatus != PtzStatus.DomeReserved) {
                         _domeOpen = false;
                         _labelDome.Visible = false;
                     } else {
@@ -723,7 +724,7 @@ namespace Briberio.Clients.Gateway.TestSDKApplication {
 		}
 
 		private void OnMoveUpRightToolStripMenuItem_Click(object sender, EventArgs e) {
-			_ptzCamera.Move(MotionDirection.UpRight, _domeSpeed);
+			_ptzCamera.Move(MotionDirection.Upright, _domeSpeed);
 			_domeTimer.Enabled = true;
 		}
 
@@ -733,7 +734,7 @@ namespace Briberio.Clients.Gateway.TestSDKApplication {
 		}
 
 		private void OnMoveDownRightToolStripMenuItem_Click(object sender, EventArgs e) {
-			_ptzCamera.Move(MotionDirection.DownRight, _domeSpeed);
+			_ptzCamera.Move(MotionDirection.Downright, _domeSpeed);
 			_domeTimer.Enabled = true;
 		}
 
@@ -743,7 +744,7 @@ namespace Briberio.Clients.Gateway.TestSDKApplication {
 		}
 
 		private void OnMoveDownLeftToolStripMenuItem_Click(object sender, EventArgs e) {
-			_ptzCamera.Move(MotionDirection.DownLeft, _domeSpeed);
+			_ptzCamera.Move(MotionDirection.Downleft, _domeSpeed);
 			_domeTimer.Enabled = true;
 		}
 
@@ -753,7 +754,7 @@ namespace Briberio.Clients.Gateway.TestSDKApplication {
 		}
 
 		private void OnMoveUpLeftToolStripMenuItem_Click(object sender, EventArgs e) {
-			_ptzCamera.Move(MotionDirection.UpLeft, _domeSpeed);
+			_ptzCamera.Move(MotionDirection.Upleft, _domeSpeed);
 			_domeTimer.Enabled = true;
 		}
 
@@ -967,7 +968,13 @@ namespace Briberio.Clients.Gateway.TestSDKApplication {
 
          private void OnActivitySearchEventReceived(object aSource, ActivitySearchEventArgs aArgs)
         {
-            // The dialog is modal and is created on the thread that raises the event.
+            // The event comes on the SDK's reader thread, which must not wait for the dialog: the
+            // dialog is shown modal on the GUI thread.
+            if (InvokeRequired)
+            {
+                BeginInvoke(new EventHandler<ActivitySearchEventArgs>(OnActivitySearchEventReceived), new object[] { aSource, aArgs });
+                return;
+            }
             ActivitySearchDialog dialog = new ActivitySearchDialog(aArgs);
             dialog.ShowDialog();
         }
@@ -977,14 +984,14 @@ namespace Briberio.Clients.Gateway.TestSDKApplication {
             if (_videoStream != null)
             {
                 // Hourly and daily searches pass the current local time unchanged.
-                _videoStream.SearchActivity(DateTime.Now, SearchType.Hourly);
+                _videoStream.SearchActivity(DateTime.Now, SearchType.Hour);
             }
         }
         private void OnDailyActivityMenuItem_Click(object sender, EventArgs e)
         {
             if (_videoStream != null)
             {
-                _videoStream.SearchActivity(DateTime.Now, SearchType.Daily);
+                _videoStream.SearchActivity(DateTime.Now, SearchType.Day);
             }
         }
         private void OnMonthlyActivityMenuItem_Click(object sender, EventArgs e)
@@ -995,7 +1002,7 @@ namespace Briberio.Clients.Gateway.TestSDKApplication {
 
                 // set the time to the monthly start : year, month, 1, 00:00:00 (UTC)
                 DateTime startOfMonth = new DateTime(now.Year, now.Month, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime();
-                _videoStream.SearchActivity(startOfMonth, SearchType.Monthly);
+                _videoStream.SearchActivity(startOfMonth, SearchType.Month);
             }
         }
         private void OnYearlyActivityMenuItem_Click(object sender, EventArgs e)
@@ -1006,7 +1013,7 @@ namespace Briberio.Clients.Gateway.TestSDKApplication {
 
                 // set the time to the yearly start : year, 1, 1, 00:00:00 (UTC)
                 DateTime startOfYear = new DateTime(now.Year, 1, 1, 0, 0, 0, DateTimeKind.Utc).ToLocalTime();
-                _videoStream.SearchActivity(startOfYear, SearchType.Yearly);
+                _videoStream.SearchActivity(startOfYear, SearchType.Year);
             }
         }
 

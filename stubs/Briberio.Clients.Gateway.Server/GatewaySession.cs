@@ -703,16 +703,18 @@ namespace Briberio.Clients.Gateway.Server
                     int lBar = (int)((aTime / 100) % 100);
                     lGraphics.FillRectangle(Brushes.SteelBlue, lBar * lSize.Width / 100, lSize.Height - lSize.Height / 10, lSize.Width / 10, lSize.Height / 10);
                     float lLine = lFont.Height * 1.2f;
-                    lGraphics.DrawString(_server.GetAttribute(aChannel.Camera, "name"), lFont, Brushes.White, 4, 4);
-                    lGraphics.DrawString(FromMillis(aTime).ToString("yyyy-MM-dd HH:mm:ss.f"), lFont, Brushes.Yellow, 4, 4 + lLine);
-                    lGraphics.DrawString(aPlayback ? "PLAYBACK" : "LIVE", lFont, Brushes.LightGreen, 4, 4 + 2 * lLine);
+                    // The text starts below the top, where viewers put their toolbars.
+                    float lTop = lSize.Height / 6f;
+                    lGraphics.DrawString(_server.GetAttribute(aChannel.Camera, "name"), lFont, Brushes.White, 4, lTop);
+                    lGraphics.DrawString(FromMillis(aTime).ToString("yyyy-MM-dd HH:mm:ss.f"), lFont, Brushes.Yellow, 4, lTop + lLine);
+                    lGraphics.DrawString(aPlayback ? "PLAYBACK" : "LIVE", lFont, Brushes.LightGreen, 4, lTop + 2 * lLine);
                     if (lPtz != null)
                     {
-                        lGraphics.DrawString("PTZ: " + lPtz, lFont, Brushes.Orange, 4, 4 + 3 * lLine);
+                        lGraphics.DrawString("PTZ: " + lPtz, lFont, Brushes.Orange, 4, lTop + 3 * lLine);
                     }
                     if (lMotion)
                     {
-                        lGraphics.DrawString("MOTION", lFont, Brushes.Red, 4, 4 + 4 * lLine);
+                        lGraphics.DrawString("MOTION", lFont, Brushes.Red, 4, lTop + 4 * lLine);
                     }
                 }
                 using (MemoryStream lStream = new MemoryStream())

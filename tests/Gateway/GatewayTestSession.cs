@@ -54,10 +54,18 @@ namespace SolneDor.Tests.Gateway
             GatewayConnection lConnection = new GatewayConnection();
             EventWaiter<AuthenticationEventArgs> lStatus = new EventWaiter<AuthenticationEventArgs>(e => true);
             lConnection.ProfileService.UserStatusChanged += lStatus.Handler;
+            // The log on ends with the profile names.
+            EventWaiter<ProfileEventArgs> lNames = new EventWaiter<ProfileEventArgs>(e => e.EventType == ProfileEventType.ProfileNamesReceived);
+            lConnection.ProfileService.ProfileEventReceived += lNames.Handler;
             lConnection.Connect("127.0.0.1", Port);
             lConnection.LogOn(aUser, aPassword);
             Assert.Equal(aExpected, lStatus.Wait().Status);
+            if (aExpected == AuthenticationStatus.LoggedIn)
+            {
+                lNames.Wait();
+            }
             lConnection.ProfileService.UserStatusChanged -= lStatus.Handler;
+            lConnection.ProfileService.ProfileEventReceived -= lNames.Handler;
             return lConnection;
         }
 
