@@ -55,14 +55,16 @@ namespace Briberio.Clients.Gateway.Server
         private List<GatewaySession> _sessions = new List<GatewaySession>();
         private volatile bool _stopped;
 
+        /// <summary>
+        /// The session that controls each dome, and the last PTZ command of each dome (drawn on
+        /// its frames), by device id.
+        /// </summary>
+        internal readonly Dictionary<string, GatewaySession> PtzOwners = new Dictionary<string, GatewaySession>();
+        internal readonly Dictionary<string, string> PtzPositions = new Dictionary<string, string>();
+
         public GatewayServer(string aDataFile)
         {
             _data.Load(aDataFile);
-        }
-
-        public object DataLock
-        {
-            get { return _data; }
         }
 
         /// <summary>
@@ -92,11 +94,6 @@ namespace Briberio.Clients.Gateway.Server
         }
 
         #region Data
-
-        public string Language
-        {
-            get { lock (_data) { return _data.DocumentElement.GetAttribute("language"); } }
-        }
 
         public XmlElement FindUser(string aName)
         {

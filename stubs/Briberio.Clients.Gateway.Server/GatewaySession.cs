@@ -19,8 +19,6 @@ namespace Briberio.Clients.Gateway.Server
     {
         private const int FramePeriod = 200;
         private const uint FourccMjpg = 0x47504A4D;
-        private static readonly Dictionary<string, GatewaySession> PtzOwners = new Dictionary<string, GatewaySession>();
-        private static readonly Dictionary<string, string> PtzPositions = new Dictionary<string, string>();
 
         private GatewayServer _server;
         private TcpClient _client;
@@ -105,13 +103,13 @@ namespace Briberio.Clients.Gateway.Server
             {
                 _groups.Clear();
             }
-            lock (PtzOwners)
+            lock (_server.PtzOwners)
             {
-                foreach (string lPid in new List<string>(PtzOwners.Keys))
+                foreach (string lPid in new List<string>(_server.PtzOwners.Keys))
                 {
-                    if (PtzOwners[lPid] == this)
+                    if (_server.PtzOwners[lPid] == this)
                     {
-                        PtzOwners.Remove(lPid);
+                        _server.PtzOwners.Remove(lPid);
                     }
                 }
             }
@@ -425,12 +423,12 @@ namespace Briberio.Clients.Gateway.Server
             string lAction = aCommand.Substring("camera/ptz/".Length);
 
             GatewaySession lOwner;
-            lock (PtzOwners)
+            lock (_server.PtzOwners)
             {
-                PtzOwners.TryGetValue(lPid, out lOwner);
+                _server.PtzOwners.TryGetValue(lPid, out lOwner);
                 if (lAction == "takeover" || (lOwner == null && lAction == "open"))
                 {
-                    PtzOwners[lPid] = this;
+                    _server.PtzOwners[lPid] = this;
                 }
             }
             if (lAction == "takeover")
@@ -457,9 +455,9 @@ namespace Briberio.Clients.Gateway.Server
                         "Timeout", _server.GetAttribute(lDome, "timeout") }, null);
                     break;
                 case "close":
-                    lock (PtzOwners)
+                    lock (_server.PtzOwners)
                     {
-                        PtzOwners.Remove(lPid);
+                        _server.PtzOwners.Remove(lPid);
                     }
                     Send(new string[] { "Response", "camera/ptz/event", "Pid", lPid, "Status", "DomeReleased" }, null);
                     break;
@@ -487,11 +485,11 @@ namespace Briberio.Clients.Gateway.Server
             }
         }
 
-        private static void SetPtzPosition(string aPid, string aText)
+        private void SetPtzPosition(string aPid, string aText)
         {
-            lock (PtzPositions)
+            lock (_server.PtzPositions)
             {
-                PtzPositions[aPid] = aText;
+                _server.PtzPositions[aPid] = aText;
             }
         }
 
@@ -687,9 +685,9 @@ namespace Briberio.Clients.Gateway.Server
                 : new Size(Math.Min(Math.Max(aChannel.Width, 16), 1920), Math.Min(Math.Max(aChannel.Height, 16), 1080));
             bool lMotion = HasMotion(aTime);
             string lPtz;
-            lock (PtzPositions)
+            lock (_server.PtzPositions)
             {
-                PtzPositions.TryGetValue(aChannel.Pid, out lPtz);
+                _server.PtzPositions.TryGetValue(aChannel.Pid, out lPtz);
             }
 
             byte[] lJpeg;
