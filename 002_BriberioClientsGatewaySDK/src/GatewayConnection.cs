@@ -16,7 +16,8 @@ namespace Briberio.Clients.Gateway.SDK
     /// queue and a reader thread that hands each received message to the actions.
     /// Inbound framing (what the gateway sends): a 4-byte little-endian length N, then N bytes
     /// holding UTF-8 "Key: Value" header lines ended by CRLF, an empty line, and the body (the
-    /// rest of the N bytes; none when empty).
+    /// rest of the N bytes; none when empty). The events of the SDK's services are raised on the
+    /// reader thread.
     /// </summary>
     public class GatewayConnection
     {
