@@ -2302,5 +2302,45 @@ namespace SolneDor.IVS
 		/// VideoSource_WEBEYE_SPD160.
 		/// </summary>
 		VideoSource_HIKVISION_2DF1_57x = 210402L,
+		/// <summary>
+		/// Types the client parts name that have no member above. The values 9001 and up lie outside
+		/// every range used above; no server type in this file carries them.
+		/// </summary>
+		IOApplication = 9001L,
+		IOStart = 9002L,
+		IOEnd = 9003L,
+		IOReload = 9004L,
+		IOReset = 9005L,
+		TriggerTwoStateInputNO = 9006L,
+		TriggerTwoStateInputNC = 9007L,
+		TriggerTwoStateInputToggle = 9008L,
+		TriggerTwoStateInputToggleInv = 9009L,
+		TriggerThirdPartyTwoStateInputNO = 9010L,
+		TriggerThirdPartyTwoStateInputNC = 9011L,
+		DeviceAnnotationSet = 9012L,
+		EndOfQueryList = 9013L,
+		Right = 9014L,
+		VideowallCompound = 9015L,
+		VideowallWindowDecorator = 9016L,
+		QuadMux = 9017L,
+		Cell = 9018L,
+		CMR = 9019L,
+		ZoomButton = 9020L,
+		VideoOutputIconLabel = 9021L,
+		SubLayer = 9022L,
+		IconLabelVideoSource = 9023L,
+		VideoPhysical = 9024L,
+		VideoDigital = 9025L,
+		VACPhysical = 9026L,
+		VACLogical = 9027L,
+		VACLicensed = 9028L,
+		VideoOutputDigital = 9029L,
+		InterfaceOutput = 9030L,
+		ConfigDir = 9031L,
+		CameraVoip = 9032L,
+		VideoSource_E = 9033L,
+		SolneDorCamBase = 9034L,
+		VideoSource_IP360 = 9035L,
+		CCR_Dual_Recognition = 9036L,
 	}
 }

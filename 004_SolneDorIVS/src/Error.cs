@@ -416,7 +416,7 @@ namespace SolneDor.IVS
             {
                 description =Constants.GetString("Error.EmpCannotGetLicense", culture);
             }
-            else if (errorNumber == (int)ErrorCode.ConnectionClosed)
+            else if (errorNumber == (int)ErrorCode.ClientDisconnected)
             {
                 // ConnectionClosed reuses the ClientDisconnected text.
                 description =Constants.GetString("Error.ClientDisconnected", culture);
@@ -519,11 +519,11 @@ namespace SolneDor.IVS
             {
                 description =Constants.GetString("Error.CMHttpNotAuthorized", culture);
             }
-            else if (errorNumber == (int)ErrorCode.CMTimeNotSynchronized)
+            else if (errorNumber == (int)ErrorCode.CMTimeNotSynchronizedWithCamera)
             {
                 description = Constants.GetString("Error_CMTimeNotSynchronizedWithCamera", culture);
             }
-            else if (errorNumber == (int)ErrorCode.CMFunctionNotSupported)
+            else if (errorNumber == (int)ErrorCode.CMNotSupported)
             {
                 description =Constants.GetString("Error.CMHttpNotAuthorized", culture);
             }
@@ -619,23 +619,23 @@ namespace SolneDor.IVS
             {
                 description =Constants.GetString("Error.LicenseTooManyMultisreamingCameras", culture);
             }
-            else if (errorNumber == (int)ErrorCode.LicenseTooMuchCountingMachines)
+            else if (errorNumber == (int)ErrorCode.LicenseTooManyCountingMachines)
             {
                 description =Constants.GetString("Error.LicenseTooMuchCountingMachines", culture);
             }
-            else if (errorNumber == (int)ErrorCode.LicenseTooMuchPointOfSales)
+            else if (errorNumber == (int)ErrorCode.LicenseTooManyPointOfSales)
             {
                 description =Constants.GetString("Error.LicenseTooMuchPointOfSales", culture);
             }
-            else if (errorNumber == (int)ErrorCode.LicenseTooMuchATMs)
+            else if (errorNumber == (int)ErrorCode.LicenseTooManyAutomaticTellingMachines)
             {
                 description =Constants.GetString("Error.LicenseTooMuchATMs", culture);
             }
-            else if (errorNumber == (int)ErrorCode.LicenseTooMuchLPRLanes)
+            else if (errorNumber == (int)ErrorCode.LicenseTooManyLPRLanes)
             {
                 description =Constants.GetString("Error.LicenseTooMuchLPRLanes", culture);
             }
-            else if (errorNumber == (int)ErrorCode.LicenseTooMuchMotionScamblings)
+            else if (errorNumber == (int)ErrorCode.LicenseTooManyMotionScramblings)
             {
                 description =Constants.GetString("Error.LicenseTooMuchMotionScamblings", culture);
             }
@@ -719,31 +719,31 @@ namespace SolneDor.IVS
             {
                 description = Constants.GetString("Error.NoFreeTranscodingChannel", culture);
             }
-            else if (errorNumber == (int)ErrorCode.ImageFormatNotSupported)
+            else if (errorNumber == (int)ErrorCode.ClientImageFormatNotSupported64)
             {
                 description =Constants.GetString("Error.64ImageFormatNotSupported", culture);
             }
-            else if (errorNumber == (int)ErrorCode.AudioFormatNotSupported)
+            else if (errorNumber == (int)ErrorCode.ClientAudioFormatNotSupported64)
             {
                 description =Constants.GetString("Error.64AudioFormatNotSupported", culture);
             }
-            else if (errorNumber == (int)ErrorCode.NoConfigMode)
+            else if (errorNumber == (int)ErrorCode.ClientNoConfigMode64)
             {
                 description =Constants.GetString("Error.64NoConfigMode", culture);
             }
-            else if (errorNumber == (int)ErrorCode.VoipNotConfigured)
+            else if (errorNumber == (int)ErrorCode.ClientNoVoIP64)
             {
                 description =Constants.GetString("Error.64NoVoip", culture);
             }
-            else if (errorNumber == (int)ErrorCode.NoSIPassInForwardingTable)
+            else if (errorNumber == (int)ErrorCode.ClientNoSiPass64)
             {
                 description =Constants.GetString("Error.64NoSiPass", culture);
             }
-            else if (errorNumber == (int)ErrorCode.ISearch)
+            else if (errorNumber == (int)ErrorCode.ISearchError)
             {
                 description =Constants.GetString("Error.ISearch", culture);
             }
-            else if (errorNumber == (int)ErrorCode.ISearchWizard)
+            else if (errorNumber == (int)ErrorCode.ISearchWizardError)
             {
                 description =Constants.GetString("Error.ISearchWizard", culture);
             }
@@ -831,7 +831,7 @@ namespace SolneDor.IVS
             {
                 description =Constants.GetString("Error_WebClientUnknown", culture);
             }
-            else if (errorNumber == (int)ErrorCode.WebClient)
+            else if (errorNumber == (int)ErrorCode.WebClientUnknown)
             {
                 description =Constants.GetString("Error_WebClientSOAP", culture);
             }
@@ -875,23 +875,23 @@ namespace SolneDor.IVS
             {
                 description =Constants.GetString("Error_GatewayValueNull", culture);
             }
-            else if (errorNumber == (int)ErrorCode.RTSP_REQUEST_FAILED)
+            else if (errorNumber == (int)ErrorCode.RtspRequestFailed)
             {
                 description =Constants.GetString("Error_RtspRequestFailed", culture);
             }
-            else if (errorNumber == (int)ErrorCode.RTSP_NOT_REACHABLE)
+            else if (errorNumber == (int)ErrorCode.RtspNotReachable)
             {
                 description =Constants.GetString("Error_RtspNotReachable", culture);
             }
-            else if (errorNumber == (int)ErrorCode.RTSP_NO_SESSIONID)
+            else if (errorNumber == (int)ErrorCode.RtspNoSessionID)
             {
                 description =Constants.GetString("Error_RtspNoSessionID", culture);
             }
-            else if (errorNumber == (int)ErrorCode.RTSP_CLOSED_BY_REMOTE_HOST)
+            else if (errorNumber == (int)ErrorCode.RtspClosedByRemoteHost)
             {
                 description =Constants.GetString("Error_RtspClosedByRemoteHost", culture);
             }
-            else if (errorNumber == (int)ErrorCode.TCP_CONNECTION_CLOSED)
+            else if (errorNumber == (int)ErrorCode.TcpConnectionClosed)
             {
                 description =Constants.GetString("Error_TcpConnectionClosed", culture);
             }

@@ -33,6 +33,8 @@ namespace SolneDor.IVS
         ClientZiplib = -33021, // value= Unzip log files are not available
         ClientMultiInstallationLoginNotLicensed = -33022, // value= Multiinstallations out of license
         ClientCanceled = -33030, // value= Canceled
+        ClientCanceledByCmShutdown = -33031, // value= Canceled because the camera manager shuts down
+        ClientCanceledNoDiskSpace = -33032, // value= Canceled because the disk is full
         ClientAuthMgrNotRegistered = -33040, // value= Auth not reachable
         ClientContentStreamTCPConnectionBroken = -33041, // The IDIS SRPC connection has been closed unexpectedly
         ClientLowSystemResources = -33042, // The system is currently low on resources and unable to execute this operation
@@ -41,11 +43,17 @@ namespace SolneDor.IVS
         ClientNoConfigMode64 = -33045, // The Configuration mode is not supported by the installed IVS Client instance. Please install a 32-bit IVS Client instance.
         ClientNoVoIP64 = -33046, // The Voice over IP feature is not supported by the installed IVS Client instance. Full 64-bit support is not available.
         ClientNoSiPass64 = -33047, // The SiPass API feature is not supported by the installed IVS Client instance. Full 64-bit support is not available.
+        ClientNetworkReconnect = -33048, // value= Network connection is being reestablished
+        SdkAlreadyInitialized = -33050, // value= SDK already initialized
+        SdkNotInitialized = -33051, // value= SDK not initialized
+        SdkInvalidClientVariant = -33052, // value= SDK not usable with this client variant
+        SdkNewArchiveInitError = -33053, // value= SDK archive could not be initialized
         ClientAviExportError = -33100, // value= File not supported
         ClientAviExportFileAccess = -33101, // value= Can't create file for video export
         ClientAviExportDirectoryAccess = -33102, // value= Destination directory not writeable
         ClientAviExportDirectoryDoesNotExist = -33103, // value= Destination directory not existing
         ClientAviExportAborted = -33104, // value= Video export aborted
+        ClientExportCancelled = -33105, // value= Export canceled
         ClientAviExportOpenError = -33110, // value= Can't open AVI file for video Export
         ClientAviExportAddFrameError = -33111, // value= Unable to add frame to Video
         ClientAviExportCloseError = -33112, // value= Unable to close Video file
@@ -53,6 +61,9 @@ namespace SolneDor.IVS
         ClientArchiveNoContent = -33150, // value= No archive possible
         ClientArchiveNoImage = -33151, // value= No image available
         ClientArchiveRangesNotYetValid = -33152, // value= Archive ranges are not yet validated completely
+        ClientArchiveScheduledExportRunning = -33153, // value= A scheduled export is running
+        ClientArchiveVideoInterruption = -33154, // value= Recording interrupted
+        ClientArchiveOutOfRange = -33155, // value= Time outside the recorded range
         #endregion Client
 
         #region Entity Proxy
@@ -108,6 +119,7 @@ namespace SolneDor.IVS
         CmInvalidPresetPosition = -33512, // value= Invalid preset position
         CmGetJpegSnapshot = -33513, // value= Error get jpeg snapshot
         CmInvalidPresetName = -33514, // value= Invalid preset name
+        CmAnotherRequestPending = -33515, // value= Another request to the camera is still pending
         EntityAccessDenied = -33597, // value= Access Denied
         VideoSourceOrServerDeactivated = -33598, // value= Video source or server deactivated
         CameraAccessDenied = -33599, // value= Camera access denied. Possible reasons: Wrong Camera User Credentials, not enough capacity left in the license, etc.
@@ -137,6 +149,7 @@ namespace SolneDor.IVS
         DSAddingMJPEGDecoderError = -33710, // value= Failure adding MJPEG 4 Decoder
         DSUnknownError = -33711, // value= Unknown DirectShow error
         DSPushNewSampleTimeout = -33712, // value= No Sample was pushed for more than 10 sec 
+        DSFileNotWritable = -33713, // value= File not writable
         DSUnsupportedEntityTypeForDirectShow = -33714, // value= Unsupported entity type for DirectShow 
         DSNoVideoSourceTypeSelected = -33715, // value= No video source type selected 
         DSInvalidResolution = -33716, // value= Invalid resolution specified 
@@ -400,6 +413,8 @@ namespace SolneDor.IVS
         SRPCDecryptionFailed = -20232, // value= Decryption failed
         SRPCUnencrptedMessage = -20233, // value= Unencrypted message
         SRPCUnexpectedEncryption = -20234, // value= Unexpected encrypted message
+        SRPCAlreadyListening = -20240, // value= SRPC dispatcher is already listening
+        SRPCCannotListenOnPort = -20241, // value= SRPC dispatcher cannot listen on the port
 
         #endregion Docu IVS SRPC
 
@@ -421,6 +436,7 @@ namespace SolneDor.IVS
         EmpTimeout = -20403, // value= EMP Timeout
         EmpObjectAlreadyShutdown = -20404, // value= EMP Object has been shut down already
         EmpInitializationFailed = -20410, // value= EMP Initialization failed
+        EmpCannotGetLicense = -20411, // value= EMP Cannot get license
         #endregion Docu IVS EMP
 
         #region Docu IVS License (-21999 <= x <= -20901)
@@ -602,6 +618,9 @@ namespace SolneDor.IVS
         MDSReadNearFrameFailed = -23172, // value= MDB_DS_Read_Near_Frame_Failed
         MDSTileIsEmpty = -23173, // value= MDB_DS_Tile_Is_Empty
         MDSTileIsFull = -23174, // value= MDB_DS_Tile_Is_Full
+        MDSVideoEOF = -23175, // value= End of the recording reached
+        MDSVideoBOF = -23176, // value= Beginning of the recording reached
+        MDSVideoEOR = -23177, // value= End of the requested range reached
         // File
         MDSRemovingFile = -23180, // value= MDB_DS_Removing_File_Failed
         MDSDirectoryDoesNotExist = -23181, // value= MDB_DS_Directory_Does_Not_Exist
@@ -615,6 +634,7 @@ namespace SolneDor.IVS
         MDSExportDirNotInvalid = -23192, // value= Archive export destination directory is not valid
         MDSExportNoContentData = -23193, // value= No content data found
         MDSExportMissingDefaultPassword = -23194, // value= Missing default password to export encrypted AVI video
+        MDSExportFreeSpaceLow = -23195, // value= Too little free space in the temporary export directory
         // Write Protection
         MDSWriteProtectionTooMuchProtected = -23224, // value= Too much content protected
         MDSWriteProtectionNoData = -23225, // value= MDB_DS_Write_protection_No_Data
@@ -668,6 +688,7 @@ namespace SolneDor.IVS
         EvtCIDMustBeSpecified = -26113, // value= Category ID must be specified
         EvtTimeMustBeSpecified = -26114, // value= Time must be specified
         EvtEntityIDMustBeSpecified = -26115, // value= Entity ID must be specified
+        EvtProfileDuplicateRegister = -26120, // value= Profile registered twice
         // Search arguments
         EvtInvalidIDRange = -26200, // value= Invalid ID range
         EvtEventTypeDoesNotExist = -26201, // value= Event type does not exist

@@ -113,6 +113,10 @@ namespace SolneDor.IVS {
 		CMCannotCreateDevice = 902,
 		CMVideoSourceNotAvailable = 903,
 		REStarted = 904,
+		CMMallocFailed = 905,
+		CMResizeFailed = 906,
+		CMNullPointerReference = 907,
+		CMAssertionFailed = 908,
 		VideoSourceDeleted = 170,
 		VideoSourceConfigured = 171,
 		Audio = 55,
@@ -127,6 +131,38 @@ namespace SolneDor.IVS {
 
 		AVExportJobFailed = 910,
 		AVExportJobOld = 911,
-		AVExportJobOlder = 912
+		AVExportJobOlder = 912,
+
+		/// <summary>
+		/// Event types the client parts name that have no member above. The values 1101 and up are
+		/// unused above.
+		/// </summary>
+		ActivityDetected = 1101,
+		AlarmAssigned = 1102,
+		ConfirmedByCamera = 1103,
+		CameraStatistic = 1104,
+		PropSyncStateUpdated = 1105,
+		SceneElementAdded = 1106,
+		SceneElementRemoved = 1107,
+		EntityRenamed = 1108,
+		EntityIPChanged = 1109,
+		EntityInitError = 1110,
+		EntityConfigChanged = 1111,
+		EntityChildAdded = 1112,
+		EntityChildRemoved = 1113,
+		GraphicAdded = 1114,
+		ActiveGraphicChanged = 1115,
+		MovieExported = 1116,
+		ProfileAdded = 1117,
+		ProfileRemoved = 1118,
+		ViewProfileAdded = 1119,
+		ViewProfileRemoved = 1120,
+		QueueCommandEntityLocked = 1121,
+		QueueCommandEntityUnlocked = 1122,
+		QueueCommandAdded = 1123,
+		QueueCommandRemoved = 1124,
+		QueueCommandChanged = 1125,
+		UserEntityLoginFailure = 1126,
+		UserEntityLoginSuccess = 1127,
     }
 }

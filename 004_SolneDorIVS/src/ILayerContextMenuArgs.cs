@@ -176,5 +176,6 @@ namespace SolneDor.IVS {
         /// adding a member here.
         /// </summary>
         RecordingOverrideProtection = 75,
+        Solnedor_Custom = 76
     }
 }

@@ -522,10 +522,10 @@ namespace SolneDor.IVS
                 case EventType.Unknown:
                     retValue = typeof(IVSEventArgs);
                     break;
-                case EventType.Third_Part:
+                case EventType.ThirdParty:
                     retValue = typeof(Events.ThirdPartyEventArgs);
                     break;
-                case EventType.Third_Party_Stop:
+                case EventType.ThirdPartyStop:
                     retValue = typeof(Events.ThirdPartyStopEventArgs);
                     break;
                 case EventType.EntitySet:
@@ -714,10 +714,10 @@ namespace SolneDor.IVS
                 case EventType.WatchdogDied:
                     retValue = typeof(Events.WatchdogDiedEventArgs);
                     break;
-                case EventType.LicenseChangedSucceeded:
+                case EventType.LicenceChangedSucceeded:
                     retValue = typeof(Events.LicenseChangedSucceededEventArgs);
                     break;
-                case EventType.LicenseChangedFailed:
+                case EventType.LicenceChangedFailed:
                     retValue = typeof(Events.LicenseChangedFailedEventArgs);
                     break;
                 case EventType.AudioNotify:
@@ -741,22 +741,22 @@ namespace SolneDor.IVS
                 case EventType.VideoSourceConfigured:
                     retValue = typeof(Events.VideoSourceConfiguredArgs);
                     break;
-                case EventType.VideoSourceArchiveStart:
+                case EventType.ArchivePlay:
                     retValue = typeof(Events.VideoSourceArchiveStartArgs);
                     break;
-                case EventType.VideoSourceArchiveStop:
+                case EventType.ArchiveStop:
                     retValue = typeof(Events.VideoSourceArchiveStopArgs);
                     break;
-                case EventType.VideoSourceUserExportSingle:
+                case EventType.ImageExportUserSingle:
                     retValue = typeof(Events.VideoSourceUserExportSingleArgs);
                     break;
-                case EventType.VideoSourceUserExportSequence:
+                case EventType.ImageExportUserSequence:
                     retValue = typeof(Events.VideoSourceUserExportSequenceArgs);
                     break;
-                case EventType.VideoSourceAutomatedExport:
+                case EventType.MDBAutomatedExport:
                     retValue = typeof(Events.VideoSourceAutomatedExportArgs);
                     break;
-                case EventType.LoggingEvent:
+                case EventType.Logging:
                     retValue = typeof(Events.LoggingEventArgs);
                     break;
                 case EventType.HighLevelMail:

@@ -61,5 +61,6 @@ namespace SolneDor.IVS
         AlarmWatchDogServer=1062,
         Calendar=1051,
         MobileCamStatus=1060,
+        LicenseSettings=1054,
 	}
 }

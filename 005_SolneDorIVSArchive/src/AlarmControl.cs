@@ -216,13 +216,13 @@ namespace SolneDor.IVS.Archive
             // Events are matched on their numeric type value, so only the three groups below are
             // used and every other event type is dropped.
             Predicate<IVSEventArgs> filterTriggeredAlarms = delegate(IVSEventArgs args) {
-                return (long)args.Type == (long)EventType.AlarmTriggerEventRecording;
+                return (long)args.Type == (long)EventType.AlarmTriggered;
             };
             Predicate<IVSEventArgs> filterConfirmedAlarms = delegate(IVSEventArgs args) {
-                return (long)args.Type == (long)EventType.AlarmTriggerEventConfirmed;
+                return (long)args.Type == (long)EventType.AlarmConfirmed;
             };
             Predicate<IVSEventArgs> filterManualRecording = delegate(IVSEventArgs args) {
-                return (long)args.Type == (long)EventType.AlarmTriggerManualRecording || (long)args.Type == (long)EventType.ClientAlarmRecording;
+                return (long)args.Type == (long)EventType.AlarmRecordingStart || (long)args.Type == (long)EventType.ClientAlarmRecording;
             };
 
             TriggeredAlarm newTriggeredAlarm;
@@ -249,7 +249,7 @@ namespace SolneDor.IVS.Archive
             // no entry already holds its ID.
             foreach (IVSEventArgs args in events.FindAll(filterManualRecording))
             {
-                if ((long)args.Type == (long)EventType.AlarmTriggerManualRecording)
+                if ((long)args.Type == (long)EventType.AlarmRecordingStart)
                 {
                     dictTriggeredAlarms[args.ID] = new ManualAlarmRecording(args);
                 }
@@ -472,7 +472,7 @@ namespace SolneDor.IVS.Archive
             if (dialog.FilterManualAlarmRecordings)
             {
                 List<EventType> eventTypes = new List<EventType>();
-                eventTypes.Add(EventType.AlarmTriggerManualRecording);
+                eventTypes.Add(EventType.AlarmRecordingStart);
                 // Client alarm recordings are requested only when no comment filter is set, so a
                 // comment narrows the query to server-side manual recordings.
                 if (string.IsNullOrEmpty(this.FilterComment))

@@ -416,10 +416,10 @@ public class AlarmDetailsControl : UserControl
             if (ds.CoreServiceHelper.GetILicenseManager(alarm.InstallationID).EnableVOIP)
             {
                 IEntity e;
-                e = ds.CoreServiceHelper.GetIEntityMgrProxy(alarm.InstallationID).GetLocalEntity(TreeType.Control, alarm.Event.CauseID);
+                e = ds.CoreServiceHelper.GetIEntityMgrProxy(alarm.InstallationID).GetLocalEntity(TreeType.User, alarm.Event.CauseID);
                 // For a VOIP alarm the event cause is the audio channel, so its parent is the
                 // device whose recording is asked for.
-                if (e != null && e.Type == (long)EntityType.AudioChannel)
+                if (e != null && e.Type == (long)EntityType.AudioSource)
                 {
                     cams.Add(e.Parent.ID);
                 }
@@ -632,7 +632,7 @@ public class AlarmDetailsControl : UserControl
             for (int i = 0; i < events.Count; i++)
             {
                 e = events[i];
-                if ((long)e.Type != (long)EventType.StartRec && (long)e.Type != (long)EventType.StopRec)
+                if ((long)e.Type != (long)EventType.AlarmRecordingStart && (long)e.Type != (long)EventType.AlarmRecordingStop)
                 {
                     continue;
                 }
@@ -641,7 +641,7 @@ public class AlarmDetailsControl : UserControl
                     rs[e.SourceID] = new Range(e.SourceID, -1, -1);
                 }
                 r = rs[e.SourceID];
-                if ((long)e.Type == (long)EventType.StartRec)
+                if ((long)e.Type == (long)EventType.AlarmRecordingStart)
                 {
                     r = new Range(r.ID, e.TimeAsLong, r.Stop);
                 }
@@ -686,13 +686,13 @@ public class AlarmDetailsControl : UserControl
             }
 
             ds.IEntityMgrProxy iEmp = ds.CoreServiceHelper.GetIEntityMgrProxy(installationID);
-            IEntity entity = iEmp.GetLocalEntity(TreeType.Control, layerID);
+            IEntity entity = iEmp.GetLocalEntity(TreeType.User, layerID);
             if (entity == null)
             {
                 return item;
             }
 
-            if (!ds.CoreServiceHelper.GetIAuthMgrProxy(installationID).HasRight(layerID, RightType.ViewLayer))
+            if (!ds.CoreServiceHelper.GetIAuthMgrProxy(installationID).HasRight(layerID, RightType.LayerUse))
             {
                 _log.Info(f + " User has insufficent rights on " + entity);
                 return item;
@@ -741,13 +741,13 @@ public class AlarmDetailsControl : UserControl
             }
 
             ds.IEntityMgrProxy iEmp = ds.CoreServiceHelper.GetIEntityMgrProxy(r.InstallationID);
-            IEntity entity = iEmp.GetLocalEntity(TreeType.Camera, r.ID);
+            IEntity entity = iEmp.GetLocalEntity(TreeType.Admin, r.ID);
             if (entity == null)
             {
                 return item;
             }
 
-            if (!ds.CoreServiceHelper.HasRight(entity, RightType.View))
+            if (!ds.CoreServiceHelper.HasRight(entity, RightType.CameraLive))
             {
                 _log.Info(f + " User has insufficent rights on " + entity);
                 return item;
@@ -776,7 +776,7 @@ public class AlarmDetailsControl : UserControl
 
             // A VOIP source also fills the call box. Without an AudioHeader, both labels fall back
             // to the unknown text.
-            if (iEmp.IsSubType(EntityType.Voip, entity.Type))
+            if (iEmp.IsSubType(EntityType.AudioServer, entity.Type))
             {
                 if (r.Tag != null && r.Tag is AudioHeader)
                 {
@@ -1116,7 +1116,7 @@ public class AlarmDetailsControl : UserControl
             Error error = ds.CoreServiceHelper.GetIEventMgrProxy(_currentAlarm.InstallationID).
                 GetEvents(
                     new long[] { _currentAlarm.EventID }, 
-                    new EventType[] { EventType.ConfirmedByCamera, EventType.ConfirmedByUser, EventType.ConfirmedByOperator },
+                    new EventType[] { EventType.ConfirmedByCamera, EventType.AlarmConfirmed, EventType.AlarmLocalConfirmed },
                     new long[0],
                     new long[0],
                     null,

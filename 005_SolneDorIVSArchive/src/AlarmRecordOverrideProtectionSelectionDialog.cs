@@ -125,7 +125,7 @@ namespace SolneDor.IVS.Archive
                 proxyList.Add(_archiveProxy);
                 mediaSourceControlsPanel1.UpdateMediaSources(proxyList);
                 long time0 = _initialTime > 0 ? _initialTime : TimeUtils.NowAsLong;
-                ((IArchiveGridObjectEx)_archiveProxy).Goto(GotoMode.Fullscreen, time0);
+                ((IArchiveGridObjectEx)_archiveProxy).Goto(GotoMode.Nearest, time0);
             }
         }
 

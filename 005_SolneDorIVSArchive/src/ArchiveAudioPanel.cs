@@ -260,7 +260,7 @@ namespace SolneDor.IVS.Archive
 				CoreServiceHelper.GetIEntityMgrProxy(installationID).GetEntityByID(id, out entity);
 				// Entities that are not audio sources are rejected, and in that case the camera
 				// that was already released is not replaced.
-				if (!CoreServiceHelper.IsSubType(EntityType.AUDIO_SOURCE, entity))
+				if (!CoreServiceHelper.IsSubType(EntityType.AudioSource, entity))
 				{
 					// No camera or dvr or none
 					return Error.Unknown;
@@ -294,7 +294,7 @@ namespace SolneDor.IVS.Archive
 			try
 			{
 				camera.OnNewImage += new SolneDor.IVS.Cameras.CameraEngine.OnNewImageHandler(this.OnNewImage);
-				camera.Init(StreamType.AUDIO);
+				camera.Init(StreamType.Audio);
 				camera.OnEntityChanged += new CameraEngine.OnEntityChangedHandler(this.OnEntityChanged);
 				camera.OnError += new CameraEngine.OnErrorHandler(this.OnError);
 				camera.OnRecording += new CameraService.OnRecordingHandler(this.OnRecording);
@@ -600,7 +600,7 @@ namespace SolneDor.IVS.Archive
                 if (draggedObject.DraggedObject is IEntity)
 				{
                     IEntity entity = draggedObject.DraggedObject as IEntity;
-					if (CoreServiceHelper.IsSubType(EntityType.AUDIO_SOURCE, entity))
+					if (CoreServiceHelper.IsSubType(EntityType.AudioSource, entity))
 						e.Effect = System.Windows.Forms.DragDropEffects.Move;
 				}
 			}
@@ -615,7 +615,7 @@ namespace SolneDor.IVS.Archive
                 if (draggedObject.DraggedObject is IEntity)
 				{
 					IEntity entity = draggedObject.DraggedObject as IEntity;
-					if (CoreServiceHelper.IsSubType(EntityType.AUDIO_SOURCE, entity))
+					if (CoreServiceHelper.IsSubType(EntityType.AudioSource, entity))
                         myInit(entity.InstallationID, entity.ID);
 				}
 			}
@@ -743,7 +743,7 @@ namespace SolneDor.IVS.Archive
 
 			// Export is offered only with the VIEW_ARCHIVE right and only when the timeline time
 			// lies inside the player's buffered range.
-			_miWavExport.Enabled = CoreServiceHelper.HasRight(audioEntity, RightType.VIEW_ARCHIVE) &&
+			_miWavExport.Enabled = CoreServiceHelper.HasRight(audioEntity, RightType.CameraRecorded) &&
 				ArchivePanel.Time >= soundPlayer.StartTime && ArchivePanel.Time <= soundPlayer.EndTime;
 		}
 
@@ -812,15 +812,15 @@ namespace SolneDor.IVS.Archive
                     if (Time == start)
                     {
                         // Servicecall an Video senden
-                        camera.ReadFrame(GotoMode.GOTO_WITHOUT_DECODING, Time);
+                        camera.ReadFrame(GotoMode.Nearest, Time);
                     }
                     else
                     {
-                        camera.ReadFrame(GotoMode.GOTO_INTRAFRAME, Time);
+                        camera.ReadFrame(GotoMode.Nearest, Time);
                     }
                 }
                 else
-                    camera.ReadFrame(GotoMode.GOTO_WITHOUT_DECODING, Time);
+                    camera.ReadFrame(GotoMode.Nearest, Time);
             }
 
             // The player is always started at the requested time, whether or not a repositioning
@@ -931,7 +931,7 @@ namespace SolneDor.IVS.Archive
 		/// </summary>
 		public Error StartShowEveryFrame(long Time)
 		{
-			return new Error(ErrorCode.MODE_ERROR);
+			return new Error(ErrorCode.ClientNotSupported);
 		}
 
 		/// <summary>
@@ -939,7 +939,7 @@ namespace SolneDor.IVS.Archive
 		/// </summary>
 		public Error PauseShowEveryFrame()
 		{
-			return new Error(ErrorCode.MODE_ERROR);
+			return new Error(ErrorCode.ClientNotSupported);
 		}
 
 		/// <summary>
@@ -947,19 +947,19 @@ namespace SolneDor.IVS.Archive
 		/// </summary>
 		public Error SetStreamParameterForShowEveryFrame(float Speed)
 		{
-			return new Error(ErrorCode.MODE_ERROR);
+			return new Error(ErrorCode.ClientNotSupported);
 		}
 
 		public Error StopShowEveryFrame()
 	    {
-            return new Error(ErrorCode.MODE_ERROR);
+            return new Error(ErrorCode.ClientNotSupported);
         }
 
         public void StartExportAvi(IntPtr hwnd, long start, long stop, string name, int framerate, int width, int height)
         {
             // AVI export is not supported, so the archive panel is told at once that the export
             // finished with a mode error.
-            ArchivePanel.FinishedAviExport(new Error(ErrorCode.MODE_ERROR));
+            ArchivePanel.FinishedAviExport(new Error(ErrorCode.ClientNotSupported));
         }
 
         public void AbortExportAvi()

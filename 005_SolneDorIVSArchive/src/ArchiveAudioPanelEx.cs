@@ -208,7 +208,7 @@ namespace SolneDor.IVS.Archive
                 CoreServiceHelper.GetIEntityMgrProxy(installationID).GetEntityByID(id, out entity);
                 // Entities that are not audio channels are rejected before anything is assigned,
                 // so the panel keeps the empty state left by disposeCamera.
-                if (!CoreServiceHelper.IsSubType(EntityType.CHANNELAUDIO, entity))
+                if (!CoreServiceHelper.IsSubType(EntityType.AudioSource, entity))
                 {
                     return Error.Unknown;
                 }
@@ -241,7 +241,7 @@ namespace SolneDor.IVS.Archive
                 camera.OnNewImage += new SolneDor.IVS.Cameras.CameraEngine.OnNewImageHandler(OnNewImage);
                 // The frame handler is attached before Init so frames delivered during
                 // initialisation are not lost.
-                camera.Init(SolneDor.IVS.Globals.StreamType.HIDDEN);
+                camera.Init(SolneDor.IVS.Globals.StreamType.Audio);
                 camera.OnEntityChanged += new SolneDor.IVS.Cameras.CameraEngine.OnEntityChangedHandler(OnEntityChanged);
                 camera.OnError += new SolneDor.IVS.Cameras.CameraEngine.OnErrorHandler(OnError);
                 camera.OnRecording += new SolneDor.IVS.Cameras.CameraService.OnRecordingHandler(OnRecording);
@@ -266,7 +266,7 @@ namespace SolneDor.IVS.Archive
             // A one-byte raw buffer at time 0 replaces whatever the player held from the previous
             // source, so the new source starts from an empty range.
             byte[] dummyData = new byte[1];
-            soundPlayer.LoadByteArray(dummyData, AUDIO_FRAME_SUB_TYPE.SUB_TYPE_RAW, audioStartTime);
+            soundPlayer.LoadByteArray(dummyData, AUDIO_FRAME_SUB_TYPE.AVI_PCM_16, audioStartTime);
             setSelectedState();
 
             // Registration comes first; if selection was requested while unregistered,
@@ -398,7 +398,7 @@ namespace SolneDor.IVS.Archive
             // still updated.
             switch (audioHeader.AudioType)
             {
-                case AUDIO_FRAME_SUB_TYPE.SUB_TYPE_RAW:
+                case AUDIO_FRAME_SUB_TYPE.AVI_PCM_16:
                 {
                     soundPlayer.LoadByteArray(dat, audioHeader.AudioType, audioStartTime, false);
                     break;
@@ -409,7 +409,7 @@ namespace SolneDor.IVS.Archive
                     break;
                 }
                 case AUDIO_FRAME_SUB_TYPE.SUB_TYPE_ALAW:
-                case AUDIO_FRAME_SUB_TYPE.SUB_TYPE_ULAW:
+                case AUDIO_FRAME_SUB_TYPE.BYTES_ULAW_16:
                 {
                     soundPlayer.LoadByteArray(dat, audioHeader.AudioType, audioStartTime, false);
                     break;
@@ -683,8 +683,8 @@ namespace SolneDor.IVS.Archive
                 return;
             }
 
-            ((IArchiveGridObjectEx)this).Goto(GotoMode.GOTO_EXACT, Time);
-            camera.ReadFrame(GotoMode.GOTO_BEFORE, Time + 1);
+            ((IArchiveGridObjectEx)this).Goto(GotoMode.Nearest, Time);
+            camera.ReadFrame(GotoMode.Previous, Time + 1);
         }
 
         void IArchiveGridObjectEx.Pause()
@@ -819,11 +819,11 @@ namespace SolneDor.IVS.Archive
         {
             // Stepping moves one time unit past the current position in the chosen direction; an
             // exact goto keeps the current time.
-            if (mode == GotoMode.GOTO_AFTER)
+            if (mode == GotoMode.Next)
             {
                 ((IArchiveGridObjectEx)this).Goto(mode, ((IArchiveGridObjectEx)this).Time + 1);
             }
-            else if (mode == GotoMode.GOTO_BEFORE)
+            else if (mode == GotoMode.Previous)
             {
                 ((IArchiveGridObjectEx)this).Goto(mode, ((IArchiveGridObjectEx)this).Time - 1);
             }
@@ -896,7 +896,7 @@ namespace SolneDor.IVS.Archive
 
            // Export needs the content-export right and a position inside the range the player
            // currently holds; deleting is always allowed.
-           _miWavExport.Enabled = CoreServiceHelper.HasRight(audioEntity, RightType.CONTENT_EXPORT) 
+           _miWavExport.Enabled = CoreServiceHelper.HasRight(audioEntity, RightType.CameraExport) 
                && (((IArchiveGridObjectEx)this).Time >= soundPlayer.StartTime)
                && (((IArchiveGridObjectEx)this).Time <= soundPlayer.EndTime);
        }
@@ -967,7 +967,7 @@ namespace SolneDor.IVS.Archive
        #region IArchiveGridObjectEx Members
        AudioMode IArchiveGridObjectEx.AudioMode
        {
-           get { return AudioMode.AUTO; }
+           get { return AudioMode.Auto; }
        }
 
        #endregion

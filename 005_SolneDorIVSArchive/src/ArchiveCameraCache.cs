@@ -77,7 +77,7 @@ namespace SolneDor.IVS.Archive
             CoreServiceHelper.OnEntityChanged += onEntityChanged;
 
             List<IEntity> camerasList;
-            var ret = CoreServiceHelper.GetEntitiesByType(EntityType.ArchiveCamera, out camerasList);
+            var ret = CoreServiceHelper.GetEntitiesByType(EntityType.VideoSource_ARCHIVE, out camerasList);
             if (ret != Error.OK)
             {
                 _log.Warn("[AlarmDetailsControl.ArchiveCameraCache.init] Cannot get infos about archive cameras : " + 
@@ -117,7 +117,7 @@ namespace SolneDor.IVS.Archive
                 var actargs = args as EntitySetArgs;
                 // Only subtypes of ArchiveCamera are tracked; the cast assumes every EntitySet
                 // event carries EntitySetArgs.
-                if (proxy.IsSubType(EntityType.ArchiveCamera, actargs.EntityType) == false) return; // that's not interesting for us
+                if (proxy.IsSubType(EntityType.VideoSource_ARCHIVE, actargs.EntityType) == false) return; // that's not interesting for us
 
                 Error ret = proxy.GetEntityByID(args.SourceID, out e);
                 if (ret != Error.OK)
@@ -143,7 +143,7 @@ namespace SolneDor.IVS.Archive
                 return;
             }
 
-            if (args.Type == EventType.EntityRemoved)
+            if (args.Type == EventType.EntityDeleted)
             {
                 _log.Debug("[AlarmDetailsControl.ArchiveCameraCache.onEntityChanged] Having " + _archiveCameraInfos.Count + " cams, trying to remove [ " + 
                     args.SourceID+" ]");

@@ -240,7 +240,7 @@ namespace SolneDor.IVS.Archive
         get
         {
           if (_gridObject == null)
-            return Overlay.Never;
+            return Overlay.None;
           return _gridObject.ShowOverlay;
         }
         set
@@ -288,7 +288,7 @@ namespace SolneDor.IVS.Archive
       }
 
       private long _lastGotoTime = -1;
-      private GotoMode _lastGotoMode = GotoMode.Forward;
+      private GotoMode _lastGotoMode = GotoMode.Next;
       /// <summary>
       /// Runs the latest stored goto at most once per timer period. A time of -1 means nothing is
       /// pending, and times of 0 or less are dropped. It runs either on the caller's thread or on a
@@ -311,9 +311,9 @@ namespace SolneDor.IVS.Archive
       /// </summary>
       public void Goto(GotoMode mode)
       {
-        if (mode == GotoMode.Forward)
+        if (mode == GotoMode.Next)
           Goto(mode, Time + 1);
-        else if (mode == GotoMode.Backward)
+        else if (mode == GotoMode.Previous)
           Goto(mode, Time - 1);
         else
           Goto(mode, Time);
@@ -955,12 +955,12 @@ namespace SolneDor.IVS.Archive
             }
 
           }
-          gridObject.Goto(GotoMode.Direct, value);
+          gridObject.Goto(GotoMode.Nearest, value);
         }
         else
         {
           _storedMediaTime = value;
-          _storedGotoMode = GotoMode.Direct;
+          _storedGotoMode = GotoMode.Nearest;
           fireArchiveTimeChanged();
         }
       }
@@ -1031,7 +1031,7 @@ namespace SolneDor.IVS.Archive
     {
       MediaSourceProxy proxy = null;
 
-      IEntity entity = CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.Device, entityID);
+      IEntity entity = CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.Admin, entityID);
       if (entity != null)
         proxy = new MediaSourceProxy(entity);
 
@@ -1170,7 +1170,7 @@ namespace SolneDor.IVS.Archive
     /// </summary>
     protected virtual void onJoystickButton(long joystickId, JoystickButtonAction jba)
     {
-      if (jba.Category != JoystickButtonActionCategory.Player)
+      if (jba.Category != JoystickButtonActionCategory.Archive)
         return;
 
       if (!jba.ButtonDown)
@@ -1182,44 +1182,44 @@ namespace SolneDor.IVS.Archive
         return;
       }
 
-      if (jba.Type == JoystickButtonActionType.PlayerStop)
+      if (jba.Type == JoystickButtonActionType.ArchivePause)
       {
         Pause();
 
       }
-      else if (jba.Type == JoystickButtonActionType.PlayerPlayForward)
+      else if (jba.Type == JoystickButtonActionType.ArchivePlayForwards)
       {
         StartPlayForward();
       }
-      else if (jba.Type == JoystickButtonActionType.PlayerPlayBackward)
+      else if (jba.Type == JoystickButtonActionType.ArchivePlayBackwards)
       {
         StartPlayBackward();
       }
-      else if (jba.Type == JoystickButtonActionType.PlayerStepForward)
+      else if (jba.Type == JoystickButtonActionType.ArchiveSingleStepForwards)
       {
         StepForward();
       }
-      else if (jba.Type == JoystickButtonActionType.PlayerStepBackward)
+      else if (jba.Type == JoystickButtonActionType.ArchiveSingleStepBackwards)
       {
         StepBackward();
       }
-      else if (jba.Type == JoystickButtonActionType.PlayerAlarmForward)
+      else if (jba.Type == JoystickButtonActionType.ArchiveAlarmForwards)
       {
         AlarmForward();
       }
-      else if (jba.Type == JoystickButtonActionType.PlayerSpeedHome)
+      else if (jba.Type == JoystickButtonActionType.ArchiveSpeedSetRealtime)
       {
         Speed = 1.0F;
       }
-      else if (jba.Type == JoystickButtonActionType.PlayerSynchronize)
+      else if (jba.Type == JoystickButtonActionType.ArchiveSynchronizedToggle)
       {
         Synchronized = !Synchronized;
       }
-      else if (jba.Type == JoystickButtonActionType.PlayerJumpGaps)
+      else if (jba.Type == JoystickButtonActionType.ArchiveJumpGapsToggle)
       {
         JumpGaps = !JumpGaps;
       }
-      else if (jba.Type == JoystickButtonActionType.PlayerUpdateTimeRange)
+      else if (jba.Type == JoystickButtonActionType.ArchiveTimelineUpdate)
       {
         UpdateTimeranges();
       }
@@ -1310,7 +1310,7 @@ namespace SolneDor.IVS.Archive
       long defaultTime = TimeUtils.NowAsLong - 5000;
       float speed = Speed;
       long time = defaultTime;
-      GotoMode gotoMode = GotoMode.Direct;
+      GotoMode gotoMode = GotoMode.Nearest;
 
       if (acquireLock(_archiveProxiesLock, true, _archiveProxiesLockWriterTimeout))
       {
@@ -1376,7 +1376,7 @@ namespace SolneDor.IVS.Archive
               Thread.Sleep(150);
               if (archiveProxy.Time > 0)
               {
-                onTimeChangedFromUI(archiveProxy, GotoMode.Direct, archiveProxy.Time);
+                onTimeChangedFromUI(archiveProxy, GotoMode.Nearest, archiveProxy.Time);
               }
               else
               {
@@ -1408,7 +1408,7 @@ namespace SolneDor.IVS.Archive
               // goto logic, and the rest are only positioned with GotoMode.None.
               if (time == defaultTime)
               {
-                proxy.Goto(GotoMode.Direct, time);
+                proxy.Goto(GotoMode.Nearest, time);
               }
               else if (proxy.CumulatedRanges != null && proxy.CumulatedRanges.Count > 0)
               {
@@ -1429,7 +1429,7 @@ namespace SolneDor.IVS.Archive
             // at the default time.
             if (proxy.Time < 10000)
             {
-              proxy.Goto(GotoMode.Direct, defaultTime);
+              proxy.Goto(GotoMode.Nearest, defaultTime);
             }
           }
         }
@@ -1527,7 +1527,7 @@ namespace SolneDor.IVS.Archive
         }
         else
         {
-          gridObject.Goto(GotoMode.Direct, time);
+          gridObject.Goto(GotoMode.Nearest, time);
         }
       }
     }
@@ -1675,11 +1675,11 @@ namespace SolneDor.IVS.Archive
 
       if (gridObject == null)
       {
-        _storedGotoMode = GotoMode.Forward;
+        _storedGotoMode = GotoMode.Next;
         _storedMediaTime = TimeUtils.DateTimeToLong( time );
         return;
       }
-      gridObject.Goto(GotoMode.Forward, TimeUtils.DateTimeToLong(time));
+      gridObject.Goto(GotoMode.Next, TimeUtils.DateTimeToLong(time));
       _player.SetPause();
     }
 
@@ -1691,7 +1691,7 @@ namespace SolneDor.IVS.Archive
         gridObject = GetSyncMaster();
       }
       if (gridObject == null) return;
-      gridObject.Goto(GotoMode.Forward);
+      gridObject.Goto(GotoMode.Next);
       _player.SetPause();
     }
 
@@ -1704,7 +1704,7 @@ namespace SolneDor.IVS.Archive
       }
 
       if (gridObject == null) return;
-      gridObject.Goto(GotoMode.Backward);
+      gridObject.Goto(GotoMode.Previous);
       _player.SetPause();
     }
 
@@ -1932,7 +1932,7 @@ namespace SolneDor.IVS.Archive
                   }
                   else
                   {
-                    gridProxy.Goto(GotoMode.Direct, lastSelected.Time);
+                    gridProxy.Goto(GotoMode.Nearest, lastSelected.Time);
                   }
                 }
               }
@@ -2244,7 +2244,7 @@ namespace SolneDor.IVS.Archive
           {
             if (gridProxy.ID != gridObject.ID)
             {
-              gridProxy.Goto(GotoMode.Direct, gridObject.Time);
+              gridProxy.Goto(GotoMode.Nearest, gridObject.Time);
             }
           }
           fireArchiveTimeChanged();
@@ -2384,15 +2384,15 @@ namespace SolneDor.IVS.Archive
 
       if (mode == GotoMode.None) return;
 
-      if (mode == GotoMode.Direct)
+      if (mode == GotoMode.Nearest)
       {
         // Inside a recording the overlay is hidden. In a gap it is forced on, so an empty pane is
         // marked as such.
         if (state.IsRecording)
         {
-          if (gridObject.ShowOverlay != Overlay.Never)
+          if (gridObject.ShowOverlay != Overlay.None)
           {
-            gridObject.ShowOverlay = Overlay.Never;
+            gridObject.ShowOverlay = Overlay.None;
           }
 
           gridObject.Goto(mode, time);
@@ -2417,9 +2417,9 @@ namespace SolneDor.IVS.Archive
       }
       else
       {
-        if (gridObject.ShowOverlay != Overlay.Never)
+        if (gridObject.ShowOverlay != Overlay.None)
         {
-          gridObject.ShowOverlay = Overlay.Never;
+          gridObject.ShowOverlay = Overlay.None;
         }
 
         // A step that starts in a gap is redirected to the gap boundary in the step direction,
@@ -2430,15 +2430,15 @@ namespace SolneDor.IVS.Archive
         }
         else
         {
-          if (mode == GotoMode.Backward)
+          if (mode == GotoMode.Previous)
           {
             if (state.Start > 0)
-              gridObject.Goto(GotoMode.Backward, state.Start + 1);
+              gridObject.Goto(GotoMode.Previous, state.Start + 1);
           }
           else
           {
             if (state.Stop < TimeUtils.MaxAsLong)
-              gridObject.Goto(GotoMode.Forward, state.Stop - 1);
+              gridObject.Goto(GotoMode.Next, state.Stop - 1);
           }
         }
       }
@@ -2506,7 +2506,7 @@ namespace SolneDor.IVS.Archive
     /// </summary>
     public void ShowRecordingOverrideProtectionDialog(IArchiveGridObjectEx gridObject, long mmdbID)
     {
-      IEntity entity = CoreServiceHelper.GetIEntityMgrProxy(gridObject.InstallationID).GetLocalEntityCopy(TreeType.Device, gridObject.CameraID);
+      IEntity entity = CoreServiceHelper.GetIEntityMgrProxy(gridObject.InstallationID).GetLocalEntityCopy(TreeType.Admin, gridObject.CameraID);
       if (entity == null)
       {
         _log.Warn( "[ArchvieControllerEx.ShowRecordingOverrideProtectionDialog] entity null");
@@ -2587,7 +2587,7 @@ namespace SolneDor.IVS.Archive
     public void ImageExport(bool localExport, IArchiveGridObjectEx gridObject, IArchiveMediaInfoEx mediaInfo, long mmdbID)
     {
 
-      IEntity entity = CoreServiceHelper.GetIEntityMgrProxy(gridObject.InstallationID).GetLocalEntityCopy(TreeType.Device, gridObject.CameraID);
+      IEntity entity = CoreServiceHelper.GetIEntityMgrProxy(gridObject.InstallationID).GetLocalEntityCopy(TreeType.Admin, gridObject.CameraID);
       if (entity == null)
       {
         _log.Warn( "[ArchvieControllerEx.ImageExport] entity null");
@@ -2787,7 +2787,7 @@ namespace SolneDor.IVS.Archive
         else
         {
           // This error code ends the method without an error message.
-          if((int) err.Code == (int) ErrorCode.ArchiveSceduledExportOnAir)
+          if((int) err.Code == (int) ErrorCode.ClientArchiveScheduledExportRunning)
           {
             return;
           }
@@ -2799,7 +2799,7 @@ namespace SolneDor.IVS.Archive
     private void ShowAviDialog(IArchiveGridObjectEx gridObject, int width, int height,
       bool showTrackingData, bool showTrackingRules, bool showTrackingClassification, VsDewarping MyDewarpingOptions)
     {
-      IEntity entity = CoreServiceHelper.GetIEntityMgrProxy(gridObject.InstallationID).GetLocalEntityCopy(TreeType.Device, gridObject.CameraID);
+      IEntity entity = CoreServiceHelper.GetIEntityMgrProxy(gridObject.InstallationID).GetLocalEntityCopy(TreeType.Admin, gridObject.CameraID);
       if (entity == null)
       {
         _log.Warn( "[ArchvieControllerEx.ImageExport] entity null");
@@ -2842,7 +2842,7 @@ namespace SolneDor.IVS.Archive
       if (result == DialogResult.Cancel && avidlg._exportInProgress)
       {
         avidlg.Visible = true;
-        ((IArchivePanelEx)avidlg).FinishedAviExport(new Error(ErrorCode.AVIExportCanceled));
+        ((IArchivePanelEx)avidlg).FinishedAviExport(new Error(ErrorCode.ClientAviExportAborted));
         avidlg.Visible = false;
       }
 

@@ -417,7 +417,7 @@ namespace SolneDor.IVS.Archive
                 {
                     _log.Debug("[ArchivePanel.Register_Asynchronizer] Set Cam time to " + Time + " / " + TimeUtils.LongToDateTime(Time));
                 }
-                invokeGoto(cam, GotoMode.GotoNearestKeyFrame, Time);
+                invokeGoto(cam, GotoMode.Nearest, Time);
             }
             else if (this.synchronized)
             {
@@ -425,7 +425,7 @@ namespace SolneDor.IVS.Archive
                 {
                     if (showEveryFrame)
                     {
-                        invokeGoto(cam, GotoMode.GotoNearestKeyFrame, Time);
+                        invokeGoto(cam, GotoMode.Nearest, Time);
                     }
                     else
                     {
@@ -434,12 +434,12 @@ namespace SolneDor.IVS.Archive
                 }
                 else
                 {
-                    invokeGoto(cam, GotoMode.GotoNearestKeyFrame, Time);
+                    invokeGoto(cam, GotoMode.Nearest, Time);
                 }
             }
             else
             {
-                invokeGoto(cam, GotoMode.GotoNearestKeyFrame, Time);
+                invokeGoto(cam, GotoMode.Nearest, Time);
             }
 
             if (_log.IsDebugEnabled)
@@ -537,7 +537,7 @@ namespace SolneDor.IVS.Archive
                     timeControl.Time = _cam.Time;
                 }
                 timeControl1.UpdateContent();
-                SelectedCamera.Goto(GotoMode.GotoNearestKeyFrame, Time);
+                SelectedCamera.Goto(GotoMode.Nearest, Time);
             }
         }
 
@@ -590,7 +590,7 @@ namespace SolneDor.IVS.Archive
             Error err;
             _log.Info("[ArchivePanel.ShowImageExportdialog] " + camID + " " + mmdbID);
             
-            IEntity entity = CoreServiceProxies.CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.Camera, camID);
+            IEntity entity = CoreServiceProxies.CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.Admin, camID);
             if (entity == null)
             {
                 _log.Warn("[ArchivePanel.ShowImageExportdialog] entity null");
@@ -779,7 +779,7 @@ namespace SolneDor.IVS.Archive
         {
             _log.Info("[ArchivePanel.ShowAviDialog] " + camID + " ( " + width + "x" + height + " )");
 
-            IEntity entity = CoreServiceProxies.CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.Camera, camID); 
+            IEntity entity = CoreServiceProxies.CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.Admin, camID); 
             if (entity == null)
             {
                 _log.Warn("[ArchivePanel.ShowAviDialog] entity null");
@@ -872,7 +872,7 @@ namespace SolneDor.IVS.Archive
             }
             else
             {
-                IEntity entity = CoreServiceProxies.CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.MediaSource, camID);
+                IEntity entity = CoreServiceProxies.CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.Admin, camID);
                 if (entity != null)
                 {
                     ret = new MediaSourceProxy(entity);
@@ -1588,7 +1588,7 @@ namespace SolneDor.IVS.Archive
             if (_cam != null)
             {
                 _cam.Pause();
-                _cam.Goto(GotoMode.GotoNearestKeyFrame, l);
+                _cam.Goto(GotoMode.Nearest, l);
 
                 if (_logTime.IsDebugEnabled)
                 {
@@ -1603,7 +1603,7 @@ namespace SolneDor.IVS.Archive
                     if (cam != SelectedCamera)
                     {
                         cam.Pause();
-                        cam.Goto(GotoMode.GotoNearestKeyFrame, l);
+                        cam.Goto(GotoMode.Nearest, l);
                     }
                 }
             }
@@ -1692,7 +1692,7 @@ namespace SolneDor.IVS.Archive
                 {
                     if (cam != SelectedCamera)
                     {
-                        cam.Goto(GotoMode.GotoNearestKeyFrame, l);
+                        cam.Goto(GotoMode.Nearest, l);
                     }
                 }
             }
@@ -1703,7 +1703,7 @@ namespace SolneDor.IVS.Archive
                 {
                     if (cam != SelectedCamera)
                     {
-                        cam.Goto(GotoMode.GotoNearestKeyFrame, l);
+                        cam.Goto(GotoMode.Nearest, l);
                     }
                 }
             }
@@ -1817,7 +1817,7 @@ namespace SolneDor.IVS.Archive
                     {
                         if (cam != SelectedCamera && !showEveryFrame)
                         {
-                            cam.Goto(GotoMode.GotoNearestKeyFrame, Time);
+                            cam.Goto(GotoMode.Nearest, Time);
                         }
                     }
                 }
@@ -2071,7 +2071,7 @@ namespace SolneDor.IVS.Archive
                 // goes to 1000, and playing backward goes to 1100.
                 t = speed > 0 ? t1 : t2;
 
-                SelectedCamera.Goto(GotoMode.GotoNearestKeyFrame, t);
+                SelectedCamera.Goto(GotoMode.Nearest, t);
 
                 return;
             }
@@ -2157,7 +2157,7 @@ namespace SolneDor.IVS.Archive
         {
             if (_log.IsDebugEnabled)
             {
-                _log.Debug("[ArchivePanel.stepForwardClicked] " + GotoMode.GotoNextKeyFrame + " " + (Time + 1) + " " + TimeUtils.LongToDateTime((Time + 1)));
+                _log.Debug("[ArchivePanel.stepForwardClicked] " + GotoMode.Next + " " + (Time + 1) + " " + TimeUtils.LongToDateTime((Time + 1)));
             }
             
             if (SelectedCamera == null)
@@ -2216,7 +2216,7 @@ namespace SolneDor.IVS.Archive
                 {
                     _logTime.Debug("[ArchivePanel.stepForwardClicked] b, Goto Next " + (Time + 1) + " / " + TimeUtils.LongToDateTime(Time + 1));
                 }
-                SelectedCamera.Goto(GotoMode.GotoNextKeyFrame, Time + 1);
+                SelectedCamera.Goto(GotoMode.Next, Time + 1);
             }
             else if (t2 < long.MaxValue)
             {
@@ -2225,7 +2225,7 @@ namespace SolneDor.IVS.Archive
                     _logTime.Debug("[ArchivePanel.stepForwardClicked] (! b) && t2 < max, Goto Nearest " + t2 + " / " + TimeUtils.LongToDateTime(t2));
                 }
                 // t2 is the start of the next recording after the gap.
-                SelectedCamera.Goto(GotoMode.GotoNextKeyFrame, t2);
+                SelectedCamera.Goto(GotoMode.Next, t2);
             }
             else
             {
@@ -2242,7 +2242,7 @@ namespace SolneDor.IVS.Archive
         {
             if (_log.IsDebugEnabled)
             {
-                _log.Debug("[ArchivePanel.stepBackwardClicked] " + GotoMode.GotoPreviousKeyFrame + " " + (Time - 1) + " " + TimeUtils.LongToDateTime((Time - 1)));
+                _log.Debug("[ArchivePanel.stepBackwardClicked] " + GotoMode.Previous + " " + (Time - 1) + " " + TimeUtils.LongToDateTime((Time - 1)));
             }
 
             if (SelectedCamera == null)
@@ -2299,7 +2299,7 @@ namespace SolneDor.IVS.Archive
                 {
                     _logTime.Debug("[ArchivePanel.stepBackwardClicked] b, Goto Previous " + (Time - 1) + " / " + TimeUtils.LongToDateTime(Time - 1));
                 }
-                SelectedCamera.Goto(GotoMode.GotoPreviousKeyFrame, Time - 1);
+                SelectedCamera.Goto(GotoMode.Previous, Time - 1);
             }
             else if (t1 > 0)
             {
@@ -2309,7 +2309,7 @@ namespace SolneDor.IVS.Archive
                 }
                 // t1 > 0 means an earlier recording exists. A gap before the first recording
                 // starts at 0.
-                SelectedCamera.Goto(GotoMode.GotoNearestKeyFrame, t1);
+                SelectedCamera.Goto(GotoMode.Nearest, t1);
             }
             else
             {

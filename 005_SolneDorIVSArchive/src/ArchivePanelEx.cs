@@ -362,7 +362,7 @@ namespace SolneDor.IVS.Archive
 			// set directly.
 			Globals.IArchiveProxyEx archive = ((ArchiveControllerEx)_controller).GetSyncMaster();
 			if (archive != null)
-				archive.Goto(Globals.GotoMode.Binary, time);
+				archive.Goto(Globals.GotoMode.Nearest, time);
 			else
 				_controller.CurrentArchiveTime = time;
 

@@ -250,9 +250,9 @@ namespace SolneDor.IVS.Archive
             {
                 // Overlay is only assigned when it differs, so jumping within recorded footage
                 // does not reassign ShowOverlay on every call.
-                if (_gridObject.ShowOverlay != Overlay.Off)
+                if (_gridObject.ShowOverlay != Overlay.None)
                 {
-                    _gridObject.ShowOverlay = Overlay.Off;
+                    _gridObject.ShowOverlay = Overlay.None;
                 }
 
                 // Within a recording the caller's mode is passed through unchanged.
@@ -261,7 +261,7 @@ namespace SolneDor.IVS.Archive
             else
             {
                 // This call stops playing in case of GotoMode.Play!
-                _gridObject.Goto(GotoMode.Frame, time);
+                _gridObject.Goto(GotoMode.Nearest, time);
                 // Where nothing was recorded, the frame is shown with the hybrid overlay so the
                 // tile is marked as having no footage at that time.
                 if (_gridObject.ShowOverlay != Overlay.Hybrid)

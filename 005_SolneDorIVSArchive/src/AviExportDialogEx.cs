@@ -636,7 +636,7 @@ namespace SolneDor.IVS.Archive
                 mediaSourceControlsPanel1.UpdateMediaSources(list);
 
                 // Jumps to the initial time when one was set (> 0), else to now.
-                _archiveProxy.Goto(GotoMode.InitTime, _initialTime > 0 ? _initialTime : TimeUtils.NowAsLong);
+                _archiveProxy.Goto(GotoMode.Nearest, _initialTime > 0 ? _initialTime : TimeUtils.NowAsLong);
             }
 
             IEntity entity;
@@ -919,11 +919,11 @@ namespace SolneDor.IVS.Archive
             // text to the generic description.
             switch (error.Code)
             {
-                case ErrorCode.Aborted:
+                case ErrorCode.ClientAviExportAborted:
                     msg = Constants.GetString("AviExport.ErrorAbortedMsg");
                     desc = Constants.GetString("AviExport.ErrorAbortedDesc");
                     break;
-                case ErrorCode.FileAccess:
+                case ErrorCode.ClientAviExportFileAccess:
                     desc = string.Format(Constants.GetString("AviExport.ErrorFileAccessDesc"), tbFilename.Text);
                     break;
                 case ErrorCode.OK:

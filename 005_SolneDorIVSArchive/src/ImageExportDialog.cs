@@ -600,7 +600,7 @@ namespace SolneDor.IVS.Archive
         /// </summary>
         public void SetTimeFromTimeCtrl(long time)
         {
-            _cam?.Goto(GotoMode.SEEK, time);
+            _cam?.Goto(GotoMode.Nearest, time);
         }
 
         /// <summary>
@@ -656,7 +656,7 @@ namespace SolneDor.IVS.Archive
             {
                 _cam = cam;
                 timeControl1.UpdateContent();
-                _cam.Goto(GotoMode.SEEK, Time);
+                _cam.Goto(GotoMode.Nearest, Time);
             }
             return Error.OK;
         }

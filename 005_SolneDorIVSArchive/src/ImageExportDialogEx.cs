@@ -595,7 +595,7 @@ namespace SolneDor.IVS.Archive
                 // An initial time of zero or less, including the default of -1, means starting at
                 // the current time.
                 long time = _initialTime > 0 ? _initialTime : TimeUtils.NowAsLong;
-                _archiveProxy.Goto(GotoMode.Unsynced, time);
+                _archiveProxy.Goto(GotoMode.Nearest, time);
             }
         }
         #endregion

@@ -253,7 +253,7 @@ namespace SolneDor.IVS.Archive
                 mediaSourceControlsPanel1.UpdateMediaSources(mediaSources);
                 // Without a positive initial time, playback opens at the current time. InitialTime
                 // must be set before MediaInfo, because that setter triggers this jump.
-                _archiveProxy.Goto(GotoMode.UTCAbsolut, _initialTime > 0 ? _initialTime : TimeUtils.NowAsLong);
+                _archiveProxy.Goto(GotoMode.Nearest, _initialTime > 0 ? _initialTime : TimeUtils.NowAsLong);
             }
         }
 

@@ -194,13 +194,13 @@ namespace SolneDor.IVS.Archive
 			// Configure Audio support.
 			switch (_archiveObject.AudioMode)
 			{
-				case AudioMode.Only:
+				case AudioMode.Pure:
 					// Image indexes follow the key order in InitializeComponent: 0 camera, 1
 					// camera and audio, 2 audio.
 					pictureBox1.BackgroundImage = imageList1.Images[2];
 					_audioController.Init(_archiveObject.EntityID);
 					break;
-				case AudioMode.Both:
+				case AudioMode.Mixed:
 					pictureBox1.BackgroundImage = imageList1.Images[1];
 					_audioController.Init(_archiveObject.EntityID);
 					break;
@@ -211,7 +211,7 @@ namespace SolneDor.IVS.Archive
 
 			recordingsPanel1.AudioMode = _archiveObject.AudioMode;
 			// Get media source name.
-			IEntity lMediaSourceEntity = CoreServiceHelper.GetIEntityMgrProxy(_archiveObject.InstallationID).GetLocalEntity(TreeType.Default, _archiveObject.EntityID);
+			IEntity lMediaSourceEntity = CoreServiceHelper.GetIEntityMgrProxy(_archiveObject.InstallationID).GetLocalEntity(TreeType.Admin, _archiveObject.EntityID);
 			if (lMediaSourceEntity != null)
 			{
 				lMediaSourceName.Text = lMediaSourceEntity.Name;
@@ -600,7 +600,7 @@ namespace SolneDor.IVS.Archive
 
 		private void onJoystickButton(long joystickId, JoystickButtonAction jba)
 		{
-			if (jba.Type != JoystickButtonActionType.ArchiveZoomIn && jba.Type != JoystickButtonActionType.ArchiveZoomOut)
+			if (jba.Type != JoystickButtonActionType.ArchiveTimelineZoomIn && jba.Type != JoystickButtonActionType.ArchiveTimelineZoomOut)
 				return;
 			if (!jba.ButtonDown)
 				return;
@@ -611,11 +611,11 @@ namespace SolneDor.IVS.Archive
 				return;
 			}
 
-			if (jba.Type == JoystickButtonActionType.ArchiveZoomIn)
+			if (jba.Type == JoystickButtonActionType.ArchiveTimelineZoomIn)
 			{
 				ZoomIn();
 			}
-			else if (jba.Type == JoystickButtonActionType.ArchiveZoomOut)
+			else if (jba.Type == JoystickButtonActionType.ArchiveTimelineZoomOut)
 			{
 				ZoomOut();
 			}
@@ -671,7 +671,7 @@ namespace SolneDor.IVS.Archive
 				// Send actions once every 50 ms
 				if (lastMouseMove - _lastMouseMove > 50)
 				{
-					_archiveObject.Goto(GotoMode.AtTime, CurrentTime);
+					_archiveObject.Goto(GotoMode.Nearest, CurrentTime);
 				}
 
 				_lastMouseMove = lastMouseMove;
@@ -714,7 +714,7 @@ namespace SolneDor.IVS.Archive
 			_ctrlPanel.TimeChanged(this);
 
 			_archiveObject.Pause();
-			_archiveObject.Goto(GotoMode.AtTime, CurrentTime);
+			_archiveObject.Goto(GotoMode.Nearest, CurrentTime);
 			_oldMousePosition = Point.Empty;
 		}
 
@@ -884,7 +884,7 @@ namespace SolneDor.IVS.Archive
 					// The marker is updated locally first, then the archive object is told to
 					// seek.
 					CurrentTime = TimeUtils.DateTimeToLong(dialog.Time);
-					_archiveObject.Goto(GotoMode.AtTime, dialog.Time);
+					_archiveObject.Goto(GotoMode.Nearest, dialog.Time);
 				}
 			}
 		}

@@ -559,7 +559,7 @@ namespace SolneDor.IVS.Archive
 				// The scroll is stamped before Goto so that the time change it triggers skips the
 				// scrollbar update.
 				_lastScroll = TimeUtils.NowAsLong;
-				((IArchiveGridObjectEx)_selectedCtrl.IArchiveProxyEx).Goto(GotoMode.exact, value);
+				((IArchiveGridObjectEx)_selectedCtrl.IArchiveProxyEx).Goto(GotoMode.Nearest, value);
 				_selectedCtrl.CurrentTime = value;
 			}
 

@@ -67,7 +67,7 @@ namespace SolneDor.IVS.Archive
             InitializeComponent();
             _backColor = Color.DarkGray;
             _backColorSelected = Color.White;
-            this.AudioMode = Globals.AudioMode.none;
+            this.AudioMode = Globals.AudioMode.None;
             _tooltip = new System.Windows.Forms.ToolTip();
         }
 

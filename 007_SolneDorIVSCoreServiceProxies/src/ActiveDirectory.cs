@@ -114,7 +114,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       catch (Exception e)
       {
         _log.Warn(msg, e);
-        return new Error(ErrorCode.ADGeneralError);
+        return new Error(ErrorCode.AutPActiveDirectory);
       }
 
       return Error.OK;
@@ -204,7 +204,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       catch (Exception e)
       {
         _log.Warn(msg, e);
-        return new Error(ErrorCode.ADGeneralError);
+        return new Error(ErrorCode.AutPActiveDirectory);
       }
       _log.Info(msg + " returning " + samAccountNames.Count + " names");
       return Error.OK;
@@ -233,12 +233,12 @@ namespace SolneDor.IVS.CoreServiceProxies
         if (results.Count == 0)
         {
           _log.Warn(msg);
-          return new Error(ErrorCode.ADUserNotFound);
+          return new Error(ErrorCode.AutPADNoEntry);
         }
         if (results.Count > 1)
         {
           _log.Warn(msg);
-          return new Error(ErrorCode.ADTooManyUsersFound);
+          return new Error(ErrorCode.AutPADManyEntries);
         }
         _log.Debug(msg + " " + results[0]);
         user = results[0].GetDirectoryEntry();
@@ -247,7 +247,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       catch (Exception e)
       {
         _log.Warn(msg, e);
-        return new Error(ErrorCode.ADGeneralError);
+        return new Error(ErrorCode.AutPActiveDirectory);
       }
       return Error.OK;
     }
@@ -305,7 +305,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       catch (Exception e)
       {
         _log.Warn(msg, e);
-        return new Error(ErrorCode.ADGeneralError);
+        return new Error(ErrorCode.AutPActiveDirectory);
       }
       return Error.OK;
     }
@@ -324,7 +324,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       catch(Exception e)
       {
         _log.Warn(msg, e);
-        return new Error(ErrorCode.ADGeneralError);
+        return new Error(ErrorCode.AutPActiveDirectory);
       }
       return Error.OK;
     }

@@ -59,7 +59,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 _log.Info(myName + " Timeout = " + timeout);
 
             _timeout = timeout;
-            _state = ProxyState.initializing;
+            _state = ProxyState.Initializing;
 
             // The old definitions are cleared first so that definitions deleted on the server do
             // not survive a re-init.
@@ -73,13 +73,13 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (err != Error.OK)
             {
                 _log.Error(myName + " Error getAlarms [ " + err + " ] ");
-                _state = ProxyState.uninitialized;
+                _state = ProxyState.Uninitialized;
                 return err;
             }
             if (_log.IsInfoEnabled)
                 _log.Info(myName + " GetAlarms OK");
 
-            _state = ProxyState.alive;
+            _state = ProxyState.Ready;
             return Error.OK;
         }
 
@@ -159,7 +159,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             {
                 err =
                     CoreServiceHelper.GetIEntityMgrProxy(installationID).GetEntitiesByType(
-                        EntityType.alarm, this.Timeout, out list);
+                        EntityType.Alarm, this.Timeout, out list);
             }
             catch(Exception ex)
             {
@@ -198,7 +198,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (!(entity is Alarm))
             {
                 _log.Warn(myName + " Entity not an alarm : " + entity);
-                return new Error(ErrorCode.RT_IVS_AlarmMgr_NotSuchScenario);
+                return new Error(ErrorCode.AlarmNoAlarmMatchingProfile);
             }
 
             lock (this)
@@ -223,38 +223,38 @@ namespace SolneDor.IVS.CoreServiceProxies
             IVSEventArgs e;
             switch (type)
             {
-                case EventType.alarm_conclusion_confirmed:
+                case EventType.AlarmConfirmed:
                     e = new AlarmConfirmedArgs(alarm.EventID, alarm.AlarmID, _userID, DateTime .Now);
                     break;
-                case EventType.alarm_conclusion_rejected:
+                case EventType.AlarmRejected:
                     e = new AlarmRejectedArgs(alarm.EventID, alarm.AlarmID, _userID, DateTime.Now);
                     break;
-                case EventType.alarm_conclusion_deferred:
+                case EventType.AlarmDeferred:
                     e = new AlarmDeferredArgs(alarm.EventID, alarm.AlarmID, _userID, DateTime.Now);
                     break;
 
-                case EventType.alarm_locally_confirmed:
+                case EventType.AlarmLocalConfirmed:
                     e = new AlarmLocalConfirmedArgs(alarm.EventID, alarm.AlarmID, _userID, DateTime.Now);
                     break;
-                case EventType.alarm_locally_rejected:
+                case EventType.AlarmLocalRejected:
                     e = new AlarmLocalRejectedArgs(alarm.EventID, alarm.AlarmID, _userID, DateTime.Now);
                     break;
-                case EventType.alarm_locally_deferred:
+                case EventType.AlarmLocalDeferred:
                     e = new AlarmLocalDeferredArgs(alarm.EventID, alarm.AlarmID, _userID, DateTime.Now);
                     break;
 
-                case EventType.alarm_triggered:
+                case EventType.AlarmTriggered:
                     e = new AlarmTriggeredArgs(alarm.EventID, alarm.AlarmID, _userID, DateTime.Now);
                     break;
 
-                case EventType.alarm_deactivated:
+                case EventType.AlarmEnded:
                     e = new AlarmEndedArgs(alarm.EventID, alarm.AlarmID, _userID, DateTime.Now);
                     break;
 
-                case EventType.alarm_active:
+                case EventType.AlarmActivated:
                     e = new AlarmActivatedArgs(alarm.EventID, alarm.AlarmID, _userID, DateTime.Now); 
                     break;
-                case EventType.alarm_nonactive:
+                case EventType.AlarmDeactivated:
                     e = new AlarmDeactivatedArgs(alarm.EventID, alarm.AlarmID, _userID, DateTime.Now);
                     break;
 
@@ -390,7 +390,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             // A connection is opened per request. send disposes it after the reply.
             srpc = RPC.SrpcConnection.GetClientSrpcConnection(installationID, serviceID, hostIP, port, timeout, false);
             if (srpc == null)
-                return new Error(ErrorCode.RT_IVS_Proxy_ConnectionToCoreServiceFailed);
+                return new Error(ErrorCode.ProxyInitializationFailed);
 
             return Error.OK;
         }
@@ -492,7 +492,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 CoreServiceHelper.Trace("LoadAndStartAlarm has received " + e);
 
             // try to get AlarmTriggeredArgs
-            IVSEventArgs eAlarmTriggered = events.Find(e => (long)e.Type == (long)EventType.alarm_triggered);
+            IVSEventArgs eAlarmTriggered = events.Find(e => (long)e.Type == (long)EventType.AlarmTriggered);
             // Without a triggered event among the results there is nothing to start, so Unknown is
             // returned.
             if (eAlarmTriggered == null)
@@ -540,8 +540,8 @@ namespace SolneDor.IVS.CoreServiceProxies
         {
 			string myName = "[" + getName() + ".GetTriggeredAlarms]";
             list = null;
-            if (!Utilities.CheckState(_state, ProxyState.alive, myName))
-                return new Error(ErrorCode.RT_IVS_AlarmMgr_NotInitialized);
+            if (!Utilities.CheckState(_state, ProxyState.Ready, myName))
+                return new Error(ErrorCode.ProxyInitializationFailed);
 
             SrpcResult result = send(installationID, "DeliverTriggeredScenario", timeout, profileID);
             // An error code of 0 means success.
@@ -552,10 +552,10 @@ namespace SolneDor.IVS.CoreServiceProxies
             }
 
             GObject gObj = result.gObj;
-            if (gObj.Type != GObject.TYPE.ARRAY)
+            if (gObj.Type != GObject.TYPE.LIST)
             {
                 _log.Error(myName + " Invalid GObject : " + gObj.ToStringExtended());
-                return new Error (ErrorCode.RT_IVS_Proxy_SerializationError);
+                return new Error (ErrorCode.ProxyInternal);
             }
 
             list = new List<ITriggeredAlarm>();
@@ -565,9 +565,9 @@ namespace SolneDor.IVS.CoreServiceProxies
                 {
                     // Each child must be an array of exactly three SINT64 values: alarm ID, event
                     // ID and time. Other shapes are skipped, not treated as errors.
-                    if (o.Type != GObject.TYPE.ARRAY || o.ChildCount != 3
-                        || o.GetChildAt(0).Type != GObject.TYPE.SINT64 || o.GetChildAt(1).Type != GObject.TYPE.SINT64
-                        || o.GetChildAt(2).Type != GObject.TYPE.SINT64)
+                    if (o.Type != GObject.TYPE.LIST || o.ChildCount != 3
+                        || o.GetChildAt(0).Type != GObject.TYPE.INT8 || o.GetChildAt(1).Type != GObject.TYPE.INT8
+                        || o.GetChildAt(2).Type != GObject.TYPE.INT8)
                     {
                         _log.Warn(myName + " Invalid GObject : " + o.ToStringExtended());
                         continue;
@@ -602,8 +602,8 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (_log.IsDebugEnabled)
                 _log.Debug(myName + " " + alarmID);
 
-            if (!Utilities.CheckState(_state, ProxyState.alive, myName))
-                return new Error(ErrorCode.RT_IVS_AlarmMgr_NotInitialized);
+            if (!Utilities.CheckState(_state, ProxyState.Ready, myName))
+                return new Error(ErrorCode.ProxyInitializationFailed);
 
             SrpcResult result = send(installationID, "TestScenario", timeout, alarmID);
             if (result.err.Code != (ErrorCode)0)
@@ -678,24 +678,24 @@ namespace SolneDor.IVS.CoreServiceProxies
                 _log.Debug(myName + " " + args);
 
             // if an alarm has been changed update it
-            if (args.Type == EventType.entity_changed)
+            if (args.Type == EventType.EntityChanged)
             {
                 EntityChangedArgs myArgs = (args as EntityChangedArgs);
-                if (myArgs.EntityType == EntityType.alarm)
+                if (myArgs.EntityType == EntityType.Alarm)
                     loadAlarm(args.InstallationID, args.SourceID);
             }
             // if an alarm has been deleted remove it
-            else if (args.Type == EventType.entity_removed)
+            else if (args.Type == EventType.EntityDeleted)
             {
                 if (_idToAlarmScenario.ContainsKey(args.InstallationID, args.SourceID))
                     lock (this)
                         _idToAlarmScenario.Remove(args.InstallationID, args.SourceID);
             }
             // if an alarm has been added maybe we don't know it yet ...
-            else if (args.Type == EventType.entity_added)
+            else if (args.Type == EventType.EntityAdded)
             {
-                IEntity entity = CoreServiceHelper.GetIEntityMgrProxy(args.InstallationID).GetLocalEntity(TreeType.alarm, args.SourceID);
-                if (entity != null && entity.Type == EntityType.alarm)
+                IEntity entity = CoreServiceHelper.GetIEntityMgrProxy(args.InstallationID).GetLocalEntity(TreeType.Admin, args.SourceID);
+                if (entity != null && entity.Type == EntityType.Alarm)
                     loadAlarm(args.InstallationID, args.SourceID);
             }
 
@@ -707,7 +707,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (!_handleAlarms)
                 return;
 
-            if ((long)args.Type == (long)EventType.alarm_triggered)
+            if ((long)args.Type == (long)EventType.AlarmTriggered)
             {
                 #region alarm triggered
 
@@ -740,10 +740,10 @@ namespace SolneDor.IVS.CoreServiceProxies
                             if (_activeAlarm.Alarm.IsLowPriorityAlarm && Configuration.Conf.EndLowPriorityAlarmsWhenNewAlarmIsStarted)
                             {
                                 // end low priority alarms when a higher priority alarm occurs
-                                args = createEvent(EventType.alarm_nonactive, _activeAlarm);
+                                args = createEvent(EventType.AlarmDeactivated, _activeAlarm);
                                 fireAlarmEvent(args);
                                 ((TriggeredAlarm)_activeAlarm).Status = AlarmStatus.Processed;
-                                args = createEvent(EventType.alarm_locally_confirmed, _activeAlarm);
+                                args = createEvent(EventType.AlarmLocalConfirmed, _activeAlarm);
                                 fireAlarmEvent(args);
                                 if (_activeAlarm.Processed && _activeAlarm.AlarmEnded)
                                     lock (this)
@@ -776,7 +776,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 }
                 #endregion
             }
-            else if ((long)args.Type == (long)EventType.alarm_ended)
+            else if ((long)args.Type == (long)EventType.AlarmEnded)
             {
                 TriggeredAlarm myAlarm = getTriggeredAlarm(args.InstallationID, args.ID);
                 if (myAlarm != null)
@@ -787,8 +787,8 @@ namespace SolneDor.IVS.CoreServiceProxies
                     return;
                 }
             }
-            else if (args.Type == EventType.input_event || args.Type == EventType.user_event ||
-                     args.Type == EventType.activity_detected)
+            else if (args.Type == EventType.Trigger || args.Type == EventType.ClientButtonPressed ||
+                     args.Type == EventType.ActivityDetected)
             {
                 if (_log.IsDebugEnabled)
                     _log.Debug(myName + " some kind of trigger : " + args);
@@ -807,7 +807,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                         {
                             started = true;
                             tAlarm.AlarmEnded = true;
-                            fireAlarmEvent(createEvent(EventType.alarm_deactivated, tAlarm));
+                            fireAlarmEvent(createEvent(EventType.AlarmEnded, tAlarm));
 
                             if (tAlarm.Alarm.IsLowPriorityAlarm && tAlarm.Alarm.EndWithServer)
                             {
@@ -836,8 +836,8 @@ namespace SolneDor.IVS.CoreServiceProxies
                     startTimer();
                 }
             }
-            else if ((long)args.Type == (long)EventType.alarm_conclusion_confirmed 
-                || (long)args.Type == (long)EventType.alarm_locally_confirmed)
+            else if ((long)args.Type == (long)EventType.AlarmConfirmed 
+                || (long)args.Type == (long)EventType.AlarmLocalConfirmed)
             {
                 bool setNewActiveAlarm = false;
                 TriggeredAlarm myAlarm = getTriggeredAlarm(args.InstallationID, args.ID);
@@ -853,13 +853,13 @@ namespace SolneDor.IVS.CoreServiceProxies
                 // see the order deactivate, then confirm.
                 if (myAlarm == _activeAlarm)
                 {
-                    args		= createEvent(EventType.alarm_nonactive, myAlarm);
+                    args		= createEvent(EventType.AlarmDeactivated, myAlarm);
                     fireAlarmEvent(args);
                     _activeAlarm	= null;
                     setNewActiveAlarm = true;
                 }
                 myAlarm.Status	= AlarmStatus.Processed;
-                args			= createEvent(EventType.alarm_locally_confirmed, myAlarm);
+                args			= createEvent(EventType.AlarmLocalConfirmed, myAlarm);
                 fireAlarmEvent(args);
                 if (myAlarm.Processed && myAlarm.AlarmEnded)
                     lock (this)
@@ -902,10 +902,10 @@ namespace SolneDor.IVS.CoreServiceProxies
                     bool suppress;
                     switch (group.Operation)
                     {
-                        case BoolOp.AND:
+                        case BoolOp.And:
                             suppress = checkAND(group.Condition1, group.Condition2);
                             break;
-                        case BoolOp.OR:
+                        case BoolOp.Or:
                             suppress = checkOR(group.Condition1, group.Condition2);
                             break;
                         // Any operation other than AND or OR tests only Condition1.
@@ -973,12 +973,12 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (myAlarm == null)
             {
                 _log.Warn(myName + " myAlarm == null");
-                return new Error(ErrorCode.RT_IVS_AlarmMgr_NotSuchTriggeredAlarm);
+                return new Error(ErrorCode.AlarmNoAlarmsToBeConfirmed);
             }
 
             myAlarm.Status = AlarmStatus.Active;
             _activeAlarm = myAlarm;
-            IVSEventArgs e = createEvent(EventType.alarm_active, myAlarm);
+            IVSEventArgs e = createEvent(EventType.AlarmActivated, myAlarm);
             fireAlarmEvent(e);
 
             return Error.OK;
@@ -1055,13 +1055,13 @@ namespace SolneDor.IVS.CoreServiceProxies
 
                 if (pendingAlarm == _activeAlarm)
                 {
-                    e = createEvent(EventType.alarm_nonactive, pendingAlarm);
+                    e = createEvent(EventType.AlarmDeactivated, pendingAlarm);
                     fireAlarmEvent(e);
                     _activeAlarm = null;
                 }
                 // Low-priority alarms are confirmed locally only. Other alarms get a conclusion
                 // confirmation sent to the server.
-                e = createEvent(pendingAlarm.Alarm.IsLowPriorityAlarm ? EventType.alarm_locally_confirmed : EventType.alarm_conclusion_confirmed, pendingAlarm);
+                e = createEvent(pendingAlarm.Alarm.IsLowPriorityAlarm ? EventType.AlarmLocalConfirmed : EventType.AlarmConfirmed, pendingAlarm);
                 CoreServiceHelper.Announce(e);
             }
 
@@ -1090,13 +1090,13 @@ namespace SolneDor.IVS.CoreServiceProxies
             {
                 // no local alarm
                 _log.Warn(myName + " myAlarm == null");
-                return new Error (ErrorCode.RT_IVS_AlarmMgr_NotSuchTriggeredAlarm);
+                return new Error (ErrorCode.AlarmNoAlarmsToBeConfirmed);
             }
 
             if (myAlarm == _activeAlarm)
             {
                 // stop the active alarm
-                args = createEvent(EventType.alarm_nonactive, myAlarm);
+                args = createEvent(EventType.AlarmDeactivated, myAlarm);
                 fireAlarmEvent(args);
                 _activeAlarm	= null;
             }
@@ -1106,12 +1106,12 @@ namespace SolneDor.IVS.CoreServiceProxies
             // the comment and directory user. The announcement is asynchronous.
             if (!myAlarm.Alarm.IsLowPriorityAlarm)
             {
-                AlarmDeferredArgs e = createEvent(EventType.alarm_conclusion_deferred, myAlarm) as AlarmDeferredArgs;
+                AlarmDeferredArgs e = createEvent(EventType.AlarmDeferred, myAlarm) as AlarmDeferredArgs;
                 e.UserComment = comment;
                 e.ActiveDirectoryUser = CoreServiceHelper.GetIAuthMgrProxy(e.InstallationID).ActiveDirectoryUsername;
                 CoreServiceHelper.BeginAnnounce(e);
             }
-            args			= createEvent(EventType.alarm_locally_deferred,	myAlarm);
+            args			= createEvent(EventType.AlarmLocalDeferred,	myAlarm);
             fireAlarmEvent(args);
 
             return Error.OK;
@@ -1128,13 +1128,13 @@ namespace SolneDor.IVS.CoreServiceProxies
             {
                 // no local alarm
                 _log.Warn(myName + " myAlarm == null");
-                return new Error(ErrorCode.RT_IVS_AlarmMgr_NotSuchTriggeredAlarm);
+                return new Error(ErrorCode.AlarmNoAlarmsToBeConfirmed);
             }
 
             if (myAlarm == _activeAlarm)
             {
                 // stop the active alarm
-                args = createEvent(EventType.alarm_nonactive, myAlarm);
+                args = createEvent(EventType.AlarmDeactivated, myAlarm);
                 fireAlarmEvent(args);
                 _activeAlarm	= null;
                 // A successor is picked only while handling is on and in live mode.
@@ -1145,7 +1145,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             // As with deferral, low-priority rejections stay local.
             if (!myAlarm.Alarm.IsLowPriorityAlarm)
             {
-                AlarmRejectedArgs e = createEvent(EventType.alarm_conclusion_rejected, myAlarm) as AlarmRejectedArgs;
+                AlarmRejectedArgs e = createEvent(EventType.AlarmRejected, myAlarm) as AlarmRejectedArgs;
                 e.UserComment = comment;
                 e.ActiveDirectoryUser = CoreServiceHelper.GetIAuthMgrProxy(e.InstallationID).ActiveDirectoryUsername;
                 CoreServiceHelper.BeginAnnounce(e);
@@ -1155,7 +1155,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (myAlarm.Processed && myAlarm.AlarmEnded)
                 lock (this)
                     _idToTriggeredAlarm.Remove(myAlarm.InstallationID, myAlarm.EventID);
-            args			= createEvent(EventType.alarm_locally_rejected,	myAlarm);
+            args			= createEvent(EventType.AlarmLocalRejected,	myAlarm);
             fireAlarmEvent(args);
 
             // wenn irgendein alarm bestätigt wurde müsste ein neuer gestart werden können
@@ -1199,7 +1199,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                             _log.Debug(myName + " Alarm ended : " + tAlarm);
 
                         tAlarm.AlarmEnded = true;
-                        var args = createEvent(EventType.alarm_deactivated, tAlarm);
+                        var args = createEvent(EventType.AlarmEnded, tAlarm);
                         fireAlarmEvent(args);
 
                         // Only low-priority alarms that end with the server, and that are not

@@ -372,7 +372,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			// Ping accepts only INITIALIZING or RUNNING, so this state must be set before Ping is
 			// called below.
-			_state = ProxyState.INITIALIZING;
+			_state = ProxyState.Initializing;
 
 			// Check connection
 			Error error;
@@ -380,7 +380,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// half-built cache is never marked RUNNING.
 			if((error = SetupConnection()) != Error.OK) {
 				_log.Error(location + " Error Connecting to Auth [ " + error + " ] ");
-				_state = ProxyState.NONE;
+				_state = ProxyState.Uninitialized;
 				return error;
 			}
 
@@ -397,7 +397,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			error = Ping();
 			if(error != Error.OK) {
 				_log.Error(location + " Error Ping [ " + error + " ] ");
-				_state = ProxyState.NONE;
+				_state = ProxyState.Uninitialized;
 				return error;
 			}
 			if(_log.IsDebugEnabled) {
@@ -410,7 +410,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// Init tree
 			if((error = initTree()) != Error.OK) {
 				_log.Error("Error initTree [ " + error + " ] ");
-				_state = ProxyState.NONE;
+				_state = ProxyState.Uninitialized;
 				return error;
 			}
 
@@ -421,7 +421,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// Init AD support
 			if((error = initActiveDirectoryEnabled()) != Error.OK) {
 				_log.Error(location + " Error initActiveDirectoryEnabled [ " + error + " ] ");
-				_state = ProxyState.NONE;
+				_state = ProxyState.Uninitialized;
 				return error;
 			}
 
@@ -432,7 +432,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// Mode
 			if((error = initMode()) != Error.OK) {
 				_log.Error(location + " Error initMode [ " + error + " ] ");
-				_state = ProxyState.NONE;
+				_state = ProxyState.Uninitialized;
 				return error;
 			}
 
@@ -443,7 +443,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// Time range stuff
 			if((error = initCalendar()) != Error.OK) {
 				_log.Error(location + " Error initCalendar [ " + error + " ] ");
-				_state = ProxyState.NONE;
+				_state = ProxyState.Uninitialized;
 				return error;
 			}
 
@@ -453,7 +453,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			if((error = initTimeRanges()) != Error.OK) {
 				_log.Error(location + " Error initTimeRanges [ " + error + " ] ");
-				_state = ProxyState.NONE;
+				_state = ProxyState.Uninitialized;
 				return error;
 			}
 
@@ -464,7 +464,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// Init user data
 			if((error = initUsers()) != Error.OK) {
 				_log.Error(location + " Error initUsers [ " + error + " ] ");
-				_state = ProxyState.NONE;
+				_state = ProxyState.Uninitialized;
 				return error;
 			}
 
@@ -475,7 +475,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// Init group data
 			if((error = initGroups()) != Error.OK) {
 				_log.Error(location + " Error initGroups [ " + error + " ] ");
-				_state = ProxyState.NONE;
+				_state = ProxyState.Uninitialized;
 				return error;
 			}
 
@@ -486,7 +486,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// The connection opened for init is closed again; later requests connect per call in
 			// send unless a persistent connection has been opened.
 			DisposeConnection();
-			_state = ProxyState.RUNNING;
+			_state = ProxyState.Ready;
 			_log.Info(location + " AuthMgr Proxy Initialized");
 			return Error.OK;
 		}
@@ -504,10 +504,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			IEntityMgrProxy proxy = CoreServiceHelper.GetIEntityMgrProxy(InstallationID);
 			// The entity manager proxy must already be RUNNING; it supplies the service location,
 			// the user tree, the calendar and the entity IDs.
-			if(proxy.State != ProxyState.RUNNING) {
+			if(proxy.State != ProxyState.Ready) {
 				_log.Error(location + " EntityManagerProxy not initialized [ state = " + proxy.State + " ]");
-				_state = ProxyState.NONE;
-				return new Error(ErrorCode.ENTITYMGR_NOT_RUNNING);
+				_state = ProxyState.Uninitialized;
+				return new Error(ErrorCode.AutPBadState);
 			}
 			_log.Info(location + " Entity Manager up and running");
 
@@ -517,7 +517,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				out _servicePort);
 			if(error != Error.OK) {
 				_log.Error(location + " LocateService [ " + _serviceID + " ] returned " + error);
-				_state = ProxyState.NONE;
+				_state = ProxyState.Uninitialized;
 				return error;
 			}
 
@@ -532,16 +532,16 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			if(_srpc == null) {
 				_log.Error(location + " Error initializing SRPC");
-				_state = ProxyState.NONE;
-				return new Error(ErrorCode.INITIALIZING_SRPC);
+				_state = ProxyState.Uninitialized;
+				return new Error(ErrorCode.ClientCreateSRPC);
 			}
 			_srpc.OnError = Action;
 			// The queue sends through this SRPC connection and reports timeouts and overflows with
 			// these error codes.
 			_queue = new Queue(30);
 			_queue.Send = _srpc.SendREQ;
-			_queue.ErrorTimeout = new Error(ErrorCode.REQUEST_TIMEOUT);
-			_queue.ErrorOverflow = new Error(ErrorCode.REQUEST_OVERFLOW);
+			_queue.ErrorTimeout = new Error(ErrorCode.AutPTimeout);
+			_queue.ErrorOverflow = new Error(ErrorCode.AutPQueueOverflow);
 			return error;
 		}
 
@@ -600,9 +600,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			// Validate GObect
 			GObject gObj = result.gObj;
-			if(gObj.Type != GObject.TYPE.GOBJECT) {
+			if(gObj.Type != GObject.TYPE.LIST) {
 				_log.Warn(location + " Invalid GObject : " + gObj);
-				return new Error(ErrorCode.AUTHMGR_INVALID_NUMBER_PARAMETERS);
+				return new Error(ErrorCode.AutPArgInvalid);
 			}
 			_log.Info(location + " Having " + gObj.ChildCount + " users");
 
@@ -626,7 +626,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 					proxy.NextID,
 					name,
 					id,
-					(long)EntityType.USER,
+					(long)EntityType.User,
 					loginRights);
 				((Entity)user).InstallationID = InstallationID;
 
@@ -664,9 +664,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			// Validate GObect
 			GObject gObj = result.gObj;
-			if(gObj.Type != GObject.TYPE.GOBJECT) {
+			if(gObj.Type != GObject.TYPE.LIST) {
 				_log.Warn(location + " Invalid GObject : " + gObj);
-				return new Error(ErrorCode.AUTHMGR_INVALID_NUMBER_PARAMETERS);
+				return new Error(ErrorCode.AutPArgInvalid);
 			}
 			_log.Info(location + " Having " + gObj.ChildCount + " groups");
 
@@ -689,7 +689,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 					name,
 					id,
 					-1L,
-					(long)EntityType.USERGROUP,
+					(long)EntityType.Group,
 					loginRights);
 				((Entity)group).InstallationID = InstallationID;
 
@@ -763,12 +763,12 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			// Validate result
 			GObject gObj = result.gObj;
-			if((gObj.Type != GObject.TYPE.GOBJECT)
+			if((gObj.Type != GObject.TYPE.LIST)
 				|| (gObj.ChildCount != 1)
 				|| (gObj.GetChildAt(0).Type != GObject.TYPE.BOOLEAN)
 				) {
 				_log.Warn(location + " Invalid GObject : " + gObj);
-				return new Error(ErrorCode.AUTHMGR_INVALID_NUMBER_PARAMETERS);
+				return new Error(ErrorCode.AutPArgInvalid);
 			}
 
 			_mode = gObj.GetChildAt(0).AsBoolean;
@@ -793,8 +793,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			SrpcResult result = send("IsLDAPMode", _timeout);
 			// A server that does not know this request is treated as having AD support off rather
 			// than as an error.
-			if(result.err == new Error(ErrorCode.REQUEST_UNKNOWN) ||
-				result.err == new Error(ErrorCode.AUTHMGR_REQUEST_UNKNOWN)) {
+			if(result.err == new Error(ErrorCode.SRPCRequestUnknown) ||
+				result.err == new Error(ErrorCode.SRPCRequestUnknown)) {
 				_log.Warn(location + " Request Unknown, disabling AD support");
 				_adEnabled = false;
 				return Error.OK;
@@ -806,12 +806,12 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			// Validate GObect
 			GObject gObj = result.gObj;
-			if((gObj.Type != GObject.TYPE.GOBJECT)
+			if((gObj.Type != GObject.TYPE.LIST)
 				|| (gObj.ChildCount != 1)
 				|| (gObj.GetChildAt(0).Type != GObject.TYPE.BOOLEAN)
 				) {
 				_log.Warn(location + " Invalid GObject : " + gObj);
-				return new Error(ErrorCode.AUTHMGR_INVALID_NUMBER_PARAMETERS);
+				return new Error(ErrorCode.AutPArgInvalid);
 			}
 
 			// Eval parameters
@@ -838,7 +838,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 			if(!(entity is Calendar)) {
 				_log.Warn(location + " " + entity + " is no " + typeof(Calendar));
-				return new Error(ErrorCode.GENERIC_ARGUMENT);
+				return new Error(ErrorCode.AutPArgInvalid);
 			}
 			Calendar calendar = (Calendar)entity;
 
@@ -869,7 +869,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			// Retrieve time range list
 			IList<IEntity> list;
-			Error error = CoreServiceHelper.GetIEntityMgrProxy(InstallationID).GetEntitiesByType(EntityType.TIME_PATTERN_WEEK, out list);
+			Error error = CoreServiceHelper.GetIEntityMgrProxy(InstallationID).GetEntitiesByType(EntityType.TimeRange, out list);
 			if(_log.IsDebugEnabled) {
 				_log.Debug(location + " Got " + list.Count + " time Pattern");
 			}
@@ -911,7 +911,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			_log.Info(location);
 			// The state is set first, so Ping reports the proxy as not running while teardown is
 			// in progress.
-			_state = ProxyState.STOPPED;
+			_state = ProxyState.Disposed;
 
 			// Stop timer
 			if(_timer != null) {
@@ -1032,8 +1032,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug(location);
 			}
-			if(!checkStates(new ProxyState[] { ProxyState.INITIALIZING, ProxyState.RUNNING }, location)) {
-				return new Error(ErrorCode.AUTHMGR_NOT_RUNNING);
+			if(!checkStates(new ProxyState[] { ProxyState.Initializing, ProxyState.Ready }, location)) {
+				return new Error(ErrorCode.AutPBadState);
 			}
 
 			// Ping
@@ -1046,11 +1046,11 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// Validate GObect
 			GObject gObj = result.gObj;
 			// Reply layout: ID, name, type, then an optional server time.
-			if((gObj.Type != GObject.TYPE.GOBJECT)
+			if((gObj.Type != GObject.TYPE.LIST)
 				|| (gObj.ChildCount < 3)
 				) {
 				_log.Warn(location + " Invalid GObject : " + gObj);
-				return new Error(ErrorCode.AUTHMGR_INVALID_NUMBER_PARAMETERS);
+				return new Error(ErrorCode.AutPArgInvalid);
 			}
 
 			// Parse response
@@ -1075,11 +1075,11 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 
 			// Some checks
-			if((type != (long)EntityType.AUTH_MANAGER) ||
+			if((type != (long)EntityType.AuthorizationMgr) ||
 				(id != 3L)
 				) {
 				_log.Error(location + " Connected to wrong server");
-				return new Error(ErrorCode.CONNECTED_TO_WRONG_SERVICE);
+				return new Error(ErrorCode.ClientUnexpectedResponse);
 			}
 
 			return Error.OK;

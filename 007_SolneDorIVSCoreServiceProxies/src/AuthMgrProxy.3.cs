@@ -23,7 +23,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
             _log.Info(cn + " Mode " + (mode ? "Expert" : "Simplified"));
             if (_isService) {
                 _log.Error(cn + " Operation not supported in service mode");
-                return new Error(ErrorCode.WRONG_STATE);
+                return new Error(ErrorCode.AutPBadState);
             }
             if (mode == ExpertMode)
                 return Error.OK;
@@ -46,7 +46,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
             _log.Info(cn + " ActiveDirectory " + (enabled ? "enabled" : "disabled"));
             if (_isService) {
                 _log.Error(cn + " Operation not supported in service mode");
-                return new Error(ErrorCode.WRONG_STATE);
+                return new Error(ErrorCode.AutPBadState);
             }
             if (enabled == ActiveDirectoryEnabled)
                 return Error.OK;
@@ -72,7 +72,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
             var err = Error.OK;
             if ((err = ActiveDirectory.IsActiveDirectoryAvailable()) != Error.OK) {
                 _log.Warn(cn + " Active Directory not enabled");
-                return new Error(ErrorCode.ACTIVE_DIRECTORY_NOT_ENABLED);
+                return new Error(ErrorCode.AutPADUnavailable);
             }
 
             _userEntity = new UserEntity();
@@ -104,7 +104,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
             _log.Info(cn + " GetUserGroups : " + groups.Length + " groups");
             if (groups.Length == 0) {
                 _log.Warn(cn + " User is in no groups");
-                return new Error(ErrorCode.ACTIVE_DIRECTORY_USER_IS_IN_NO_GROUPS);
+                return new Error(ErrorCode.AutPADNoGroups);
             }
 
             if ((err = setADGroups(groups)) != Error.OK) {
@@ -153,7 +153,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
             }
             if (list.Count == 0) { // If the list is empty
                 _log.Warn(cn + " No matching local group");
-                return new Error(ErrorCode.ACTIVE_DIRECTORY_NO_MATCHING_LOCAL_GROUP);
+                return new Error(ErrorCode.AutPADNoLocalGroups);
             }
             if ((err = updateADGroupRights(list.ToArray())) != Error.OK) { // Update the rights of the new users
                 _log.Info(cn + " " + err);
@@ -180,8 +180,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
             string cn = "[" + getName() + ".SetUser]";
             _log.Info(cn + " User [ " + user + " ] with " + (pass2 == null ? "one password" : "two passwords"));
-            if (!checkStates(new ProxyState[] { ProxyState.CONNECTED, ProxyState.RUNNING }, cn))
-                return new Error(ErrorCode.WRONG_STATE);
+            if (!checkStates(new ProxyState[] { ProxyState.Ready, ProxyState.Ready }, cn))
+                return new Error(ErrorCode.AutPBadState);
 
             Error err = SetupConnection();
             if (err != Error.OK) {
@@ -230,21 +230,21 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
             if (_log.IsDebugEnabled)
                 _log.Debug(cn + " User [ " + user + " ] with " + (pass2 == null ? "one password" : "two passwords"));
-            if (!checkStates(new ProxyState[] { ProxyState.CONNECTED, ProxyState.RUNNING }, cn))
-                return new Error(ErrorCode.WRONG_STATE);
+            if (!checkStates(new ProxyState[] { ProxyState.Ready, ProxyState.Ready }, cn))
+                return new Error(ErrorCode.AutPBadState);
 
             if (pass == null || pass == string.Empty) {
                 _log.Warn(cn + " Empty Password");
-                return new Error(ErrorCode.INVALID_PASSWORD);
+                return new Error(ErrorCode.AutWrongPassword);
             }
 
             string md5pass = Utilities.CreateMD5(pass);
             string md5pass2 = pass2 == null ? null : Utilities.CreateMD5(pass2);
 
-            GObject c = new GObject(GObject.TYPE.CONTAINER, "IsAuthorized", false);
+            GObject c = new GObject(GObject.TYPE.LIST, "IsAuthorized", false);
             c.AddChild(new GObject(user));
             c.AddChild(new GObject(md5pass));
-            c.AddChild(md5pass2 == null ? new GObject(GObject.TYPE.NULL, "pass2", true) : new GObject(md5pass2));
+            c.AddChild(md5pass2 == null ? new GObject(GObject.TYPE.LIST, "pass2", true) : new GObject(md5pass2));
 
             SrpcResult res = send(c, timeout);
             if (res.err.Code != ErrorCode.OK) {
@@ -253,9 +253,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
                 return res.err;
             }
             GObject o = res.gObj;
-            if (o.Type != GObject.TYPE.CONTAINER || o.ChildCount != 1) {
+            if (o.Type != GObject.TYPE.LIST || o.ChildCount != 1) {
                 _log.Warn(cn + " Invalid GObject : " + o.ToString());
-                return new Error(ErrorCode.INVALID_ANSWER);
+                return new Error(ErrorCode.AutPAnswerInvalid);
             }
             userEntity = new UserEntity();
             userEntity.Name = user;
@@ -284,18 +284,18 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
             if (_log.IsDebugEnabled)
                 _log.Debug(cn + " User [ " + user + " ] with " + (pass2 == null ? "one password" : "two passwords"));
-            if (!checkStates(new ProxyState[] { ProxyState.CONNECTED, ProxyState.RUNNING }, cn))
-                return new Error(ErrorCode.WRONG_STATE);
+            if (!checkStates(new ProxyState[] { ProxyState.Ready, ProxyState.Ready }, cn))
+                return new Error(ErrorCode.AutPBadState);
 
             if (pass == null || pass == string.Empty) {
                 _log.Warn(cn + " Empty Password");
-                return new Error(ErrorCode.INVALID_PASSWORD);
+                return new Error(ErrorCode.AutWrongPassword);
             }
 
-            GObject c = new GObject(GObject.TYPE.CONTAINER, "IsAuthorized", false);
+            GObject c = new GObject(GObject.TYPE.LIST, "IsAuthorized", false);
             c.AddChild(new GObject(user));
             c.AddChild(new GObject(pass));
-            c.AddChild(pass2 == null ? new GObject(GObject.TYPE.NULL, "pass2", true) : new GObject(pass2));
+            c.AddChild(pass2 == null ? new GObject(GObject.TYPE.LIST, "pass2", true) : new GObject(pass2));
 
             SrpcResult res = send(c, timeout);
             if (res.err.Code != ErrorCode.OK) {
@@ -304,9 +304,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
                 return res.err;
             }
             GObject o = res.gObj;
-            if (o.Type != GObject.TYPE.CONTAINER || o.ChildCount != 1) {
+            if (o.Type != GObject.TYPE.LIST || o.ChildCount != 1) {
                 _log.Warn(cn + " Invalid GObject : " + o.ToString());
-                return new Error(ErrorCode.INVALID_ANSWER);
+                return new Error(ErrorCode.AutPAnswerInvalid);
             }
             userEntity = new UserEntity();
             userEntity.Name = user;
@@ -331,12 +331,12 @@ namespace SolneDor.IVS.CoreServiceProxies {
             string cn = "[" + getName() + ".IsAdministrator]";
             if (_log.IsDebugEnabled)
                 _log.Debug(cn + " User [ " + user + " ] with " + (pass2 == null ? "one password" : "two passwords"));
-            if (!checkState(ProxyState.RUNNING, cn))
-                return new Error(ErrorCode.WRONG_STATE);
+            if (!checkState(ProxyState.Ready, cn))
+                return new Error(ErrorCode.AutPBadState);
 
             if (pass == null || pass == string.Empty) {
                 _log.Warn(cn + " Empty Password");
-                return new Error(ErrorCode.INVALID_PASSWORD);
+                return new Error(ErrorCode.AutWrongPassword);
             }
 
             Error err = Error.OK;
@@ -362,7 +362,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
             }
             if (_log.IsDebugEnabled)
                 _log.Debug(cn + " User is not Admin");
-            return new Error(ErrorCode.NO_ADMIN);
+            return new Error(ErrorCode.ClientInsufficientRights);
         }
 
         public override Error StartReport(int timeout) {
@@ -383,8 +383,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
             string cn = "[" + getName() + ".StartConfiguration]";
             if (_log.IsDebugEnabled)
                 _log.Debug(cn);
-            if (!checkState(ProxyState.RUNNING, cn))
-                return new Error(ErrorCode.WRONG_STATE);
+            if (!checkState(ProxyState.Ready, cn))
+                return new Error(ErrorCode.AutPBadState);
             return SetupConnection();
         }
 
@@ -393,8 +393,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
             if (_log.IsDebugEnabled)
                 _log.Debug(cn);
             DisposeConnection();
-            if (!checkState(ProxyState.RUNNING, cn))
-                return new Error(ErrorCode.WRONG_STATE);
+            if (!checkState(ProxyState.Ready, cn))
+                return new Error(ErrorCode.AutPBadState);
             return Error.OK;
         }
 
@@ -403,7 +403,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
             string cn = "[" + getName() + ".GetGroupEntity]";
             if (_log.IsDebugEnabled)
                 _log.Debug(cn);
-            if (!checkState(ProxyState.RUNNING, cn))
+            if (!checkState(ProxyState.Ready, cn))
                 return null;
             return GetGroupEntityByID(id);
         }
@@ -413,7 +413,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
             string cn = "[" + getName() + ".GetGroupEntities]";
             if (_log.IsDebugEnabled)
                 _log.Debug(cn);
-            if (!checkState(ProxyState.RUNNING, cn))
+            if (!checkState(ProxyState.Ready, cn))
                 return null;
             if (_idToGroup == null) {
                 _log.Warn(cn + " Group list is null");
@@ -441,7 +441,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
             string cn = "[" + getName() + ".getGroupEntityByUserID]";
             if (_log.IsDebugEnabled)
                 _log.Debug(cn + " " + groupID);
-            if (!checkState(ProxyState.RUNNING, cn))
+            if (!checkState(ProxyState.Ready, cn))
                 return null;
             if (_idToGroup == null) {
                 _log.Warn(cn + " _idToGroup == null");
@@ -460,7 +460,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
             string cn = "[" + getName() + ".GetUserEntity]";
             if (_log.IsDebugEnabled)
                 _log.Debug(cn);
-            if (!checkState(ProxyState.RUNNING, cn))
+            if (!checkState(ProxyState.Ready, cn))
                 return null;
             return GetUserEntityByID(id);
         }
@@ -470,7 +470,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
             string cn = "[" + getName() + ".GetUserEntities]";
             if (_log.IsDebugEnabled)
                 _log.Debug(cn);
-            if (!checkState(ProxyState.RUNNING, cn))
+            if (!checkState(ProxyState.Ready, cn))
                 return null;
             if (_idToUser == null)
                 return new List<UserEntity>();
@@ -497,7 +497,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
             string cn = "[" + getName() + ".getUserEntityByUserID]";
             if (_log.IsDebugEnabled)
                 _log.Debug(cn);
-            if (!checkState(ProxyState.RUNNING, cn))
+            if (!checkState(ProxyState.Ready, cn))
                 return null;
             if (_idToUser == null) {
                 _log.Warn(cn + " _idToUser == null");
@@ -540,7 +540,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
             if (IsAdmin)
                 return true;
             foreach (InternalAuthEntity entity in _idToEntity.Values) {
-                if (entity.HasRight(RightType.READ_ARCHIVE))
+                if (entity.HasRight(RightType.CameraRecorded))
                     return true;
             }
             return false;
@@ -558,8 +558,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
             if (!_idToEntity.ContainsKey(id)) {
                 IEntityMgrProxy em = CoreServiceHelper.GetIEntityMgrProxy(InstallationID);
-                IEntity entity = em.GetLocalEntity(TreeType.LOGICAL, id);
-                if (entity != null && em.IsSubType(EntityType.CAMERA_DOMAIN, entity.Type)) {
+                IEntity entity = em.GetLocalEntity(TreeType.User, id);
+                if (entity != null && em.IsSubType(EntityType.VideoSource, entity.Type)) {
                     id = entity.Parent.ID;
                 }
                 if (!_idToEntity.ContainsKey(id)) {
@@ -573,12 +573,12 @@ namespace SolneDor.IVS.CoreServiceProxies {
         public override bool HasPTZPriority()
         {
             IEntityMgrProxy mgr = CoreServiceHelper.GetIEntityMgrProxy(InstallationID);
-            return hasPTZPriorityRec(mgr.GetLocalEntity(TreeType.PHYSICAL, 0));
+            return hasPTZPriorityRec(mgr.GetLocalEntity(TreeType.Admin, 0));
         }
 
         private bool hasPTZPriorityRec(IEntity entity)
         {
-            if (HasRight(entity.ID, RightType.CONTROL_PTZ_PRIORITY)) {
+            if (HasRight(entity.ID, RightType.CameraPTZPriority)) {
                 return true;
             }
             foreach (IEntity child in entity.Children) {
@@ -592,11 +592,11 @@ namespace SolneDor.IVS.CoreServiceProxies {
         {
             string cn = "[" + getName() + ".DeleteUser]";
             _log.Info(cn + " " + user);
-            if (!checkState(ProxyState.RUNNING, cn))
-                return new Error(ErrorCode.WRONG_STATE);
+            if (!checkState(ProxyState.Ready, cn))
+                return new Error(ErrorCode.AutPBadState);
             if (_isService) {
                 _log.Error(cn + " Operation not supported in service mode");
-                return new Error(ErrorCode.WRONG_STATE);
+                return new Error(ErrorCode.AutPBadState);
             }
 
             SrpcResult res = send("DeleteUser", timeout, _currentUserID, user.UserID);
@@ -616,23 +616,23 @@ namespace SolneDor.IVS.CoreServiceProxies {
         public override Error AddUser(UserInfo info, string passwd, int timeout) {
             string cn = "[" + getName() + ".AddUser]";
             _log.Info(cn + " " + info);
-            if (!checkState(ProxyState.RUNNING, cn))
-                return new Error(ErrorCode.WRONG_STATE);
+            if (!checkState(ProxyState.Ready, cn))
+                return new Error(ErrorCode.AutPBadState);
             if (_isService) {
                 _log.Error(cn + " Operation not supported in service mode");
-                return new Error(ErrorCode.WRONG_STATE);
+                return new Error(ErrorCode.AutPBadState);
             }
             if (info.ForceSecurePassword && !Utilities.IsPasswordSecure(passwd)) {
-                return new Error(ErrorCode.PASSWORD_NOT_SECURE);
+                return new Error(ErrorCode.AutPPasswordNotSecure);
             }
 
-            GObject res = new GObject(GObject.TYPE.CONTAINER, "SetUser", false);
+            GObject res = new GObject(GObject.TYPE.LIST, "SetUser", false);
             res.AddChild(new GObject(_currentUserID));
             res.AddChild(new GObject(info.ID));
             res.AddChild(new GObject(info.Name));
             res.AddChild(new GObject(info.Description));
             res.AddChild(new GObject(info.Active));
-            res.AddChild(new GObject(GObject.TYPE.DATE, "expire", true));
+            res.AddChild(new GObject(GObject.TYPE.INT8, "expire", true));
             res.AddChild(new GObject(info.Cnf));
 
             SrpcResult sres = send(res, timeout);
@@ -646,7 +646,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
             if (_log.IsDebugEnabled)
                 _log.Debug(cn + " Inform listeners");
             IEntityMgrProxy mgr = CoreServiceHelper.GetIEntityMgrProxy(InstallationID);
-            UserAddedArgs args = new UserAddedArgs(mgr.NextEventID, mgr.NextID, (long)EntityType.USER, DateTime.Now, info.ID, info.Name);
+            UserAddedArgs args = new UserAddedArgs(mgr.NextEventID, mgr.NextID, (long)EntityType.User, DateTime.Now, info.ID, info.Name);
             args.InstallationID = InstallationID;
             notify(args);
 

@@ -35,18 +35,18 @@ namespace SolneDor.IVS.CoreServiceProxies
         {
             string signature = "[" + getName() + ".UpdateUser]";
             _log.Info(signature + " " + info);
-            if (false == checkState(ProxyState.CONNECTED, signature))
+            if (false == checkState(ProxyState.Ready, signature))
             {
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
 
             if (_isService)
             {
                 _log.Error(signature + " Operation not supported in service mode");
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
 
-            GObject gObj = new GObject(GObject.TYPE.CHAR, "SetUser");
+            GObject gObj = new GObject(GObject.TYPE.LIST, "SetUser");
             gObj.AddChild(new GObject(_currentUserID));
             gObj.AddChild(new GObject(info.ID));
             gObj.AddChild(new GObject(info.Name));
@@ -82,7 +82,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (user == null)
             {
                 _log.Warn(signature + " No matching userEntity found");
-                return new Error(ErrorCode.Proxy_EntityNotFound);
+                return new Error(ErrorCode.AutEntityIDNotFound);
             }
             UserUpdatedArgs ea = new UserUpdatedArgs(CoreServiceHelper.GetIEntityMgrProxy(InstallationID).NextEventID, user.ID, -1,
                 DateTime.Now, user.UserID, info.Name, info.Active, info.PassExpireTime, info.AllowPasswordChange);
@@ -116,25 +116,25 @@ namespace SolneDor.IVS.CoreServiceProxies
             string signature = "[" + getName() + ".UpdatePassword]";
 
             _log.Info(signature + " for " + userID + " with " + (pass2 == null ? "one password" : "two passwords"));
-            if (false == checkState(ProxyState.CONNECTED, signature))
+            if (false == checkState(ProxyState.Ready, signature))
             {
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             if (_isService)
             {
                 _log.Error(signature + " Operation not supported in service mode");
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             string md5Pass = Utilities.CreateMD5(pass);
             string md5Pass2 = (pass2 == null ? null : Utilities.CreateMD5(pass2));
 
-            GObject gObj = new GObject(GObject.TYPE.CHAR, "SetPassword");
+            GObject gObj = new GObject(GObject.TYPE.LIST, "SetPassword");
             gObj.AddChild(new GObject(_currentUserID));
             gObj.AddChild(new GObject(userID));
             gObj.AddChild(new GObject(md5Pass));
             if (md5Pass2 == null)
             {
-                gObj.AddChild(new GObject(GObject.TYPE.AUTO, "pass2", true));
+                gObj.AddChild(new GObject(GObject.TYPE.LIST, "pass2", true));
             }
             else
             {
@@ -163,9 +163,9 @@ namespace SolneDor.IVS.CoreServiceProxies
             string signature = "[" + getName() + ".GetUserInfo]";
             _log.Info(signature + " id = " + id);
             info = null;
-            if (false == checkStates(new ProxyState[] { ProxyState.CONNECTED, ProxyState.RECONNECT_CONFIG_CHG}, signature))
+            if (false == checkStates(new ProxyState[] { ProxyState.Ready, ProxyState.ReconnectConfigChange}, signature))
             {
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             SrpcResult res = send("GetUserInfo", timeout, _currentUserID, id);
             if (res.err != Error.OK)
@@ -176,7 +176,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             info = gObjToUserInfo(res.gObj);
             if (info == null)
             {
-                return new Error(ErrorCode.Proxy_InvalidResponse);
+                return new Error(ErrorCode.AutPAnswerInvalid);
             }
             return Error.OK;
         }
@@ -192,9 +192,9 @@ namespace SolneDor.IVS.CoreServiceProxies
             string signature = "[" + getName() + ".GetUserPermissions]";
             _log.Info(signature + " id = " + id);
             list = null;
-            if (false == checkState(ProxyState.CONNECTED, signature))
+            if (false == checkState(ProxyState.Ready, signature))
             {
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             SrpcResult res = send("GetUserPermissionsAsTree", timeout, _currentUserID, id, (EntityID)0);
             if (res.err != Error.OK)
@@ -219,14 +219,14 @@ namespace SolneDor.IVS.CoreServiceProxies
         {
             string signature = "[" + getName() + ".DeleteGroup]";
             _log.Info(signature + " " + group);
-            if (false == checkState(ProxyState.CONNECTED, signature))
+            if (false == checkState(ProxyState.Ready, signature))
             {
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             if (_isService)
             {
                 _log.Error(signature + " Operation not supported in service mode");
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             SrpcResult res = send("DeleteGroup", timeout, _currentUserID, group.GroupID);
 
@@ -254,17 +254,17 @@ namespace SolneDor.IVS.CoreServiceProxies
         {
             string signature = "[" + getName() + ".AddGroup]";
             _log.Info(signature + " " + info);
-            if (false == checkState(ProxyState.CONNECTED, signature))
+            if (false == checkState(ProxyState.Ready, signature))
             {
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             if (_isService)
             {
                 _log.Error(signature + " Operation not supported in service mode");
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
 
-            GObject gObj = new GObject(GObject.TYPE.CHAR, "SetGroup");
+            GObject gObj = new GObject(GObject.TYPE.LIST, "SetGroup");
             gObj.AddChild(new GObject(_currentUserID));
             gObj.AddChild(new GObject(info.ID));
             gObj.AddChild(new GObject(info.Name));
@@ -305,14 +305,14 @@ namespace SolneDor.IVS.CoreServiceProxies
         {
             string signature = "[" + getName() + ".UpdateGroup]";
             _log.Info(signature + " " + info);
-            if (false == checkState(ProxyState.CONNECTED, signature))
+            if (false == checkState(ProxyState.Ready, signature))
             {
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             if (_isService)
             {
                 _log.Error(signature + " Operation not supported in service mode");
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             SrpcResult res = send("SetGroup", timeout, _currentUserID, info.ID, info.Name, info.Description, info.Status, info.TimeID, info.Cnf);
             
@@ -340,7 +340,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (group == null)
             {
                 _log.Warn(signature + " No  amtching groupEntity found");
-                return new Error(ErrorCode.Proxy_EntityNotFound);
+                return new Error(ErrorCode.AutEntityIDNotFound);
             }
             GroupUpdatedArgs ea = new GroupUpdatedArgs(CoreServiceHelper.GetIEntityMgrProxy(InstallationID).NextEventID, group.ID, -1,
                 DateTime.Now, group.GroupID, info.Name, info.Active, info.TimeID);
@@ -360,9 +360,9 @@ namespace SolneDor.IVS.CoreServiceProxies
             string signature = "[" + getName() + ".GetGroupInfo]";
             _log.Info(signature + " id = " + id);
             info = null;
-            if (false == checkState(ProxyState.CONNECTED, signature))
+            if (false == checkState(ProxyState.Ready, signature))
             {
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             SrpcResult res = send("GetGroupInfo", timeout, _currentUserID, id);
 
@@ -386,9 +386,9 @@ namespace SolneDor.IVS.CoreServiceProxies
             string signature = "[" + getName() + ".GetGroupPermissions]";
             _log.Info(signature + " id = " + id);
             list = null;
-            if (false == checkState(ProxyState.CONNECTED, signature))
+            if (false == checkState(ProxyState.Ready, signature))
             {
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             SrpcResult res = send("GetGroupPermissionsAsTree", timeout, _currentUserID, id, (EntityID)0);
 
@@ -410,14 +410,14 @@ namespace SolneDor.IVS.CoreServiceProxies
         {
             string signature = "[" + getName() + ".AddUserToGroup]";
             _log.Info(signature + " userid = " + userID + ", groupid =  " + groupID);
-            if (false == checkState(ProxyState.CONNECTED, signature))
+            if (false == checkState(ProxyState.Ready, signature))
             {
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             if (_isService)
             {
                 _log.Error(signature + " Operation not supported in service mode");
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             SrpcResult res = send("SetUserToGroup", timeout, _currentUserID, userID, groupID);
 
@@ -471,14 +471,14 @@ namespace SolneDor.IVS.CoreServiceProxies
         {
             string signature = "[" + getName() + ".RemoveUserFromGroup]";
             _log.Info(signature + " userid = " + userID + ", groupid =  " + groupID);
-            if (false == checkState(ProxyState.CONNECTED, signature))
+            if (false == checkState(ProxyState.Ready, signature))
             {
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             if (_isService)
             {
                 _log.Error(signature + " Operation not supported in service mode");
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             SrpcResult res = send("DeleteUserFromGroup", timeout, _currentUserID, userID, groupID);
             
@@ -528,14 +528,14 @@ namespace SolneDor.IVS.CoreServiceProxies
         {
             string signature = "[" + getName() + ".AddRight]";
             _log.Info(signature + " right = " + right);
-            if (false == checkState(ProxyState.CONNECTED, signature))
+            if (false == checkState(ProxyState.Ready, signature))
             {
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             if (_isService)
             {
                 _log.Error(signature + " Operation not supported in service mode");
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             SrpcResult res = send("SetRightToGroupAndEntity", timeout, _currentUserID, right.GroupID, right.ID, right.Type, right.EntityID);
 
@@ -564,14 +564,14 @@ namespace SolneDor.IVS.CoreServiceProxies
         {
             string signature = "[" + getName() + ".RemoveRight]";
             _log.Info(signature + " right = " + right);
-            if (false == checkState(ProxyState.CONNECTED, signature))
+            if (false == checkState(ProxyState.Ready, signature))
             {
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             if (_isService)
             {
                 _log.Error(signature + " Operation not supported in service mode");
-                return new Error(ErrorCode.Proxy_CallFailure);
+                return new Error(ErrorCode.AutPInternal);
             }
             SrpcResult res = send("DeleteRight", timeout, _currentUserID, right.ID);
 
@@ -685,12 +685,12 @@ namespace SolneDor.IVS.CoreServiceProxies
             // Check for special rights
             foreach (Right r in rights)
             {
-                if (r.Type == RightType.EVENT_EVALUATION)
+                if (r.Type == RightType.EventEvaluation)
                 {
                     result.Rights.UseEventEvaluation = true;
                 }
 
-                if (r.Type == RightType.CITMODE)
+                if (r.Type == RightType.CITMode)
                 {
                     result.Rights.UseCITMode = true;
                 }
@@ -716,7 +716,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (false == _idToUser.ContainsKey(user.ID))
             {
                 _log.Warn(signature + " Unknown user [ " + user + " ]");
-                res = new Error(ErrorCode.Proxy_EntityUnknown);
+                res = new Error(ErrorCode.AutPUnknown);
                 return res;
             }
             result = new VirtualUserEntity(user);
@@ -761,12 +761,12 @@ namespace SolneDor.IVS.CoreServiceProxies
             // Check for special rights
             foreach (Right r in preparedRights)
             {
-                if (r.Type == RightType.EVENT_EVALUATION)
+                if (r.Type == RightType.EventEvaluation)
                 {
                     result.Rights.UseEventEvaluation = true;
                 }
 
-                if (r.Type == RightType.CITMODE)
+                if (r.Type == RightType.CITMode)
                 {
                     result.Rights.UseCITMode = true;
                 }
@@ -793,7 +793,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (false == _idToGroup.ContainsKey(group.ID))
             {
                 _log.Warn(signature + " Unknown group [ " + group + " ]");
-                res = new Error(ErrorCode.Proxy_EntityUnknown);
+                res = new Error(ErrorCode.AutPUnknown);
                 return res;
             }
             result = new VirtualGroupEntity(group);
@@ -821,12 +821,12 @@ namespace SolneDor.IVS.CoreServiceProxies
             // Check for special rights
             foreach (Right r in rights)
             {
-                if (r.Type == RightType.EVENT_EVALUATION)
+                if (r.Type == RightType.EventEvaluation)
                 {
                     result.Rights.UseEventEvaluation = true;
                 }
 
-                if (r.Type == RightType.CITMODE)
+                if (r.Type == RightType.CITMode)
                 {
                     result.Rights.UseCITMode = true;
                 }
@@ -864,12 +864,12 @@ namespace SolneDor.IVS.CoreServiceProxies
                 }
                 else if (user != null && user.UserID == r.GroupID)
                 {
-                    vrEntry.VirtualRightTypes[ind] = VirtualRightType.ALLOWED_FOR_USER;
+                    vrEntry.VirtualRightTypes[ind] = VirtualRightType.User;
                     modified = true;
                 }
-                else if ((VirtualRightType)vrEntry.VirtualRightTypes[ind] != VirtualRightType.ALLOWED_FOR_USER)
+                else if ((VirtualRightType)vrEntry.VirtualRightTypes[ind] != VirtualRightType.User)
                 {
-                    vrEntry.VirtualRightTypes[ind] = VirtualRightType.ALLOWED_FOR_GROUP;
+                    vrEntry.VirtualRightTypes[ind] = VirtualRightType.Group;
                     modified = true;
                 }
             }

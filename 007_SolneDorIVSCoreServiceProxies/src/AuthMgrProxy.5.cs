@@ -74,16 +74,16 @@ namespace SolneDor.IVS.CoreServiceProxies
                         _log.Debug(methodName + " user right");
                         // A user right always wins, even over a group right already recorded at
                         // this index.
-                        vre2.VirtualRightTypes[index] =  VirtualRightType.Positive_User;
+                        vre2.VirtualRightTypes[index] =  VirtualRightType.User;
                         any = true;
                         continue;
                     }
                     // A group right is written only when no user right is stored at this index, so
                     // a later group right never downgrades a user right.
-                    if ((VirtualRightType)vre2.VirtualRightTypes[index] != VirtualRightType.Positive_User)
+                    if ((VirtualRightType)vre2.VirtualRightTypes[index] != VirtualRightType.User)
                     {
                         _log.Debug(methodName + " group right");
-                        vre2.VirtualRightTypes[index] = VirtualRightType.Positive_Group;
+                        vre2.VirtualRightTypes[index] = VirtualRightType.Group;
                         any = true;
                         continue;
                     }
@@ -98,19 +98,19 @@ namespace SolneDor.IVS.CoreServiceProxies
                 {
                     if (vre2.VirtualRightTypes[i] == null)
                     {
-                        vre2.VirtualRightTypes[i] = VirtualRightType.No_Right_Available_On_This_Level;
+                        vre2.VirtualRightTypes[i] = VirtualRightType.None;
                     }
 
-                    if ((VirtualRightType)vre2.VirtualRightTypes[i] == VirtualRightType.No_Right_Available_On_This_Level)
+                    if ((VirtualRightType)vre2.VirtualRightTypes[i] == VirtualRightType.None)
                     {
                         if (inheritedUserRights[i])
                         {
-                            vre2.VirtualRightTypes[i] = VirtualRightType.Inherited_User;
+                            vre2.VirtualRightTypes[i] = VirtualRightType.UserInherited;
                             any = true;
                         }
                         else if (inheritedGroupRights[i])
                         {
-                            vre2.VirtualRightTypes[i] = VirtualRightType.Inherited_Group;
+                            vre2.VirtualRightTypes[i] = VirtualRightType.GroupInherited;
                             any = true;
                         }
                     }
@@ -140,7 +140,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             int index2;
             foreach (IAuthMgrProxy.InternalAuthEntity child in entity.Children)
             {
-                if (child.Type == EntityType.IVSDevice)
+                if (child.Type == EntityType.Device)
                 {
                     // The inherited flags accumulate downward and are never cleared. A right
                     // granted on an ancestor applies to the whole device subtree below it.

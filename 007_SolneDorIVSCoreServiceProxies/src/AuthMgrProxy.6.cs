@@ -35,7 +35,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             // For config events, the source id values 3 and 1051 and an entity type of TimeRange
             // each trigger their own reload. A single event can match more than one block, and
             // then rights are checked again for each match.
-            if (args.Type == EventType.CONFIG)
+            if (args.Type == EventType.EntityChanged)
             {
                 #region Expert Mode, Calendar, Installation
                 if (args.SourceID == 3)
@@ -87,7 +87,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 {
                     if (eGrp.DigitalInputID >= 0)
                     {
-                        if (CoreServiceHelper.GetIEntityMgrProxy(InstallationID).IsChild(TreeType.Physical, args.SourceID, eGrp.DigitalInputID, true))
+                        if (CoreServiceHelper.GetIEntityMgrProxy(InstallationID).IsChild(TreeType.Admin, args.SourceID, eGrp.DigitalInputID, true))
                         {
                             checkRights = true;
                             break;
@@ -105,15 +105,15 @@ namespace SolneDor.IVS.CoreServiceProxies
             #endregion CONFIG
 
             #region ENTITY_ADDED
-            else if (args.Type == EventType.ENTITY_ADDED)
+            else if (args.Type == EventType.EntityAdded)
             {
                 EntityAddedArgs addedArgs = args as EntityAddedArgs;
                 if (addedArgs == null)
                 {
-                    _log.Error(SMETH + " " + args + " is not of type " + EventType.ENTITY_ADDED);
+                    _log.Error(SMETH + " " + args + " is not of type " + EventType.EntityAdded);
                     return;
                 }
-                if (addedArgs.TreeType == TreeType.Logical)
+                if (addedArgs.TreeType == TreeType.User)
                 {
                     if (_log.IsDebugEnabled)
                     {
@@ -122,7 +122,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
                     // The new child gets the same mode as the rest of the proxy's entity tree. The
                     // parent must already be cached, or the event is dropped.
-                    InternalAuthEntity child = new InternalAuthEntity(CoreServiceHelper.GetIEntityMgrProxy(InstallationID).GetLocalEntity(TreeType.Logical, addedArgs.SourceID), _mode);
+                    InternalAuthEntity child = new InternalAuthEntity(CoreServiceHelper.GetIEntityMgrProxy(InstallationID).GetLocalEntity(TreeType.User, addedArgs.SourceID), _mode);
                     child.InstallationID = InstallationID;
                     if (!_idToEntity.ContainsKey(addedArgs.ParentID))
                     {
@@ -147,15 +147,15 @@ namespace SolneDor.IVS.CoreServiceProxies
             #endregion ENTITY_ADDED
 
             #region ENTITY_MOVED
-            else if (args.Type == EventType.ENTITY_MOVED)
+            else if (args.Type == EventType.EntityMoved)
             {
                 EntityMovedArgs movedArgs = args as EntityMovedArgs;
                 if (movedArgs == null)
                 {
-                    _log.Error(SMETH + " " + args + " is not of type " + EventType.ENTITY_MOVED);
+                    _log.Error(SMETH + " " + args + " is not of type " + EventType.EntityMoved);
                     return;
                 }
-                if (movedArgs.TreeType == TreeType.Logical)
+                if (movedArgs.TreeType == TreeType.User)
                 {
                     if (_log.IsDebugEnabled)
                     {
@@ -206,12 +206,12 @@ namespace SolneDor.IVS.CoreServiceProxies
 
             #region USER
             #region USER_ADDED
-            else if (args.Type == EventType.USER_ADDED)
+            else if (args.Type == EventType.UserAdded)
             {
                 UserAddedArgs uArgs = args as UserAddedArgs;
                 if (uArgs == null)
                 {
-                    _log.Error(SMETH + " " + args + " is not of type " + EventType.USER_ADDED);
+                    _log.Error(SMETH + " " + args + " is not of type " + EventType.UserAdded);
                     return;
                 }
                 if (_idToUser != null)
@@ -234,19 +234,19 @@ namespace SolneDor.IVS.CoreServiceProxies
                 // The user change is forwarded to the entity manager as a physical-tree add event,
                 // so its listeners also see the new user. The event id is taken from the entity
                 // manager's own sequence.
-                EntityAddedArgs eArgs = new EntityAddedArgs(eMgr.NextEventID, (long)uArgs.UserID, -1, DateTime.Now, TreeType.Physical, (long)EventType.ENTITY_MOVED, -1);
+                EntityAddedArgs eArgs = new EntityAddedArgs(eMgr.NextEventID, (long)uArgs.UserID, -1, DateTime.Now, TreeType.Admin, (long)EventType.EntityMoved, -1);
                 eArgs.InstallationID = InstallationID;
                 eMgr.notify(eArgs);
             }
             #endregion USER_ADDED
 
             #region USER_REMOVED
-            else if (args.Type == EventType.USER_REMOVED)
+            else if (args.Type == EventType.UserRemoved)
             {
                 UserRemovedArgs uArgs = args as UserRemovedArgs;
                 if (uArgs == null)
                 {
-                    _log.Error(SMETH + " " + args + " is not of type " + EventType.USER_REMOVED);
+                    _log.Error(SMETH + " " + args + " is not of type " + EventType.UserRemoved);
                     return;
                 }
                 if (_userEntity != null && uArgs.UserID == _userEntity.UserID)
@@ -274,12 +274,12 @@ namespace SolneDor.IVS.CoreServiceProxies
             #endregion USER_REMOVED
 
             #region USER_UPDATED
-            else if (args.Type == EventType.USER_UPDATED)
+            else if (args.Type == EventType.UserUpdated)
             {
                 UserUpdatedArgs uArgs = args as UserUpdatedArgs;
                 if (uArgs == null)
                 {
-                    _log.Error(SMETH + " " + args + " is not of type " + EventType.USER_UPDATED);
+                    _log.Error(SMETH + " " + args + " is not of type " + EventType.UserUpdated);
                     return;
                 }
                 UserEntity eToChange = null;
@@ -322,12 +322,12 @@ namespace SolneDor.IVS.CoreServiceProxies
 
             #region GROUP
             #region GROUP_ADDED
-            else if (args.Type == EventType.GROUP_ADDED)
+            else if (args.Type == EventType.GroupAdded)
             {
                 GroupAddedArgs gArgs = args as GroupAddedArgs;
                 if (gArgs == null)
                 {
-                    _log.Error(SMETH + " " + args + " is not of type " + EventType.GROUP_ADDED);
+                    _log.Error(SMETH + " " + args + " is not of type " + EventType.GroupAdded);
                     return;
                 }
                 if (_idToGroup != null)
@@ -347,19 +347,19 @@ namespace SolneDor.IVS.CoreServiceProxies
                 }
                 fireAuthEvent(args);
                 EntityMgrProxy eMgr = (EntityMgrProxy)CoreServiceHelper.GetIEntityMgrProxy(InstallationID);
-                EntityAddedArgs eArgs = new EntityAddedArgs(eMgr.NextEventID, (long)gArgs.GroupID, -1, DateTime.Now, TreeType.Physical, (long)EventType.ENTITY_MOVED, -1);
+                EntityAddedArgs eArgs = new EntityAddedArgs(eMgr.NextEventID, (long)gArgs.GroupID, -1, DateTime.Now, TreeType.Admin, (long)EventType.EntityMoved, -1);
                 eArgs.InstallationID = InstallationID;
                 eMgr.notify(eArgs);
             }
             #endregion GROUP_ADDED
 
             #region GROUP_REMOVED
-            else if (args.Type == EventType.GROUP_REMOVED)
+            else if (args.Type == EventType.GroupRemoved)
             {
                 GroupRemovedArgs gArgs = args as GroupRemovedArgs;
                 if (gArgs == null)
                 {
-                    _log.Error(SMETH + " " + args + " is not of type " + EventType.GROUP_REMOVED);
+                    _log.Error(SMETH + " " + args + " is not of type " + EventType.GroupRemoved);
                     return;
                 }
                 if (_idToGroup != null)
@@ -382,12 +382,12 @@ namespace SolneDor.IVS.CoreServiceProxies
             #endregion GROUP_REMOVED
 
             #region GROUP_UPDATED
-            else if (args.Type == EventType.GROUP_UPDATED)
+            else if (args.Type == EventType.GroupUpdated)
             {
                 GroupUpdatedArgs gArgs = args as GroupUpdatedArgs;
                 if (gArgs == null)
                 {
-                    _log.Error(SMETH + " " + args + " is not of type " + EventType.GROUP_UPDATED);
+                    _log.Error(SMETH + " " + args + " is not of type " + EventType.GroupUpdated);
                     return;
                 }
                 GroupEntity eToChange = null;
@@ -437,14 +437,14 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (!_isService)
             {
                 #region Digital In changed
-                if (args.Type == EventType.DI_STATE_CHANGED)
+                if (args.Type == EventType.EntityStatusChanged)
                 {
                     bool checkRights = false;
                     foreach (GroupEntity eGrp in _groupsOfCurrentUser)
                     {
                         if (eGrp.DigitalInputID >= 0)
                         {
-                            if (CoreServiceHelper.GetIEntityMgrProxy(InstallationID).IsChild(TreeType.Physical, args.SourceID, eGrp.DigitalInputID, true))
+                            if (CoreServiceHelper.GetIEntityMgrProxy(InstallationID).IsChild(TreeType.Admin, args.SourceID, eGrp.DigitalInputID, true))
                             {
                                 checkRights = true;
                                 break;
@@ -460,7 +460,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 }
                 #endregion Digital In changed
                 #region user
-                else if (args.Type == EventType.PASSWORD_CHANGED)
+                else if (args.Type == EventType.PasswordChanged)
                 {
                     PasswordChangedArgs pc = args as PasswordChangedArgs;
                     if (pc.UserID == _userInfo.ID)
@@ -470,12 +470,12 @@ namespace SolneDor.IVS.CoreServiceProxies
                 }
                 #endregion
                 #region RIGHTS_ADDED groups
-                else if (args.Type == EventType.RIGHT_ADDED)
+                else if (args.Type == EventType.RightAdded)
                 {
                     RightAddedArgs raa = args as RightAddedArgs;
                     if (raa == null)
                     {
-                        _log.Error(SMETH + " " + args + " is not of type " + EventType.RIGHT_ADDED);
+                        _log.Error(SMETH + " " + args + " is not of type " + EventType.RightAdded);
                         return;
                     }
                     // Rights added to an admin are not tracked locally, so only the event is
@@ -529,12 +529,12 @@ namespace SolneDor.IVS.CoreServiceProxies
                 }
                 #endregion RIGHTS_ADDED groups
                 #region RIGHTS_REMOVED
-                else if (args.Type == EventType.RIGHT_REMOVED)
+                else if (args.Type == EventType.RightRemoved)
                 {
                     RightRemovedArgs rra = args as RightRemovedArgs;
                     if (rra == null)
                     {
-                        _log.Error(SMETH + " " + args + " is not of type " + EventType.RIGHT_REMOVED);
+                        _log.Error(SMETH + " " + args + " is not of type " + EventType.RightRemoved);
                         return;
                     }
 
@@ -563,12 +563,12 @@ namespace SolneDor.IVS.CoreServiceProxies
                 #endregion RIGHTS_REMOVED
                 #region group
                 #region ADDED
-                else if (args.Type == EventType.LINK_ADDED)
+                else if (args.Type == EventType.UserAddedToGroup)
                 {
                     UserAddedToGroupArgs uga = args as UserAddedToGroupArgs;
                     if (uga == null)
                     {
-                        _log.Error(SMETH + " " + args + " is not of type " + EventType.LINK_ADDED);
+                        _log.Error(SMETH + " " + args + " is not of type " + EventType.UserAddedToGroup);
                         return;
                     }
                     // Only group membership changes for the current user reload the rights and
@@ -587,12 +587,12 @@ namespace SolneDor.IVS.CoreServiceProxies
                 }
                 #endregion ADDED
                 #region REMOVED
-                else if (args.Type == EventType.LINK_REMOVED)
+                else if (args.Type == EventType.UserRemovedFromGroup)
                 {
                     UserRemovedFromGroupArgs ugr = args as UserRemovedFromGroupArgs;
                     if (ugr == null)
                     {
-                        _log.Error(SMETH + " " + args + " is not of type " + EventType.LINK_REMOVED);
+                        _log.Error(SMETH + " " + args + " is not of type " + EventType.UserRemovedFromGroup);
                         return;
                     }
                     if ((ugr.SourceID == _userEntity.EntityID))
@@ -784,7 +784,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                     // The queue is created only once the connection reports Connected. Its Send
                     // target and Stopped flag are wired only after the final state checks below.
                     _queue = new RPC.Queue(queueCapacity);
-                    _state = ProxyState.Connected;
+                    _state = ProxyState.Ready;
                     break;
                 }
                 try
@@ -872,16 +872,16 @@ namespace SolneDor.IVS.CoreServiceProxies
 
             GObject m = gObj;
             // This requires 5 children: an id, a list, a time id, a byte array, and child 4.
-            if (!checkGObject(m, 5, new int[5] { 0, 1, 2, 3, 4 }, new GObject.TYPE[5] { GObject.TYPE.INT_8, GObject.TYPE.LIST, GObject.TYPE.INT_8, GObject.TYPE.BYTE_ARRAY, default(GObject.TYPE) }))
+            if (!checkGObject(m, 5, new int[5] { 0, 1, 2, 3, 4 }, new GObject.TYPE[5] { GObject.TYPE.INT8, GObject.TYPE.LIST, GObject.TYPE.INT8, GObject.TYPE.BYTEARRAY, default(GObject.TYPE) }))
             {
                 return rights;
             }
             long logicalID = gObj.GetChildAt(0).AsInt8;
             // A nil time id becomes -1, which means no time range.
-            long timeID = gObj.GetChildAt(2).Status[GObject.STATUS.IS_NIL] ? -1 : gObj.GetChildAt(2).AsInt8;
+            long timeID = gObj.GetChildAt(2).Status[GObject.STATUS.NULL] ? -1 : gObj.GetChildAt(2).AsInt8;
             // A nil additional-info value is parsed as an empty array. If parsing gives null, the
             // digital input id passed on is -1.
-            byte[] additionalInfo = gObj.GetChildAt(3).Status[GObject.STATUS.IS_NIL] ? new byte[0] : gObj.GetChildAt(3).AsByteArray;
+            byte[] additionalInfo = gObj.GetChildAt(3).Status[GObject.STATUS.NULL] ? new byte[0] : gObj.GetChildAt(3).AsByteArray;
             GroupInfo.AdditionalInfo ai = GroupInfo.AdditionalInfo.FromByteArray(additionalInfo);
             parseEntityForRight(ref rights, gObj.GetChildAt(4), logicalID, timeID, ai == null ? -1 : ai.DigitalInputID);
             return rights;

@@ -23,17 +23,17 @@ namespace SolneDor.IVS.CoreServiceProxies
             string prefix = "[" + getName() + ".parseEntityForRight]";
             if (_log.IsDebugEnabled) _log.Debug(prefix + " " + gObj);
             if (!checkGObject(gObj, 3, new int[] { 0, 1, 2 }, new GObject.TYPE[] {
-                    GObject.TYPE.DATA_UINT8, 
-                    GObject.TYPE.DATA_LIST_INFO, 
-                    GObject.TYPE.DATA_LIST_INFO })) return;
+                    GObject.TYPE.INT8, 
+                    GObject.TYPE.LIST, 
+                    GObject.TYPE.LIST })) return;
             // ID
             long idA = gObj.GetChildAt(0).AsInt8;
 
             foreach (GObject rightGObj in gObj.GetChildAt(1).GetChildren())
             {
                 if (!checkGObject(rightGObj, 2, new int[] { 0, 1 }, new GObject.TYPE[] {
-                    GObject.TYPE.DATA_UINT8,
-                    GObject.TYPE.DATA_UINT8}))
+                    GObject.TYPE.INT8,
+                    GObject.TYPE.INT8}))
                 {
                     _log.Warn(prefix + " Could not parse right " + rightGObj);
                     continue;
@@ -88,15 +88,15 @@ namespace SolneDor.IVS.CoreServiceProxies
                 c_usr,
                 c_cnf, };
             GObject.TYPE[] intArgTypeArray = new GObject.TYPE[] { 
-                GObject.TYPE.DATA_UINT8, 
-                GObject.TYPE.DATA_STRING, 
-                GObject.TYPE.DATA_STRING, 
-                GObject.TYPE.DATA_BOOLEAN, 
-                GObject.TYPE.DATA_UINT8, 
-                GObject.TYPE.DATA_UINT4, 
-                GObject.TYPE.DATA_UINT4,
-                GObject.TYPE.DATA_LIST_INFO,
-                GObject.TYPE.DATA_BLOB,
+                GObject.TYPE.INT8, 
+                GObject.TYPE.STRING, 
+                GObject.TYPE.STRING, 
+                GObject.TYPE.BOOLEAN, 
+                GObject.TYPE.INT8, 
+                GObject.TYPE.INT4, 
+                GObject.TYPE.INT4,
+                GObject.TYPE.LIST,
+                GObject.TYPE.BYTEARRAY,
                 };
             if (!checkGObject(gObj, c_status, intArgPos, intArgTypeArray))
             {
@@ -110,7 +110,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             for (i = 0; i < gObj.GetChildAt(c_usr).ChildCount; i++)
             {
                 GObject child = gObj.GetChildAt(c_usr).GetChildAt(i);
-                if (child.Type != GObject.TYPE.DATA_UINT8)
+                if (child.Type != GObject.TYPE.INT8)
                 {
                     _log.Warn(prefix + " UserID Bad GObject " + child);
                     return null;
@@ -123,11 +123,11 @@ namespace SolneDor.IVS.CoreServiceProxies
             info.Name = gObj.GetChildAt(1).AsString;
             // Fields the server marks as null get defaults: an empty description, inactive, and -1
             // for the two time values.
-            info.Description = gObj.GetChildAt(2).Status[GObject.STATUS.STATUS_IS_NULL] ? "" : gObj.GetChildAt(2).AsString;
+            info.Description = gObj.GetChildAt(2).Status[GObject.STATUS.NULL] ? "" : gObj.GetChildAt(2).AsString;
             info.PasswordCount = gObj.GetChildAt(c_pw_cnt).AsInt4;
-            info.Active = (gObj.GetChildAt(3).Status[GObject.STATUS.STATUS_IS_NULL] ? false : gObj.GetChildAt(3).AsBoolean);
-            info.PassExpireTime = gObj.GetChildAt(6).Status[GObject.STATUS.STATUS_IS_NULL] ? -1 : gObj.GetChildAt(6).AsInt4;
-            info.LastPassChange = gObj.GetChildAt(5).Status[GObject.STATUS.STATUS_IS_NULL] ? -1 : gObj.GetChildAt(5).AsInt8;
+            info.Active = (gObj.GetChildAt(3).Status[GObject.STATUS.NULL] ? false : gObj.GetChildAt(3).AsBoolean);
+            info.PassExpireTime = gObj.GetChildAt(6).Status[GObject.STATUS.NULL] ? -1 : gObj.GetChildAt(6).AsInt4;
+            info.LastPassChange = gObj.GetChildAt(5).Status[GObject.STATUS.NULL] ? -1 : gObj.GetChildAt(5).AsInt8;
             if(c_cnf > 0)
                 info.Cnf = gObj.GetChildAt(c_cnf).AsByteArray;
 
@@ -174,13 +174,13 @@ namespace SolneDor.IVS.CoreServiceProxies
                 c_cnf,
                 c_usr };
             GObject.TYPE[] intArgTypeArray = new GObject.TYPE[] { 
-                GObject.TYPE.DATA_UINT8, 
-                GObject.TYPE.DATA_STRING, 
-                GObject.TYPE.DATA_STRING, 
-                GObject.TYPE.DATA_BOOLEAN, 
-                GObject.TYPE.DATA_UINT8,
-                GObject.TYPE.DATA_BLOB,
-                GObject.TYPE.DATA_LIST_INFO};
+                GObject.TYPE.INT8, 
+                GObject.TYPE.STRING, 
+                GObject.TYPE.STRING, 
+                GObject.TYPE.BOOLEAN, 
+                GObject.TYPE.INT8,
+                GObject.TYPE.BYTEARRAY,
+                GObject.TYPE.LIST};
             if (!checkGObject(gObj, c_status, intArgPos, intArgTypeArray))
             {
                 _log.Warn(prefix + " Bad GObject : " + gObj.ToStringExtended());
@@ -191,7 +191,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             for (i = 0; i < gObj.GetChildAt(c_usr).ChildCount; i++)
             {
                 GObject child = gObj.GetChildAt(c_usr).GetChildAt(i);
-                if (child.Type != GObject.TYPE.DATA_UINT8)
+                if (child.Type != GObject.TYPE.INT8)
                 {
                     _log.Warn(prefix + " UserID Bad GObject " + child);
                     return null;
@@ -202,11 +202,11 @@ namespace SolneDor.IVS.CoreServiceProxies
             info = new GroupInfo();
             info.ID = gObj.GetChildAt(0).AsInt8;
             info.Name = gObj.GetChildAt(1).AsString;
-            info.Description = gObj.GetChildAt(2).Status[GObject.STATUS.STATUS_IS_NULL] ? "" : gObj.GetChildAt(2).AsString;
-            info.TimeID = gObj.GetChildAt(c_tpat).Status[GObject.STATUS.STATUS_IS_NULL] ? -1 : gObj.GetChildAt(c_tpat).AsInt8;
+            info.Description = gObj.GetChildAt(2).Status[GObject.STATUS.NULL] ? "" : gObj.GetChildAt(2).AsString;
+            info.TimeID = gObj.GetChildAt(c_tpat).Status[GObject.STATUS.NULL] ? -1 : gObj.GetChildAt(c_tpat).AsInt8;
             // With a null blob Cnf stays unset and only a warning is logged, so the group is still
             // returned.
-            if (!gObj.GetChildAt(c_cnf).Status[GObject.STATUS.STATUS_IS_NULL])
+            if (!gObj.GetChildAt(c_cnf).Status[GObject.STATUS.NULL])
                 info.Cnf = gObj.GetChildAt(c_cnf).AsByteArray;
             else
                 _log.Warn(prefix + " status of AdditionalInfo GObject ist null??");
@@ -305,35 +305,35 @@ namespace SolneDor.IVS.CoreServiceProxies
                 if (_log.IsDebugEnabled && _log.IsDebugEnabled) _log.Debug(gObjGroup.ToStringExtended());
 
                 gPos = 0;
-                if (gObjGroup.GetChildAt(gPos).Type != GObject.TYPE.DATA_UINT8)
+                if (gObjGroup.GetChildAt(gPos).Type != GObject.TYPE.INT8)
                 {
                     DisposeConnection();
 
                     _log.Warn("Invalid GObject : " + gObjGroup);
-                    return new Error(ErrorCode.AUTHENTICATION_GROUP_INVALID_GOBJECT);
+                    return new Error(ErrorCode.AutPAnswerInvalid);
                 }
                 long id = gObjGroup.GetChildAt(gPos).AsInt8;
                 ++gPos;
-                if (gObjGroup.GetChildAt(1).Type != GObject.TYPE.DATA_STRING)
+                if (gObjGroup.GetChildAt(1).Type != GObject.TYPE.STRING)
                 {
                     DisposeConnection();
 
                     _log.Warn(prefix + " Invalid GObject : " + gObjGroup);
-                    return new Error(ErrorCode.AUTHENTICATION_GROUP_INVALID_GOBJECT);
+                    return new Error(ErrorCode.AutPAnswerInvalid);
                 }
                 string name = gObjGroup.GetChildAt(gPos).AsString;
                 ++gPos;
 
-                if (gObjGroup.GetChildAt(gPos).Type != GObject.TYPE.DATA_UINT8)
+                if (gObjGroup.GetChildAt(gPos).Type != GObject.TYPE.INT8)
                 {
                     DisposeConnection();
 
                     _log.Warn(prefix + " Invalid GObject : " + gObjGroup);
-                    return new Error(ErrorCode.AUTHENTICATION_GROUP_INVALID_GOBJECT);
+                    return new Error(ErrorCode.AutPAnswerInvalid);
                 }
                 // The null check reads the child at gPos, but the value is read from index 2. The
                 // two are the same here only because gPos is 2 at this point.
-                long timeId = gObjGroup.GetChildAt(gPos).Status[GObject.STATUS.STATUS_IS_NULL] ? -1 : gObjGroup.GetChildAt(2).AsInt8;
+                long timeId = gObjGroup.GetChildAt(gPos).Status[GObject.STATUS.NULL] ? -1 : gObjGroup.GetChildAt(2).AsInt8;
                 ++gPos;
 
                 ITimeRange timeRange = null;
@@ -472,10 +472,10 @@ namespace SolneDor.IVS.CoreServiceProxies
             }
 
             GObject gObjGroup = result.gObj;
-            if (gObjGroup.Type != GObject.TYPE.DATA_LIST_INFO)
+            if (gObjGroup.Type != GObject.TYPE.LIST)
             {
                 _log.Warn(prefix + " Invalid GObject : " + gObjGroup);
-                return new Error(ErrorCode.AUTHENTICATION_GROUP_INVALID_GOBJECT);
+                return new Error(ErrorCode.AutPAnswerInvalid);
             }
 
             _groupsOfCurrentUser.Clear();
@@ -491,27 +491,27 @@ namespace SolneDor.IVS.CoreServiceProxies
             foreach (GObject child in gObjGroup.GetChildren())
             {
                 int gPos = 0;
-                if (child.GetChildAt(gPos).Type != GObject.TYPE.DATA_UINT8)
+                if (child.GetChildAt(gPos).Type != GObject.TYPE.INT8)
                 {
                     _log.Warn("Invalid GObject : " + gObjGroup);
-                    return new Error(ErrorCode.AUTHENTICATION_GROUP_INVALID_GOBJECT);
+                    return new Error(ErrorCode.AutPAnswerInvalid);
                 }
                 long id = child.GetChildAt(gPos).AsInt8;
                 ++gPos;
-                if (child.GetChildAt(1).Type != GObject.TYPE.DATA_STRING)
+                if (child.GetChildAt(1).Type != GObject.TYPE.STRING)
                 {
                     _log.Warn(prefix + " Invalid GObject : " + gObjGroup);
-                    return new Error(ErrorCode.AUTHENTICATION_GROUP_INVALID_GOBJECT);
+                    return new Error(ErrorCode.AutPAnswerInvalid);
                 }
                 string name = child.GetChildAt(gPos).AsString;
                 ++gPos;
 
-                if (child.GetChildAt(gPos).Type != GObject.TYPE.DATA_UINT8)
+                if (child.GetChildAt(gPos).Type != GObject.TYPE.INT8)
                 {
                     _log.Warn(prefix + " Invalid GObject : " + gObjGroup);
-                    return new Error(ErrorCode.AUTHENTICATION_GROUP_INVALID_GOBJECT);
+                    return new Error(ErrorCode.AutPAnswerInvalid);
                 }
-                long timeId = child.GetChildAt(gPos).Status[GObject.STATUS.STATUS_IS_NULL] ? -1 : child.GetChildAt(2).AsInt8;
+                long timeId = child.GetChildAt(gPos).Status[GObject.STATUS.NULL] ? -1 : child.GetChildAt(2).AsInt8;
                 ++gPos;
 
                 ITimeRange timeRange = null;
@@ -591,15 +591,15 @@ namespace SolneDor.IVS.CoreServiceProxies
                     }
                 }
 
-                if (child.GetChildAt(gPos).Type != GObject.TYPE.DATA_LIST_INFO)
+                if (child.GetChildAt(gPos).Type != GObject.TYPE.LIST)
                 {
                     _log.Warn(prefix + " Invalid GObject : " + child);
-                    return new Error(ErrorCode.AUTHENTICATION_GROUP_INVALID_GOBJECT);
+                    return new Error(ErrorCode.AutPAnswerInvalid);
                 }
-                if (child.GetChildAt(gPos).Type != GObject.TYPE.DATA_LIST_INFO)
+                if (child.GetChildAt(gPos).Type != GObject.TYPE.LIST)
                 {
                     _log.Warn(prefix + " Invalid GObject : " + gObjGroup);
-                    return new Error(ErrorCode.AUTHENTICATION_GROUP_INVALID_GOBJECT);
+                    return new Error(ErrorCode.AutPAnswerInvalid);
                 }
                 // Every right in this subtree is tagged with the group id, time id and digital
                 // input id, so the group's limits travel with each right.
@@ -702,7 +702,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (!this._idToEntity.ContainsKey(id))
             {
                 _log.Error(prefix + " ID [ " + id + " ] not in local cache");
-                return new Error(ErrorCode.AUTHENTICATION_GROUP_ID_NONEXISTENT);
+                return new Error(ErrorCode.AutGroupUnknown);
             }
             IAuthMgrProxy.InternalAuthEntity entity = this._idToEntity[id];
 

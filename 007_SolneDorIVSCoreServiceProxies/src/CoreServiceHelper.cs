@@ -81,7 +81,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       {
         _log.Info (nameOfFunction +
           " No connection to " + entityMgrHost + " : " + entityMgrPort);
-        return new Error (ErrorCode.FAILED_CONNECTION_TO_ENTITYMANAGER);
+        return new Error (ErrorCode.ClientConnectionRefused);
       }
 
 
@@ -98,7 +98,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       if (Configuration.Conf.GetInstallationSettingsCopy (entProxy.InstallationID).EncryptTraffic)
       {
         _log.Error (nameOfFunction + " We do not support encrypted traffic");
-        return new Error (ErrorCode.INSUFFICIENT_RIGHTS);
+        return new Error (ErrorCode.ClientInsufficientRights);
       }
 
       er = entProxy.Init2 ();
@@ -183,7 +183,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       {
         _log.Info (nameOfFunction +
           " No connection to " + loginInfo.Host + " : " + loginInfo.Port);
-        return new Error (ErrorCode.FAILED_CONNECTION_TO_ENTITYMANAGER);
+        return new Error (ErrorCode.ClientConnectionRefused);
       }
 
 
@@ -274,7 +274,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       {
         // GetLocalEntityCopy is assumed to return an entity for every group ID; a null result here
         // would throw on the Enabled or Name access.
-        IEntity tmpEntity = entProxy.GetLocalEntityCopy (TreeType.ProfileTree, l);
+        IEntity tmpEntity = entProxy.GetLocalEntityCopy (TreeType.Admin, l);
         // If the user does not want a dedicated profile,
         // take the first in the list
         if (loginInfo.Profile == null
@@ -302,7 +302,7 @@ namespace SolneDor.IVS.CoreServiceProxies
         _log.Info (nameOfFunction + " Did not find Profile [ "
           + loginInfo.Profile + " ]");
 
-        return new Error (ErrorCode.LOGIN_PROFILE_DOES_NOT_EXIST);
+        return new Error (ErrorCode.CSIProfileNotFound);
       }
 
       // Force a reload of the Profile Entity
@@ -323,7 +323,7 @@ namespace SolneDor.IVS.CoreServiceProxies
         _log.Info (nameOfFunction + " Profile [ "
           + loginInfo.Profile + " ] is not enabled");
 
-        return new Error (ErrorCode.LOGIN_PROFILE_NOT_ENABLED);
+        return new Error (ErrorCode.CSIProfileNotEnabled);
       }
 
 
@@ -336,7 +336,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
         // A reloaded entity that is not a Profile is reported with NO_NETWORK rather than a
         // profile error code.
-        return new Error (ErrorCode.NO_NETWORK);
+        return new Error (ErrorCode.ClientDisconnected);
       }
       IEventMgrProxy eventProxy = new EventMgrProxy (entProxy.InstallationID);
       _log.Info (nameOfFunction
@@ -370,12 +370,12 @@ namespace SolneDor.IVS.CoreServiceProxies
     public static IEnumerable<EventType> GetReducedClientEventTypes ()
     {
       List<EventType> notSubscribed = new List<EventType> ();
-      notSubscribed.Add (EventType.None);
+      notSubscribed.Add (EventType.Unknown);
       notSubscribed.Add (EventType.SceneElementRemoved);
       notSubscribed.Add (EventType.SceneElementAdded);
       notSubscribed.Add (EventType.GroupRemoved);
       notSubscribed.Add (EventType.GroupAdded);
-      notSubscribed.Add (EventType.EntityRemoved);
+      notSubscribed.Add (EventType.EntityDeleted);
       notSubscribed.Add (EventType.EntityRenamed);
       notSubscribed.Add (EventType.EntityIPChanged);
       notSubscribed.Add (EventType.EntityInitError);
@@ -470,7 +470,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       {
         _log.Info (nameOfFunction +
           " No connection to " + loginInfo.Host + " : " + loginInfo.Port);
-        return new Error (ErrorCode.FAILED_CONNECTION_TO_ENTITYMANAGER);
+        return new Error (ErrorCode.ClientConnectionRefused);
       }
 
 
@@ -504,7 +504,7 @@ namespace SolneDor.IVS.CoreServiceProxies
         if (!System.IO.File.Exists (path))
         {
           _log.ErrorFormat ("{0} Encrypted communication enabled, but no certificate file found. Expected location: {1}", nameOfFunction, path);
-          return new Error (ErrorCode.INSUFFICIENT_RIGHTS);
+          return new Error (ErrorCode.ClientInsufficientRights);
         }
 
         er = CryptoManager.GetServerEncryptionKey (instSettings.InstallationID, loginInfo.Host, instSettings.SSLPortForServer, path);
@@ -550,7 +550,7 @@ namespace SolneDor.IVS.CoreServiceProxies
         Error getEntityResult = GetIEntityMgrProxy ().GetEntityByID (serviceID, out dummy);
         // If the stored service ID no longer exists on the server, a new entity is created and
         // registered just as for a first start.
-        if (getEntityResult == new Error (ErrorCode.SERVER_ENTITY_NOT_FOUND))
+        if (getEntityResult == new Error (ErrorCode.EntIDNotFound))
         {
           entity.ID = entProxy.NextID;
           er = GetIConfigEntityMgrProxy ().SetEntity (entity);
@@ -676,7 +676,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       IEntity profileEntity = null;
       // 103 is the fixed ID of the world profile whose children are the selectable profiles; the
       // reasons are given below.
-      IEntity p = entProxy.GetLocalEntity (TreeType.ProfileTree, 103);
+      IEntity p = entProxy.GetLocalEntity (TreeType.Admin, 103);
       // The fixed id: 103 has been proved by the following investigation:
       // - 101 is the id of the entitytree root of the BrightViewClient called 'ProfileTree',
       // - 102 is the id of the worldprofile root,
@@ -797,7 +797,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
       if (entID >= 0)
       {
-        src = GetIEntityMgrProxy (installationID).GetLocalEntityCopy (TreeType.ProfileTree, entID);
+        src = GetIEntityMgrProxy (installationID).GetLocalEntityCopy (TreeType.Admin, entID);
       }
 
       return src;
@@ -1390,7 +1390,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
         // Installations whose proxy is missing or not connected are skipped silently and do not
         // affect the returned error.
-        if (entityMgrProxy != null && entityMgrProxy.State == ProxyState.CONNECTED)
+        if (entityMgrProxy != null && entityMgrProxy.State == ProxyState.Ready)
         {
           System.Collections.Generic.IList<IEntity> tmpEnumerable;
           Error tempError = entityMgrProxy.GetEntitiesByType (type, out tmpEnumerable);
@@ -1420,7 +1420,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       {
         IEntityMgrProxy entityMgrProxy = GetIEntityMgrProxy (instID);
 
-        if (entityMgrProxy != null && entityMgrProxy.State == ProxyState.CONNECTED)
+        if (entityMgrProxy != null && entityMgrProxy.State == ProxyState.Ready)
         {
           System.Collections.Generic.List<IEntity> tmpEnumerable;
           // Each installation receives only the entity IDs tagged with its own installation ID.

@@ -66,7 +66,7 @@ namespace SolneDor.IVS.CoreServiceProxies
         ret = cm.GetEncryptionKey(user, pass, pass2);
         for (int i = 0; i < 3; i++)
         {
-          if (ret.Code == ErrorCode.PlErrNoUserName)
+          if (ret.Code == ErrorCode.AutUserMustBeSpecified)
           {
             System.Threading.Thread.Sleep(20 * 1000);
             ret = cm.GetEncryptionKey(user, pass, pass2);
@@ -92,7 +92,7 @@ namespace SolneDor.IVS.CoreServiceProxies
         ret = cm.GetEncryptionKey();
         for (int i = 0; i < 3; i++)
         {
-          if (ret.Code == ErrorCode.PlErrNoUserName)
+          if (ret.Code == ErrorCode.AutUserMustBeSpecified)
           {
             System.Threading.Thread.Sleep(20 * 1000);
             ret = cm.GetEncryptionKey();
@@ -154,7 +154,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       SslSrpcConnectionInfo ci = SslSrpcConnectionInfo.GetConnectionInfo(2, host, port);
       if (ci == null)
       {
-        return new Error(ErrorCode.CmCouldNotConnectSsl);
+        return new Error(ErrorCode.SslCreatingSrpcConnection);
       }
 
       _stream = ci.Stream;
@@ -166,7 +166,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       SslSrpcConnectionInfo2 ci = SslSrpcConnectionInfo2.GetConnectionInfo(2, host, port,-1,certificateFile);
       if (ci == null)
       {
-        return new Error(ErrorCode.CmCouldNotConnectSsl);
+        return new Error(ErrorCode.SslCreatingSrpcConnection);
       }
 
       _stream = ci.Stream;
@@ -180,12 +180,12 @@ namespace SolneDor.IVS.CoreServiceProxies
         _log.Debug("[CryptoManager.GetEncryptionKey] " + user);
       }
       // create GetEncryptionKey request
-      GObject tOut = new GObject(GObject.TYPE.Parent, "GetEncryptionKey", false);
+      GObject tOut = new GObject(GObject.TYPE.LIST, "GetEncryptionKey", false);
       tOut.AddChild(new GObject(user));
       tOut.AddChild(new GObject(Utilities.CreateMD5(pass)));
       if (pass2 == null || pass2 == "")
       {
-        tOut.AddChild(new GObject(GObject.TYPE.Blob, "pass", true));
+        tOut.AddChild(new GObject(GObject.TYPE.BYTEARRAY, "pass", true));
       }
       else
       {
@@ -210,7 +210,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       catch (Exception e)
       {
         _log.Error("[CryptoManager.GetEncryptionKey] Could not write request", e);
-        return new Error(ErrorCode.SrpcServerClosedConnection);
+        return new Error(ErrorCode.SRPCConnectionClosed);
       }
       data = null;
 
@@ -238,7 +238,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       if (compressFlag != 0)
       {
         _log.Error("[CryptoManager.GetEncryptionKey] we do not support compression");
-        return new Error(ErrorCode.SrpcNotImplemented);
+        return new Error(ErrorCode.SslNotImplemented);
       }
 
       tmp = null;
@@ -255,12 +255,12 @@ namespace SolneDor.IVS.CoreServiceProxies
       if (tIn.Name != "GetEncryptionKey")
       {
         _log.Error("[CryptoManager.GetEncryptionKey] Bad Rsp Name : " + tIn.Name); 
-        return new Error(ErrorCode.CmProtocolError);
+        return new Error(ErrorCode.SRPCProtocolFailure);
       }
       if (tIn.ChildCount != 2)
       {
         _log.Error("[CryptoManager.GetEncryptionKey] Bad Rsp child count : " + tIn.ChildCount); 
-        return new Error(ErrorCode.CmProtocolError);
+        return new Error(ErrorCode.SRPCProtocolFailure);
       }
 
       _log.Info("[CryptoManager.GetEncryptionKey] Encryption Method : " + tIn.GetChildAt(0).AsString); 
@@ -277,7 +277,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       key2Use.IV = iv;
 
       Conf.GetInstallationSettings(_installationID).CryptoInfo = key2Use;
-      Conf.GetInstallationSettings(_installationID).CryptoMethod = CryptoMethod.CryptoMethod3Des;
+      Conf.GetInstallationSettings(_installationID).CryptoMethod = CryptoMethod.TripleDES;
 
       return Error.OK;
     }
@@ -285,10 +285,10 @@ namespace SolneDor.IVS.CoreServiceProxies
     {
      
       // create GetEncryptionKey request
-      GObject tOut = new GObject(GObject.TYPE.Parent, "GetEncryptionKey", false);
-      tOut.AddChild(new GObject(GObject.TYPE.Blob, "", true));   
-      tOut.AddChild(new GObject(GObject.TYPE.Blob, "", true));
-      tOut.AddChild(new GObject(GObject.TYPE.Blob, "", true));
+      GObject tOut = new GObject(GObject.TYPE.LIST, "GetEncryptionKey", false);
+      tOut.AddChild(new GObject(GObject.TYPE.BYTEARRAY, "", true));   
+      tOut.AddChild(new GObject(GObject.TYPE.BYTEARRAY, "", true));
+      tOut.AddChild(new GObject(GObject.TYPE.BYTEARRAY, "", true));
 
       Error ret;
       byte[] data;
@@ -307,7 +307,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       }
       catch (Exception)
       {
-        return new Error(ErrorCode.SrpcServerClosedConnection);
+        return new Error(ErrorCode.SRPCConnectionClosed);
       }
       data = null;
 
@@ -329,7 +329,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
       if (compressFlag != 0)
       {
-        return new Error(ErrorCode.SrpcNotImplemented);
+        return new Error(ErrorCode.SslNotImplemented);
       }
 
       tmp = null;
@@ -343,11 +343,11 @@ namespace SolneDor.IVS.CoreServiceProxies
       GObject tIn = GObject.Deserialize(tmp);
       if (tIn.Name != "GetEncryptionKey")
       {
-        return new Error(ErrorCode.CmProtocolError);
+        return new Error(ErrorCode.SRPCProtocolFailure);
       }
       if (tIn.ChildCount != 2)
       {
-        return new Error(ErrorCode.CmProtocolError);
+        return new Error(ErrorCode.SRPCProtocolFailure);
       }
 
       string encryptionMethod = tIn.GetChildAt(0).AsString;
@@ -362,7 +362,7 @@ namespace SolneDor.IVS.CoreServiceProxies
       key2Use.IV = iv;
 
       Conf.GetInstallationSettings(_installationID).CryptoInfo = key2Use;
-      Conf.GetInstallationSettings(_installationID).CryptoMethod = CryptoMethod.CryptoMethod3Des;
+      Conf.GetInstallationSettings(_installationID).CryptoMethod = CryptoMethod.TripleDES;
 
       return Error.OK;
     } 
@@ -386,12 +386,12 @@ namespace SolneDor.IVS.CoreServiceProxies
         catch (Exception e) 
         {
           _log.Error("[CryptoManager.readBytes] Could not read response", e);
-          return new Error(ErrorCode.SrpcServerClosedConnection);
+          return new Error(ErrorCode.SRPCConnectionClosed);
         } 
         if (newRead <= 0)
         {
           _log.Error("[CryptoManager.readBytes] Connection closed while reading response");
-          return new Error(ErrorCode.SrpcServerClosedConnection);
+          return new Error(ErrorCode.SRPCConnectionClosed);
         }
         read += newRead;
       }

@@ -151,7 +151,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 _cache.RemoveAll(entity => idList.Contains(entity.ID));
                 _cache.AddRange(entities);
             }
-            else if (err.Code == ErrorCode.InvalidEntityID)
+            else if (err.Code == ErrorCode.EntIDNotFound)
             { // one for them wrong
                 foreach (long id in ids)
                 {
@@ -188,7 +188,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                     loadEntities(new long[] { args.SourceID });
                 }
             }
-            else if (args.Type == EventType.EntityRemoved)
+            else if (args.Type == EventType.EntityDeleted)
             {
                 //remove entity
                 if (Contains(args.SourceID))

@@ -115,7 +115,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             {
                 // Only additions in the device tree are considered; added entities of the cached
                 // type in other trees are not picked up.
-                if (((Events.EntityAddedArgs)args).TreeType == TreeType.Device)
+                if (((Events.EntityAddedArgs)args).TreeType == TreeType.Admin)
                 {
                     //add new one if it exists
                     IEntityMgrProxy proxy = CoreServiceHelper.GetIEntityMgrProxy(_installationID);
@@ -141,7 +141,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                     }
                 }
             }
-            else if (args.Type == EventType.EntityRemoved)
+            else if (args.Type == EventType.EntityDeleted)
             {
                 // remove old entries
                 if (_cache.RemoveAll(e => e.ID == args.SourceID) > 0)

@@ -1117,7 +1117,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		/// </summary>
 		public EntityMgrProxy() {
 			string method = "[" + getName() + ".ctor]";
-			_state = ProxyState.NotConnected;
+			_state = ProxyState.Uninitialized;
 			_idLock = new Object();
 			_eventidLock = new Object();
 			_typeTree = new GenericTree<EntityType>();
@@ -1143,15 +1143,15 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			GC.Collect();
 			_srpc = SRPCLayer.GetSRPC( info, timeout, Guid.Empty, false );
 			if( _srpc == null ) {
-				res = new Error( ErrorCode.ERR_NOCONNECT );
+				res = new Error( ErrorCode.SRPCNotConnected );
 			} else {
 				_srpc.OnError = onError;
 				_queue = new Queue( queue );
 				// Every request goes through the queue, which hands it to the SRPC connection.
 				// Timeout and overflow errors are reported with these eventing codes.
 				_queue.Send = _srpc.SendREQ;
-				_queue.ErrorTimeout = new Error( ErrorCode.EVENTING_ERR_EVENT_TIMEOUT );
-				_queue.ErrorOverflow = new Error( ErrorCode.EVENTING_ERR_QUEUE_OVERFLOW );
+				_queue.ErrorTimeout = new Error( ErrorCode.EntPTimeout );
+				_queue.ErrorOverflow = new Error( ErrorCode.EntPQueueOverflow );
 			}
 			return res;
 		}
@@ -1165,7 +1165,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			string method = "[" + getName() + ".Init]";
 			_log.Info( method + " Timeout = " + timeout + ", Queue = " + queue );
 			if( info == null ) {
-				return new Error( ErrorCode.PROXY_ERR_PARAM );
+				return new Error( ErrorCode.EntPArgInvalid );
 			}
 			_cfgMode = false;
 			_archiveMode = false;
@@ -1177,7 +1177,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			result = createConnection( info, timeout, queue );
 
 			if( result != Error.OK ) {
-				_state = ProxyState.NotConnected;
+				_state = ProxyState.Uninitialized;
 				_log.Error( method + " Error creating srpc connection" );
 				return result;
 			}
@@ -1196,13 +1196,13 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if( ( result = isEncryptionEnabled( out encryption, out clientPort, out serverPort ) )
 				!= Error.OK ) {
 				_log.Error( method + " Error isEncryptionEnabled [ " + result + " ] " );
-				_state = ProxyState.NotConnected;
+				_state = ProxyState.Uninitialized;
 				return result;
 			}
 			byte[] version;
 			if( ( result = GetServerVersion( out version ) ) != Error.OK ) {
 				_log.Error( method + " Server Version Error [ " + result + " ]" );
-				_state = ProxyState.NotConnected;
+				_state = ProxyState.Uninitialized;
 				return result;
 			}
 			_entityCache = new EntityCacheForIDs( InstallationID );
@@ -1221,7 +1221,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				// Without encryption, any stored crypto method and info are cleared so that no
 				// stale settings are used.
 				if( !encryption ) {
-					installationSettings.CryptoMethod = CryptoMethod.NONE;
+					installationSettings.CryptoMethod = CryptoMethod.None;
 					installationSettings.CryptoInfo = null;
 				}
 			}
@@ -1335,7 +1335,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// The watchdog is stopped on every tick and restarted only on the early-return path
 			// below.
 			SrpcConnection.StopWatchdog( InstallationID );
-			if( _state != ProxyState.Connected ) {
+			if( _state != ProxyState.Ready ) {
 				_log.Info( method + " State is " + _state + ", returning" );
 				return;
 			}
@@ -1457,7 +1457,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 								// The new queue gets no Send target and no error objects here.
 								// Send is wired only in the success branch below.
 								_queue = new Queue( capacity );
-								_state = ProxyState.Connected;
+								_state = ProxyState.Ready;
 								break;
 							} else {
 								try {
@@ -1536,11 +1536,11 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			IEntity entity = null;
 			SrpcResult result = new SrpcResult();
-			GObject req = new GObject( GObject.TYPE.STRUCT, "GetEntitiesAsTree", false );
-			req.AddChild( new GObject( (Int64)EntityID.DEVICES_ROOT ) );
-			req.AddChild( new GObject( GObject.TYPE.STRUCT, "types", true ) );
+			GObject req = new GObject( GObject.TYPE.LIST, "GetEntitiesAsTree", false );
+			req.AddChild( new GObject( (Int64)EntityID.Devices ) );
+			req.AddChild( new GObject( GObject.TYPE.LIST, "types", true ) );
 			req.AddChild( new GObject( false ) );
-			req.AddChild( new GObject( (Int32)TreeType.ADMIN_TREE ) );
+			req.AddChild( new GObject( (Int32)TreeType.Admin ) );
 			result = send( req, _timeout );
 			if( result.err.Code != ErrorCode.OK ) {
 				_log.Error( method + " " + result.err );
@@ -1590,8 +1590,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug( method );
 			}
 
-			if( !checkStates( new ProxyState[] { ProxyState.Connected, ProxyState.Disconnected }, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkStates( new ProxyState[] { ProxyState.Ready, ProxyState.Disconnected }, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 
 			SrpcResult result = send( "IsSSLEnabled", Timeout, true );
@@ -1600,9 +1600,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT ) {
+			if( ret.Type != GObject.TYPE.LIST ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			enabled = ret.GetChildAt( 0 ).AsBoolean;
 			clientPort = ret.GetChildAt( 1 ).AsInt4;
@@ -1630,7 +1630,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				if(_log.IsDebugEnabled) {
 					_log.Debug( method + " Queue overflow [ " + req.Name + " ]" );
 				}
-				return new SrpcResult() { err = new Error( ErrorCode.EVENTING_ERR_QUEUE_OVERFLOW ) };
+				return new SrpcResult() { err = new Error( ErrorCode.EntPQueueOverflow ) };
 			} else {
 				QueueEntry entry = new QueueEntry();
 				entry.Timeout = timeout;
@@ -1723,8 +1723,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 			delta = -1;
 
-			if( !checkStates( new ProxyState[] { ProxyState.Connected, ProxyState.Disconnected }, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkStates( new ProxyState[] { ProxyState.Ready, ProxyState.Disconnected }, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			SrpcResult result = send( "Ping", timeout, null );
 			if( result.err.Code != ErrorCode.OK ) {
@@ -1732,10 +1732,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ( ret.ChildCount < 3 ) ) {
+			if( ret.Type != GObject.TYPE.LIST || ( ret.ChildCount < 3 ) ) {
 				_log.Error( method + " Invalid GObject : " + ret + " / " + ret.ChildCount );
 				_log.Info( method + " " + ret.ToStringExtended() );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			String info = ret.GetChildAt( 1 ).AsString;
 			Int64 type = ret.GetChildAt( 2 ).AsInt8;
@@ -1762,7 +1762,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// as the wrong server, even after a valid reply.
 			if( type != 201 || serverId != 2 ) {
 				_log.Error( method + " Connected to wrong server" );
-				return new Error( ErrorCode.EVENTING_ERR_INVALID_PARAM );
+				return new Error( ErrorCode.EntPArgInvalid );
 			}
 			return Error.OK;
 		}
@@ -1780,19 +1780,19 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// Negative action IDs are rejected before any lookup.
 			if( actionID < 0 ) {
 				_log.Error( method + " actionID < 0 : " + actionID );
-				return new Error( ErrorCode.ERR_INVALID_PARAM );
+				return new Error( ErrorCode.EntPArgInvalid );
 			}
 			IEntity action;
 			if( _idToAdminEntity.ContainsKey( actionID ) ) {
 				action = _idToAdminEntity[ actionID ];
 			} else {
 				_log.Error( method + " Unknown action : " + actionID );
-				return new Error( ErrorCode.ERR_ENTITY_UNKNOWN );
+				return new Error( ErrorCode.EntPUnknown );
 			}
 			IEntity service = action.Parent;
 			if( service == null ) {
 				_log.Error( method + " Unknown parent of entity : " + service );
-				return new Error( ErrorCode.ERR_ENTITY_UNKNOWN );
+				return new Error( ErrorCode.EntPUnknown );
 			}
 			long serviceID = service.ID;
 			String host;
@@ -1805,10 +1805,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			SrpcConnection srpc = SrpcConnection.GetClientSrpcConnection( InstallationID, serviceID, host, port );
 			if( srpc == null ) {
 				_log.Error( method + " Could not get SRPC" );
-				return new Error( ErrorCode.ERR_ENTITY_UNKNOWN );
+				return new Error( ErrorCode.EntPUnknown );
 			}
 			Profile profile = CoreServiceHelper.GetProfile( InstallationID );
-			GObject req = new GObject( GObject.TYPE.STRUCT, "TriggerAction", false );
+			GObject req = new GObject( GObject.TYPE.LIST, "TriggerAction", false );
 			req.AddChild( new GObject( "clientID", Configuration.Conf.GetClientID( InstallationID ) ) );
 			// −1 is sent as the lock timeout when there is no profile.
 			req.AddChild( new GObject( "lockTimeout", profile == null ? -1 : profile.PTZLockTimeout ) );
@@ -1817,7 +1817,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			req.AddChild( new GObject( "alarm", alarmID ) );
 			req.AddChild( new GObject( "duration", duration ) );
 			// The data field is always sent as a null BSTR, whatever genericData contains.
-			req.AddChild( new GObject( GObject.TYPE.BSTR, "data", true ) );
+			req.AddChild( new GObject( GObject.TYPE.STRING, "data", true ) );
 			SrpcResult sres = srpc.SendREQ( req, true );
 			err = sres.err;
 			if( err != Error.OK ) {
@@ -1836,8 +1836,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method + " " + path + " " + name + " " + zip );
 			}
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			SrpcResult result = send( "StartBackup", timeout, path, name, zip );
 			if( result.err.Code != ErrorCode.OK ) {
@@ -1845,10 +1845,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ( ret.ChildCount != 1 ) ||
-				ret.GetChildAt( 0 ).Type != GObject.TYPE.ERR ) {
+			if( ret.Type != GObject.TYPE.LIST || ( ret.ChildCount != 1 ) ||
+				ret.GetChildAt( 0 ).Type != GObject.TYPE.INT4 ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			// The server answers with a single ERR child, which becomes the returned error.
 			return new Error( ret.GetChildAt( 0 ).AsInt4 );
@@ -1940,8 +1940,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method );
 			}
-			if( !checkStates( new ProxyState[] { ProxyState.Connected, ProxyState.Disconnected }, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkStates( new ProxyState[] { ProxyState.Ready, ProxyState.Disconnected }, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			_eventidIsUpdating = true;
 			SrpcResult result = send( "GetEventTicket", _timeout, null );
@@ -1951,10 +1951,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ret.ChildCount != 2 ) {
+			if( ret.Type != GObject.TYPE.LIST || ret.ChildCount != 2 ) {
 				_eventidIsUpdating = false;
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			GObject start = ret.GetChildAt( 0 );
 			GObject count = ret.GetChildAt( 1 );
@@ -1984,8 +1984,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method );
 			}
-			if( !checkStates( new ProxyState[] { ProxyState.Connected, ProxyState.Disconnected }, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkStates( new ProxyState[] { ProxyState.Ready, ProxyState.Disconnected }, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			_idIsUpdating = true;
 			SrpcResult result = send( "GetTicket", _timeout, null );
@@ -1995,10 +1995,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ret.ChildCount != 2 ) {
+			if( ret.Type != GObject.TYPE.LIST || ret.ChildCount != 2 ) {
 				_idIsUpdating = false;
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			GObject start = ret.GetChildAt( 0 );
 			GObject count = ret.GetChildAt( 1 );
@@ -2017,7 +2017,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		#region Type and Tree
 
 		public override EntityType GetTypeOfEventSource( IVSEventArgs args ) {
-			if( args.Type == EventType.ENTITY_DELETED ) {
+			if( args.Type == EventType.EntityDeleted ) {
 				return ( (EntityDeletedArgs)args ).EntityType;
 			}
 			return GetType( args.SourceID );
@@ -2032,7 +2032,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			} else if( _idToUserEntity.ContainsKey( entityID ) ) {
 				return _idToUserEntity[ entityID ].Type;
 			}
-			return EntityType.INVALID;
+			return EntityType.Unknown;
 		}
 
 		/// <summary>
@@ -2043,24 +2043,24 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method );
 			}
-			if( !checkStates( new ProxyState[] { ProxyState.Connected, ProxyState.Disconnected }, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkStates( new ProxyState[] { ProxyState.Ready, ProxyState.Disconnected }, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 
-			GObject req = new GObject( GObject.TYPE.STRUCT, "GetTypeTree", false );
-			req.AddChild( new GObject( GObject.TYPE.SRPCERROR, "id", true ) );
+			GObject req = new GObject( GObject.TYPE.LIST, "GetTypeTree", false );
+			req.AddChild( new GObject( GObject.TYPE.INT4, "id", true ) );
 			SrpcResult result = send( req, _timeout );
 
 			if( result.err.Code != ErrorCode.OK ) {
 				_log.Error( method + " " + result.err );
 				return result.err;
 			}
-			_typeTree.SetRoot( EntityType.INVALID );
+			_typeTree.SetRoot( EntityType.Unknown );
 			List<Int64> invalidSubtypeIDs = new List<Int64>();
 			// An explicit stack instead of recursion. Each entry pairs a node with the type of its
 			// parent.
 			List<KeyValuePair<EntityType, GObject>> captain = new List<KeyValuePair<EntityType, GObject>>();
-			captain.Add( new KeyValuePair<EntityType, GObject>( EntityType.INVALID, result.gObj ) );
+			captain.Add( new KeyValuePair<EntityType, GObject>( EntityType.Unknown, result.gObj ) );
 			while( captain.Count > 0 ) {
 				KeyValuePair<EntityType, GObject> kvp = captain[ captain.Count - 1 ];
 				captain.RemoveAt( captain.Count - 1 );
@@ -2068,9 +2068,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				GObject go = kvp.Value;
 				// Each node has 3 or 4 children. The last child always holds the subtypes, and the
 				// first holds the type id.
-				if( ( go.Type != GObject.TYPE.STRUCT ) || ( ( go.ChildCount != 4 ) && ( go.ChildCount != 3 ) ) ) {
+				if( ( go.Type != GObject.TYPE.LIST ) || ( ( go.ChildCount != 4 ) && ( go.ChildCount != 3 ) ) ) {
 					_log.Error( method + " Invalid GObject : " + go );
-					return new Error( ErrorCode.ERR_INVALID_GOBJ );
+					return new Error( ErrorCode.EntPAnswerInvalid );
 				}
 				Int64 id = go.GetChildAt( 0 ).AsInt8;
 				// IDs not defined in EntityType are skipped together with their whole subtree,
@@ -2151,8 +2151,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method );
 			}
-			if( !checkStates( new ProxyState[] { ProxyState.Connected, ProxyState.Disconnected }, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkStates( new ProxyState[] { ProxyState.Ready, ProxyState.Disconnected }, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			Error err;
 
@@ -2285,19 +2285,19 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method + " id = " + id + ", type = " + type );
 			}
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 
-			GObject req = new GObject( GObject.TYPE.STRUCT, "SetBlob", false );
+			GObject req = new GObject( GObject.TYPE.LIST, "SetBlob", false );
 			req.AddChild( new GObject( id ) );
 			req.AddChild( new GObject( type ) );
-			GObject dataG = new GObject( GObject.TYPE.STRUCT, "data", false );
+			GObject dataG = new GObject( GObject.TYPE.LIST, "data", false );
 			for( int i = 0; i < data.Length; i++ ) {
 				if( data[ i ] != null ) {
 					dataG.AddChild( new GObject( data[ i ] ) );
 				} else {
-					dataG.AddChild( new GObject( GObject.TYPE.BSTR, "null", true ) );
+					dataG.AddChild( new GObject( GObject.TYPE.STRING, "null", true ) );
 				}
 			}
 			req.AddChild( dataG );
@@ -2308,9 +2308,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ret.ChildCount != 1 ) {
+			if( ret.Type != GObject.TYPE.LIST || ret.ChildCount != 1 ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			// Zero means success. Only then are the two image blob types mirrored into the local
 			// cache.
@@ -2351,8 +2351,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				blob = _idToBlob[ id ];
 				return Error.OK;
 			}
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method + " Not in cache : " + id );
@@ -2366,27 +2366,27 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				blob = createDefaultImageBlob( id );
 			} else {
 				GObject ret = result.gObj;
-				if( ret.Type != GObject.TYPE.STRUCT || ret.ChildCount != 3 ) {
+				if( ret.Type != GObject.TYPE.LIST || ret.ChildCount != 3 ) {
 					_log.Error( method + " Invalid GObject : " + ret );
-					return new Error( ErrorCode.ERR_INVALID_GOBJ );
+					return new Error( ErrorCode.EntPAnswerInvalid );
 				}
 				GObject blobData = ret.GetChildAt( 2 );
 				int dataLength = blobData.ChildCount;
 				blob = new DefaultBlob( InstallationID, dataLength );
 				blob.ID = ret.GetChildAt( 0 ).AsInt8;
 				blob.Type = ret.GetChildAt( 1 ).AsInt8;
-				if( blobData.Type != GObject.TYPE.STRUCT ) {
+				if( blobData.Type != GObject.TYPE.LIST ) {
 					_log.Error( method + " Invalid GObject : " + blobData );
-					return new Error( ErrorCode.ERR_INVALID_GOBJ );
+					return new Error( ErrorCode.EntPAnswerInvalid );
 				}
 				for( int i = 0; i < dataLength; i++ ) {
 					// Null slots after the first are left unset. A null first slot rejects the
 					// whole blob.
-					if( !blobData.GetChildAt( i ).Status[ GObject.STATUS.NULLVALUE ] ) {
+					if( !blobData.GetChildAt( i ).Status[ GObject.STATUS.NULL ] ) {
 						blob.SetData( i, blobData.GetChildAt( i ).AsByteArray );
 					} else if( i == 0 ) {
 						_log.Error( method + " first blob Data field must not be null : " + blobData.GetChildAt( i ) );
-						return new Error( ErrorCode.ERR_INVALID_GOBJ );
+						return new Error( ErrorCode.EntPAnswerInvalid );
 					}
 				}
 				if( blob.Type == (long)BlobTypes.BLOB_TYPE_IMG_USER_GENERATED
@@ -2407,7 +2407,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 			list = null;
 			// Throws instead of returning an error code on a bad state.
-			if( _state != ProxyState.Connected && _state != ProxyState.Disconnected ) {
+			if( _state != ProxyState.Ready && _state != ProxyState.Disconnected ) {
 				throw new Exception( "GetBlobsByType : Bad State Exception [ " + _state + " ]" );
 			}
 			// Served from the local map only while Connected. The list holds every cached blob of
@@ -2429,29 +2429,29 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT ) {
+			if( ret.Type != GObject.TYPE.LIST ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			list = new ArrayList( ret.ChildCount );
 			for( int i = 0; i < ret.ChildCount; i++ ) {
 				GObject blob = ret.GetChildAt( i );
-				if( blob.Type != GObject.TYPE.STRUCT || blob.ChildCount != 3 ) {
+				if( blob.Type != GObject.TYPE.LIST || blob.ChildCount != 3 ) {
 					_log.Error( method + " Invalid GObject : " + blob );
-					return new Error( ErrorCode.ERR_INVALID_GOBJ );
+					return new Error( ErrorCode.EntPAnswerInvalid );
 				}
 				GObject blobData = blob.GetChildAt( 2 );
 				int dataLength = blobData.ChildCount;
 				IBlob blobTmp = new DefaultBlob( InstallationID, dataLength );
 				blobTmp.ID = blob.GetChildAt( 0 ).AsInt8;
 				blobTmp.Type = blob.GetChildAt( 1 ).AsInt8;
-				if( blobData.Type != GObject.TYPE.STRUCT ) {
+				if( blobData.Type != GObject.TYPE.LIST ) {
 					_log.Error( method + " Invalid GObject : " + blobData );
-					return new Error( ErrorCode.ERR_INVALID_GOBJ );
+					return new Error( ErrorCode.EntPAnswerInvalid );
 				}
 				Boolean hasValidData = false;
 				for( int j = 0; j < dataLength; j++ ) {
-					if( !blobData.GetChildAt( j ).Status[ GObject.STATUS.NULLVALUE ] ) {
+					if( !blobData.GetChildAt( j ).Status[ GObject.STATUS.NULL ] ) {
 						hasValidData = true;
 						blobTmp.SetData( j, blobData.GetChildAt( j ).AsByteArray );
 					} else {
@@ -2474,8 +2474,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method + " id = " + id );
 			}
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 
 			SrpcResult result = send( "DeleteBlob", timeout, id );
@@ -2485,9 +2485,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ret.ChildCount != 1 ) {
+			if( ret.Type != GObject.TYPE.LIST || ret.ChildCount != 1 ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			// The local copy is only dropped when the server reports success.
 			if( ret.GetChildAt( 0 ).AsInt4 == 0 && _idToBlob.ContainsKey( id ) ) {
@@ -2579,8 +2579,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method + " id = " + id + ", host = " + host + ", port = " + port );
 			}
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 
 			// The last argument is always −1.
@@ -2591,9 +2591,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ret.ChildCount != 1 ) {
+			if( ret.Type != GObject.TYPE.LIST || ret.ChildCount != 1 ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			return new Error( ret.GetChildAt( 0 ).AsInt4 );
 		}
@@ -2619,8 +2619,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 		private Error deregisterService( long id, int timeout ) {
 			String method = "[" + getName() + ".deregisterService]";
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 
 			SrpcResult result = send( "Deregister", timeout, id );
@@ -2630,9 +2630,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ret.ChildCount != 1 ) {
+			if( ret.Type != GObject.TYPE.LIST || ret.ChildCount != 1 ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			return new Error( ret.GetChildAt( 0 ).AsInt4 );
 		}
@@ -2644,23 +2644,23 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 			serviceHost = String.Empty;
 			servicePort = -1;
-			if( !checkState( ProxyState.Connected, method ) ) {
+			if( !checkState( ProxyState.Ready, method ) ) {
 				_log.Warn( method + " Bad State : " + _state );
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+				return new Error( ErrorCode.EntPBadState );
 			}
 			// Negative IDs are rejected without a request.
 			if( serviceID < 0 ) {
 				_log.WarnFormat( "{0} Invalid serviceID [{1}]",method,serviceID );
-				return new Error( ErrorCode.EVENTING_ERR_ENTITY_UNKNOWN );
+				return new Error( ErrorCode.EntPUnknown );
 			}
 			SrpcResult result = send( "LocateEntityByID", timeout, serviceID );
 
 			if( result.err == null ) {
 				_log.Warn( method + " Nullpointer in result.err" );
-				return new Error( ErrorCode.GEN_ERROR );
+				return new Error( ErrorCode.EntPInternal );
 			}
 			else if( result.err.Code != ErrorCode.OK ) {
-				if( result.err.Code == ErrorCode.EVENTING_ERR_ENTITY_UNKNOWN ) {
+				if( result.err.Code == ErrorCode.EntPUnknown ) {
 					// The log shows the enum name only for IDs defined in EntityID. Unknown-entity
 					// replies are logged at info level, other errors as warnings.
 					if( Enum.IsDefined( typeof( EntityID ), serviceID ) ) {
@@ -2680,9 +2680,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 			GObject ret = result.gObj;
 			// The reply has four children. Host and port are the third and fourth.
-			if( ret.Type != GObject.TYPE.STRUCT || ret.ChildCount != 4 ) {
+			if( ret.Type != GObject.TYPE.LIST || ret.ChildCount != 4 ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			serviceHost = ret.GetChildAt( 2 ).AsString;
 			servicePort = ret.GetChildAt( 3 ).AsInt4;
@@ -2709,13 +2709,13 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method );
 			}
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			// A second StartConfiguration on the same proxy is rejected.
 			if( _cfgMode ) {
 				_log.Warn( method + " already in Config Mode" );
-				return new Error( ErrorCode.EVENTING_ERR_INVALID_PARAM );
+				return new Error( ErrorCode.EntPArgInvalid );
 			}
 			SrpcResult result = send( "SetAdminMode", timeout, true );
 			if( result.err != Error.OK ) {
@@ -2732,8 +2732,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method );
 			}
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			// Not being in config mode is only logged. The request is still sent.
 			if( !_cfgMode ) {
@@ -2755,14 +2755,14 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method + " id = " + id );
 			}
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			// Starting and stopping devices requires config mode, entered through
 			// StartConfiguration.
 			if( !_cfgMode ) {
 				_log.Error( method + " Not in Config Mode" );
-				return new Error( ErrorCode.PROXY_ERR_NOT_IN_CONFIG_MODE );
+				return new Error( ErrorCode.EntPNotInConfigMode );
 			}
 			SrpcResult result = send( "StartDevice", timeout, id );
 			if( result.err != Error.OK ) {
@@ -2777,12 +2777,12 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method + " id = " + id );
 			}
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			if( !_cfgMode ) {
 				_log.Error( method + " Not in Config Mode" );
-				return new Error( ErrorCode.PROXY_ERR_NOT_IN_CONFIG_MODE );
+				return new Error( ErrorCode.EntPNotInConfigMode );
 			}
 			SrpcResult result = send( "StopDevice", timeout, id );
 			if( result.err != Error.OK ) {
@@ -2823,7 +2823,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			GObject id = ret.GetChildAt( 0 );
 			// The first child must be a non-null string, or the machine-answer error is returned.
 			if( id.IsNull || !id.IsString ) {
-				return new Error( ErrorCode.MGR_ERR_MACHINE_ANSWER );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			} else {
 				machineID = id.AsString;
 			}
@@ -2839,9 +2839,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ret.ChildCount != 1 || ret.GetChildAt( 0 ).Type != GObject.TYPE.ERR ) {
+			if( ret.Type != GObject.TYPE.LIST || ret.ChildCount != 1 || ret.GetChildAt( 0 ).Type != GObject.TYPE.INT4 ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			return new Error( ret.GetChildAt( 0 ).AsInt4 );
 		}
@@ -2856,8 +2856,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug( method );
 			}
 			license = null;
-			if( !checkStates( new ProxyState[] { ProxyState.Connected, ProxyState.Disconnected }, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkStates( new ProxyState[] { ProxyState.Ready, ProxyState.Disconnected }, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 
 			SrpcResult result = send( "GetLicense", timeout );
@@ -2878,12 +2878,12 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				}
 				// The license gets a fresh entity ID from NextID, which can wait for a new ID
 				// range.
-				license = Entity.Deserialize( NextID, "License", EntityType.SRV_LICENSE, -1, true, Error.OK.Number, ret.GetChildAt( 0 ).AsByteArray, true ) as License;
+				license = Entity.Deserialize( NextID, "License", EntityType.License, -1, true, Error.OK.Number, ret.GetChildAt( 0 ).AsByteArray, true ) as License;
 
 				if( license == null ) {
 					_log.Error( method + " Could not deserialize license" );
 					_log.Warn( method + " " + new System.Text.UTF8Encoding().GetString( ret.GetChildAt( 0 ).AsByteArray ) );
-					return new Error( ErrorCode.ERR_DESERIALIZING_ENTITY );
+					return new Error( ErrorCode.EntPAnswerInvalid );
 				}
 			}
 			license.InstallationID = InstallationID;
@@ -2923,10 +2923,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			user = user == "" ? null : user;
 			pass = pass == "" ? null : pass;
 
-			if( !checkStates( new ProxyState[] { ProxyState.Connected, ProxyState.Disconnected }, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkStates( new ProxyState[] { ProxyState.Ready, ProxyState.Disconnected }, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
-			GObject req = new GObject( GObject.TYPE.STRUCT, "SendTestMail", false );
+			GObject req = new GObject( GObject.TYPE.LIST, "SendTestMail", false );
 			req.AddChild( new GObject( server ) );
 			req.AddChild( new GObject( port ) );
 			req.AddChild( new GObject( encryption ) );
@@ -2934,8 +2934,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				req.AddChild( new GObject( user ) );
 				req.AddChild( new GObject( pass ) );
 			} else {
-				req.AddChild( new GObject( GObject.TYPE.STR, "user", true ) );
-				req.AddChild( new GObject( GObject.TYPE.STR, "pass", true ) );
+				req.AddChild( new GObject( GObject.TYPE.STRING, "user", true ) );
+				req.AddChild( new GObject( GObject.TYPE.STRING, "pass", true ) );
 			}
 			req.AddChild( new GObject( sender ) );
 
@@ -2951,8 +2951,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method + " " + managementHost + " " + listenPort + " " + sendPort + " " + communityString );
 			}
-			if( !checkStates( new ProxyState[] { ProxyState.Connected, ProxyState.Disconnected }, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkStates( new ProxyState[] { ProxyState.Ready, ProxyState.Disconnected }, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			SrpcResult result = send( "SendTestTrap", timeout, managementHost, listenPort, managementHost2, listenPort2, sendPort, communityString );
 
@@ -2968,8 +2968,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug( method );
 			}
 			info = null;
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 
 			SrpcResult result = send( "GetInstallationInfo", timeout, CoreServiceHelper.GetIAuthMgrProxy( InstallationID ).IsAdmin );
@@ -2989,8 +2989,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug( method );
 			}
 			version = new byte[0];
-			if( !checkStates( new ProxyState[] { ProxyState.Connected, ProxyState.Disconnected }, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkStates( new ProxyState[] { ProxyState.Ready, ProxyState.Disconnected }, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 
 			SrpcResult result = send( "GetVersion", timeout );
@@ -3025,15 +3025,15 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method );
 			}
-			if( !checkStates( new ProxyState[] { ProxyState.Connected, ProxyState.Disconnected }, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkStates( new ProxyState[] { ProxyState.Ready, ProxyState.Disconnected }, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			Error res;
 			// With NAT mapping enabled, the mapping list must already be in the entity cache.
 			// Otherwise Unknown is returned and no mapping is added.
 			if( Configuration.Conf.GetInstallationSettings( InstallationID ).UseNatMapping ) {
 				NatList natList;
-				if( _entityCache.TryGet( (Int64)EntityID.ADMIN_NAT_MAPPING, out natList ) ) {
+				if( _entityCache.TryGet( (Int64)EntityID.NATList, out natList ) ) {
 					NatMapping.Add( natList );
 					_log.InfoFormat( "{0} NatMapping enabled in configuration, having {1} entries in list", method, natList.Entries.Count );
 					res = Error.OK;
@@ -3057,28 +3057,28 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method + ", tree = " + tree );
 			}
-			if( !checkStates( new ProxyState[] { ProxyState.Connected, ProxyState.Disconnected }, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkStates( new ProxyState[] { ProxyState.Ready, ProxyState.Disconnected }, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 
 			SrpcResult result = new SrpcResult();
 			IDictionary<long, IEntity> map = new Dictionary<long, IEntity>();
 
-			GObject req = new GObject( GObject.TYPE.STRUCT, "GetEntitiesAsTree", false );
+			GObject req = new GObject( GObject.TYPE.LIST, "GetEntitiesAsTree", false );
 			switch( tree ) {
-				case TreeType.USER_TREE:
-					req.AddChild( new GObject( (Int64)EntityID.USER_TREE_ROOT ) );
-					req.AddChild( new GObject( GObject.TYPE.STRUCT, "types", true ) );
+				case TreeType.User:
+					req.AddChild( new GObject( (Int64)EntityID.RootUser ) );
+					req.AddChild( new GObject( GObject.TYPE.LIST, "types", true ) );
 					req.AddChild( new GObject( false ) );
-					req.AddChild( new GObject( (Int32)TreeType.USER_TREE ) );
+					req.AddChild( new GObject( (Int32)TreeType.User ) );
 					result = send( req, _timeout );
 					_idToUserEntity = map;
 					break;
-				case TreeType.ADMIN_TREE:
-					req.AddChild( new GObject( (Int64)EntityID.ADMIN_TREE_ROOT ) );
-					req.AddChild( new GObject( GObject.TYPE.STRUCT, "types", true ) );
+				case TreeType.Admin:
+					req.AddChild( new GObject( (Int64)EntityID.RootAdmin ) );
+					req.AddChild( new GObject( GObject.TYPE.LIST, "types", true ) );
 					req.AddChild( new GObject( false ) );
-					req.AddChild( new GObject( (Int32)TreeType.ADMIN_TREE ) );
+					req.AddChild( new GObject( (Int32)TreeType.Admin ) );
 					result = send( req, _timeout );
 					_idToAdminEntity = map;
 					break;
@@ -3095,10 +3095,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return err;
 			}
 			switch( tree ) {
-				case TreeType.USER_TREE:
+				case TreeType.User:
 					_userTreeRoot = root;
 					break;
-				case TreeType.ADMIN_TREE:
+				case TreeType.Admin:
 					_adminTreeRoot = root;
 					break;
 			}
@@ -3111,9 +3111,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		/// </summary>
 		private Error buildTypeRec( IEntity parent, GObject gObj, bool createSubclass, IDictionary<long, IEntity> cache, ref IEntity root ) {
 			String method = "[" + getName() + ".buildTreeTypeRec]";
-			if( ( gObj.Type != GObject.TYPE.STRUCT ) || gObj.ChildCount != 8 ) {
+			if( ( gObj.Type != GObject.TYPE.LIST ) || gObj.ChildCount != 8 ) {
 				_log.Error( method + " Invalid GObject : " + gObj );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			IEntity entity = null;
 			try {
@@ -3165,10 +3165,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 			IEntity node = null;
 			switch( tree ) {
-				case TreeType.USER_TREE:
+				case TreeType.User:
 					node = _userTreeRoot;
 					break;
-				case TreeType.ADMIN_TREE:
+				case TreeType.Admin:
 					node = _adminTreeRoot;
 					break;
 			}
@@ -3195,7 +3195,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			String method = "[" + getName() + ".GetLocalEntity]";
 			IEntity entity = null;
 			IDictionary<long, IEntity> cache;
-			if( tree == TreeType.USER_TREE ) {
+			if( tree == TreeType.User ) {
 				cache = _idToUserEntity;
 			} else {
 				cache = _idToAdminEntity;
@@ -3218,7 +3218,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			Boolean isMove = true;
 
 			IDictionary<long, IEntity> cache;
-			if( tree == TreeType.USER_TREE ) {
+			if( tree == TreeType.User ) {
 				cache = _idToUserEntity;
 			} else {
 				cache = _idToAdminEntity;
@@ -3228,7 +3228,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				IEntity parent = cache[ newParentID ];
 			} else {
 				_log.ErrorFormat( "{0} Could not find id {1} in local tree {2}",method,newParentID,tree );
-				return new Error( ErrorCode.EVENTING_ERR_INVALID_PARAM );
+				return new Error( ErrorCode.EntPArgInvalid );
 			}
 			if( cache.ContainsKey( entityID ) ) {
 				IEntity ent = cache[ entityID ];
@@ -3236,7 +3236,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				isMove = false;
 			}
 
-			GObject req = new GObject( GObject.TYPE.STRUCT, "SetTreeLocation", false );
+			GObject req = new GObject( GObject.TYPE.LIST, "SetTreeLocation", false );
 			req.AddChild( new GObject( entityID ) );
 			req.AddChild( new GObject( newParentID ) );
 			req.AddChild( new GObject( (Int32)tree ) );
@@ -3248,9 +3248,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ret.ChildCount != 1 ) {
+			if( ret.Type != GObject.TYPE.LIST || ret.ChildCount != 1 ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			// On success a move is applied locally through notify. An add is applied through
 			// notifySetTreeLocation, which uses the entity kept by SetEntity.
@@ -3301,8 +3301,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 					_log.Debug( log );
 				}
 			}
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			List<EntityType> typesTemp = null;
 			if( types != null ) {
@@ -3316,18 +3316,18 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				}
 			}
 
-			GObject req = new GObject( GObject.TYPE.STRUCT, "GetEntitiesAsTree", false );
+			GObject req = new GObject( GObject.TYPE.LIST, "GetEntitiesAsTree", false );
 			req.AddChild( new GObject( id ) );
 			GObject typesG;
 			if( typesTemp != null ) {
-				typesG = new GObject( GObject.TYPE.STRUCT, "types", false );
+				typesG = new GObject( GObject.TYPE.LIST, "types", false );
 				foreach( EntityType aType in typesTemp ) {
 					long type = (long)aType;
 					typesG.AddChild( new GObject( type ) );
 				}
 			} else {
 				// A null-valued types struct means all types.
-				typesG = new GObject( GObject.TYPE.STRUCT, "types", true );
+				typesG = new GObject( GObject.TYPE.LIST, "types", true );
 			}
 			req.AddChild( typesG );
 			req.AddChild( new GObject( withConf ) );
@@ -3347,16 +3347,16 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		/// Fixed types plus every device type and view type require unique names.
 		/// </summary>
 		public override Boolean EnforceUniqueName( EntityType type ) {
-			if( type == EntityType.ACCESS_GROUP || type == EntityType.THIRDPARTY_GROUP
-				|| type == EntityType.ACCESS_USER || type == EntityType.BLOB_SET_1
-				|| (long)type == 220 || type == EntityType.ACCESS_USER_2
-				|| type == EntityType.BLOB_SET_10 || type == EntityType.ACCESS_USER_PORTAL
-				|| type == EntityType.DEVICE_ANNOTATION_SET || type == EntityType.END_OF_QUERY_LIST
+			if( type == EntityType.Group || type == EntityType.ThirdParty
+				|| type == EntityType.User || type == EntityType.BlobEntityRelation
+				|| (long)type == 220 || type == EntityType.User
+				|| type == EntityType.BlobEntityRelation || type == EntityType.User
+				|| type == EntityType.DeviceAnnotationSet || type == EntityType.EndOfQueryList
 				|| (long)type == 230 ) {
 				return true;
-			} else if( IsSubType( EntityType.DEVICETYPE, type ) ) {
+			} else if( IsSubType( EntityType.Device, type ) ) {
 				return true;
-			} else if( IsSubType( EntityType.VIEW, type ) ) {
+			} else if( IsSubType( EntityType.VideoSource, type ) ) {
 				return true;
 			} else {
 				return false;
@@ -3377,7 +3377,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug( method + " Entity [ " + id + " ] ist not in admin tree, maybe a path" );
 				return 0;
 			}
-			IEntity child = GetLocalEntity( TreeType.ADMIN_TREE, id );
+			IEntity child = GetLocalEntity( TreeType.Admin, id );
 			if( child == null ) {
 				_log.Warn( method + " This should not happen, we checked that entity [ " + id + " ] is in tree!" );
 				return 0;
@@ -3411,7 +3411,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug( method + " Entity [ " + id + " ] ist not in admin tree, maybe a path" );
 				return true;
 			}
-			IEntity child = GetLocalEntity( TreeType.ADMIN_TREE, id );
+			IEntity child = GetLocalEntity( TreeType.Admin, id );
 			if( child == null ) {
 				_log.Warn( method + " This should not happen, we checked that entity [ " + id + " ] is in tree!" );
 				return true;
@@ -3463,22 +3463,22 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			String method = "[" + getName() + ".GetTriggeredState]";
 			Int32 state = -1;
 			switch( type ) {
-				case EntityType.TRIGGER_TWOSTATEINPUT_NO:
+				case EntityType.TriggerTwoStateInputNO:
 					state = 0;
 					break;
-				case EntityType.TRIGGER_TWOSTATEINPUT_NC:
+				case EntityType.TriggerTwoStateInputNC:
 					state = 1;
 					break;
-				case EntityType.TRIGGER_TWOSTATEINPUT_TOGGLE:
+				case EntityType.TriggerTwoStateInputToggle:
 					state = 0;
 					break;
-				case EntityType.TRIGGER_TWOSTATEINPUT_TOGGLEINV:
+				case EntityType.TriggerTwoStateInputToggleInv:
 					state = 1;
 					break;
-				case EntityType.TRIGGER_THIRDPARTY_TWOSTATEINPUT_NO:
+				case EntityType.TriggerThirdPartyTwoStateInputNO:
 					state = 0;
 					break;
-				case EntityType.TRIGGER_THIRDPARTY_TWOSTATEINPUT_NC:
+				case EntityType.TriggerThirdPartyTwoStateInputNC:
 					state = 1;
 					break;
 			}
@@ -3495,7 +3495,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return resultOnError;
 			}
 
-			IEntity input = GetLocalEntity( TreeType.ADMIN_TREE, entityID );
+			IEntity input = GetLocalEntity( TreeType.Admin, entityID );
 			if( input == null ) {
 				if( _log.IsInfoEnabled ) {
 					_log.InfoFormat( method + " Entity {0} not found", entityID );
@@ -3504,10 +3504,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 			// The third-party input types have triggered states in GetTriggeredState but are
 			// rejected here.
-			if( input.Type != EntityType.TRIGGER_TWOSTATEINPUT_NO &&
-				input.Type != EntityType.TRIGGER_TWOSTATEINPUT_NC &&
-				input.Type != EntityType.TRIGGER_TWOSTATEINPUT_TOGGLE &&
-				input.Type != EntityType.TRIGGER_TWOSTATEINPUT_TOGGLEINV ) {
+			if( input.Type != EntityType.TriggerTwoStateInputNO &&
+				input.Type != EntityType.TriggerTwoStateInputNC &&
+				input.Type != EntityType.TriggerTwoStateInputToggle &&
+				input.Type != EntityType.TriggerTwoStateInputToggleInv ) {
 				_log.Warn( method + " Given Entity is not a TwoStateInput: " + input );
 				return resultOnError;
 			}
@@ -3517,7 +3517,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		}
 
 		public override bool IsRecordingAction( long id ) {
-			return _idToAdminEntity.ContainsKey( id ) && ((Int64)_idToAdminEntity[id].Type) == ((Int64)EntityType.ACTION_RECORDING);
+			return _idToAdminEntity.ContainsKey( id ) && ((Int64)_idToAdminEntity[id].Type) == ((Int64)EntityType.ActionRecording);
 		}
 
 		/// <summary>
@@ -3526,7 +3526,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		/// </summary>
 		public override Error SetEntity( IEntity entity, int timeout ) {
 			if( entity == null ) {
-				return new Error( ErrorCode.ERR_INVALID_PARAM );
+				return new Error( ErrorCode.EntPArgInvalid );
 			}
 			long id = entity.ID;
 			String name = entity.Name;
@@ -3545,18 +3545,18 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug( method + " id = " + id + ", name = " + name + ", "
 							+ ( ( cnf == null ) ? "no" : ( cnf.Length + " bytes of" ) ) + " conf data" );
 			}
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 
-			GObject req = new GObject( GObject.TYPE.STRUCT, "SetEntity", false );
+			GObject req = new GObject( GObject.TYPE.LIST, "SetEntity", false );
 			req.AddChild( new GObject( id ) );
 			req.AddChild( new GObject( name ) );
 			req.AddChild( new GObject( (Int64)type ) );
 			req.AddChild( new GObject( mediaID ) );
 			req.AddChild( new GObject( enabled ) );
 			if( cnf == null ) {
-				req.AddChild( new GObject( GObject.TYPE.BSTR, "cnf", true ) );
+				req.AddChild( new GObject( GObject.TYPE.STRING, "cnf", true ) );
 			} else {
 				req.AddChild( new GObject( cnf ) );
 			}
@@ -3567,9 +3567,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ret.ChildCount != 1 ) {
+			if( ret.Type != GObject.TYPE.LIST || ret.ChildCount != 1 ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			if( ret.GetChildAt( 0 ).AsInt4 == 0 ) {
 				EntityChangedArgs ev = new EntityChangedArgs( NextEventID, id, -1, DateTime.Now, type );
@@ -3584,8 +3584,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method + " id = " + id + ", status = " + status );
 			}
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 
 			SrpcResult result = send( "SetStatus", timeout, id, status );
@@ -3594,9 +3594,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ret.ChildCount != 1 ) {
+			if( ret.Type != GObject.TYPE.LIST || ret.ChildCount != 1 ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			return new Error( ret.GetChildAt( 0 ).AsInt4 );
 		}
@@ -3606,8 +3606,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsDebugEnabled) {
 				_log.Debug( method + " id = " + id );
 			}
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 
 			SrpcResult result = send( "DeleteEntity", timeout, id );
@@ -3617,9 +3617,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ret.ChildCount != 1 ) {
+			if( ret.Type != GObject.TYPE.LIST || ret.ChildCount != 1 ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			if( ret.GetChildAt( 0 ).AsInt4 == 0 ) {
 				EntityType type = (EntityType)( -1 );
@@ -3656,7 +3656,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			Error err = getEntitiesByIDs( nonCachedIDs, timeout, out entities );
 			// When the server does not know the list command, each ID is fetched on its own. The
 			// first failure ends the loop.
-			if( err.Code == ErrorCode.PROXY_UNKNOWN_COMMAND ) {
+			if( err.Code == ErrorCode.SRPCRequestUnknown ) {
 				_log.WarnFormat( "{0} Function not supported (new in 5.3.8), invoking getEntitiesByIDs_BackCompat", method );
 				err = getEntitiesByIDs_BackCompat( nonCachedIDs, timeout, out entities );
 			}
@@ -3685,17 +3685,17 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug( method );
 			}
 			entities = new List<IEntity>();
-			if( !checkStates( new ProxyState[] { ProxyState.Connected, ProxyState.Disconnected }, method ) ) {
+			if( !checkStates( new ProxyState[] { ProxyState.Ready, ProxyState.Disconnected }, method ) ) {
 				_log.Warn( method + " Bad State : " + _state );
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+				return new Error( ErrorCode.EntPBadState );
 			}
 			// An empty list returns OK without a request.
 			if( entityIDs.Count == 0 ) {
 				return Error.OK;
 			}
 
-			GObject req = new GObject( GObject.TYPE.STRUCT, "GetEntitiesByIDList", false );
-			GObject ids = new GObject( GObject.TYPE.STRUCT, "ids", false );
+			GObject req = new GObject( GObject.TYPE.LIST, "GetEntitiesByIDList", false );
+			GObject ids = new GObject( GObject.TYPE.LIST, "ids", false );
 			foreach( Int64 id in entityIDs ) {
 				ids.AddChild( new GObject( id ) );
 			}
@@ -3708,15 +3708,15 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT ) {
+			if( ret.Type != GObject.TYPE.LIST ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			foreach( GObject entityPart in ret.GetChildren() ) {
 				// Single entities come with 7 children, unlike the 8 of tree nodes.
-				if( entityPart.Type != GObject.TYPE.STRUCT || entityPart.ChildCount != 7 ) {
+				if( entityPart.Type != GObject.TYPE.LIST || entityPart.ChildCount != 7 ) {
 					_log.Error( method + " Invalid GObject : " + entityPart );
-					return new Error( ErrorCode.ERR_INVALID_GOBJ );
+					return new Error( ErrorCode.EntPAnswerInvalid );
 				}
 				Entity entity = Entity.FromGObject( entityPart, true );
 				entity.InstallationID = InstallationID;
@@ -3743,20 +3743,20 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug( method + " Requested id = " + id );
 			}
 			entity = null;
-			if( !checkStates( new ProxyState[] { ProxyState.Connected, ProxyState.Disconnected }, method ) ) {
+			if( !checkStates( new ProxyState[] { ProxyState.Ready, ProxyState.Disconnected }, method ) ) {
 				_log.Warn( method + " Bad State : " + _state );
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+				return new Error( ErrorCode.EntPBadState );
 			}
 			// Negative IDs are rejected before any request.
 			if( id < 0 ) {
-				return new Error( ErrorCode.MGR_ERR_ENTITY_UNKNOWN );
+				return new Error( ErrorCode.EntPUnknown );
 			}
 
 			SrpcResult result = send( "GetEntityByID", timeout, id, withCnf );
 
 			if( result.err.Code != ErrorCode.OK ) {
 				// A missing entity is only logged at debug level. The error is still returned.
-				if( result.err.Code == ErrorCode.EVENTING_NO_ENTITY ) {
+				if( result.err.Code == ErrorCode.EntIDNotFound ) {
 					if( _log.IsDebugEnabled ) {
 						_log.DebugFormat( "{0} Referring to deleted entity {1}", method, id );
 					}
@@ -3770,9 +3770,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ret.ChildCount != 7 ) {
+			if( ret.Type != GObject.TYPE.LIST || ret.ChildCount != 7 ) {
 				_log.Error( method + " Invalid GObject : " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			entity = Entity.FromGObject( ret, true );
 			entity.InstallationID = InstallationID;
@@ -3787,8 +3787,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug( method );
 			}
 			entities = null;
-			if( !checkState( ProxyState.Connected, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkState( ProxyState.Ready, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			return getEntitiesByTypeWithoutStateCheck( type, true, timeout, out entities );
 		}
@@ -3799,8 +3799,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug( method );
 			}
 			entities = new List<IEntity>();
-			GObject req = new GObject( GObject.TYPE.STRUCT, "GetEntitiesAsList", false );
-			GObject types = new GObject( GObject.TYPE.STRUCT, "types", false );
+			GObject req = new GObject( GObject.TYPE.LIST, "GetEntitiesAsList", false );
+			GObject types = new GObject( GObject.TYPE.LIST, "types", false );
 			// The server gets the type and all its subtypes from the local type tree.
 			foreach( EntityType subType in _typeTree.GetSubTree( type ) ) {
 				types.AddChild( new GObject( (long)subType ) );
@@ -3814,9 +3814,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT ) {
+			if( ret.Type != GObject.TYPE.LIST ) {
 				_log.Error( method + " Invalid GObject " + ret );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			for( int i = 0; i < ret.ChildCount; i++ ) {
 
@@ -3834,7 +3834,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug( method );
 			}
 			imageVersion = String.Empty;
-			GObject req = new GObject(GObject.TYPE.STRUCT, "GetImageVersion", false);
+			GObject req = new GObject(GObject.TYPE.LIST, "GetImageVersion", false);
 			SrpcResult result = send( req, timeout );
 
 			if ( result.err.Code != ErrorCode.OK ) {
@@ -3842,17 +3842,17 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT ) {
+			if( ret.Type != GObject.TYPE.LIST ) {
 				_log.Error( method + " Invalid GObject, bad type " + ret.Type );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			if (ret.ChildCount != 1) {
 				_log.Error( method + " Invalid GObject, bad child count: " + ret.ChildCount );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
-			if (ret.GetChildAt(0).Type != GObject.TYPE.STR) {
+			if (ret.GetChildAt(0).Type != GObject.TYPE.STRING) {
 				_log.Error( method + " Invalid GObject, bad child type:  " + ret.GetChildAt(0).Type );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			imageVersion = ret.GetChildAt(0).AsString;
 			return Error.OK;
@@ -3861,7 +3861,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		public override string GetVideoClassificationName(int id) {
 			string name = String.Empty;
 			VideoClassifications classification;
-			if (_entityCache.TryGet((Int64) EntityID.ADMIN_CAMERA_CLASSIFICATIONS, out classification)) {
+			if (_entityCache.TryGet((Int64) EntityID.VideoClassifications, out classification)) {
 				foreach (VideoClassification c in classification.Classifications) {
 					if (c.ID == id) {
 						name = c.ToString();
@@ -3876,7 +3876,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			get {
 				// The enabled flag of this entity decides the result. False when it is not held
 				// locally.
-				IEntity license = GetLocalEntity( (long)EntityID.ADMIN_CAMERA_CLASSIFICATIONS );
+				IEntity license = GetLocalEntity( (long)EntityID.VideoClassifications );
 				if( license == null ) {
 					return false;
 				}
@@ -3913,16 +3913,16 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug(method + " Event = " + args);
 			}
 			if( _cfgMode ) {
-				if( args.Type == EventType.ENTITY_STATUS_CHANGED ) {
+				if( args.Type == EventType.EntityStatusChanged ) {
 					notify( args );
 				}
-				if( args.Type == EventType.ENTITY_ADDED && ( (EntityAddedArgs)args ).ParentID == (long)EntityID.DEVICES_FOLDER ) {
+				if( args.Type == EventType.EntityAdded && ( (EntityAddedArgs)args ).ParentID == (long)EntityID.Devices ) {
 					notify( args );
 				}
-				if( args.Type == EventType.ENTITY_ADDED && ( (EntityAddedArgs)args ).ParentID == (long)EntityID.SERVICE_FOLDER ) {
+				if( args.Type == EventType.EntityAdded && ( (EntityAddedArgs)args ).ParentID == (long)EntityID.System ) {
 					notify( args );
 				}
-				if( args.Type == EventType.BLOB_ADDED || args.Type == EventType.BLOB_DELETED ) {
+				if( args.Type == EventType.BlobAdded || args.Type == EventType.BlobRemoved ) {
 					notify( args );
 				}
 				if( args is AlarmEventArgs || args is ThirdPartyStopEventArgs ) {
@@ -3931,7 +3931,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				if( args is LicenseChangedSucceededEventArgs || args is LicenseChangedFailedEventArgs ) {
 					notify( args );
 				}
-				if( args.SourceID == (long)EntityID.ADMIN_LICENSE_SETTINGS ) {
+				if( args.SourceID == (long)EntityID.LicenseSettings ) {
 					notify( args );
 				}
 				if(_log.IsDebugEnabled) {
@@ -3984,10 +3984,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			} else {
 				parent.AddChildAt(entity, args.Index);
 			}
-			if (args.TreeType == TreeType.USER_TREE) {
+			if (args.TreeType == TreeType.User) {
 				_idToUserEntity[entity.ID] = entity;
 			}
-			if (args.TreeType == TreeType.ADMIN_TREE) {
+			if (args.TreeType == TreeType.Admin) {
 				_idToAdminEntity[entity.ID] = entity;
 			}
 			informAuth(args);
@@ -4007,7 +4007,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			IEntity entity;
 			if (_idToUserEntity.ContainsKey(args.SourceID)) {
 				isNew = false;
-				entity = GetLocalEntity( TreeType.USER_TREE, args.SourceID );
+				entity = GetLocalEntity( TreeType.User, args.SourceID );
 				entity.Name = name;
 				entity.MediaID = mediaID;
 				entity.Enabled = enabled;
@@ -4015,7 +4015,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug(method + " Entity [ " + args.SourceID + " ] not in user tree");
 			}
 			if (_idToAdminEntity.ContainsKey(args.SourceID)) {
-				entity = GetLocalEntity( TreeType.ADMIN_TREE, args.SourceID );
+				entity = GetLocalEntity( TreeType.Admin, args.SourceID );
 				isNew = false;
 				entity.Name = name;
 				entity.MediaID = mediaID;
@@ -4038,7 +4038,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			informAlarm( args );
 			fireEntityChanged( args.SourceID, args );
 			if(isChanged) {
-				fireEnabledChanged( GetLocalEntity( TreeType.ADMIN_TREE, args.SourceID ), false );
+				fireEnabledChanged( GetLocalEntity( TreeType.Admin, args.SourceID ), false );
 			}
 		}
 
@@ -4056,7 +4056,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			// Any license change event reloads the license and replaces the license manager. On
 			// failure the old manager stays.
-			if ((long)args.Type == (long)EventType.LICENSE_CHANGED_SUCCEEDED || (long)args.Type == (long)EventType.LICENSE_CHANGED_FAILED ) {
+			if ((long)args.Type == (long)EventType.LicenceChangedSucceeded || (long)args.Type == (long)EventType.LicenceChangedFailed ) {
 				License license;
 				Error err = getLicense( out license );
 				if( err != Error.OK ) {
@@ -4074,17 +4074,17 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 			Boolean isEnabledChanged = false;
 			Boolean isStatusChanged = false;
-			if( args.Type == EventType.BLOB_ADDED ) {
+			if( args.Type == EventType.BlobAdded ) {
 				IBlob imageBlob;
 				GetBlobByID( args.SourceID, out imageBlob );
 			}
-			if( args.Type == EventType.BLOB_DELETED ) {
+			if( args.Type == EventType.BlobRemoved ) {
 				if( _idToBlob.ContainsKey( args.SourceID ) ) {
 					_idToBlob.Remove( args.SourceID );
 				}
 			}
 			// Changes to this entity do not reload it from the server.
-			if( args.Type == EventType.ENTITY_CHANGED && args.SourceID != (long)EntityID.TIMES ) {
+			if( args.Type == EventType.EntityChanged && args.SourceID != (long)EntityID.Times ) {
 				IEntity entity = null;
 				IEntity e = null;
 				Error err = getEntityByID( args.SourceID, false, Timeout, out e );
@@ -4092,7 +4092,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 					_log.Error( method + " Could not reload Entity [ " + args.SourceID + " ] " );
 					return;
 				}
-				entity = GetLocalEntity( TreeType.USER_TREE, args.SourceID );
+				entity = GetLocalEntity( TreeType.User, args.SourceID );
 				if( entity != null ) {
 					entity.Name = e.Name;
 					entity.MediaID = e.MediaID;
@@ -4101,7 +4101,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				} else if(_log.IsDebugEnabled) {
 					_log.Debug(method + " Entity [ " + args.SourceID + " ] not in user tree");
 				}
-				entity = GetLocalEntity( TreeType.ADMIN_TREE, args.SourceID );
+				entity = GetLocalEntity( TreeType.Admin, args.SourceID );
 				if( entity != null ) {
 					entity.Name = e.Name;
 					entity.MediaID = e.MediaID;
@@ -4115,10 +4115,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				} else if(_log.IsDebugEnabled) {
 					_log.Debug(method + " Entity [ " + args.SourceID + " ] not in admin tree");
 				}
-			} else if( args.Type == EventType.ENTITY_STATUS_CHANGED ) {
+			} else if( args.Type == EventType.EntityStatusChanged ) {
 				EntityStatusChangedArgs arg = args as EntityStatusChangedArgs;
 				if( arg == null ) {
-					_log.Error( method + " " + args + " is not of type " + EventType.ENTITY_STATUS_CHANGED );
+					_log.Error( method + " " + args + " is not of type " + EventType.EntityStatusChanged );
 					return;
 				}
 				if( _log.IsDebugEnabled ) {
@@ -4146,7 +4146,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				// XOR: only crossing between error and non-error counts. A change from one error
 				// status to another does not.
 				isStatusChanged = ( oldStatusError ^ newStatusError );
-			} else if( args.Type == EventType.ENTITY_DELETED ) {
+			} else if( args.Type == EventType.EntityDeleted ) {
 				// Cuts the deleted entity loose from its parent in both trees, then walks its
 				// subtree collecting IDs. Each collected ID is removed from both maps.
 				List<IEntity> entities = new List<IEntity>();
@@ -4181,10 +4181,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 					_idToAdminEntity.Remove( id );
 					_idToUserEntity.Remove( id );
 				}
-			} else if( args.Type == EventType.ENTITY_ADDED ) {
+			} else if( args.Type == EventType.EntityAdded ) {
 				EntityAddedArgs apd = args as EntityAddedArgs;
 				if( apd == null ) {
-					_log.Error( method + " " + args + " is not of type " + EventType.ENTITY_ADDED );
+					_log.Error( method + " " + args + " is not of type " + EventType.EntityAdded );
 					return;
 				}
 				if(_log.IsDebugEnabled) {
@@ -4208,10 +4208,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				// Without the parent held locally, neither the tree nor the maps change. Events
 				// still fire.
 				if( parent != null ) {
-					if( apd.TreeType == TreeType.USER_TREE ) {
+					if( apd.TreeType == TreeType.User ) {
 						_idToUserEntity[ entity.ID ] = entity;
 					}
-					if( apd.TreeType == TreeType.ADMIN_TREE ) {
+					if( apd.TreeType == TreeType.Admin ) {
 						_idToAdminEntity[ entity.ID ] = entity;
 					}
 					if( apd.Index < 0 ) {
@@ -4221,18 +4221,18 @@ namespace SolneDor.IVS.CoreServiceProxies {
 					}
 				}
 				parentID = apd.ParentID;
-			} else if ((long)args.Type == (long)EventType.ENTITY_MOVED) {
+			} else if ((long)args.Type == (long)EventType.EntityMoved) {
 				EntityMovedArgs emv = args as EntityMovedArgs;
 				if( emv == null ) {
-					_log.Error( method + " " + args + " is not of type " + EventType.ENTITY_MOVED );
+					_log.Error( method + " " + args + " is not of type " + EventType.EntityMoved );
 					return;
 				}
-				if(emv.TreeType == TreeType.USER_TREE) {
+				if(emv.TreeType == TreeType.User) {
 					if(_log.IsDebugEnabled) {
 						_log.Debug( method + " Move " + emv.SourceID + " to " + emv.ParentID + " at " + emv.Index );
 					}
-					IEntity child = GetLocalEntity( TreeType.USER_TREE, emv.SourceID );
-					IEntity parent = GetLocalEntity( TreeType.USER_TREE, emv.ParentID );
+					IEntity child = GetLocalEntity( TreeType.User, emv.SourceID );
+					IEntity parent = GetLocalEntity( TreeType.User, emv.ParentID );
 					if( child == null || parent == null ) {
 						if( child == null ) {
 							_log.Warn( method + " Nullpointer Entity [ " + emv.SourceID + " ]" );
@@ -4278,12 +4278,12 @@ namespace SolneDor.IVS.CoreServiceProxies {
 					}
 					parent.AddChildAt( child, index );
 				}
-				if( emv.TreeType == TreeType.ADMIN_TREE ) {
+				if( emv.TreeType == TreeType.Admin ) {
 					if(_log.IsDebugEnabled) {
 						_log.Debug( method + " Move " + emv.SourceID + " to " + emv.ParentID + " at " + emv.Index );
 					}
-					IEntity child = GetLocalEntity( TreeType.ADMIN_TREE, emv.SourceID );
-					IEntity parent = GetLocalEntity( TreeType.ADMIN_TREE, emv.ParentID );
+					IEntity child = GetLocalEntity( TreeType.Admin, emv.SourceID );
+					IEntity parent = GetLocalEntity( TreeType.Admin, emv.ParentID );
 					if( child == null || parent == null ) {
 						if( child == null ) {
 							_log.Warn( method + " Nullpointer Entity [ " + emv.SourceID + " ]" );
@@ -4341,10 +4341,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 			fireEntityChanged( args.SourceID, args );
 			if( isEnabledChanged ) {
-				fireEnabledChanged( GetLocalEntity( TreeType.ADMIN_TREE, args.SourceID ), false );
+				fireEnabledChanged( GetLocalEntity( TreeType.Admin, args.SourceID ), false );
 			}
 			if( isStatusChanged ) {
-				fireStatusChanged( GetLocalEntity( TreeType.ADMIN_TREE, args.SourceID ), false );
+				fireStatusChanged( GetLocalEntity( TreeType.Admin, args.SourceID ), false );
 			}
 		}
 
@@ -4358,8 +4358,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug( method );
 			}
 			estimation = -1;
-			if( !checkStates( new ProxyState[] { ProxyState.Connected }, method ) ) {
-				return new Error( ErrorCode.PROXY_ERR_BAD_STATE );
+			if( !checkStates( new ProxyState[] { ProxyState.Ready }, method ) ) {
+				return new Error( ErrorCode.EntPBadState );
 			}
 			SrpcResult result = send( "GetDBEstimation", timeout, null );
 			if( result.err.Code != ErrorCode.OK ) {
@@ -4367,10 +4367,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				return result.err;
 			}
 			GObject ret = result.gObj;
-			if( ret.Type != GObject.TYPE.STRUCT || ( ret.ChildCount < 1 ) ) {
+			if( ret.Type != GObject.TYPE.LIST || ( ret.ChildCount < 1 ) ) {
 				_log.Error( method + " Invalid GObject : " + ret + " / " + ret.ChildCount );
 				_log.Info( method + " " + ret.ToStringExtended() );
-				return new Error( ErrorCode.ERR_INVALID_GOBJ );
+				return new Error( ErrorCode.EntPAnswerInvalid );
 			}
 			// Only a single-child reply sets the estimate. Negative values are reported as −1.
 			if( ret.ChildCount == 1 ) {

@@ -258,11 +258,11 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			IEntityMgrProxy emProxy = CoreServiceHelper.GetIEntityMgrProxy(this.InstallationID);
 			// The entity manager proxy must already be initialized, because it supplies the host
 			// and port of this service.
-			if (emProxy.State != _globals.ProxyState.Initialized)
+			if (emProxy.State != _globals.ProxyState.Ready)
 			{
 				_log.Error(method + " EntityManagerProxy not initialized [ state = " + emProxy.State + " ]");
 				_state = _globals.ProxyState.Uninitialized;
-				return new Error(ErrorCode.ErrEvmWrapperInternalError);
+				return new Error(ErrorCode.EvtPInternal);
 			}
 			_log.Info(method + " Entity Manager up and running");
 			_state = _globals.ProxyState.Initializing;
@@ -281,7 +281,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if (_srpc == null) {
 				_log.Error(method + " Error initializing SRPC");
 				_state = _globals.ProxyState.Uninitialized;
-				return new Error(ErrorCode.ErrCommRemoteServiceCommError);
+				return new Error(ErrorCode.SRPCIOException);
 			}
 
 			_srpc.OnError = new Action<Error>(errorCallback);
@@ -291,8 +291,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// Requests go through the queue, which hands them to the SRPC connection. The queue
 			// reports timeouts and overflows as the two EventMgr errors below.
 			_queue.Send = new _rpcpacket.SendDelegate(_srpc.SendREQ);
-			_queue.ErrorTimeout = new Error(ErrorCode.ErrEvmEventMgrOverloadMessage);
-			_queue.ErrorOverflow = new Error(ErrorCode.ErrEvmEventMgrQueueOverflow);
+			_queue.ErrorTimeout = new Error(ErrorCode.EvtPTimeout);
+			_queue.ErrorOverflow = new Error(ErrorCode.EvtPQueueOverflow);
 
 			// Ping
 			if ((err = Ping()) != Error.OK) {
@@ -345,7 +345,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 			_log.Debug(method + " Subscription OK");
 
-			_state = _globals.ProxyState.Initialized;
+			_state = _globals.ProxyState.Ready;
 			_log.Info(method + " EvtMgr Proxy Initialized");
 
 			//We are a service, so we always play with the highest featureset
@@ -384,7 +384,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			_pingTimer = new Timer(onPingtimerTick, null, pingInterval, pingInterval);
 			_log.Info(method + " Created ping timer with interval: " + pingInterval + " ms");
 
-			_state = _globals.ProxyState.Initialized;
+			_state = _globals.ProxyState.Ready;
 			_log.Info(method + " EvtMgr Proxy Initialized");
 
 			this.ClientFeatureSet = profilecomment.Profile.ClientFeatureSet;
@@ -407,7 +407,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			// Destroyed is set first so that a reconnect thread already running stops at its next
 			// state check.
-			_state = _globals.ProxyState.Destroyed;
+			_state = _globals.ProxyState.Disposed;
 
 			if (_pingTimer != null) {
 				_pingTimer.Dispose();
@@ -502,7 +502,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			if (req.Name != "Notify") {
 				_log.Error(method + " Bad Request Name [ " + req.Name + " ]");
-				return new _rpcpacket.SrpcResult((int)ErrorCode.ErrCommRpcBadPacketReceived);
+				return new _rpcpacket.SrpcResult((int)ErrorCode.SRPCResponseNotValid);
 			}
 
 			if (this._eventNotificationQueue != null)
@@ -582,13 +582,13 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			string method = "[" + getName() + ".reconnect]";
 			_log.Warn(method);
-			if (_state == _globals.ProxyState.Destroyed) {
+			if (_state == _globals.ProxyState.Disposed) {
 				_log.Info(method + " Already disposed");
 				return;
 			}
 			// Destroying fails the state checks in the public calls, so requests are refused while
 			// the connection is rebuilt.
-			_state = _globals.ProxyState.Destroying;			// block requests
+			_state = _globals.ProxyState.Disposing;			// block requests
 
 			// The old queue capacity is kept for the new queue. The value 30 is used only when no
 			// queue exists.
@@ -624,13 +624,13 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_log.Debug(method + " Start Retry, max = " + 4 + ", sleep = " + 30000);
 				int iRetry = 0;
 				// Dispose sets Destroyed, which ends the retry loop early.
-				while (iRetry < 4 && _state != _globals.ProxyState.Destroyed) {
+				while (iRetry < 4 && _state != _globals.ProxyState.Disposed) {
 					_log.Info(method + " Reconnect No " + iRetry);
 					GC.Collect();
 					_srpc = _rpcpacket.SrpcConnection.GetClientSrpcConnection(this.InstallationID, _serviceID, _serviceHost, _servicePort, _timeout, true);
 					if (_srpc != null && _srpc.Connected) {
 						_queue = new _rpcpacket.Queue(queue);
-						_state = _globals.ProxyState.Initialized;
+						_state = _globals.ProxyState.Ready;
 						break;
 					}
 					else {
@@ -646,12 +646,12 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				}
 
 				// Destroyed means Dispose ran during the retries, so nothing else is done.
-				if (_state == _globals.ProxyState.Destroyed)		// some other service's proxy detected lost connection
+				if (_state == _globals.ProxyState.Disposed)		// some other service's proxy detected lost connection
 				{
 					_log.Info(method + " Disposed, some other service also lost connection");
 					return;
 				}
-				else if (_state == _globals.ProxyState.Destroying)			// did not connect
+				else if (_state == _globals.ProxyState.Disposing)			// did not connect
 				{
 					_log.Warn(method + " Could not reconnect");
 					 fireDisconnected();
@@ -676,7 +676,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				// A duplicate-register answer means the server still holds a subscription for this
 				// profile. The code waits 30 s and tries once more. Any other error, or a second
 				// failure, ends in fireDisconnected.
-				if (err.Code == ErrorCode.ErrEvmProfileDuplicateRegister)
+				if (err.Code == ErrorCode.EvtProfileDuplicateRegister)
 				{
 					System.Threading.Thread.Sleep(30000);
 					err = subscribeClient(new LoginProfileComment(this.Profile, (string)null));
@@ -693,7 +693,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		protected void onPingtimerTick(object state) {
 			// The check for Initialized means no ping is sent during init, reconnect or after
 			// Dispose.
-			if (_state == _globals.ProxyState.Initialized) {
+			if (_state == _globals.ProxyState.Ready) {
 				Ping();
 			}
 		}
@@ -708,7 +708,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			string method = "[" + getName() + ".send]";
 			if (_queue == null) {
 				_log.Error(method + " cannot send [ " + req.Name + " ], no queue");
-				return new _rpcpacket.SrpcResult() { err = new Error(ErrorCode.ErrEvmWrapperSendToNullQueue) };
+				return new _rpcpacket.SrpcResult() { err = new Error(ErrorCode.EvtPInternal) };
 			}
 
 			_rpcpacket.QueueEntry entry = new _rpcpacket.QueueEntry();
@@ -754,13 +754,13 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// list are skipped, so an empty list sends an empty types struct.
 			if (this._subscribedEvents == null)
 			{
-				parent.AddChild(new _globals.GObject((long)EventType.Invalid));
+				parent.AddChild(new _globals.GObject((long)EventType.Unknown));
 			}
 			else
 			{
 				foreach (EventType type in this._subscribedEvents)
 				{
-					if (type == EventType.Invalid)
+					if (type == EventType.Unknown)
 					{
 						continue;
 					}
@@ -776,12 +776,12 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		{
 			string method = "[" + getName() + ".subscribeClient]";
 			_log.Debug(method + " profile = " + profilecomment.Profile);
-			if (! checkStates( new _globals.ProxyState[] {_globals.ProxyState.Initializing, _globals.ProxyState.Initialized}, method)) {
-				return new Error(ErrorCode.ErrEvmWrapperWrongState);
+			if (! checkStates( new _globals.ProxyState[] {_globals.ProxyState.Initializing, _globals.ProxyState.Ready}, method)) {
+				return new Error(ErrorCode.EvtPBadState);
 			}
 
 			_globals.GObject request;
-			request = new _globals.GObject(_globals.GObject.TYPE.STRUCT, "Subscribe", false);
+			request = new _globals.GObject(_globals.GObject.TYPE.LIST, "Subscribe", false);
 
 			// -1 in the first field marks a client subscription. A service sends its own service
 			// ID there instead.
@@ -789,7 +789,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			request.AddChild(new _globals.GObject(profilecomment.Profile.ID));			// Profile ID
 			request.AddChild(new _globals.GObject(profilecomment.Profile.ClientFeatureSet));			// ClientFeatureSet
 
-			_globals.GObject types = new _globals.GObject(_globals.GObject.TYPE.STRUCT, "types", false);
+			_globals.GObject types = new _globals.GObject(_globals.GObject.TYPE.LIST, "types", false);
 			this.addEventTypes(types);
 			request.AddChild(types);
 
@@ -803,9 +803,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			// The reply must be a struct with exactly one child, which holds the server's error
 			// code. Any non-OK code is returned as this proxy's error.
-			if (gobj.Type != _globals.GObject.TYPE.STRUCT || gobj.ChildCount != 1) {
+			if (gobj.Type != _globals.GObject.TYPE.LIST || gobj.ChildCount != 1) {
 				_log.Error(method + " Invalid GObject : " + gobj);
-				return new Error(ErrorCode.ErrCommInvalidPacketStructure);
+				return new Error(ErrorCode.EvtPAnswerInvalid);
 			}
 
 			if (gobj.GetChildAt(0).AsInt4 != (int)Error.OK.Code) {
@@ -827,14 +827,14 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		{
 			string method = "[" + getName() + ".subscribeClient]";
 			_log.Debug(method + " profile = " + profilecomment.Profile);
-			if (! checkStates( new _globals.ProxyState[] {_globals.ProxyState.Initializing, _globals.ProxyState.Initialized}, method)) {
-				return new Error(ErrorCode.ErrEvmWrapperWrongState);
+			if (! checkStates( new _globals.ProxyState[] {_globals.ProxyState.Initializing, _globals.ProxyState.Ready}, method)) {
+				return new Error(ErrorCode.EvtPBadState);
 			}
 
 			if (profilecomment.Profile == null)
 			{
 				_log.WarnFormat("{0} No profile given", method);
-				return new Error(ErrorCode.ErrEvmWrapperSendToNullQueue);
+				return new Error(ErrorCode.EvtPInternal);
 			}
 
 			// A negative feature set is replaced by AllInOne on the caller's profile object
@@ -846,13 +846,13 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 
 			_globals.GObject request;
-			request = new _globals.GObject(_globals.GObject.TYPE.STRUCT, "Subscribe", false);
+			request = new _globals.GObject(_globals.GObject.TYPE.LIST, "Subscribe", false);
 
 			request.AddChild(new _globals.GObject(-1L));									// client
 			request.AddChild(new _globals.GObject(profilecomment.Profile.ID));			// ProfileID
 			request.AddChild(new _globals.GObject(profilecomment.Profile.ClientFeatureSet)); // ClientFeatureSet
 
-			_globals.GObject types = new _globals.GObject(_globals.GObject.TYPE.STRUCT, "types", false);
+			_globals.GObject types = new _globals.GObject(_globals.GObject.TYPE.LIST, "types", false);
 			this.addEventTypes(types);
 			request.AddChild(types);
 
@@ -873,7 +873,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			// The server answers with the wrong-client-version error when it expects the older
 			// Subscribe layout. The whole subscription is then repeated with that layout.
-			if ((int)result.err.Code == (int)ErrorCode.ErrEvmWrongClientVersion)
+			if ((int)result.err.Code == (int)ErrorCode.ClientVersionConflict)
 			{
 				//ErrEvmWrongClientVersion is actually a sign for old server versions (<5.0)
 				//So if we got this, retry with the old protocol
@@ -887,9 +887,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			_globals.GObject gobj = result.gObj;
 
-			if (gobj.Type != _globals.GObject.TYPE.STRUCT || gobj.ChildCount != 1) {
+			if (gobj.Type != _globals.GObject.TYPE.LIST || gobj.ChildCount != 1) {
 				_log.Error(method + " Invalid GObject : " + gobj);
-				return new Error(ErrorCode.ErrCommInvalidPacketStructure);
+				return new Error(ErrorCode.EvtPAnswerInvalid);
 			}
 
 			if (gobj.GetChildAt(0).AsInt4 != (int)Error.OK.Code) {
@@ -910,20 +910,20 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		private Error subscribeService(long serviceID) {
 			string method = "[" + getName() + ".subscribeService]";
 			_log.Debug(method + " serviceID = " + serviceID);
-			if (! checkStates( new _globals.ProxyState[] {_globals.ProxyState.Initializing, _globals.ProxyState.Initialized}, method)) {
-				return new Error(ErrorCode.ErrEvmWrapperWrongState);
+			if (! checkStates( new _globals.ProxyState[] {_globals.ProxyState.Initializing, _globals.ProxyState.Ready}, method)) {
+				return new Error(ErrorCode.EvtPBadState);
 			}
 
 			_globals.GObject request;
-			request = new _globals.GObject(_globals.GObject.TYPE.STRUCT, "Subscribe", false);
+			request = new _globals.GObject(_globals.GObject.TYPE.LIST, "Subscribe", false);
 
 			request.AddChild(new _globals.GObject(serviceID));							// serviceID
 			// A service has no profile or feature set, so both fields are sent as null-flagged
 			// placeholders to keep the field positions.
-			request.AddChild(new _globals.GObject(_globals.GObject.TYPE.Int8, "profile", true));			// ProfileID
-			request.AddChild(new _globals.GObject(_globals.GObject.TYPE.Int4, "featureset", true));			// ClientFeatureSet
+			request.AddChild(new _globals.GObject(_globals.GObject.TYPE.INT8, "profile", true));			// ProfileID
+			request.AddChild(new _globals.GObject(_globals.GObject.TYPE.INT4, "featureset", true));			// ClientFeatureSet
 
-			_globals.GObject types = new _globals.GObject(_globals.GObject.TYPE.STRUCT, "types", false);
+			_globals.GObject types = new _globals.GObject(_globals.GObject.TYPE.LIST, "types", false);
 			this.addEventTypes(types);
 			request.AddChild(types);
 
@@ -936,9 +936,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			_globals.GObject gobj = result.gObj;
 
-			if (gobj.Type != _globals.GObject.TYPE.STRUCT || gobj.ChildCount != 1) {
+			if (gobj.Type != _globals.GObject.TYPE.LIST || gobj.ChildCount != 1) {
 				_log.Error(method + " Invalid GObject : " + gobj);
-				return new Error(ErrorCode.ErrCommInvalidPacketStructure);
+				return new Error(ErrorCode.EvtPAnswerInvalid);
 			}
 
 			if (gobj.GetChildAt(0).AsInt4 != (int)Error.OK.Code) {
@@ -952,8 +952,8 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			string method = "[" + getName() + ".Ping]";
 			_log.Debug(method);
 
-			if (! checkStates( new _globals.ProxyState[] {_globals.ProxyState.Initializing, _globals.ProxyState.Initialized}, method)) {
-				return new Error(ErrorCode.ErrCommWrongState);
+			if (! checkStates( new _globals.ProxyState[] {_globals.ProxyState.Initializing, _globals.ProxyState.Ready}, method)) {
+				return new Error(ErrorCode.EvtPBadState);
 			}
 
 
@@ -962,7 +962,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			if (result.err == null) {
 				_log.Error(method + " Null result from request Ping");
-				return new Error(ErrorCode.ErrCommWrongSRPCResult);
+				return new Error(ErrorCode.EvtPAnswerInvalid);
 			}
 
 			if (result.err.Code != ErrorCode.OK) {
@@ -974,9 +974,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			// Reply layout: child 0 is the ID, 1 is the name, 2 is the service type, and an
 			// optional child 3 is the server time in ms.
-			if (gobj.Type != _globals.GObject.TYPE.STRUCT || gobj.ChildCount < 3) {
+			if (gobj.Type != _globals.GObject.TYPE.LIST || gobj.ChildCount < 3) {
 				_log.Error(method + " Invalid GObject : " + gobj);
-				return new Error(ErrorCode.ErrCommInvalidPacketStructure);
+				return new Error(ErrorCode.EvtPAnswerInvalid);
 			}
 			string name = gobj.GetChildAt(1).AsString;
 			long type = gobj.GetChildAt(2).AsInt8;
@@ -1003,7 +1003,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// the same port fails the ping.
 			if (type != EVENTMGR_SERVICE_TYPE || id != (long)ObjectType.EventManager) {
 				_log.Error(method + " Connected to wrong server");
-				return new Error(ErrorCode.ErrEvmWrapperSendToNullQueue);
+				return new Error(ErrorCode.EvtPInternal);
 			}
 			return Error.OK;
 		}
@@ -1030,11 +1030,11 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			// Log events skip the Initialized check, so they can be announced during init or
 			// reconnect.
-			if ((EventType)evt.Type != EventType.Log && ! checkState(_globals.ProxyState.Initialized, method)) {
-				return new Error(ErrorCode.ErrEvmWrapperWrongState);
+			if ((EventType)evt.Type != EventType.Logging && ! checkState(_globals.ProxyState.Ready, method)) {
+				return new Error(ErrorCode.EvtPBadState);
 			}
 
-			_globals.GObject announce = new _globals.GObject(_globals.GObject.TYPE.STRUCT, "Announce", false);			// Announce
+			_globals.GObject announce = new _globals.GObject(_globals.GObject.TYPE.LIST, "Announce", false);			// Announce
 			EventToGObjectAnnounce(evt, ref announce);
 			if (_log.IsDebugEnabled) {
 				_log.Debug(method + " " + announce.ToStringExtended());
@@ -1076,11 +1076,11 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			string method = "[" + getName() + ".queryEvents]";			
 			list = null;
 
-			if (! checkState(_globals.ProxyState.Initialized, method)) {
-				return new Error(ErrorCode.ErrEvmWrapperWrongState);
+			if (! checkState(_globals.ProxyState.Ready, method)) {
+				return new Error(ErrorCode.EvtPBadState);
 			}
 
-			_globals.GObject request = new _globals.GObject(_globals.GObject.TYPE.STRUCT, queryName, false);
+			_globals.GObject request = new _globals.GObject(_globals.GObject.TYPE.LIST, queryName, false);
 
 			long[] al = null;
 			string alName = "";
@@ -1106,10 +1106,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				// A null array is sent as a null-flagged struct. An empty array here is sent as an
 				// empty struct, unlike in CountEvents.
 				if (al == null) {
-					lo = new _globals.GObject(_globals.GObject.TYPE.STRUCT, alName, true);
+					lo = new _globals.GObject(_globals.GObject.TYPE.LIST, alName, true);
 				}
 				else {
-					lo = new _globals.GObject(_globals.GObject.TYPE.STRUCT, alName, false);
+					lo = new _globals.GObject(_globals.GObject.TYPE.LIST, alName, false);
 					for (int j = 0; j < al.Length; j++) {
 						lo.AddChild(new _globals.GObject(al[j]));
 					}
@@ -1120,19 +1120,19 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			// A negative start, stop or maxEventCount is sent as a null placeholder, which keeps
 			// the field positions the same.
 			if (start < 0) {
-				request.AddChild(new _globals.GObject(_globals.GObject.TYPE.Int8, "Start", true));
+				request.AddChild(new _globals.GObject(_globals.GObject.TYPE.INT8, "Start", true));
 			}
 			else {
 				request.AddChild(new _globals.GObject(start));
 			}
 			if (stop < 0) {
-				request.AddChild(new _globals.GObject(_globals.GObject.TYPE.Int8, "Stop", true));
+				request.AddChild(new _globals.GObject(_globals.GObject.TYPE.INT8, "Stop", true));
 			}
 			else {
 				request.AddChild(new _globals.GObject(stop));
 			}
 			if (maxEventCount < 0) {
-				request.AddChild(new _globals.GObject(_globals.GObject.TYPE.Int4, "MaxResultCount", true));
+				request.AddChild(new _globals.GObject(_globals.GObject.TYPE.INT4, "MaxResultCount", true));
 			}
 			else {
 				request.AddChild(new _globals.GObject(maxEventCount));
@@ -1165,11 +1165,11 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			count = -1;
 			string method = "[" + getName() + ".CountEvents]";
 			_log.Debug(method);
-			if (! checkState(_globals.ProxyState.Initialized, method)) {
-				return new Error(ErrorCode.ErrEvmWrapperWrongState);
+			if (! checkState(_globals.ProxyState.Ready, method)) {
+				return new Error(ErrorCode.EvtPBadState);
 			}
 
-			_globals.GObject request = new _globals.GObject(_globals.GObject.TYPE.STRUCT, "GetCount", false);
+			_globals.GObject request = new _globals.GObject(_globals.GObject.TYPE.LIST, "GetCount", false);
 
 			long[] al = null;
 			string alName = "";
@@ -1195,10 +1195,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				// Here both null and empty arrays become a null-flagged struct, so an empty filter
 				// means no filter.
 				if (al == null || al.Length == 0) {
-					lo = new _globals.GObject(_globals.GObject.TYPE.STRUCT, alName, true);
+					lo = new _globals.GObject(_globals.GObject.TYPE.LIST, alName, true);
 				}
 				else {
-					lo = new _globals.GObject(_globals.GObject.TYPE.STRUCT, alName, false);
+					lo = new _globals.GObject(_globals.GObject.TYPE.LIST, alName, false);
 					for (int j = 0; j < al.Length; j++) {
 						lo.AddChild(new _globals.GObject(al[j]));
 					}
@@ -1207,13 +1207,13 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 
 			if (start < 0) {
-				request.AddChild(new _globals.GObject(_globals.GObject.TYPE.Int8, "Start", true));
+				request.AddChild(new _globals.GObject(_globals.GObject.TYPE.INT8, "Start", true));
 			}
 			else {
 				request.AddChild(new _globals.GObject(start));
 			}
 			if (stop < 0) {
-				request.AddChild(new _globals.GObject(_globals.GObject.TYPE.Int8, "Stop", true));
+				request.AddChild(new _globals.GObject(_globals.GObject.TYPE.INT8, "Stop", true));
 			}
 			else {
 				request.AddChild(new _globals.GObject(stop));
@@ -1234,19 +1234,19 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		public override Error DeleteEvents(IList<EventType> types, long delta, int timeout) {
 			string method = "[" + getName() + ".DeleteEvents]";
 			_log.Debug(method);
-			if (! checkState(_globals.ProxyState.Initialized, method)) {
-				return new Error(ErrorCode.ErrEvmWrapperWrongState);
+			if (! checkState(_globals.ProxyState.Ready, method)) {
+				return new Error(ErrorCode.EvtPBadState);
 			}
 
-			_globals.GObject request = new _globals.GObject(_globals.GObject.TYPE.STRUCT, "DeleteEvents", false);
+			_globals.GObject request = new _globals.GObject(_globals.GObject.TYPE.LIST, "DeleteEvents", false);
 
 			// Null types are sent as a null-flagged struct. The delta always follows as the last
 			// field.
 			if (types == null) {
-				request.AddChild(new _globals.GObject(_globals.GObject.TYPE.STRUCT, "EventTypes", true));
+				request.AddChild(new _globals.GObject(_globals.GObject.TYPE.LIST, "EventTypes", true));
 			}
 			else {
-				_globals.GObject lo = new _globals.GObject(_globals.GObject.TYPE.STRUCT, "EventTypes", false);
+				_globals.GObject lo = new _globals.GObject(_globals.GObject.TYPE.LIST, "EventTypes", false);
 				request.AddChild(lo);
 				foreach (EventType type in types) {
 					lo.AddChild(new _globals.GObject((long)type));

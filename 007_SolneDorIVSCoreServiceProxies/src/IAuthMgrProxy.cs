@@ -325,10 +325,10 @@ namespace SolneDor.IVS.CoreServiceProxies
 				RightType.RightAdministration,
 				RightType.Alarm,
 				RightType.Administrator,
-                RightType.Archive,
+                RightType.CameraRecorded,
 				RightType.Versatile1,
 				RightType.Versatile2,
-				RightType.PTZPriority,
+				RightType.CameraPTZPriority,
 
 				RightType.ReadI7Signals,
 				RightType.WriteI7Signals,
@@ -488,7 +488,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 			#endregion
 			private readonly static RightType[] _globalRightType = new RightType[]{
 				RightType.Place,
-					RightType.PTZPriority
+					RightType.CameraPTZPriority
 			};
 			private readonly bool[] _hasGlobalRight = new bool[_globalRightType.Length];
 			
@@ -997,7 +997,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 					);
 
 			// After shutdown, deregistration is ignored and only logged.
-			if (_state == ProxyState.Shutdown)
+			if (_state == ProxyState.Disposed)
 			{
 				_log.Warn(sender + " Calling methods on disposed proxy");
 				return;

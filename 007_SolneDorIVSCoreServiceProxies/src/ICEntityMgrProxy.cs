@@ -75,7 +75,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
         public IEntity AdminTreeRoot
         {
-            get { return getTreeRoot(TreeType.Administration); }
+            get { return getTreeRoot(TreeType.Admin); }
         }
         /// <summary>
         /// Each read makes a new deep copy of the administration tree root, so callers can change

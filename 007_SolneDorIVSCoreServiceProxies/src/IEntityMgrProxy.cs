@@ -176,11 +176,11 @@ namespace SolneDor.IVS.CoreServiceProxies
         /// </summary>
         public System.IAsyncResult BeginGetEntitiesAsTree(SolneDor.IVS.Globals.Action<Error, IEntity> cb, TreeType tree, int Timeout)
         {
-            if (tree == TreeType.LOCAL)
+            if (tree == TreeType.Admin)
             {
-                return this.BeginGetEntitiesAsTree(cb, 1L, TreeType.LOCAL, null, false, false, Timeout);
+                return this.BeginGetEntitiesAsTree(cb, 1L, TreeType.Admin, null, false, false, Timeout);
             }
-            return this.BeginGetEntitiesAsTree(cb, 0L, TreeType.USER, null, false, false, Timeout);
+            return this.BeginGetEntitiesAsTree(cb, 0L, TreeType.User, null, false, false, Timeout);
         }
 
         public abstract System.IAsyncResult BeginGetEntitiesAsTree(SolneDor.IVS.Globals.Action<Error, IEntity> cb, long id, TreeType tree, EntityType[] types, bool withSubTypes, bool withConf, int timeout);
@@ -285,7 +285,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             {
                 _log.Debug(str + " entityID = " + entityID);
             }
-            if (this._state == ProxyState.DISPOSED)
+            if (this._state == ProxyState.Disposed)
             {
                 _log.Warn(str + " Calling methods on disposed proxy");
             }
@@ -354,11 +354,11 @@ namespace SolneDor.IVS.CoreServiceProxies
         /// </summary>
         public Error GetEntitiesAsTree(TreeType tree, int Timeout, out IEntity node)
         {
-            if (tree == TreeType.LOCAL)
+            if (tree == TreeType.Admin)
             {
-                return this.GetEntitiesAsTree(1L, TreeType.LOCAL, null, false, false, Timeout, out node);
+                return this.GetEntitiesAsTree(1L, TreeType.Admin, null, false, false, Timeout, out node);
             }
-            return this.GetEntitiesAsTree(0L, TreeType.USER, null, false, false, Timeout, out node);
+            return this.GetEntitiesAsTree(0L, TreeType.User, null, false, false, Timeout, out node);
         }
 
         public abstract Error GetEntitiesAsTree(long id, TreeType tree, EntityType[] types, bool withSubTypes, bool withConf, int timeout, out IEntity node);
@@ -500,7 +500,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
         public IEntity GetLocalEntity(long id)
         {
-            return this.GetLocalEntity(TreeType.LOCAL, id);
+            return this.GetLocalEntity(TreeType.Admin, id);
         }
 
         public abstract IEntity GetLocalEntity(TreeType tree, long id);
@@ -547,7 +547,7 @@ namespace SolneDor.IVS.CoreServiceProxies
         {
             get
             {
-                return this.getTreeRoot(TreeType.USER);
+                return this.getTreeRoot(TreeType.User);
             }
         }
 

@@ -162,12 +162,12 @@ namespace SolneDor.IVS.CoreServiceProxies
             // With a non-empty comment, acknowledge, assign and remark events are searched as well
             // as alarm-set events. Without one, only alarm-set events are returned.
             List<EventType> evt = new List<EventType>();
-            evt.Add(EventType.IVSEvAlarmSet);
+            evt.Add(EventType.AlarmTriggered);
             if (!string.IsNullOrEmpty(comment))
             {
-                evt.Add(EventType.IVSEvAlarmAcknowledge);
-                evt.Add(EventType.IVSEvAlarmAssign);
-                evt.Add(EventType.IVSEvAlarmRemrk);
+                evt.Add(EventType.AlarmConfirmed);
+                evt.Add(EventType.AlarmAssigned);
+                evt.Add(EventType.UserComment);
             }
             // szenarioIDs must not be null, because ToArray is called on it. The IDs go in the
             // entity-ID filter slot.
@@ -178,12 +178,12 @@ namespace SolneDor.IVS.CoreServiceProxies
         public IAsyncResult BeginGetAlarms(SolneDor.IVS.Globals.Action<Error, List<IVSEventArgs>> cb, long start, long stop, List<long> szenarioIDs, string comment, int maxEventCount)
         {
             List<EventType> evt = new List<EventType>();
-            evt.Add(EventType.IVSEvAlarmSet);
+            evt.Add(EventType.AlarmTriggered);
             if (!string.IsNullOrEmpty(comment))
             {
-                evt.Add(EventType.IVSEvAlarmAcknowledge);
-                evt.Add(EventType.IVSEvAlarmAssign);
-                evt.Add(EventType.IVSEvAlarmRemrk);
+                evt.Add(EventType.AlarmConfirmed);
+                evt.Add(EventType.AlarmAssigned);
+                evt.Add(EventType.UserComment);
             }
             // Same type selection and null rule as GetAlarms.
             return BeginGetEvents(cb, null, evt.ToArray(), szenarioIDs.ToArray(), null, comment, start, stop, maxEventCount, Timeout);
@@ -358,7 +358,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 announceGObject.AddChild(new GObject("Time", evt.TimeAsLong));
                 // A null Cnf is sent as a NULL-flagged byte-array child. The packed layout instead
                 // sends an empty tail.
-                announceGObject.AddChild((evt.Cnf == null) ? new GObject(GObject.TYPE.BYTE_ARRAY, "Cnf", true) : new GObject("Cnf", evt.Cnf));
+                announceGObject.AddChild((evt.Cnf == null) ? new GObject(GObject.TYPE.BYTEARRAY, "Cnf", true) : new GObject("Cnf", evt.Cnf));
             }
         }
 

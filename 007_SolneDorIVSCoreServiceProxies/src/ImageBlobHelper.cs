@@ -197,7 +197,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             if (err == Error.OK)
             {
                 BlobEntityRelation relation = (BlobEntityRelation)entity;
-                List<BlobEntityRelationEntry> relations = relation.getItemsForSourceID(sourceID, BlobEntityRelationType.ICPAPicture);
+                List<BlobEntityRelationEntry> relations = relation.getItemsForSourceID(sourceID, BlobEntityRelationType.ICPA);
 
                 // Blobs are deleted synchronously here, before the updated relation entity is
                 // saved.
@@ -219,7 +219,7 @@ namespace SolneDor.IVS.CoreServiceProxies
         {
             MemoryStream ms = new MemoryStream();
             img.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
-            setRelatedImage(BlobEntityRelationType.ICPAPicture, installationID, sourceID, ms.ToArray());
+            setRelatedImage(BlobEntityRelationType.ICPA, installationID, sourceID, ms.ToArray());
         }
 
         public static bool ICPAHasReferences(Guid installationID, long sourceID)
@@ -232,7 +232,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 {
                     BlobEntityRelation relation = (BlobEntityRelation)entity;
 
-                    return relation.hasBlobRelation(sourceID, BlobEntityRelationType.ICPAPicture);
+                    return relation.hasBlobRelation(sourceID, BlobEntityRelationType.ICPA);
                 }
                 catch (InvalidCastException e)
                 {
@@ -255,7 +255,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             {
                 BlobEntityRelation relation = entity as BlobEntityRelation;
 
-                List<BlobEntityRelationEntry> relations = relation.getItemsForSourceID(sourceID, BlobEntityRelationType.ICPAPicture);
+                List<BlobEntityRelationEntry> relations = relation.getItemsForSourceID(sourceID, BlobEntityRelationType.ICPA);
                 if (relations.Count > 0)
                 {
                     IBlob retBlob;
@@ -353,7 +353,7 @@ namespace SolneDor.IVS.CoreServiceProxies
         {
             string guid = "";
             List<BlobEntityRelationEntry> blobRelations = new List<BlobEntityRelationEntry>();
-            if (EntityHasRelation(CoreServiceHelper.GetIEntityMgrProxy().InstallationID, sourceID, BlobEntityRelationType.GUIDToIDMapping, out blobRelations))
+            if (EntityHasRelation(CoreServiceHelper.GetIEntityMgrProxy().InstallationID, sourceID, BlobEntityRelationType.ENTITY_ID_TO_GUID, out blobRelations))
             {
                 if (blobRelations.Count > 0)
                 {
@@ -396,7 +396,7 @@ namespace SolneDor.IVS.CoreServiceProxies
         public static void addGuidBlob(Guid installationID, long sourceID, string guid, bool SingleEntryOnly)
         {
             byte[] data = Encoding.UTF8.GetBytes(guid);
-            setRelatedBlob(BlobEntityRelationType.GUIDToIDMapping, installationID, sourceID, data, SingleEntryOnly);
+            setRelatedBlob(BlobEntityRelationType.ENTITY_ID_TO_GUID, installationID, sourceID, data, SingleEntryOnly);
         }
 
         public static void setRelatedBlob(BlobEntityRelationType type, Guid installationID, long sourceID, byte[] data)
@@ -415,7 +415,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
                 // The existence check always looks at GUID mappings, whatever type is passed, so
                 // single-entry replacement applies only to that mapping.
-                if (!relation.hasBlobRelation(sourceID, BlobEntityRelationType.GUIDToIDMapping) || !SingleEntryOnly)
+                if (!relation.hasBlobRelation(sourceID, BlobEntityRelationType.ENTITY_ID_TO_GUID) || !SingleEntryOnly)
                 {
                     DefaultBlob newBlob = new DefaultBlob(installationID, 1);
                     // The new id comes from the proxy first, so the relation entry can reference
@@ -438,9 +438,9 @@ namespace SolneDor.IVS.CoreServiceProxies
                 }
                 else
                 {
-                    if (relation.hasBlobRelation(sourceID, BlobEntityRelationType.GUIDToIDMapping) && SingleEntryOnly)
+                    if (relation.hasBlobRelation(sourceID, BlobEntityRelationType.ENTITY_ID_TO_GUID) && SingleEntryOnly)
                     {
-                        List<BlobEntityRelationEntry> relations = relation.getItemsForSourceID(sourceID, BlobEntityRelationType.GUIDToIDMapping);
+                        List<BlobEntityRelationEntry> relations = relation.getItemsForSourceID(sourceID, BlobEntityRelationType.ENTITY_ID_TO_GUID);
                         foreach (BlobEntityRelationEntry temp in relations)
                         {
                             // Deletion is asynchronous while the relation entity is saved after
@@ -471,7 +471,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             List<BlobEntityRelationEntry> blobRelations = new List<BlobEntityRelationEntry>();
             // Existence is checked on the default proxy's installation, but the deletions go to
             // the installationID argument.
-            if (EntityHasRelation(CoreServiceHelper.GetIEntityMgrProxy().InstallationID, sourceID, BlobEntityRelationType.GUIDToIDMapping, out blobRelations))
+            if (EntityHasRelation(CoreServiceHelper.GetIEntityMgrProxy().InstallationID, sourceID, BlobEntityRelationType.ENTITY_ID_TO_GUID, out blobRelations))
             {
                 IEntity entity;
                 ICEntityMgrProxy entityMgrProxy = CoreServiceHelper.GetIConfigEntityMgrProxy(installationID);

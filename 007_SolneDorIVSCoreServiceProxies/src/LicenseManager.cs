@@ -206,7 +206,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
             #region Maps
 
-            if (entity.ID == 106 || entity.Type == EntityType.Map)
+            if (entity.ID == 106 || entity.Type == EntityType.Layout)
             {
                 return this.EnableMaps;
             }
@@ -242,7 +242,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
             #region Export
 
-            if (entity.Type == EntityType.VideoExport || entity.Type == EntityType.VideoManagerExport)
+            if (entity.Type == EntityType.AVExportService || entity.Type == EntityType.AVExportService)
             {
                 return this.EnableExport;
             }
@@ -256,8 +256,8 @@ namespace SolneDor.IVS.CoreServiceProxies
             // all later subtype checks.
             IEntityMgrProxy proxy = CoreServiceHelper.GetIEntityMgrProxy(_license.InstallationID);
 
-            if (proxy.IsSubType(EntityType.TwoWayAudioInvoker, entity.Type) ||
-                proxy.IsSubType(EntityType.TwoWayAudioInvoker_SIP, entity.Type))
+            if (proxy.IsSubType(EntityType.AudioSource, entity.Type) ||
+                proxy.IsSubType(EntityType.AudioSource_Brekeke, entity.Type))
             {
                 return this.EnableVOIP;
             }
@@ -266,7 +266,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
             #region AccessControl
 
-            if(entity.Type == EntityType.AccessControl)
+            if(entity.Type == EntityType.TriggerAccessControl)
             {
                 return this.EnableAccessControl;
             }
@@ -274,7 +274,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
             #region Intercom
 
-            if (entity.Type == EntityType.Intercom)
+            if (entity.Type == EntityType.SchneiderIntercomDevice)
             {
                 return this.EnableIntercom;
             }
@@ -289,7 +289,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             {
                 return this.EnableCITMode;
             }
-            if (proxy.IsSubType(EntityType.Counting, entity.Type))
+            if (proxy.IsSubType(EntityType.CountingMachine, entity.Type))
             {
                 return this.EnableCITMode;
             }
@@ -323,14 +323,14 @@ namespace SolneDor.IVS.CoreServiceProxies
                 return this.EnableLPRMode;
             }
 
-            if (proxy.IsSubType(EntityType.LPR, entity.Type))
+            if (proxy.IsSubType(EntityType.LicensePlateRecognition, entity.Type))
             {
                 return this.EnableLPRMode;
             }
             // Every camera subtype is answered by the LPR mode, and this runs before the CCR and
             // display checks. So a camera is refused when no LPR lanes are licensed, and any type
             // that is also a CCR subtype never reaches the CCR check.
-            if (proxy.IsSubType(EntityType.Camera, entity.Type))
+            if (proxy.IsSubType(EntityType.VideoSource, entity.Type))
             {
                 return this.EnableLPRMode;
             }
@@ -347,7 +347,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 return this.EnableCCRMode;
             }
 
-            if (proxy.IsSubType(EntityType.CCR, entity.Type))
+            if (proxy.IsSubType(EntityType.ContainerCodeRecognition, entity.Type))
             {
                 return this.EnableCCRMode;
             }
@@ -377,14 +377,14 @@ namespace SolneDor.IVS.CoreServiceProxies
         {
             bool enabled = false;
             IEntityMgrProxy proxy = CoreServiceHelper.GetIEntityMgrProxy(_license.InstallationID);
-            IEntity iEntity = proxy.GetLocalEntity(TreeType.Entity, entityID);
+            IEntity iEntity = proxy.GetLocalEntity(TreeType.Admin, entityID);
             if (null != iEntity)
             {
                 enabled = IsLicensed(iEntity);
             }
             else
             {
-                iEntity = proxy.GetLocalEntity(TreeType.Group, entityID);
+                iEntity = proxy.GetLocalEntity(TreeType.Admin, entityID);
 
                 if (null != iEntity)
                 {
@@ -422,7 +422,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
             if (b == null) return false;
 
-            if (b.ButtonType == ButtonType.Patrol)
+            if (b.ButtonType == ButtonType.StartPatrol)
             {
                 return EnablePatrols;
             }
@@ -430,11 +430,11 @@ namespace SolneDor.IVS.CoreServiceProxies
             // The digital and two-state input and output types that all fall under the IO feature.
             IList<EntityType> IOTypes = new EntityType[]
             {
-                EntityType.DigitalInput, 
-                EntityType.DigitalInputEvent, 
-                EntityType.DigitalOutput, 
-                EntityType.TwoStateInput, 
-                EntityType.TwoStateOutput
+                EntityType.DigitalInputHigh, 
+                EntityType.DigitalInputLow, 
+                EntityType.DigitalOutputHigh, 
+                EntityType.GNDInput, 
+                EntityType.GNDOutput
             };
             IEntity e;
             IEntityMgrProxy ep = CoreServiceHelper.GetIEntityMgrProxy(_license.InstallationID);
@@ -446,7 +446,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 // A missing first action allows the button at once, before any second action is
                 // considered.
                 if (b.Action == null) return true;
-                e = ep.GetLocalEntity(TreeType.Entity, b.Action.ActionID);
+                e = ep.GetLocalEntity(TreeType.Admin, b.Action.ActionID);
                 if (e != null)
                 {
                     if (IOTypes.Contains(e.Type))
@@ -454,7 +454,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                         return EnableIO;
                     }
 
-                    if (e.Type == EntityType.PTZPreset)
+                    if (e.Type == EntityType.Preset)
                     {
                         return EnablePTZ;
                     }
@@ -463,7 +463,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 if (b.UseSecondAction)
                 {
                     if (b.SecondAction == null) return true;
-                    e = ep.GetLocalEntity(TreeType.Entity, b.SecondAction.ActionID);
+                    e = ep.GetLocalEntity(TreeType.Admin, b.SecondAction.ActionID);
                     if (e != null)
                     {
                         if (IOTypes.Contains(e.Type))
@@ -471,7 +471,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                             return EnableIO;
                         }
 
-                        if (e.Type == EntityType.PTZPreset)
+                        if (e.Type == EntityType.Preset)
                         {
                             return EnablePTZ;
                         }

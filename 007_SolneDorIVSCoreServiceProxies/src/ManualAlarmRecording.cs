@@ -64,7 +64,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 			IEntity sourceEntity = im.GetLocalEntity(args.SourceID);
 			if (sourceEntity != null)
 			{
-				if (im.IsSubType(EntityType.CameraType, sourceEntity.Type))
+				if (im.IsSubType(EntityType.VideoSource, sourceEntity.Type))
 				{
 					this._recordingCamIds.Add(sourceEntity.ID);
 				}
@@ -76,7 +76,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 					sourceEntity = sourceEntity.Parent;
 					if (sourceEntity != null)
 					{
-						if (im.IsSubType(EntityType.CameraType, sourceEntity.Type))
+						if (im.IsSubType(EntityType.VideoSource, sourceEntity.Type))
 						{
 							this._recordingCamIds.Add(sourceEntity.ID);
 						}
@@ -99,7 +99,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
 				this._adUser = ucArgs.ActiveDirectoryUser;
 
-				if (ucArgs.Action == UserCommentArgs.ActionType.ORALMessage)
+				if (ucArgs.Action == UserCommentArgs.ActionType.OralMessage)
 				{
 					// Only oral messages get this fixed media id; other actions keep the media id
 					// of the created alarm.

@@ -107,7 +107,7 @@ namespace SolneDor.IVS.Decoder4Service
         public override Error Init()
         {
             Error err;
-            err = Init(StreamType.Digital);
+            err = Init(StreamType.Archive);
             // Initialises with speed 1, which is normal forward playback.
             camera.SetStreamParameter(1); // decoder streams in live mode
             return err;
@@ -319,7 +319,7 @@ namespace SolneDor.IVS.Decoder4Service
             {
                 const string funcName = "[ArchiveCameraGridObject.Goto]";
                 log.Error( funcName + " invalid 'Time' parameter( < 0)" );
-                return new Error(ErrorCode.GOTO_TIME_INVALID);
+                return new Error(ErrorCode.ClientIllegalArgument);
             }
 
             // A seek while playing leaves the object Paused, so playback does not go on after the
@@ -334,7 +334,7 @@ namespace SolneDor.IVS.Decoder4Service
             // seek succeeds without an image.
             if (this.rangeRecording)
             {
-                if (Mode != GotoMode.MODE_SEQUENCE)
+                if (Mode != GotoMode.Next)
                     continueFrame = false;
 
                 // Only DefaultServicePicture is told of the single step; other pictures receive
@@ -364,7 +364,7 @@ namespace SolneDor.IVS.Decoder4Service
             {
                 //Openning and closing of the 'Archive Video' directly resulted in a black screen when one didn't use synchronization.
                 //So jumping to next frame was the simplest code for that.
-                camera.ReadFrame(GotoMode.MODE_SEQUENCE, newImageEventArgs.TimeStamp + 1);
+                camera.ReadFrame(GotoMode.Next, newImageEventArgs.TimeStamp + 1);
             }
             else
                 DefaultOnNewImage(sender, newImageEventArgs);
@@ -523,11 +523,11 @@ namespace SolneDor.IVS.Decoder4Service
             {
               if (this.rangeRecording == false)
               {
-                OnErrorEx(this, new SolneDor.IVS.Cameras.ErrorEventArgs(new Error(ErrorCode.Decoder4Service_StreamNotReady)));
+                OnErrorEx(this, new SolneDor.IVS.Cameras.ErrorEventArgs(new Error(ErrorCode.CmNotRunning)));
                 log.Debug(Entity.Name + ": no image available");
               }
             }
-            else if ((int)err.Code != (int)ErrorCode.ArchiveViewer_TimeTableNotAvailable)
+            else if ((int)err.Code != (int)ErrorCode.ClientArchiveRangesNotYetValid)
             {
                 OnErrorEx(this, new SolneDor.IVS.Cameras.ErrorEventArgs(err));
             }

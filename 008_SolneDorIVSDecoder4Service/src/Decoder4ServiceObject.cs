@@ -352,7 +352,7 @@ namespace SolneDor.IVS.Decoder4Service
 
         public virtual Error Init()
         {
-            return Init(StreamType.Stream1);
+            return Init(StreamType.Live);
         }
 
         /// <summary>
@@ -404,7 +404,7 @@ namespace SolneDor.IVS.Decoder4Service
                 log.Info("Decoder not re init because disposed.");
                 return Error.OK;
             }
-            Error error = new Error(ErrorCode.ERR_OK);
+            Error error = new Error(ErrorCode.OK);
             if (error != Error.OK)
                 return error;
 
@@ -463,11 +463,11 @@ namespace SolneDor.IVS.Decoder4Service
 
             // A gateway that is not dirty-flag overridden gets no service picture.
             // servicePicture.Init below is then called on null.
-            if (entityMgrProxy.IsSubType(EntityType.INSTANCE_GATEWAY, iiEntityType) && !vsEntity.DirtyFlagOverride)
+            if (entityMgrProxy.IsSubType(EntityType.TransCodingGatewayDevice, iiEntityType) && !vsEntity.DirtyFlagOverride)
             {
                 servicePicture = null;
             }
-            else if (entityMgrProxy.IsSubType(EntityType.INSTANCE_MXPEG_SERVER, iiEntityType))
+            else if (entityMgrProxy.IsSubType(EntityType.VideoServer_MOBOTIX, iiEntityType))
             {
                 servicePicture = new DefaultServicePicture(pm);
                 if (bSuppressPrivacyMask)
@@ -531,7 +531,7 @@ namespace SolneDor.IVS.Decoder4Service
 
             // The transcoding channel's frame rate is applied only to Stream1, as the minimum,
             // default and maximum alike.
-            if (_transcodingChannel != null && streamType == StreamType.Stream1)
+            if (_transcodingChannel != null && streamType == StreamType.Live)
             {
                 camera.SetCamFPSforService(new CamSettings<Int32>((int)_transcodingChannel.CameraFPS, (int)_transcodingChannel.CameraFPS, (int)_transcodingChannel.CameraFPS));
             }
@@ -574,7 +574,7 @@ namespace SolneDor.IVS.Decoder4Service
             if (IsDisposing)
                 return;
 
-            if (ivsEvent.Type == EventType.Changed)
+            if (ivsEvent.Type == EventType.EntityChanged)
             {
             }
             else
@@ -650,22 +650,22 @@ namespace SolneDor.IVS.Decoder4Service
             {
                 if (servicePicture != null)
                     servicePicture.Stop();
-                Overlay neuOverlay = Overlay.Error;
+                Overlay neuOverlay = Overlay.Error_Unknown;
 
                 int err = (int)errorEventArgs.Result.Code;
                 if (err == -1)
                 {
-                    neuOverlay = Overlay.Loading;
+                    neuOverlay = Overlay.Waiting;
                 }
                 else if (err == -20100 || err == -21603 || err == -21656 || err == -23030 || err == -33007 || err == -33003 || err == -33041)
                 {
-                    neuOverlay = Overlay.Connect;
+                    neuOverlay = Overlay.Lost_Connection;
                 }
                 else if (err > -33000 && err < -34000)
                 {
                     if (err >= -33701 && err <= -33739)
                     {
-                        neuOverlay = Overlay.Wait;
+                        neuOverlay = Overlay.Waiting;
                     }
                     else if (err > -33739 && err <= -33750)
                     {
@@ -673,15 +673,15 @@ namespace SolneDor.IVS.Decoder4Service
                     }
                     else
                     {
-                        neuOverlay = Overlay.DecodingError;
+                        neuOverlay = Overlay.Error_Video;
                     }
                 }
                 else
                 {
                     // Simple error messages should not be displayed, because they are useless.
                     if (err == -33599) neuOverlay = Overlay.LowBandwidth;                // No end tag available. Recording is Streaming !
-                    else if (err == -33151) neuOverlay = Overlay.Error;                  // No GOP-Tag in Archive. Recording must not be decoded, unless partly deleted.
-                    else neuOverlay = Overlay.Invalid;
+                    else if (err == -33151) neuOverlay = Overlay.Error_Unknown;                  // No GOP-Tag in Archive. Recording must not be decoded, unless partly deleted.
+                    else neuOverlay = Overlay.Error_Unknown;
                 }
 
                 if (err == -33042)
@@ -721,20 +721,20 @@ namespace SolneDor.IVS.Decoder4Service
                 string errString = serviceError.ToString();
                 // The result is discarded, so this call has no effect on the overlay.
                 separatedErrorString(errString);
-                Overlay neuOverlay = Overlay.ServiceError;
+                Overlay neuOverlay = Overlay.Service;
 
                 int err = (int)serviceError.Code;
                 if (err == -1)
                 {
-                    neuOverlay = Overlay.Loading;
+                    neuOverlay = Overlay.Waiting;
                 }
                 else if (err == -20100 || err == -21603 || err == -21656 || err == -23030 || err == -33007 || err == -33003 || err == -33041)
                 {
-                    neuOverlay = Overlay.Connect;
+                    neuOverlay = Overlay.Lost_Connection;
                 }
 
                 else if (err == -33599) neuOverlay = Overlay.LowBandwidth; // No end tag avaialable. Recording is Streaming !
-                else neuOverlay = Overlay.Invalid;
+                else neuOverlay = Overlay.Error_Unknown;
 
                 if (err == -33042)
                 {
@@ -805,12 +805,12 @@ namespace SolneDor.IVS.Decoder4Service
                             servicePicture.SetImageData(newImageEventArgs);
                             break;
 
-                        case FRAME_TYPE.JPEG_VIDEO_FRAME_DEVICE:
+                        case FRAME_TYPE.JPEG:
                             servicePicture.SetImageData(newImageEventArgs);
                             break;
-                        case FRAME_TYPE.MPEGAUDIO_AUDIO_FRAME_WITHOUT_INDEXWRITING:
-                        case FRAME_TYPE.MPEGAUDIO_AUDIO_FRAME_WITHOUT_INDEXWRITING_2:
-                        case FRAME_TYPE.MPEGAUDIO_AUDIO_FRAME:
+                        case FRAME_TYPE.MPEG4_PFRAME:
+                        case FRAME_TYPE.MPEG4_BFRAME:
+                        case FRAME_TYPE.MPEG4_IFRAME:
                             if (servicePicture.GetType() == typeof(DefaultServicePicture))
                                 if (vsEntity.ImageRotation != 0 && deviceDefinition.CanRotateMPEGImage == false)
                                 {
@@ -834,8 +834,8 @@ namespace SolneDor.IVS.Decoder4Service
                             continueFrame = true;
                             break;
 
-                        case FRAME_TYPE.ANALYSE_RESULT:
-                        case FRAME_TYPE.ANALYSE_RESULT_COUNTER:
+                        case FRAME_TYPE.VA_RFRAME:
+                        case FRAME_TYPE.STATISTICALDATA:
                             // Analysis overlays are drawn only when no tracking listener is
                             // attached. Heatmaps are always drawn and also reported.
                             if (TrackingDataReceived == null)
@@ -843,13 +843,13 @@ namespace SolneDor.IVS.Decoder4Service
                                 servicePicture.SetImageData(newImageEventArgs);
                             }
                             break;
-                        case FRAME_TYPE.ANALYSE_RESULT_HEATMAP:
+                        case FRAME_TYPE.VA_TFRAME:
                             if (TrackingDataReceived != null)
                                 TrackingDataReceived(newImageEventArgs.TimeStamp);
                             servicePicture.SetImageData(newImageEventArgs);
                             break;
-                        case FRAME_TYPE.MX_PEG_AUDIO_VIDEO_KEY_FRAME:
-                        case FRAME_TYPE.MX_JPEG_AUDIO_VIDEO_DELTA_FRAME:
+                        case FRAME_TYPE.MOBOTIX_JPEG:
+                        case FRAME_TYPE.MXPEG:
                             // MxPEG frames are dropped here, and lastPictureTime is not updated
                             // for them.
                             return;
@@ -1017,7 +1017,7 @@ namespace SolneDor.IVS.Decoder4Service
             if (userID == 1000)
                 return true;
 
-            myEntity = CoreServiceHelper.GetIEntityMgrProxy(myEntity.InstallationID).GetLocalEntity(TreeType.Default, myEntity.ID);
+            myEntity = CoreServiceHelper.GetIEntityMgrProxy(myEntity.InstallationID).GetLocalEntity(TreeType.Admin, myEntity.ID);
 
             if (myEntity == null || (long)type == -1)
                 return IsRightIncluded;
@@ -1138,7 +1138,7 @@ namespace SolneDor.IVS.Decoder4Service
 
             // Any jump other than Forward breaks continuity, so the next audio or MPEG frame is
             // decoded as a fresh start.
-            if (gotoMode != GotoMode.Forward)
+            if (gotoMode != GotoMode.Next)
                 continueFrame = false;
 
             Error err = camera.ReadFrame(gotoMode, tsPosition);

@@ -142,7 +142,7 @@ namespace SolneDor.IVS.Decoder4Service
         public override void Init(IEntity entity, StreamType streamType)
         {
             base.Init(entity, streamType);
-            if (this.streamType.Equals(StreamType.JPEG))
+            if (this.streamType.Equals(StreamType.Archive))
                 myVideoGraphSetupData.IsArchiveVideo = true;
             else
                 myVideoGraphSetupData.IsArchiveVideo = false;
@@ -231,7 +231,7 @@ namespace SolneDor.IVS.Decoder4Service
             {
                 
                 log.Error("DirectShowInit Exception: " + ex.Message);
-                this.MyLocalError = ErrorCode.MpFailure;
+                this.MyLocalError = ErrorCode.DSUnknownError;
             }
         }
 
@@ -268,7 +268,7 @@ namespace SolneDor.IVS.Decoder4Service
 
             if (myVideoGraphSetupData.MyPrivacyMask == null)
             {
-                MyLocalError = ErrorCode.MpFailure;
+                MyLocalError = ErrorCode.DSUnknownError;
                 return;
             }
 
@@ -276,7 +276,7 @@ namespace SolneDor.IVS.Decoder4Service
             || timestamp > myVideoGraphSetupData.MyPrivacyMask.ValidTill  || bInvalidatePrivacyMask)
             {
 
-                if (streamType.Equals(StreamType.LIVE))
+                if (streamType.Equals(StreamType.Live))
                 {
                     myVideoGraphSetupData.MyPrivacyMask.StaticMaskByteArray = null;
                     myVideoGraphSetupData.MyPrivacyMask = TheVideoSource.GetNewestPrivacyMask();
@@ -291,7 +291,7 @@ namespace SolneDor.IVS.Decoder4Service
 
                 if (myVideoGraphSetupData.MyPrivacyMask == null)
                 {
-                    MyLocalError = ErrorCode.MpFailure;
+                    MyLocalError = ErrorCode.DSUnknownError;
                 }
                 calculatePMask = true;
                 bInvalidatePrivacyMask = false;
@@ -309,7 +309,7 @@ namespace SolneDor.IVS.Decoder4Service
             {
                 if (myVideoGraphSetupData.MyPrivacyMask == null)
                 {
-                    MyLocalError = ErrorCode.MpFailure;
+                    MyLocalError = ErrorCode.DSUnknownError;
                     return;
                 }
 
@@ -337,7 +337,7 @@ namespace SolneDor.IVS.Decoder4Service
             catch(Exception ex)
             {
                 log.Error("Error Calculating Privacy Mask",ex);
-                MyLocalError = ErrorCode.MpFailure;
+                MyLocalError = ErrorCode.DSUnknownError;
                 return;
             }
             LastErrorMessage = " ";
@@ -354,14 +354,14 @@ namespace SolneDor.IVS.Decoder4Service
 
             if (myVideoGraphSetupData.MyPrivacyMask == null)
             {
-                MyLocalError = ErrorCode.MpFailure;
+                MyLocalError = ErrorCode.DSUnknownError;
                 return;
             }         
 
             if (myVideoGraphSetupData.MyPrivacyMask.ValidFrom > timestamp
                 || timestamp > myVideoGraphSetupData.MyPrivacyMask.ValidTill || bInvalidatePrivacyMask)
             {
-                    if (streamType.Equals(StreamType.LIVE))
+                    if (streamType.Equals(StreamType.Live))
                     {
                         myVideoGraphSetupData.MyPrivacyMask.StaticMaskByteArray = null;
                         myVideoGraphSetupData.MyPrivacyMask = TheVideoSource.GetNewestPrivacyMask();
@@ -376,7 +376,7 @@ namespace SolneDor.IVS.Decoder4Service
                     
                     if(myVideoGraphSetupData.MyPrivacyMask == null)
                     {
-                        MyLocalError=ErrorCode.MpFailure;
+                        MyLocalError=ErrorCode.DSUnknownError;
                         return;
                     }
                     needCalculatePMask = true;
@@ -1036,15 +1036,15 @@ namespace SolneDor.IVS.Decoder4Service
                 switch (VideoEncoding)
                 {
                     case 0:
-                        videoSource = VideoSource.MPEG4;
+                        videoSource = VideoSource.DefaultMPEG4;
                         _streamFormat = "MPEG4 ";
                         break;
                     case 5:
-                        videoSource = VideoSource.MPEG4;
+                        videoSource = VideoSource.DefaultMPEG4;
                         _streamFormat = "MPEG4 ";
                         break;
                     case 6:
-                        videoSource = VideoSource.H264;
+                        videoSource = VideoSource.DefaultH264;
                         _streamFormat = "H.264 ";
                         break;
                     case 7:
@@ -1319,7 +1319,7 @@ namespace SolneDor.IVS.Decoder4Service
                     return;
                 }
 
-                switchToDirectShow(width, height, VideoSource.JPG, newImageEventArgs.TimeStamp);
+                switchToDirectShow(width, height, VideoSource.DefaultMJPEG, newImageEventArgs.TimeStamp);
                 if (jpegStreaming)
                 {
                     log.Error("jpegSetImageDataDS: switching to mjpeg(directShow) didn't work -> forget the image");
@@ -1334,7 +1334,7 @@ namespace SolneDor.IVS.Decoder4Service
                 myFrameData.Imagewidth = width;
                 myFrameData.Imageheight = height;
                 myFrameData.Continue = continueFrame;
-                myFrameData.VideoSource = VideoSource.JPG;
+                myFrameData.VideoSource = VideoSource.DefaultMJPEG;
 
                 ErrorCode temporaryErrorCode = solneDorVideo1.PushNewVideoSample(myFrameData, myVideoGraphSetupData.MyImageEffects);
 

@@ -132,7 +132,7 @@ namespace SolneDor.IVS.Decoder4Service
     public virtual void OfflineViewerInit()
     {
         this.ThisIsTheOfflineViewer = true;
-        this.streamType = StreamType.Digital;
+        this.streamType = StreamType.Archive;
     }
 	
     public virtual void Stop()

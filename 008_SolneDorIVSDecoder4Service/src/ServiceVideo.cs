@@ -139,7 +139,7 @@ namespace SolneDor.IVS.Decoder4Service
                 VideoGraphSetupData.IsArchiveVideo = true;
             }
 
-            return ErrorCode.ERROR_SUCCESS;
+            return ErrorCode.OK;
         }
 
         /// <summary>
@@ -234,13 +234,13 @@ namespace SolneDor.IVS.Decoder4Service
             if (VideoInitRunning == true)
             {
                 log.Debug("Init Running, Frame " + NewFrame.FrameType + " ignored " + NewFrame.FrameData.Length);
-                return ErrorCode.ERROR_SUCCESS;
+                return ErrorCode.OK;
             }
 
             if (StopThreadRunning == true)
             {
                 log.Debug("SolneDorVideo is shutting down, Frame " + NewFrame.FrameType + " ignored " + NewFrame.FrameData.Length);
-                return ErrorCode.ERROR_SUCCESS;
+                return ErrorCode.OK;
             }
 
             try
@@ -249,15 +249,15 @@ namespace SolneDor.IVS.Decoder4Service
                 // taken from the source, and the frame goes straight to the RTSP server.
                 if (VideoGraphSetupData.TransCodingConfig != null && VideoGraphSetupData.TransCodingConfig.StreamingOnlyNoTranscoding == true)
                 {
-                    if (VideoGraphSetupData.myVideoSource == VideoSource.VideoH264)
+                    if (VideoGraphSetupData.myVideoSource == VideoSource.DefaultH264)
                     {
                         VideoGraphSetupData.TransCodingConfig.StreamingCodec = "video/H.264";
                     }
-                    else if (VideoGraphSetupData.myVideoSource == VideoSource.VideoMPEG4)
+                    else if (VideoGraphSetupData.myVideoSource == VideoSource.DefaultMPEG4)
                     {
                         VideoGraphSetupData.TransCodingConfig.StreamingCodec = "video/mpeg-4";
                     }
-                    else if (VideoGraphSetupData.myVideoSource == VideoSource.VideoMJPEG)
+                    else if (VideoGraphSetupData.myVideoSource == VideoSource.DefaultMJPEG)
                     {
                         VideoGraphSetupData.TransCodingConfig.StreamingCodec = "image/jpeg";
                     }
@@ -265,7 +265,7 @@ namespace SolneDor.IVS.Decoder4Service
                     VideoGraphSetupData.TransCodingConfig.maxHeight = VideoGraphSetupData.sampleheight;
                     VideoGraphSetupData.TransCodingConfig.maxWidth = VideoGraphSetupData.samplewidth;
 
-                    ErrorCode Result = ErrorCode.ERROR_SUCCESS;
+                    ErrorCode Result = ErrorCode.OK;
 
                     VideoGraphSetupData.RTSPServer.AddSampleForRTSPWithoutDirectShow(NewFrame);
                     return Result;
@@ -278,7 +278,7 @@ namespace SolneDor.IVS.Decoder4Service
                     if (NewFrame.FrameType != 33 && NewFrame.FrameType != 0 &&
                         NewFrame.FrameType != 2 && NewFrame.FrameType != 3)
                     {
-                        return ErrorCode.ERROR_SUCCESS;
+                        return ErrorCode.OK;
                     }
                     VideoInitRunning = true;
                     StartTimeVideo = DateTime.Now;
@@ -297,7 +297,7 @@ namespace SolneDor.IVS.Decoder4Service
                         // A failed push is reported to OnError once here and returned; the shared
                         // reporting below is skipped because of the return.
                         ErrorCode Result = myVideoGraph.PushNewSample(NewFrame, 0, 0, MyImageEffects);
-                        if (Result != ErrorCode.ERROR_SUCCESS)
+                        if (Result != ErrorCode.OK)
                         {
                             if (OnError != null)
                             {
@@ -322,11 +322,11 @@ namespace SolneDor.IVS.Decoder4Service
             catch (Exception e)
             {
                 log.Error("[Renderer.SolneDorVideo]Error in SolneDorVideo PushNewVideoSample", e);
-                MyVideoError = ErrorCode.ERROR_SERVICEVIDEO_ExceptionPushNewVideoSample;
+                MyVideoError = ErrorCode.DSUnknownVideoError;
             }
             // Reached after an exception, after an abort, or when no graph is available. Any
             // stored MyVideoError is reported again on each call until it is cleared.
-            if (MyVideoError != ErrorCode.ERROR_SUCCESS && OnError != null)
+            if (MyVideoError != ErrorCode.OK && OnError != null)
             {
                 OnError(new ErrorEventArgs(new Error(MyVideoError)));
             }
@@ -341,13 +341,13 @@ namespace SolneDor.IVS.Decoder4Service
             if (VideoInitRunning == true)
             {
                 log.Debug("Init Running, Frame " + NewFrame.FrameType + " ignored ");
-                return ErrorCode.ERROR_SUCCESS;
+                return ErrorCode.OK;
             }
 
             if (StopThreadRunning == true)
             {
                 log.Debug("SolneDorVideo is shutting down, Frame " + NewFrame.FrameType + " ignored ");
-                return ErrorCode.ERROR_SUCCESS;
+                return ErrorCode.OK;
             }
             try
             {
@@ -356,11 +356,11 @@ namespace SolneDor.IVS.Decoder4Service
                     ErrorCode Result = myVideoGraph.PushNewTrackingDataSample(NewFrame);
                     // A push failure at the graph source stops the graph. The error is then still
                     // reported and returned.
-                    if (Result == ErrorCode.ERROR_VIDEOGRAPH_COULD_NOT_PUSH_TO_SRC_IN)
+                    if (Result == ErrorCode.DSPushNewSampleTimeout)
                     {
                         Stop(true, false);
                     }
-                    if (Result != ErrorCode.ERROR_SUCCESS)
+                    if (Result != ErrorCode.OK)
                     {
                         if (OnError != null)
                         {
@@ -374,9 +374,9 @@ namespace SolneDor.IVS.Decoder4Service
             catch (Exception e)
             {
                 log.Error("[Renderer.SolneDorVideo]Error in SolneDorVideo PushNewTrackingDataSample", e);
-                MyVideoError = ErrorCode.ERROR_SERVICEVIDEO_ExceptionPushNewVideoSample;
+                MyVideoError = ErrorCode.DSUnknownVideoError;
             }
-            if (MyVideoError != ErrorCode.ERROR_SUCCESS && OnError != null)
+            if (MyVideoError != ErrorCode.OK && OnError != null)
             {
                 OnError(new ErrorEventArgs(new Error(MyVideoError)));
             }
@@ -394,7 +394,7 @@ namespace SolneDor.IVS.Decoder4Service
             // ExportVideoSetupData is null.
             if (ExportVideoSetupData.WithAudio == false)
             {
-                return ErrorCode.ERROR_SUCCESS;
+                return ErrorCode.OK;
             }
 
             try
@@ -403,7 +403,7 @@ namespace SolneDor.IVS.Decoder4Service
                 // before the first video frame is discarded.
                 if (FrameType == 16 && myVideoGraph != null && AudioInitRunning == false)
                 {
-                    ErrorCode Result = ErrorCode.ERROR_SUCCESS;
+                    ErrorCode Result = ErrorCode.OK;
 
                     //Workaround zum zurücksetzen der Synchronisation bei export auf Zahlen warten
                     if (Continue == false)
@@ -431,12 +431,12 @@ namespace SolneDor.IVS.Decoder4Service
                     }
                     Result = myVideoGraph.PushNewAudioSample(NewSample, FrameType, TimeStamp, 0, 0, timeshift.TimeShiftBufferSize);
 
-                    if (Result == ErrorCode.ERROR_VIDEOGRAPH_COULD_NOT_PUSH_TO_SRC_IN)
+                    if (Result == ErrorCode.DSPushNewSampleTimeout)
                     {
                         Stop(true, false);
                     }
 
-                    if (Result != ErrorCode.ERROR_SUCCESS && OnError != null)
+                    if (Result != ErrorCode.OK && OnError != null)
                     {
                         OnError(new ErrorEventArgs(new Error(Result)));
                     }
@@ -446,9 +446,9 @@ namespace SolneDor.IVS.Decoder4Service
             catch (Exception e)
             {
                 log.Error("[Renderer.SolneDorVideo]Error in SolneDorVideo PushNewAudioSample", e);
-                MyVideoError = ErrorCode.ERROR_SERVICEVIDEO_ExceptionPushNewAudioSample;
+                MyVideoError = ErrorCode.DSUnknownAudioError;
             }
-            if (MyVideoError != ErrorCode.ERROR_SUCCESS && OnError != null)
+            if (MyVideoError != ErrorCode.OK && OnError != null)
             {
                 OnError(new ErrorEventArgs(new Error(MyVideoError)));
             }
@@ -487,12 +487,12 @@ namespace SolneDor.IVS.Decoder4Service
                 {
                     myVideoGraph.Start();
                 }
-                return ErrorCode.ERROR_SUCCESS;
+                return ErrorCode.OK;
             }
             catch (Exception e)
             {
                 log.Error("Error while SolneDorVideo.Start", e);
-                MyVideoError = ErrorCode.ERROR_SERVICEVIDEO_ExceptionPushNewVideoSample;
+                MyVideoError = ErrorCode.DSUnknownVideoError;
                 return MyVideoError;
             }
         }
@@ -512,10 +512,10 @@ namespace SolneDor.IVS.Decoder4Service
             catch (Exception e)
             {
                 log.Error("Error while SolneDorVideo.Pause", e);
-                MyVideoError = ErrorCode.ERROR_SERVICEVIDEO_ExceptionPushNewVideoSample;
+                MyVideoError = ErrorCode.DSUnknownVideoError;
                 return MyVideoError;
             }
-            return ErrorCode.ERROR_SUCCESS;
+            return ErrorCode.OK;
         }
 
         /// <summary>
@@ -568,9 +568,9 @@ namespace SolneDor.IVS.Decoder4Service
                 {
                     if (OnError != null)
                     {
-                        OnError(new ErrorEventArgs(new Error(ErrorCode.ERROR_SERVICEVIDEO_TooManyDirectShowWindowsOpen)));
+                        OnError(new ErrorEventArgs(new Error(ErrorCode.ClientLowSystemResources)));
                     }
-                    MyVideoError = ErrorCode.ERROR_SERVICEVIDEO_TooManyDirectShowWindowsOpen;
+                    MyVideoError = ErrorCode.ClientLowSystemResources;
                     return MyVideoError;
                 }
                 if (ServiceVideoInitDone == true)
@@ -605,7 +605,7 @@ namespace SolneDor.IVS.Decoder4Service
                     MyVideoError = myVideoGraph.InitVideoGraphControl(VideoGraphSetupData);
                 }
 
-                if (MyVideoError != ErrorCode.ERROR_SUCCESS)
+                if (MyVideoError != ErrorCode.OK)
                 {
                     log.Error("[Renderer.SolneDorVideo]New Filtergraph Initialisation failed for " + VideoGraphSetupData.myVideoSource + " #" + VideoGraphSetupData.MyGraphNumber);
                     lock (NumberOfGraphsLock)
@@ -627,9 +627,9 @@ namespace SolneDor.IVS.Decoder4Service
                 log.Error("[Renderer.SolneDorVideo]Error in SolneDorVideo InternalInit", e);
                 if (OnError != null)
                 {
-                    OnError(new ErrorEventArgs(new Error(ErrorCode.ERROR_SERVICEVIDEO_ExceptionInternalVideoInit)));
+                    OnError(new ErrorEventArgs(new Error(ErrorCode.DSSetupGraphError)));
                 }
-                MyVideoError = ErrorCode.ERROR_SERVICEVIDEO_ExceptionInternalVideoInit;
+                MyVideoError = ErrorCode.DSSetupGraphError;
                 return MyVideoError;
             }
 
@@ -655,7 +655,7 @@ namespace SolneDor.IVS.Decoder4Service
                 myVideoGraph.Selected = true;
             }
 
-            if (MyVideoError != ErrorCode.ERROR_SUCCESS && OnError != null)
+            if (MyVideoError != ErrorCode.OK && OnError != null)
             {
                 OnError(new ErrorEventArgs(new Error(MyVideoError)));
             }
@@ -701,16 +701,16 @@ namespace SolneDor.IVS.Decoder4Service
         {
             if (myVideoGraph != null)
             {
-                return ErrorCode.ERROR_SUCCESS;
+                return ErrorCode.OK;
             }
 
             if (ServiceVideoInitDone == true)
             {
                 MyVideoError = InternalVideoInit();
-                if (MyVideoError == ErrorCode.ERROR_SUCCESS)
+                if (MyVideoError == ErrorCode.OK)
                 {
                     MyVideoError = Start();
-                    if (MyVideoError != ErrorCode.ERROR_SUCCESS)
+                    if (MyVideoError != ErrorCode.OK)
                     {
                         if (OnError != null)
                         {
@@ -727,7 +727,7 @@ namespace SolneDor.IVS.Decoder4Service
             else
             {
                 log.Error("ServiceVideoInitDone not set. Init was not called before");
-                return ErrorCode.ERROR_SERVICEVIDEO_ExceptionPushNewVideoSample;
+                return ErrorCode.DSUnknownVideoError;
             }
         }
 

@@ -233,7 +233,7 @@ namespace SolneDor.IVS.Decoder4Service
             var decoder = new ArchiveDecoder4ServiceObject(videoSourceEntity);
             // The decoder is always set up for H.264. It is wrapped even when Init fails, so
             // Dispose releases it on the error path.
-            error = decoder.Init(StreamType.VideoH264);
+            error = decoder.Init(StreamType.Archive);
             _decoderWrapper = new DecoderWrapper(decoder);
 
             if (error != Error.OK)
@@ -282,21 +282,21 @@ namespace SolneDor.IVS.Decoder4Service
                 return Error.Unknown;
             }
 
-            GotoMode gotoMode = GotoMode.Exact;
+            GotoMode gotoMode = GotoMode.Nearest;
 
             long posInTicks = TimeUtils.DateTimeToLong(timestamp);
 
             // Stepping moves the position one tick past the timestamp and uses a strict
             // comparison, so the current frame is not returned again. For example, timestamp tick
             // 1000 stepping forward requests GreaterThan 1001.
-            if (direction == StepDirection.StepForward)
+            if (direction == StepDirection.Next)
             {
-                gotoMode = GotoMode.GreaterThan;
+                gotoMode = GotoMode.Next;
                 posInTicks = posInTicks + 1;
             }
-            if (direction == StepDirection.StepBackward)
+            if (direction == StepDirection.Previous)
             {
-                gotoMode = GotoMode.LessThan;
+                gotoMode = GotoMode.Previous;
                 posInTicks = posInTicks - 1;
             }
 

@@ -15,7 +15,7 @@ namespace SolneDor.IVS.Globals
         public int CentralID = 0;
         public int OHPort = 60030;
 
-        public ATSDevice() : base(-1, "SPC", EntityType.Stg3001Kne100Device_SPC, (long)EntityMediaID.SPC_Device) { }
+        public ATSDevice() : base(-1, "SPC", EntityType.ATSDevice, (long)EntityMediaID.SPC_Device) { }
 
         protected override IEntity createCopy()
         {

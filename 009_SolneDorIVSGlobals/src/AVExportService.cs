@@ -14,7 +14,7 @@ namespace SolneDor.IVS.Globals
         {
         }
         public AVExportService(long id, string name, long mediaID)
-            : base(id, name, EntityType.LiveAlarmVideoExportService, mediaID)
+            : base(id, name, EntityType.AVExportService, mediaID)
         {
         }
 

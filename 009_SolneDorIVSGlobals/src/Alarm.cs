@@ -454,7 +454,7 @@ namespace SolneDor.IVS.Globals
 			if (args.Type == EventType.ThirdParty)
 				return (this.StartTriggerIDs != null && this.StartTriggerIDs.Contains(args.SourceID));
 			// The cast assumes events of this type are always ThirdPartyEventArgs.
-			if (args.Type == EventType.ThirdPartyAlarm)
+			if (args.Type == EventType.ThirdParty)
 				return ((SolneDor.IVS.Events.ThirdPartyEventArgs)args).AlarmScenarioID == this.ID;
 			return false;
 		}
@@ -463,7 +463,7 @@ namespace SolneDor.IVS.Globals
 			if (args.Type == EventType.ThirdParty)
 				return (this.EndTriggerIDs != null && this.EndTriggerIDs.Contains(args.SourceID));
 			// The cast assumes events of this type are always ThirdPartyStopEventArgs.
-			if (args.Type == EventType.ThirdPartyEnd)
+			if (args.Type == EventType.ThirdPartyStop)
 				return ((SolneDor.IVS.Events.ThirdPartyStopEventArgs)args).AlarmScenarioID == this.ID;
 			return false;
 		}

@@ -23,7 +23,7 @@ namespace SolneDor.IVS.Globals
 		/// <summary>
 		/// Defaults to id -1, name "AudioServer" and media id 27.
 		/// </summary>
-		public AudioServerEntity() : base(-1L, "AudioServer", EntityType.AudioServerEntity, 27L)
+		public AudioServerEntity() : base(-1L, "AudioServer", EntityType.AudioServer, 27L)
 		{
 		}
 		#endregion

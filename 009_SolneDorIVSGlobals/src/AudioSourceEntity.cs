@@ -38,7 +38,7 @@ namespace SolneDor.IVS.Globals
 		#region constructors
 		protected override string getName() { return "AudioSourceEntity<" + Name + "/" + ID + ">"; }
 
-		public AudioSourceEntity() : base(-1L, "AudioSource", EntityType.AudioSourceEntity, 27L)
+		public AudioSourceEntity() : base(-1L, "AudioSource", EntityType.AudioSource, 27L)
 		{
 		}
 		#endregion

@@ -50,7 +50,7 @@ namespace SolneDor.IVS.Globals
 
     public Button()
     {
-      Type    = EntityType.ET_Button;
+      Type    = EntityType.Button;
       MediaID = 46;
     }
     #endregion Properties / Constructors

@@ -49,7 +49,7 @@ namespace SolneDor.IVS.Globals
     }
 
     public Calendar(long id, string name, long mediaID)
-      : base(id, name, EntityType.ET_Calendar, mediaID )
+      : base(id, name, EntityType.Calendar, mediaID )
     {
       Holidays = new ArrayList();
     }

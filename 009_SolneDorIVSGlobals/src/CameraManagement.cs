@@ -48,7 +48,7 @@ namespace SolneDor.IVS.Globals
         {
         }
         public CameraManagement(long id, string name, long mediaID)
-            : base(id, name, EntityType.CameraManagement, mediaID)
+            : base(id, name, EntityType.RuntimeAxis, mediaID)
         {
             string _m = "[" + this.getName() + ".ctor]";
         }

@@ -14,7 +14,7 @@ namespace SolneDor.IVS.Globals
 		public long DeadTime = 1000;
 
 		public DigitalInputHigh(long id, string name, long mediaID)
-            : base(id, name, EntityType.DIGITAL_INPUT_HIGH, mediaID)
+            : base(id, name, EntityType.DigitalInputHigh, mediaID)
         {
         }
         public override bool IsTriggered 

@@ -14,7 +14,7 @@ namespace SolneDor.IVS.Globals
 		public long DeadTime = 1000;
 
 		public DigitalInputLow(long id, string name, long mediaID)
-            : base(id, name, EntityType.DIGITAL_INPUT_LOW, mediaID)
+            : base(id, name, EntityType.DigitalInputLow, mediaID)
         {
         }
         public override bool IsTriggered 

@@ -93,7 +93,7 @@ namespace SolneDor.IVS.Globals
 
         // Methods
         public VideowallScreenEntity()
-            : base(-1L, "VideowallScreen", EntityType.VIDEOWALL_SCREEN, 0x23L)
+            : base(-1L, "VideowallScreen", EntityType.VideowallScreen, 0x23L)
         {
             this.HostIP = "";
             this.IsLocalScreen = true;
@@ -110,7 +110,7 @@ namespace SolneDor.IVS.Globals
         /// </summary>
         public VideowallScreenEntity(string ScreenName, long ID, string CMSHostname, bool IsLocalScreen, string DisplayHostName,
             long ModuleNumberX, long ModuleNumberY, long ModuleResolutionX, long ModuleResolutionY)
-            : base(ID, ScreenName, EntityType.VIDEOWALL_SCREEN, 0x23L)
+            : base(ID, ScreenName, EntityType.VideowallScreen, 0x23L)
         {
             this.HostIP = CMSHostname;
             this.IsLocalScreen = IsLocalScreen;
@@ -340,7 +340,7 @@ namespace SolneDor.IVS.Globals
         /// 1,1 with 1280x1024 resolution.
         /// </summary>
         public VideowallScreenModuleEntity()
-            : base(-1L, "VideowallScreen", EntityType.VIDEOWALL_SCREEN_MODULE, 37L)
+            : base(-1L, "VideowallScreen", EntityType.VideowallScreenModule, 37L)
         {
             this.HostIP = "";
             this.IsLocalScreen = true;
@@ -359,7 +359,7 @@ namespace SolneDor.IVS.Globals
         /// </summary>
         public VideowallScreenModuleEntity(string ScreenName, long ID, string CMSHostname, bool IsLocalScreen, string DisplayHostName,
             long ModuleNumberX, long ModuleNumberY, long ModuleIndexX, long ModuleIndexY, long ModuleResolutionX, long ModuleResolutionY, long ParentScreenID)
-            : base(ID, ScreenName, EntityType.VIDEOWALL_SCREEN_MODULE, 0x23L)
+            : base(ID, ScreenName, EntityType.VideowallScreenModule, 0x23L)
         {
             this.HostIP = CMSHostname;
             this.IsLocalScreen = IsLocalScreen;
@@ -447,13 +447,13 @@ namespace SolneDor.IVS.Globals
         /// Keeps the field initializer defaults: desktop number 1 is used, realtime refresh on, a
         /// 100 by 100 area and a 60000 refresh period.
         /// </summary>
-        public BarcoScreenScrapingEntity() : base(-1, "BarcoScreenScrapingSource", EntityType.BARCO_SCREEN_SCRAPING_SOURCE, 54)
+        public BarcoScreenScrapingEntity() : base(-1, "BarcoScreenScrapingSource", EntityType.Device_BARCO_ScreenScraping, 54)
         {
         }
 
         public BarcoScreenScrapingEntity(string ScreenName, long ID, string Hostname, string Password, long Port, BarcoScreenScrapingType ScrapingTyp, bool CompleteDesktop,
             bool UseDesktopNumber, int DesktopNumber, bool UseArea, int Left, int Top, int Width, int Height, bool UseWindow, string WindowName, bool RealtimeRefresh,
-            bool PeriodicRefresh, int RefreshPeriod) : base (ID, ScreenName, EntityType.BARCO_SCREEN_SCRAPING_SOURCE, 54)
+            bool PeriodicRefresh, int RefreshPeriod) : base (ID, ScreenName, EntityType.Device_BARCO_ScreenScraping, 54)
         {
             this.Hostname = Hostname;
             this.Password = Password;
@@ -532,7 +532,7 @@ namespace SolneDor.IVS.Globals
         /// Media ID 0x70 is fixed for every GIS entity.
         /// </summary>
         public GISEntity(long  id, string name)
-          : base(id, name, EntityType.GIS, 0x70L)
+          : base(id, name, EntityType.BARCO_GIS, 0x70L)
         {
         }
         public GISEntity()
@@ -596,7 +596,7 @@ namespace SolneDor.IVS.Globals
         public string Callee = string.Empty;
 
         public SchneiderIntercomTrigger()
-            : base(-1L, "Schneider Trigger", EntityType.SCHNEIDER_TRIGGER, 10026L)
+            : base(-1L, "Schneider Trigger", EntityType.TriggerIntercomSchneider, 10026L)
         {
         }
 
@@ -632,7 +632,7 @@ namespace SolneDor.IVS.Globals
         public bool UseAuthentication;
 
         public SchneiderDevice()
-            : base(-1L, "Schneider Intercom", EntityType.SCHNEIDER, 0x38L)
+            : base(-1L, "Schneider Intercom", EntityType.SchneiderIntercomDevice, 0x38L)
         {
         }
 
@@ -711,7 +711,7 @@ namespace SolneDor.IVS.Globals
         public bool XmlExportEnabled = false;
 
         public LicensePlateGroup(long id, string name, long mediaID)
-            : base(id, name, EntityType.LICENSE_PLATE_GROUP, mediaID)
+            : base(id, name, EntityType.LicensePlateGroup, mediaID)
         {
         }
 
@@ -781,7 +781,7 @@ namespace SolneDor.IVS.Globals
         }
 
 
-        public TourEntity() : this(-1, "Tour", EntityType.TOUR, 10042L)
+        public TourEntity() : this(-1, "Tour", EntityType.Tour, 10042L)
         {
         }
         /// <summary>
@@ -1121,7 +1121,7 @@ namespace SolneDor.IVS.Globals
         /// </summary>
         public TransCodingGatewayChannelSolneDorEntity()
         {
-            Type = EntityType.TRANSCODING_GATEWAY_CHANNEL_SOLNEDOR;
+            Type = EntityType.TransCodingGatewayChannelSolneDor;
         }
         protected override string getName()
         {

@@ -35,7 +35,7 @@ namespace SolneDor.IVS.Globals
 
     public CountingMachine()
     {
-      Type = EntityType.EncoderType;
+      Type = EntityType.CountingMachine;
       MediaID = -1;
     }
 
@@ -100,7 +100,7 @@ namespace SolneDor.IVS.Globals
     { }
 
     public EMailList(long id, string name, long mediaID)
-      : base(id, name, EntityType.EMailListType, mediaID)
+      : base(id, name, EntityType.EmailList, mediaID)
     {
       string method = "[" + getName() + ".doCopy]";
       if (id != 1053)
@@ -167,7 +167,7 @@ namespace SolneDor.IVS.Globals
     { }
 
     public UserEMailList(long id, string name, long mediaID)
-      : base(id, name, EntityType.UserEMailListType, mediaID)
+      : base(id, name, EntityType.UserEmailList, mediaID)
     {
       string method = "[" + getName() + ".doCopy]";
       _adresses = new ArrayList();

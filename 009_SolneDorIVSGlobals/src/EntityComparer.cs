@@ -55,7 +55,7 @@ namespace SolneDor.IVS.Globals
                 return (-1);
             }
 
-            if ( e1.Type == EntityType.META_CAMERA && e2.Type == EntityType.META_CAMERA && e1.MediaID != e2.MediaID )
+            if ( e1.Type == EntityType.VideoSource && e2.Type == EntityType.VideoSource && e1.MediaID != e2.MediaID )
             {
                 return (e1.MediaID < e2.MediaID) ? (-1) : (1);
             }

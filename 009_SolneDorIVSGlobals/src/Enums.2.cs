@@ -49,7 +49,35 @@ namespace SolneDor.IVS.Globals
         /// <summary>
         /// Overlay for additional error information
         /// </summary>
-        Error_Network
+        Error_Network,
+        /// <summary>
+        /// Waiting for the first picture or for a retry
+        /// </summary>
+        Waiting = 10,
+        /// <summary>
+        /// The connection to the stream was lost
+        /// </summary>
+        Lost_Connection = 11,
+        /// <summary>
+        /// The server that delivers the stream cannot be reached
+        /// </summary>
+        Server_Unavailable = 12,
+        /// <summary>
+        /// The decoder ran out of memory
+        /// </summary>
+        OutOfMemory = 13,
+        /// <summary>
+        /// The recording is still streaming; too little data for a picture
+        /// </summary>
+        LowBandwidth = 14,
+        /// <summary>
+        /// Display mode of a tile: show the overlay whatever the picture
+        /// </summary>
+        Always = 15,
+        /// <summary>
+        /// Display mode of a tile: picture with the overlay on top
+        /// </summary>
+        Hybrid = 16
     }
 
     /// <summary>
@@ -75,14 +103,22 @@ namespace SolneDor.IVS.Globals
         Initializing = 1,
         Ready = 2,
         Disconnected = 3,
-        Disposed = 4
+        Disposed = 4,
+        // A proxy that lost its connection and is trying to reach its service again.
+        Reconnecting = 5,
+        // Teardown has started; requests are blocked until the state becomes Disposed.
+        Disposing = 6,
+        // Reconnecting because the server configuration changed.
+        ReconnectConfigChange = 7
     }
 
     [System.SerializableAttribute()]
     public enum StreamingMode
     {
         Full = 0,
-        Reduced = 1
+        Reduced = 1,
+        NoStreaming = 2,
+        Undefined = -1
     }
 
     /// <summary>
@@ -134,7 +170,13 @@ namespace SolneDor.IVS.Globals
         BoschH263 = 3,
         VCSH263 = 4,
         MxPEG = 5,
-        None = 6
+        None = 6,
+        H261 = 7,
+        MPEG2 = 8,
+        MPEG1 = 9,
+        NATIVE = 10,
+        DIVX = 11,
+        MJPEG_on_Bosch_Cam = 12
     }
 
     public enum VirtualRightType

@@ -21,7 +21,13 @@ namespace SolneDor.IVS.Globals
     BYTES_ULAW_16 = 0,
     BYTES_ULAW_16_ZIP = 1,
     AVI_PCM_16 = 2,
-    AVI_GSM_610 = 3
+    AVI_GSM_610 = 3,
+    SUB_TYPE_MP3 = 4,
+    SUB_TYPE_ALAW = 5,
+    AUDIO_IDLE = 6,
+    AUDIO_MORE = 7,
+    AUDIO_DEFAULT_FORMAT = 8,
+    AUDIO_RELOAD_RECORDING = 9
   }
 
   /// <summary>
@@ -39,6 +45,7 @@ namespace SolneDor.IVS.Globals
     None = 0,
     Mixed = 1,
     Pure = 2,
+    Auto = 3
   }
 
   // Delegates alle in der einen File
@@ -445,7 +452,10 @@ namespace SolneDor.IVS.Globals
     StartAlarm = 2,
     EndAlarm = 3,
     ExecuteProgram = 4,
-    StartPatrol = 5
+    StartPatrol = 5,
+    ServiceAction = 6,
+    StartAnnounce = 7,
+    StopAnnounce = 8
   }
 
   public enum CCRLaneRole
@@ -657,6 +667,8 @@ namespace SolneDor.IVS.Globals
     Next = 1,
     Previous = 2,
     None = 3,
+    // Moves the displayed time only; no frame is read.
+    StopAtTime = 4
   }
 
   /// <summary>

@@ -35,6 +35,14 @@ namespace SolneDor.IVS.Globals
         /// </summary>
         public const Int32 VCS_DATA         = 256;
         public const Int32 MOBOTIX_JPEG     = 257;
+        /// <summary>
+        /// jpeg from the device with motion detection data
+        /// </summary>
+        public const Int32 JPEG_VIDEO_FRAME_DEVICE_VI_MD = 258;
+        /// <summary>
+        /// jpeg from the device with motion detection and event data
+        /// </summary>
+        public const Int32 JPEG_VIDEO_FRAME_DEVICE_VI_MD_EM = 259;
 
         /// <summary>
         /// True only for codes listed in VideoFrameTypes; audio, MPEG4 SEI, VA frames, statistics,

@@ -44,7 +44,7 @@ namespace SolneDor.IVS.Globals
         public string ControlCharacter = "NONE";
 
         public GNDInput(long id, string name, long mediaID)
-            : base(id, name, EntityType.GND_INPUT, mediaID)
+            : base(id, name, EntityType.GNDInput, mediaID)
         {
         }
 

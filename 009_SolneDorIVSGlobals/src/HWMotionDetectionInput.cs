@@ -14,7 +14,7 @@ namespace SolneDor.IVS.Globals
 		public long DeadTime = 50000;
 
 		public HWMotionDetectionInput(long id, string name, long mediaID)
-            : base(id, name, EntityType.HARDWARE_MOTIONDETECTION, mediaID)
+            : base(id, name, EntityType.HWMotionDetectionInput, mediaID)
         {
         }
 	}

@@ -22,7 +22,7 @@ namespace SolneDor.IVS.Globals
             return "ImageBackup<" + this.Name + "/" + ID + ">";
         }
         public ImageBackup()
-            : base(-1, "GND", EntityType.Computer, -1) { }
+            : base(-1, "GND", EntityType.ImageBackup, -1) { }
 
         protected override IEntity createCopy()
         {

@@ -471,7 +471,7 @@ namespace SolneDor.IVS.Globals
             {
                 if (buttonConf.ButtonAction != null)
                 {
-                    if (buttonConf.ButtonAction.Type == JoystickButtonActionType.NONE) return;
+                    if (buttonConf.ButtonAction.Type == JoystickButtonActionType.NoAction) return;
 
                     // Marks the shared action object as held, so subscribers can tell press and
                     // release apart from the same event.
@@ -532,7 +532,7 @@ namespace SolneDor.IVS.Globals
             {
                 if (buttonConf.ButtonAction != null)
                 {
-                    if (buttonConf.ButtonAction.Type == JoystickButtonActionType.NONE) return;
+                    if (buttonConf.ButtonAction.Type == JoystickButtonActionType.NoAction) return;
 
                     buttonConf.ButtonAction.ButtonDown = false;
 
@@ -595,7 +595,7 @@ namespace SolneDor.IVS.Globals
             {
                 if (buttonConf.ButtonAction != null)
                 {
-                    if (buttonConf.ButtonAction.Type == JoystickButtonActionType.NONE) return;
+                    if (buttonConf.ButtonAction.Type == JoystickButtonActionType.NoAction) return;
 
                     buttonConf.ButtonAction.ButtonDown = true;
 
@@ -651,7 +651,7 @@ namespace SolneDor.IVS.Globals
             {
                 if (buttonConf.ButtonAction != null)
                 {
-                    if (buttonConf.ButtonAction.Type == JoystickButtonActionType.NONE) return;
+                    if (buttonConf.ButtonAction.Type == JoystickButtonActionType.NoAction) return;
 
                     buttonConf.ButtonAction.ButtonDown = false;
 

@@ -12,7 +12,7 @@ namespace SolneDor.IVS.Globals
 		public MotionDetectionParameter MotionDetectionParameters = new MotionDetectionParameter();
 
 		public MotionDetectionInput(long id, string name, long mediaID)
-            : base(id, name, EntityType.INPUT_MD, mediaID)
+            : base(id, name, EntityType.MotionDetectionInput, mediaID)
         {
         }
 	}

@@ -65,7 +65,7 @@ namespace SolneDor.IVS.Globals
 		public List<NatListEntry> Entries;
 
         public NatList()
-            : base((long)EntityType.NAT, "natlist")
+            : base((long)EntityType.NatList, "natlist")
         {
             Entries = new List<NatListEntry>();
         }

@@ -166,7 +166,7 @@ namespace SolneDor.IVS.Globals
         private Error InitResourceCollection()
         {
             string strMethodName = "[" + getName() + ".InitResourceCollection]";
-            Error e = new Error(ErrorCode.ERROR);
+            Error e = new Error(ErrorCode.Unknown);
 
             List<string> l = new List<string>();
 

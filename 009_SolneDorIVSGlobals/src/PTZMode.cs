@@ -10,14 +10,18 @@ namespace SolneDor.IVS.Globals
     {
         Continuous = 0,
         Absolute = 1,
-        Relative = 2
+        Relative = 2,
+        Automatic = 3,
+        RelativeAndAbsolute = 4
     }
 
     [System.SerializableAttribute()]
     public enum RenderModeType
     {
         HighQuality = 0,
-        HighSpeed = 1
+        HighSpeed = 1,
+        Jpeg = 2,
+        SmoothInterpolated = 3
     }
 
     /// <summary>
@@ -27,6 +31,8 @@ namespace SolneDor.IVS.Globals
     {
         Archive = 0,
         Live = 1,
+        SecondaryStream = 2,
+        Audio = 3,
     }
 
     [System.SerializableAttribute()]
@@ -35,6 +41,7 @@ namespace SolneDor.IVS.Globals
         Barco = 0,
         Eyevis = 1,
         SolneDorDisplayAgent = 2,
+        WindowDecorator = 3,
     }
 
     public enum LPRMode

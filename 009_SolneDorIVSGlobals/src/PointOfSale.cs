@@ -28,7 +28,7 @@ namespace SolneDor.IVS.Globals
         public PointOfSale()
             : base()
         {
-            this.Type = EntityType.POS;
+            this.Type = EntityType.PointOfSale;
             this.MediaID = -1L;
         }
 

@@ -30,9 +30,9 @@ namespace SolneDor.IVS.Globals
 
 		public PresetPositionEntity()
 		{
-			_type = EntityType.SINGLE_PTZ_PRESET_POSITION;
+			_type = EntityType.Preset;
 		}
-		public PresetPositionEntity(long ID, string ptzName, byte[] ptzData) : base(ID, ptzName, EntityType.SINGLE_PTZ_PRESET_POSITION, 26L)
+		public PresetPositionEntity(long ID, string ptzName, byte[] ptzData) : base(ID, ptzName, EntityType.Preset, 26L)
 		{
 			PTZData = new byte[ptzData.Length];
 			System.Array.Copy(ptzData, 0, PTZData, 0, ptzData.Length);

@@ -130,7 +130,7 @@ namespace SolneDor.IVS.Globals
         public VideoAnalysisMotionDetectionChannel()
             : base()
         {
-            this.Type = EntityType.VIDEO_ANALYSIS_MOTION_DETECTION_CHANNEL;
+            this.Type = EntityType.VideoAnalysisSMDChannel;
             Regions = new List<VideoAnalysisMotionDetectionRegion>();
         }
 

@@ -19,7 +19,7 @@ namespace SolneDor.IVS.Globals
     public class SPCAreaActiveTrigger : SPCAreaTrigger
     {
         public SPCAreaActiveTrigger() : this(-1, "SPC Active Trigger") { }
-        public SPCAreaActiveTrigger(long id, string name) : base(id, name, EntityType.SPCAreaActiveTrigger, (long)EntityMediaID.SPC_Active_Trigger) {}
+        public SPCAreaActiveTrigger(long id, string name) : base(id, name, EntityType.TriggerIntrusionDetectionSPCActive, (long)EntityMediaID.SPC_Active_Trigger) {}
         protected override IEntity createCopy()
         {
             return new SPCAreaActiveTrigger();
@@ -28,7 +28,7 @@ namespace SolneDor.IVS.Globals
     public class SPCAreaInactiveTrigger : SPCAreaTrigger
     {
         public SPCAreaInactiveTrigger() : this(-1, "SPC Inactive Trigger") { }
-        public SPCAreaInactiveTrigger(long id, string name) : base(id, name, EntityType.SPCAreaInactiveTrigger, (long)EntityMediaID.SPC_Inactive_Trigger) { }
+        public SPCAreaInactiveTrigger(long id, string name) : base(id, name, EntityType.TriggerIntrusionDetectionSPCInactive, (long)EntityMediaID.SPC_Inactive_Trigger) { }
         protected override IEntity createCopy()
         {
             return new SPCAreaInactiveTrigger();

@@ -6,7 +6,7 @@ namespace SolneDor.IVS.Globals
         public string DetectorGroup = string.Empty;
 
         public SPCEventTrigger() : this(-1,"SPC Event Trigger") {}
-        public SPCEventTrigger(long id, string name) : base(id, name, EntityType.SPCEventTrigger, (long)EntityMediaID.SPC_Trigger) {}
+        public SPCEventTrigger(long id, string name) : base(id, name, EntityType.TriggerIntrusionDetectionSPCEvent, (long)EntityMediaID.SPC_Trigger) {}
 
         protected override IEntity createCopy()
         {

@@ -14,7 +14,7 @@ namespace SolneDor.IVS.Globals
 		public long DeadTime = 1000;
 
 		public SPSInputOff(long id, string name, long mediaID)
-			: base(id, name, EntityType.SPS_INPUT_OFF, mediaID)
+			: base(id, name, EntityType.SPSInputOff, mediaID)
 		{
 		}
 		public override bool IsTriggered

@@ -12,7 +12,7 @@ namespace SolneDor.IVS.Globals
 		public long DeadTime = 1000;
 
 		public SPSInputOn(long id, string name, long mediaID)
-			: base(id, name, EntityType.SPS_INPUT_ON, mediaID)
+			: base(id, name, EntityType.SPSInputOn, mediaID)
 		{
 		}
 		public override bool IsTriggered

@@ -277,75 +277,75 @@ namespace SolneDor.IVS.Globals
             _devDefinition = DEFINITIONS.GetDeviceDefinition(type);
             switch (type)
             {
-                case EntityType.Device_Sanyo_VCCHD2100:
+                case EntityType.VideoServer_SANYO_VCC_HD2100:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD2100;
                     _tvFormat = 1;
                     break;
-                case EntityType.Device_Sanyo_VCCHD2100R:
+                case EntityType.VideoServer_SANYO_VCC_HD2100N:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD2100;
                     _tvFormat = 0;
                     break;
-                case EntityType.Device_Sanyo_VCCHD2300:
+                case EntityType.VideoServer_SANYO_VCC_HD2300:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD2300;
                     _tvFormat = 1;
                     break;
-                case EntityType.Device_Sanyo_VCCHD2300R:
+                case EntityType.VideoServer_SANYO_VCC_HD2300N:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD2300;
                     _tvFormat = 0;
                     break;
-                case EntityType.Device_Sanyo_VCCHD3100:
+                case EntityType.VideoServer_SANYO_VCC_HD3100:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD3100;
                     _tvFormat = 1;
                     break;
-                case EntityType.Device_Sanyo_VCCHD3100R:
+                case EntityType.VideoServer_SANYO_VCC_HD3100N:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD3100;
                     _tvFormat = 0;
                     break;
-                case EntityType.Device_Sanyo_VCCHD3300:
+                case EntityType.VideoServer_SANYO_VCC_HD3300:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD3300;
                     _tvFormat = 1;
                     break;
-                case EntityType.Device_Sanyo_VCCHD3300R:
+                case EntityType.VideoServer_SANYO_VCC_HD3300N:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD3300;
                     _tvFormat = 0;
                     break;
-                case EntityType.Device_Sanyo_VCCHD2500:
+                case EntityType.VideoServer_SANYO_VCC_HD2500:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD2500;
                     _tvFormat = 1;
                     break;
-                case EntityType.Device_Sanyo_VCCHD2500R:
+                case EntityType.VideoServer_SANYO_VCC_HD2500N:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD2500;
                     _tvFormat = 0;
                     break;
-                case EntityType.Device_Sanyo_VCCHD3500:
+                case EntityType.VideoServer_SANYO_VCC_HD3500:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD3500;
                     _tvFormat = 1;
                     break;
-                case EntityType.Device_Sanyo_VCCHD3500R:
+                case EntityType.VideoServer_SANYO_VCC_HD3500N:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD3500;
                     _tvFormat = 0;
                     break;
-                case EntityType.Device_Sanyo_VCCHD4600:
+                case EntityType.VideoServer_SANYO_VCC_HD4600:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD4600;
                     _tvFormat = 1;
                     break;
-                case EntityType.Device_Sanyo_VCCHD4600R:
+                case EntityType.VideoServer_SANYO_VCC_HD4600N:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD4600;
                     _tvFormat = 0;
                     break;
-                case EntityType.Device_Sanyo_VCCHD5400:
+                case EntityType.VideoServer_SANYO_VCC_HD5400:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD5400;
                     _tvFormat = 1;
                     break;
-                case EntityType.Device_Sanyo_VCCHD5400R:
+                case EntityType.VideoServer_SANYO_VCC_HD5400N:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD5400;
                     _tvFormat = 0;
                     break;
-                case EntityType.Device_Sanyo_VCCHD5600:
+                case EntityType.VideoServer_SANYO_VCC_HD5600:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD5600;
                     _tvFormat = 1;
                     break;
-                case EntityType.Device_Sanyo_VCCHD5600R:
+                case EntityType.VideoServer_SANYO_VCC_HD5600N:
                     _cameraType = CAMERA_MODEL_TYPE.CAMERA_MODEL_TYPE_HD5600;
                     _tvFormat = 0;
 
@@ -359,14 +359,14 @@ namespace SolneDor.IVS.Globals
             {
                 // True only for the HD2100, HD2300, HD3100 and HD3300 families. Under this flag,
                 // H.264 offers drop their two lowest frame rates.
-                return _devDefinition.Type == EntityType.Device_Sanyo_VCCHD2100 ||
-                       _devDefinition.Type == EntityType.Device_Sanyo_VCCHD2100R ||
-                       _devDefinition.Type == EntityType.Device_Sanyo_VCCHD2300 ||
-                       _devDefinition.Type == EntityType.Device_Sanyo_VCCHD2300R ||
-                       _devDefinition.Type == EntityType.Device_Sanyo_VCCHD3100 ||
-                       _devDefinition.Type == EntityType.Device_Sanyo_VCCHD3100R ||
-                       _devDefinition.Type == EntityType.Device_Sanyo_VCCHD3300 ||
-                       _devDefinition.Type == EntityType.Device_Sanyo_VCCHD3300R;
+                return _devDefinition.Type == EntityType.VideoServer_SANYO_VCC_HD2100 ||
+                       _devDefinition.Type == EntityType.VideoServer_SANYO_VCC_HD2100N ||
+                       _devDefinition.Type == EntityType.VideoServer_SANYO_VCC_HD2300 ||
+                       _devDefinition.Type == EntityType.VideoServer_SANYO_VCC_HD2300N ||
+                       _devDefinition.Type == EntityType.VideoServer_SANYO_VCC_HD3100 ||
+                       _devDefinition.Type == EntityType.VideoServer_SANYO_VCC_HD3100N ||
+                       _devDefinition.Type == EntityType.VideoServer_SANYO_VCC_HD3300 ||
+                       _devDefinition.Type == EntityType.VideoServer_SANYO_VCC_HD3300N;
             }            
         }
 

@@ -289,7 +289,7 @@ namespace SolneDor.IVS.Globals
     public List<long> CamsOnline = new List<long>();
     public MobileCamStatusEntity()
     {
-      _type = EntityType.MobileCamStatusType;
+      _type = EntityType.MobileCamStatus;
     }
     public void SetStatus(bool online, long EntityID)
     {
@@ -433,8 +433,8 @@ namespace SolneDor.IVS.Globals
   {
     public bool IsArchive;
     public long OriginalID = -1;
-    public EntityType OriginalType = EntityType.LogicalCameraType;
-    public EntityType OriginalVideoServerType = EntityType.VideoServerType;
+    public EntityType OriginalType = EntityType.VideoSource;
+    public EntityType OriginalVideoServerType = EntityType.VideoServer;
 
     public VideoSourceArchive()
     {

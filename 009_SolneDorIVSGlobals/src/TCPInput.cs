@@ -11,7 +11,7 @@ namespace SolneDor.IVS.Globals
 		public long DeadTime = 1000;
 
 		public TCPInput(long id, string name, long mediaID)
-            : base(id, name, EntityType.INPUT_TCP, mediaID)
+            : base(id, name, EntityType.TriggerTCP, mediaID)
         {
         }
 

@@ -9,7 +9,7 @@ namespace SolneDor.IVS.Globals
 		public long DeadTime = 5000;
 
 		public Tampering(long id, string name)
-            : base(id, name, EntityType.INPUT_TAMPERING, 10040L)
+            : base(id, name, EntityType.TriggerTampering, 10040L)
         {
         }
 	}

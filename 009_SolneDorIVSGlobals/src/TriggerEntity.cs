@@ -12,7 +12,7 @@ namespace SolneDor.IVS.Globals
 		public int AlarmObjectID = -1;
 		public int State = -1;
 
-		public SiPassTrigger(): base(-1, "SiPass Trigger", EntityType.SiPassEventTrigger, (long) EntityMediaID.TDSI_Trigger)
+		public SiPassTrigger(): base(-1, "SiPass Trigger", EntityType.TriggerAccessControlSiPass, (long) EntityMediaID.TDSI_Trigger)
 		{}
 
 		protected override IEntity createCopy()
@@ -40,7 +40,7 @@ namespace SolneDor.IVS.Globals
 		public string Text_4 = string.Empty;
 
 		#region construction
-		public TDSITrigger():base(-1, "TDSI Trigger", EntityType.TDSIEventTrigger, (long) EntityMediaID.TDSI_Trigger) {}
+		public TDSITrigger():base(-1, "TDSI Trigger", EntityType.TriggerAccessControlTDSI, (long) EntityMediaID.TDSI_Trigger) {}
 		#endregion construction
 
 		#region copyable
@@ -78,7 +78,7 @@ namespace SolneDor.IVS.Globals
 		public ATSEventTrigger() : this(-1, "ATS Event Trigger")
 		{
 		}
-		public ATSEventTrigger(long id, string name) : base(id, name, (EntityType)EntityType.ATSEventTrigger, (long)EntityMediaID.SPC_Trigger)
+		public ATSEventTrigger(long id, string name) : base(id, name, (EntityType)EntityType.TriggerIntrusionDetectionATSEvent, (long)EntityMediaID.SPC_Trigger)
 		{
 		}
 

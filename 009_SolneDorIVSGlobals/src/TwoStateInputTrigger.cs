@@ -3,7 +3,7 @@ namespace SolneDor.IVS.Globals
 	public abstract class TwoStateInputTrigger : Trigger
 	{
 		public TwoStateInputTrigger()
-			: this(-1L, "unnamed", EntityType.DIGITAL_INPUT, 3004L)
+			: this(-1L, "unnamed", EntityType.TriggerIO, 3004L)
 		{ }
 		public TwoStateInputTrigger(long id, string name, EntityType type, long mediaID)
             : base(id, name, type, mediaID)

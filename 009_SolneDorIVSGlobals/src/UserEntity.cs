@@ -30,7 +30,7 @@ namespace SolneDor.IVS.Globals
 		/// <summary>
 		/// The userID is stored separately from the entity ID.
 		/// </summary>
-		public UserEntity(long id, string name, long userID, long mediaID, bool enabled) : base(id, name, EntityType.UserEntity, mediaID)
+		public UserEntity(long id, string name, long userID, long mediaID, bool enabled) : base(id, name, EntityType.User, mediaID)
 		{
 			this._userID = userID;
 			this.Enabled = enabled;
@@ -129,7 +129,7 @@ namespace SolneDor.IVS.Globals
 		/// <summary>
 		/// The userID argument becomes GroupID. DigitalInputID is not set here and stays 0.
 		/// </summary>
-		public GroupEntity(long id, string name, long userID, long timeID, long mediaID, bool enabled) : base(id, name, EntityType.GroupEntity, mediaID)
+		public GroupEntity(long id, string name, long userID, long timeID, long mediaID, bool enabled) : base(id, name, EntityType.Group, mediaID)
 		{
 			this._groupID = userID;
 			this._timeID = timeID;

@@ -9,7 +9,7 @@ namespace SolneDor.IVS.Globals
 		public long DeadTime = 5000;
 
 		public VideoLoss(long id, string name)
-            : base(id, name, EntityType.INPUT_VIDEOLOST, 10041L)
+            : base(id, name, EntityType.TriggerVideoLoss, 10041L)
         {
         }
 	}

@@ -100,7 +100,7 @@ namespace SolneDor.IVS.Globals
 		public bool UseVirtualCameras = false;
 
 		public VideoServerEntity() : base(-1L, "VideoServer",
-			 EntityType.VIDEO_SERVER, 10L)
+			 EntityType.VideoServer, 10L)
 		{
 		}
 		protected override IEntity createCopy()

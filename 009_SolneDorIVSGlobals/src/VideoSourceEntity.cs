@@ -417,7 +417,7 @@ namespace SolneDor.IVS.Globals
     }
 
     public VideoSourceEntity()
-      : base(-1, "VideoSource", EntityType.ET_Video, 54)
+      : base(-1, "VideoSource", EntityType.VideoSource, 54)
     {
     }
 

@@ -7,7 +7,7 @@ namespace SolneDor.IVS.Globals
 		public String URL = "";
 
 		public WebPage(long id, String name)
-			: base(id, name, EntityType.WEBPAGE, 112L)
+			: base(id, name, EntityType.WebPage, 112L)
 		{
 		}
 

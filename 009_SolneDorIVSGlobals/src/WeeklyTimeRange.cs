@@ -41,7 +41,7 @@ namespace SolneDor.IVS.Globals
         public WeeklyTimeRange()
             : base()
         {
-            Type = EntityType.WeeklyTimeRange;
+            Type = EntityType.TimeRange;
             MediaID = 19;
             //Monday .. Sunday, Holidays
             Ranges = new long[8][];

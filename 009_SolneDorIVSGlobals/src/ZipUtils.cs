@@ -40,7 +40,7 @@ namespace SolneDor.IVS.Globals
             if (newDefaultCodePage < 0)
             {
                 _log.WarnFormat("{0} No valid defaultcodepage found", "[ZipUtils.SetupZiplib]");
-                return new Error(ErrorCode.ZIPLIB_CONFIGURATION_MISSING);
+                return new Error(ErrorCode.ClientZiplib);
             }
             _log.WarnFormat("{0} New defaultcodepage: {1}", "[ZipUtils.SetupZiplib]", newDefaultCodePage);
             Conf.ZipLibDefaultCodePage = newDefaultCodePage;

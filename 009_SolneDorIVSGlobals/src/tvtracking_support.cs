@@ -130,7 +130,7 @@ namespace SolneDor.IVS.Globals
 
             //copy back the image data
             System.Runtime.InteropServices.Marshal.Copy(ImageHelperClass.ImageToArray(simg, true), 0, pbuffer, imgarray.Length);
-            return ErrorCode.EC_NOERROR;
+            return ErrorCode.OK;
         }
 
         public static ErrorCode ApplyTrackingDataMoreInPlace(ref Bitmap b, byte[] tframe, bool showRules, bool showClassification, bool showObjects, bool showCounts, bool showSymbolic, Hashtable ruleNames)
@@ -140,7 +140,7 @@ namespace SolneDor.IVS.Globals
             List<byte[]> rest;
             var targets = CreateTargetsFromTFrame(tframe, out rest);
             b = (Bitmap) ImageHelperClass.AddEyeCandy(b, targets, showClassification, showRules, rest, showObjects, showCounts, showSymbolic, ruleNames);
-            return ErrorCode.EC_NOERROR;
+            return ErrorCode.OK;
         }
 
         public static OV_TargetWithColor[] CreateTargetsFromTFrame(byte[] tframe, out List<byte[]> rest)

@@ -398,7 +398,7 @@ namespace SolneDor.IVS.GridLayers
 
             switch (ivsEvent.Type)
             {
-                case EventType.Entity_Updated:
+                case EventType.EntityChanged:
                     IEntity entity;
                     // The layer is reloaded from the server. On any error the update is dropped
                     // quietly.
@@ -415,7 +415,7 @@ namespace SolneDor.IVS.GridLayers
                     
                     break;
 
-                case EventType.Hierarchy_Entity_Deleted:
+                case EventType.EntityDeleted:
                     this.LayerClose();
                     break;
             }
@@ -432,7 +432,7 @@ namespace SolneDor.IVS.GridLayers
             // Don't update while layer state synchronisation is runnung, else we may get SNs from another process
             // Refreshing the GridObject from the server via GetEntityByID will fix that, 
             // but it's not supposed to be run old serial numbers
-            if (ivsEvent.Type == EventType.Prop_SyncState_Updated)
+            if (ivsEvent.Type == EventType.PropSyncStateUpdated)
                 return;
 
             // Events about the layer itself go to gridLayerChanged. Every other event is offered
@@ -448,7 +448,7 @@ namespace SolneDor.IVS.GridLayers
                     foreach (GridObject gridObject in gridObjects)
                     {
                         // Layout tiles ignore move and create events.
-                        if (gridObject is LayoutGridObject && (ivsEvent.Type == EventType.Entity_Moved_Position || ivsEvent.Type == EventType.Hierarchy_Entity_Created))
+                        if (gridObject is LayoutGridObject && (ivsEvent.Type == EventType.EntityMoved || ivsEvent.Type == EventType.EntityAdded))
                         {
                             continue;
                         }
@@ -492,12 +492,12 @@ namespace SolneDor.IVS.GridLayers
                 if (ddObject.DraggedObject is IEntity)
                 {
                     entity = ddObject.DraggedObject as IEntity;
-                    if (CoreServiceHelper.IsSubType(EntityType.Source, entity) ||
+                    if (CoreServiceHelper.IsSubType(EntityType.VideoSource, entity) ||
                         CoreServiceHelper.IsSubType(EntityType.WebPage, entity) ||
                         CoreServiceHelper.IsSubType(EntityType.Layout, entity) ||
-                        CoreServiceHelper.IsSubType(EntityType.Map, entity))
+                        CoreServiceHelper.IsSubType(EntityType.Layout, entity))
                     {
-                        if (CoreServiceHelper.IsSubType(EntityType.Source, entity))
+                        if (CoreServiceHelper.IsSubType(EntityType.VideoSource, entity))
                         {
                             log.Debug(entity.Name + ": Drag over:  " + typeof(VideoSourceEntity).FullName);
                         }
@@ -544,14 +544,14 @@ namespace SolneDor.IVS.GridLayers
                         }
 
                         //not allowed to change from normal layer to a videowall layer
-                        if (!ConfigMode && gridObjects[dragDropGridElementIndex].Entity.Type == EntityType.Videowall)
+                        if (!ConfigMode && gridObjects[dragDropGridElementIndex].Entity.Type == EntityType.VideowallScreen)
                         {
                             e.Effect = DragDropEffects.None;
                             return;
                         }
 
                         //not allowed to change a predefined-layer but special config mode
-                        if (!isPredefinedLayer || this.Entity.Type == EntityType.GridLayoutTemplate)
+                        if (!isPredefinedLayer || this.Entity.Type == EntityType.LayerTemplate)
                         {
                             e.Effect = DragDropEffects.Move;
                             return;
@@ -676,10 +676,10 @@ namespace SolneDor.IVS.GridLayers
                 {
                     entity = ddObject.DraggedObject as IEntity;
                     if (
-                        CoreServiceHelper.IsSubType(EntityType.Source, entity) ||
+                        CoreServiceHelper.IsSubType(EntityType.VideoSource, entity) ||
                         CoreServiceHelper.IsSubType(EntityType.Layout, entity) ||
                         CoreServiceHelper.IsSubType(EntityType.WebPage, entity) ||
-                        CoreServiceHelper.IsSubType(EntityType.Map, entity)
+                        CoreServiceHelper.IsSubType(EntityType.Layout, entity)
                         )
                     {
 

@@ -98,7 +98,7 @@ namespace SolneDor.IVS.GridLayers
           resolutionInfo = resolutionInfo + " (" + gridObject.ImageWidth + "x" + gridObject.ImageHeight + ")";
       }
       MyContextMenuItem cineInfoItem = new MyContextMenuItem();
-      cineInfoItem.ID = ILayerContextMenuItemID.CamInfo;
+      cineInfoItem.ID = ILayerContextMenuItemID.ResolutionInfo;
       cineInfoItem.Text = resolutionInfo;
       cineInfoItem.Enabled = false;
       cineInfoItem.Image = this.popupImageList.Images[0];
@@ -121,14 +121,14 @@ namespace SolneDor.IVS.GridLayers
       }
 
       MyContextMenuItem closeItem = new MyContextMenuItem();
-      closeItem.ID = ILayerContextMenuItemID.CloseLayer;
+      closeItem.ID = ILayerContextMenuItemID.Close;
       closeItem.Text = Constants.GetString("GridLayer.CloseLayer");
       closeItem.Image = this.popupImageList.Images[2];
       // Only temporary layers can be closed from the menu.
       closeItem.Enabled = this.Temporary;
 
       MyContextMenuItem deleteItem = new MyContextMenuItem();
-      deleteItem.ID = ILayerContextMenuItemID.Delete;
+      deleteItem.ID = ILayerContextMenuItemID.Remove;
       deleteItem.Text = Constants.GetString("GridLayer.DeleteCamera");
       deleteItem.Image = this.popupImageList.Images[3];
       // Outside config mode a predefined layer can never be deleted. Otherwise deletion is blocked
@@ -153,7 +153,7 @@ namespace SolneDor.IVS.GridLayers
       }
 
       MyContextMenuItem flyoutItem = new MyContextMenuItem();
-      flyoutItem.ID = ILayerContextMenuItemID.GridObjectFlyout;
+      flyoutItem.ID = ILayerContextMenuItemID.ShowFlyout;
       flyoutItem.Text = Constants.GetString("GridLayer.ShowInFlyout");
       flyoutItem.Image = this.popupImageList.Images[15];
 
@@ -162,12 +162,12 @@ namespace SolneDor.IVS.GridLayers
       if (alarmArchiveFlyoutCameraIDs != null)
           alarmArchiveGridObject = alarmArchiveFlyoutCameraIDs.Contains(glentity.GridElements[nIndex].ID);
 
-      bool hasExportRight = CoreServiceHelper.HasRight(gridObject.Entity, RightType.ArchiveExportUse);
+      bool hasExportRight = CoreServiceHelper.HasRight(gridObject.Entity, RightType.CameraExport);
 
       long maxAge = CoreServiceHelper.GetIAuthMgrProxy(gridObject.Entity.InstallationID).UserInfo.RestrictArchiveTime;
       long[] allPossibleTimes = new long[] { 5, 10, 15, 30, 60};
-      ILayerContextMenuItemID[] getScatter = new ILayerContextMenuItemID[] { ILayerContextMenuItemID.ArchiveFlyout5minutes, ILayerContextMenuItemID.ArchiveFlyout10minutes, ILayerContextMenuItemID.ArchiveFlyout15minutes, ILayerContextMenuItemID.ArchiveFlyout30minutes, ILayerContextMenuItemID.ArchiveFlyout1hour };
-      ILayerContextMenuItemID[] getMultiSearch = new ILayerContextMenuItemID[] { ILayerContextMenuItemID.ISearchArchiveFlyout5minutes, ILayerContextMenuItemID.ISearchArchiveFlyout10minutes, ILayerContextMenuItemID.ISearchArchiveFlyout15minutes, ILayerContextMenuItemID.ISearchArchiveFlyout30minutes, ILayerContextMenuItemID.ISearchArchiveFlyout1hour };
+      ILayerContextMenuItemID[] getScatter = new ILayerContextMenuItemID[] { ILayerContextMenuItemID.ArchiveFlyout_05min, ILayerContextMenuItemID.ArchiveFlyout_10min, ILayerContextMenuItemID.ArchiveFlyout_15min, ILayerContextMenuItemID.ArchiveFlyout_30min, ILayerContextMenuItemID.ArchiveFlyout_60min };
+      ILayerContextMenuItemID[] getMultiSearch = new ILayerContextMenuItemID[] { ILayerContextMenuItemID.ISearchFlyout_05min, ILayerContextMenuItemID.ISearchFlyout_10min, ILayerContextMenuItemID.ISearchFlyout_15min, ILayerContextMenuItemID.ISearchFlyout_30min, ILayerContextMenuItemID.ISearchFlyout_60min };
 
       bool[] possibleExportTimes = new bool[allPossibleTimes.Length];
       // Index 0 (5 minutes) is never narrowed by maxAge, because the loop below starts at 1 and
@@ -200,7 +200,7 @@ namespace SolneDor.IVS.GridLayers
       }
 
       MyContextMenuItem alarmArchiveFlyoutItem = new MyContextMenuItem();
-      alarmArchiveFlyoutItem.ID = ILayerContextMenuItemID.ArchiveFlyout;
+      alarmArchiveFlyoutItem.ID = ILayerContextMenuItemID.ArchiveFlyouts;
       alarmArchiveFlyoutItem.Text = Constants.GetString("GridLayer.ArchiveFlyout");
       alarmArchiveFlyoutItem.Image = this.popupImageList.Images[4];
       alarmArchiveFlyoutItem.Enabled = (cameraGridObject != null);
@@ -217,7 +217,7 @@ namespace SolneDor.IVS.GridLayers
       alarmArchiveFlyoutItem.addEntry(MyContextMenuItem.CreateSeparator());
 
       MyContextMenuItem alarmArchiveFlyoutItemAlarm = new MyContextMenuItem();
-      alarmArchiveFlyoutItemAlarm.ID = ILayerContextMenuItemID.ArchiveFlyoutAlarm;
+      alarmArchiveFlyoutItemAlarm.ID = ILayerContextMenuItemID.ArchiveFlyout_Alarm;
       alarmArchiveFlyoutItemAlarm.Text = Constants.GetString("GridLayer.ArchiveFlyoutAlarm");
       // The alarm entry is enabled only for cameras listed in alarmArchiveFlyoutCameraIDs. When
       // that list is null it stays disabled.
@@ -225,7 +225,7 @@ namespace SolneDor.IVS.GridLayers
       alarmArchiveFlyoutItem.addEntry(alarmArchiveFlyoutItemAlarm);
 
       MyContextMenuItem mulitSearchFlyoutItem = new MyContextMenuItem();
-      mulitSearchFlyoutItem.ID = ILayerContextMenuItemID.IsearchArchiveFlyout;
+      mulitSearchFlyoutItem.ID = ILayerContextMenuItemID.ISearchFlyouts;
       mulitSearchFlyoutItem.Text = Constants.GetString("GridLayer.ISearchFlyout");
       mulitSearchFlyoutItem.Image = this.popupImageList.Images[16];
       mulitSearchFlyoutItem.Enabled = (cameraGridObject != null);
@@ -240,35 +240,35 @@ namespace SolneDor.IVS.GridLayers
       }
 
       MyContextMenuItem exportItem = new MyContextMenuItem();
-      exportItem.ID = ILayerContextMenuItemID.ArchiveExport;
+      exportItem.ID = ILayerContextMenuItemID.Exports;
       exportItem.Text = Constants.GetString("GridLayer_Export");
       exportItem.Image = this.popupImageList.Images[7];
 
       MyContextMenuItem exportPrintItem = new MyContextMenuItem();
-      exportPrintItem.ID = ILayerContextMenuItemID.ArchiveExportPrint;
+      exportPrintItem.ID = ILayerContextMenuItemID.Print;
       exportPrintItem.Text = Constants.GetString("GridLayer.Print");
       exportPrintItem.Image = this.popupImageList.Images[5];
       exportPrintItem.Enabled = gridObject.CanDeliverSingleImages;
 
       MyContextMenuItem exportPictureItem = new MyContextMenuItem();
-      exportPictureItem.ID = ILayerContextMenuItemID.ArchiveExportPicture;
+      exportPictureItem.ID = ILayerContextMenuItemID.ExportJpeg;
       exportPictureItem.Text = Constants.GetString("GridLayer.JpgExport");
       exportPictureItem.Image = this.popupImageList.Images[6];
       exportPictureItem.Enabled = gridObject.CanDeliverSingleImages;
 
       MyContextMenuItem exportAVIItem = new MyContextMenuItem();
-      exportAVIItem.ID = ILayerContextMenuItemID.ArchiveExportAVI;
+      exportAVIItem.ID = ILayerContextMenuItemID.ExportAvi;
       exportAVIItem.Text = Constants.GetString("GridLayer.AviExport");
       exportAVIItem.Image = this.popupImageList.Images[7];
 
       MyContextMenuItem exportClientItem = new MyContextMenuItem();
-      exportClientItem.ID = ILayerContextMenuItemID.ArchiveExportEMA;
+      exportClientItem.ID = ILayerContextMenuItemID.ExportSolneDorSequenceClient;
       exportClientItem.Text = Constants.GetString("GridLayer_ArchiveExportClient");
       exportClientItem.Image = this.popupImageList.Images[7];
       exportClientItem.Enabled = iLicenseManager.EnableExport;
 
       MyContextMenuItem exportServerItem = new MyContextMenuItem();
-      exportServerItem.ID = ILayerContextMenuItemID.ArchiveExportServerEMA;
+      exportServerItem.ID = ILayerContextMenuItemID.ExportSolneDorSequenceServer;
       exportServerItem.Text = Constants.GetString("GridLayer_ArchiveExportServer");
       exportServerItem.Image = this.popupImageList.Images[7];
       exportServerItem.Enabled = iLicenseManager.EnableExport;
@@ -276,7 +276,7 @@ namespace SolneDor.IVS.GridLayers
       // These checks only ever switch entries off, after each entry set its own Enabled.
       // Reordering them before those assignments would let the per-entry values re-enable an item
       // the user has no right to.
-      if (!CoreServiceHelper.HasRight(gridObject.Entity, RightType.ArchiveExport))
+      if (!CoreServiceHelper.HasRight(gridObject.Entity, RightType.CameraExport))
       {
           exportPrintItem.Enabled = false;
           exportPictureItem.Enabled = false;
@@ -300,7 +300,7 @@ namespace SolneDor.IVS.GridLayers
 
 
       MyContextMenuItem new_iSearchItem = new MyContextMenuItem();
-      new_iSearchItem.ID = ILayerContextMenuItemID.iSearch;
+      new_iSearchItem.ID = ILayerContextMenuItemID.ISearch;
       new_iSearchItem.Text = Constants.GetString("GridLayer.ISearch");
       new_iSearchItem.Image = this.popupImageList.Images[12];
 
@@ -310,7 +310,7 @@ namespace SolneDor.IVS.GridLayers
       {
           // Search is withheld while an enabled privacy mask exists and the user cannot modify
           // masks.
-          if (videoSourceEntity.HasEnabledPrivacyMask() == true && CoreServiceHelper.HasRight(videoSourceEntity, RightType.PrivacyMaskModify) == false)
+          if (videoSourceEntity.HasEnabledPrivacyMask() == true && CoreServiceHelper.HasRight(videoSourceEntity, RightType.PrivacyZones) == false)
           {
               has_iSearchItem = false;
           }
@@ -322,7 +322,7 @@ namespace SolneDor.IVS.GridLayers
           // The device definition is looked up through the local copy's parent. When that device
           // is marked dirty, search is withheld unless the camera carries DirtyFlagOverride. This
           // check runs after the mask test and can only turn the entry off.
-          IEntity localCamera = CoreServiceHelper.GetIEntityMgrProxy(videoSourceEntity.InstallationID).GetLocalEntity(TreeType.GlobalTree, videoSourceEntity.ID);
+          IEntity localCamera = CoreServiceHelper.GetIEntityMgrProxy(videoSourceEntity.InstallationID).GetLocalEntity(TreeType.Admin, videoSourceEntity.ID);
           if (localCamera != null && localCamera.Parent != null)
           {
               DEVICE_DEFINITION device = DEFINITIONS.GetDeviceDefinition(localCamera.Parent.Type);
@@ -339,12 +339,12 @@ namespace SolneDor.IVS.GridLayers
       new_iSearchItem.Enabled = has_iSearchItem;
 
       MyContextMenuItem updateTimeRangeItem = new MyContextMenuItem();
-      updateTimeRangeItem.ID = ILayerContextMenuItemID.UpdateTimeRange;
+      updateTimeRangeItem.ID = ILayerContextMenuItemID.UpdateTimeranges;
       updateTimeRangeItem.Text = Constants.GetString("GridLayer.UpdateTimeRange");
       updateTimeRangeItem.Image = this.popupImageList.Images[8];
 
       MyContextMenuItem overrideProtectionItem = new MyContextMenuItem();
-      overrideProtectionItem.ID = ILayerContextMenuItemID.OverrideProtection;
+      overrideProtectionItem.ID = ILayerContextMenuItemID.RecordingOverrideProtection;
       overrideProtectionItem.Text = Constants.GetString("GridLayer.RecordingOverrideProtection");
       overrideProtectionItem.Image = this.popupImageList.Images[19];
 
@@ -372,35 +372,35 @@ namespace SolneDor.IVS.GridLayers
           trackingDataEntryItem.Image = cameraGridObject.ShowTrackingData ? this.popupImageList.Images[14] : this.popupImageList.Images[13];
 
           MyContextMenuItem trackingDataShowObjectItem = new MyContextMenuItem();
-          trackingDataShowObjectItem.ID = ILayerContextMenuItemID.TrackingDataShowObjects;
+          trackingDataShowObjectItem.ID = ILayerContextMenuItemID.TrackingDataObjects;
           trackingDataShowObjectItem.Text = Constants.GetString("GridLayer.TrackingDataShowObjects");
           trackingDataShowObjectItem.Enabled = cameraGridObject.AnyTrackingDataReceived;
           trackingDataShowObjectItem.Checked = cameraGridObject.ShowTrackingData;
           trackingDataEntryItem.addEntry(trackingDataShowObjectItem);
 
           MyContextMenuItem trackingDataShowRulesItem = new MyContextMenuItem();
-          trackingDataShowRulesItem.ID = ILayerContextMenuItemID.TrackingDataShowRules;
+          trackingDataShowRulesItem.ID = ILayerContextMenuItemID.TrackingDataRules;
           trackingDataShowRulesItem.Text = Constants.GetString("GridLayer.TrackingDataShowRules");
           trackingDataShowRulesItem.Enabled = cameraGridObject.AnyTrackingDataReceived;
           trackingDataShowRulesItem.Checked = cameraGridObject.ShowRules;
           trackingDataEntryItem.addEntry(trackingDataShowRulesItem);
 
           MyContextMenuItem trackingDataShowCountsItem = new MyContextMenuItem();
-          trackingDataShowCountsItem.ID = ILayerContextMenuItemID.TrackingDataShowCounts;
+          trackingDataShowCountsItem.ID = ILayerContextMenuItemID.TrackingDataCounts;
           trackingDataShowCountsItem.Text = Constants.GetString("GridLayer.TrackingDataShowCounts");
           trackingDataShowCountsItem.Enabled = cameraGridObject.AnyTrackingDataReceived;
           trackingDataShowCountsItem.Checked = cameraGridObject.ShowCounts;
           trackingDataEntryItem.addEntry(trackingDataShowCountsItem);
 
           MyContextMenuItem trackingDataShowClassification = new MyContextMenuItem();
-          trackingDataShowClassification.ID = ILayerContextMenuItemID.TrackingDataShowClassification;
+          trackingDataShowClassification.ID = ILayerContextMenuItemID.TrackingDataClassifications;
           trackingDataShowClassification.Text = Constants.GetString("GridLayer.TrackingDataShowClassification");
           trackingDataShowClassification.Enabled = cameraGridObject.AnyTrackingDataReceived;
           trackingDataShowClassification.Checked = cameraGridObject.ShowClassification;
           trackingDataEntryItem.addEntry(trackingDataShowClassification);
 
           MyContextMenuItem trackingDataShowSymbolic = new MyContextMenuItem();
-          trackingDataShowSymbolic.ID = ILayerContextMenuItemID.TrackingDataShowSymbolic;
+          trackingDataShowSymbolic.ID = ILayerContextMenuItemID.TrackingDataSymbolic;
           trackingDataShowSymbolic.Text = Constants.GetString("GridLayer.TrackingDataShowSymbolic");
           trackingDataShowSymbolic.Enabled = cameraGridObject.AnyTrackingDataReceived;
           trackingDataShowSymbolic.Checked = cameraGridObject.ShowSymbolic;
@@ -415,7 +415,7 @@ namespace SolneDor.IVS.GridLayers
       alarmRecordingStartItem.Image = this.popupImageList.Images[10];
 
       MyContextMenuItem alarmRecordingStartCommentItem = new MyContextMenuItem();
-      alarmRecordingStartCommentItem.ID = ILayerContextMenuItemID.AlarmRecordingStartComment;
+      alarmRecordingStartCommentItem.ID = ILayerContextMenuItemID.AlarmRecordingStartWithComment;
       alarmRecordingStartCommentItem.Text = Constants.GetString("GridLayer.StartAlarmRecordingComment");
       alarmRecordingStartCommentItem.Image = this.popupImageList.Images[10];
 
@@ -425,7 +425,7 @@ namespace SolneDor.IVS.GridLayers
       alarmRecordingStopItem.Image = this.popupImageList.Images[11];
 
       MyContextMenuItem alarmRecordingStopCommentItem = new MyContextMenuItem();
-      alarmRecordingStopCommentItem.ID = ILayerContextMenuItemID.AlarmRecordingStopComment;
+      alarmRecordingStopCommentItem.ID = ILayerContextMenuItemID.AlarmRecordingStopWithComment;
       alarmRecordingStopCommentItem.Text = Constants.GetString("GridLayer.StopAlarmRecordingComment");
       alarmRecordingStopCommentItem.Image = this.popupImageList.Images[11];
 
@@ -451,10 +451,10 @@ namespace SolneDor.IVS.GridLayers
           // the entry is absent, not disabled.
           if (hasPrivacyMask)
           {
-              if (CoreServiceHelper.HasRight(videoSourceEntity, RightType.PrivacyMaskModify))
+              if (CoreServiceHelper.HasRight(videoSourceEntity, RightType.PrivacyZones))
               {
                   activatePrivacyMaskItem = new MyContextMenuItem();
-                  activatePrivacyMaskItem.ID = ILayerContextMenuItemID.ActivatePrivacyMask;
+                  activatePrivacyMaskItem.ID = ILayerContextMenuItemID.PrivacyMasking;
                   activatePrivacyMaskItem.Text = Constants.GetString("GridLayer.ActivatePrivacyMask");
                   // cameraGridObject is non-null here, since videoSourceEntity is only assigned
                   // from a camera tile. Checked means the mask is currently applied, not
@@ -475,7 +475,7 @@ namespace SolneDor.IVS.GridLayers
           if (gridObject != null)
           {
               grpAlarmzoneItem = new MyContextMenuItem();
-              grpAlarmzoneItem.ID = ILayerContextMenuItemID.AlarmZone;
+              grpAlarmzoneItem.ID = ILayerContextMenuItemID.SelectAlarmZone;
               grpAlarmzoneItem.Text = Constants.GetString("BARCOGridLayer.Alarmzones");
               int alarmzoneindex = -1;
               // If several alarm-zone entries reference this tile's element, the last one wins.
@@ -489,7 +489,7 @@ namespace SolneDor.IVS.GridLayers
               }
 
               alarmzoneItem = new MyContextMenuItem();
-              alarmzoneItem.ID = ILayerContextMenuItemID.AlarmZone1;
+              alarmzoneItem.ID = ILayerContextMenuItemID.SelectAlarmZone1;
               alarmzoneItem.Text = Constants.GetString("BARCOGridLayer.Alarmzone") + " 1";
               grpAlarmzoneItem.addEntry(alarmzoneItem);
               if (alarmzoneindex == 1)
@@ -502,7 +502,7 @@ namespace SolneDor.IVS.GridLayers
               }
 
               alarmzoneItem = new MyContextMenuItem();
-              alarmzoneItem.ID = ILayerContextMenuItemID.AlarmZone2;
+              alarmzoneItem.ID = ILayerContextMenuItemID.SelectAlarmZone2;
               alarmzoneItem.Text = Constants.GetString("BARCOGridLayer.Alarmzone") + " 2";
               grpAlarmzoneItem.addEntry(alarmzoneItem);
               if (alarmzoneindex == 2)
@@ -515,7 +515,7 @@ namespace SolneDor.IVS.GridLayers
               }
 
               alarmzoneItem = new MyContextMenuItem();
-              alarmzoneItem.ID = ILayerContextMenuItemID.AlarmZone3;
+              alarmzoneItem.ID = ILayerContextMenuItemID.SelectAlarmZone3;
               alarmzoneItem.Text = Constants.GetString("BARCOGridLayer.Alarmzone") + " 3";
               grpAlarmzoneItem.addEntry(alarmzoneItem);
               if (alarmzoneindex == 3)
@@ -528,7 +528,7 @@ namespace SolneDor.IVS.GridLayers
               }
 
               alarmzoneItem = new MyContextMenuItem();
-              alarmzoneItem.ID = ILayerContextMenuItemID.AlarmZone4;
+              alarmzoneItem.ID = ILayerContextMenuItemID.SelectAlarmZone4;
               alarmzoneItem.Text = Constants.GetString("BARCOGridLayer.Alarmzone") + " 4";
               grpAlarmzoneItem.addEntry(alarmzoneItem);
               if (alarmzoneindex == 4)
@@ -545,13 +545,13 @@ namespace SolneDor.IVS.GridLayers
       #endregion
 
       MyContextMenuItem useAsDefaultFlyoutTemplateItem = new MyContextMenuItem();
-      useAsDefaultFlyoutTemplateItem.ID = ILayerContextMenuItemID.SetGridObjectAsDefaultTemplate;
+      useAsDefaultFlyoutTemplateItem.ID = ILayerContextMenuItemID.UseAsDefaultFlyout;
       useAsDefaultFlyoutTemplateItem.Text = Constants.GetString("GridLayer.UseAsDefaultFlyoutTemplate");
       useAsDefaultFlyoutTemplateItem.Enabled = this.UseAsDefaultFlyoutTemplate != null;
       useAsDefaultFlyoutTemplateItem.Image = this.popupImageList.Images[0];
 
       MyContextMenuItem useDefaultFlyoutPositionItem = new MyContextMenuItem();
-      useDefaultFlyoutPositionItem.ID = ILayerContextMenuItemID.UseDefaultFlyoutPosition;
+      useDefaultFlyoutPositionItem.ID = ILayerContextMenuItemID.UseDefaultFlyout;
       useDefaultFlyoutPositionItem.Text = Constants.GetString("GridLayer.UseDefaultFlyoutPosition");
       useDefaultFlyoutPositionItem.Enabled = (this.IsDefaultFlyoutTemplateDefined != null && this.IsDefaultFlyoutTemplateDefined());
       // Checked is only true when the entry is enabled and both the getter and the setter delegate
@@ -568,11 +568,11 @@ namespace SolneDor.IVS.GridLayers
           && !ConfigMode && !IsArchiveMode)
       {
           requestPtzLockGridobjectItem = new MyContextMenuItem();
-          requestPtzLockGridobjectItem.ID = ILayerContextMenuItemID.RequestPTZLock;
+          requestPtzLockGridobjectItem.ID = ILayerContextMenuItemID.PTZLockRequest;
           requestPtzLockGridobjectItem.Text = Constants.GetString("GridLayer.RequestPTZLockGridobject");
           requestPtzLockGridobjectItem.Enabled = true;
           requestPtzUnlockGridobjectItem = new MyContextMenuItem();
-          requestPtzUnlockGridobjectItem.ID = ILayerContextMenuItemID.RequestPTZUnlock;
+          requestPtzUnlockGridobjectItem.ID = ILayerContextMenuItemID.PTZLockRelease;
           requestPtzUnlockGridobjectItem.Text = Constants.GetString("GridLayer.RequestPTZUnlockGridobject");
           requestPtzUnlockGridobjectItem.Enabled = false;
           long lockID = Configuration.Conf.GetLock(gridObject.Entity.InstallationID, gridObject.Entity.ID);

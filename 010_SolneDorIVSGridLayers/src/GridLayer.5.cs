@@ -781,7 +781,7 @@ namespace SolneDor.IVS.GridLayers
 						UserCommentArgs evt = new UserCommentArgs(args.ID, mediaServerID, args.CauseID, args.Time, userComment, args.ActiveDirectoryUser);
 
 						evt.InstallationID = args.InstallationID;
-						evt.Action = UserCommentArgs.ActionType.ALARMRECORDING;
+						evt.Action = UserCommentArgs.ActionType.AlarmRecordingComment;
 						CoreServiceHelper.BeginAnnounce(evt);
 					}
 				}
@@ -797,10 +797,10 @@ namespace SolneDor.IVS.GridLayers
 			{
 				Guid installationId = gridObject.Entity.InstallationID;
 				IEntityMgrProxy entMgr = CoreServiceHelper.GetIEntityMgrProxy(installationId);
-				IEntity cam = entMgr.GetLocalEntity(TreeType.LOGICAL_TREE, gridObject.Entity.ID);
+				IEntity cam = entMgr.GetLocalEntity(TreeType.User, gridObject.Entity.ID);
 				// The camera's first child whose type is an input connector pin acts as the
 				// trigger. Without such a child, nothing is triggered.
-				IEntity inputConnectorPin = cam.Children.Find(child => entMgr.IsSubType(EntityType.INPUT_CONNECTOR_PIN, child.Type));
+				IEntity inputConnectorPin = cam.Children.Find(child => entMgr.IsSubType(EntityType.TriggerIO, child.Type));
 
 				if(inputConnectorPin != null)
 				{

@@ -76,11 +76,11 @@ namespace SolneDor.IVS.GridLayers
                 Guid installationID = gridObject.Entity.InstallationID;
                 IEntityMgrProxy entMgr = CoreServiceHelper.GetIEntityMgrProxy(installationID);
 
-                IEntity cameraEnt = entMgr.GetLocalEntity(TreeType.ServerTree, gridObject.Entity.ID);
+                IEntity cameraEnt = entMgr.GetLocalEntity(TreeType.Admin, gridObject.Entity.ID);
                 
                 // Takes the first child whose type is a subtype of CameraAlarmRecording. Any
                 // further matching children are ignored.
-                IEntity alarmRecordingEnt = cameraEnt.Children.Find(child => entMgr.IsSubType(EntityType.CameraAlarmRecording, child.Type));
+                IEntity alarmRecordingEnt = cameraEnt.Children.Find(child => entMgr.IsSubType(EntityType.ActionRecording, child.Type));
 
                 if (alarmRecordingEnt != null)
                 {
@@ -817,7 +817,7 @@ namespace SolneDor.IVS.GridLayers
             singleISEvent = isearchform.ShowDialogWithResults(time, new SolneDor.IVS.ISearch.ISearch.ISearchResultCallback(ISearchResultCallback));
             isearchform.Dispose();
             if (ArchivePanel != null && singleISEvent >= 0 && ArchivePanel.SelectedCamera != null)
-                ArchivePanel.SelectedCamera.Goto(GotoMode.AbsoluteFound, singleISEvent);
+                ArchivePanel.SelectedCamera.Goto(GotoMode.Nearest, singleISEvent);
         }
 
         public void ISearchResultCallback(long[] results, Image[] resultImages, string titel)
@@ -854,11 +854,11 @@ namespace SolneDor.IVS.GridLayers
                 // when ArchivePanel is null, and negative times are never applied.
                 if (ArchivePanel != null)
                     if (time >= 0 && Acam.ArchivePanel.SelectedCamera != null)
-                        Acam.ArchivePanel.SelectedCamera.Goto(GotoMode.AbsoluteFound, time);
+                        Acam.ArchivePanel.SelectedCamera.Goto(GotoMode.Nearest, time);
                     else { }
                 else if (ArchivePanelEx != null)
                     if (time >= 0 && Acam.ArchivePanelEx.Selected != null)
-                        Acam.ArchivePanelEx.Selected.Goto(GotoMode.AbsoluteFound, time);
+                        Acam.ArchivePanelEx.Selected.Goto(GotoMode.Nearest, time);
             }
         }
 

@@ -158,8 +158,8 @@ namespace SolneDor.IVS.GridLayers
         /// <returns></returns>
         public bool SetVideowallScreenModuleID(long MyScreenModuleID, Guid InstallationID)
         {
-            if (((Entity.Type == EntityType.ENTITY_VIDEOWALL_SCREENMODULE)) || 
-                ((Entity.Type == EntityType.ENTITY_VIDEOWALL_WINDOW_DECORATOR)))
+            if (((Entity.Type == EntityType.VideowallScreenModule)) || 
+                ((Entity.Type == EntityType.VideowallWindowDecorator)))
             {
                 if (MyScreenModuleID != -1)
                 {
@@ -322,7 +322,7 @@ namespace SolneDor.IVS.GridLayers
             if (Configuration.Conf.IsVideowallClient)
             {
                 //Mosaik Context
-                if ((Entity.Type == EntityType.ENTITY_VIDEOWALL_SCREENMODULE) || (Entity.Type == EntityType.ENTITY_VIDEOWALL_WINDOW_DECORATOR))
+                if ((Entity.Type == EntityType.VideowallScreenModule) || (Entity.Type == EntityType.VideowallWindowDecorator))
                 {
                     if ((Entity as GridLayerEntity).VideowallObjectID != -1)
                         _OnGridObjectsAnyBorderChanged(SourceIsXchangeGridElements);
@@ -796,7 +796,7 @@ namespace SolneDor.IVS.GridLayers
                 return Error.OK;
            
             Error e = Update(ent);
-            if (ent.Type == EntityType.ENTITY_VIDEOWALL_SCREENMODULE)
+            if (ent.Type == EntityType.VideowallScreenModule)
                 this.SetVideowallObjectID((ent as GridLayerEntity).VideowallObjectID);
 
             if (OnCameraChanged != null)

@@ -290,7 +290,7 @@ namespace SolneDor.IVS.GridLayers
             //check validity of entity
             if (!CoreServiceHelper.IsSubType(EntityType.GridLayer, ent))
             {
-                return new Error(ErrorCode.IVS_ERROR_LAYERTYPE);
+                return new Error(ErrorCode.ClientNotSupported);
             }
 
             Error errOp;
@@ -507,7 +507,7 @@ namespace SolneDor.IVS.GridLayers
                     selectGridObject(((GridObjectSelectAction)action).GridObjectIndex);
                     return;
                 }
-                if (action.Type == JoystickButtonActionType.SendToFocusTile && IsFocusTileEnabled)
+                if (action.Type == JoystickButtonActionType.GridObjectShowInFocusTile && IsFocusTileEnabled)
                 {
                     EntityIdentifier identifier = GetSelectedIdentifier();
                     // A negative entity ID means no selection or an empty tile. Nothing is sent in

@@ -27,8 +27,8 @@ namespace SolneDor.IVS.GridLayers
 		public static IList<EntityType> GetEntityTypesToConfigure()
 		{
 			List<EntityType> types = new List<EntityType>();
-			types.Add(EntityType.USER_GRID__USER_GRID);
-			types.Add(EntityType.USER_GRID__VID_WALL_USER_GRID);
+			types.Add(EntityType.GridLayer);
+			types.Add(EntityType.VideowallLayer);
 			return types;
 		}
 

@@ -30,7 +30,7 @@ namespace SolneDor.IVS.GridLayers
 
         public static IList<EntityID> GetEntityIDsToConfigure()
         {
-            return new List<EntityID>(new EntityID[] { EntityID.IVS_ENTITY_ID_GRID_LAYER });
+            return new List<EntityID>(new EntityID[] { EntityID.Layers });
         }
 
         private GridLayerEntity gridLayerEntity;
@@ -113,7 +113,7 @@ namespace SolneDor.IVS.GridLayers
             entMgrProxy.BeginSetTreeLocation((Error err) =>
             {
                 setAdminTreeLocationCallback(err);
-            }, TreeType.AdminTree, gridLayerEntity.ID, Entity.ID, -1);
+            }, TreeType.Admin, gridLayerEntity.ID, Entity.ID, -1);
         }
 
         private void setAdminTreeLocationCallback(Error error)
@@ -128,7 +128,7 @@ namespace SolneDor.IVS.GridLayers
             entMgrProxy.BeginSetTreeLocation((Error err) =>
             {
                 setUserTreeLocationCallback(err);
-            }, TreeType.UserTree, gridLayerEntity.ID, 0L, -1);
+            }, TreeType.User, gridLayerEntity.ID, 0L, -1);
         }
 
         private void setUserTreeLocationCallback(Error error)

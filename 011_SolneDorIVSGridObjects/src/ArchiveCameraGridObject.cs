@@ -226,7 +226,7 @@ namespace SolneDor.IVS.GridObjects
         //
         public override Error Init()
         {
-            Error err = Init(StreamType.StreamTypeAuto);
+            Error err = Init(StreamType.Archive);
 
             // Normal playback starts at speed 1.0 regardless of the stored showNmSpeed.
             camera.SetStreamParameter(1.0f);
@@ -475,11 +475,11 @@ namespace SolneDor.IVS.GridObjects
             // The read direction follows the sign of the speed. A speed of 0 counts as forward.
             if (this.showEveryFrameSpeed >= 0)
             {
-                mode = GotoMode.ReadForwardExact;
+                mode = GotoMode.Next;
             }
             else
             {
-                mode = GotoMode.ReadBackwardExact;
+                mode = GotoMode.Previous;
             }
             // Record or Not Record
             prepareRangeStuff(Time);
@@ -631,7 +631,7 @@ namespace SolneDor.IVS.GridObjects
             if (Time < 0)
             {
                 log.Error(log_head + " invalid 'Time' parameter( < 0)");
-                return new Error(ErrorCode.InvalidParam);
+                return new Error(ErrorCode.ClientIllegalArgument);
             }
 
             // Any seek leaves the camera paused. From a non-playing state it ends up in the
@@ -661,7 +661,7 @@ namespace SolneDor.IVS.GridObjects
             {
                
                 // Forward exact reads keep the continuation flag, while other seek modes reset it.
-                if (Mode != GotoMode.ReadForwardExact)
+                if (Mode != GotoMode.Next)
                 {
                     continueFrame = false;
                 }
@@ -784,7 +784,7 @@ namespace SolneDor.IVS.GridObjects
             // Reads the first frame at or after start. Each exported frame then triggers the next
             // read from defaultOnNewAviImage, so the export runs frame by frame rather than in
             // real time.
-            error = camera.ReadFrame(GotoMode.ReadForwardExact, start - 1);
+            error = camera.ReadFrame(GotoMode.Next, start - 1);
             if (error != Error.OK)
             {
                 this.aviError(error);
@@ -797,7 +797,7 @@ namespace SolneDor.IVS.GridObjects
         /// </summary>
         public void AbortExportAvi()
         {
-            this.aviError(new Error(ErrorCode.AviExportAborted));
+            this.aviError(new Error(ErrorCode.ClientAviExportAborted));
         }
 
         /// <summary>
@@ -813,13 +813,13 @@ namespace SolneDor.IVS.GridObjects
             {
                 // These archive states end a running export. The file begin and end states are
                 // swallowed so the base class does not handle them.
-                case ErrorCode.ArchiveElementEndReached: // fall through
-                case ErrorCode.ArchiveElementNoVideoData: // fall through
-                case ErrorCode.ArchiveVideoInterruption:
+                case ErrorCode.MDSVideoEOR: // fall through
+                case ErrorCode.ClientArchiveNoImage: // fall through
+                case ErrorCode.ClientArchiveVideoInterruption:
                     this.aviEnd();
                     break;
-                case ErrorCode.FileEndReached: // fall through
-                case ErrorCode.FileBeginningReached:
+                case ErrorCode.MDSVideoEOF: // fall through
+                case ErrorCode.MDSVideoBOF:
                     break;
 
                 default:
@@ -891,7 +891,7 @@ namespace SolneDor.IVS.GridObjects
             {
                 case (byte)FileType.FileTypeAdpcm:
                     {
-                        error = camera.ReadFrame(GotoMode.ReadForwardExact, newImageEventArgs.TimeStamp + 1);
+                        error = camera.ReadFrame(GotoMode.Next, newImageEventArgs.TimeStamp + 1);
                         if (error != Error.OK)
                         {
                             this.aviError(error);
@@ -903,7 +903,7 @@ namespace SolneDor.IVS.GridObjects
             // Skip images arriving before the next wanted timestamp
             if (newImageEventArgs.TimeStamp < this.aviTime + this.aviDeltaTime - 1)
             {
-                error = camera.ReadFrame(GotoMode.ReadForwardExact, newImageEventArgs.TimeStamp + 1);
+                error = camera.ReadFrame(GotoMode.Next, newImageEventArgs.TimeStamp + 1);
                 if (error != Error.OK)
                 {
                     this.aviError(error);
@@ -969,7 +969,7 @@ namespace SolneDor.IVS.GridObjects
             {
                 // The read continues just after this frame's timestamp. The export pace comes from
                 // aviTime, not from the requested position.
-                error = camera.ReadFrame(GotoMode.ReadForwardExact, newImageEventArgs.TimeStamp + 1);
+                error = camera.ReadFrame(GotoMode.Next, newImageEventArgs.TimeStamp + 1);
             }
             else
             {
@@ -1086,7 +1086,7 @@ namespace SolneDor.IVS.GridObjects
             }
             else
             {
-                error = new Error(ErrorCode.AviExportWriteError);
+                error = new Error(ErrorCode.ClientAviExportAddFrameError);
             }
 
             this.cyreRix.SaveImages = false;
@@ -1275,7 +1275,7 @@ namespace SolneDor.IVS.GridObjects
                     // it. The +1 avoids reading the same frame again.
                     this.virtualStreamingTime = this.savedImageEventArgs.TimeStamp;
                     this.savedImageEventArgs = null;
-                    this.camera.ReadFrame(GotoMode.ReadForwardExact, virtualStreamingTime + 1);
+                    this.camera.ReadFrame(GotoMode.Next, virtualStreamingTime + 1);
                 }
             }
             else
@@ -1288,7 +1288,7 @@ namespace SolneDor.IVS.GridObjects
                     this.savedImageEventArgs = null;
                     // Reading backward uses -1 for the same reason: it keeps the read from
                     // returning the frame that was just shown.
-                    this.camera.ReadFrame(GotoMode.ReadBackwardExact, virtualStreamingTime - 1);
+                    this.camera.ReadFrame(GotoMode.Previous, virtualStreamingTime - 1);
                 }
             }
         }
@@ -1424,7 +1424,7 @@ namespace SolneDor.IVS.GridObjects
                 // actively playing, so a seek lands on a video frame.
                 if (newImageEventArgs.FrameType == (byte)FileType.FileTypeAdpcm)
                 {
-                    camera.ReadFrame(GotoMode.ReadForwardExact, newImageEventArgs.TimeStamp + 1);
+                    camera.ReadFrame(GotoMode.Next, newImageEventArgs.TimeStamp + 1);
                     return;
                 }
             }
@@ -1663,7 +1663,7 @@ namespace SolneDor.IVS.GridObjects
                     {
                         if (this.unavailableBlob != null)
                         {
-                            this.OnErrorEx(this, new ErrorEventArgs(new Error(ErrorCode.ArchiveNoVideoData)));
+                            this.OnErrorEx(this, new ErrorEventArgs(new Error(ErrorCode.ClientArchiveNoImage)));
                             log.Debug(Entity.Name + ": no image available");
                         }
 
@@ -1674,7 +1674,7 @@ namespace SolneDor.IVS.GridObjects
                 {
                     // Being outside the archive range is expected while seeking or playing past
                     // the end, so only other errors are reported.
-                    if (error_code.Code != ErrorCode.ArchiveOutOfRange)
+                    if (error_code.Code != ErrorCode.ClientArchiveOutOfRange)
                     {
                         this.OnErrorEx(this, new ErrorEventArgs(error_code));
                     }

@@ -164,7 +164,7 @@ namespace SolneDor.IVS.GridObjects
 
 			// The stream speed is reset to normal on every Init. showNmSpeed itself is left as it
 			// was.
-			Error result = base.Init(StreamType.ARCHIVE);
+			Error result = base.Init(StreamType.Archive);
 			camera.SetStreamParameter(1.0f);
 			return result;
 		}
@@ -182,13 +182,13 @@ namespace SolneDor.IVS.GridObjects
 			// while the stream is still opening.
 			virtualStreamingTime = time;
 
-			Error result = base.Init(StreamType.ARCHIVE);
+			Error result = base.Init(StreamType.Archive);
 			camera.SetStreamParameter(1.0f);
 			// The first image that arrives is checked against this time in DefaultOnNewImage. The
 			// flag is cleared there after a single use.
 			initWithTime = true;
 			initWithTimeTime = time;
-			Goto(GotoMode.SETPOS, time);
+			Goto(GotoMode.Nearest, time);
 			return result;
 		}
 
@@ -417,9 +417,9 @@ namespace SolneDor.IVS.GridObjects
 			// Keyframe searches start one unit past the current frame, forward or backward.
 			// Otherwise the search could return the frame already shown. For example, at Time
 			// 5000, NEXTKEYFRAME searches from 5001 and PREVKEYFRAME from 4999.
-			if (mode == GotoMode.NEXTKEYFRAME)
+			if (mode == GotoMode.Next)
 				Goto(mode, this.Time + 1);
-			else if (mode == GotoMode.PREVKEYFRAME)
+			else if (mode == GotoMode.Previous)
 				Goto(mode, this.Time - 1);
 			else
 				Goto(mode, this.Time);
@@ -483,7 +483,7 @@ namespace SolneDor.IVS.GridObjects
 					archiveCameraUserState = ArchiveCameraUserState.Paused;
 				}
 				// Only NEXTKEYFRAME keeps continueFrame, so repeated forward steps can chain.
-				if (mode != GotoMode.NEXTKEYFRAME)
+				if (mode != GotoMode.Next)
 				{
 					continueFrame = false;
 				}
@@ -495,7 +495,7 @@ namespace SolneDor.IVS.GridObjects
 
 				// STOPATTIME does not read a frame. It only moves the displayed time and raises
 				// TimeChanged.
-				if (mode == GotoMode.STOPATTIME)
+				if (mode == GotoMode.StopAtTime)
 				{
 					this.setTitlebarTime(time);
 					this.fireTimeChanged();
@@ -597,7 +597,7 @@ namespace SolneDor.IVS.GridObjects
 					// An unselected tile that has a time but no frame yet re-seeks to that time,
 					// so it shows a picture.
 					if (this.ArchivePanelEx != null && camera.LastImageTimeStamp == 0 && this.Time > 0)
-						this.Goto(GotoMode.SETPOS, this.Time);
+						this.Goto(GotoMode.Nearest, this.Time);
 				}
 			}
 			else
@@ -640,13 +640,13 @@ namespace SolneDor.IVS.GridObjects
 			{
 				// Only one image should be displayed even if an audio frame arrives.
 				// RequestFrame is used to skip the current audio frame and request a video frame
-				camera.ReadFrame(GotoMode.VIDEOTIMEPLUS1, newImageEventArgs.TimeStamp + 1);
+				camera.ReadFrame(GotoMode.Next, newImageEventArgs.TimeStamp + 1);
 				return;
 			}
 
 			//in nm-speed avoid displaying audio streams
 			if (this.Speed != 1.0f &&
-				(newImageEventArgs.FrameType == FRAME_TYPE.SOUND_STREAM))
+				(newImageEventArgs.FrameType == FRAME_TYPE.AUDIO))
 			{
 				return;
 			}
@@ -681,7 +681,7 @@ namespace SolneDor.IVS.GridObjects
 				//abweichung nicht mehr als 1 Sekunde zur vorhanden Zeit, dann keine Warnung
 				if (Math.Abs(initWithTimeTime - newImageEventArgs.TimeStamp) > initWithTimeDelta)
 				{
-					ShowOverlay = Overlay.TimeNotAviable;
+					ShowOverlay = Overlay.NoImageAvailable;
 					return;
 				}
 			}
@@ -696,7 +696,7 @@ namespace SolneDor.IVS.GridObjects
 			else
 			{
 				// Sound frames are passed on only while playing.
-				if ((newImageEventArgs.FrameType != FRAME_TYPE.SOUND_STREAM)
+				if ((newImageEventArgs.FrameType != FRAME_TYPE.AUDIO)
 					|| (archiveCameraUserState == ArchiveCameraUserState.Started))
 				{
 					base.OnNewImage(sender, newImageEventArgs);

@@ -31,7 +31,7 @@ namespace SolneDor.IVS.GridObjects
         private long myTimeStampLastFrame = 0;
 
         public bool SuppressPrivacyMasksInAviExportService = false;
-        public VsDewarping MyDewarpingOptions = new VsDewarping(false, DewarpingType.NONE, DewarpingOrientation.NONE);
+        public VsDewarping MyDewarpingOptions = new VsDewarping(false, DewarpingType.None, DewarpingOrientation.None);
         private IList<AdditionalVideoGraphSetupData> AdditionalVideoGraphSetupData = new List<AdditionalVideoGraphSetupData>();
 
         protected int ciMaxFailedRequestsForMultipleFrames = 3;
@@ -113,7 +113,7 @@ namespace SolneDor.IVS.GridObjects
                             camera = null;
                         }
                         camera = new Camera(videoSourceEntity);
-                        camera.Init(StreamType.HQ);
+                        camera.Init(StreamType.Live);
                     }
                 }
                 CheckParameters();
@@ -309,7 +309,7 @@ namespace SolneDor.IVS.GridObjects
             }
             // For the IP360 subtype, unless its override flag is set, the file gets the mxg
             // extension. This sends go down the raw-writing path.
-            if (CoreServiceProxies.CoreServiceHelper.IsSubType(EntityType.ENTITYTYPE_VIDEOSOURCE_IP360, VideoSourceEntity) && !VideoSourceEntity.DirtyFlagOverride)
+            if (CoreServiceProxies.CoreServiceHelper.IsSubType(EntityType.VideoSource_IP360, VideoSourceEntity) && !VideoSourceEntity.DirtyFlagOverride)
             {
                 filename = filename.Replace(".avi", ".mxg");
                 filename = filename.Replace(".jpg", ".mxg");
@@ -328,7 +328,7 @@ namespace SolneDor.IVS.GridObjects
                 // zip takes precedence over every other extension.
                 if (exportVideoSetupData.ZipFile) return "zip";
                 if (Encoder.ToUpperInvariant().Contains("theora".ToUpperInvariant())) return "ogg";
-                if (CoreServiceProxies.CoreServiceHelper.IsSubType(EntityType.ENTITYTYPE_VIDEOSOURCE_IP360, VideoSourceEntity) && !VideoSourceEntity.DirtyFlagOverride) return "mxg";
+                if (CoreServiceProxies.CoreServiceHelper.IsSubType(EntityType.VideoSource_IP360, VideoSourceEntity) && !VideoSourceEntity.DirtyFlagOverride) return "mxg";
                 else return "avi";
             }
         }
@@ -524,7 +524,7 @@ namespace SolneDor.IVS.GridObjects
                     {
                         // An error without a recorded cause gets the generic unknown-error code.
                         if (mylastError == Error.OK)
-                            mylastError = new Error(ErrorCode.EXPORT_UNKNOWNERROR);
+                            mylastError = new Error(ErrorCode.ClientAviExportError);
                         _log.Error("AviExport Statusupdate ERROR " + mylastError.ToStringWithCode());
                     }
                     else
@@ -653,7 +653,7 @@ namespace SolneDor.IVS.GridObjects
                 if (ActualTimeToWait > MaximumFrameWaitTime)
                 {
                     _log.Error("AviExportDS: TIMEOUT waiting for Camera initialization. Abort with Error to user. Current State:" + camera.State.ToString() + " Connected:" + camera.Connected);
-                    mylastError = new Error(ErrorCode.EXPORT_WAITFORFIRSTPICTUREFAILED);
+                    mylastError = new Error(ErrorCode.ClientArchiveNoImage);
                     status = ExportStatus.error;
                     return;
                 }
@@ -698,7 +698,7 @@ namespace SolneDor.IVS.GridObjects
             {
                 if (servicePicture == null)
                 {
-                    if (SuppressPrivacyMasksInAviExportService || CoreServiceProxies.CoreServiceHelper.HasRight(VideoSourceEntity, RightType.RIGHT_IGNORE_PRIVACY_MASKS))
+                    if (SuppressPrivacyMasksInAviExportService || CoreServiceProxies.CoreServiceHelper.HasRight(VideoSourceEntity, RightType.PrivacyZones))
                         exportVideoSetupData.VideoGraphSetupData.MyPrivacyMask = new VsPrivacyMask();
                     else
                         exportVideoSetupData.VideoGraphSetupData.MyPrivacyMask = VideoSourceEntity.GetPrivacyMask(myTimeStampStart);
@@ -711,7 +711,7 @@ namespace SolneDor.IVS.GridObjects
                     exportVideoSetupData.CamName = VideoSourceEntity.Name;
 
                     servicePicture = new DefaultServicePicture(exportVideoSetupData.VideoGraphSetupData.MyPrivacyMask);
-                    servicePicture.Init(VideoSourceEntity, StreamType.HQ, exportVideoSetupData);
+                    servicePicture.Init(VideoSourceEntity, StreamType.Live, exportVideoSetupData);
 
                     servicePicture.ShowTrackingData = showTrackingData;
                     servicePicture.ShowRules = showTrackingRules;
@@ -758,7 +758,7 @@ namespace SolneDor.IVS.GridObjects
         {
             if (mylastError.Code == ErrorCode.OK)
             {
-                mylastError = new Error(ErrorCode.EXPORT_USERABORT);
+                mylastError = new Error(ErrorCode.ClientAviExportAborted);
             }
             status = ExportStatus.error;
         }
@@ -1085,7 +1085,7 @@ namespace SolneDor.IVS.GridObjects
                             myTimeStampPosition = contentframe.StartTimeStamp;
                             short width = 0;
                             short height = 0;
-                            VideoSource myVideoSource = VideoSource.Unknown;
+                            VideoSource myVideoSource = VideoSource.None;
                             if (contentframe.FrameType == MediaTypes.VIDEO_MPEG4_P_FRAME
                                 || contentframe.FrameType == MediaTypes.VIDEO_MPEG4_I_FRAME
                                 || contentframe.FrameType == MediaTypes.VIDEO_MPEG4_B_FRAME
@@ -1109,22 +1109,22 @@ namespace SolneDor.IVS.GridObjects
                                 switch (codecType)
                                 {
                                     case 0: // MPEG 4
-                                        myVideoSource = VideoSource.Mpeg4;
+                                        myVideoSource = VideoSource.DefaultMPEG4;
 				                        break;
                                     case 5: // MPEG 4
-                                        myVideoSource = VideoSource.Mpeg4;
+                                        myVideoSource = VideoSource.DefaultMPEG4;
                                         break;
                                     case 6: // JPEG
-                                        myVideoSource = VideoSource.Jpeg;
+                                        myVideoSource = VideoSource.DefaultMJPEG;
                                         break;
                                     case 7:    // H.261
                                         myVideoSource = VideoSource.H261;
                                         break;
                                     case 8:    // H.263
-                                        myVideoSource = VideoSource.H263;
+                                        myVideoSource = VideoSource.BoschH263;
                                         break;
                                     default:
-                                        myVideoSource = VideoSource.Unknown;
+                                        myVideoSource = VideoSource.None;
                                         break;
                                 }
 
@@ -1133,10 +1133,10 @@ namespace SolneDor.IVS.GridObjects
                                 || contentframe.FrameType == MediaTypes.VIDEO_JPEG)
                             {
                                 AviExportHandler.GetSizeFromJPEG(contentframe.Data, ref width, ref height);
-                                myVideoSource = VideoSource.Mjpeg;
+                                myVideoSource = VideoSource.DefaultMJPEG;
                             }
 
-                            if (height == 0 || width == 0 || myVideoSource == VideoSource.Unknown)
+                            if (height == 0 || width == 0 || myVideoSource == VideoSource.None)
                                 _log.Error("Error Analyzing Frame Information");
 
                             // A sample width of 0 means no frame has been analyzed yet, so the
@@ -1354,11 +1354,11 @@ namespace SolneDor.IVS.GridObjects
             }
             catch (FileNotFoundException)
             {
-                return ErrorCode.EXPORT_WAITFORFIRSTPICTUREFAILED;
+                return ErrorCode.ClientArchiveNoImage;
             }
             catch (Exception)
             {
-                return ErrorCode.EXPORT_UNKNOWNERROR;
+                return ErrorCode.ClientAviExportError;
             }
 
             pos = 0;
@@ -1370,7 +1370,7 @@ namespace SolneDor.IVS.GridObjects
             if (pos >= 2047)
             {
                 fsrw.Close();
-                return ErrorCode.EXPORT_UNKNOWNERROR;
+                return ErrorCode.ClientAviExportError;
             }
 
             // The main header's data starts 8 bytes after its tag: 4 bytes of fourCC, then 4 bytes
@@ -1386,7 +1386,7 @@ namespace SolneDor.IVS.GridObjects
             if (pos >= 2047)
             {
                 fsrw.Close();
-                return ErrorCode.EXPORT_UNKNOWNERROR;
+                return ErrorCode.ClientAviExportError;
             }
 
             // Only a video stream header is patched. The stream type fourCC sits 8 bytes after the
@@ -1394,7 +1394,7 @@ namespace SolneDor.IVS.GridObjects
             if (Utilities.GetFourCC(header, pos + 8) != "vids")
             {
                 fsrw.Close(); fsrw.Dispose(); fsrw = null;
-                return ErrorCode.EXPORT_SETAVIRUNTIMENOVIDEO;
+                return ErrorCode.ClientArchiveNoContent;
             }
 
             // These offsets are relative to the "strh" tag and are used as the suggested buffer
@@ -1430,7 +1430,7 @@ namespace SolneDor.IVS.GridObjects
             }
             catch (Exception)
             {
-                return ErrorCode.EXPORT_UNKNOWNERROR;
+                return ErrorCode.ClientAviExportError;
             }
 
             return ErrorCode.OK;
@@ -1498,7 +1498,7 @@ namespace SolneDor.IVS.GridObjects
 
                 // Read by camera_OnNewImage as the upper bound for an acceptable I-frame.
                 TimestampToCheck = timestamp;
-                camera.ReadFrame(GotoMode.FRAME, timestamp);
+                camera.ReadFrame(GotoMode.Nearest, timestamp);
 
                 int time = 0;
                 while (CorrectedTimestamp == 0)
@@ -1528,14 +1528,14 @@ namespace SolneDor.IVS.GridObjects
         {
             if (newImageEventArgs.FrameType == MediaTypes.VIDEO_MPEG4_B_FRAME)
             {
-                camera.ReadFrame(GotoMode.BACKWARD, TimestampToCheck);
+                camera.ReadFrame(GotoMode.Previous, TimestampToCheck);
                 return;
             }
             if (newImageEventArgs.FrameType == MediaTypes.VIDEO_MPEG4_I_FRAME)
             {
                 if (newImageEventArgs.TimeStamp > TimestampToCheck)
                 {
-                    camera.ReadFrame(GotoMode.BACKWARD, TimestampToCheck); 
+                    camera.ReadFrame(GotoMode.Previous, TimestampToCheck); 
                     return;
                 }
                 CorrectedTimestamp = newImageEventArgs.TimeStamp;

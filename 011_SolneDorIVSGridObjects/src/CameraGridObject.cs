@@ -113,7 +113,7 @@ namespace SolneDor.IVS.GridObjects {
         public Camera camera;
         private bool RequestBoundsForAchiveData;
 
-        protected Overlay RequestedOverlay = Overlay.no_overlay;
+        protected Overlay RequestedOverlay = Overlay.None;
         private bool InitDone = false;
         protected bool OverlayActive = false;
         private bool InitOverlayRunning = false;
@@ -498,7 +498,7 @@ namespace SolneDor.IVS.GridObjects {
         private delegate Error InitGridObjectDelegate(StreamType streamtype);
         private delegate void InitMyArchiveCameraGridObjectDelegate();
         public override Error Init() {
-            return Init(StreamType.Sub);
+            return Init(StreamType.SecondaryStream);
         }
         public Error Init(StreamType streamType, bool initAsService, int videoClassification){
             this.bIgnoreUserRights = initAsService;
@@ -586,7 +586,7 @@ namespace SolneDor.IVS.GridObjects {
                 }
 
                 // Without the Audio right, audio is off regardless of device support.
-                if (!CoreServiceHelper.HasRight(Entity, RightType.Audio)) {
+                if (!CoreServiceHelper.HasRight(Entity, RightType.MpegAudio)) {
                     bWithAudio = false;
                 }
             }
@@ -597,7 +597,7 @@ namespace SolneDor.IVS.GridObjects {
             if (this is ConfigCameraGridObject || bIgnoreUserRights) {
                 bSuppressPrivacyMask = true;
             } else {
-                if (CoreServiceHelper.HasRight(Entity, RightType.ShowPrivacyZones)) {
+                if (CoreServiceHelper.HasRight(Entity, RightType.PrivacyZones)) {
                     bSuppressPrivacyMask = true;
                     bHasPrivacyRight = true;
                 } else {
@@ -620,7 +620,7 @@ namespace SolneDor.IVS.GridObjects {
 
             // The picture type depends on the device type. DirtyFlagOverride sends Mobotix devices
             // to the DShowPicture branch below.
-            if (entMgr.IsSubType(EntityType.MobotixNetCamBase, deviceType) && !vsEntity.DirtyFlagOverride) {
+            if (entMgr.IsSubType(EntityType.VideoServer_MOBOTIX, deviceType) && !vsEntity.DirtyFlagOverride) {
                 cyreRix = new MobotixPicture2();
             } else if (entMgr.IsSubType(EntityType.SolneDorCamBase, deviceType)) {
                 cyreRix = new DShowPicture(MyPrivacyMask);
@@ -1133,7 +1133,7 @@ namespace SolneDor.IVS.GridObjects {
             OnErrorEx(this, new ErrorEventArgs(myError));
         }
         protected void OnErrorEx(string ErrorText) {
-            Overlay MyOverlay = Overlay.client_error;
+            Overlay MyOverlay = Overlay.Error_Client;
             ShowServiceMessage(ErrorText);
             ShowOverlay = MyOverlay;
         }
@@ -1153,7 +1153,7 @@ namespace SolneDor.IVS.GridObjects {
 
                     // On the main stream, these codes return before the picture is stopped. No
                     // overlay or message is shown for them there.
-                    if (MyStreamType == StreamType.Main) {
+                    if (MyStreamType == StreamType.Live) {
                         if (errorCode == -21656 ||
                             errorCode == -23170 ||
                             errorCode == -23171 ||
@@ -1165,29 +1165,29 @@ namespace SolneDor.IVS.GridObjects {
                     // Every other error stops the picture before the overlay is chosen.
                     cyreRix.StopWithError();
 
-                    Overlay MyOverlay = Overlay.missing_image;
+                    Overlay MyOverlay = Overlay.NoImageAvailable;
 
-                    if (errorCode == -1) MyOverlay = Overlay.unknown_error;
+                    if (errorCode == -1) MyOverlay = Overlay.Error_Unknown;
                     else if (errorCode == -20100 ||
                         errorCode == -21603 ||
                         errorCode == -21656 ||
                         errorCode == -23030 ||
                         errorCode == -33007 ||
                         errorCode == -33003 ||
-                        errorCode == -33041) MyOverlay = Overlay.network_error;
+                        errorCode == -33041) MyOverlay = Overlay.Error_Network;
                     else if (errorCode > -33000 && errorCode < -34000) {
                         if (errorCode >= -33701 && errorCode <= -33739)
-                            MyOverlay = Overlay.video_error;
+                            MyOverlay = Overlay.Error_Video;
                         else if (errorCode > -33739 && errorCode <= -33750)
-                            MyOverlay = Overlay.audio_error;
+                            MyOverlay = Overlay.Error_Audio;
                         else
-                            MyOverlay = Overlay.client_error;
+                            MyOverlay = Overlay.Error_Client;
                     } else if (errorCode == -33599)
-                        MyOverlay = Overlay.access_denied;
+                        MyOverlay = Overlay.AccesDenied;
                     else if (errorCode == -33151)
-                        MyOverlay = Overlay.missing_image;
+                        MyOverlay = Overlay.NoImageAvailable;
                     else
-                        MyOverlay = Overlay.server_fehler;
+                        MyOverlay = Overlay.Error_Server;
                     
                     // The error message is shown even for codes that skip the overlay below.
                     ShowErrorMessage(errorEventArgs.Result.Code);
@@ -1204,9 +1204,9 @@ namespace SolneDor.IVS.GridObjects {
                 } else {
                     // On OK, only the sub stream hides the error or service message. In both cases
                     // the requested overlay is cleared and any archive tile is disposed.
-                    if (MyStreamType == StreamType.Sub) HideErrorOrServiceMessage();
+                    if (MyStreamType == StreamType.SecondaryStream) HideErrorOrServiceMessage();
                     toolTextString = "";
-                    RequestedOverlay = Overlay.no_overlay;
+                    RequestedOverlay = Overlay.None;
                     disposeArchiveGridObject();
                 }
             }
@@ -1220,7 +1220,7 @@ namespace SolneDor.IVS.GridObjects {
                 if (serviceError != Error.OK) {
                     int errorCode = (int)serviceError.Code;
 
-                    if (MyStreamType == StreamType.Main) {
+                    if (MyStreamType == StreamType.Live) {
                         if (errorCode == -21656 ||
                             errorCode == -23170 ||
                             errorCode == -23171 ||
@@ -1236,19 +1236,19 @@ namespace SolneDor.IVS.GridObjects {
 
                     string errorString = separatedErrorString(serviceError.ToString());
 
-                    Overlay MyOverlay = Overlay.server_fehler2;
+                    Overlay MyOverlay = Overlay.Server_Unavailable;
 
-                    if (errorCode == -1) MyOverlay = Overlay.unknown_error;
+                    if (errorCode == -1) MyOverlay = Overlay.Error_Unknown;
                     else if (errorCode == -20100 ||
                         errorCode == -21603 ||
                         errorCode == -21656 ||
                         errorCode == -23030 ||
                         errorCode == -33007 ||
                         errorCode == -33003 ||
-                        errorCode == -33041) MyOverlay = Overlay.network_error;
-                    else if (errorCode == -33599) MyOverlay = Overlay.access_denied;
+                        errorCode == -33041) MyOverlay = Overlay.Error_Network;
+                    else if (errorCode == -33599) MyOverlay = Overlay.AccesDenied;
                     else
-                        MyOverlay = Overlay.server_fehler;
+                        MyOverlay = Overlay.Error_Server;
                     // Service errors show a service message, while camera errors show an error
                     // message.
                     ShowServiceMessage(serviceError.Code);
@@ -1261,9 +1261,9 @@ namespace SolneDor.IVS.GridObjects {
                         log.Info("ShowOverlay:" + MyOverlay);
                     }
                 } else {
-                    if (MyStreamType == StreamType.Sub) HideErrorOrServiceMessage();
+                    if (MyStreamType == StreamType.SecondaryStream) HideErrorOrServiceMessage();
                     toolTextString = "";
-                    RequestedOverlay = Overlay.no_overlay;
+                    RequestedOverlay = Overlay.None;
                     disposeArchiveGridObject();
                 }
             }
@@ -1621,7 +1621,7 @@ namespace SolneDor.IVS.GridObjects {
             // as a size change and triggers a resize.
             bmpWidth = 4.0F / 3.0F;
             bmpHeight = 1;
-            RequestedOverlay = Overlay.no_overlay;
+            RequestedOverlay = Overlay.None;
         }
 
         #endregion Base Class Overrides
@@ -2114,7 +2114,7 @@ namespace SolneDor.IVS.GridObjects {
         /// pan/tilt is stopped.
         /// </summary>
         private void setPTZLock() {
-            bool hasRight = CoreServiceHelper.HasRight(Entity, RightType.PTZLock);
+            bool hasRight = CoreServiceHelper.HasRight(Entity, RightType.CameraPTZPriority);
             if (!hasRight)
                 return;
             log.Debug(Entity.Name + "InstanceID: " + _instanceID + " send Lock command");
@@ -2123,7 +2123,7 @@ namespace SolneDor.IVS.GridObjects {
         }
 
         public override void ReleasePTZLock() {
-            bool hasRight = CoreServiceHelper.HasRight(Entity, RightType.PTZLock);
+            bool hasRight = CoreServiceHelper.HasRight(Entity, RightType.CameraPTZPriority);
             if (!hasRight)
                 return;
             removePTZLock();
@@ -3285,10 +3285,10 @@ namespace SolneDor.IVS.GridObjects {
             }
         }
         private void SetOverlay(Overlay value) {
-            if (value == Overlay.no_overlay) {
-                if (MyStreamType == StreamType.Sub) HideErrorOrServiceMessage();
+            if (value == Overlay.None) {
+                if (MyStreamType == StreamType.SecondaryStream) HideErrorOrServiceMessage();
                 toolTextString = "";
-                RequestedOverlay = Overlay.no_overlay;
+                RequestedOverlay = Overlay.None;
             } else {
                 // InitOverlayRunning prevents two overlays from being built at once.
                 // ShowOverlayHelper also clears it in its finally block.
@@ -3323,23 +3323,23 @@ namespace SolneDor.IVS.GridObjects {
         private void LoadOverlayImage(Overlay MyOverlay) {
             lock (MyOverlayImageLock) {
                 switch (MyOverlay) {
-                    case Overlay.access_denied:
+                    case Overlay.AccesDenied:
                         MyOverlayImage = SolneDor.IVS.GridObjects.Properties.Resources.AccesDenied; break;
-                    case Overlay.missing_image:
+                    case Overlay.NoImageAvailable:
                         MyOverlayImage = SolneDor.IVS.GridObjects.Properties.Resources.Fehlendes_Bild; break;
-                    case Overlay.audio_error:
+                    case Overlay.Error_Audio:
                         MyOverlayImage = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Audio; break;
-                    case Overlay.server_fehler2:
+                    case Overlay.Server_Unavailable:
                         MyOverlayImage = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Baustelle2; break;
-                    case Overlay.client_error:
+                    case Overlay.Error_Client:
                         MyOverlayImage = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Client; break;
-                    case Overlay.server_fehler:
+                    case Overlay.Error_Server:
                         MyOverlayImage = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Server2; break;
-                    case Overlay.unknown_error:
+                    case Overlay.Error_Unknown:
                         MyOverlayImage = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Unknown; break;
-                    case Overlay.video_error:
+                    case Overlay.Error_Video:
                         MyOverlayImage = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Video; break;
-                    case Overlay.network_error:
+                    case Overlay.Error_Network:
                         MyOverlayImage = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Netzwerk5; break;
                     default:
                         MyOverlayImage = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Unknown; break;
@@ -3352,42 +3352,42 @@ namespace SolneDor.IVS.GridObjects {
 
             // This maps error codes to overlays with the same rules OnErrorEx uses, but returns
             // the image instead of showing it.
-            if (errorCode == -1) MyOverlay = Overlay.unknown_error;
-            else if (errorCode == -20100 || errorCode == -21603 || errorCode == -21656 || errorCode == -23030 || errorCode == -33007 || errorCode == -33003 || errorCode == -33041) MyOverlay = Overlay.network_error;
+            if (errorCode == -1) MyOverlay = Overlay.Error_Unknown;
+            else if (errorCode == -20100 || errorCode == -21603 || errorCode == -21656 || errorCode == -23030 || errorCode == -33007 || errorCode == -33003 || errorCode == -33041) MyOverlay = Overlay.Error_Network;
             else if (errorCode > -33000 && errorCode < -34000) {
                 if (errorCode >= -33701 && errorCode <= -33739) {
-                    MyOverlay = Overlay.video_error;
+                    MyOverlay = Overlay.Error_Video;
                 } else if (errorCode > -33739 && errorCode <= -33750) {
-                    MyOverlay = Overlay.audio_error;
+                    MyOverlay = Overlay.Error_Audio;
                 } else {
-                    MyOverlay = Overlay.client_error;
+                    MyOverlay = Overlay.Error_Client;
                 }
             } else {
-                if (errorCode == -33599) MyOverlay = Overlay.access_denied;
-                else if (errorCode == -33151) MyOverlay = Overlay.missing_image;
+                if (errorCode == -33599) MyOverlay = Overlay.AccesDenied;
+                else if (errorCode == -33151) MyOverlay = Overlay.NoImageAvailable;
                 else
-                    MyOverlay = Overlay.server_fehler;
+                    MyOverlay = Overlay.Error_Server;
             }
 
             Bitmap ret =  null;
             switch (MyOverlay) {
-                case Overlay.access_denied:
+                case Overlay.AccesDenied:
                     ret = SolneDor.IVS.GridObjects.Properties.Resources.AccesDenied; return ret;
-                case Overlay.missing_image:
+                case Overlay.NoImageAvailable:
                     ret = SolneDor.IVS.GridObjects.Properties.Resources.Fehlendes_Bild; return ret;
-                case Overlay.audio_error:
+                case Overlay.Error_Audio:
                     ret = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Audio; return ret;
-                case Overlay.server_fehler2:
+                case Overlay.Server_Unavailable:
                     ret = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Baustelle2; return ret;
-                case Overlay.client_error:
+                case Overlay.Error_Client:
                     ret = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Client; return ret;
-                case Overlay.server_fehler:
+                case Overlay.Error_Server:
                     ret = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Server2; return ret;
-                case Overlay.unknown_error:
+                case Overlay.Error_Unknown:
                     ret = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Unknown; return ret;
-                case Overlay.video_error:
+                case Overlay.Error_Video:
                     ret = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Video; return ret;
-                case Overlay.network_error:
+                case Overlay.Error_Network:
                     ret = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Netzwerk5; return ret;
                 default:
                     ret = SolneDor.IVS.GridObjects.Properties.Resources.Fehler_Unknown; return ret;

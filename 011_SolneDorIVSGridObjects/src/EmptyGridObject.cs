@@ -70,7 +70,7 @@ namespace SolneDor.IVS.GridObjects
             // The picture is created here, not in the constructor, so members that depend on it
             // see null before Init.
             this.cyreRix = new DShowPicture();
-            this.cyreRix.Init(null, StreamType.MainStream);
+            this.cyreRix.Init(null, StreamType.Live);
             Contents.Controls.Add(this.cyreRix);
            
             

@@ -169,7 +169,7 @@ namespace SolneDor.IVS.GridObjects {
             if (ent == null) {
                 // A null entity produces an EmptyGridObject placeholder bound to the first
                 // installation ID. If no installation IDs exist, the indexing here fails.
-                ent = new Entity(0, " ", EntityType.Camera, -1);
+                ent = new Entity(0, " ", EntityType.VideoSource, -1);
                 ent.InstallationID = CoreServiceHelper.GetInstallationIDs()[0];
                 result = new EmptyGridObject(ent);
                 result.mediaSourcePosition = mediaSourcePosition;
@@ -180,7 +180,7 @@ namespace SolneDor.IVS.GridObjects {
             // Cameras are tested by subtype. Config mode takes precedence over archive mode, and
             // archivePanel takes precedence over archivePanelEx. With neither panel the tile is a
             // live camera.
-            if (entityMgr.IsSubType(EntityType.Camera, ent.Type)) {
+            if (entityMgr.IsSubType(EntityType.VideoSource, ent.Type)) {
                 if (configMode) {
                     result = new ConfigCameraGridObject(ent);
                     log.Debug("GridObject.GetInstance(" + ent.Name + "): ConfigCamera loaded");
@@ -200,14 +200,14 @@ namespace SolneDor.IVS.GridObjects {
             } else if ((long)ent.Type == 751) {
                 result = new VideowallScreenLayoutGridObject(ent);
                 log.Debug("GridObject.GetInstance(" + ent.Name + "): VideowallScreenLayout loaded");
-            } else if (ent.Type == EntityType.BarcoScreenScrapingSource) {
+            } else if (ent.Type == EntityType.Device_BARCO_ScreenScraping) {
                 result = new VideowallGridObject(ent);
                 log.Debug("GridObject.GetInstance(" + ent.Name + "): BarcoScreenScrapingSource loaded");
             } else if (ent.Type == EntityType.WebPage) {
                 result = new WebPageGridObject(ent);
                 log.Debug("GridObject.GetInstance(" + ent.Name + "): WebPage loaded");
             } else {
-                Error error = new Error(ErrorCode.NotYetInitialized);
+                Error error = new Error(ErrorCode.CmNotInitialized);
                 log.Error("GridObject.GetInstance(" + ent.Name + "): " + error);
             }
             // Panels and position are assigned after construction. Constructors of derived tiles
@@ -396,9 +396,9 @@ namespace SolneDor.IVS.GridObjects {
         private void checkAuthData() {
             IEntityMgrProxy entityMgrProxy = this.getEntityMgrProxy();
             IAuthMgrProxy authMgrProxy = CoreServiceHelper.GetIAuthMgrProxy(ent.InstallationID);
-            if (entityMgrProxy.IsSubType(EntityType.Camera, ent.Type)) {
+            if (entityMgrProxy.IsSubType(EntityType.VideoSource, ent.Type)) {
                 if (this is ArchiveCameraGridObject) {
-                    if (authMgrProxy.HasRight(ent.ID, RightType.View) || bIgnoreUserRights) {
+                    if (authMgrProxy.HasRight(ent.ID, RightType.CameraLive) || bIgnoreUserRights) {
                         this.Visible = true;
                     } else if (entityMgrProxy.IsArchiveMode) {
                         this.Visible = false;
@@ -408,7 +408,7 @@ namespace SolneDor.IVS.GridObjects {
                 } else if (this is LiveCameraGridObject) {
                     if (bIgnoreUserRights) {
                         this.Visible = true;
-                    } else if (authMgrProxy.HasRight(ent.ID, RightType.LiveView)) {
+                    } else if (authMgrProxy.HasRight(ent.ID, RightType.CameraLive)) {
                         this.Visible = true;
                     } else {
                         this.Visible = false;
@@ -416,7 +416,7 @@ namespace SolneDor.IVS.GridObjects {
                 }
             }
             else if (entityMgrProxy.IsSubType(EntityType.Layout, ent.Type)) {
-                if (authMgrProxy.HasRight(ent.ID, RightType.LayoutConfiguration) || bIgnoreUserRights) {
+                if (authMgrProxy.HasRight(ent.ID, RightType.LayerUse) || bIgnoreUserRights) {
                     this.Visible = true;
                 } else {
                     this.Visible = false;
@@ -424,14 +424,14 @@ namespace SolneDor.IVS.GridObjects {
             }
             else if (entityMgrProxy.IsSubType(EntityType.WebPage, ent.Type)) {
                 if (entityMgrProxy.IsArchiveMode) {
-                    if (authMgrProxy.HasRight(ent.ID, RightType.View) || bIgnoreUserRights) {
+                    if (authMgrProxy.HasRight(ent.ID, RightType.CameraLive) || bIgnoreUserRights) {
                         this.Visible = true;
                     } else {
                         this.Visible = false;
                     }
                 }
                 else {
-                    if (authMgrProxy.HasRight(ent.ID, RightType.LiveView) || bIgnoreUserRights) {
+                    if (authMgrProxy.HasRight(ent.ID, RightType.CameraLive) || bIgnoreUserRights) {
                         this.Visible = true;
                     } else {
                         this.Visible = false;

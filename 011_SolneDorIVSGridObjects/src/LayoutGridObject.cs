@@ -219,7 +219,7 @@ namespace SolneDor.IVS.GridObjects
             }
             // The picture is recreated on every Init so that repeated initialisation does not
             // stack a second set of mouse and drag handlers on the old instance.
-            this.cyreRix.Init(null, StreamType.DISPLAY);
+            this.cyreRix.Init(null, StreamType.Live);
             this.cyreRix.SuspendLayout();
             this.cyreRix.Name = "pictureBox1";
             this.cyreRix.TabStop = false;
@@ -965,7 +965,7 @@ namespace SolneDor.IVS.GridObjects
                 if (sender == layoutObject)
                 {
                     layoutObject.Capture = true;
-                    if (layoutObject.Ent.Type == SolneDor.IVS.Globals.EntityType.LAYOUT)
+                    if (layoutObject.Ent.Type == SolneDor.IVS.EntityType.Layout)
                     {
                         log.Debug(layoutObject.Ent.Name + ": mouse down");
                         layoutObject.BorderStyle = System.Windows.Forms.BorderStyle.Fixed3D;
@@ -976,10 +976,10 @@ namespace SolneDor.IVS.GridObjects
                 }
                 if (sender == layoutObject || sender == layoutObject.layoutObjectLabel)
                 {
-                    if (layoutObject.Ent.Type == SolneDor.IVS.Globals.EntityType.LAYER ||
-                     CoreServiceProxies.CoreServiceHelper.IsSubType(SolneDor.IVS.Globals.EntityType.GRID, layoutObject.Ent) ||
-                     layoutObject.Ent.Type == SolneDor.IVS.Globals.EntityType.CMR ||
-                     CoreServiceProxies.CoreServiceHelper.IsSubType(SolneDor.IVS.Globals.EntityType.VIDEOSOURCE, layoutObject.Ent))
+                    if (layoutObject.Ent.Type == SolneDor.IVS.EntityType.GridLayer ||
+                     CoreServiceProxies.CoreServiceHelper.IsSubType(SolneDor.IVS.EntityType.GridLayer, layoutObject.Ent) ||
+                     layoutObject.Ent.Type == SolneDor.IVS.EntityType.CMR ||
+                     CoreServiceProxies.CoreServiceHelper.IsSubType(SolneDor.IVS.EntityType.VideoSource, layoutObject.Ent))
                     {
                         // Arms Um_Child_MouseMove. The press point is kept in the sender's own
                         // coordinates, which are the same coordinates that the later move events
@@ -1014,7 +1014,7 @@ namespace SolneDor.IVS.GridObjects
                 if (sender == layoutObject)
                 {
                     layoutObject.Capture = false;
-                    if (layoutObject.Ent.Type == SolneDor.IVS.Globals.EntityType.LAYOUT)
+                    if (layoutObject.Ent.Type == SolneDor.IVS.EntityType.Layout)
                     {
                         log.Debug(layoutObject.Ent.Name + ": mouse up");
                         layoutObject.BorderStyle = System.Windows.Forms.BorderStyle.None;
@@ -1040,7 +1040,7 @@ namespace SolneDor.IVS.GridObjects
             {
                 if (sender == layoutObject || sender == layoutObject.layoutObjectLabel)
                 {
-                    if (layoutObject.Ent.Type == SolneDor.IVS.Globals.EntityType.LAYOUT)
+                    if (layoutObject.Ent.Type == SolneDor.IVS.EntityType.Layout)
                     {
                         log.Debug(layoutObject.Ent.Name + ": mouse leave");
                         layoutObject.BorderStyle = System.Windows.Forms.BorderStyle.None;
@@ -1099,7 +1099,7 @@ namespace SolneDor.IVS.GridObjects
                 if (sender == layoutObject || sender == layoutObject.layoutObjectLabel)
                 {
                     // A click on a pressed layout icon does nothing beyond the forwarded click.
-                    if (layoutObject.Ent.Type == EntityType.LAYOUT && layoutObject.BorderStyle == BorderStyle.Fixed3D)
+                    if (layoutObject.Ent.Type == EntityType.Layout && layoutObject.BorderStyle == BorderStyle.Fixed3D)
                     {
                         // bei click auf Layouts passiert nicht.
                         // es wird nur angezeigt welches Layout welches Layout auffruft.
@@ -1123,7 +1123,7 @@ namespace SolneDor.IVS.GridObjects
                     // Video sources and cameras request a flyout, with size -1,-1. Layers and
                     // grids request a temporary layer. Everything else, including layouts, falls
                     // through to the control's own double-click.
-                    if (mgr.IsSubType(EntityType.VIDEOSOURCE, layoutObject.Ent.Type) || layoutObject.Ent.Type == EntityType.CMR)
+                    if (mgr.IsSubType(EntityType.VideoSource, layoutObject.Ent.Type) || layoutObject.Ent.Type == EntityType.CMR)
                     {
                         //"Videoquelle"
                         if (OnChildFlyOutReq != null)
@@ -1131,14 +1131,14 @@ namespace SolneDor.IVS.GridObjects
                             OnChildFlyOutReq(this, new FlyoutEventArgs(layoutObject.Ent, new Size(-1, -1)));
                         }
                     }
-                    else if (layoutObject.Ent.Type == EntityType.LAYER || mgr.IsSubType(EntityType.GRID, layoutObject.Ent.Type))
+                    else if (layoutObject.Ent.Type == EntityType.GridLayer || mgr.IsSubType(EntityType.GridLayer, layoutObject.Ent.Type))
                     {
                         if (OnTempLayerReq != null)
                         {
                             OnTempLayerReq(layoutObject.Ent.InstallationID, layoutObject.Ent.ID);
                         }
                     }
-                    else if (layoutObject.Ent.Type == SolneDor.IVS.Globals.EntityType.LAYOUT)
+                    else if (layoutObject.Ent.Type == SolneDor.IVS.EntityType.Layout)
                     {
                         //"Layouts"
                         //Zeige angehängtes Layout nicht
@@ -1273,14 +1273,14 @@ namespace SolneDor.IVS.GridObjects
                     IEntity ent = dragDropObject.DraggedObject as IEntity;
                     // The drag-over test also accepts subtypes of GRID, while the drop test lists
                     // GRID, GRIDLAYER and SUBLAYER explicitly.
-                    if (CoreServiceProxies.CoreServiceHelper.IsSubType(EntityType.VIDEOSOURCE, ent) ||
-                        EntityType.LAYOUT == ent.Type ||
-                        CoreServiceProxies.CoreServiceHelper.IsSubType(EntityType.GRID, ent) ||
-                        EntityType.LAYER == ent.Type ||
-                        (long)EntityType.BUTTON == (long)ent.Type ||
-                        (long)EntityType.ZOOMBUTTON == (long)ent.Type ||
+                    if (CoreServiceProxies.CoreServiceHelper.IsSubType(EntityType.VideoSource, ent) ||
+                        EntityType.Layout == ent.Type ||
+                        CoreServiceProxies.CoreServiceHelper.IsSubType(EntityType.GridLayer, ent) ||
+                        EntityType.GridLayer == ent.Type ||
+                        (long)EntityType.Button == (long)ent.Type ||
+                        (long)EntityType.ZoomButton == (long)ent.Type ||
                         EntityType.CMR == ent.Type ||
-                        (long)EntityType.VIDEOOUTPUTICONLABEL == (long)ent.Type)
+                        (long)EntityType.VideoOutputIconLabel == (long)ent.Type)
                     {
 
                         if (ent is VideoSourceEntity)
@@ -1344,16 +1344,16 @@ namespace SolneDor.IVS.GridObjects
                 if (dragDropObject.DraggedObject != null && dragDropObject.DraggedObject is IEntity)
                 {
                     IEntity ent = dragDropObject.DraggedObject as IEntity;
-                    if (CoreServiceProxies.CoreServiceHelper.IsSubType(EntityType.VIDEOSOURCE, ent) ||
-                        (EntityType.LAYOUT == ent.Type) ||
-                        (EntityType.GRID == ent.Type) ||
-                        ((long)EntityType.GRIDLAYER == (long)ent.Type) ||
-                        ((long)EntityType.SUBLAYER == (long)ent.Type) ||
-                        (EntityType.LAYER == ent.Type) ||
-                        ((long)EntityType.BUTTON == (long)ent.Type) ||
-                        ((long)EntityType.ZOOMBUTTON == (long)ent.Type) ||
+                    if (CoreServiceProxies.CoreServiceHelper.IsSubType(EntityType.VideoSource, ent) ||
+                        (EntityType.Layout == ent.Type) ||
+                        (EntityType.GridLayer == ent.Type) ||
+                        ((long)EntityType.GridLayer == (long)ent.Type) ||
+                        ((long)EntityType.SubLayer == (long)ent.Type) ||
+                        (EntityType.GridLayer == ent.Type) ||
+                        ((long)EntityType.Button == (long)ent.Type) ||
+                        ((long)EntityType.ZoomButton == (long)ent.Type) ||
                         (EntityType.CMR == ent.Type) ||
-                        ((long)EntityType.VIDEOOUTPUTICONLABEL == (long)ent.Type))
+                        ((long)EntityType.VideoOutputIconLabel == (long)ent.Type))
                     {
 
                         // Drag event coordinates are in screen space and are converted to
@@ -1668,7 +1668,7 @@ namespace SolneDor.IVS.GridObjects
             if (layoutObject == null)
             {
                 // unknown layout object type
-                return new Error(ErrorCode.IVS_BADPARAMS);
+                return new Error(ErrorCode.ClientIllegalArgument);
             }
             // The label is a separate sibling control in the picture, not a child of the icon, so
             // it is added and removed on its own.
@@ -1684,11 +1684,11 @@ namespace SolneDor.IVS.GridObjects
             {
                 switch (layoutObjectEnt.Type)
                 {
-                    case SolneDor.IVS.Globals.EntityType.LAYOUT:
-                    case SolneDor.IVS.Globals.EntityType.SPS:
-                    case SolneDor.IVS.Globals.EntityType.VIDEOOUTPUTICONLABEL:
-                    case SolneDor.IVS.Globals.EntityType.OUTGOING_SPS:
-                    case SolneDor.IVS.Globals.EntityType.BUTTON:
+                    case SolneDor.IVS.EntityType.Layout:
+                    case SolneDor.IVS.EntityType.SPS:
+                    case SolneDor.IVS.EntityType.VideoOutputIconLabel:
+                    case SolneDor.IVS.EntityType.ActionSPS:
+                    case SolneDor.IVS.EntityType.Button:
                         {
                             isLicensed = false;
                         }
@@ -1700,7 +1700,7 @@ namespace SolneDor.IVS.GridObjects
             {
                 // In user mode, ICONLABELVIDEOSOURCE icons get no handlers and start hidden.
                 // checkAuthData hides them again on every rights change.
-                if (layoutObjectEnt.Type == SolneDor.IVS.Globals.EntityType.ICONLABELVIDEOSOURCE)
+                if (layoutObjectEnt.Type == SolneDor.IVS.EntityType.IconLabelVideoSource)
                 {
                     isLicensed = false;
                 }
@@ -1777,10 +1777,10 @@ namespace SolneDor.IVS.GridObjects
                 foreach (LayoutObject layoutObject in layoutObjects)
                 {
                     // 1. Videoquelle?
-                    if (entMgr.IsSubType(SolneDor.IVS.Globals.EntityType.VIDEOSOURCE, layoutObject.Ent.Type))
+                    if (entMgr.IsSubType(SolneDor.IVS.EntityType.VideoSource, layoutObject.Ent.Type))
                     {
                         // Check if it is a ICONLABELVIDEOSOURCE label => must not be visible in prodution mode
-                        if (layoutObject.Ent.Type == EntityType.ICONLABELVIDEOSOURCE && !ConfigMode && !IsArchiveMode)
+                        if (layoutObject.Ent.Type == EntityType.IconLabelVideoSource && !ConfigMode && !IsArchiveMode)
                         {
                             // ICONLABELVIDEOSOURCE label => must not be visible in prodution mode
                             layoutObject.Visible = false;
@@ -1791,11 +1791,11 @@ namespace SolneDor.IVS.GridObjects
                         RightType neededRight;
                         if (!this.IsArchiveMode)
                         {
-                            neededRight = SolneDor.IVS.Globals.RightType.LIVE;
+                            neededRight = SolneDor.IVS.RightType.CameraLive;
                         }
                         else
                         {
-                            neededRight = SolneDor.IVS.Globals.RightType.RECORD;
+                            neededRight = SolneDor.IVS.RightType.CameraRecorded;
                         }
 
                         // test the ID if it is present in the Auth matrix
@@ -1820,9 +1820,9 @@ namespace SolneDor.IVS.GridObjects
                         }
                     }
                     // 2. Layout
-                    else if (layoutObject.Ent.Type == EntityType.LAYOUT)
+                    else if (layoutObject.Ent.Type == EntityType.Layout)
                     {
-                        if (SrvAuth.HasRight(layoutObject.Ent.ID, RightType.NAVIGATE))
+                        if (SrvAuth.HasRight(layoutObject.Ent.ID, RightType.LayerUse))
                         {
                             // A layout icon needs both the navigate right and a license.
                             if (layoutObject.IsLicensed)
@@ -1852,9 +1852,9 @@ namespace SolneDor.IVS.GridObjects
                     }
 
                     // 3. Layer
-                    else if (layoutObject.Ent.Type == EntityType.LAYER)
+                    else if (layoutObject.Ent.Type == EntityType.GridLayer)
                     {
-                        if (SrvAuth.HasRight(layoutObject.Ent.ID, RightType.LAYER_CHANGE))
+                        if (SrvAuth.HasRight(layoutObject.Ent.ID, RightType.LayerUse))
                         {
                             layoutObject.Visible = true;
 
@@ -1874,10 +1874,10 @@ namespace SolneDor.IVS.GridObjects
                         }
                     }
                     // 4. Grid
-                    else if (CoreServiceProxies.CoreServiceHelper.IsSubType(SolneDor.IVS.Globals.EntityType.GRID, layoutObject.Ent))
+                    else if (CoreServiceProxies.CoreServiceHelper.IsSubType(SolneDor.IVS.EntityType.GridLayer, layoutObject.Ent))
                     {
                         // test the ID if it is present in the Auth matrix
-                        if (SrvAuth.HasRight(layoutObject.Ent.ID, RightType.GRID_CHANGE))
+                        if (SrvAuth.HasRight(layoutObject.Ent.ID, RightType.LayerUse))
                         {
                             layoutObject.Visible = true;
 
@@ -1902,11 +1902,11 @@ namespace SolneDor.IVS.GridObjects
                         RightType neededRight;
                         if (!this.IsArchiveMode)
                         {
-                            neededRight = SolneDor.IVS.Globals.RightType.LIVE;
+                            neededRight = SolneDor.IVS.RightType.CameraLive;
                         }
                         else
                         {
-                            neededRight = SolneDor.IVS.Globals.RightType.RECORD;
+                            neededRight = SolneDor.IVS.RightType.CameraRecorded;
                         }
 
                         // test the ID if it is present in the Auth matrix

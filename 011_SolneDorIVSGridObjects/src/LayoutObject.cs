@@ -227,9 +227,9 @@ namespace SolneDor.IVS.GridObjects
                 return null;
             }
 
-            if (calEntityMgrProxy.IsSubType(EntityType.Camera, ent.Type) ||
-                     EntityType.intercom == ent.Type || EntityType.Audio == ent.Type ||
-                     CoreServiceHelper.IsSubType(EntityType.Relay, ent))
+            if (calEntityMgrProxy.IsSubType(EntityType.VideoSource, ent.Type) ||
+                     EntityType.SchneiderIntercomDevice == ent.Type || EntityType.AudioSource == ent.Type ||
+                     CoreServiceHelper.IsSubType(EntityType.ActionIO, ent))
             {
                 log.Info("LayoutObject.GetInstance(" + ent.Name + "): loaded");
             }
@@ -254,7 +254,7 @@ namespace SolneDor.IVS.GridObjects
                 // Entity types outside the known list yield null. Init has already registered for
                 // change events, and that registration is not undone here.
                 layoutObject = null;
-                err = new Error(ErrorCode.VISUAL_ELEMENT_OBJECT_UNKNOWN);
+                err = new Error(ErrorCode.ClientInvalidEntity);
                 log.Error("LayoutObject.GetInstance(" + ent.Name + "): " + err.ToString());
             }
 
@@ -319,7 +319,7 @@ namespace SolneDor.IVS.GridObjects
                 err = SolneDorIO.GetCorrespondingEntity(ent.InstallationID, ent.ID, out correspondingImageID);
                 if (err == Error.OK)
                 {
-                    IEntity correspondingEntity = entMgr.GetLocalEntity(TreeType.SystemTree, correspondingImageID);
+                    IEntity correspondingEntity = entMgr.GetLocalEntity(TreeType.Admin, correspondingImageID);
                     if (correspondingEntity != null)
                     {
                         this.correspondingEntityName = correspondingEntity.Name;
@@ -463,7 +463,7 @@ namespace SolneDor.IVS.GridObjects
 
 
                 //在map中移入到预览相机时，打开一个预览相机格出来，显示在相机图标的旁边
-                if (SolneDor.IVS.Globals.Configuration.Conf.EnablePreviewCameraGridObjectsInMaps && CoreServiceHelper.IsSubType(EntityType.Camera, ent))
+                if (SolneDor.IVS.Globals.Configuration.Conf.EnablePreviewCameraGridObjectsInMaps && CoreServiceHelper.IsSubType(EntityType.VideoSource, ent))
                 {
                     // A preview left over from an earlier enter is torn down first, so at most one
                     // preview exists per object.

@@ -208,7 +208,7 @@ namespace SolneDor.IVS.GridObjects
         #region - Initialisierung -
         /// <summary>Initialize the GridObject using our own <see cref="Camera"/> object</summary>
         public override Error Init() {
-            return Init( StreamType.ST_0_VIDEO_AUDIO_DATA );
+            return Init( StreamType.Live );
         }
 
         /// <summary>Initialize the GridObject using our own <see cref="Camera"/> object</summary>
@@ -219,7 +219,7 @@ namespace SolneDor.IVS.GridObjects
                 return (Error)Utilities.Invoke(new InitDelegate(Init), new object[] { streamType });
             // An interface output has no Camera object. It builds only the display controls and
             // subscribes only to the picture's errors, and no camera events are attached.
-            if (this.Entity.Type == EntityType.INTERFACE_OUTPUT) {   // Interface Ausgang
+            if (this.Entity.Type == EntityType.InterfaceOutput) {   // Interface Ausgang
                 // after this we have separate rights for PTZ and move. Move Rights are get from Core if frist request for entity occures
                 Error retVal = base.Init();
                 if (retVal != Error.OK) {
@@ -666,7 +666,7 @@ namespace SolneDor.IVS.GridObjects
         #region - RemotePTZAccess -
         /// <summary>Entity changed</summary>
         private void OnEntityChanged(object sender, IVSEventArgs ivsEvent) {
-            if (ivsEvent.Type == EventType.CLIENT_DISCONNECTED)
+            if (ivsEvent.Type == EventType.ClientLoggedOff)
                 return;
             if (camera == null)
                 return;
@@ -707,7 +707,7 @@ namespace SolneDor.IVS.GridObjects
         }
 
         protected void OnErrorEx(String ErrorText) {
-            Overlay OVLst = Overlay.Client_Error;
+            Overlay OVLst = Overlay.Error_Client;
             ShowServiceMessage(ErrorText);
             ShowOverlay = OVLst;
         }
@@ -738,7 +738,7 @@ namespace SolneDor.IVS.GridObjects
                     RealError = true;
                     if (null != cyreRix)
                         cyreRix.Stop();
-                    Overlay OVLst = Overlay.NoFile;
+                    Overlay OVLst = Overlay.NoImageAvailable;
 
                     // The result code is mapped to an overlay image. Codes that match no listed
                     // value fall through to Server_Error.
@@ -752,21 +752,21 @@ namespace SolneDor.IVS.GridObjects
                         errnr == -33007 ||
                         errnr == -33003 ||
                         errnr == -33041)
-                        OVLst = Overlay.NW_Unavailable;
+                        OVLst = Overlay.Error_Network;
                     else if (errnr > -33000 && errnr < -34000) {
                         if (errnr >= -33701 && errnr <= -33739)
                             OVLst = Overlay.Server_Unavailable;
                         else if (errnr > -33739 && errnr <= -33750)
-                            OVLst = Overlay.Audio_Error;
+                            OVLst = Overlay.Error_Audio;
                         else
-                            OVLst = Overlay.Client_Error;
+                            OVLst = Overlay.Error_Client;
                     } else {
                         if (errnr == -33599)
-                            OVLst = Overlay.Access_Denied;
+                            OVLst = Overlay.AccesDenied;
                         else if (errnr == -33151)
-                            OVLst = Overlay.NoFile;
+                            OVLst = Overlay.NoImageAvailable;
                         else
-                            OVLst = Overlay.Server_Error;
+                            OVLst = Overlay.Error_Server;
                     }
                     ShowErrorMessage(errorEventArgs.Result.Code);
                     // For this code the error message is still shown, but the overlay stays
@@ -818,12 +818,12 @@ namespace SolneDor.IVS.GridObjects
                         errnr == -33007 ||
                         errnr == -33003 ||
                         errnr == -33041)
-                        OVLst = Overlay.NW_Unavailable;
+                        OVLst = Overlay.Error_Network;
                     else {
                         if (errnr == -33599)
-                            OVLst = Overlay.Access_Denied;
+                            OVLst = Overlay.AccesDenied;
                     else
-                            OVLst = Overlay.Server_Error;
+                            OVLst = Overlay.Error_Server;
                     }
                     ShowServiceMessage(err.Code);
                     // For this code the service message is shown, but the overlay stays unchanged.
@@ -846,13 +846,13 @@ namespace SolneDor.IVS.GridObjects
             // The recording marker colour is chosen by recording state. Any unlisted state shows
             // ColorRecordingNone.
             switch (recordingArgs.Recording) {
-                case RecordingState.RECORDING:
+                case RecordingState.Normal:
                     recordingPictureBox.BackColor = Color.FromKnownColor(ColorRecordingNormal);
                     break;
-                case RecordingState.NOT_RECORDING:
+                case RecordingState.Alarm:
                     recordingPictureBox.BackColor = Color.FromKnownColor(ColorRecordingAlarm);
                     break;
-                case RecordingState.NO_ACCESS:
+                case RecordingState.PreAlarm:
                     recordingPictureBox.BackColor = Color.FromKnownColor(ColorRecordingPreAlarm);
                     break;
                 default:
@@ -1043,7 +1043,7 @@ namespace SolneDor.IVS.GridObjects
         }
 
         private void setPTZLock() {
-            bool ptzl = CoreServiceHelper.HasRight(Entity, RightType.RIGHT_PTZ_LOCK);
+            bool ptzl = CoreServiceHelper.HasRight(Entity, RightType.CameraPTZPriority);
             if (ptzl == false) {
                 return;
             }
@@ -1060,7 +1060,7 @@ namespace SolneDor.IVS.GridObjects
         public override void ReleasePTZLock() {
             // Releasing needs the same PTZ-lock right as setting the lock. Without it, the call
             // does nothing.
-            bool ptzl = CoreServiceHelper.HasRight(Entity, RightType.RIGHT_PTZ_LOCK);
+            bool ptzl = CoreServiceHelper.HasRight(Entity, RightType.CameraPTZPriority);
             if (ptzl == false) {
                 return;
             }
@@ -1312,17 +1312,17 @@ namespace SolneDor.IVS.GridObjects
         public Overlay ShowOverlay {
             get {
                 // Both branches return RequestedOverlay.
-                if (RequestedOverlay == Overlay.NoOverlay)
-                    return Overlay.NoOverlay;
+                if (RequestedOverlay == Overlay.None)
+                    return Overlay.None;
                 else
                     return RequestedOverlay;
             }
             set {
                 // Clearing runs synchronously and bypasses the InitOverlayRunning guard.
-                if (value == Overlay.NoOverlay) {
+                if (value == Overlay.None) {
                     HideErrorOrServiceMessage();
                     toolTextString = "";
-                    RequestedOverlay = Overlay.NoOverlay;
+                    RequestedOverlay = Overlay.None;
                 }
                 else {
                     // When an invoke is required, the overlay is built directly on the calling
@@ -1344,10 +1344,10 @@ namespace SolneDor.IVS.GridObjects
 
 
         private void SetOverlay(Overlay value) {
-            if (value == Overlay.NoOverlay) {
+            if (value == Overlay.None) {
                 HideErrorOrServiceMessage();
                 toolTextString = "";
-                RequestedOverlay = Overlay.NoOverlay;
+                RequestedOverlay = Overlay.None;
             }
             else {
                 if (!InitOverlayRunning && errorMessageGridObjectSoPreventRekursiveErrorMessages == false) {
@@ -1375,22 +1375,22 @@ namespace SolneDor.IVS.GridObjects
 
         private void LoadOverlayImage(Overlay MyOverlay) {
             switch (MyOverlay) {
-                case Overlay.Access_Denied:
+                case Overlay.AccesDenied:
                     MyOverlayImage = Resources.AccesDenied;
                     break;
-                case Overlay.NoFile:
+                case Overlay.NoImageAvailable:
                     MyOverlayImage = Resources.Fehlendes_Bild;
                     break;
-                case Overlay.Audio_Error:
+                case Overlay.Error_Audio:
                     MyOverlayImage = Resources.Fehler_Audio;
                     break;
                 case Overlay.Waiting:
                     MyOverlayImage = Resources.Fehler_Baustelle2;
                     break;
-                case Overlay.Client_Error:
+                case Overlay.Error_Client:
                     MyOverlayImage = Resources.Fehler_Client;
                     break;
-                case Overlay.Server_Error:
+                case Overlay.Error_Server:
                     MyOverlayImage = Resources.Fehler_Server2;
                     break;
                 case Overlay.Lost_Connection:
@@ -1399,7 +1399,7 @@ namespace SolneDor.IVS.GridObjects
                 case Overlay.Server_Unavailable:
                     MyOverlayImage = Resources.Fehler_Video;
                     break;
-                case Overlay.NW_Unavailable:
+                case Overlay.Error_Network:
                     MyOverlayImage = Resources.Fehler_Netzwerk5;
                     break;
                 default:

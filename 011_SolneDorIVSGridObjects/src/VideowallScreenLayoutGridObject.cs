@@ -52,9 +52,9 @@ namespace SolneDor.IVS.GridObjects
                 {
                     // Entities, layouts and maps may be dropped; grid layers are filtered out
                     // below.
-                    if (ddo.DraggedObject is IEntity || ddo.EntityType == EntityType.LAYOUT_ENTITY || ddo.EntityType == EntityType.MAP_ENTITY)
+                    if (ddo.DraggedObject is IEntity || ddo.EntityType == EntityType.Layout || ddo.EntityType == EntityType.Layout)
                     {
-                        if (ddo.EntityType != EntityType.GRID_LAYER)
+                        if (ddo.EntityType != EntityType.GridLayer)
                         {
                             foreach (LayoutObject layoutObject in layoutObjects)
                             {
@@ -64,7 +64,7 @@ namespace SolneDor.IVS.GridObjects
                                     sender == layoutObject.layoutObjectLabel)
                                 {
                                     log.Debug(layoutObject.Ent.Name + ": dropped");
-                                    if (layoutObject.Ent.Type == EntityType.VIDEOWALL_SCREEN_MODULE)
+                                    if (layoutObject.Ent.Type == EntityType.VideowallScreenModule)
                                     {
                                         ent = layoutObject.Ent;
                                         modVideoLayoutObject = layoutObject;
@@ -98,7 +98,7 @@ namespace SolneDor.IVS.GridObjects
                 {
 
                     ent = (IEntity)ddo.DraggedObject as IEntity;
-                    if (ent.Type != EntityType.GRID_LAYER)
+                    if (ent.Type != EntityType.GridLayer)
                     {
                         log.Debug(Entity.Name + ": Drag over:  " + typeof(GridLayerEntity).FullName);
                         e.Effect = DragDropEffects.Move;
@@ -108,7 +108,7 @@ namespace SolneDor.IVS.GridObjects
                 {
                     // Maps dragged without being IEntity are allowed as a copy, but only with a
                     // valid entity ID, that is, not -1.
-                    if (ddo.DraggedObject != null && ddo.EntityID != -1 && ddo.EntityType == EntityType.MAP_ENTITY)
+                    if (ddo.DraggedObject != null && ddo.EntityID != -1 && ddo.EntityType == EntityType.Layout)
                     {
                         log.Debug(Entity.Name + ": Drag over:  " + typeof(GridLayerEntity).FullName);
                         e.Effect = DragDropEffects.Copy;
@@ -133,7 +133,7 @@ namespace SolneDor.IVS.GridObjects
                     sender == layoutObject.layoutObjectLabel)
                 {
                     log.Debug(layoutObject.Ent.Name + ": doubleClick");
-                    if (layoutObject.Ent.Type == EntityType.VIDEOWALL_SCREEN_MODULE &&
+                    if (layoutObject.Ent.Type == EntityType.VideowallScreenModule &&
                         OnVideowallScreenModuleGetPerspective != null)
                     {
                         OnVideowallScreenModuleGetPerspective(layoutObject.Ent);
@@ -156,7 +156,7 @@ namespace SolneDor.IVS.GridObjects
                 if (sender == layoutObject ||
                     sender == layoutObject.layoutObjectLabel)
                 {
-                    if (layoutObject.Ent.Type == EntityType.VIDEOWALL_SCREEN_MODULE)
+                    if (layoutObject.Ent.Type == EntityType.VideowallScreenModule)
                     {
                         if (OnVideowallScreenModuleSelected != null)
                         {
@@ -177,7 +177,7 @@ namespace SolneDor.IVS.GridObjects
                 if (sender == layoutObject ||
                     sender == layoutObject.layoutObjectLabel)
                 {
-                    if (layoutObject.Ent.Type == EntityType.VIDEOWALL_SCREEN_MODULE)
+                    if (layoutObject.Ent.Type == EntityType.VideowallScreenModule)
                     {
                         selectLayoutObject(layoutObject);
                         return;
@@ -200,7 +200,7 @@ namespace SolneDor.IVS.GridObjects
                 {
 
                     ent = (IEntity)ddo.DraggedObject as IEntity;
-                    if (EntityType.VIDEOWALL_SCREEN_MODULE == ent.Type)
+                    if (EntityType.VideowallScreenModule == ent.Type)
                     {
                         log.Debug(Entity.Name + ": Drag over:  " + typeof(VideowallScreenModuleEntity).FullName);
                         // Screen modules can be moved onto the layout only in configuration mode.
@@ -235,7 +235,7 @@ namespace SolneDor.IVS.GridObjects
                 if (ddo.DraggedObject != null && ddo.DraggedObject is IEntity)
                 {
                     IEntity ent = (IEntity)ddo.DraggedObject as IEntity;
-                    if (EntityType.VIDEOWALL_SCREEN_MODULE == ent.Type)
+                    if (EntityType.VideowallScreenModule == ent.Type)
                     {
                         // The drag event carries screen coordinates, so they are converted to
                         // picture client coordinates before any percentage is computed.
@@ -440,7 +440,7 @@ namespace SolneDor.IVS.GridObjects
 
             LayoutObject layoutObject = LayoutObject.GetInstance(ent,layoutElement.RotationAngle, layoutElement.Mirrored, layoutElement.ShowLabelAlways);
             if (layoutObject == null)
-                return new Error(ErrorCode.CreatingLayoutObject);
+                return new Error(ErrorCode.ClientInternal);
 
             // The label is added to the picture separately so that it is shown on it.
             cyreRix.AddControl(layoutObject);
@@ -456,17 +456,17 @@ namespace SolneDor.IVS.GridObjects
                 // a non-zero ID.
                 switch (ent.Type)
                 {
-                    case EntityType.VIDEO_PHYSICAL:
-                    case EntityType.VIDEO_DIGITAL:
-                    case EntityType.VAC_PHYSICAL:
-                    case EntityType.VAC_LOGICAL:
-                    case EntityType.VAC_LICENSED:
+                    case EntityType.VideoPhysical:
+                    case EntityType.VideoDigital:
+                    case EntityType.VACPhysical:
+                    case EntityType.VACLogical:
+                    case EntityType.VACLicensed:
                         permission = false;
                         break;
                 }
             }
             // Outside configuration and archive mode, digital video outputs are not shown.
-            if (!ConfigMode && !IsArchiveMode && ent.Type == EntityType.VIDEO_OUTPUT_DIGITAL)
+            if (!ConfigMode && !IsArchiveMode && ent.Type == EntityType.VideoOutputDigital)
             {
                 permission = false;
             }

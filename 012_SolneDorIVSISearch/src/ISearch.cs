@@ -246,7 +246,7 @@ namespace SolneDor.IVS.ISearch
             }
             catch (Exception e)
             {
-                log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISimpleSearch_ApplicationCrashed).ToString(), e);
+                log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISearchError).ToString(), e);
             }
         }
 
@@ -373,7 +373,7 @@ namespace SolneDor.IVS.ISearch
             timerInit.Enabled = true;;
             MyImageProcessor.initThis(1024, 768); 
             setnonexpertmode();
-            labelCamName.Text = CoreServiceProxies.CoreServiceHelper.GetIEntityMgrProxy(aco.Entity.InstallationID).GetLocalEntityCopy(TreeType.Camera, aco.CameraID).Name;
+            labelCamName.Text = CoreServiceProxies.CoreServiceHelper.GetIEntityMgrProxy(aco.Entity.InstallationID).GetLocalEntityCopy(TreeType.Admin, aco.CameraID).Name;
             // This hides the menu entry for mode 3.
             toolStripMenuItem4.Visible = false;
             // These checkboxes load from the global configuration, and their CheckedChanged
@@ -586,7 +586,7 @@ namespace SolneDor.IVS.ISearch
 
                 ImageRecon = null; 
                 ShowImage.add(true);
-                aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame }, GotoMode.Forward, RequestedImageTime);
+                aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame }, GotoMode.Next, RequestedImageTime);
                 SelectionAllowed = true;
             }
         }
@@ -804,7 +804,7 @@ namespace SolneDor.IVS.ISearch
 
             ImageRecon = null;
             ShowImage.add(true);
-            aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame }, GotoMode.Forward, StartISearchAtTime);
+            aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame }, GotoMode.Next, StartISearchAtTime);
             SelectionAllowed = true;
         }
 
@@ -1125,7 +1125,7 @@ namespace SolneDor.IVS.ISearch
                             this.ResumeLayout();
                         }
                         catch (Exception ex)
-                        { log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISimpleSearch_MotionDetectionCalibrationRunningError).ToString(), ex);  }
+                        { log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISearchError).ToString(), ex);  }
                     }
                     
                 }
@@ -1288,7 +1288,7 @@ namespace SolneDor.IVS.ISearch
                                     g.DrawPolygon(new Pen(Color.Lime), AreaOfInterest[i].mypoints);
                                     g.FillPolygon(FillBrush, AreaOfInterest[i].mypoints);
                                     break;
-                                case SolneDor.IVS.Globals.UniversalRegionType.RegionType.Polyline:
+                                case SolneDor.IVS.Globals.UniversalRegionType.RegionType.Magic:
                                     g.DrawPolygon(new Pen(Color.Lime), AreaOfInterest[i].mypoints);
                                     g.FillPolygon(FillBrush, AreaOfInterest[i].mypoints);
                                     break;
@@ -1299,7 +1299,7 @@ namespace SolneDor.IVS.ISearch
                     }
                     catch (Exception e)
                     {
-                        log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISimpleSearch_MotionDetectionCalibrationRunningError).ToString(), e);
+                        log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISearchError).ToString(), e);
                     }
                 }
                 // Refresh goes through Globals.Utilities.Invoke when called off its UI thread.
@@ -1394,7 +1394,7 @@ namespace SolneDor.IVS.ISearch
                             g.DrawPolygon(new Pen(Color.Red), AreaOfInterest[i].mypoints);
                             g.FillPolygon(FillBrush, AreaOfInterest[i].mypoints);
                             break;
-                        case SolneDor.IVS.Globals.UniversalRegionType.RegionType.Polyline:
+                        case SolneDor.IVS.Globals.UniversalRegionType.RegionType.Magic:
                             g.DrawPolygon(new Pen(Color.Red), AreaOfInterest[i].mypoints);
                             g.FillPolygon(FillBrush, AreaOfInterest[i].mypoints);
                             break;
@@ -1481,7 +1481,7 @@ namespace SolneDor.IVS.ISearch
                                 g.DrawPolygon(new Pen(Color.White), urtc[i].mypoints);
                                 g.FillPolygon(FillBrush, urtc[i].mypoints);
                                 break;
-                            case SolneDor.IVS.Globals.UniversalRegionType.RegionType.Polyline:
+                            case SolneDor.IVS.Globals.UniversalRegionType.RegionType.Magic:
                                 g.DrawPolygon(new Pen(Color.White), urtc[i].mypoints);
                                 g.FillPolygon(FillBrush, urtc[i].mypoints);
                                 break;
@@ -1536,7 +1536,7 @@ namespace SolneDor.IVS.ISearch
                                 g.DrawPolygon(new Pen(Color.White), AreaOfInterest[i].mypoints);
                                 g.FillPolygon(FillBrush, AreaOfInterest[i].mypoints);
                                 break;
-                            case SolneDor.IVS.Globals.UniversalRegionType.RegionType.Polyline:
+                            case SolneDor.IVS.Globals.UniversalRegionType.RegionType.Magic:
                                 g.DrawPolygon(new Pen(Color.White), AreaOfInterest[i].mypoints);
                                 g.FillPolygon(FillBrush, AreaOfInterest[i].mypoints);
                                 break;
@@ -1546,7 +1546,7 @@ namespace SolneDor.IVS.ISearch
                     }
                 }
                 catch (Exception e)
-                { log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISimpleSearch_MotionDetectionCalibrationRunningError).ToString(), e); }
+                { log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISearchError).ToString(), e); }
             }
             MyImageProcessor.detectionMask = MyImageProcessor.ImageToArray(new Bitmap(bmpStart));
             int i1;
@@ -1838,7 +1838,7 @@ namespace SolneDor.IVS.ISearch
                                 }
                                 catch (Exception e)
                                 {
-                                    log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISimpleSearch_SetMethodForEncodedDataFailed).ToString(), e); 
+                                    log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISearchError).ToString(), e); 
                                 }
                             } 
                             // Dropping the oldest frame advances the four-frame window by one.
@@ -1894,7 +1894,7 @@ namespace SolneDor.IVS.ISearch
                         }
                         catch (Exception e)
                         {
-                            log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISimpleSearch_SetMethodForEncodedDataFailed).ToString(), e);
+                            log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISearchError).ToString(), e);
                         }
                     }
                 }
@@ -2254,7 +2254,7 @@ namespace SolneDor.IVS.ISearch
                             }
                             catch (Exception e)
                             {
-                                log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISimpleSearch_ApplicationCrashed).ToString(), e);
+                                log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISearchError).ToString(), e);
                             }
 
 
@@ -2573,7 +2573,7 @@ namespace SolneDor.IVS.ISearch
                 if (RequestedImageTime != OldRequestedImageTime)
                 {
                     OldRequestedImageTime = RequestedImageTime;
-                    aco.RequestFrames(this.OnRequestedImageSingleStep, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame, (int)Message.RequestIFrame }, GotoMode.Forward, RequestedImageTime);
+                    aco.RequestFrames(this.OnRequestedImageSingleStep, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame, (int)Message.RequestIFrame }, GotoMode.Next, RequestedImageTime);
                     i = 0;
                 }
                 else
@@ -2805,7 +2805,7 @@ namespace SolneDor.IVS.ISearch
             // WaitForImage must be set before the request, because the callback ignores frames
             // while it is false.
             WaitForImage = true;
-            aco.RequestFrames(this.OnRequestedImageSingleFrame, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame, (int)Message.RequestIFrame }, GotoMode.Forward, time);
+            aco.RequestFrames(this.OnRequestedImageSingleFrame, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame, (int)Message.RequestIFrame }, GotoMode.Next, time);
             while (WaitForImage)
             {
                 Application.DoEvents();
@@ -3078,11 +3078,11 @@ namespace SolneDor.IVS.ISearch
                         timeControl.Time = aisro.timestamp;
                     }
 
-                    aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame }, GotoMode.Forward, RequestedImageTime);
+                    aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame }, GotoMode.Next, RequestedImageTime);
                 }
                 catch (Exception e2)
                 {
-                    log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISimpleSearch_ApplicationCrashed).ToString(), e2);
+                    log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISearchError).ToString(), e2);
                 }
             }
         }
@@ -3233,7 +3233,7 @@ namespace SolneDor.IVS.ISearch
                                     }
                                     catch (Exception e2)
                                     {
-                                        log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISimpleSearch_ApplicationCrashed).ToString(), e2);
+                                        log.Error("[ISearch.Form]: " + new Error(ErrorCode.ISearchError).ToString(), e2);
                                     }
                                 }
                             }
@@ -3428,7 +3428,7 @@ namespace SolneDor.IVS.ISearch
                 WaitForImageAtExport = false;
                 Image newImage = new Bitmap(MyImageProcessor.ArrayToImage(image, false, videowidth, wideoheight));
                 ImageProcessing.PutTextBelowImage(newImage,
-                                                  "SolneDor - " + TimeUtils.LongToDateTime(timestamp).ToString() + " Camera: " + CoreServiceProxies.CoreServiceHelper.GetIEntityMgrProxy(aco.Entity.InstallationID).GetLocalEntityCopy(TreeType.Camera, aco.CameraID).Name)
+                                                  "SolneDor - " + TimeUtils.LongToDateTime(timestamp).ToString() + " Camera: " + CoreServiceProxies.CoreServiceHelper.GetIEntityMgrProxy(aco.Entity.InstallationID).GetLocalEntityCopy(TreeType.Admin, aco.CameraID).Name)
                              .Save(folderBrowserDialogResultsAsImages.SelectedPath.ToString() + "\\" + timestamp + ".jpg", System.Drawing.Imaging.ImageFormat.Jpeg);
             }   
         }
@@ -3443,7 +3443,7 @@ namespace SolneDor.IVS.ISearch
             
             for (int i = 0; i < ISearchResults.Count; i++)
             {
-                aco.RequestFrames(this.SingleFrameReadyCallback, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame, (int)Message.RequestIFrame }, GotoMode.Forward, ISearchResults.item(i).timestamp);
+                aco.RequestFrames(this.SingleFrameReadyCallback, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame, (int)Message.RequestIFrame }, GotoMode.Next, ISearchResults.item(i).timestamp);
                 
                 DateTime StartDate = DateTime.Now;
                 this.WaitForImageAtExport = true;

@@ -86,7 +86,7 @@ namespace SolneDor.IVS.ISearch
 				try
 				{
 					Error ierr = myArchiveCamera.Init();
-					if (ierr.Code != ErrorCode.ERROR_OK)
+					if (ierr.Code != ErrorCode.OK)
 					{
 						log.Error("Error initiating AchriveModule" + ierr.ToString());
 					}
@@ -373,19 +373,19 @@ namespace SolneDor.IVS.ISearch
 						urtc[i] = recalculateRegions(urtc[i], width, height);
 						switch (urtc[i].Type)
 						{
-							case UniversalRegionType.RegionType.RegionType_Box:
+							case UniversalRegionType.RegionType.Rectangle:
 								g.DrawRectangle(new Pen(Color.White), urtc[i].myrect);
 								g.FillRectangle(myWhiteBrush, urtc[i].myrect);
 								break;
-							case UniversalRegionType.RegionType.RegionType_Ellipse:
+							case UniversalRegionType.RegionType.Ellipse:
 								g.DrawEllipse(new Pen(Color.White), urtc[i].myrect);
 								g.FillEllipse(myWhiteBrush, urtc[i].myrect);
 								break;
-							case UniversalRegionType.RegionType.RegionType_Polygon:
+							case UniversalRegionType.RegionType.Polygon:
 								g.DrawPolygon(new Pen(Color.White), urtc[i].mypoints);
 								g.FillPolygon(myWhiteBrush, urtc[i].mypoints);
 								break;
-							case UniversalRegionType.RegionType.RegionType_UnlimitedPolygon:
+							case UniversalRegionType.RegionType.Magic:
 								g.DrawPolygon(new Pen(Color.White), urtc[i].mypoints);
 								g.FillPolygon(myWhiteBrush, urtc[i].mypoints);
 								break;
@@ -407,8 +407,8 @@ namespace SolneDor.IVS.ISearch
 				double ry = (double)((double)newheight / (double)urt.ResolutionY);
 				switch (urt.Type)
 				{
-					case UniversalRegionType.RegionType.RegionType_Box:
-					case UniversalRegionType.RegionType.RegionType_Ellipse:
+					case UniversalRegionType.RegionType.Rectangle:
+					case UniversalRegionType.RegionType.Ellipse:
 						urt.myrect.X = (int)(urt.myrect.X * rx);
 						urt.myrect.Y = (int)(urt.myrect.Y * ry);
 						urt.myrect.Width = (int)(urt.myrect.Width * rx);
@@ -416,7 +416,7 @@ namespace SolneDor.IVS.ISearch
 						break;
 					// Unlimited polygons are not rescaled here but still get their resolution
 					// updated below.
-					case UniversalRegionType.RegionType.RegionType_Polygon:
+					case UniversalRegionType.RegionType.Polygon:
 						for (int i = 0; i < urt.mypoints.Length; i++)
 						{
 							urt.mypoints[i].X = (int)(urt.mypoints[i].X * rx);

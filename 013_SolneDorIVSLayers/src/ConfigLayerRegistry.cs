@@ -48,7 +48,7 @@ namespace SolneDor.IVS.Layers
 
             // Config directories and backup folders never get a layer, even if a type entry exists
             // for them.
-            if (entity.Type == EntityType.ET_CONFIGDIR || entity.Type == EntityType.ET_BACKUPFOLDER)
+            if (entity.Type == EntityType.ConfigDir || entity.Type == EntityType.Backup)
             {
                 return null;
             }

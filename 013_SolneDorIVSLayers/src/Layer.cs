@@ -505,7 +505,7 @@ namespace SolneDor.IVS.Layers
             if (entity == null)
             {
                 _log.Warn(methodName + " Entity is null");
-                return new Error(ErrorCode.ILLEGAL_PARAM);
+                return new Error(ErrorCode.ClientIllegalArgument);
             }
 
             // This is assigned on the pool thread when started through BeginInit.
@@ -774,7 +774,7 @@ namespace SolneDor.IVS.Layers
             // The other arguments are ignored. The unsupported-export error is reported
             // synchronously on the caller's thread, and with a null callback nothing is reported.
             if (onExportEnded != null)
-                onExportEnded(new Error(ErrorCode.LAYER_DOES_NOT_SUPPORT_EXPORT));
+                onExportEnded(new Error(ErrorCode.ClientNotSupported));
         }
 
         public override void CancelExportToClient()

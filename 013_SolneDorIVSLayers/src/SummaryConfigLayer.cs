@@ -94,7 +94,7 @@ namespace SolneDor.IVS.Layers {
             _log.Debug(method + " " + entity);
             // The list shows the local user-tree copy's children, not the children of the passed
             // entity.
-            IEntity localEntity = entMgrProxy.GetLocalEntityCopy(TreeType.UserTree, entity.ID);
+            IEntity localEntity = entMgrProxy.GetLocalEntityCopy(TreeType.User, entity.ID);
             Page.lbEntities.Entities = localEntity.Children;
             return Error.OK;
         }
@@ -182,7 +182,7 @@ namespace SolneDor.IVS.Layers {
                 EntityAddedArgs e = args as EntityAddedArgs;
                 // Only direct children of this layer's entity belong in the list.
                 if (e.ParentID == Entity.ID) {
-                    IEntity current = entMgrProxy.GetLocalEntityCopy(TreeType.UserTree, args.SourceID);
+                    IEntity current = entMgrProxy.GetLocalEntityCopy(TreeType.User, args.SourceID);
                     // The entity may already be listed, so it is added only once.
                     if (!Page.lbEntities.Contains(current.InstallationID, current.ID)) {
                         Page.lbEntities.AddEntity(current);
@@ -274,10 +274,10 @@ namespace SolneDor.IVS.Layers {
                 return;
             }
             if (AddNewToUserTree) {
-                entMgrProxy.BeginSetTreeLocation(addEntity_Callback_01, TreeType.UserTree, _entityID, Entity.ID, -1);
+                entMgrProxy.BeginSetTreeLocation(addEntity_Callback_01, TreeType.User, _entityID, Entity.ID, -1);
                 return;
             }
-            entMgrProxy.BeginSetTreeLocation(onAddEntityCompleted, TreeType.UserTree, _entityID, Entity.ID, -1);
+            entMgrProxy.BeginSetTreeLocation(onAddEntityCompleted, TreeType.User, _entityID, Entity.ID, -1);
         }
 
 
@@ -295,13 +295,13 @@ namespace SolneDor.IVS.Layers {
             }
 
             if (_orgEntityID < 0) {
-                entMgrProxy.BeginSetTreeLocation(onAddEntityCompleted, TreeType.TaskTree, _entityID, 0, -1);
+                entMgrProxy.BeginSetTreeLocation(onAddEntityCompleted, TreeType.User, _entityID, 0, -1);
                 return;
             }
-            IEntity entity = entMgrProxy.GetLocalEntity(TreeType.TaskTree, _orgEntityID);
+            IEntity entity = entMgrProxy.GetLocalEntity(TreeType.User, _orgEntityID);
             if (entity == null || entity.Parent == null) {
                 _log.Debug(method + " Could not get original entity [ " + _orgEntityID + " ] for SetTreeLocation");
-                onOperationFinished(new Error(ErrorCode.EntityMgr_InvalidTreeLocation));
+                onOperationFinished(new Error(ErrorCode.ClientInvalidEntity));
                 return;
             }
             // If the source is not found among its parent's children, index 0 is used.
@@ -312,7 +312,7 @@ namespace SolneDor.IVS.Layers {
                     break;
                 }
             }
-            entMgrProxy.BeginSetTreeLocation(onAddEntityCompleted, TreeType.TaskTree, _entityID, entity.Parent.ID, pos);
+            entMgrProxy.BeginSetTreeLocation(onAddEntityCompleted, TreeType.User, _entityID, entity.Parent.ID, pos);
         }
 
         protected virtual void onAddEntityCompleted(Error result) {

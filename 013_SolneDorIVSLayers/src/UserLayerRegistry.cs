@@ -84,21 +84,21 @@ namespace SolneDor.IVS.Layers {
             if (type != null) {
                 // Dictionary.Add throws on a duplicate key, so Init must run only once per
                 // process.
-                _typeDictionary.Add(EntityType.GridEntity, type);
+                _typeDictionary.Add(EntityType.GridLayer, type);
             } else {
                 Trace.TraceError("Type SolneDor.IVS.GridLayers.GridLayer not found");
             }
 
             type = asm.GetType("SolneDor.IVS.GridLayers.GridLayer");
             if (type != null) {
-                _typeDictionary.Add(EntityType.VideowallGridEntity, type);
+                _typeDictionary.Add(EntityType.VideowallLayer, type);
             } else {
                 Trace.TraceError("Type SolneDor.IVS.GridLayers.VideowallGridLayer not found");
             }
 
             type = asm.GetType("SolneDor.IVS.GridLayers.VideowallScreenLayoutLayer");
             if (type != null) {
-                _typeDictionary.Add(EntityType.VideowallScreenLayout, type);
+                _typeDictionary.Add(EntityType.VideowallLayout, type);
             } else {
                 Trace.TraceError("Type SolneDor.IVS.GridLayers.VideowallScreenLayoutLayer not found");
             }

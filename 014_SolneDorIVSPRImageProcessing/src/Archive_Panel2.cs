@@ -18,7 +18,7 @@ namespace SolneDor.IVS.PRImageProcessing
 
             // Looks up the camera entity by installation and camera id; the proxy built from it
             // stays fixed even if SetCam later swaps the camera.
-            IEntity iEntity = CoreServiceHelper.GetIEntityMgrProxy(pac.InstallationID).GetLocalEntityCopy(TreeType.ArchiveCameras, pac.CameraID);
+            IEntity iEntity = CoreServiceHelper.GetIEntityMgrProxy(pac.InstallationID).GetLocalEntityCopy(TreeType.Admin, pac.CameraID);
 
             _mediaProxy = new MediaSourceProxy(iEntity);
             // Loads recorded ranges once at construction so the range getters have data.

@@ -130,7 +130,7 @@ namespace SolneDor.IVS.PRImageProcessing
             }
             catch (Exception e)
             {
-                log.Error("[ISearch.PrMatrixRGB]: " + new Error(ErrorCode.ERROR_VIDEO_SEE_SDK_SPECIAL_FEATURE_ERROR).ToString(), e);
+                log.Error("[ISearch.PrMatrixRGB]: " + new Error(ErrorCode.DSUnknownVideoError).ToString(), e);
             }
 
             return bmp;
@@ -146,7 +146,7 @@ namespace SolneDor.IVS.PRImageProcessing
             }
             catch (Exception e)
             {
-                log.Error("[ISearch.PrMatrixRGB]: " + new Error(ErrorCode.ERROR_VIDEO_SEE_SDK_SPECIAL_FEATURE_ERROR).ToString(), e);
+                log.Error("[ISearch.PrMatrixRGB]: " + new Error(ErrorCode.DSUnknownVideoError).ToString(), e);
             }
             return bmp;
         }
@@ -189,7 +189,7 @@ namespace SolneDor.IVS.PRImageProcessing
             }
             catch (Exception e)
             {
-                log.Error("[ISearch.PrMatrixRGB]: " + new Error(ErrorCode.ERROR_VIDEO_SEE_SDK_SPECIAL_FEATURE_ERROR).ToString(), e);
+                log.Error("[ISearch.PrMatrixRGB]: " + new Error(ErrorCode.DSUnknownVideoError).ToString(), e);
             }
             // UnlockBits also runs after a failed copy, because the catch only logs.
             b.UnlockBits(bdata);
@@ -228,7 +228,7 @@ namespace SolneDor.IVS.PRImageProcessing
             }
             catch (Exception e)
             {
-                log.Error("[ISearch.PrMatrixRGB]: " + new Error(ErrorCode.ERROR_VIDEO_SEE_SDK_SPECIAL_FEATURE_ERROR).ToString(), e);
+                log.Error("[ISearch.PrMatrixRGB]: " + new Error(ErrorCode.DSUnknownVideoError).ToString(), e);
             }
             result.UnlockBits(bdata);
             return result;
@@ -308,7 +308,7 @@ namespace SolneDor.IVS.PRImageProcessing
             }
             catch (Exception e)
             {
-                log.Error("[ISearch.PrMatrixRGB]: " + new Error(ErrorCode.ERROR_VIDEO_SEE_SDK_SPECIAL_FEATURE_ERROR).ToString(), e);
+                log.Error("[ISearch.PrMatrixRGB]: " + new Error(ErrorCode.DSUnknownVideoError).ToString(), e);
             }
             result.UnlockBits(bdata);
             return result;
@@ -567,7 +567,7 @@ namespace SolneDor.IVS.PRImageProcessing
                 }
                 catch (Exception e)
                 {
-                    log.Error("[ISearch.PrMatrixRGB]: " + new Error(ErrorCode.ERROR_VIDEO_SEE_SDK_SPECIAL_FEATURE_ERROR).ToString(), e);
+                    log.Error("[ISearch.PrMatrixRGB]: " + new Error(ErrorCode.DSUnknownVideoError).ToString(), e);
                 }
             }
             // Boxes that overlap or come within 5 pixels on both axes are merged repeatedly until
@@ -653,7 +653,7 @@ namespace SolneDor.IVS.PRImageProcessing
                 }
                 catch (Exception e)
                 {
-                    log.Error("[ISearch.PrMatrixRGB]: " + new Error(ErrorCode.ERROR_VIDEO_SEE_SDK_SPECIAL_FEATURE_ERROR).ToString(), e);
+                    log.Error("[ISearch.PrMatrixRGB]: " + new Error(ErrorCode.DSUnknownVideoError).ToString(), e);
                 }
             }
             if (myMOS.Count > 0)
@@ -2943,7 +2943,7 @@ namespace SolneDor.IVS.PRImageProcessing
             System.Drawing.Imaging.BitmapData bdata = b.LockBits(new System.Drawing.Rectangle(0, 0, b.Width, b.Height), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
             IntPtr scanP = bdata.Scan0;
             ErrorCode err = ApplyStaticMask(scanP, b.Width, b.Height, MyPrivacyMask);
-            if (err != ErrorCode.Success)
+            if (err != ErrorCode.OK)
             {
                 log.Error(err.ToString());
             }
@@ -2976,12 +2976,12 @@ namespace SolneDor.IVS.PRImageProcessing
                     pPixel = (byte*)pBuffer;
                     pPixel = pPixel + (((j + 1) * videoWidth) * 3);
                 }
-                return ErrorCode.Success;
+                return ErrorCode.OK;
             }
             else
             {
                 log.Error(" Privacy Mask Byte Array has wrong length. Expected: " + (videoWidth * videoHeight * 3) + " Actual length: " + MyPrivacyMask.StaticMaskByteArray.Length);
-                return ErrorCode.ERROR_VIDEO_PRIVACY_MASK_WRONG_BYTE_ARRAY_LENGTH;
+                return ErrorCode.DSPrivacyMaskNotAvailable;
             }
         }
         #endregion

@@ -189,7 +189,7 @@ namespace SolneDor.IVS.PTZ
 				panelPTZ.Enabled = true;
 				bool rigthsForPresetPositions =
 					vse.PresetPositionsEnabled
-					&& CoreServiceHelper.HasRight(vse, RightType.PERMISSION_SAVE_PTZ);
+					&& CoreServiceHelper.HasRight(vse, RightType.CameraPreset);
 				myPresetControl.Enabled = rigthsForPresetPositions;
 			}
 			else {
@@ -613,7 +613,7 @@ namespace SolneDor.IVS.PTZ
 				    _activeVsFeatures.CanContinuousZoom ||
 				    _activeVsFeatures.CanRelativeZoom)
 				{
-					if (_activeVideoSourceEntity.PTZMode == PTZModeType.absolute)
+					if (_activeVideoSourceEntity.PTZMode == PTZModeType.Absolute)
 					{
 						myRelativePTZControl.Visible = false;
 						myAbsolutePTZControl.Visible = true;
@@ -668,9 +668,9 @@ namespace SolneDor.IVS.PTZ
 							new AbsolutePTZControl.ZoomScrollEventHandler(myAbsolutePTZControl_ZoomScroll);
 						myAbsolutePTZControl.ZoomScroll += zoomScrollEventHandler;
 					}
-					else if (_activeVideoSourceEntity.PTZMode == PTZModeType.relative
+					else if (_activeVideoSourceEntity.PTZMode == PTZModeType.Relative
 					         || _activeVideoSourceEntity.PTZMode
-					         == PTZModeType.relativeAndAbsolute)
+					         == PTZModeType.RelativeAndAbsolute)
 					{
 						myAbsolutePTZControl.Visible = false;
 						myRelativePTZControl.Visible = true;
@@ -718,7 +718,7 @@ namespace SolneDor.IVS.PTZ
 				// both the PTZEnabled flag and the use-PTZ right are needed for the controls to
 				// stay usable.
 				bool rights = CoreServiceHelper.HasRight(_activeVideoSourceEntity,
-					RightType.PERMISSION_USE_PTZ);
+					RightType.CameraPTZ);
 				if (_activeVideoSourceEntity.PTZEnabled && rights)
 				{
 					this.panelPTZ.Enabled = true;
@@ -816,7 +816,7 @@ namespace SolneDor.IVS.PTZ
 				}
 
 				bool rights = CoreServiceHelper.HasRight(_activeVideoSourceEntity,
-					RightType.PERMISSION_USE_PTZ);
+					RightType.CameraPTZ);
 				if (_activeVideoSourceEntity.PTZEnabled && rights)
 				{
 					myFunctionButtonControl.Enabled = true;
@@ -846,7 +846,7 @@ namespace SolneDor.IVS.PTZ
 				setupPresets(_activeCamera.AllPresets);
 
 				bool rights = CoreServiceHelper.HasRight(_activeVideoSourceEntity,
-					RightType.PERMISSION_SAVE_PTZ);
+					RightType.CameraPreset);
 				if (_activeVideoSourceEntity.PresetPositionsEnabled && rights)
 					this.myPresetControl.Enabled = true;
 				else

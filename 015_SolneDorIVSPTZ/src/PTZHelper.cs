@@ -26,8 +26,8 @@ namespace SolneDor.IVS.PTZ
             {
                 // Both the Zoom and the PTZ right are required. Lacking either one makes the
                 // result false.
-                authorized = CoreServiceHelper.HasRight(entity, RightType.Zoom);
-                authorized &= CoreServiceHelper.HasRight(entity, RightType.PTZ);
+                authorized = CoreServiceHelper.HasRight(entity, RightType.CameraPTZ);
+                authorized &= CoreServiceHelper.HasRight(entity, RightType.CameraPTZ);
             }
 
             return authorized;
@@ -51,7 +51,7 @@ namespace SolneDor.IVS.PTZ
                 // the entity's own Features.
                 VIDEO_CAMERA_DEFINITION definition = DEFINITIONS.GetVideoCameraDefinition(videoSourceEntity.Type);
                 VsFeatures camFeatures = definition.Features;
-                if(videoSourceEntity.PTZMode == PTZModeType.PTZModeAbsolute)
+                if(videoSourceEntity.PTZMode == PTZModeType.Absolute)
                 {
                     // In absolute mode only the absolute flags are taken from the camera, and the
                     // continuous flags are forced to false. All limits are scaled down by 1000, so
@@ -76,7 +76,7 @@ namespace SolneDor.IVS.PTZ
                         camFeatures.MinZoom / 1000,
                         camFeatures.MaxZoom / 1000);
                 }
-                else if (videoSourceEntity.PTZMode == PTZModeType.PTZModeRelative || videoSourceEntity.PTZMode == PTZModeType.PTZModeAutomatic)
+                else if (videoSourceEntity.PTZMode == PTZModeType.Relative || videoSourceEntity.PTZMode == PTZModeType.Automatic)
                 {
                     // Relative and automatic modes expose only the continuous flags. The absolute
                     // flags are false, but the position ranges are still filled in.

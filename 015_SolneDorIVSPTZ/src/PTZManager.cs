@@ -107,14 +107,14 @@ namespace SolneDor.IVS.PTZ
         /// </summary>
         private void onJoystickButton(long id, JoystickButtonAction action)
         {
-            if (action.Type == JoystickButtonActionType.HomePosition)
+            if (action.Type == JoystickButtonActionType.PTZHome)
             {
                 if (action.ButtonDown)
                 {
                     _ptzCamera.MoveToHomePostion();
                 }
             }
-            else if (action.Type == JoystickButtonActionType.ZoomOut)
+            else if (action.Type == JoystickButtonActionType.PTZContinousZoomMinus)
             {
                 if (action.ButtonDown)
                 {
@@ -127,7 +127,7 @@ namespace SolneDor.IVS.PTZ
                     _ptzCamera.ContinuousZoom(0);
                 }
             }
-            else if (action.Type == JoystickButtonActionType.ZoomIn)
+            else if (action.Type == JoystickButtonActionType.PTZContinousZoomPlus)
             {
                 if (action.ButtonDown)
                 {
@@ -138,21 +138,21 @@ namespace SolneDor.IVS.PTZ
                     _ptzCamera.ContinuousZoom(0);
                 }
             } 
-            else if (action.Type == JoystickButtonActionType.NightModeOn)
+            else if (action.Type == JoystickButtonActionType.PTZ0LuxOn)
             {
                 if (action.ButtonDown)
                 {
                     _ptzCamera.SetZeroLux(true); 
                 }
             }
-            else if (action.Type == JoystickButtonActionType.NightModeOff)
+            else if (action.Type == JoystickButtonActionType.PTZ0LuxOff)
             {
                 if (action.ButtonDown)
                 {
                     _ptzCamera.SetZeroLux(false);
                 }
             }
-            else if (action.Type == JoystickButtonActionType.FocusPlus)
+            else if (action.Type == JoystickButtonActionType.PTZFocusPlus)
             {
                 if (action.ButtonDown)
                 {
@@ -163,7 +163,7 @@ namespace SolneDor.IVS.PTZ
                     _ptzCamera.ContinuousFocusStop();
                 }
             }
-            else if (action.Type == JoystickButtonActionType.FocusMinus)
+            else if (action.Type == JoystickButtonActionType.PTZFocusMinus)
             {
                 if (action.ButtonDown)
                 {
@@ -174,14 +174,14 @@ namespace SolneDor.IVS.PTZ
                     _ptzCamera.ContinuousFocusStop();
                 }
             }
-            else if (action.Type == JoystickButtonActionType.FocusAuto)
+            else if (action.Type == JoystickButtonActionType.PTZAutoFocusOn)
             {
                 if (action.ButtonDown)
                 {
                     _ptzCamera.SetAutoFocus(true);
                 }
             }
-            else if (action.Type == JoystickButtonActionType.IrisPlus)
+            else if (action.Type == JoystickButtonActionType.PTZIrisPlus)
             {
                 if (action.ButtonDown)
                 {
@@ -192,7 +192,7 @@ namespace SolneDor.IVS.PTZ
                     _ptzCamera.ContinuousIrisStop();
                 }
             }
-            else if (action.Type == JoystickButtonActionType.IrisMinus)
+            else if (action.Type == JoystickButtonActionType.PTZIrisMinus)
             {
                 if (action.ButtonDown)
                 {
@@ -203,7 +203,7 @@ namespace SolneDor.IVS.PTZ
                     _ptzCamera.ContinuousIrisStop();
                 }
             }
-            else if (action.Type == JoystickButtonActionType.IrisAuto)
+            else if (action.Type == JoystickButtonActionType.PTZAutoIrisOn)
             {
                 if (action.ButtonDown)
                 {
@@ -530,7 +530,7 @@ namespace SolneDor.IVS.PTZ
                 {
                     return false;
                 }
-                if (!CoreServiceHelper.HasRight(_ptzMgr.ActiveEntity, RightType.Zoom))
+                if (!CoreServiceHelper.HasRight(_ptzMgr.ActiveEntity, RightType.CameraPTZ))
                 {
                     return false;
                 }
@@ -547,7 +547,7 @@ namespace SolneDor.IVS.PTZ
                 {
                     return false;
                 }
-                if (!CoreServiceHelper.HasRight(_ptzMgr.ActiveEntity, RightType.EditPattern))
+                if (!CoreServiceHelper.HasRight(_ptzMgr.ActiveEntity, RightType.CameraPreset))
                 {
                     return false;
                 }
@@ -564,7 +564,7 @@ namespace SolneDor.IVS.PTZ
 
                 // Only relative mode passes. Automatic mode is refused here, although PTZHelper
                 // reports continuous capabilities for it.
-                if (_ptzMgr.ActiveEntity.PTZMode != PTZModeType.PTZModeRelative)
+                if (_ptzMgr.ActiveEntity.PTZMode != PTZModeType.Relative)
                 {
                     return false;
                 }
@@ -585,7 +585,7 @@ namespace SolneDor.IVS.PTZ
                     return false;
                 }
 
-                if (_ptzMgr.ActiveEntity.PTZMode != PTZModeType.PTZModeRelative)
+                if (_ptzMgr.ActiveEntity.PTZMode != PTZModeType.Relative)
                 {
                     return false;
                 }
@@ -606,7 +606,7 @@ namespace SolneDor.IVS.PTZ
                 }
 
                 // Only absolute mode passes.
-                if (_ptzMgr.ActiveEntity.PTZMode != PTZModeType.PTZModeAbsolute)
+                if (_ptzMgr.ActiveEntity.PTZMode != PTZModeType.Absolute)
                 {
                     return false;
                 }
@@ -626,7 +626,7 @@ namespace SolneDor.IVS.PTZ
                     return false;
                 }
 
-                if (_ptzMgr.ActiveEntity.PTZMode != PTZModeType.PTZModeAbsolute)
+                if (_ptzMgr.ActiveEntity.PTZMode != PTZModeType.Absolute)
                 {
                     return false;
                 }
@@ -1032,7 +1032,7 @@ namespace SolneDor.IVS.PTZ
                 }
                 if (!state.Authorized)
                 {
-                    return new Error(ErrorCode.UserNameAndPasswordDoNotMatch);
+                    return new Error(ErrorCode.AutWrongPassword);
                 }
                 if (_ptzMgr == null)
                 {
@@ -1077,7 +1077,7 @@ namespace SolneDor.IVS.PTZ
                 }
                 if (!state.Authorized)
                 {
-                    return new Error(ErrorCode.UserNameAndPasswordDoNotMatch);
+                    return new Error(ErrorCode.AutWrongPassword);
                 }
                 if (_ptzMgr == null)
                 {
@@ -1119,7 +1119,7 @@ namespace SolneDor.IVS.PTZ
                 }
                 if (!state.Authorized)
                 {
-                    return new Error(ErrorCode.UserNameAndPasswordDoNotMatch);
+                    return new Error(ErrorCode.AutWrongPassword);
                 }
                 if (_ptzMgr == null)
                 {
@@ -1167,7 +1167,7 @@ namespace SolneDor.IVS.PTZ
                 }
                 if (!state.Authorized)
                 {
-                    return new Error(ErrorCode.UserNameAndPasswordDoNotMatch);
+                    return new Error(ErrorCode.AutWrongPassword);
                 }
                 if (_ptzMgr == null)
                 {

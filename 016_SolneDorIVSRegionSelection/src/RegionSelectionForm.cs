@@ -567,7 +567,7 @@ namespace SolneDor.IVS.RegionSelection
 									gr2.FillPolygon(sb, ut.mypoints);
 								}
 								break;
-							case UniversalRegionType.RegionType.Free:
+							case UniversalRegionType.RegionType.Magic:
 								gr2.DrawPolygon(new Pen(Color.White), ut.mypoints);
 								if (fill==true)
 								{
@@ -665,7 +665,7 @@ namespace SolneDor.IVS.RegionSelection
 									gr.DrawPolygon(new Pen(Color.Lime), ut.mypoints);
 									gr.FillPolygon(sb, ut.mypoints);
 									break;
-								case UniversalRegionType.RegionType.Free:
+								case UniversalRegionType.RegionType.Magic:
 									gr.DrawPolygon(new Pen(Color.Lime), ut.mypoints);
 									gr.FillPolygon(sb, ut.mypoints);
 									break;
@@ -763,7 +763,7 @@ namespace SolneDor.IVS.RegionSelection
 							gr.DrawPolygon(new Pen(Color.Red), ut.mypoints);
 							gr.FillPolygon(sb, ut.mypoints);
 							break;
-						case UniversalRegionType.RegionType.Free:
+						case UniversalRegionType.RegionType.Magic:
 							gr.DrawPolygon(new Pen(Color.Red), ut.mypoints);
 							gr.FillPolygon(sb, ut.mypoints);
 							break;
@@ -847,7 +847,7 @@ namespace SolneDor.IVS.RegionSelection
 								gr2.DrawPolygon(new Pen(Color.White), ut.mypoints);
 								gr2.FillPolygon(sb, ut.mypoints);
 								break;
-							case UniversalRegionType.RegionType.Free:
+							case UniversalRegionType.RegionType.Magic:
 								gr2.DrawPolygon(new Pen(Color.White), ut.mypoints);
 								gr2.FillPolygon(sb, ut.mypoints);
 								break;

@@ -387,7 +387,7 @@ namespace SolneDor.IVS.Renderer
                 if (!AviExport && this.mySyncdAudioBuffer.Count >= this.MaximumSamplesInBuffer )
                 {
                     log.Debug("[Renderer.AudioHandler]Discarding AudioFrame because of full buffer");
-                    return ErrorCode.None; //discard data if buffer is full/queue is full
+                    return ErrorCode.OK; //discard data if buffer is full/queue is full
                 }
                 else
                 {
@@ -406,7 +406,7 @@ namespace SolneDor.IVS.Renderer
                 }
 
                 if (Stop == true)
-                    return ErrorCode.None;
+                    return ErrorCode.OK;
 
                 lock (mySyncdAudioBuffer.SyncRoot)
                 {
@@ -419,7 +419,7 @@ namespace SolneDor.IVS.Renderer
                 this.NewFrame = true;
             }
             
-            return ErrorCode.None;
+            return ErrorCode.OK;
         }
 
         /// <summary>

@@ -227,7 +227,7 @@ namespace SolneDor.IVS.Renderer
             log.Info("ExportGraphEx: InitExportGraphControl called" + CamNameString);
             try
             {
-                ErrorCode innHR = ErrorCode.SUCCESS;
+                ErrorCode innHR = ErrorCode.OK;
                 //Wenn es ein Encoder ist oder ein JPEG Sequenz Export, dann Sample braucht man immer auf jeden Fall
                 if ((myGraphSetupData.Encoder != null && myGraphSetupData.Encoder.Length > 0)
                     || myGraphSetupData.ContainerFormat.ToLower().Contains("jpeg") || myGraphSetupData.ContainerFormat.ToLower().Contains("jpg"))
@@ -241,7 +241,7 @@ namespace SolneDor.IVS.Renderer
                 ExportVideoSetupData = myGraphSetupData;
                 //call INit from baseclass
                 innHR = InitVideoGraphInternal(myGraphSetupData.VideoGraphSetupData);
-                if (innHR < ErrorCode.SUCCESS) //check for any errors reported
+                if (innHR < ErrorCode.OK) //check for any errors reported
                 {
                     MyErrorCode = innHR;
                     return innHR;
@@ -255,13 +255,13 @@ namespace SolneDor.IVS.Renderer
                 // and the audio, because both of those connect to MyMultiplexer or to the combine
                 // filter.
                 innHR = InitEncoder(myGraphSetupData);
-                if (innHR < ErrorCode.SUCCESS) //check for any errors reported
+                if (innHR < ErrorCode.OK) //check for any errors reported
                 {
                     MyErrorCode = innHR;
                     return innHR;
                 }
                 innHR = InitAdditionalVideoGraphImagehandlers(); //Additional Physical Videostreams
-                if (innHR < ErrorCode.SUCCESS) //check for any errors reported
+                if (innHR < ErrorCode.OK) //check for any errors reported
                 {
                     MyErrorCode = innHR;
                     return innHR;
@@ -292,7 +292,7 @@ namespace SolneDor.IVS.Renderer
                 }
 
                 innHR = RenderVideoGraph(IntPtr.Zero);
-                if (innHR != ErrorCode.SUCCESS) //check for any errors reported
+                if (innHR != ErrorCode.OK) //check for any errors reported
                 {
                     MyErrorCode = innHR;
                     return innHR;
@@ -465,7 +465,7 @@ namespace SolneDor.IVS.Renderer
         private ErrorCode InitEncoder(ExportVideoSetupData myGraphSetupData)
         {
             //init the video encoder, connect all filters
-            ErrorCode innHR = ErrorCode.SUCCESS;
+            ErrorCode innHR = ErrorCode.OK;
             // A JPEG sequence is written by this class's sample grabber callback, not by a
             // multiplexer. The grabber must deliver RGB24 at the final size, because no conversion
             // happens after it.
@@ -479,13 +479,13 @@ namespace SolneDor.IVS.Renderer
                     // The grabber is added only if the base graph did not already create one, so
                     // the stream is never grabbed twice.
                     innHR = AddSampleGrabberToGraph(MediaSubType.RGB24, (ISampleGrabberCB)this, false);
-                    if (innHR != ErrorCode.SUCCESS) //check for any errors reported
+                    if (innHR != ErrorCode.OK) //check for any errors reported
                     {
                         return innHR;
                     }
                     innHR = ConnectFilters(VideoOutputPinToBeRendered, (IBaseFilter)MySampleGrabber,
                          ref VideoOutputPinToBeRendered, "Samplegrabber JPEG Stream");
-                    if (innHR != ErrorCode.SUCCESS) //check for any errors reported
+                    if (innHR != ErrorCode.OK) //check for any errors reported
                     {
                         return innHR;
                     }
@@ -511,13 +511,13 @@ namespace SolneDor.IVS.Renderer
             else
             {
                 innHR = AddVideoEncoder(myGraphSetupData.Encoder);
-                if (innHR != ErrorCode.SUCCESS) //check for any errors reported
+                if (innHR != ErrorCode.OK) //check for any errors reported
                 {
                     MyErrorCode = innHR;
                     return innHR;
                 }
                 innHR = AddFileWriterAndMultiplexer();
-                if (innHR != ErrorCode.SUCCESS) //check for any errors reported
+                if (innHR != ErrorCode.OK) //check for any errors reported
                 {
                     MyErrorCode = innHR;
                     return innHR;
@@ -558,13 +558,13 @@ namespace SolneDor.IVS.Renderer
                         ErrorCode hr = AddGenericImageSourceFilterToGraph(ref MyAdditionalGenericImageSourceFilters[i], ref MyAdditionalVideoOutputPins[i], ref MyAdditionalImageHandlers[i],
                             this.ExportVideoSetupData.VideoGraphSetupData.AdditionalVideoGraphSetupData[i].samplewidth,
                             this.ExportVideoSetupData.VideoGraphSetupData.AdditionalVideoGraphSetupData[i].sampleheight);
-                        if (hr != ErrorCode.SUCCESS)
+                        if (hr != ErrorCode.OK)
                             return hr;
                         hr = AddVideoDecoder(this.ExportVideoSetupData.VideoGraphSetupData.AdditionalVideoGraphSetupData[i].myVideoSource, ref MyAdditionalDecoders[i], ref MyAdditionalGenericImageSourceFilters[i], ref MyAdditionalVideoOutputPins[i]);
-                        if (hr != ErrorCode.SUCCESS)
+                        if (hr != ErrorCode.OK)
                             return hr;
                         hr = AddScaler(MyAdditionalDecoders[i], ref MyAdditionalVideoScalers[i], ref MyAdditionalVideoOutputPins[i]);
-                        if (hr != ErrorCode.SUCCESS)
+                        if (hr != ErrorCode.OK)
                             return hr;
                         // Additional stream i goes to combine filter input i + 1. Input 0 is taken
                         // by the main stream in AddStreamCombineFilter.
@@ -599,7 +599,7 @@ namespace SolneDor.IVS.Renderer
                 VideoSource vs = VideoSource;
                 switch (vs)
                 {
-                    case SolneDor.IVS.Globals.VideoSource.H264:
+                    case SolneDor.IVS.Globals.VideoSource.DefaultH264:
                         MyImageHandler = new ImageExportHandlerDefaultH264Image(MyVideoNumber, CamNameString);
                         break;
                     case VideoSource.MJPEG:
@@ -657,7 +657,7 @@ namespace SolneDor.IVS.Renderer
                 {
                     if (!ExportVideoSetupData.ContainerFormat.ToLower().Contains("jpeg") && !ExportVideoSetupData.ContainerFormat.ToLower().Contains("jpg"))
                     {
-                        return ErrorCode.SUCCESS;
+                        return ErrorCode.OK;
                     }
                 }
             }
@@ -675,7 +675,7 @@ namespace SolneDor.IVS.Renderer
             if (ExportVideoSetupData.ExportAviFile && ExportVideoSetupData.NewWidth != 0)
             {
                 ErrorCode innHR = AddScaler(ref ScalerFilter, ExportVideoSetupData.NewWidth, ExportVideoSetupData.NewHeight);
-                if (innHR < ErrorCode.SUCCESS) //check for any errors reported
+                if (innHR < ErrorCode.OK) //check for any errors reported
                 {
                     MyErrorCode = innHR;
                     return innHR;
@@ -683,7 +683,7 @@ namespace SolneDor.IVS.Renderer
                 innHR = ConnectFilters(VideoOutputPin, (IBaseFilter)ScalerFilter, ref VideoOutputPin, "ScaleFilter");
                 return innHR;
             }
-            return ErrorCode.SUCCESS;
+            return ErrorCode.OK;
         }
 
         /// <summary>
@@ -699,7 +699,7 @@ namespace SolneDor.IVS.Renderer
                 ErrorCode innHR = ConnectFilters(VideoOutputPinToBeRendered, StreamCombineFilter, ref VideoOutputPinToBeRendered, "StreamCombineFilter");
                 return innHR;
             }
-            return ErrorCode.SUCCESS;
+            return ErrorCode.OK;
         }
 
         #endregion
@@ -981,12 +981,12 @@ namespace SolneDor.IVS.Renderer
                if (this.ExportVideoSetupData.ExportFilename.EndsWith("webm",true, null))
                 {
                     MyErrorCode = AddVP8MultiplexerToGraph();
-                    if (MyErrorCode != ErrorCode.SUCCESS)
+                    if (MyErrorCode != ErrorCode.OK)
                     {
                         return MyErrorCode;
                     }
                     MyErrorCode = AddFileWriterToGraph(ExportVideoSetupData.ExportFilename);
-                    if (MyErrorCode != ErrorCode.SUCCESS)
+                    if (MyErrorCode != ErrorCode.OK)
                     {
                         return MyErrorCode;
                     }
@@ -995,12 +995,12 @@ namespace SolneDor.IVS.Renderer
                 else
                 {
                     MyErrorCode = AddAviMultiplexerToGraph();
-                    if (MyErrorCode != ErrorCode.SUCCESS)
+                    if (MyErrorCode != ErrorCode.OK)
                     {
                         return MyErrorCode;
                     }
                     MyErrorCode = AddFileWriterToGraph(ExportVideoSetupData.ExportFilename);
-                    if (MyErrorCode != ErrorCode.SUCCESS)
+                    if (MyErrorCode != ErrorCode.OK)
                     {
                         return MyErrorCode;
                     }
@@ -1011,7 +1011,7 @@ namespace SolneDor.IVS.Renderer
                 if (ExportVideoSetupData.Soundtrack!= null)
                 {
                     MyErrorCode = AddExternalSoundToGraph(ExportVideoSetupData.Soundtrack);
-                    if (MyErrorCode != ErrorCode.SUCCESS)
+                    if (MyErrorCode != ErrorCode.OK)
                     {
                         return MyErrorCode;
                     }
@@ -1033,7 +1033,7 @@ namespace SolneDor.IVS.Renderer
             catch (Exception ex)
             {
                 log.Error("Error while adding File Writer and Multiplexer for AVI Export:" + ex.Message + ex.StackTrace);
-                return ErrorCode.ERROR_X201_Export_no_FileWriter_found;
+                return ErrorCode.ClientAviExportFileAccess;
             }
             return MyErrorCode;
         }
@@ -1058,7 +1058,7 @@ namespace SolneDor.IVS.Renderer
 
                 if (innHR < 0)//check if there was no error
                 {
-                    MyErrorCode = ErrorCode.ERROR_X207_Export_no_FileWriter;
+                    MyErrorCode = ErrorCode.ClientAviExportFileAccess;
                     return MyErrorCode;
                 }
                 // Master stream and interleaving are set for AVI only. The VP8 multiplexer keeps
@@ -1067,7 +1067,7 @@ namespace SolneDor.IVS.Renderer
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.ERROR_X200_Export_no_MP4_Multiplexer_found;
+                MyErrorCode = ErrorCode.DSAddingFilterError;
 
                 GraphControl.log.Error("[Renderer.VideoGraphControl]Error Adding MP4 Multiplexer,make sure it is installed on your system", ex);
             }
@@ -1089,13 +1089,13 @@ namespace SolneDor.IVS.Renderer
 
                 if (innHR < 0)//check if there was no error
                 {
-                    MyErrorCode = ErrorCode.ERROR_X207_Export_no_FileWriter;
+                    MyErrorCode = ErrorCode.ClientAviExportFileAccess;
                     return MyErrorCode;
                 }
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.ERROR_X200_Export_no_MP4_Multiplexer_found;
+                MyErrorCode = ErrorCode.DSAddingFilterError;
 
                 GraphControl.log.Error("[Renderer.VideoGraphControl]Error Adding VP8 Multiplexer,make sure it is installed on your system", ex);
             }
@@ -1122,7 +1122,7 @@ namespace SolneDor.IVS.Renderer
 
                 if (innHR < 0)//check if there was no error
                 {
-                    MyErrorCode = ErrorCode.ERROR_X207_Export_no_FileWriter;
+                    MyErrorCode = ErrorCode.ClientAviExportFileAccess;
                     return MyErrorCode;
                 }
 
@@ -1140,7 +1140,7 @@ namespace SolneDor.IVS.Renderer
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.ERROR_X200_Export_no_MP4_Multiplexer_found;
+                MyErrorCode = ErrorCode.DSAddingFilterError;
 
                 GraphControl.log.Error("[Renderer.ExportGraphControl]Error Filewriter,make sure it is installed on your system", ex);
             }
@@ -1163,7 +1163,7 @@ namespace SolneDor.IVS.Renderer
         {
             string encoderDev;
             Guid Compression = EncoderFormat.MPEG4_XVID;
-            ErrorCode innHR = ErrorCode.SUCCESS;
+            ErrorCode innHR = ErrorCode.OK;
           
 
             // The subtype chosen here is what the sample grabber requests from the encoder's
@@ -1274,7 +1274,7 @@ namespace SolneDor.IVS.Renderer
             }
 
             innHR = AddSampleGrabberToGraph(Compression, (ISampleGrabberCB)this, true, "TimeStamp Handler", false);
-            if (innHR != ErrorCode.SUCCESS) //check for any errors reported
+            if (innHR != ErrorCode.OK) //check for any errors reported
             {
                 return innHR;
             }
@@ -1288,7 +1288,7 @@ namespace SolneDor.IVS.Renderer
             }
             else
             {
-                return ErrorCode.SUCCESS;
+                return ErrorCode.OK;
             }
         }
 
@@ -1309,7 +1309,7 @@ namespace SolneDor.IVS.Renderer
 
                 if (innHR < 0)//if there certain problem adding this filter
                 {
-                    MyErrorCode = ErrorCode.ERROR_X207_Export_no_FileWriter;
+                    MyErrorCode = ErrorCode.ClientAviExportFileAccess;
                     return MyErrorCode;
                 }
 
@@ -1328,7 +1328,7 @@ namespace SolneDor.IVS.Renderer
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.ERROR_X209_Export_no_Filter_Device_Found;
+                MyErrorCode = ErrorCode.DSAddingFilterError;
                 GraphControl.log.Error("[Renderer.VideoGraphControl]Error Adding Filter to Pipeline, make sure it is installed on your system", ex);
             }
             return MyErrorCode;
@@ -1405,7 +1405,7 @@ namespace SolneDor.IVS.Renderer
             }
             if (dev == null)
             {
-                MyErrorCode = ErrorCode.ERROR_X207_Export_no_FileWriter;
+                MyErrorCode = ErrorCode.ClientAviExportFileAccess;
                 return MyErrorCode;
             }
             try
@@ -1434,7 +1434,7 @@ namespace SolneDor.IVS.Renderer
 
                 if (innHR < 0)//if there certain problem adding this filter
                 {
-                    MyErrorCode = ErrorCode.ERROR_X207_Export_no_FileWriter;
+                    MyErrorCode = ErrorCode.ClientAviExportFileAccess;
                     return MyErrorCode;
                 }
 
@@ -1449,7 +1449,7 @@ namespace SolneDor.IVS.Renderer
                  innHR = MyFilterGraph.Connect(VideoOutputPinToBeRendered, destinationPin);
                  if (innHR < 0)//if there certain problem adding this filter
                  {
-                     MyErrorCode = ErrorCode.ERROR_X207_Export_no_FileWriter;
+                     MyErrorCode = ErrorCode.ClientAviExportFileAccess;
                      return MyErrorCode;
                  }
                  if (innHR == 0)
@@ -1472,7 +1472,7 @@ namespace SolneDor.IVS.Renderer
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.ERROR_X209_Export_no_Filter_Device_Found;
+                MyErrorCode = ErrorCode.DSAddingFilterError;
                 GraphControl.log.Error("[Renderer.VideoGraphControl]Error Adding Filter to Pipeline, make sure it is installed on your system", ex);
             }
             return MyErrorCode;
@@ -1491,7 +1491,7 @@ namespace SolneDor.IVS.Renderer
               int  innHR =  MyFilterGraph.AddSourceFilter(filename,"Sample-Sound "+filename,out soundFilter);
                     if (innHR < 0)//if there certain problem adding this filter
                     {
-                        MyErrorCode = ErrorCode.ERROR_X207_Export_no_FileWriter;
+                        MyErrorCode = ErrorCode.ClientAviExportFileAccess;
                         return MyErrorCode;
                     }
                 IPin SrcPin = DsFindPin.ByDirection(soundFilter, PinDirection.Output, 0);
@@ -1502,7 +1502,7 @@ namespace SolneDor.IVS.Renderer
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.ERROR_X200_Export_no_MP4_Multiplexer_found;
+                MyErrorCode = ErrorCode.DSAddingFilterError;
 
                 GraphControl.log.Error("[Renderer.VideoGraphControl]Error Adding MP4 Multiplexer,make sure it is installed on your system", ex);
             }
@@ -1511,11 +1511,11 @@ namespace SolneDor.IVS.Renderer
 
         public ErrorCode AddScaler(ref FilterImport.CSIR_RTVC_ScaleFilter scaler, int TargetWidth, int TargetHeight)
         {
-            ErrorCode innHR = ErrorCode.SUCCESS;
+            ErrorCode innHR = ErrorCode.OK;
             // A scaler is skipped only when both sizes are 0. A single zero is passed on to the
             // filter as it is.
             if (TargetWidth == 0 && TargetHeight == 0)
-                return ErrorCode.SUCCESS;
+                return ErrorCode.OK;
 
             targetWidth = TargetWidth;
             targetHeight = TargetHeight;
@@ -1558,7 +1558,7 @@ namespace SolneDor.IVS.Renderer
 
                 catch (Exception ex)
                 {
-                    MyErrorCode = ErrorCode.ERROR_X209_Export_no_Filter_Device_Found;
+                    MyErrorCode = ErrorCode.DSAddingFilterError;
                     GraphControl.log.Error("[Renderer.VideoGraphControl]Error Adding Filter to Pipeline, make sure it is installed on your system", ex);
                 }
 
@@ -1568,7 +1568,7 @@ namespace SolneDor.IVS.Renderer
         //Adds the Streamcombinefilter to the graph
         public ErrorCode AddStreamCombineFilterEx()
         {
-            ErrorCode innHR = ErrorCode.SUCCESS;
+            ErrorCode innHR = ErrorCode.OK;
             try
             {
                 StreamCombineFilter = (IBaseFilter)Activator.CreateInstance(typeof(FilterImport.SolneDorStreamCombineFilter));
@@ -1583,7 +1583,7 @@ namespace SolneDor.IVS.Renderer
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.ERROR_X209_Export_no_Filter_Device_Found;
+                MyErrorCode = ErrorCode.DSAddingFilterError;
                 GraphControl.log.Error("[Renderer.VideoGraphControl]Error Adding Stream Combine Filter to Graph, make sure it is installed on your system", ex);
             }
             return innHR;
@@ -1603,7 +1603,7 @@ namespace SolneDor.IVS.Renderer
                 innHR = GraphControl.CheckForError(innHR, "RenderGraph,Setting Master Stream");
                 if (innHR < 0) //if there a problem setting the master concept
                 {
-                    MyErrorCode = ErrorCode.ERROR_X207_Export_no_FileWriter;
+                    MyErrorCode = ErrorCode.ClientAviExportFileAccess;
                 }
                 //Option 2: Old style compatibility mode. The multiplexer does not rewrite
                 //the entire index, producing a malformed output file that can be 
@@ -1621,7 +1621,7 @@ namespace SolneDor.IVS.Renderer
                 innHR = GraphControl.CheckForError(innHR, "RenderGraph,Setting Stream Interleaving");
                 if (innHR < 0) //if there a problem setting the master concept
                 {
-                    MyErrorCode = ErrorCode.ERROR_X207_Export_no_FileWriter;
+                    MyErrorCode = ErrorCode.ClientAviExportFileAccess;
                 }
             }
         }

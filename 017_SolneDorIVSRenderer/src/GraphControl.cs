@@ -413,8 +413,8 @@ namespace SolneDor.IVS.Renderer
                 // comparisons, so the result is the same as with "||".
                 if (myGraphSetupData.samplewidth <= 0 | myGraphSetupData.sampleheight <= 0) //no videodata available
                 {
-                    log.Error("[Renderer.VideoGraphControl]" + ErrorCode.VSD_EC_NO_VIDEODATA_AVAILABLE.ToString() + "Invalid Resolution for GraphInit " + myGraphSetupData.samplewidth.ToString() + "," + myGraphSetupData.sampleheight.ToString() + CamNameString);
-                    return ErrorCode.VSD_EC_NO_VIDEODATA_AVAILABLE;
+                    log.Error("[Renderer.VideoGraphControl]" + ErrorCode.DSInvalidResolution.ToString() + "Invalid Resolution for GraphInit " + myGraphSetupData.samplewidth.ToString() + "," + myGraphSetupData.sampleheight.ToString() + CamNameString);
+                    return ErrorCode.DSInvalidResolution;
                 }
                 ecOverallReturn = 0;
                 VideoGraphSetupData = myGraphSetupData;
@@ -445,7 +445,7 @@ namespace SolneDor.IVS.Renderer
                         VideoGraphSetupData.hWin = IntPtr.Zero;
                     }
                 }
-                if (myGraphSetupData.myVideoSource != VideoSource.VS_NONE)
+                if (myGraphSetupData.myVideoSource != VideoSource.None)
                 {
                     ecOverallReturn = SetupVideoGraph();
                     if (ecOverallReturn < 0)
@@ -456,8 +456,8 @@ namespace SolneDor.IVS.Renderer
                 }
                 else
                 {
-                    log.Error("[Renderer.VideoGraphControl]" + ErrorCode.VSD_EC_INVALID_VIDEO_SOURCE.ToString() + CamNameString);
-                    return ErrorCode.VSD_EC_INVALID_VIDEO_SOURCE;
+                    log.Error("[Renderer.VideoGraphControl]" + ErrorCode.DSNoVideoSourceTypeSelected.ToString() + CamNameString);
+                    return ErrorCode.DSNoVideoSourceTypeSelected;
                 }
 
                 // The image handler must exist before the source filter is added, because
@@ -687,10 +687,10 @@ namespace SolneDor.IVS.Renderer
         /// </summary>
         protected virtual ErrorCode AddVideoDecoder(VideoSource myVideoSource, ref IBaseFilter MyVideoDecoder, ref IBaseFilter SourceFilter, ref IPin VideoOutputPin)
         {
-            ErrorCode ecOverallReturn = ErrorCode.VSD_EC_NONE;
+            ErrorCode ecOverallReturn = ErrorCode.OK;
             switch (myVideoSource)
             {
-                case VideoSource.VS_H264_IMAGE:
+                case VideoSource.DefaultH264:
                     {
                         ecOverallReturn = AddMainConceptH264DecoderToGraph(ref MyVideoDecoder);
                         if (ecOverallReturn == 0)
@@ -699,7 +699,7 @@ namespace SolneDor.IVS.Renderer
                         }
                         break;
                     }
-                case VideoSource.VS_MPEG2:
+                case VideoSource.MPEG2:
                     {
                         ecOverallReturn = AddffdshowDecoderToGraph(ref MyVideoDecoder);
                         if (ecOverallReturn == 0)
@@ -708,7 +708,7 @@ namespace SolneDor.IVS.Renderer
                         }
                         break;
                     }
-                case VideoSource.VS_MPEG4_IMAGE:
+                case VideoSource.DefaultMPEG4:
                     {
                         ecOverallReturn = AddMainConceptMPEG4DecoderToGraph(ref MyVideoDecoder);
                         if (ecOverallReturn == 0)
@@ -717,7 +717,7 @@ namespace SolneDor.IVS.Renderer
                         }
                         break;
                     }
-                case VideoSource.VS_AVI_BOSCH_H263_PLUS:
+                case VideoSource.BoschH263:
                     {
                         ecOverallReturn = AddMainConceptMPEG4DecoderToGraph(ref MyVideoDecoder);
                         if (ecOverallReturn == 0)
@@ -740,7 +740,7 @@ namespace SolneDor.IVS.Renderer
                         
                         break;
                     }
-                case VideoSource.VS_DIVX:
+                case VideoSource.DIVX:
                     {
                         ecOverallReturn = AddMainConceptMPEG4DecoderToGraph(ref MyVideoDecoder);
                         if (ecOverallReturn == 0)
@@ -757,14 +757,14 @@ namespace SolneDor.IVS.Renderer
         /// </summary>
         protected virtual ErrorCode AddScaler(IBaseFilter MyVideoDecoder, ref CSIR_RTVC_ScaleFilter ScalerFilter, ref IPin VideoOutputPin)
         {
-            return ErrorCode.VSD_EC_NONE;
+            return ErrorCode.OK;
         }
         /// <summary>
         /// Hook for subclasses; the base graph adds no combining filter.
         /// </summary>
         protected virtual ErrorCode AddStreamCombineFilter()
         {
-            return ErrorCode.VSD_EC_NONE;
+            return ErrorCode.OK;
         }
         /// <summary>
         /// Creates the filter graph manager. It returns MyErrorCode, so a value left over from an
@@ -780,7 +780,7 @@ namespace SolneDor.IVS.Renderer
             catch (Exception ex)
             {
                 log.Error("[Renderer.VideoGraphControl]Error in SetupGraph" + CamNameString, ex);
-                MyErrorCode = ErrorCode.VSD_EC_FILTERGRAPH_NOT_CREATED;
+                MyErrorCode = ErrorCode.DSSetupGraphError;
             }
             return MyErrorCode;
         }
@@ -792,7 +792,7 @@ namespace SolneDor.IVS.Renderer
         protected ErrorCode RenderVideoGraph(IntPtr hWin)
         {
             int hr;
-            ErrorCode ec = ErrorCode.VSD_EC_NONE;
+            ErrorCode ec = ErrorCode.OK;
             try
             {
                 log.Info("GraphControl: RenderVideoGraph called" + CamNameString);
@@ -817,14 +817,14 @@ namespace SolneDor.IVS.Renderer
                     }
                     if (hr < 0)
                     {
-                        MyErrorCode = ErrorCode.VSD_EC_RENDER;
+                        MyErrorCode = ErrorCode.DSGeneralRenderGraphError;
                         return MyErrorCode;
                     }
                     if (VideoGraphSetupData.myVideoDestination == VideoDestination.Screen) //VideoWindow only Exist if you render to Screen
                     {
                         MyVideoWindow = MyFilterGraph as IVideoWindow;
                         ec = ConfigureVideoWindow(hWin);
-                        if (ec != ErrorCode.VSD_EC_NONE)
+                        if (ec != ErrorCode.OK)
                         {
                             return ec;
                         }
@@ -835,7 +835,7 @@ namespace SolneDor.IVS.Renderer
                         hr = CheckForError(hr, "RenderGraph,Getting VideoSize");
                         if (hr < 0)
                         {
-                            MyErrorCode = ErrorCode.VSD_EC_VIDEO_SIZE;
+                            MyErrorCode = ErrorCode.DSGetVideoSizeError;
                             return MyErrorCode;
                         }
                         if (videoWidth != VideoGraphSetupData.samplewidth || videoHeight != VideoGraphSetupData.sampleheight)
@@ -873,7 +873,7 @@ namespace SolneDor.IVS.Renderer
                 catch (Exception ex)
                 {
                     log.Error("[Renderer.VideoGraphControl]RenderGraph,Error while trying to render Video" + CamNameString, ex);
-                    MyErrorCode = ErrorCode.VSD_EC_RENDER;
+                    MyErrorCode = ErrorCode.DSGeneralRenderGraphError;
                 }
                 finally
                 {
@@ -898,7 +898,7 @@ namespace SolneDor.IVS.Renderer
             {
                 log.Error("[Renderer.VideoGraphControl]RenderGraph,Error while adding or configuring GenericSampleSourceFilter:" + CamNameString, ex);
 
-                MyErrorCode = ErrorCode.VSD_EC_GENERIC_SOURCEFILTER_NOT_SET;
+                MyErrorCode = ErrorCode.DSConfigureGenericSourceFilterError;
                 return MyErrorCode;
             }
             return MyErrorCode;
@@ -932,7 +932,7 @@ namespace SolneDor.IVS.Renderer
         }
         protected ErrorCode InitAudioGraphInternal(AudioGraphSetupData myAudioGraphSetupData)
         {
-            ErrorCode ecOverallReturn = ErrorCode.VSD_EC_NONE;
+            ErrorCode ecOverallReturn = ErrorCode.OK;
             AudioGraphSetupData = myAudioGraphSetupData;
             // AudioSource.None is refused before any graph is touched.
             if (AudioGraphSetupData.myAudioSource != AudioSource.None) //normal graph setup
@@ -946,8 +946,8 @@ namespace SolneDor.IVS.Renderer
             }
             else
             {
-                log.Error("[Renderer.AudioGraphControl]" + ErrorCode.VSD_EC_INVALID_AUDIO_SOURCE.ToString() + CamNameString);
-                return ErrorCode.VSD_EC_INVALID_AUDIO_SOURCE;
+                log.Error("[Renderer.AudioGraphControl]" + ErrorCode.DSNoAudioSourceTypeSelected.ToString() + CamNameString);
+                return ErrorCode.DSNoAudioSourceTypeSelected;
             }
             // The handler must exist before AddGenericAudioSourceFilterToGraph, which passes it to
             // the source filter as media type and callback.
@@ -1049,7 +1049,7 @@ namespace SolneDor.IVS.Renderer
             {
                 // Reads VideoGraphSetupData whenever a graph exists. An audio-only graph reached
                 // this point with a null VideoGraphSetupData would throw here.
-                if ((MyFilterGraph != null) && (VideoGraphSetupData.myVideoSource != VideoSource.VS_NONE)) //already a video graph only add audio stuff
+                if ((MyFilterGraph != null) && (VideoGraphSetupData.myVideoSource != VideoSource.None)) //already a video graph only add audio stuff
                 {
                     AudioOnlyGraph = false;
                 }
@@ -1061,7 +1061,7 @@ namespace SolneDor.IVS.Renderer
             catch (Exception ex)
             {
                 log.Error("[Renderer.AudioGraphControl]Error in SetupGraph" + CamNameString, ex);
-                MyErrorCode = ErrorCode.VSD_EC_FILTERGRAPH_NOT_CREATED;
+                MyErrorCode = ErrorCode.DSSetupGraphError;
             }
             return MyErrorCode;
         }
@@ -1076,7 +1076,7 @@ namespace SolneDor.IVS.Renderer
                         hr = CheckForError(hr, "RenderAudioGraph,Starting to Render Audio");
                         if (hr < 0)
                         {
-                            MyErrorCode = ErrorCode.VSD_EC_AUDIO_RENDER;
+                            MyErrorCode = ErrorCode.DSRenderAudioError;
                             return MyErrorCode;
                         }
                         // With a video graph present these interfaces were already taken by
@@ -1093,7 +1093,7 @@ namespace SolneDor.IVS.Renderer
                     catch (Exception ex)
                     {
                         log.Error("[Renderer.AudioGraphControl]RenderGraph,Error while trying to render Audio" + CamNameString, ex);
-                        MyErrorCode = ErrorCode.VSD_EC_AUDIO_RENDER;
+                        MyErrorCode = ErrorCode.DSRenderAudioError;
                     }
                     finally
                     {
@@ -1113,7 +1113,7 @@ namespace SolneDor.IVS.Renderer
             catch (Exception ex)
             {
                 log.Error("[Renderer.AudioGraphControl]RenderGraph,Error while adding or configuring GenericSampleSourceFilter:" + CamNameString, ex);
-                MyErrorCode = ErrorCode.VSD_EC_GENERIC_SOURCEFILTER_NOT_SET;
+                MyErrorCode = ErrorCode.DSConfigureGenericSourceFilterError;
                 return MyErrorCode;
             }
             return MyErrorCode;
@@ -1194,8 +1194,8 @@ namespace SolneDor.IVS.Renderer
             {
                 if (samplewidth <= 0 | sampleheight <= 0) //no videodata available
                 {
-                    log.Error("[Renderer.VideoGraphControl]" + ErrorCode.VSD_EC_NO_VIDEODATA_AVAILABLE.ToString() + "Invalid Resolution for GraphInit " + samplewidth.ToString() + "," + sampleheight.ToString());
-                    return ErrorCode.VSD_EC_NO_VIDEODATA_AVAILABLE;
+                    log.Error("[Renderer.VideoGraphControl]" + ErrorCode.DSInvalidResolution.ToString() + "Invalid Resolution for GraphInit " + samplewidth.ToString() + "," + sampleheight.ToString());
+                    return ErrorCode.DSInvalidResolution;
                 }
                 ecOverallReturn = 0;
                 VideoGraphSetupData.MyImageEffects = MyImageEffects;
@@ -1234,7 +1234,7 @@ namespace SolneDor.IVS.Renderer
                             ecOverallReturn = AddMainConceptMPEG4DecoderToGraph(ref MyVideoDecoder);
                             // As the note says, the image handler buffers according to the source
                             // type, so it must match the decoder chosen here.
-                            VideoGraphSetupData.myVideoSource = VideoSource.VS_MPEG4_IMAGE;// bugfix.. needed for proper buffering in imagehandler
+                            VideoGraphSetupData.myVideoSource = VideoSource.DefaultMPEG4;// bugfix.. needed for proper buffering in imagehandler
                             if (ecOverallReturn == 0)
                             {
                                 ecOverallReturn = ConnectFilters(MyGenericImageSourceFilter, MyVideoDecoder, ref VideoOutputPinToBeRendered);
@@ -1244,7 +1244,7 @@ namespace SolneDor.IVS.Renderer
                     case "MainConceptH264":
                         {
                             ecOverallReturn = AddMainConceptH264DecoderToGraph(ref MyVideoDecoder);
-                            VideoGraphSetupData.myVideoSource = VideoSource.VS_H264_IMAGE; // bugfix.. needed for proper buffering in imagehandler    
+                            VideoGraphSetupData.myVideoSource = VideoSource.DefaultH264; // bugfix.. needed for proper buffering in imagehandler    
                             if (ecOverallReturn == 0)
                             {
                                 ecOverallReturn = ConnectFilters(MyGenericImageSourceFilter, MyVideoDecoder, ref VideoOutputPinToBeRendered);
@@ -1677,7 +1677,7 @@ namespace SolneDor.IVS.Renderer
                     videoStride = tempwidth * 3;
                     if (Conf.UseOldBosch4CIFDeinterlacing == false)
                     {
-                        if (this.VideoGraphSetupData.myVideoSource == VideoSource.VS_AVI_BOSCH_H263_PLUS)
+                        if (this.VideoGraphSetupData.myVideoSource == VideoSource.BoschH263)
                         {
                             if (this.VideoGraphSetupData.sampleheight == (484) || this.VideoGraphSetupData.sampleheight == (576))    // if the video dimensions are at CIF resolution
                             {
@@ -2036,14 +2036,14 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "RenderAudioGraph,Setting Volume to" + Volume.ToString());
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_AUDIO_GRAPH_CANT_RENDER;
+                    MyErrorCode = ErrorCode.DSRenderAudioError;
                     return MyErrorCode;
                 }
-                return ErrorCode.VSD_EC_NONE;
+                return ErrorCode.OK;
             }
             else
             {
-                return ErrorCode.VSD_EC_AUDIO_GRAPH_CANT_RENDER;
+                return ErrorCode.DSRenderAudioError;
             }
         }
         internal ErrorCode GetVolume(out Int32 Volume)
@@ -2054,16 +2054,16 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "RenderAudioGraph,Getting Volume");
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_AUDIO_GRAPH_CANT_RENDER;
+                    MyErrorCode = ErrorCode.DSRenderAudioError;
                     return MyErrorCode;
                 }
-                return ErrorCode.VSD_EC_NONE;
+                return ErrorCode.OK;
             }
             else
             {
                 // Default value when no audio graph exists.
                 Volume = 50;
-                return ErrorCode.VSD_EC_AUDIO_GRAPH_CANT_RENDER;
+                return ErrorCode.DSRenderAudioError;
             }
         }
         /// <summary>
@@ -2079,8 +2079,8 @@ namespace SolneDor.IVS.Renderer
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.VSD_EC_PRIVACY_MASK;
-                log.Error("[Renderer.VideoGraphControl]" + ErrorCode.VSD_EC_PRIVACY_MASK.ToString() + ex.ToString() + CamNameString);
+                MyErrorCode = ErrorCode.DSAddingBitmapScramblerDMOError;
+                log.Error("[Renderer.VideoGraphControl]" + ErrorCode.DSAddingBitmapScramblerDMOError.ToString() + ex.ToString() + CamNameString);
             }
             return false;
         }
@@ -2117,7 +2117,7 @@ namespace SolneDor.IVS.Renderer
             }
             if (Closing)
             {
-                return ErrorCode.VSD_EC_NONE;
+                return ErrorCode.OK;
             }
             if (!NewFrame.Continue)
             {
@@ -2138,12 +2138,12 @@ namespace SolneDor.IVS.Renderer
             {
                 NewFrame.Continue = false;
             }
-            if (LastFrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME && NewFrame.FrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME && (this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.VS_H264_IMAGE)))
+            if (LastFrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME && NewFrame.FrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME && (this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.DefaultH264)))
             {
                 NewFrame.Continue = false;
             }
             // Once a setup or render error has been stored, every frame is refused with that code.
-            if (MyErrorCode != ErrorCode.VSD_EC_NONE)
+            if (MyErrorCode != ErrorCode.OK)
             {
                 return MyErrorCode;
             }
@@ -2157,7 +2157,7 @@ namespace SolneDor.IVS.Renderer
                 if (NewFrame.FrameType == (int)RealVideoFrameType.FRAMETYPE_PFRAME)
                 {
                     log.Info("[Renderer.GraphControl] First Frame was P-Frame, waiting for I-Frame in Graph #" + MyVideoNumber.ToString() + CamNameString);
-                    return ErrorCode.VSD_EC_NONE;
+                    return ErrorCode.OK;
                 }
                 else if (NewFrame.FrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME)
                 {
@@ -2165,13 +2165,13 @@ namespace SolneDor.IVS.Renderer
                     log.Info("[Renderer.GraphControl] First I Frame in Graph #" + MyVideoNumber.ToString() + CamNameString);
                 }
             }
-            ErrorCode ec = ErrorCode.VSD_EC_NONE;
+            ErrorCode ec = ErrorCode.OK;
             bool ContinueSamegroup = false;
             // For MPEG-4 style sources, consecutive I-frames continue the same group of pictures
             // instead of starting a new one.
             if ((LastFrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME && NewFrame.FrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME))
             {
-                if ((this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.VS_MPEG4_IMAGE) || (this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.VS_AVI_BOSCH_H263_PLUS))) || (this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.VS_DIVX)))
+                if ((this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.DefaultMPEG4) || (this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.BoschH263))) || (this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.DIVX)))
                 {
                     ContinueSamegroup = true;
                 }
@@ -2183,7 +2183,7 @@ namespace SolneDor.IVS.Renderer
                 // H.264, which is passed false.
                 if (!NewFrame.Continue && (NewFrame.FrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME))
                 {
-                    if (this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.VS_H264_IMAGE))
+                    if (this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.DefaultH264))
                     {
                         ec = PushNewArchiveSample(NewFrame, LastAudioSampleTimeStamp, LastAudioSampleRealTime, false);
                         return ec;
@@ -2205,7 +2205,7 @@ namespace SolneDor.IVS.Renderer
             }
 
             // After an exception in the handler, the next frame must again be an I-frame.
-            if (ec == ErrorCode.VSD_EC_EXCEPTION_CAUGTH)
+            if (ec == ErrorCode.DSUnknownError)
             {
                 CheckForFirstIFrame = true;
             }
@@ -2220,14 +2220,14 @@ namespace SolneDor.IVS.Renderer
         {
             if (Closing)
             {
-                return ErrorCode.VSD_EC_NONE;
+                return ErrorCode.OK;
             }
-            if (MyErrorCode != ErrorCode.VSD_EC_NONE)
+            if (MyErrorCode != ErrorCode.OK)
             {
                 return MyErrorCode;
             }
             MyImageHandler.PushNewTrackingDataSample(NewFrame);
-            return ErrorCode.VSD_EC_NONE;
+            return ErrorCode.OK;
         }
         protected virtual ErrorCode PushNewArchiveSample(SolneDorFrameData NewFrame, long LASTS, long LASRT, bool SetDiscontinuityExplicit)
         {
@@ -2239,13 +2239,13 @@ namespace SolneDor.IVS.Renderer
         /// </summary>
         public ErrorCode PushNewSample(byte[] NewSample, Int32 Imagewidth, Int32 Imageheight, bool Continue, bool firstframe)
         {
-            if (MyErrorCode != ErrorCode.VSD_EC_NONE)
+            if (MyErrorCode != ErrorCode.OK)
             {
                 return MyErrorCode;
             }
             if (Closing)
             {
-                return ErrorCode.VSD_EC_NONE;
+                return ErrorCode.OK;
             }
             SolneDorFrameData MyFrame;
             MyFrame = new SolneDorFrameData();
@@ -2255,8 +2255,8 @@ namespace SolneDor.IVS.Renderer
             MyFrame.Imagewidth = Imagewidth;
             MyFrame.FrameType = (int)RealVideoFrameType.FRAMETYPE_IFRAME;
             MyFrame.TimeStamp = 0;
-            ErrorCode ec = ErrorCode.VSD_EC_NONE;
-            if (VideoGraphSetupData.myVideoSource != VideoSource.VS_H264_IMAGE)
+            ErrorCode ec = ErrorCode.OK;
+            if (VideoGraphSetupData.myVideoSource != VideoSource.DefaultH264)
             {
                 ec = MyImageHandler.PushNewSample(MyFrame, 0, 0, false);
             }
@@ -2272,7 +2272,7 @@ namespace SolneDor.IVS.Renderer
         /// </summary>
         public ErrorCode PushNewAudioSample(Byte[] NewSample, int FrameType, long TimeStamp, long LastVideoSampleTimeStamp, long LastVideoSampleRealTime, int TimeShiftBufferSize)
         {
-            if (MyErrorCode != ErrorCode.VSD_EC_NONE)
+            if (MyErrorCode != ErrorCode.OK)
             {
                 return MyErrorCode;
             }
@@ -2358,7 +2358,7 @@ namespace SolneDor.IVS.Renderer
         protected ErrorCode AddSampleGrabberToGraph(Guid GrabberSubtype, DirectShowLib.ISampleGrabberCB callback, bool GrabMediaSample, string DescriptionString,bool UseRTSPSamplegrabber)
         {
             int hr = -1;
-            ErrorCode ecOverallReturn = ErrorCode.VSD_EC_NONE;
+            ErrorCode ecOverallReturn = ErrorCode.OK;
             try
             {
                 SampleGrabberSubtype = GrabberSubtype;
@@ -2370,7 +2370,7 @@ namespace SolneDor.IVS.Renderer
                     CheckForError(hr, "SetupGraph,Adding Samplgrabber to FilterGraph" + CamNameString);
                     if (hr < 0)
                     {
-                        MyErrorCode = ErrorCode.VSD_EC_SAMPLEGRABBER_FILTER;
+                        MyErrorCode = ErrorCode.DSSamplegrabberError;
                         return MyErrorCode;
                     }
                     ecOverallReturn = ConfigSampleGrabber(GrabberSubtype, callback, MySampleGrabber, GrabMediaSample);
@@ -2386,7 +2386,7 @@ namespace SolneDor.IVS.Renderer
                     CheckForError(hr, "SetupGraph,Adding Samplgrabber to FilterGraph" + CamNameString);
                     if (hr < 0)
                     {
-                        MyErrorCode = ErrorCode.VSD_EC_SAMPLEGRABBER_FILTER;
+                        MyErrorCode = ErrorCode.DSSamplegrabberError;
                         return MyErrorCode;
                     }
                     ecOverallReturn = ConfigSampleGrabber(GrabberSubtype, callback, MyRTSPSampleGrabber, GrabMediaSample);
@@ -2398,7 +2398,7 @@ namespace SolneDor.IVS.Renderer
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.VSD_EC_SAMPLEGRABBER_FILTER;
+                MyErrorCode = ErrorCode.DSSamplegrabberError;
                 log.Error("[Renderer.VideoGraphControl]Error Adding SampleGrabber ,make sure it is installed on your system" + CamNameString, ex);
                 return MyErrorCode;
             }
@@ -2429,7 +2429,7 @@ namespace SolneDor.IVS.Renderer
             CheckForError(hr, "Setting MediaType for SampleGrabber");
             if (hr < 0)
             {
-                MyErrorCode = ErrorCode.VSD_EC_SAMPLEGRABBER_FILTER;
+                MyErrorCode = ErrorCode.DSSamplegrabberError;
                 return MyErrorCode;
             }
             DsUtils.FreeAMMediaType(media);
@@ -2442,7 +2442,7 @@ namespace SolneDor.IVS.Renderer
             CheckForError(hr, "Setting Callback for SampleGrabber");
             if (hr < 0)
             {
-                MyErrorCode = ErrorCode.VSD_EC_SAMPLEGRABBER_FILTER;
+                MyErrorCode = ErrorCode.DSSamplegrabberError;
                 return MyErrorCode;
             }
             // No internal copy is kept; frames reach the program only through the callback.
@@ -2450,7 +2450,7 @@ namespace SolneDor.IVS.Renderer
             CheckForError(hr, "Configuring SampleGrabber");
             if (hr < 0)
             {
-                MyErrorCode = ErrorCode.VSD_EC_SAMPLEGRABBER_FILTER;
+                MyErrorCode = ErrorCode.DSSamplegrabberError;
                 return MyErrorCode;
             }
             return MyErrorCode;
@@ -2468,10 +2468,10 @@ namespace SolneDor.IVS.Renderer
             if (liecret != 0)
             {
                 log.Error("Error Connecting  Nullrenderer" + CamNameString);
-                MyErrorCode = ErrorCode.VSD_EC_RENDER;
+                MyErrorCode = ErrorCode.DSGeneralRenderGraphError;
                 return MyErrorCode;
             }
-            return ErrorCode.VSD_EC_NONE;
+            return ErrorCode.OK;
         }
         protected ErrorCode AddVideoRendererOldToGraph()
         {
@@ -2483,10 +2483,10 @@ namespace SolneDor.IVS.Renderer
             if (liecret != 0)
             {
                 log.Error("Error Connecting  VideoRenderer" + CamNameString);
-                MyErrorCode = ErrorCode.VSD_EC_RENDER;
+                MyErrorCode = ErrorCode.DSGeneralRenderGraphError;
                 return MyErrorCode;
             }
-            return ErrorCode.VSD_EC_NONE;
+            return ErrorCode.OK;
         }
         /// <summary>
         /// Only adds the renderer to the graph; nothing is connected to it here.
@@ -2497,7 +2497,7 @@ namespace SolneDor.IVS.Renderer
             MyVideoRenderer = (IBaseFilter)Activator.CreateInstance(typeof(VideoRenderer7));
             int hr = MyFilterGraph.AddFilter(MyVideoRenderer, "Video Renderer 7");
             hr = CheckForError(hr, "RenderGraph,Adding VideoRenderer7 to FilterGraph");
-            return ErrorCode.VSD_EC_NONE;
+            return ErrorCode.OK;
         }
         protected ErrorCode AddVideoRenderer9ToGraph()
         {
@@ -2509,10 +2509,10 @@ namespace SolneDor.IVS.Renderer
             if (liecret != 0)
             {
                 log.Error("Error Connecting  VideoRenderer" + CamNameString);
-                MyErrorCode = ErrorCode.VSD_EC_RENDER;
+                MyErrorCode = ErrorCode.DSGeneralRenderGraphError;
                 return MyErrorCode;
             }
-            return ErrorCode.VSD_EC_NONE;
+            return ErrorCode.OK;
         }
         /// <summary>
         /// Adds the MPEG-4 decoder and sets its options. Failures while setting options are only
@@ -2533,7 +2533,7 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "AddMainConceptMPEG4DecoderToGraph,Error Adding Filter to FilterGraph");
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                    MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                     return MyErrorCode;
                 }
                 // IModuleConfig allows you to apply special properties to this filter, e.g. activate/disable OSD plugins, 
@@ -2569,7 +2569,7 @@ namespace SolneDor.IVS.Renderer
                     hr = MyModuleConfig.SetValue(ref MainConceptMPEG4ModuleConfig.EMC_Quality, ref val);
                     //due to some buffering issues we cannot use full frame sample delivery in some cases - especially when we are forced to
                     // insert data into samplegrabber immediately as m4v data comes in
-                    if (VideoGraphSetupData.myVideoSource.Equals(VideoSource.VS_DIVX) || VideoGraphSetupData.myVideoSource.Equals(VideoSource.VS_AVI_BOSCH_H263_PLUS))
+                    if (VideoGraphSetupData.myVideoSource.Equals(VideoSource.DIVX) || VideoGraphSetupData.myVideoSource.Equals(VideoSource.BoschH263))
                     {
                         val = 0;
                     }
@@ -2597,7 +2597,7 @@ namespace SolneDor.IVS.Renderer
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                 log.Error("[Renderer.VideoGraphControl]Error Adding MainConceptMPEG4Decoder,make sure it is installed on your system" + CamNameString, ex);
                 return MyErrorCode;
             }
@@ -2773,13 +2773,13 @@ namespace SolneDor.IVS.Renderer
                 // the method.
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                    MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                     return MyErrorCode;
                 }
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                 log.Error("[Renderer.VideoGraphControl]Error Adding MainConcept H.264 Decoder,make sure it is installed on your system" + CamNameString, ex);
                 return MyErrorCode;
             }
@@ -2981,13 +2981,13 @@ namespace SolneDor.IVS.Renderer
                 }
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                    MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                     return MyErrorCode;
                 }
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                 log.Error("[Renderer.VideoGraphControl]Error Adding MainConcept H.264 Decoder,make sure it is installed on your system" + CamNameString, ex);
                 return MyErrorCode;
             }
@@ -3005,13 +3005,13 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "AddColorSpaceConverterToGraph,Error Adding Filter to FilterGraph");
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                    MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                     return MyErrorCode;
                 }
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                 log.Error("[Renderer.VideoGraphControl]Error Adding Color Space Converter,make sure it is installed on your system" + CamNameString, ex);
                 return MyErrorCode;
             }
@@ -3033,13 +3033,13 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "AddffdshowDecoderToGraph,Error Adding Filter to FilterGraph");
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                    MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                     return MyErrorCode;
                 }
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                 log.Error("[Renderer.VideoGraphControl]Error Adding selected Video Decoder,make sure it is installed on your system" + CamNameString, ex);
                 return MyErrorCode;
             }
@@ -3061,13 +3061,13 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "AddDivXDecoderToGraph,Error Adding Filter to FilterGraph");
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                    MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                     return MyErrorCode;
                 }
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                 log.Error("[Renderer.VideoGraphControl]Error Adding selected Video Decoder,make sure it is installed on your system" + CamNameString, ex);
                 return MyErrorCode;
             }
@@ -3091,7 +3091,7 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "AddFieldConverterToGraph,Error Adding Filter to FilterGraph");
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_FIELD_CONVERTER;
+                    MyErrorCode = ErrorCode.DSAddingFilterError;
                     log.Error("[Renderer.VideoGraphControl]Error Adding FieldConverter,make sure it is installed on your system" + CamNameString);
                     return MyErrorCode;
                 }
@@ -3099,7 +3099,7 @@ namespace SolneDor.IVS.Renderer
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.VSD_EC_FIELD_CONVERTER;
+                MyErrorCode = ErrorCode.DSAddingFilterError;
                 log.Error("[Renderer.VideoGraphControl]Error Adding FieldConverter,make sure it is installed on your system" + CamNameString, ex);
                 return MyErrorCode;
             }
@@ -3112,7 +3112,7 @@ namespace SolneDor.IVS.Renderer
         {
             IPin MyInputPin = DsFindPin.ByDirection(IntputFilter, PinDirection.Input, 0);
             IPin MyOutputPin = DsFindPin.ByDirection(OutputFilter, PinDirection.Output, 0);
-            ErrorCode ecOverallReturn = ErrorCode.VSD_EC_COULD_NOT_CONNECT_FILTER;
+            ErrorCode ecOverallReturn = ErrorCode.DSFilterConnectError;
             try
             {
                 // A positive, partial-success HRESULT is logged as a warning but still returns
@@ -3124,7 +3124,7 @@ namespace SolneDor.IVS.Renderer
                     {
                         NewVideoOutputPinToBeRendered = DsFindPin.ByDirection(IntputFilter, PinDirection.Output, 0); //neuer Rendererpin
                     }
-                    ecOverallReturn = ErrorCode.VSD_EC_NONE;
+                    ecOverallReturn = ErrorCode.OK;
                 }
                 CheckForError(hr, "Error Connecting Filters : "); // Video ist entweder auf Eingang oder Ausgang nicht mit den Filtern kompatibel bzw. es gibt für diese einen anderen/falschen PIN.(irgendwas am Datenformat)//alternativ: graph.Render(OutputPinFromVideoFilter); Sollte nur in sonst nicht empfohlenen Notfällen benutzt werden...
             }
@@ -3152,7 +3152,7 @@ namespace SolneDor.IVS.Renderer
         protected ErrorCode ConnectFilters(IPin OutputPin, IBaseFilter IntputFilter, ref IPin NewVideoOutputPinToBeRendered, string Name)
         {
             IPin MyInputPin = DsFindPin.ByDirection(IntputFilter, PinDirection.Input, 0);
-            ErrorCode ecOverallReturn = ErrorCode.VSD_EC_COULD_NOT_CONNECT_FILTER;
+            ErrorCode ecOverallReturn = ErrorCode.DSFilterConnectError;
             try
             {
                 int hr = MyFilterGraph.Connect(OutputPin, MyInputPin);
@@ -3162,7 +3162,7 @@ namespace SolneDor.IVS.Renderer
                     {
                         NewVideoOutputPinToBeRendered = DsFindPin.ByDirection(IntputFilter, PinDirection.Output, 0); //neuer Rendererpin
                     }
-                    ecOverallReturn = ErrorCode.VSD_EC_NONE;
+                    ecOverallReturn = ErrorCode.OK;
                 }
                 CheckForError(hr, "Error Connecting Filters: " + Name); // Video ist entweder auf Eingang oder Ausgang nicht mit den Filtern kompatibel bzw. es gibt für diese einen anderen/falschen PIN.(irgendwas am Datenformat)//alternativ: graph.Render(OutputPinFromVideoFilter); Sollte nur in sonst nicht empfohlenen Notfällen benutzt werden...
             }
@@ -3183,7 +3183,7 @@ namespace SolneDor.IVS.Renderer
         protected ErrorCode ConnectFilters(IPin OutputPin, IBaseFilter IntputFilter, ref IPin NewVideoOutputPinToBeRendered, int IntputIndex)
         {
             IPin MyInputPin = DsFindPin.ByDirection(IntputFilter, PinDirection.Input, IntputIndex);
-            ErrorCode ecOverallReturn = ErrorCode.VSD_EC_COULD_NOT_CONNECT_FILTER;
+            ErrorCode ecOverallReturn = ErrorCode.DSFilterConnectError;
             try
             {
                 int hr = MyFilterGraph.Connect(OutputPin, MyInputPin);
@@ -3193,7 +3193,7 @@ namespace SolneDor.IVS.Renderer
                     {
                         NewVideoOutputPinToBeRendered = DsFindPin.ByDirection(IntputFilter, PinDirection.Output, 0); //neuer Rendererpin
                     }
-                    ecOverallReturn = ErrorCode.VSD_EC_NONE;
+                    ecOverallReturn = ErrorCode.OK;
                 }
                 CheckForError(hr, "Error Connecting Filters: "); // Video ist entweder auf Eingang oder Ausgang nicht mit den Filtern kompatibel bzw. es gibt für diese einen anderen/falschen PIN.(irgendwas am Datenformat)//alternativ: graph.Render(OutputPinFromVideoFilter); Sollte nur in sonst nicht empfohlenen Notfällen benutzt werden...
             }
@@ -3217,13 +3217,13 @@ namespace SolneDor.IVS.Renderer
         protected ErrorCode ConnectFilters(IPin OutputPin, IBaseFilter IntputFilter, string Name)
         {
             IPin MyInputPin = DsFindPin.ByDirection(IntputFilter, PinDirection.Input, 0);
-            ErrorCode ecOverallReturn = ErrorCode.VSD_EC_COULD_NOT_CONNECT_FILTER;
+            ErrorCode ecOverallReturn = ErrorCode.DSFilterConnectError;
             try
             {
                 int hr = MyFilterGraph.Connect(OutputPin, MyInputPin);
                 if (hr == 0)
                 {
-                    ecOverallReturn = ErrorCode.VSD_EC_NONE;
+                    ecOverallReturn = ErrorCode.OK;
                 }
                 CheckForError(hr, "Error Connecting Filters: " + Name); // Video ist entweder auf Eingang oder Ausgang nicht mit den Filtern kompatibel bzw. es gibt für diese einen anderen/falschen PIN.(irgendwas am Datenformat)//alternativ: graph.Render(OutputPinFromVideoFilter); Sollte nur in sonst nicht empfohlenen Notfällen benutzt werden...
             }
@@ -3257,7 +3257,7 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "AddffdshowEncoderToGraph,Error Adding Filter to FilterGraph");
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                    MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                     return MyErrorCode;
                 }
             }
@@ -3368,7 +3368,7 @@ namespace SolneDor.IVS.Renderer
             }
             if (TheDevice == null)
             {
-                MyErrorCode = ErrorCode.VSD_EC_FILTERGRAPH_NOT_CREATED;
+                MyErrorCode = ErrorCode.DSSetupGraphError;
                 return MyErrorCode;
             }
 
@@ -3386,7 +3386,7 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "AddFilterToVideoPipeline,Error Adding Filter to FilterGraph");
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_FILTERGRAPH_NOT_CREATED;
+                    MyErrorCode = ErrorCode.DSSetupGraphError;
                     return MyErrorCode;
                 }
 
@@ -3401,7 +3401,7 @@ namespace SolneDor.IVS.Renderer
                     {
                         // if we failed to connect on the very first try, 
                         // no need to try alternate pins -- so exit out
-                        MyErrorCode = ErrorCode.VSD_EC_FILTERGRAPH_NOT_CREATED;
+                        MyErrorCode = ErrorCode.DSSetupGraphError;
                         return MyErrorCode;
                     }
 
@@ -3424,7 +3424,7 @@ namespace SolneDor.IVS.Renderer
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.VSD_EC_FIELD_CONVERTER;
+                MyErrorCode = ErrorCode.DSAddingFilterError;
                 log.Error("[Renderer.VideoGraphControl]Error Adding Filter to Pipeline, make sure it is installed on your system" + CamNameString, ex);
             }
             return MyErrorCode;
@@ -3439,13 +3439,13 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "AddSharpG726DecoderToGraph,Error Adding Filter to FilterGraph");
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_G726_DECODER_FILTER;
+                    MyErrorCode = ErrorCode.DSAddingAudioDecoderError;
                     return MyErrorCode;
                 }
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.VSD_EC_G726_DECODER_FILTER;
+                MyErrorCode = ErrorCode.DSAddingAudioDecoderError;
                 log.Error("[Renderer.AudioGraphControl]Error Adding Sharp G726 Audio Decoder,make sure it is installed on your system" + CamNameString, ex);
                 return MyErrorCode;
             }
@@ -3461,13 +3461,13 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "AddG711DecoderToGraph,Error Adding Filter to FilterGraph");
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_G726_DECODER_FILTER;
+                    MyErrorCode = ErrorCode.DSAddingAudioDecoderError;
                     return MyErrorCode;
                 }
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.VSD_EC_G726_DECODER_FILTER;
+                MyErrorCode = ErrorCode.DSAddingAudioDecoderError;
                 log.Error("[Renderer.AudioGraphControl]Error Adding G711 Audio Decoder,make sure it is installed on your system" + CamNameString, ex);
                 return MyErrorCode;
             }
@@ -3483,13 +3483,13 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "AddMainConceptAACDecoderToGraph,Error Adding Filter to FilterGraph");
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_G726_DECODER_FILTER;
+                    MyErrorCode = ErrorCode.DSAddingAudioDecoderError;
                     return MyErrorCode;
                 }
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.VSD_EC_G726_DECODER_FILTER;
+                MyErrorCode = ErrorCode.DSAddingAudioDecoderError;
                 log.Error("[Renderer.AudioGraphControl]Error Adding MainConcept AAC Audio Decoder,make sure it is installed on your system" + CamNameString, ex);
                 return MyErrorCode;
             }
@@ -3508,7 +3508,7 @@ namespace SolneDor.IVS.Renderer
             hr = MyFilterGraph.AddFilter(myRenderer, "EnhancedVideoRenderer(@SolneDor GraphControl)");
             hr = CheckForError(hr, "RenderGraph,Adding EnhancedVideoRenderer to FilterGraph");
 
-            return ErrorCode.VSD_EC_NONE;
+            return ErrorCode.OK;
         }
 
         /// <summary>
@@ -3531,13 +3531,13 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "AddDecoderByGuidToGraph,Error Adding Filter to FilterGraph");
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                    MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                     return MyErrorCode;
                 }
             }
             catch (Exception ex)
             {
-                MyErrorCode = ErrorCode.VSD_EC_MPEG4_DECODER_FILTER;
+                MyErrorCode = ErrorCode.DSAddingMPEG4DecoderError;
                 log.Error("[Renderer.VideoGraphControl]Error Adding selected Video Decoder,make sure it is installed on your system" + CamNameString, ex);
                 return MyErrorCode;
             }
@@ -3551,14 +3551,14 @@ namespace SolneDor.IVS.Renderer
         /// </summary>
         protected ErrorCode AddGenericImageSourceFilterToGraph(ref IBaseFilter MyGenericImageSourceFilter, ref IPin VideoOutputPinToBeRendered, ref ImageHandler MyImageHandler, Int32 samplewidth, Int32 sampleheight)
         {
-            ErrorCode MyReturn = ErrorCode.VSD_EC_NONE;
+            ErrorCode MyReturn = ErrorCode.OK;
             try
             {
                 log.Info("GraphControl: AddGenericSampleSourceFilterToGraph called" + CamNameString);
                 MyGenericImageSourceFilter = (IBaseFilter)new GenericSampleSourceFilterClasses.GenericSampleSourceFilter();
                 VideoOutputPinToBeRendered = DsFindPin.ByDirection(MyGenericImageSourceFilter, PinDirection.Output, 0);
                 MyReturn = ConfigureVideoPusher((GenericSampleSourceFilterClasses.IGenericSampleConfig)VideoOutputPinToBeRendered, samplewidth, sampleheight, ref MyImageHandler);
-                if (MyReturn != ErrorCode.VSD_EC_NONE)
+                if (MyReturn != ErrorCode.OK)
                 {
                     return MyReturn;
                 }
@@ -3566,14 +3566,14 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "RenderGraph,Adding GenericSampleSourceFilter to FilterGraph");
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_GENERIC_SOURCEFILTER_DLL_NOT_FOUND;
+                    MyErrorCode = ErrorCode.DSAddingGenericSourceFilterError;
                     return MyErrorCode;
                 }
             }
             catch (Exception ex)
             {
                 log.Error("[Renderer.VideoGraphControl]RenderGraph,Error while adding or configuring GenericSampleSourceFilter(GSSF.dll), make sure it is installed in your System" + CamNameString, ex);
-                MyErrorCode = ErrorCode.VSD_EC_GENERIC_SOURCEFILTER_DLL_NOT_FOUND;
+                MyErrorCode = ErrorCode.DSAddingGenericSourceFilterError;
                 return MyErrorCode;
             }
             return MyReturn;
@@ -3586,28 +3586,28 @@ namespace SolneDor.IVS.Renderer
             hr = MyImageHandler.SetMediaType(ips, width, height, width * height * 3);
             if (hr < 0)
             {
-                MyErrorCode = ErrorCode.VSD_EC_CALLBACK_ROUTINE_NOT_SET;
+                MyErrorCode = ErrorCode.DSConfigureGenericSourceFilterError;
                 return MyErrorCode;
             }
             hr = ips.SetBitmapCB(MyImageHandler);
             hr = CheckForError(hr, "ConfigurePusher,Error Setting Callback Routine");
             if (hr < 0)
             {
-                MyErrorCode = ErrorCode.VSD_EC_CALLBACK_ROUTINE_NOT_SET;
+                MyErrorCode = ErrorCode.DSConfigureGenericSourceFilterError;
             }
             return MyErrorCode;
         }
 
         private ErrorCode AddGenericAudioSourceFilterToGraph()
         {
-            ErrorCode MyReturn = ErrorCode.VSD_EC_NONE;
+            ErrorCode MyReturn = ErrorCode.OK;
             try
             {
                 log.Info("GraphControl: AddGenericSampleSourceFilterToGraph called" + CamNameString);
                 MyGenericAudioSourceFilter = (IBaseFilter)new GenericSampleSourceFilterClasses.GenericSampleSourceFilter();
                 AudioOutputPinToBeRendered = DsFindPin.ByDirection(MyGenericAudioSourceFilter, PinDirection.Output, 0);
                 MyReturn = ConfigureAudioPusher((GenericSampleSourceFilterClasses.IGenericSampleConfig)AudioOutputPinToBeRendered, this.AudioGraphSetupData.AudioSourceFilterBufferSize, this.AudioGraphSetupData.Bitrate);
-                if (MyReturn != ErrorCode.VSD_EC_NONE)
+                if (MyReturn != ErrorCode.OK)
                 {
                     return MyReturn;
                 }
@@ -3615,14 +3615,14 @@ namespace SolneDor.IVS.Renderer
                 hr = CheckForError(hr, "RenderGraph,Adding GenericAduioSampleSourceFilter to FilterGraph" + CamNameString);
                 if (hr < 0)
                 {
-                    MyErrorCode = ErrorCode.VSD_EC_GENERIC_SOURCEFILTER_DLL_NOT_FOUND;
+                    MyErrorCode = ErrorCode.DSAddingGenericSourceFilterError;
                     return MyErrorCode;
                 }
             }
             catch (Exception ex)
             {
                 log.Error("[Renderer.VideoGraphControl]RenderGraph,Error while adding or configuring GenericAduioSampleSourceFilter(GSSF.dll), make sure it is installed in your System" + CamNameString, ex);
-                MyErrorCode = ErrorCode.VSD_EC_GENERIC_SOURCEFILTER_DLL_NOT_FOUND;
+                MyErrorCode = ErrorCode.DSAddingGenericSourceFilterError;
                 return MyErrorCode;
             }
             return MyReturn;
@@ -3633,7 +3633,7 @@ namespace SolneDor.IVS.Renderer
             hr = MyAudioHandler.SetMediaType(ips, AudioSourceFilterBufferSize, Bitrate);
             if (hr < 0)
             {
-                MyErrorCode = ErrorCode.VSD_EC_CALLBACK_ROUTINE_NOT_SET;
+                MyErrorCode = ErrorCode.DSConfigureGenericSourceFilterError;
                 return MyErrorCode;
             }
 
@@ -3641,7 +3641,7 @@ namespace SolneDor.IVS.Renderer
             hr = CheckForError(hr, "ConfigurePusher,Error Setting Callback Routine");
             if (hr < 0)
             {
-                MyErrorCode = ErrorCode.VSD_EC_CALLBACK_ROUTINE_NOT_SET;
+                MyErrorCode = ErrorCode.DSConfigureGenericSourceFilterError;
             }
             return MyErrorCode;
         }
@@ -3652,10 +3652,10 @@ namespace SolneDor.IVS.Renderer
         /// </summary>
         internal ErrorCode ConfigureVideoWindow(IntPtr hWin)
         {
-            if (Closing) { return ErrorCode.VSD_EC_NONE; }
+            if (Closing) { return ErrorCode.OK; }
             log.Info("GraphControl ConfigureVideoWindow Called" + CamNameString);
             Int32 hr = -1;
-            if (Closing) { return ErrorCode.VSD_EC_NONE; }
+            if (Closing) { return ErrorCode.OK; }
             try
             {
                 if (MyVideoWindow != null)
@@ -3664,14 +3664,14 @@ namespace SolneDor.IVS.Renderer
                     hr = CheckForError(hr, "ConfigureVideoWindow,Error Configuring Video Window");
                     if (hr < 0)
                     {
-                        MyErrorCode = ErrorCode.VSD_EC_OPEN_FILE;
+                        MyErrorCode = ErrorCode.DSSetupGraphError;
                         return MyErrorCode;
                     }
                     hr = MyVideoWindow.SetWindowPosition(-200, -200, 1, 1);
                     hr = CheckForError(hr, "ConfigureVideoWindow,Error Setting Window Position");
                     if (hr < 0)
                     {
-                        MyErrorCode = ErrorCode.VSD_EC_OPEN_FILE;
+                        MyErrorCode = ErrorCode.DSSetupGraphError;
                         return MyErrorCode;
                     }
                     if (hr >= 0)
@@ -3680,14 +3680,14 @@ namespace SolneDor.IVS.Renderer
                         hr = CheckForError(hr, "ConfigureVideoWindow,Error Setting WindowStyle");
                         if (hr < 0)
                         {
-                            MyErrorCode = ErrorCode.VSD_EC_OPEN_FILE;
+                            MyErrorCode = ErrorCode.DSSetupGraphError;
                             return MyErrorCode;
                         }
                         hr = MyVideoWindow.put_Visible(OABool.True);
                         hr = CheckForError(hr, "ConfigureVideoWindow,Error Setting Visibility");
                         if (hr < 0)
                         {
-                            MyErrorCode = ErrorCode.VSD_EC_OPEN_FILE;
+                            MyErrorCode = ErrorCode.DSSetupGraphError;
                             return MyErrorCode;
                         }
                     }
@@ -3707,9 +3707,9 @@ namespace SolneDor.IVS.Renderer
         {
             if (VideoGraphSetupData.myVideoDestination == VideoDestination.Screen) //ok may it is stupid not to set a video window when rendering to null, but funny enough
             {
-                if (Closing) { return ErrorCode.VSD_EC_NONE; }
+                if (Closing) { return ErrorCode.OK; }
                 log.Info("GraphControl ResizeVideoWindow Called" + CamNameString);
-                if (Closing) { return ErrorCode.VSD_EC_NONE; }
+                if (Closing) { return ErrorCode.OK; }
                 try
                 {
                     int hr = 0;
@@ -3723,7 +3723,7 @@ namespace SolneDor.IVS.Renderer
                             hr = CheckForError(hr, "ResizeVideoWindow,Error Setting Window Position to " + width.ToString() + "x" + height.ToString());
                             if (hr < 0)
                             {
-                                MyErrorCode = ErrorCode.VSD_EC_OPEN_FILE;
+                                MyErrorCode = ErrorCode.DSSetupGraphError;
                                 return MyErrorCode;
                             }
                         }
@@ -3748,7 +3748,7 @@ namespace SolneDor.IVS.Renderer
                 videowindowwidth = width;
                 ResizeVideoWindow2(width, height);
             }
-            return ErrorCode.VSD_EC_NONE;
+            return ErrorCode.OK;
         }
         /// <summary>
         /// Maps a rectangle in window coordinates onto the current source rectangle, then clamps it
@@ -3758,7 +3758,7 @@ namespace SolneDor.IVS.Renderer
         {
             if (VideoGraphSetupData.myVideoDestination == VideoDestination.Screen) //ok may it is stupid not to set a video window when rendering to null, but funny enough
             {
-                if (Closing) { return ErrorCode.VSD_EC_NONE; }
+                if (Closing) { return ErrorCode.OK; }
                 try
                 {
                     int hr = 0;
@@ -3798,7 +3798,7 @@ namespace SolneDor.IVS.Renderer
                         hr = CheckForError(hr, "ZoomVideoWindow,Error Setting Zoom");
                         if (hr < 0)
                         {
-                            MyErrorCode = ErrorCode.VSD_EC_OPEN_FILE;
+                            MyErrorCode = ErrorCode.DSSetupGraphError;
                             return MyErrorCode;
                         }
                     }
@@ -3817,7 +3817,7 @@ namespace SolneDor.IVS.Renderer
         {
             if (VideoGraphSetupData.myVideoDestination == VideoDestination.Screen) //ok may it is stupid not to set a video window when rendering to null, but funny enough
             {
-                if (Closing) { return ErrorCode.VSD_EC_NONE; }
+                if (Closing) { return ErrorCode.OK; }
                 try
                 {
                     int hr = 0;
@@ -3848,7 +3848,7 @@ namespace SolneDor.IVS.Renderer
                         hr = CheckForError(hr, "ZoomVideoWindow,Error Setting Zoom");
                         if (hr < 0)
                         {
-                            MyErrorCode = ErrorCode.VSD_EC_OPEN_FILE;
+                            MyErrorCode = ErrorCode.DSSetupGraphError;
                             return MyErrorCode;
                         }
                     }

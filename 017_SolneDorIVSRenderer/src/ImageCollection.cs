@@ -194,7 +194,7 @@ namespace SolneDor.IVS.Renderer
             {
                 if (myErrorCallback != null)
                 {
-                    myErrorCallback(new Error(ErrorCode.SolneDorError_Not_Enough_Memory));
+                    myErrorCallback(new Error(ErrorCode.ClientLowSystemResources));
                 }
             }
             catch (Exception ex)

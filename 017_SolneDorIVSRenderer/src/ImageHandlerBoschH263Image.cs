@@ -10,7 +10,7 @@ namespace SolneDor.IVS.Renderer
 			: base(MyVideoNumber, CamName)
 		{
 			MyMediaSubType = VideoCodec.H263;
-			MyVideoSource = VideoSource.E_H263;
+			MyVideoSource = VideoSource.BoschH263;
 		} 
 	}
 }

@@ -10,7 +10,7 @@ namespace SolneDor.IVS.Renderer
 			: base(MyVideoNumber, CamName)
 		{
 			MyMediaSubType = VideoCodec.H264;
-			MyVideoSource = VideoSource.E_H264;
+			MyVideoSource = VideoSource.DefaultH264;
 		}
 	}
 }

@@ -15,7 +15,7 @@ namespace SolneDor.IVS.Renderer
 			: base(MyVideoNumber, CamName)
 		{
 			MyMediaSubType = VideoCodec.MJPEG;
-			MyVideoSource = VideoSource.E_RECORDED;
+			MyVideoSource = VideoSource.DefaultMJPEG;
 		}
 
 		/// <summary>

@@ -19,7 +19,7 @@ namespace SolneDor.IVS.Renderer
 			: base(MyVideoNumber, CamName)
 		{
 			MyMediaSubType = VideoCodec.BITMAP; /// this is bitmap
-			MyVideoSource = VideoSource.E_RECORDED;
+			MyVideoSource = VideoSource.DefaultMJPEG;
 		}
 
 		/// <summary>
@@ -91,7 +91,7 @@ namespace SolneDor.IVS.Renderer
 			}
 			catch (Exception ex)
 			{
-				log.Error("[Renderer.Imagehandler.GetImage]: " + new Error(ErrorCode.E_COULDNOTLOADCODEC).ToString() + CamName, ex);
+				log.Error("[Renderer.Imagehandler.GetImage]: " + new Error(ErrorCode.DSUnknownVideoError).ToString() + CamName, ex);
 				iRead = 0;
 				Continue = true;
 				SEIEndMessage = false;
@@ -148,7 +148,7 @@ namespace SolneDor.IVS.Renderer
 			}///try
 			catch (Exception ex)
 			{
-				log.Error("[Renderer.Imagehandler.GetImage]: " + new Error(ErrorCode.E_COULDNOTLOADCODEC).ToString() + CamName, ex);
+				log.Error("[Renderer.Imagehandler.GetImage]: " + new Error(ErrorCode.DSUnknownVideoError).ToString() + CamName, ex);
 			}
 			// Never report more bytes than the sample holds.
 			if (iRead > iSize)
@@ -227,7 +227,7 @@ namespace SolneDor.IVS.Renderer
 			catch (Exception ex)
 			{
 
-				log.Error("[Renderer.Imagehandler.GetImage]: " + new Error(ErrorCode.E_COULDNOTLOADCODEC).ToString(), ex);
+				log.Error("[Renderer.Imagehandler.GetImage]: " + new Error(ErrorCode.DSUnknownVideoError).ToString(), ex);
 				// Any decode failure here also switches to the GDI+ path.
 				Net35Available = false;
 				log.Error("[Renderer.Imagehandler.GetImage]:Fast JPEG Decoding failed. .Net 3.5 not found. Trying .net2.0 !!", ex);

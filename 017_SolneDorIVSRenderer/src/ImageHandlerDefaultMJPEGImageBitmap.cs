@@ -19,7 +19,7 @@ namespace SolneDor.IVS.Renderer
 
 		public ImageHandlerDefaultMJPEGImageBitmap(int MyVideoNumber, string CamNameString)
 		{
-			this.MyVideoSource = VideoSource.VS_MJPEG_IMAGE_BITMAP;
+			this.MyVideoSource = VideoSource.DefaultMJPEG;
 			this.MyVideoNumber = MyVideoNumber;
 			this.CamNameString = CamNameString;
 			this.HandlerCatchUpSpaceCheck = true;

@@ -10,7 +10,7 @@ namespace SolneDor.IVS.Renderer
 			: base(MyVideoNumber, CamName)
 		{
 			MyMediaSubType = VideoCodec.MPEG4_DX50;
-			MyVideoSource = VideoSource.E_MPEG4;
+			MyVideoSource = VideoSource.DefaultMPEG4;
 		}
 
 	}

@@ -10,7 +10,7 @@ namespace SolneDor.IVS.Renderer
 			: base(MyVideoNumber, CamName)
 		{
 			MyMediaSubType = VideoCodec.MXPG; 
-			MyVideoSource = VideoSource.E_MxPEG;
+			MyVideoSource = VideoSource.MxPEG;
 		}
 		 
 	}

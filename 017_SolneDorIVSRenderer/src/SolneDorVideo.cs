@@ -568,12 +568,12 @@ namespace SolneDor.IVS.Renderer
             if (VideoInitRunning)
             {
                 log.Debug("Init Running, Frame " + NewFrame.FrameType.ToString() + " ignored " + NewFrame.FrameData.Length.ToString());
-                return ErrorCode.NoError;
+                return ErrorCode.OK;
             }
             if (StopThreadRunning)
             {
                 log.Debug("SolneDorVideo is shutting down, Frame " + NewFrame.FrameType.ToString() + " ignored " + NewFrame.FrameData.Length.ToString());
-                return ErrorCode.NoError;
+                return ErrorCode.OK;
             }
             try
             {
@@ -599,14 +599,14 @@ namespace SolneDor.IVS.Renderer
                     }
                     else
                     {
-                       return ErrorCode.NoError;
+                       return ErrorCode.OK;
                     }
                 }
                 if (!(myVideoGraph == null) && !VideoInitRunning)
                 {
                     if (!myVideoGraph.ErrorAbort)
                     {
-                        ErrorCode myError = ErrorCode.NoError;
+                        ErrorCode myError = ErrorCode.OK;
                         // A frame that is not a continuation marks a new start of the stream. The
                         // audio/video timestamp pairs on both handlers are zeroed so that sync
                         // starts again from the new stream instead of the old one.
@@ -650,12 +650,12 @@ namespace SolneDor.IVS.Renderer
                         }
                         // On a reconnect error the graphs are torn down on a background thread.
                         // The next video frame rebuilds them, because myVideoGraph becomes null.
-                        if (myError == ErrorCode.ErrorNetworkReconnect)
+                        if (myError == ErrorCode.ClientNetworkReconnect)
                         {
                          
                             this.Stop(true, false);
                         }
-                        if (myError != ErrorCode.NoError)
+                        if (myError != ErrorCode.OK)
                         {
                             // Called without a null check, unlike the one at the end of this
                             // method. With no OnError subscriber this throws, and the outer catch
@@ -685,11 +685,11 @@ namespace SolneDor.IVS.Renderer
             catch (System.Exception e)
             {
                 log.Error("[Renderer.SolneDorVideo]Error in SolneDorVideo PushNewVideoSample", e);
-                MyVideoError = ErrorCode.ErrorUnexpected;
+                MyVideoError = ErrorCode.Unknown;
             }
             // This point is reached when no frame was pushed: after a failed init, an abort or an
             // exception. Any stored error is reported again here.
-            if (MyVideoError != ErrorCode.NoError && errorHandler != null)
+            if (MyVideoError != ErrorCode.OK && errorHandler != null)
             {
                 errorHandler(new ErrorEventArgs(new Error(MyVideoError)));
             }
@@ -703,12 +703,12 @@ namespace SolneDor.IVS.Renderer
             if (VideoInitRunning)
             {
                 log.Debug("Init Running, Frame " + NewFrame.FrameType.ToString() + " ignored ");
-                return ErrorCode.NoError;
+                return ErrorCode.OK;
             }
             if (StopThreadRunning)
             {
                 log.Debug("SolneDorVideo is shutting down, Frame " + NewFrame.FrameType.ToString() + " ignored ");
-                return ErrorCode.NoError;
+                return ErrorCode.OK;
             }
             try
             {
@@ -716,12 +716,12 @@ namespace SolneDor.IVS.Renderer
                 {
                     ErrorCode myError;
                      myError = myVideoGraph.PushNewTrackingDataSample(NewFrame);
-                     if (myError == ErrorCode.ErrorNetworkReconnect)
+                     if (myError == ErrorCode.ClientNetworkReconnect)
                      {
 
                          this.Stop(true, false);
                      }
-                    if (myError != ErrorCode.NoError)
+                    if (myError != ErrorCode.OK)
                     {
                         errorHandler(new ErrorEventArgs(new Error(myError)));
                         MyVideoError = myError;
@@ -732,9 +732,9 @@ namespace SolneDor.IVS.Renderer
             catch (System.Exception e)
             {
                 log.Error("[Renderer.SolneDorVideo]Error in SolneDorVideo PushNewTrackingDataSample", e);
-                MyVideoError = ErrorCode.ErrorUnexpected;
+                MyVideoError = ErrorCode.Unknown;
             }
-            if (MyVideoError != ErrorCode.NoError && errorHandler != null)
+            if (MyVideoError != ErrorCode.OK && errorHandler != null)
             {
                 errorHandler(new ErrorEventArgs(new Error(MyVideoError)));
             }
@@ -747,13 +747,13 @@ namespace SolneDor.IVS.Renderer
             // While the audio graph is being rebuilt, samples are dropped silently.
             if (!(myAudioGraph == null) && AudioInitRunning)
             {
-                return ErrorCode.NoError;
+                return ErrorCode.OK;
             }
             // A negative volume means audio is switched off. Samples are then ignored and no audio
             // graph is ever built.
             if (StopThreadRunning || MyVolume < 0)
             {
-                MyAudioError = ErrorCode.NoError;
+                MyAudioError = ErrorCode.OK;
                 return MyAudioError;
             }
             try
@@ -762,7 +762,7 @@ namespace SolneDor.IVS.Renderer
                 {
                     if (!ReadyForAudio)
                     {
-                        return ErrorCode.NoError;
+                        return ErrorCode.OK;
                     }
                     //init the Graph if it is not already initialated
                     if (!AudioInitRunning && myAudioGraph == null)
@@ -786,7 +786,7 @@ namespace SolneDor.IVS.Renderer
                     }
                     if (!(myAudioGraph == null) && !AudioInitRunning)
                     {
-                        ErrorCode myError = ErrorCode.NoError;
+                        ErrorCode myError = ErrorCode.OK;
                         if (!Continue)
                         {
                             //Reset Sync Time on new Start
@@ -821,12 +821,12 @@ namespace SolneDor.IVS.Renderer
                             myError = myAudioGraph.PushNewAudioSample(NewSample, FrameType, TimeStamp, 0, 0, timeshift.TimeShiftBufferSize);
 
                         }
-                        if (myError == ErrorCode.ErrorNetworkReconnect)
+                        if (myError == ErrorCode.ClientNetworkReconnect)
                         {
                            
                             this.Stop(true, false);
                         }
-                        if (myError != ErrorCode.NoError)
+                        if (myError != ErrorCode.OK)
                         {
                             errorHandler(new ErrorEventArgs(new Error(myError)));
                             MyAudioError = myError;
@@ -840,9 +840,9 @@ namespace SolneDor.IVS.Renderer
                 log.Error("[Renderer.SolneDorVideo]Error in SolneDorVideo PushNewAudioSample", e);
                 // Any exception on the audio path is reported as a DirectShow open failure,
                 // whatever its actual cause.
-                MyAudioError = ErrorCode.ErrorAudioDSOpenFailed;
+                MyAudioError = ErrorCode.DSRenderAudioError;
             }
-            if (MyAudioError != ErrorCode.NoError)
+            if (MyAudioError != ErrorCode.OK)
             {
                 errorHandler(new ErrorEventArgs(new Error(MyAudioError)));
             }
@@ -876,12 +876,12 @@ namespace SolneDor.IVS.Renderer
                     myVideoGraph.Start();
 
                 }
-                return ErrorCode.NoError;
+                return ErrorCode.OK;
             }
             catch (System.Exception e )
             {
                 log.Error("Error while SolneDorVideo.Start", e);
-                MyVideoError = ErrorCode.ErrorUnexpected;
+                MyVideoError = ErrorCode.Unknown;
                 return MyVideoError;
             }
 
@@ -897,12 +897,12 @@ namespace SolneDor.IVS.Renderer
                 {
                     myAudioGraph.Start();
                 }
-                return ErrorCode.NoError;
+                return ErrorCode.OK;
             }
             catch (System.Exception e)
             {
                 log.Error(" Error in StartAudio", e);
-                MyAudioError = ErrorCode.ErrorAudioDSOpenFailed;
+                MyAudioError = ErrorCode.DSRenderAudioError;
                 return MyAudioError;
             }
 
@@ -921,10 +921,10 @@ namespace SolneDor.IVS.Renderer
             catch (System.Exception e)
             {
                 log.Error("Error while SolneDorVideo.Pause", e);
-                MyVideoError = ErrorCode.ErrorUnexpected;
+                MyVideoError = ErrorCode.Unknown;
                 return MyVideoError;
             }
-            return ErrorCode.NoError;
+            return ErrorCode.OK;
         }
 
         public void ClearBuffers()
@@ -957,14 +957,14 @@ namespace SolneDor.IVS.Renderer
                         {
                             NumberOfFilterGraphs--;
                         }
-                        MyAudioError = ErrorCode.NoError;
+                        MyAudioError = ErrorCode.OK;
                     }
                 }
                 else
                 {
                     ErrorCode myError = myAudioGraph.SetVolume(Volume);
                     MyAudioError = myError;
-                    if (myError != ErrorCode.NoError)
+                    if (myError != ErrorCode.OK)
                     {
                         errorHandler(new ErrorEventArgs(new Error(myError)));
                     }
@@ -1010,8 +1010,8 @@ namespace SolneDor.IVS.Renderer
             {
                 if (CheckSystemRecources())
                 {
-                    errorHandler(new ErrorEventArgs(new Error(ErrorCode.ErrorSystemRecources)));
-                    MyVideoError = ErrorCode.ErrorSystemRecources;
+                    errorHandler(new ErrorEventArgs(new Error(ErrorCode.ClientLowSystemResources)));
+                    MyVideoError = ErrorCode.ClientLowSystemResources;
                     return this.MyVideoError;
                 }
                 // The counter is raised only once Init has run. CheckVideoGraphInit reaches this
@@ -1041,7 +1041,7 @@ namespace SolneDor.IVS.Renderer
                 this.VideoGraphSetupData.MyGraphNumber = MyVideoNumber;
                 this.VideoGraphSetupData.InitAsService = InitAsService;
                 MyVideoError = myVideoGraph.InitVideoGraphControl(this.VideoGraphSetupData);
-                if (MyVideoError != ErrorCode.NoError)
+                if (MyVideoError != ErrorCode.OK)
                 {
                     log.Error("[Renderer.SolneDorVideo]New Filtergraph Initialisation failed for " + this.VideoGraphSetupData.myVideoSource.ToString() + " #" + MyVideoNumber.ToString());
                     // A failed init gives back the slot it just took. InternalAudioInit does not
@@ -1063,8 +1063,8 @@ namespace SolneDor.IVS.Renderer
             catch (System.Exception e)
             {
                 log.Error("[Renderer.SolneDorVideo]Error in SolneDorVideo InternalInit", e);
-                errorHandler(new ErrorEventArgs(new Error(ErrorCode.ErrorVideoDSOpenFailed)));
-                MyVideoError = ErrorCode.ErrorVideoDSOpenFailed;
+                errorHandler(new ErrorEventArgs(new Error(ErrorCode.DSRenderVideoError)));
+                MyVideoError = ErrorCode.DSRenderVideoError;
                 return this.MyVideoError;
             }
 
@@ -1086,7 +1086,7 @@ namespace SolneDor.IVS.Renderer
             {
                 myVideoGraph.Selected = this.selected;
             }
-            if (MyVideoError != ErrorCode.NoError)
+            if (MyVideoError != ErrorCode.OK)
             {
                 errorHandler(new ErrorEventArgs(new Error(MyVideoError)));
             }
@@ -1102,8 +1102,8 @@ namespace SolneDor.IVS.Renderer
             // AAC audio is rejected before any graph is created or counted.
             if (AudioGraphSetupData.myAudioSource == AudioSource.DefaultAAC)
             {
-                errorHandler(new ErrorEventArgs(new Error(ErrorCode.ErrorAudioFilterInitFailedForAAC)));
-                MyAudioError = ErrorCode.ErrorAudioFilterInitFailedForAAC;
+                errorHandler(new ErrorEventArgs(new Error(ErrorCode.DSAddingAudioDecoderError)));
+                MyAudioError = ErrorCode.DSAddingAudioDecoderError;
                 return this.MyAudioError;
             }
 
@@ -1112,8 +1112,8 @@ namespace SolneDor.IVS.Renderer
 
                 if (CheckSystemRecources())
                 {
-                    errorHandler(new ErrorEventArgs(new Error(ErrorCode.ErrorSystemRecources)));
-                    MyAudioError = ErrorCode.ErrorSystemRecources;
+                    errorHandler(new ErrorEventArgs(new Error(ErrorCode.ClientLowSystemResources)));
+                    MyAudioError = ErrorCode.ClientLowSystemResources;
                     return this.MyAudioError;
                 }
 
@@ -1135,7 +1135,7 @@ namespace SolneDor.IVS.Renderer
 
                 myAudioGraph = new GraphControl();
                 MyAudioError = myAudioGraph.InitAudioGraphControl(this.AudioGraphSetupData);
-                if (MyAudioError != ErrorCode.NoError)
+                if (MyAudioError != ErrorCode.OK)
                 {
                     log.Error("[Renderer.SolneDorVideo]New AudioFiltergraph Initialisation failed for " + this.AudioGraphSetupData.myAudioSource.ToString() + " #" + MyAudioNumber.ToString());
                     errorHandler(new ErrorEventArgs(new Error(MyAudioError)));
@@ -1149,7 +1149,7 @@ namespace SolneDor.IVS.Renderer
                     // init only runs when MyVolume is not negative, this call goes to the volume
                     // branch, not the dispose branch.
                     MyAudioError = SetVolume(MyVolume);
-                    if (MyAudioError != ErrorCode.NoError)
+                    if (MyAudioError != ErrorCode.OK)
                     {
                         log.Error("[Renderer.SolneDorVideo]New AudioFiltergraph Initialisation failed for " + this.AudioGraphSetupData.myAudioSource.ToString() + " #" + MyAudioNumber.ToString());
                         errorHandler(new ErrorEventArgs(new Error(MyAudioError)));
@@ -1162,8 +1162,8 @@ namespace SolneDor.IVS.Renderer
             catch (System.Exception e)
             {
                 log.Error("[Renderer.SolneDorVideo]Error in SolneDorVideo InternalAudioInit", e);
-                errorHandler(new ErrorEventArgs(new Error(ErrorCode.ErrorAudioDSOpenFailed)));
-                MyAudioError = ErrorCode.ErrorAudioDSOpenFailed;
+                errorHandler(new ErrorEventArgs(new Error(ErrorCode.DSRenderAudioError)));
+                MyAudioError = ErrorCode.DSRenderAudioError;
                 return this.MyAudioError;
             }
 
@@ -1243,12 +1243,12 @@ namespace SolneDor.IVS.Renderer
                 if (SolneDorVideoInitDone)
                 {
                     MyVideoError = this.InternalVideoInit();
-                    if (MyVideoError == ErrorCode.NoError)
+                    if (MyVideoError == ErrorCode.OK)
                     {
                         // The graph is started before it is sized, so the video window exists when
                         // ResizeVideoWindow runs.
                         MyVideoError = this.Start();
-                        if (MyVideoError != ErrorCode.NoError)
+                        if (MyVideoError != ErrorCode.OK)
                         {
                             errorHandler(new ErrorEventArgs(new Error(MyVideoError)));
                             VideoInitRunning = false;
@@ -1264,7 +1264,7 @@ namespace SolneDor.IVS.Renderer
                             MyVideoError = myVideoGraph.ResizeVideoWindow(width, height);
                         }
 
-                        if (MyVideoError != ErrorCode.NoError)
+                        if (MyVideoError != ErrorCode.OK)
                         {
                             if (errorHandler != null)
                             {
@@ -1283,11 +1283,11 @@ namespace SolneDor.IVS.Renderer
                 {
                     log.Error("Videograph Setup Data not set. Init was not called before");
                     VideoInitRunning = false;
-                    return ErrorCode.ErrorUnexpected;
+                    return ErrorCode.Unknown;
                 }
 
             }
-            return ErrorCode.NoError;
+            return ErrorCode.OK;
 
         }
         /// <summary>
@@ -1314,14 +1314,14 @@ namespace SolneDor.IVS.Renderer
             // is not cleared here. PushNewAudioSample reaches this only when myAudioGraph is null.
             if (myAudioGraph != null && myAudioGraph.AudioGraphSetupData.myAudioSource == myAudioSource)
             {
-                return ErrorCode.NoError;
+                return ErrorCode.OK;
             }
             MyAudioError = InternalAudioInit();
-            if (MyAudioError == ErrorCode.NoError)
+            if (MyAudioError == ErrorCode.OK)
             {
 
                 MyAudioError = this.StartAudio();
-                if (MyAudioError != ErrorCode.NoError)
+                if (MyAudioError != ErrorCode.OK)
                 {
                     errorHandler(new ErrorEventArgs(new Error(MyAudioError)));
                     AudioInitRunning = false;

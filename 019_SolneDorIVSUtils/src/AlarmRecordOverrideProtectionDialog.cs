@@ -47,7 +47,7 @@ namespace SolneDor.IVS.Utils
                     _log.Warn(string.Format("[{0}.initVideoSourcesList] Could not get IEntityMgrProxy for {1}", getName(), installationID));
                     continue;
                 }
-                List<IEntity> temp = new List<IEntity>(entProxy.GetLocalEntityCopiesByType(EntityType.TYPE_VIDEO_SOURCE));
+                List<IEntity> temp = new List<IEntity>(entProxy.GetLocalEntityCopiesByType(EntityType.VideoSource));
                 // Keeps only cameras whose parents are all enabled. Installations without a proxy
                 // are skipped above, so the list may be partial.
                 temp.RemoveAll(entity => !entProxy.AreAllParentsEnabled(entity.ID, true));

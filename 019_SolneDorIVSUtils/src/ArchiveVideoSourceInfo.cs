@@ -22,8 +22,8 @@ namespace SolneDor.IVS.Utils
         {
             this.Name = "";
             this.OriginalID = 0;
-            this.OriginalType = EntityType.CAMERA;
-            this.OriginalServerType = EntityType.SERVER;
+            this.OriginalType = EntityType.VideoSource;
+            this.OriginalServerType = EntityType.VideoServer;
             this.Hash = "";
         }
 

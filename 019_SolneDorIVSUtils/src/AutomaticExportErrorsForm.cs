@@ -49,7 +49,7 @@ namespace SolneDor.IVS.Utils
       bClose.Text = CommonStrings.Exit;
       cbAction.SelectedIndex = 0;
 
-      List<IEntity> mdbs = new List<IEntity>(CoreServiceHelper.GetIEntityMgrProxy(CoreServiceHelper.ConfigInstallationID).GetLocalEntityCopiesByType(EntityType.TYPE_MULTIMEDIADB));
+      List<IEntity> mdbs = new List<IEntity>(CoreServiceHelper.GetIEntityMgrProxy(CoreServiceHelper.ConfigInstallationID).GetLocalEntityCopiesByType(EntityType.RuntimeMDB));
       eclbMDBs.SetEntitiesGeneric(mdbs, new List<IEntity>());
     }
 
@@ -79,7 +79,7 @@ namespace SolneDor.IVS.Utils
       {
         MultiMediaDBProxy tmpProxy = _proxies.Find(p => p.InstalltionID.Equals(installationID) && p.Id == id);
 
-        if (tmpProxy == null || tmpProxy.State != ProxyState.PROXY_INITIALISED)
+        if (tmpProxy == null || tmpProxy.State != ProxyState.Ready)
         {
           _proxies.RemoveAll(p => p.InstalltionID.Equals(installationID) && p.Id == id);
 

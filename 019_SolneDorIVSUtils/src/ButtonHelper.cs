@@ -129,7 +129,7 @@ namespace SolneDor.IVS.Utils
 
         private static void onJoystickEvent(long joystickId, JoystickButtonAction action)
         {
-            if (action.Type == JoystickButtonActionType.SolneDor)
+            if (action.Type == JoystickButtonActionType.SolneDorButton)
             {
                 // The cast holds because only SolneDor-type actions reach this line.
                 long buttonID = ((SolneDorButtonAction)action).EntityID;

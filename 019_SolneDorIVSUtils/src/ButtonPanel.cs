@@ -153,7 +153,7 @@ namespace SolneDor.IVS.Utils
  
  			//create and sort list
  			List<IEntity> buttons;
- 			if (CoreServiceHelper.GetEntitiesByType(EntityType.BUTTON, out buttons) != Error.OK) {
+ 			if (CoreServiceHelper.GetEntitiesByType(EntityType.Button, out buttons) != Error.OK) {
  				return;
  			}
  
@@ -170,7 +170,7 @@ namespace SolneDor.IVS.Utils
  			foreach (SolneDor.IVS.Globals.Button b in buttons) {
  				// A button is shown only if the user has DO_BUTTON_ACTION on it and the button is
  				// licensed on its installation.
- 				if(CoreServiceHelper.GetIAuthMgrProxy(b.InstallationID).HasRight(b.ID, RightType.DO_BUTTON_ACTION) &&
+ 				if(CoreServiceHelper.GetIAuthMgrProxy(b.InstallationID).HasRight(b.ID, RightType.ButtonUse) &&
 					CoreServiceHelper.GetILicenseManager(b.InstallationID).IsButtonLicensed(b)
 					){		//check authority & license
 					// Buttons without a camera are added as controls now; camera-bound ones are
@@ -336,9 +336,9 @@ namespace SolneDor.IVS.Utils
 			}
 			EntityType type = CoreServiceHelper.GetIEntityMgrProxy(installationID).GetType(id);
 			switch(type) {
-				case EntityType.BUTTON:	//event a) -> re-create buttons
+				case EntityType.Button:	//event a) -> re-create buttons
 					return true;
-				case EntityType.RIGHT:	//event c) -> re-check, if there is a change in our local buttons...
+				case EntityType.Right:	//event c) -> re-check, if there is a change in our local buttons...
 										// ... and re-create buttons
 					foreach (Control c in Controls) {
 						SolneDor.IVS.Globals.Button globalButton = c.Tag as SolneDor.IVS.Globals.Button;
@@ -371,9 +371,9 @@ namespace SolneDor.IVS.Utils
 			//a)	button added	-> add button
 			//b)	button removed	-> remove button
 			//c)	right changed	-> if there is a not global button...
-			if (args.Type != EventType.MODIFIED
-				&& args.Type != EventType.ENTITY_REMOVED
-				&& args.Type != EventType.ENTITY_ADDED) {
+			if (args.Type != EventType.EntityChanged
+				&& args.Type != EventType.EntityDeleted
+				&& args.Type != EventType.EntityAdded) {
 				_log.Debug(method + " Ignore this event");
 				return;
 			}
@@ -389,15 +389,15 @@ namespace SolneDor.IVS.Utils
 			bool recreate = false;
 			// The cast through object is needed because EntityAddedArgs is read from the
 			// IVSEventArgs parameter; only additions to the NORMAL tree count.
-			if (args.Type == EventType.ENTITY_ADDED
-				&& ((EntityAddedArgs)(object)args).TreeType == TreeType.NORMAL
-				&& CoreServiceHelper.GetIEntityMgrProxy(args.InstallationID).GetType(args.SourceID) == EntityType.BUTTON
-				&& CoreServiceHelper.GetIAuthMgrProxy(args.InstallationID).HasRight(args.SourceID, RightType.DO_BUTTON_ACTION)) {
+			if (args.Type == EventType.EntityAdded
+				&& ((EntityAddedArgs)(object)args).TreeType == TreeType.User
+				&& CoreServiceHelper.GetIEntityMgrProxy(args.InstallationID).GetType(args.SourceID) == EntityType.Button
+				&& CoreServiceHelper.GetIAuthMgrProxy(args.InstallationID).HasRight(args.SourceID, RightType.ButtonUse)) {
 				recreate = true;
 			}
-			if (args.Type == EventType.ENTITY_REMOVED
-				&& CoreServiceHelper.GetIEntityMgrProxy(args.InstallationID).GetType(args.SourceID) == EntityType.BUTTON
-				&& CoreServiceHelper.GetIAuthMgrProxy(args.InstallationID).HasRight(args.SourceID, RightType.DO_BUTTON_ACTION)) {
+			if (args.Type == EventType.EntityDeleted
+				&& CoreServiceHelper.GetIEntityMgrProxy(args.InstallationID).GetType(args.SourceID) == EntityType.Button
+				&& CoreServiceHelper.GetIAuthMgrProxy(args.InstallationID).HasRight(args.SourceID, RightType.ButtonUse)) {
 				recreate = true;
 			}
 			// Any event that isLocalButton accepts also triggers a rebuild, including modification

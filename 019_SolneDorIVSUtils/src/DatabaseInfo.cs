@@ -22,13 +22,13 @@ namespace SolneDor.IVS.Utils
     public static DatabaseInfo FromGObject(GObject gobj)
     {
       string dbgHead = "[DatabaseInfo.GetDatabaseInfo]";
-      if (gobj.Type != GObject.TYPE.ROOT)
+      if (gobj.Type != GObject.TYPE.LIST)
       {
         log.Error(dbgHead + " Invalid GObject : " + gobj.ToStringExtended()); 
         return null;
       }
       
-      if (gobj.GetChildAt(1).Type != GObject.TYPE.BLOB)
+      if (gobj.GetChildAt(1).Type != GObject.TYPE.BYTEARRAY)
       {
         log.Error(dbgHead + " Invalid GObject : " + gobj.ToStringExtended()); 
         return null;

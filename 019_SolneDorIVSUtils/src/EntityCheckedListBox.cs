@@ -175,7 +175,7 @@ namespace SolneDor.IVS.Utils
         {
             if (this.listView == null || this.listView.Items.Count == 0)
                 return;
-            if (args.Type == EventType.Entity_Removed)
+            if (args.Type == EventType.EntityDeleted)
             {
                 ListViewItem itemToRemove = null;
                 foreach (ListViewItem item in this.listView.Items)
@@ -189,7 +189,7 @@ namespace SolneDor.IVS.Utils
                 if(itemToRemove != null)
                     this.listView.Items.Remove(itemToRemove);
             }
-            if (args.Type == EventType.Entity_DataChanged || args.Type == EventType.Entity_StateChanged)
+            if (args.Type == EventType.EntityChanged || args.Type == EventType.EntityStatusChanged)
             {
                 foreach (ListViewItem item in this.listView.Items)
                 {
@@ -220,7 +220,7 @@ namespace SolneDor.IVS.Utils
             IEntityMgrProxy proxy = CoreServiceHelper.GetIEntityMgrProxy(entity.InstallationID);
             if (!tagIsUptodate)
             {
-                entity = proxy.GetLocalEntityCopy(TreeType.Operation, entity.ID);
+                entity = proxy.GetLocalEntityCopy(TreeType.User, entity.ID);
                 if (entity == null)
                     return;
             }

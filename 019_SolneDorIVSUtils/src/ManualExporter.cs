@@ -66,7 +66,7 @@ namespace SolneDor.IVS.Utils
         public void StopExport(bool provideFeedback)
         {
             _exportStopped = true;
-            _error = new Error(ErrorCode.MANUALEXPORT_EXPORTCANCELLEDBYUSER);
+            _error = new Error(ErrorCode.ClientExportCancelled);
             if (provideFeedback && _exportInfo.OnFinished != null)
                 _exportInfo.OnFinished.Invoke(_error);
         }
@@ -307,9 +307,9 @@ namespace SolneDor.IVS.Utils
                 if (error != Error.OK)
                 {
                     //OK until now we did not care about any errors in combination with setting the MDB temporary but the users need this feedback
-                    if ((ErrorCode)error.Code == ErrorCode.MANUALEXPORT_TEMPPATHFREESPACELOW
-                        || (ErrorCode)error.Code == ErrorCode.MANUALEXPORT_PATHNOTFOUND_COMMON
-                        || (ErrorCode)error.Code == ErrorCode.MANUALEXPORT_TEMPPATHNOTFOUND_SERVER)
+                    if ((ErrorCode)error.Code == ErrorCode.MDSExportFreeSpaceLow
+                        || (ErrorCode)error.Code == ErrorCode.ClientAviExportDirectoryDoesNotExist
+                        || (ErrorCode)error.Code == ErrorCode.MDSExportDirDoesNotExist)
                     {
                         string msg = error.ToString();
                         string desc = "";
@@ -397,9 +397,9 @@ namespace SolneDor.IVS.Utils
                     if (error != Error.OK)
                     {
                         //OK until now we did not care about any errors in combination with setting the MDB temporary but the users need this feedback
-                        if ((ErrorCode)error.Code == ErrorCode.MANUALEXPORT_TEMPPATHFREESPACELOW ||
-                            (ErrorCode)error.Code == ErrorCode.MANUALEXPORT_PATHNOTFOUND_COMMON ||
-                            (ErrorCode)error.Code == ErrorCode.MANUALEXPORT_TEMPPATHNOTFOUND_SERVER)
+                        if ((ErrorCode)error.Code == ErrorCode.MDSExportFreeSpaceLow ||
+                            (ErrorCode)error.Code == ErrorCode.ClientAviExportDirectoryDoesNotExist ||
+                            (ErrorCode)error.Code == ErrorCode.MDSExportDirDoesNotExist)
                         {
                             string msg = error.ToString();
                             string desc = "";

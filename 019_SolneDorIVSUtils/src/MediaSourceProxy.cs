@@ -157,14 +157,14 @@ namespace SolneDor.IVS.Utils {
             if (_log.IsDebugEnabled) _log.DebugFormat("{0} {1}", fctName, args);
             // On a data change the endpoint is looked up again. After ObjectDisappear only the
             // fields are cleared, so the next connection attempt triggers a new lookup.
-            if(args.Type == EventType.ObjectDataChanged) {
+            if(args.Type == EventType.EntityChanged) {
                 Error err = locate();
                 if (err != Error.OK) {
                     _log.WarnFormat("{0} LocateEntityByID returned {1}", fctName, err);
                     return;
                 }
             }
-            else if (args.Type == EventType.ObjectDisappear) {
+            else if (args.Type == EventType.EntityDeleted) {
                 _mediaSourceHost = null;
                 _mediaSourcePort = -1;
             }
@@ -206,7 +206,7 @@ namespace SolneDor.IVS.Utils {
 
             if (_entity == null) {
                 _log.WarnFormat("{0} _entity is null", fctName);
-                return new Error(ErrorCode.AlarmDisplay__Diverse);
+                return new Error(ErrorCode.MDUnknown);
             }
 
             if (needLocate()) {
@@ -219,7 +219,7 @@ namespace SolneDor.IVS.Utils {
 
             srpc = SolneDor.IVS.CoreServiceProxies.RPC.SrpcConnection.GetClientSrpcConnection(InstallationID, EntityID, _mediaSourceHost, _mediaSourcePort);
             if (srpc == null) {
-                return new Error(ErrorCode.ApplicationServer_Connection);
+                return new Error(ErrorCode.MDNetwork);
             }
             if (sw != null && _log.IsDebugEnabled) {
                 sw.Stop();
@@ -392,7 +392,7 @@ namespace SolneDor.IVS.Utils {
             range = null;
             long searchedTimeStamp = TimeUtils.DateTimeToLong(time);
 
-            GObject req = new GObject(GObject.TYPE.GList, "GetAlarmTimerange");
+            GObject req = new GObject(GObject.TYPE.LIST, "GetAlarmTimerange");
             req.AddChild(new GObject(_entity.ID));
             req.AddChild(new GObject(searchedTimeStamp));
             if (CumulationDeltaGetAlarmRecording >= 0) {
@@ -412,17 +412,17 @@ namespace SolneDor.IVS.Utils {
             // may be null.
             if (o.ChildCount < 2) {
                 _log.Error(fctName + " Bad response, expecting at least 2 children : " + o.ToStringExtended());
-                return new Error(ErrorCode.RS_requestDidnotExecute);
+                return new Error(ErrorCode.MDReqFailed);
             }
             if (o.ChildCount > 3) {
                 _log.Error(fctName + " Bad response, expecting at most 3 children : " + o.ToStringExtended());
-                return new Error(ErrorCode.RS_requestDidnotExecute);
+                return new Error(ErrorCode.MDReqFailed);
             }
 
             long start_actual = o.GetChildAt(0).AsInt8;
             long stop_actual = o.GetChildAt(1).AsInt8;
             byte[] audioHeader = new byte[0];
-            if (o.ChildCount == 3 && !o.GetChildAt(2).Status[GObject.STATUS.Null]) {
+            if (o.ChildCount == 3 && !o.GetChildAt(2).Status[GObject.STATUS.NULL]) {
                 audioHeader = o.GetChildAt(2).AsByteArray;
             }
 
@@ -527,7 +527,7 @@ namespace SolneDor.IVS.Utils {
                 
             }
 
-            GObject req = new GObject(GObject.TYPE.GList, "GetRecordingInfos");
+            GObject req = new GObject(GObject.TYPE.LIST, "GetRecordingInfos");
             req.AddChild(new GObject(_entity.ID));
             if (CumulationDeltaUpdateRanges >= 0) {
                 if (_log.IsInfoEnabled) _log.InfoFormat("{0} Using CumulationDeltaUpdateRanges = {1}", fctName, CumulationDeltaUpdateRanges);
@@ -535,11 +535,11 @@ namespace SolneDor.IVS.Utils {
             } else {
                 // The four trailing arguments are always sent. Each one is either a value or a
                 // null Int8 placeholder, which keeps the argument positions fixed.
-                req.AddChild(new GObject(GObject.TYPE.Int8, "nCumulationDistance", true)); // --l1--
+                req.AddChild(new GObject(GObject.TYPE.INT8, "nCumulationDistance", true)); // --l1--
             }
-            req.AddChild(new GObject(GObject.TYPE.Int8, "nAlarmScenarioID", true)); // --l2--
-            req.AddChild(new GObject(GObject.TYPE.Int8, "nStartTimestamp", true)); // --l3--
-            req.AddChild(new GObject(GObject.TYPE.Int8, "nEndTimestamp", true)); // --l4--
+            req.AddChild(new GObject(GObject.TYPE.INT8, "nAlarmScenarioID", true)); // --l2--
+            req.AddChild(new GObject(GObject.TYPE.INT8, "nStartTimestamp", true)); // --l3--
+            req.AddChild(new GObject(GObject.TYPE.INT8, "nEndTimestamp", true)); // --l4--
 
             // Stamped before sending, so a failed request still counts as the last update.
             _lastUpdateRanges = DateTime.Now;
@@ -552,7 +552,7 @@ namespace SolneDor.IVS.Utils {
                 GObject o = res.gObj;
                 if (o.ChildCount != 2) {
                     _log.ErrorFormat(fctName + "{0} Bad response, expecting 2 children, received {1} ", fctName, o.ToStringExtended());
-                    err = new Error(ErrorCode.RS_requestDidnotExecute);
+                    err = new Error(ErrorCode.MDReqFailed);
                 } else {
                     _rangesValid = false;
                     lock (_alarmRanges) {
@@ -766,7 +766,7 @@ namespace SolneDor.IVS.Utils {
 
             List<AlarmRecordingInfo> ranges = new List<AlarmRecordingInfo>();
 
-            GObject req = new GObject(GObject.TYPE.GList, "GetAlarmScenarioOccurrencies");
+            GObject req = new GObject(GObject.TYPE.LIST, "GetAlarmScenarioOccurrencies");
             req.AddChild(new GObject(startTimestamp));
             req.AddChild(new GObject(stopTimestamp));
 
@@ -785,7 +785,7 @@ namespace SolneDor.IVS.Utils {
 
             GObject o = res.gObj;
 
-            if (o.Type != GObject.TYPE.GList) {
+            if (o.Type != GObject.TYPE.LIST) {
                 _log.Warn(fctName + " Bad response, expecting a list : " + o.ToStringExtended());
                 return;
             }
@@ -895,19 +895,19 @@ namespace SolneDor.IVS.Utils {
                 _log.Warn(fctName + " [ id = " + id + " ] " + res.err);
             } else {
                 GObject o = res.gObj;
-                if (o.Type != GObject.TYPE.GList || o.ChildCount != 1) {
+                if (o.Type != GObject.TYPE.LIST || o.ChildCount != 1) {
                     _log.Warn(fctName + " Invalid GObject : " + o.ToString());
-                    return new Error(ErrorCode.GListStructureWrong);
+                    return new Error(ErrorCode.SRPCResponseNotValid);
                 }
                 try {
                     rtspString = o.GetChildAt(0).AsString;
                     return Error.OK;
                 } catch {
-                    _log.Error("Invalid GObject : " + ErrorCode.GObject_unknown);
+                    _log.Error("Invalid GObject : " + ErrorCode.SRPCResponseNotValid);
                     // When the reply cannot be read as a string, rtspString is set to "Error" in
                     // addition to the error code.
                     rtspString = "Error";
-                    return new Error(ErrorCode.GObject_unknown);
+                    return new Error(ErrorCode.SRPCResponseNotValid);
 
                 }
             }
@@ -928,9 +928,9 @@ namespace SolneDor.IVS.Utils {
                 _log.Warn(fctName + " [ id = " + id + " ] " + res.err);
             } else {
                 GObject o = res.gObj;
-                if (o.Type != GObject.TYPE.GList || o.ChildCount != 1) {
+                if (o.Type != GObject.TYPE.LIST || o.ChildCount != 1) {
                     _log.Warn(fctName + " Invalid GObject : " + o.ToString());
-                    return new Error(ErrorCode.GListStructureWrong);
+                    return new Error(ErrorCode.SRPCResponseNotValid);
                 }
 
             }
@@ -948,9 +948,9 @@ namespace SolneDor.IVS.Utils {
                 _log.Warn(fctName + " [ id = " + id + " ] " + res.err);
             } else {
                 GObject o = res.gObj;
-                if (o.Type != GObject.TYPE.GList || o.ChildCount != 1) {
+                if (o.Type != GObject.TYPE.LIST || o.ChildCount != 1) {
                     _log.Warn(fctName + " Invalid GObject : " + o.ToString());
-                    return new Error(ErrorCode.GListStructureWrong);
+                    return new Error(ErrorCode.SRPCResponseNotValid);
                 }
 
             }
@@ -1098,7 +1098,7 @@ namespace SolneDor.IVS.Utils {
 
             range = Range.NoRecordingRange;
 
-            GObject req = new GObject(GObject.TYPE.GList, "GetAlarmInstance");
+            GObject req = new GObject(GObject.TYPE.LIST, "GetAlarmInstance");
             req.AddChild(new GObject(alarmID));
 
 
@@ -1111,19 +1111,19 @@ namespace SolneDor.IVS.Utils {
 
             GObject o = res.gObj;
 
-            if (o.Type != GObject.TYPE.GList) {
+            if (o.Type != GObject.TYPE.LIST) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
             if (o.ChildCount < 3) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
 
             GObject res1 = o.GetChildAt(0);
-            if (res1.Type != GObject.TYPE.Int4) {
+            if (res1.Type != GObject.TYPE.INT4) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
             int status = res1.AsInt4;
             if (status < 0) {
@@ -1146,7 +1146,7 @@ namespace SolneDor.IVS.Utils {
 
             ranges = new List<IRecording>();
 
-            GObject req = new GObject(GObject.TYPE.GList, "GetAlarmInstances");
+            GObject req = new GObject(GObject.TYPE.LIST, "GetAlarmInstances");
 
             // A start before timestamp 0 is raised to 0.
             long from = Math.Max(0, TimeUtils.DateTimeToLong(start));
@@ -1162,19 +1162,19 @@ namespace SolneDor.IVS.Utils {
 
             GObject o = res.gObj;
 
-            if (o.Type != GObject.TYPE.GList) {
+            if (o.Type != GObject.TYPE.LIST) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
             if (o.ChildCount < 2) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
 
             GObject res1 = o.GetChildAt(0);
-            if (res1.Type != GObject.TYPE.Int4) {
+            if (res1.Type != GObject.TYPE.INT4) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
             int status = res1.AsInt4;
             if (status < 0) {
@@ -1183,9 +1183,9 @@ namespace SolneDor.IVS.Utils {
                 return err;
             }
             GObject res2 = o.GetChildAt(1);
-            if (res2.Type != GObject.TYPE.NT_UInt8) {
+            if (res2.Type != GObject.TYPE.INT8) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
 
             byte[] byteArray = res2.AsByteArray;
@@ -1243,7 +1243,7 @@ namespace SolneDor.IVS.Utils {
 
             string fctName = "[" + getName() + ".StartAlarmRecording]";
 
-            GObject req = new GObject(GObject.TYPE.GList, "StartAlarmRecording");
+            GObject req = new GObject(GObject.TYPE.LIST, "StartAlarmRecording");
 
             req.AddChild(new GObject(alarmID));
             req.AddChild(new GObject(preAlarm));
@@ -1258,13 +1258,13 @@ namespace SolneDor.IVS.Utils {
 
             GObject o = res.gObj;
 
-            if (o.Type != GObject.TYPE.GList) {
+            if (o.Type != GObject.TYPE.LIST) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
             if (o.ChildCount < 2) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
 
             if (o.GetChildAt(0).AsInt4 != 0) {
@@ -1282,7 +1282,7 @@ namespace SolneDor.IVS.Utils {
         public Error MarkAlarmRecording(ref long startTimestamp, ref long stopTimestamp, ref long alarmID) {
             string fctName = "[" + getName() + ".StartAlarmRecording]";
 
-            GObject req = new GObject(GObject.TYPE.GList, "MarkAsAlarmRecording");
+            GObject req = new GObject(GObject.TYPE.LIST, "MarkAsAlarmRecording");
 
             req.AddChild(new GObject(alarmID));
             req.AddChild(new GObject(startTimestamp));
@@ -1297,13 +1297,13 @@ namespace SolneDor.IVS.Utils {
 
             GObject o = res.gObj;
 
-            if (o.Type != GObject.TYPE.GList) {
+            if (o.Type != GObject.TYPE.LIST) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
             if (o.ChildCount < 4) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
 
             if (o.GetChildAt(0).AsInt4 != 0) {
@@ -1327,7 +1327,7 @@ namespace SolneDor.IVS.Utils {
         public Error SetWriteProtection(ref long startTimestamp, ref long stopTimestamp) {
             string fctName = "[" + getName() + ".SetWriteProtection]";
 
-            GObject req = new GObject(GObject.TYPE.GList, "SetWriteProtection");
+            GObject req = new GObject(GObject.TYPE.LIST, "SetWriteProtection");
 
             req.AddChild(new GObject(startTimestamp));
             req.AddChild(new GObject(stopTimestamp));
@@ -1341,13 +1341,13 @@ namespace SolneDor.IVS.Utils {
 
             GObject o = res.gObj;
 
-            if (o.Type != GObject.TYPE.GList) {
+            if (o.Type != GObject.TYPE.LIST) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
             if (o.ChildCount < 3) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
 
             if (o.GetChildAt(0).AsInt4 != 0) {
@@ -1362,7 +1362,7 @@ namespace SolneDor.IVS.Utils {
         public Error RemoveWriteProtection(long startTimestamp, long stopTimestamp) {
             string fctName = "[" + getName() + ".SetWriteProtection]";
 
-            GObject req = new GObject(GObject.TYPE.GList, "RemoveWriteProtection");
+            GObject req = new GObject(GObject.TYPE.LIST, "RemoveWriteProtection");
 
             req.AddChild(new GObject(startTimestamp));
             req.AddChild(new GObject(stopTimestamp));
@@ -1376,13 +1376,13 @@ namespace SolneDor.IVS.Utils {
 
             GObject o = res.gObj;
 
-            if (o.Type != GObject.TYPE.GList) {
+            if (o.Type != GObject.TYPE.LIST) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
             if (o.ChildCount < 1) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
 
             if (o.GetChildAt(0).AsInt4 != 0) {
@@ -1452,7 +1452,7 @@ namespace SolneDor.IVS.Utils {
 
             protectedRanges = new List<Range>();
 
-            GObject req = new GObject(GObject.TYPE.GList, "GetWriteProtections");
+            GObject req = new GObject(GObject.TYPE.LIST, "GetWriteProtections");
 
             req.AddChild(new GObject(startTimestamp));
             req.AddChild(new GObject(stopTimestamp));
@@ -1466,13 +1466,13 @@ namespace SolneDor.IVS.Utils {
 
             GObject o = res.gObj;
 
-            if (o.Type != GObject.TYPE.GList) {
+            if (o.Type != GObject.TYPE.LIST) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
             if (o.ChildCount < 2) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
-                return new Error(ErrorCode.AlarmDisplay_ErrorData);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
 
             if (o.GetChildAt(0).AsInt4 != 0) {

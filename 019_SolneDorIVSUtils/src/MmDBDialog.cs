@@ -60,7 +60,7 @@ namespace SolneDor.IVS.Utils
 
             if (this.initialEntity == null)
             {
-                IList<IEntity> runtimeMDBs = CoreServiceHelper.GetIEntityMgrProxy(CoreServiceHelper.ConfigInstallationID).GetLocalEntityCopiesByType(SolneDor.IVS.Globals.EntityType.DB);
+                IList<IEntity> runtimeMDBs = CoreServiceHelper.GetIEntityMgrProxy(CoreServiceHelper.ConfigInstallationID).GetLocalEntityCopiesByType(SolneDor.IVS.EntityType.RuntimeMDB);
                 foreach (IEntity ent in runtimeMDBs)
                 {
                     this.cbRuntimeMDBs.Items.Add(ent);
@@ -220,7 +220,7 @@ namespace SolneDor.IVS.Utils
             }
 
             string name;
-            IEntity ent = CoreServiceHelper.GetIEntityMgrProxy(CoreServiceHelper.ConfigInstallationID).GetLocalEntity(TreeType.Cam, content.ID);
+            IEntity ent = CoreServiceHelper.GetIEntityMgrProxy(CoreServiceHelper.ConfigInstallationID).GetLocalEntity(TreeType.Admin, content.ID);
             if (ent != null)
             {
                 name = ent.Name;
@@ -555,7 +555,7 @@ namespace SolneDor.IVS.Utils
         {
             string name;
             // The entity is looked up on every compare, so a sort makes many lookups per camera.
-            IEntity ent = CoreServiceHelper.GetIEntityMgrProxy(CoreServiceHelper.ConfigInstallationID).GetLocalEntity(TreeType.Cam, content.ID);
+            IEntity ent = CoreServiceHelper.GetIEntityMgrProxy(CoreServiceHelper.ConfigInstallationID).GetLocalEntity(TreeType.Admin, content.ID);
             if (ent != null)
             {
                 name = ent.Name;

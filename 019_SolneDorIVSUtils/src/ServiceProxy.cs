@@ -77,7 +77,7 @@ namespace SolneDor.IVS.Utils
 
 			// An update re-reads host and port. If that fails, locate has already reset them, so
 			// the next send tries again.
-			if (args.Type == EventType.ENTITY_UPDATED)
+			if (args.Type == EventType.EntityChanged)
 			{
 				Error err = locate();
 				if (err != Error.OK)
@@ -86,7 +86,7 @@ namespace SolneDor.IVS.Utils
 					return;
 				}
 			}
-			else if (args.Type == EventType.ENTITY_DELETED)
+			else if (args.Type == EventType.EntityDeleted)
 			{
 				// Clearing the address makes needLocate true, so the next connection attempt looks
 				// the service up again.
@@ -161,7 +161,7 @@ namespace SolneDor.IVS.Utils
 			srpc = SrpcConnection.GetClientSrpcConnection(_installationID, ServiceID, ServiceHost, ServicePort);
 			if (srpc == null)
 			{
-				return	new Error(ErrorCode.CORE_SERVICE_NOT_AVAILABLE);
+				return	new Error(ErrorCode.ClientConnectionRefused);
 			}
 
 			if (sw != null && _log.IsDebugEnabled)

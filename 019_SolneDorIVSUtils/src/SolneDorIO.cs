@@ -29,9 +29,9 @@ namespace SolneDor.IVS.Utils
             IEntity videoSourceEntity = proxy.GetLocalEntity(videoSourceID);
             // Only video inputs and their subtypes have a camera definition, so anything else is
             // reported as not found.
-            if (!proxy.IsSubType(EntityType.ENTITY_VIDEO_IN, videoSourceEntity.Type))
+            if (!proxy.IsSubType(EntityType.VideoSource, videoSourceEntity.Type))
             {
-                return new Error(ErrorCode.CORE_OBJECT_NOT_FOUND);
+                return new Error(ErrorCode.ClientInvalidEntity);
             }
 
             // Features come from the static definition for the entity type, not from the live
@@ -73,10 +73,10 @@ namespace SolneDor.IVS.Utils
             outputID = 0;
 
 
-            entity = proxy.GetLocalEntity(TreeType.ENTITY_TREE, inputID);
+            entity = proxy.GetLocalEntity(TreeType.Admin, inputID);
             if (entity == null)
             {
-                return new Error(ErrorCode.CORE_OBJECT_NOT_FOUND);
+                return new Error(ErrorCode.ClientInvalidEntity);
             }
 
             // This first filter uses the local tree copy to reject unsupported types before the
@@ -84,23 +84,23 @@ namespace SolneDor.IVS.Utils
             // reads type-specific fields from the fetched object.
             switch (entity.Type)
             {
-                case EntityType.DIGITAL_INPUT_HIGH:
-                case EntityType.DIGITAL_INPUT_LOW:
-                case EntityType.SPS_INPUT_ON:
-                case EntityType.SPS_INPUT_OFF:
-                case EntityType.SPS_AREA_TRIGGER_ON_OFF:
-                case EntityType.SPS_AREA_TRIGGER_OFF_ON:
-                case EntityType.IO_START:
-                case EntityType.IO_END:
-                case EntityType.IO_RELOAD:
-                case EntityType.IO_RESET:
-                case EntityType.SPS_OUTPUT_ON:
-                case EntityType.SPS_OUTPUT_OFF:
-                case EntityType.DIGITAL_OUTPUT_HIGH:
-                case EntityType.DIGITAL_OUTPUT_LOW:
+                case EntityType.DigitalInputHigh:
+                case EntityType.DigitalInputLow:
+                case EntityType.SPSInputOn:
+                case EntityType.SPSInputOff:
+                case EntityType.TriggerIntrusionDetectionSPCActive:
+                case EntityType.TriggerIntrusionDetectionSPCInactive:
+                case EntityType.IOStart:
+                case EntityType.IOEnd:
+                case EntityType.IOReload:
+                case EntityType.IOReset:
+                case EntityType.SPSOutputOn:
+                case EntityType.SPSOutputOff:
+                case EntityType.DigitalOutputHigh:
+                case EntityType.DigitalOutputLow:
                     break;
                 default:
-                    return new Error(ErrorCode.CORE_OBJECT_NOT_FOUND);
+                    return new Error(ErrorCode.ClientInvalidEntity);
             }
 
             // The full entity is needed for the InputNumber, OutputNumber or AreaNumber fields.
@@ -111,102 +111,102 @@ namespace SolneDor.IVS.Utils
 
             switch (entity.Type)
             {
-                case EntityType.DIGITAL_INPUT_LOW:
+                case EntityType.DigitalInputLow:
                     {
                         number = ((DigitalInputLow)entity).InputNumber;
-                        correspondingTypes = new[] { EntityType.DIGITAL_INPUT_HIGH, EntityType.ENTITY_IOAPPLICATION };
+                        correspondingTypes = new[] { EntityType.DigitalInputHigh, EntityType.IOApplication };
                         break;
                     }
-                case EntityType.DIGITAL_INPUT_HIGH:
+                case EntityType.DigitalInputHigh:
                     {
                         number = ((DigitalInputHigh)entity).InputNumber;
-                        correspondingTypes = new[] { EntityType.DIGITAL_INPUT_LOW, EntityType.ENTITY_IOAPPLICATION };
+                        correspondingTypes = new[] { EntityType.DigitalInputLow, EntityType.IOApplication };
                         break;
                     }
-                case EntityType.DIGITAL_OUTPUT_HIGH:
+                case EntityType.DigitalOutputHigh:
                     {
                         number = ((DigitalOutputHigh)entity).OutputNumber;
-                        correspondingTypes = new[] { EntityType.DIGITAL_OUTPUT_LOW, EntityType.ENTITY_IOAPPLICATION };
+                        correspondingTypes = new[] { EntityType.DigitalOutputLow, EntityType.IOApplication };
                         break;
                     }
-                case EntityType.DIGITAL_OUTPUT_LOW:
+                case EntityType.DigitalOutputLow:
                     {
                         number = ((DigitalOutputLow)entity).OutputNumber;
-                        correspondingTypes = new[] { EntityType.DIGITAL_OUTPUT_HIGH, EntityType.ENTITY_IOAPPLICATION };
+                        correspondingTypes = new[] { EntityType.DigitalOutputHigh, EntityType.IOApplication };
                         break;
                     }
-                case EntityType.SPS_INPUT_ON:
+                case EntityType.SPSInputOn:
                     {
                         number = ((SPSInputOn)entity).InputNumber;
-                        correspondingTypes = new[] { EntityType.SPS_INPUT_OFF, EntityType.ENTITY_SPSAPPLICATION };
+                        correspondingTypes = new[] { EntityType.SPSInputOff, EntityType.SPS };
                         break;
                     } 
-                case EntityType.SPS_INPUT_OFF:
+                case EntityType.SPSInputOff:
                     {
                         number = ((SPSInputOff)entity).InputNumber;
-                        correspondingTypes = new[] { EntityType.SPS_INPUT_ON, EntityType.ENTITY_SPSAPPLICATION };
+                        correspondingTypes = new[] { EntityType.SPSInputOn, EntityType.SPS };
                         break;
                     }
 
                 // Both area trigger directions share the SPCAreaTrigger class and match on
                 // AreaNumber. They pair with the SPC application type rather than the SPS one.
-                case EntityType.SPS_AREA_TRIGGER_ON_OFF:
+                case EntityType.TriggerIntrusionDetectionSPCActive:
                     {
                         number = ((SPCAreaTrigger)entity).AreaNumber;
-                        correspondingTypes = new[] { EntityType.SPS_AREA_TRIGGER_OFF_ON, EntityType.ENTITY_SPCAPPLICATION };
+                        correspondingTypes = new[] { EntityType.TriggerIntrusionDetectionSPCInactive, EntityType.SPCDevice };
                         break;
                     }
-                case EntityType.SPS_AREA_TRIGGER_OFF_ON:
+                case EntityType.TriggerIntrusionDetectionSPCInactive:
                     {
                         number = ((SPCAreaTrigger)entity).AreaNumber;
-                        correspondingTypes = new[] { EntityType.SPS_AREA_TRIGGER_ON_OFF, EntityType.ENTITY_SPCAPPLICATION };
+                        correspondingTypes = new[] { EntityType.TriggerIntrusionDetectionSPCActive, EntityType.SPCDevice };
                         break;
                     }
                 // number stays 0 here because it is never compared for the IO types.
-                case EntityType.IO_START:
+                case EntityType.IOStart:
                     {
                         number = 0;
-                        correspondingTypes = new[] { EntityType.IO_END };
+                        correspondingTypes = new[] { EntityType.IOEnd };
                         break;
                     }
-                case EntityType.IO_END:
+                case EntityType.IOEnd:
                     {
                         number = 0;
-                        correspondingTypes = new[] { EntityType.IO_START };
+                        correspondingTypes = new[] { EntityType.IOStart };
                         break;
                     }
-                case EntityType.IO_RELOAD:
+                case EntityType.IOReload:
                     {
                         number = 0;
-                        correspondingTypes = new[] { EntityType.IO_RESET };
+                        correspondingTypes = new[] { EntityType.IOReset };
                         break;
                     }
-                case EntityType.IO_RESET:
+                case EntityType.IOReset:
                     {
                         number = 0;
-                        correspondingTypes = new[] { EntityType.IO_RELOAD };
+                        correspondingTypes = new[] { EntityType.IOReload };
                         break;
                     }
-                case EntityType.SPS_OUTPUT_ON:
+                case EntityType.SPSOutputOn:
                     {
                         number = ((SPSOutputOn)entity).OutputNumber;
-                        correspondingTypes = new[] { EntityType.SPS_OUTPUT_OFF, EntityType.ENTITY_SPSAPPLICATION };
+                        correspondingTypes = new[] { EntityType.SPSOutputOff, EntityType.SPS };
                         break;
                     }
-                case EntityType.SPS_OUTPUT_OFF:
+                case EntityType.SPSOutputOff:
                     {
                         number = ((SPSOutputOff)entity).OutputNumber;
-                        correspondingTypes = new[] { EntityType.SPS_OUTPUT_ON, EntityType.ENTITY_SPSAPPLICATION };
+                        correspondingTypes = new[] { EntityType.SPSOutputOn, EntityType.SPS };
                         break;
                     }
                 default:
-                    return new Error(ErrorCode.CORE_OBJECT_NOT_FOUND);
+                    return new Error(ErrorCode.ClientInvalidEntity);
             }
 
             // Only children of the input's parent whose type is in correspondingTypes come back.
             // The second entry, the application type, is requested alongside but never matched
             // below, since the loop only accepts correspondingTypes[0].
-            err = proxy.GetEntitiesAsTree(proxy.GetLocalEntity(TreeType.ENTITY_TREE, entity.ID).Parent.ID, TreeType.ENTITY_TREE, correspondingTypes, true, true, out mgrEntity);
+            err = proxy.GetEntitiesAsTree(proxy.GetLocalEntity(TreeType.Admin, entity.ID).Parent.ID, TreeType.Admin, correspondingTypes, true, true, out mgrEntity);
             if (err != Error.OK)
                 return err;
 
@@ -220,7 +220,7 @@ namespace SolneDor.IVS.Utils
                 {
                     switch (IEntity.Type)
                     {
-                        case EntityType.DIGITAL_INPUT_LOW:
+                        case EntityType.DigitalInputLow:
                             {
                                 if (((DigitalInputLow)IEntity).InputNumber == number)
                                 {
@@ -229,7 +229,7 @@ namespace SolneDor.IVS.Utils
                                 }
                                 break;
                             }
-                        case EntityType.DIGITAL_INPUT_HIGH:
+                        case EntityType.DigitalInputHigh:
                             {
                                 if (((DigitalInputHigh)IEntity).InputNumber == number)
                                 {
@@ -238,7 +238,7 @@ namespace SolneDor.IVS.Utils
                                 }
                                 break;
                             }
-                        case EntityType.DIGITAL_OUTPUT_HIGH:
+                        case EntityType.DigitalOutputHigh:
                             {
                                 if (((DigitalOutputHigh)IEntity).OutputNumber == number)
                                 {
@@ -247,7 +247,7 @@ namespace SolneDor.IVS.Utils
                                 }
                                 break;
                             }
-                        case EntityType.DIGITAL_OUTPUT_LOW:
+                        case EntityType.DigitalOutputLow:
                             {
                                 if (((DigitalOutputLow)IEntity).OutputNumber == number)
                                 {
@@ -256,7 +256,7 @@ namespace SolneDor.IVS.Utils
                                 }
                                 break;
                             }
-                        case EntityType.SPS_INPUT_ON:
+                        case EntityType.SPSInputOn:
                             {
                                 if (((SPSInputOn)IEntity).InputNumber == number)
                                 {
@@ -265,7 +265,7 @@ namespace SolneDor.IVS.Utils
                                 }
                                 break;
                             }
-                        case EntityType.SPS_INPUT_OFF:
+                        case EntityType.SPSInputOff:
                             {
                                 if (((SPSInputOff)IEntity).InputNumber == number)
                                 {
@@ -274,7 +274,7 @@ namespace SolneDor.IVS.Utils
                                 } 
                                 break;
                             }
-                        case EntityType.SPS_AREA_TRIGGER_ON_OFF:
+                        case EntityType.TriggerIntrusionDetectionSPCActive:
                             {
                                 if (((SPCAreaTrigger)IEntity).AreaNumber == number)
                                 {
@@ -283,7 +283,7 @@ namespace SolneDor.IVS.Utils
                                 }
                                 break;
                             }
-                        case EntityType.SPS_AREA_TRIGGER_OFF_ON:
+                        case EntityType.TriggerIntrusionDetectionSPCInactive:
                             {
                                 if (((SPCAreaTrigger)IEntity).AreaNumber == number)
                                 {
@@ -294,15 +294,15 @@ namespace SolneDor.IVS.Utils
                             }
                         // The IO start/end and reload/reset pairs carry no number, so the first
                         // sibling of the opposite type is taken.
-                        case EntityType.IO_START:
-                        case EntityType.IO_END:
-                        case EntityType.IO_RELOAD:
-                        case EntityType.IO_RESET:
+                        case EntityType.IOStart:
+                        case EntityType.IOEnd:
+                        case EntityType.IOReload:
+                        case EntityType.IOReset:
                             {
                                 outputID = IEntity.ID;
                                 return Error.OK;
                             }
-                        case EntityType.SPS_OUTPUT_ON:
+                        case EntityType.SPSOutputOn:
                             {
                                 if (((SPSOutputOn)IEntity).OutputNumber == number)
                                 {
@@ -311,7 +311,7 @@ namespace SolneDor.IVS.Utils
                                 }
                                 break;
                             }
-                        case EntityType.SPS_OUTPUT_OFF:
+                        case EntityType.SPSOutputOff:
                             {
                                 if (((SPSOutputOff)IEntity).OutputNumber == number)
                                 {
@@ -326,7 +326,7 @@ namespace SolneDor.IVS.Utils
 
             // Also reached when the parent has children of the opposite type but none with the
             // same number.
-            return new Error(ErrorCode.CORE_OBJECT_NOT_FOUND);
+            return new Error(ErrorCode.ClientInvalidEntity);
         }       
     }
 
@@ -345,7 +345,7 @@ namespace SolneDor.IVS.Utils
 
 			EntityType videoServerType;
 
-			IEntity videoServerParent = m_proxy.GetLocalEntity(TreeType.ENTITY_TREE, vsEntity.ID).Parent;
+			IEntity videoServerParent = m_proxy.GetLocalEntity(TreeType.Admin, vsEntity.ID).Parent;
 
 			if (videoServerParent == null)
 			{
@@ -356,7 +356,7 @@ namespace SolneDor.IVS.Utils
 
 			// A snapshot parent is not a real server, so the type recorded in the archive is
 			// reported instead.
-			if (m_proxy.IsSubType(EntityType.SNAPSHOT, videoServerType))
+			if (m_proxy.IsSubType(EntityType.VideoServer_ARCHIVE, videoServerType))
 			{
 				videoServerType = vsEntity.Archive.OriginalVideoServerType;
 			}

@@ -220,7 +220,7 @@ namespace SolneDor.IVS.Utils
 
             layerEntity = null;
 
-            if (CoreServiceHelper.IsSubType(EntityType.GridLayerEntity, entity))
+            if (CoreServiceHelper.IsSubType(EntityType.GridLayer, entity))
             {
                 // The type check can pass while the object is not a GridLayerEntity instance. In
                 // that case the entity is reloaded by ID to get the typed object.

@@ -126,7 +126,7 @@ namespace SolneDor.IVS.VideoWallInterface {
                     _this.MyScreenModuleEntity = screenModuleEntity;
                     // A videowall type that matches none of the branches still yields a wrapper
                     // with no vendor interface, and that wrapper is cached.
-                    if (screenModuleEntity.MyVideowallType == VideowallType.eyevis)
+                    if (screenModuleEntity.MyVideowallType == VideowallType.Eyevis)
                     {
                         _this.eyevis = EyeVisInterface.GetInstance(screenModuleEntity);
                         if (_this.eyevis != null)
@@ -139,7 +139,7 @@ namespace SolneDor.IVS.VideoWallInterface {
                             _this = null;
                         }
                     }
-                    else if (screenModuleEntity.MyVideowallType == VideowallType.barco)
+                    else if (screenModuleEntity.MyVideowallType == VideowallType.Barco)
                     {
                         _this.barco = BarcoInterface.GetInstance(screenModuleEntity);
                         if (_this.barco != null)
@@ -320,7 +320,7 @@ namespace SolneDor.IVS.VideoWallInterface {
         {
             const string methodScope = "[VideoWallInterface.loadPerspective]";
 
-            ErrorCode errorCode = ErrorCode.NO_ERROR_CODE;
+            ErrorCode errorCode = ErrorCode.OK;
             objectID = 0;
 
             if (layerEntity != null && screenModuleEntity != null)
@@ -346,11 +346,11 @@ namespace SolneDor.IVS.VideoWallInterface {
                 }
 
 
-                if (screenModuleEntity.MyVideowallType == VideowallType.eyevis)
+                if (screenModuleEntity.MyVideowallType == VideowallType.Eyevis)
                 {
                     errorCode = EyeVisInterface.GetInstance(screenModuleEntity).loadPerspective(layerEntity, screenModuleEntity, out objectID);
                 }
-                else if (screenModuleEntity.MyVideowallType == VideowallType.barco)
+                else if (screenModuleEntity.MyVideowallType == VideowallType.Barco)
                 {
                     errorCode = BarcoInterface.GetInstance(screenModuleEntity).loadPerspective(layerEntity, screenModuleEntity, out objectID);
                 }
@@ -396,7 +396,7 @@ namespace SolneDor.IVS.VideoWallInterface {
             if (screenModuleEntity != null)
             {
                 ErrorCode ret_val = loadPerspective(layerEntity, screenModuleEntity, out objectId);
-                if (ret_val.Equals(ErrorCode.NO_ERROR))
+                if (ret_val.Equals(ErrorCode.OK))
                 {
                     _log.Error(methodScope + ret_val.ToString());
                     return true;
@@ -422,11 +422,11 @@ namespace SolneDor.IVS.VideoWallInterface {
             // selectedIndex is left as passed in.
             if (screenModuleEntityFromConfiguration != null && screenModuleEntityFromConfiguration.Enabled)
             {
-                if (screenModuleEntityFromConfiguration.MyVideowallType == VideowallType.eyevis)
+                if (screenModuleEntityFromConfiguration.MyVideowallType == VideowallType.Eyevis)
                 {
                     layer = EyeVisInterface.GetInstance(screenModuleEntityFromConfiguration).getPerspective(screenModuleEntityFromConfiguration, ref selectedIndex);
                 }
-                else if (screenModuleEntityFromConfiguration.MyVideowallType == VideowallType.barco)
+                else if (screenModuleEntityFromConfiguration.MyVideowallType == VideowallType.Barco)
                 {
                     layer = BarcoInterface.GetInstance(screenModuleEntityFromConfiguration).getPerspective(screenModuleEntityFromConfiguration, ref selectedIndex);
                     // Barco layers get the first installation ID, so later comparisons by
@@ -459,11 +459,11 @@ namespace SolneDor.IVS.VideoWallInterface {
             VideowallScreenModuleEntity screenModuleEntityFromConfiguration = entity as VideowallScreenModuleEntity;
             if (screenModuleEntityFromConfiguration != null)
             {
-                if (screenModuleEntityFromConfiguration.MyVideowallType == VideowallType.eyevis)
+                if (screenModuleEntityFromConfiguration.MyVideowallType == VideowallType.Eyevis)
                 {
                     objectId = EyeVisInterface.GetInstance(screenModuleEntityFromConfiguration).getDisplayedPerspectiveObjectID(screenModuleEntityFromConfiguration);
                 }
-                else if (screenModuleEntityFromConfiguration.MyVideowallType == VideowallType.barco)
+                else if (screenModuleEntityFromConfiguration.MyVideowallType == VideowallType.Barco)
                 {
                     objectId = BarcoInterface.GetInstance(screenModuleEntityFromConfiguration).getDisplayedPerspectiveObjectID(screenModuleEntityFromConfiguration);
                 }
@@ -491,7 +491,7 @@ namespace SolneDor.IVS.VideoWallInterface {
                 // For eyevis and barco, a failed vendor call returns false at once. On success, or
                 // for any other type, the display agent is told about the whole layer, and its
                 // result is what gets returned.
-                if (screenModuleEntity.MyVideowallType == VideowallType.eyevis)
+                if (screenModuleEntity.MyVideowallType == VideowallType.Eyevis)
                 {
                     errorCode = EyeVisInterface.GetInstance(screenModuleEntity).changeDispletSource(screenModuleEntity, layerEntity, gridElement);
                     if (!errorCode)
@@ -500,7 +500,7 @@ namespace SolneDor.IVS.VideoWallInterface {
                     }
                 }
                 else
-                if (screenModuleEntity.MyVideowallType == VideowallType.barco)
+                if (screenModuleEntity.MyVideowallType == VideowallType.Barco)
                 {
                     errorCode = BarcoInterface.GetInstance(screenModuleEntity).changeDispletSource(layerEntity.VideowallObjectID, gridElement);
                     if (!errorCode)
@@ -530,7 +530,7 @@ namespace SolneDor.IVS.VideoWallInterface {
             {
                 // Alarm zone tiles are drawn first with their zone index. The tile loop then skips
                 // removing borders from them, so the zone borders stay.
-                if (screenModuleEntity.MyVideowallType == VideowallType.eyevis)
+                if (screenModuleEntity.MyVideowallType == VideowallType.Eyevis)
                 {
                     foreach (AlarmZoneGridElement agridElement in layerEntity.AlarmZoneGridElements)
                     {
@@ -572,7 +572,7 @@ namespace SolneDor.IVS.VideoWallInterface {
                         }
                     }
                 }
-                else if (screenModuleEntity.MyVideowallType == VideowallType.barco)
+                else if (screenModuleEntity.MyVideowallType == VideowallType.Barco)
                 {
                     foreach (AlarmZoneGridElement agridElement in layerEntity.AlarmZoneGridElements)
                     {

@@ -10,7 +10,7 @@ namespace SolneDor.SDK
     {
         private Exception _ex;
 
-        public ExceptionError(Exception ex) : base(SolneDor.IVS.ErrorCode.EXCEPTION)
+        public ExceptionError(Exception ex) : base(SolneDor.IVS.ErrorCode.Unknown)
         {
             this._ex = ex;
         }

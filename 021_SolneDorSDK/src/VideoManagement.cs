@@ -254,7 +254,7 @@ namespace SolneDor.SDK
 				if (_initialized)
 				{
 					_log.Warn("[VideoManagement.Init] Already initialized");
-					return new Error(ErrorCode.SDK_ALREADY_INITIALIZED);
+					return new Error(ErrorCode.SdkAlreadyInitialized);
 				}
 
 				// check if  config-file is there for further initialization
@@ -340,7 +340,7 @@ namespace SolneDor.SDK
 					
 					disposeProxiesAfterInitFailed();
 					this.Dispose();
-					return new Error(ErrorCode.SDK_INVALID_LICENSE);
+					return new Error(ErrorCode.LicenseInvalid);
 				}
 				
 				_log.Info("[VideoManagement.Init] Checking FeatureSet");
@@ -356,7 +356,7 @@ namespace SolneDor.SDK
 						"[VideoManagement.Init]", expected_featureSet_HeadlessClient, expected_featureSet_HeadlessClientCloud, featureSet);
 					disposeProxiesAfterInitFailed();
 					this.Dispose();
-					return new Error(ErrorCode.SDK_INVALID_CLIENT_VARIANT);
+					return new Error(ErrorCode.SdkInvalidClientVariant);
 				}
 
 				_log.Info("[VideoManagement.Init] Checking imageStream port");
@@ -569,7 +569,7 @@ namespace SolneDor.SDK
 				{
 					_log.Warn("[VideoManagement.AddConnection] License of first installation does not allow Multi installation login");
 					CoreServiceHelper.RemoveInstallation(installationID);
-					return new Error(ErrorCode.SDK_MULTI_INSTALLATION_NOT_ALLOWED);
+					return new Error(ErrorCode.ClientMultiInstallationLoginNotLicensed);
 				}
 
 				_log.InfoFormat("{0} host:{1}, port:{2}, user:{3}, profile:{4}",
@@ -602,14 +602,14 @@ namespace SolneDor.SDK
 				{
 					_log.Warn("[VideoManagement.AddConnection] License of additional installation does not allow Multi installation login");
 					CoreServiceHelper.RemoveInstallation(installationID);
-					return new Error(ErrorCode.SDK_MULTI_INSTALLATION_NOT_ALLOWED);
+					return new Error(ErrorCode.ClientMultiInstallationLoginNotLicensed);
 				}
 
 				if (!CoreServiceHelper.GetILicenseManager(installationID).EnableSDK)
 				{
 					_log.Warn("[VideoManagement.AddConnection] License does not allow SDK access");
 					CoreServiceHelper.RemoveInstallation(installationID);
-					return new Error(ErrorCode.SDK_INVALID_LICENSE);
+					return new Error(ErrorCode.LicenseInvalid);
 				}
 				
 				_log.Info("[VideoManagement.AddConnection] Checking FeatureSet");
@@ -622,7 +622,7 @@ namespace SolneDor.SDK
 						"{0} Bad ClientVariant, must be {1} or {2}, but is {3}",
 						"[VideoManagement.AddConnection]", expected_featureSet_HeadlessClient, expected_featureSet_HeadlessClientCloud, featureSet);
 					CoreServiceHelper.RemoveInstallation(installationID);
-					return new Error(ErrorCode.SDK_INVALID_CLIENT_VARIANT);
+					return new Error(ErrorCode.SdkInvalidClientVariant);
 				}
 				
 				IAuthMgrProxy authProxy = CoreServiceHelper.GetIAuthMgrProxy(installationID);
@@ -794,7 +794,7 @@ namespace SolneDor.SDK
 		{
 			IEntity user = null;
 			// The user tree root is id 0.
-			if (Error.OK != GetEntities(TreeType.USER, installationID, 0, out user))
+			if (Error.OK != GetEntities(TreeType.User, installationID, 0, out user))
 			{
 				return null;
 			}
@@ -818,7 +818,7 @@ namespace SolneDor.SDK
 		{
 			IEntity admin = null;
 			// The admin tree root is id 1.
-			if (Error.OK != GetEntities(TreeType.ADMIN, installationID, 1, out admin))
+			if (Error.OK != GetEntities(TreeType.Admin, installationID, 1, out admin))
 			{
 				return null;
 			}
@@ -855,7 +855,7 @@ namespace SolneDor.SDK
 			{
 				// Ids without an admin entity are skipped, so the result can be shorter than
 				// entityIDs and loses the index alignment with it.
-				IEntity ent = CoreServiceHelper.GetIEntityMgrProxy(installationId).GetLocalEntityCopy(TreeType.ADMIN, id);
+				IEntity ent = CoreServiceHelper.GetIEntityMgrProxy(installationId).GetLocalEntityCopy(TreeType.Admin, id);
 				if (ent != null)
 				{
 					result.Add(ent);
@@ -875,13 +875,13 @@ namespace SolneDor.SDK
 			
 			if (!_initialized)
 			{
-				return new Error(ErrorCode.SDK_NOT_INITIALIZED);
+				return new Error(ErrorCode.SdkNotInitialized);
 			}
 			
 			// A negative id means the tree root: 0 for USER and 1 for ADMIN. Zero and positive ids
 			// are used as they are.
 			if (id < 0)
-				if (tree == TreeType.USER)
+				if (tree == TreeType.User)
 					id = 0;
 				else
 					id = 1;
@@ -1010,14 +1010,14 @@ namespace SolneDor.SDK
 
 			if (entityproxy == null)
 			{
-				return new Error(ErrorCode.SDK_NEW_ARCHIVE_INIT_ERROR);
+				return new Error(ErrorCode.SdkNewArchiveInitError);
 			}
 
-			IEntity videoSource = entityproxy.GetLocalEntityCopy(TreeType.ADMIN, videoSourceID);
+			IEntity videoSource = entityproxy.GetLocalEntityCopy(TreeType.Admin, videoSourceID);
 
 			if (videoSource == null)
 			{
-				return new Error(ErrorCode.SDK_NEW_ARCHIVE_INIT_ERROR);
+				return new Error(ErrorCode.SdkNewArchiveInitError);
 			}
 
 			msp = new MediaSourceProxy(videoSource);
@@ -1148,7 +1148,7 @@ namespace SolneDor.SDK
 			// source.
 			if (!alarmRec.IsRecording)
 			{
-				return new Error(ErrorCode.SDK_NEW_ARCHIVE_INIT_ERROR);
+				return new Error(ErrorCode.SdkNewArchiveInitError);
 			}
 
 			err = GetArchiveCamera(installationID, videoSourceID, out layer);
@@ -1189,7 +1189,7 @@ namespace SolneDor.SDK
 			{
 				alarmScenarioIDsArray = new List<long>(alarmScenarioIDs).ToArray();
 			}
-			EventType[] types = { EventType.IVS_ALARM_TRIGGERED };
+			EventType[] types = { EventType.AlarmTriggered };
 			List<IVSEventArgs> outEvents;
 
 			IEventMgrProxy _eProxy = CoreServiceHelper.GetIEventMgrProxy(installationID);
@@ -1454,7 +1454,7 @@ namespace SolneDor.SDK
 			
 			// The layer entity is given a fresh ID from the installation. The camera entity keeps
 			// its own ID inside the grid element.
-			GridLayerEntity ent = GridLayerEntity.Create1x1Layer(CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.ADMIN, id));
+			GridLayerEntity ent = GridLayerEntity.Create1x1Layer(CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.Admin, id));
 			ent.ID = CoreServiceHelper.GetIEntityMgrProxy(installationID).NextID;
 			ent.Name = ent.Name;
 			
@@ -1699,7 +1699,7 @@ namespace SolneDor.SDK
 				}
 			}
 
-			GridLayerEntity ent = GridLayerEntity.Create1x1Layer(CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.ADMIN, id));
+			GridLayerEntity ent = GridLayerEntity.Create1x1Layer(CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.Admin, id));
 			ent.ID = CoreServiceHelper.GetIEntityMgrProxy(installationID).NextID;
 			ent.Name = ent.Name;
 			
@@ -1926,7 +1926,7 @@ namespace SolneDor.SDK
 			// An authorization change is forwarded as an IVS event of type AUTHORIZATION_CHANGED.
 			// The changed entity becomes the SourceID and the local time is used.
 			IVSEventArgs vsevargs = new IVSEventArgs();
-			vsevargs.Type = EventType.AUTHORIZATION_CHANGED;
+			vsevargs.Type = EventType.AuthorizationChanged;
 			vsevargs.SourceID = args.EntityID;
 			vsevargs.Time = System.DateTime.Now;
 			fireIVSEvent(vsevargs);
@@ -1955,13 +1955,13 @@ namespace SolneDor.SDK
 		private void onAlarmHandling(IVSEventArgs args)
 		{
 			// Triggered alarms are not forwarded from here.
-			if (args.Type == EventType.IVS_ALARM_TRIGGERED)
+			if (args.Type == EventType.AlarmTriggered)
 			{
 				return;
 			}
 
 			// check live layer for matching camera ids
-			if (args.Type == EventType.IVS_ALARM_PROPAGATION)
+			if (args.Type == EventType.AlarmActivated)
 			{
 				// The alarm is looked up by installation and source ID. Only cameras whose client
 				// action has Mark set are highlighted.
@@ -1992,7 +1992,7 @@ namespace SolneDor.SDK
 			}
 
 			// alarm confirmed event
-			if (args.Type == EventType.IVS_ALARM_CONFIRMED)
+			if (args.Type == EventType.AlarmConfirmed)
 			{
 				foreach (UserLayer layer in _liveLayer)
 				{
@@ -2039,14 +2039,14 @@ namespace SolneDor.SDK
 
 		private byte[] loginToByteArray(string host, int port, string user, string pass, string pass2, bool adLogin, string profile, int streamingProtocol, int streamingPort, bool newArchive)
 		{
-			GObject data = new GObject(GObject.TYPE.CONTAINER, "data");
+			GObject data = new GObject(GObject.TYPE.LIST, "data");
 			data.AddChild(new GObject(host));
 			data.AddChild(new GObject(port));
 			data.AddChild(new GObject(user));
 			data.AddChild(new GObject(pass));
 			// A null pass2 is written as a NULL-typed child so that every later child keeps its
 			// index; byteArrayToLogin reads by position.
-			if (pass2 == null) { data.AddChild(new GObject(GObject.TYPE.NULL, "emptypass2", true)); }
+			if (pass2 == null) { data.AddChild(new GObject(GObject.TYPE.LIST, "emptypass2", true)); }
 			else { data.AddChild(new GObject(pass2)); }
 			// The write order here (port, then protocol, adLogin, newArchive) must match the read
 			// order in byteArrayToLogin exactly.

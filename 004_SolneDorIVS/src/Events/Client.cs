@@ -65,7 +65,9 @@ namespace SolneDor.IVS.Events
         {
             Unknown = 0,
             ManualRecordingStart = 1,
-            ManualRecordingStop = 2
+            ManualRecordingStop = 2,
+            AlarmRecordingComment = 3,
+            OralMessage = 4
         }
 
         /// <summary>

@@ -168,7 +168,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetCenterPTZ(int nCenterX, int nCenterY)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             log.Debug("SetCenterPTZ: " + nCenterX + ", " + nCenterY);
             // The requested center is reset to -1 so that it no longer equals the new required
@@ -193,7 +193,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetAbsolutePT(float fPan, float fTilt)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             log.Debug("SetAbsolutePT: " + fPan + ", " + fTilt);
 
@@ -213,7 +213,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetAbsoluteZ(float fZoom)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             log.Debug("SetAbsoluteZ: " + fZoom);
 
@@ -233,7 +233,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetRelativePT(float fPan, float fTilt)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             log.Debug("SetRelativePT: " + fPan + ", " + fTilt);
 
@@ -253,7 +253,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetRelativeZ(float fZoom)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             log.Debug("SetRelativeZ: " + fZoom);
             requiredPTZState.nRelZoom = ftoi(fZoom);
@@ -272,7 +272,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetContinuousPT(float fPanSpeed, float fTiltSpeed)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             requiredPTZState.nPanSpeed = ftoi(fPanSpeed);
             requiredPTZState.nTiltSpeed = ftoi(fTiltSpeed);
@@ -290,7 +290,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetContinuousZ(float fZoomSpeed)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
             requiredPTZState.nZoomSpeed = ftoi(fZoomSpeed);
 
             doTimedPTZ();
@@ -306,7 +306,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetAbsoluteIris(float fStep)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             log.Debug("SetAbsoluteIris: " + fStep);
 
@@ -326,7 +326,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetRelativeIris(float fStep)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
             log.Debug("SetRelativeIris: " + fStep);
             requiredIrisFocusState.nRelIris = ftoi(fStep);
 
@@ -343,7 +343,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetContinuousIris(float fSpeed)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             log.Debug("SetContinuousIris: " + fSpeed);
             requiredIrisFocusState.nIrisSpeed = ftoi(fSpeed);
@@ -360,7 +360,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetAutoIris(bool bActive)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             log.Debug("SetAutoIris: " + bActive);
             // The auto iris setting is sent as a value that differs from the last requested one,
@@ -383,7 +383,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetAbsoluteFocus(float fStep)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             log.Debug("SetAbsoluteFocus: " + fStep);
 
@@ -403,7 +403,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetRelativeFocus(float fStep)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             log.Debug("SetRelativeFocus: " + fStep);
                 requiredIrisFocusState.nRelFocus = ftoi(fStep);
@@ -421,7 +421,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetContinuousFocus(float fSpeed)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             log.Debug("SetContinuousFocus: " + fSpeed);
             requiredIrisFocusState.nFocusSpeed = ftoi(fSpeed);
@@ -438,7 +438,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetAutoFocus(bool bActive)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             log.Debug("SetAutoFocus: " + bActive);
             // The same offset scheme as auto iris: the required value is made to differ from the
@@ -459,7 +459,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetZeroLux(bool bActive)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             log.Debug("SetZeroLux: " + bActive);
 
@@ -483,7 +483,7 @@ namespace SolneDor.IVS.Cameras
         public Error SetAutoZeroLux(bool bActive)
         {
             //check camera initialization
-            if (!initialized) return new Error(ErrorCode.CAM_NOT_INIT);
+            if (!initialized) return new Error(ErrorCode.CmNotInitialized);
 
             log.Debug("SetAutoZeroLux: " + bActive);
             // The same offset scheme as auto iris and auto focus is used for auto zero lux.
@@ -504,7 +504,7 @@ namespace SolneDor.IVS.Cameras
         {
             // Only a connection is needed here, not initialization, so control commands can be
             // stopped while the camera is in any state.
-            if (!Connected) return new Error(ErrorCode.CAM_NOT_CONNECTED);
+            if (!Connected) return new Error(ErrorCode.CmNotRunning);
 
             log.Debug("StopAllControlCommands: ");
             BeginStopAllControlCommands(camServiceCallback);
@@ -678,7 +678,7 @@ namespace SolneDor.IVS.Cameras
             if (!Connected) 
             {
                 log.Error("ReadMultipleFrames error: NOT CONNECTED  track: " + track + " from: " + from + " to: " + to + " maxVolume: " + maxVolume);
-                return new Error(ErrorCode.CAM_NOT_CONNECTED);
+                return new Error(ErrorCode.CmNotRunning);
             }
             // Only one multiple-frames request may be open at a time. The stored callback acts as
             // the busy flag and is cleared in localReadMultipleFramesCallback before the caller's
@@ -686,7 +686,7 @@ namespace SolneDor.IVS.Cameras
             if (remoteReadMultipleFramesCallback != null)
             {
                 log.Error("ReadMultipleFrames error: still another request active");
-                return new Error(ErrorCode.CAM_STILL_ANOTHER_REQUEST);
+                return new Error(ErrorCode.CmAnotherRequestPending);
             }   
 
             // The caller's callback is stored, and a local callback is passed down instead. The
@@ -749,14 +749,14 @@ namespace SolneDor.IVS.Cameras
             if (!Connected) 
             {
                 log.Error("GetJpegSnapshot error: NOT CONNECTED ");
-                return new Error(ErrorCode.CAM_NOT_CONNECTED);
+                return new Error(ErrorCode.CmNotRunning);
             }
             // Only one snapshot request may be open at a time, and it is tracked by the stored
             // callback as with ReadMultipleFrames.
             if (remoteGetJpegSnapshotCallback != null)
             {
                 log.Error("GetJpegSnapshot error: still another request active");
-                return new Error(ErrorCode.CAM_STILL_ANOTHER_REQUEST_GETJPEGSNAPSHOT);
+                return new Error(ErrorCode.CmAnotherRequestPending);
             }
             remoteGetJpegSnapshotCallback = camServiceCallback;
 
@@ -797,11 +797,11 @@ namespace SolneDor.IVS.Cameras
         /// <returns></returns>
         public Error AddPresetPosition(SolneDor.IVS.Cameras.CameraAsync.AddPresetPositionCallback camServiceCallback, long entityID, String position)
         {
-            if (!Connected) return new Error(ErrorCode.CAM_NOT_CONNECTED);
+            if (!Connected) return new Error(ErrorCode.CmNotRunning);
             // Each of these requests uses its own stored callback as a busy flag, so a second call
             // is rejected until the first reply arrives.
             if (remoteAddPresetPositionCallback != null)
-                return new Error(ErrorCode.CAM_STILL_ANOTHER_REQUEST_ADDPRESETPOSITION);
+                return new Error(ErrorCode.CmAnotherRequestPending);
 
             log.Debug("AddPresetPosition: " + position);
 
@@ -843,9 +843,9 @@ namespace SolneDor.IVS.Cameras
         /// <returns></returns>
         public Error RemovePresetPosition(SolneDor.IVS.Cameras.CameraAsync.RemovePresetPositionCallback camServiceCallback, String position)
         {
-            if (!Connected) return new Error(ErrorCode.CAM_NOT_CONNECTED);
+            if (!Connected) return new Error(ErrorCode.CmNotRunning);
             if (remoteRemovePresetPositionCallback != null)
-                return new Error(ErrorCode.CAM_STILL_ANOTHER_REQUEST_REMOVEPRESETPOSITION);
+                return new Error(ErrorCode.CmAnotherRequestPending);
 
             log.Debug("RemovePresetPosition: " + position);
 
@@ -881,9 +881,9 @@ namespace SolneDor.IVS.Cameras
         /// <returns></returns>
         public Error AddHomePosition(SolneDor.IVS.Cameras.CameraAsync.AddHomePositionCallback camServiceCallback)
         {
-            if (!Connected) return new Error(ErrorCode.CAM_NOT_CONNECTED);
+            if (!Connected) return new Error(ErrorCode.CmNotRunning);
             if (remoteAddHomePositionCallback != null)
-                return new Error(ErrorCode.CAM_STILL_ANOTHER_REQUEST_ADDHOMEPOSITION);
+                return new Error(ErrorCode.CmAnotherRequestPending);
 
             log.Debug("AddHomePosition: ");
 
@@ -919,9 +919,9 @@ namespace SolneDor.IVS.Cameras
         /// <returns>Error handling</returns>
         public Error InvokeAction(SolneDor.IVS.Cameras.CameraAsync.InvokeActionCallback camServiceCallback, long nActionID)
         {
-            if (!Connected) return new Error(ErrorCode.CAM_NOT_CONNECTED);
+            if (!Connected) return new Error(ErrorCode.CmNotRunning);
             if (remoteInvokeActionCallback  != null)
-                return new Error(ErrorCode.CAM_STILL_ANOTHER_REQUEST_INVOKEACTION);
+                return new Error(ErrorCode.CmAnotherRequestPending);
 
             log.Debug("InvokeAction: " + nActionID);
 
@@ -959,11 +959,11 @@ namespace SolneDor.IVS.Cameras
         /// <returns></returns>
         public Error StartMotionDetectionConfiguration(SolneDor.IVS.Cameras.CameraAsync.StartMotionDetectionConfigurationCallback camServiceCallback, byte[] configData)
         {
-            if (!Connected) return new Error(ErrorCode.CAM_NOT_CONNECTED);
+            if (!Connected) return new Error(ErrorCode.CmNotRunning);
             // Start and stop configuration return the same busy error code but track their pending
             // requests in separate fields, so a start and a stop can be pending at the same time.
             if (remoteStartMotionDetectionConfigurationCallback != null)
-                return new Error(ErrorCode.CAM_STILL_ANOTHER_REQUEST_CONFIGURATION);
+                return new Error(ErrorCode.CmAnotherRequestPending);
 
             log.Debug("StartMotionDetectionConfiguration: ");
 
@@ -999,9 +999,9 @@ namespace SolneDor.IVS.Cameras
         /// <returns></returns>
         public Error StopMotionDetectionConfiguration(SolneDor.IVS.Cameras.CameraAsync.StopMotionDetectionConfigurationCallback camServiceCallback)
         {
-            if (!Connected) return new Error(ErrorCode.CAM_NOT_CONNECTED);
+            if (!Connected) return new Error(ErrorCode.CmNotRunning);
             if (remoteStopMotionDetectionConfigurationCallback != null)
-                return new Error(ErrorCode.CAM_STILL_ANOTHER_REQUEST_CONFIGURATION);
+                return new Error(ErrorCode.CmAnotherRequestPending);
 
             log.Debug("StopMotionDetectionConfiguration: ");
 
@@ -1243,7 +1243,7 @@ namespace SolneDor.IVS.Cameras
             this.bSelected = false;
             this.bJump = false;
             this.bSendAudio = false;
-            this.gotoMode = GotoMode.none;
+            this.gotoMode = GotoMode.None;
             this.lJumpPosition = 0;
             this.lPosition = 0;
             this.mpegSpeed = StreamingMode.Undefined;

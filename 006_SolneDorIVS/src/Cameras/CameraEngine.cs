@@ -27,7 +27,7 @@ namespace SolneDor.IVS.Cameras
         public CamSettings<StreamingMode> CamMpegStreamingMode = new CamSettings<StreamingMode>(StreamingMode.NoStreaming, StreamingMode.NoStreaming, StreamingMode.NoStreaming);
 
         private bool bWithAudio;
-        StreamType streamType = StreamType.Videostream;
+        StreamType streamType = StreamType.Live;
 
         Error lastCamError = Error.OK;
 
@@ -92,7 +92,7 @@ namespace SolneDor.IVS.Cameras
         {
             // A new proxy is fetched whenever the cached one is missing or no longer connected.
             // Callers must not hold on to the result across reconnects.
-            if ((_entProxy == null) || (_entProxy.State != ProxyState.Connected))
+            if ((_entProxy == null) || (_entProxy.State != ProxyState.Ready))
             {
                 _entProxy = CoreServiceHelper.GetIEntityMgrProxy(ent.InstallationID);
             }
@@ -286,7 +286,7 @@ namespace SolneDor.IVS.Cameras
             {
                 VideoSourceEntity entie = this.ent as VideoSourceEntity;
 
-                EntityType parentType = entMgrProxy.GetLocalEntity(TreeType.Containment, this.ent.ID).Parent.Type;
+                EntityType parentType = entMgrProxy.GetLocalEntity(TreeType.Admin, this.ent.ID).Parent.Type;
                 deviceDefinition = DEFINITIONS.GetDeviceDefinition(parentType);
 
                 bWithAudio = deviceDefinition.CanAudio;
@@ -311,7 +311,7 @@ namespace SolneDor.IVS.Cameras
 
                     bWithAudio = bWithAudioTemp;
 
-                    if(!CoreServiceHelper.GetIAuthMgrProxy(this.ent.InstallationID).HasRight(this.ent.ID, RightType.ENTITY_RIGHT_AUDIO))
+                    if(!CoreServiceHelper.GetIAuthMgrProxy(this.ent.InstallationID).HasRight(this.ent.ID, RightType.MpegAudio))
                         bWithAudio = false;
                     
                 }
@@ -559,7 +559,7 @@ namespace SolneDor.IVS.Cameras
                 return;
             }
 
-            IEntity localEnt = entMgrProxy.GetLocalEntity(TreeType.Containment, this.ent.ID);
+            IEntity localEnt = entMgrProxy.GetLocalEntity(TreeType.Admin, this.ent.ID);
 
             if (localEnt == null)
             {
@@ -576,7 +576,7 @@ namespace SolneDor.IVS.Cameras
                 camSm.State = (int)States.ST_Invalid;
                 Utilities.CallDelegate("[CameraEngine.locateEntity]",
                     OnError,
-                    new object[] { this, new ErrorEventArgs(ErrorCode.SRPC_SEMANTIC_ERROR) });
+                    new object[] { this, new ErrorEventArgs(ErrorCode.SRPCResponseNotValid) });
 
                 return;
             }
@@ -603,7 +603,7 @@ namespace SolneDor.IVS.Cameras
             if (entMgr.QueueFill >= (2 * entMgr.QueueSize / 3))
             {
                 camSm.SmEvent = (int)SmEvents.EV_Disonnected;
-                this.camError = new Error(ErrorCode.SRPC_NO_RESOURCES);
+                this.camError = new Error(ErrorCode.ClientLowSystemResources);
                 return;
             }
 
@@ -622,7 +622,7 @@ namespace SolneDor.IVS.Cameras
                 return;
             }
 
-            if (error.Code == ErrorCode.SRPC_SERVICE_NOT_AVAILABLE)
+            if (error.Code == ErrorCode.SRPCSocketNotAvailable)
             {
                 this.entHost = string.Empty;
                 this.entPort = -1;
@@ -646,11 +646,11 @@ namespace SolneDor.IVS.Cameras
 
             // Only video source and video server subtypes are accepted. Any other type ends in
             // ST_Invalid with no retry.
-            if (!this.getEntMgrProxy().IsSubType(EntityType.VIDEOSOURCE, this.ent.Type) && !this.getEntMgrProxy().IsSubType(EntityType.VIDEOSERVER, this.ent.Type))
+            if (!this.getEntMgrProxy().IsSubType(EntityType.VideoSource, this.ent.Type) && !this.getEntMgrProxy().IsSubType(EntityType.VideoServer, this.ent.Type))
             {
                 log.Error("Entity " + this.ent.Name + "[ID: " + this.ent.ID + "] is not a Camera");
 
-                this.camError = new Error(ErrorCode.SRPC_ENTITY_IS_NOT_A_CAMERA);
+                this.camError = new Error(ErrorCode.CmInvalidEntityType);
                 this.camState = States.ST_Invalid;
                 return;
             }
@@ -686,7 +686,7 @@ namespace SolneDor.IVS.Cameras
 
                 //Try it again, no harm ...
                 camSm.SmEvent = (int)SmEvents.EV_Disonnected;
-                this.camError = new Error(ErrorCode.SRPC_RESOLVE_SERVICE_NAME_FAILED);
+                this.camError = new Error(ErrorCode.SRPCNoConnectionInfo);
                 return;
             }
 
@@ -703,13 +703,13 @@ namespace SolneDor.IVS.Cameras
         {
             SolneDor.IVS.CoreServiceProxies.IEntityMgrProxy entMgrProxy = getEntMgrProxy();
 
-            EntityType parentType = entMgrProxy.GetLocalEntity(TreeType.Containment, this.ent.ID).Parent.Type;
+            EntityType parentType = entMgrProxy.GetLocalEntity(TreeType.Admin, this.ent.ID).Parent.Type;
 
             log.Debug("Entity " + ent.Name + "[ID: " + ent.ID + "] get parent");
 
             camState = States.ST_GetParent;
             SolneDor.IVS.Globals.Action<Error, IEntity> cb = new SolneDor.IVS.Globals.Action<Error, IEntity>(gotParentCallback);
-            entMgrProxy.BeginGetEntityByID(cb, entMgrProxy.GetLocalEntity(TreeType.Containment, this.ent.ID).Parent.ID);
+            entMgrProxy.BeginGetEntityByID(cb, entMgrProxy.GetLocalEntity(TreeType.Admin, this.ent.ID).Parent.ID);
         }
 
         void gotParentCallback(Error err, IEntity parent)
@@ -779,7 +779,7 @@ namespace SolneDor.IVS.Cameras
             SolneDor.IVS.CoreServiceProxies.IEntityMgrProxy entMgrProxy = getEntMgrProxy();
 
             // get parent
-            EntityType parentType = entMgrProxy.GetLocalEntity(TreeType.Containment, this.ent.ID).Parent.Type;
+            EntityType parentType = entMgrProxy.GetLocalEntity(TreeType.Admin, this.ent.ID).Parent.Type;
 
             EntityType camType = this.ent.Type;
 
@@ -857,7 +857,7 @@ namespace SolneDor.IVS.Cameras
             {
                 log.Error("imageStream.Init returned with error");
 
-                this.camError = new Error(ErrorCode.SRPC_CONNECT);
+                this.camError = new Error(ErrorCode.ClientCreateSRPC);
                 camSm.SmEvent = (int)SmEvents.EV_Disonnected;
                 return;
             }
@@ -928,7 +928,7 @@ namespace SolneDor.IVS.Cameras
                         break;
                     }
 
-                case ErrorCode.SRPC_CONNECTION_CLOSED:
+                case ErrorCode.SRPCConnectionClosed:
                     {
 
                         // For the secondary stream, a closed connection counts as final. The state
@@ -975,7 +975,7 @@ namespace SolneDor.IVS.Cameras
                         break;
                     }
 
-                case ErrorCode.SRPC_CONNECTION_CLOSED:
+                case ErrorCode.SRPCConnectionClosed:
                     {
                         // This follows the same rule as the VCS path: a secondary stream that the
                         // server closes goes to ST_Invalid and is not retried.
@@ -1153,7 +1153,7 @@ namespace SolneDor.IVS.Cameras
                     }
                     else
                     {
-                        requiredState.mpegSpeed = StreamingMode.Standard;
+                        requiredState.mpegSpeed = StreamingMode.Full;
                     }
                 }
                 else if (requiredState.bAlarm)
@@ -1264,7 +1264,7 @@ namespace SolneDor.IVS.Cameras
                 // live is still required, because requiredState.bLiveStreaming is left set.
                 if (requiredState.bLiveStreaming && OnError != null)
                 {
-                    OnError(this, new ErrorEventArgs(new Error(ErrorCode.SRPC_NOT_ENOUGH_RIGHTS)));
+                    OnError(this, new ErrorEventArgs(new Error(ErrorCode.EntityAccessDenied)));
                 }
 
                 if (this.requestedState.bLiveStreaming)
@@ -1343,7 +1343,7 @@ namespace SolneDor.IVS.Cameras
                     requiredState.bArchiveStreaming = false;
                     if (OnError != null)
                     {
-                        OnError(this, new ErrorEventArgs(new Error(ErrorCode.SRPC_NOT_ENOUGH_RIGHTS)));
+                        OnError(this, new ErrorEventArgs(new Error(ErrorCode.EntityAccessDenied)));
                     }
                 }
 
@@ -1394,7 +1394,7 @@ namespace SolneDor.IVS.Cameras
 
                     if (OnError != null)
                     {
-                        OnError(this, new ErrorEventArgs(new Error(ErrorCode.SRPC_NOT_ENOUGH_RIGHTS)));
+                        OnError(this, new ErrorEventArgs(new Error(ErrorCode.EntityAccessDenied)));
                     }
                 }
             }
@@ -1574,7 +1574,7 @@ namespace SolneDor.IVS.Cameras
                 //notify user
                 if (OnEntityChanged != null)
                 {
-                    OnEntityChanged(this, new IVSEventArgs(ent.ID, EventType.IVS_EVENT_TYPE_ENTITY_CHANGED, 0, 0, DateTime.Now));
+                    OnEntityChanged(this, new IVSEventArgs(ent.ID, EventType.EntityChanged, 0, 0, DateTime.Now));
                 }
             }
         }
@@ -1769,7 +1769,7 @@ namespace SolneDor.IVS.Cameras
             // when it succeeded. The sender is the image stream, not this engine.
             if (OnError != null && !connectionBrokenEventArgs.ReconnectSuccessfull)
             {
-                OnError(sender, new ErrorEventArgs(new Error(ErrorCode.SRPC_CONNECTION_BROKEN)));
+                OnError(sender, new ErrorEventArgs(new Error(ErrorCode.ClientContentStreamTCPConnectionBroken)));
             }
             else if (OnError != null && connectionBrokenEventArgs.ReconnectSuccessfull)
             {
@@ -1797,7 +1797,7 @@ namespace SolneDor.IVS.Cameras
         private void onEntityChanged(IVSEventArgs ivsEvent)
         {
             // Tree type changes are ignored by both entity handlers.
-            if (ivsEvent.Type == SolneDor.IVS.CoreServiceProxies.EventType.IVS_EVENT_TYPE_ENTITY_TREETYPE_CHANGED)
+            if (ivsEvent.Type == SolneDor.IVS.EventType.EntityMoved)
             {
                 return;
             }
@@ -1815,12 +1815,12 @@ namespace SolneDor.IVS.Cameras
 
                 switch (ivsEvent.Type)
                 {
-                    case EventType.IVS_EVENT_TYPE_ENTITY_CHANGED:
+                    case EventType.EntityChanged:
                         {
                             camSm.SmEvent = (int)SmEvents.EV_EntityChanged;
                             break;
                         }
-                    case EventType.IVS_EVENT_TYPE_ENTITY_REMOVED:
+                    case EventType.EntityDeleted:
                         {
                             // Removal sets ST_Invalid and then posts EntityChanged.
                             // gotEntityCallback then posts EV_Init if the entity can still be
@@ -1829,7 +1829,7 @@ namespace SolneDor.IVS.Cameras
                             camSm.SmEvent = (int)SmEvents.EV_EntityChanged;
                             break;
                         }
-                    case EventType.IVS_EVENT_TYPE_ENTITY_ENABLED_CHANGED:
+                    case EventType.EntityStatusChanged:
                         {
                             camSm.SmEvent = (int)SmEvents.EV_EntityChanged;
                             break;
@@ -1853,7 +1853,7 @@ namespace SolneDor.IVS.Cameras
 
         private void onPresetEntityChanged(IVSEventArgs ivsEvent)
         {
-            if (ivsEvent.Type == SolneDor.IVS.CoreServiceProxies.EventType.IVS_EVENT_TYPE_ENTITY_TREETYPE_CHANGED)
+            if (ivsEvent.Type == SolneDor.IVS.EventType.EntityMoved)
             {
                 return;
             }
@@ -2154,10 +2154,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             this.bPresetFetchingStarted = true;
-            EntityType[] pPresetTypes = { EntityType.PRESETPOSITION };
+            EntityType[] pPresetTypes = { EntityType.Preset };
             SolneDor.IVS.Globals.Action<Error, IEntity> getByIdCB = new SolneDor.IVS.Globals.Action<Error, IEntity>(gotPresetPositions);
             // The last three arguments are passed as true, true and 5000.
-            entMgrProxy.BeginGetEntitiesAsTree(getByIdCB, ent.ID, TreeType.Containment, pPresetTypes, true, true, 5000);
+            entMgrProxy.BeginGetEntitiesAsTree(getByIdCB, ent.ID, TreeType.Admin, pPresetTypes, true, true, 5000);
         }
 
         void invokePresetTimerTick(object state)
@@ -2241,7 +2241,7 @@ namespace SolneDor.IVS.Cameras
                     OnNewPresetPositions(this, new NewPresetPositionsEventArgs(this.presetPositions));
                 }
 
-                this.camError = new Error(ErrorCode.SRPC_INVALID_PARAMETER);
+                this.camError = new Error(ErrorCode.SRPCArgInvalid);
 
                 return;
             }
@@ -2252,7 +2252,7 @@ namespace SolneDor.IVS.Cameras
             {
                 SolneDor.IVS.CoreServiceProxies.IEntityMgrProxy entMgrProxy = getEntMgrProxy();
 
-                if (parentEnt.GetChildAt(i).Type == EntityType.PRESETPOSITION)
+                if (parentEnt.GetChildAt(i).Type == EntityType.Preset)
                 {
                     PresetPositionEntity newEntity = parentEnt.GetChildAt(i) as PresetPositionEntity;
                     this.presetPositions.Add(newEntity);
@@ -2274,11 +2274,11 @@ namespace SolneDor.IVS.Cameras
 
             // With bIgnoreUserRights, every right here becomes false except archive. The stream
             // checks bypass them through their own bIgnoreUserRights tests.
-            accessRights.bLive = !bIgnoreUserRights && CoreServiceHelper.HasRight(ent, RightType.ENTITY_RIGHT_LIVE);
+            accessRights.bLive = !bIgnoreUserRights && CoreServiceHelper.HasRight(ent, RightType.CameraLive);
 
             if ((entMgrProxy.IsArchiveMode) || (Configuration.Conf.IsEmbedded))
             {
-                accessRights.bArchive = bIgnoreUserRights || CoreServiceHelper.HasRight(ent, RightType.ENTITY_RIGHT_PLAYBACK);
+                accessRights.bArchive = bIgnoreUserRights || CoreServiceHelper.HasRight(ent, RightType.CameraRecorded);
             }
             else
             {
@@ -2287,10 +2287,10 @@ namespace SolneDor.IVS.Cameras
                 accessRights.bArchive =  true;
             }
 
-            accessRights.bPTZ = !bIgnoreUserRights && CoreServiceHelper.HasRight(ent, RightType.ENTITY_RIGHT_PTZ);
-            accessRights.bAudio = !bIgnoreUserRights && CoreServiceHelper.HasRight(ent, RightType.ENTITY_RIGHT_AUDIO);
-            accessRights.bPrivacyZones = !bIgnoreUserRights && CoreServiceHelper.HasRight(ent, RightType.ENTITY_RIGHT_PRIVACY);
-            accessRights.bPreset = !bIgnoreUserRights && CoreServiceHelper.HasRight(ent, RightType.ENTITY_RIGHT_PRESET);
+            accessRights.bPTZ = !bIgnoreUserRights && CoreServiceHelper.HasRight(ent, RightType.CameraPTZ);
+            accessRights.bAudio = !bIgnoreUserRights && CoreServiceHelper.HasRight(ent, RightType.MpegAudio);
+            accessRights.bPrivacyZones = !bIgnoreUserRights && CoreServiceHelper.HasRight(ent, RightType.PrivacyZones);
+            accessRights.bPreset = !bIgnoreUserRights && CoreServiceHelper.HasRight(ent, RightType.CameraPreset);
             accessRights.bConfigure = !bIgnoreUserRights && CoreServiceHelper.GetIAuthMgrProxy(ent.InstallationID).IsAdmin;
         }
         #endregion

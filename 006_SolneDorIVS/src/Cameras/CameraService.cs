@@ -112,10 +112,10 @@ namespace SolneDor.IVS.Cameras
             
             // The reply must be a two-child struct of MIME type and stream type. On any failure
             // both out values are reset to "" and 0.
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 2)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 2)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             try
@@ -127,10 +127,10 @@ namespace SolneDor.IVS.Cameras
             catch
             {
                 // Child access and conversion errors all become PROTOCOL_PARSE_ERROR.
-                log.Error("Invalid GObject : " + ErrorCode.PROTOCOL_PARSE_ERROR);
+                log.Error("Invalid GObject : " + ErrorCode.SRPCResponseNotValid);
                 sMimeType = "";
                 nStreamType = 0;
-                return new Error(ErrorCode.PROTOCOL_PARSE_ERROR);
+                return new Error(ErrorCode.SRPCResponseNotValid);
             }
         }
 
@@ -141,7 +141,7 @@ namespace SolneDor.IVS.Cameras
         {
             string _req = "[" + getName() + ".reqSetCenterPTZ]";
 
-            GObject obj = new GObject(GObject.TYPE.STRUCT, "SetCenterPT", false);
+            GObject obj = new GObject(GObject.TYPE.LIST, "SetCenterPT", false);
             obj.AddChild(new GObject(nCenterX));
             obj.AddChild(new GObject(nCenterY));
         
@@ -165,12 +165,12 @@ namespace SolneDor.IVS.Cameras
         {
             string _req = "[" + getName() + ".reqSetAbsolutePT]";
 
-            GObject obj = new GObject(GObject.TYPE.STRUCT, "SetAbsolutePTZ", false);
+            GObject obj = new GObject(GObject.TYPE.LIST, "SetAbsolutePTZ", false);
             obj.AddChild(new GObject(nPan));
             obj.AddChild(new GObject(nTilt));
             // SetAbsolutePTZ always takes three children; the axis not being set goes as an
             // UNDEFINED placeholder named after that axis.
-            obj.AddChild(new GObject(GObject.TYPE.UNDEFINED, "nZoom", true)); /* this is send only for compatibility with server older as this version that have not yet implemented compound commands */
+            obj.AddChild(new GObject(GObject.TYPE.INT4, "nZoom", true)); /* this is send only for compatibility with server older as this version that have not yet implemented compound commands */
             SrpcResult result = fire(obj);
             if (result.err != Error.OK)
             {
@@ -188,11 +188,11 @@ namespace SolneDor.IVS.Cameras
         {
             string _req = "[" + getName() + ".reqSetAbsoluteZ]";
 
-            GObject obj = new GObject(GObject.TYPE.STRUCT, "SetAbsolutePTZ", false);
+            GObject obj = new GObject(GObject.TYPE.LIST, "SetAbsolutePTZ", false);
             // Pan and tilt are placeholders here, so only the cached zoom is updated, using the
             // same thousandths scale.
-            obj.AddChild(new GObject(GObject.TYPE.UNDEFINED, "nPan", true)); /* this is send only for compatibility with server older as this version that have not yet implemented compound commands */
-            obj.AddChild(new GObject(GObject.TYPE.UNDEFINED, "nTilt", true)); /* this is send only for compatibility with server older as this version that have not yet implemented compound commands */
+            obj.AddChild(new GObject(GObject.TYPE.INT4, "nPan", true)); /* this is send only for compatibility with server older as this version that have not yet implemented compound commands */
+            obj.AddChild(new GObject(GObject.TYPE.INT4, "nTilt", true)); /* this is send only for compatibility with server older as this version that have not yet implemented compound commands */
             obj.AddChild(new GObject(nZoom));
             SrpcResult result = fire(obj);
             if (result.err != Error.OK)
@@ -212,10 +212,10 @@ namespace SolneDor.IVS.Cameras
 
             // Relative moves leave the cached absolute values alone; the next StatusAbsolutePTZ
             // notice corrects them.
-            GObject obj = new GObject(GObject.TYPE.STRUCT, "SetRelativePTZ", false);
+            GObject obj = new GObject(GObject.TYPE.LIST, "SetRelativePTZ", false);
             obj.AddChild(new GObject(nPan));
             obj.AddChild(new GObject(nTilt));
-            obj.AddChild(new GObject(GObject.TYPE.UNDEFINED, "nZoom", true)); /* this is send only for compatibility with server older as this version that have not yet implemented compound commands */
+            obj.AddChild(new GObject(GObject.TYPE.INT4, "nZoom", true)); /* this is send only for compatibility with server older as this version that have not yet implemented compound commands */
             SrpcResult result = fire(obj);
             if (result.err != Error.OK)
             {
@@ -228,9 +228,9 @@ namespace SolneDor.IVS.Cameras
         {
             string _req = "[" + getName() + ".reqSetRelativeZ]";
 
-            GObject obj = new GObject(GObject.TYPE.STRUCT, "SetRelativePTZ", false);
-            obj.AddChild(new GObject(GObject.TYPE.UNDEFINED, "nPan", true)); /* this is send only for compatibility with server older as this version that have not yet implemented compound commands */
-            obj.AddChild(new GObject(GObject.TYPE.UNDEFINED, "nTilt", true)); /* this is send only for compatibility with server older as this version that have not yet implemented compound commands */
+            GObject obj = new GObject(GObject.TYPE.LIST, "SetRelativePTZ", false);
+            obj.AddChild(new GObject(GObject.TYPE.INT4, "nPan", true)); /* this is send only for compatibility with server older as this version that have not yet implemented compound commands */
+            obj.AddChild(new GObject(GObject.TYPE.INT4, "nTilt", true)); /* this is send only for compatibility with server older as this version that have not yet implemented compound commands */
             obj.AddChild(new GObject(nZoom));
             SrpcResult result = fire(obj);
             if (result.err != Error.OK)
@@ -247,7 +247,7 @@ namespace SolneDor.IVS.Cameras
         {
             string _req = "[" + getName() + ".reqSetContinuousPT]";
 
-            GObject obj = new GObject(GObject.TYPE.STRUCT, "SetContinuousPTZ", false);
+            GObject obj = new GObject(GObject.TYPE.LIST, "SetContinuousPTZ", false);
             obj.AddChild(new GObject(nPanSpeed));
             obj.AddChild(new GObject(nTiltSpeed));
             obj.AddChild(new GObject(nZoomSpeed));
@@ -452,10 +452,10 @@ namespace SolneDor.IVS.Cameras
             GObject statusObj = result.gObj;
             // Reply is a one-child struct with the server error code; a non-OK code reaches the
             // caller as the returned Error.
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
             return new Error(statusObj.GetChildAt(0).AsInt4);
         }
@@ -480,10 +480,10 @@ namespace SolneDor.IVS.Cameras
             // Child 0 is the status code and is read last, after the multicast hosts and ports, so
             // the out values are filled even when the status is an error. No catch surrounds these
             // reads, so a mistyped child throws to the caller.
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 5)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 5)
             {
                 log.Warn(_req + "Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             sMulticastHost = statusObj.GetChildAt(1).AsString;
@@ -506,10 +506,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return new Error(statusObj.GetChildAt(0).AsInt4);
@@ -527,10 +527,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return new Error(statusObj.GetChildAt(0).AsInt4);
@@ -540,7 +540,7 @@ namespace SolneDor.IVS.Cameras
         {
             string _req = "[" + getName() + ".reqSetBandwidthLimit]";
 
-            GObject obj = new GObject(GObject.TYPE.STRUCT, "SetBandwidthLimitation", false);
+            GObject obj = new GObject(GObject.TYPE.LIST, "SetBandwidthLimitation", false);
             obj.AddChild(new GObject(bandwidthLimit));
 
             SrpcResult result = fire(obj);
@@ -563,10 +563,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + "Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return new Error(statusObj.GetChildAt(0).AsInt4);
@@ -584,10 +584,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + "Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return new Error(statusObj.GetChildAt(0).AsInt4);
@@ -605,10 +605,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return new Error(statusObj.GetChildAt(0).AsInt4);
@@ -626,10 +626,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return new Error(statusObj.GetChildAt(0).AsInt4);
@@ -645,15 +645,15 @@ namespace SolneDor.IVS.Cameras
 
             switch (gotoMode)
             {
-                case GotoMode.NEAREST_FRAME:
+                case GotoMode.Nearest:
                     result = request("ReadNearestFrame", tsPosition);
                     break;
 
-                case GotoMode.PREVIOUS_FRAME:
+                case GotoMode.Previous:
                     result = request("ReadPreviousFrame", tsPosition);
                     break;
 
-                case GotoMode.NEXT_FRAME:
+                case GotoMode.Next:
                 // Any unknown mode reads the next frame.
                 default:
                     result = request("ReadNextFrame", tsPosition);
@@ -667,10 +667,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             Error readFrameError = new Error(statusObj.GetChildAt(0).AsInt4);
@@ -679,9 +679,9 @@ namespace SolneDor.IVS.Cameras
                 // End-of-range codes while reading frames are not reported as failures. Listeners
                 // of OnService still get the code number, and the caller gets Error.OK, so
                 // stepping past the first or last frame does not look like a broken request.
-                case ErrorCode.VIDEO_EOR:   // trickmode oldest/lastest
-                case ErrorCode.VIDEO_EOF:   // endposition reached
-                case ErrorCode.VIDEO_BOF:   // startposition reached
+                case ErrorCode.MDSVideoEOR:   // trickmode oldest/lastest
+                case ErrorCode.MDSVideoEOF:   // endposition reached
+                case ErrorCode.MDSVideoBOF:   // startposition reached
                     log.Warn("readFrame returned error " + readFrameError.ToString() + ": set to Error.OK");
                     if (OnService != null)
                         OnService(this, new ServiceEventArgs(readFrameError.Number));
@@ -722,11 +722,11 @@ namespace SolneDor.IVS.Cameras
                     multipleFramesEventArgs = new MultipleFramesEventArgs(error, 0, 0, new ArrayList());
                     return Error.OK;
                 }
-                if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 4)
+                if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 4)
                 {
-                    multipleFramesEventArgs = new MultipleFramesEventArgs(new Error(ErrorCode.PROTOCOL_ERROR), 0 , 0, new ArrayList());
+                    multipleFramesEventArgs = new MultipleFramesEventArgs(new Error(ErrorCode.SRPCProtocolFailure), 0 , 0, new ArrayList());
                     log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                    return new Error(ErrorCode.PROTOCOL_ERROR);
+                    return new Error(ErrorCode.SRPCProtocolFailure);
                 }
                 //the REQ returns: error [int32], actualFrom [int64], actualTo [int64], array [ mType [int32], track [int32], ts [int64], len [int64], buffer [array], ....]
 
@@ -734,11 +734,11 @@ namespace SolneDor.IVS.Cameras
                 long actualFrom = statusObj.GetChildAt(1).AsInt8;
                 long actualTo = statusObj.GetChildAt(2).AsInt8;
                 GObject frameArray = statusObj.GetChildAt(3);
-                if (frameArray.Type != GObject.TYPE.STRUCT)
+                if (frameArray.Type != GObject.TYPE.LIST)
                 {
-                    multipleFramesEventArgs = new MultipleFramesEventArgs(new Error(ErrorCode.PROTOCOL_ERROR), 0 , 0, new ArrayList());
+                    multipleFramesEventArgs = new MultipleFramesEventArgs(new Error(ErrorCode.SRPCProtocolFailure), 0 , 0, new ArrayList());
                     log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                    return new Error(ErrorCode.PROTOCOL_ERROR);
+                    return new Error(ErrorCode.SRPCProtocolFailure);
                 }
 
                 ArrayList ret = new ArrayList();
@@ -766,9 +766,9 @@ namespace SolneDor.IVS.Cameras
             catch (Exception e)
             {
                 // Parse failures keep no partial data.
-                multipleFramesEventArgs = new MultipleFramesEventArgs(new Error(ErrorCode.PROTOCOL_ERROR), 0, 0, new ArrayList());
+                multipleFramesEventArgs = new MultipleFramesEventArgs(new Error(ErrorCode.SRPCProtocolFailure), 0, 0, new ArrayList());
                 log.Warn("Invalid GObject : " + statusObj.ToString() + "  Exception: " + e.Message );
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return Error.OK;
@@ -803,11 +803,11 @@ namespace SolneDor.IVS.Cameras
                     jpegSnapshotEventArgs = new JpegSnapshotEventArgs(error, 0, 0, new byte[0]);
                     return Error.OK;
                 }
-                if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 4)
+                if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 4)
                 {
-                    jpegSnapshotEventArgs = new JpegSnapshotEventArgs(new Error(ErrorCode.PROTOCOL_ERROR), 0 , 0, new byte[0]);
+                    jpegSnapshotEventArgs = new JpegSnapshotEventArgs(new Error(ErrorCode.SRPCProtocolFailure), 0 , 0, new byte[0]);
                     log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                    return new Error(ErrorCode.PROTOCOL_ERROR);
+                    return new Error(ErrorCode.SRPCProtocolFailure);
                 }
                 //the REQ returns: error [int], videoClassification [int], ts [int64], snapshotJpegdata [array]
 
@@ -821,9 +821,9 @@ namespace SolneDor.IVS.Cameras
             catch (Exception e)
             {
                 // Any exception while reading the reply replaces all data with PROTOCOL_ERROR.
-                jpegSnapshotEventArgs = new JpegSnapshotEventArgs(new Error(ErrorCode.PROTOCOL_ERROR), 0, 0, new byte[0]);
+                jpegSnapshotEventArgs = new JpegSnapshotEventArgs(new Error(ErrorCode.SRPCProtocolFailure), 0, 0, new byte[0]);
                 log.Warn("Invalid GObject : " + statusObj.ToString() + "  Exception: " + e.Message );
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return Error.OK;
@@ -847,12 +847,12 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 2)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 2)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
                 byte[] data1 = new byte[1];
                 ptzData = data1;
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             try
@@ -864,10 +864,10 @@ namespace SolneDor.IVS.Cameras
             }
             catch
             {
-                log.Error("Invalid GObject : " + ErrorCode.PROTOCOL_PARSE_ERROR);
+                log.Error("Invalid GObject : " + ErrorCode.SRPCResponseNotValid);
                 byte[] data1 = new byte[1];
                 ptzData = data1;
-                return  new Error(ErrorCode.PROTOCOL_ERROR);
+                return  new Error(ErrorCode.SRPCProtocolFailure);
             }
         }
 
@@ -883,10 +883,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return new Error(statusObj.GetChildAt(0).AsInt4);
@@ -909,12 +909,12 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 2)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 2)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
                 byte[] data1 = new byte[1];
                 ptzData = data1;
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             try
@@ -924,10 +924,10 @@ namespace SolneDor.IVS.Cameras
             }
             catch
             {
-                log.Error(_req + " Invalid GObject : " + ErrorCode.PROTOCOL_PARSE_ERROR);
+                log.Error(_req + " Invalid GObject : " + ErrorCode.SRPCResponseNotValid);
                 byte[] data1 = new byte[1];
                 ptzData = data1;
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
         }
 
@@ -943,10 +943,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return new Error(statusObj.GetChildAt(0).AsInt4);
@@ -964,10 +964,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return new Error(statusObj.GetChildAt(0).AsInt4);
@@ -985,10 +985,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return new Error(statusObj.GetChildAt(0).AsInt4);
@@ -1006,10 +1006,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return new Error(statusObj.GetChildAt(0).AsInt4);
@@ -1030,10 +1030,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return new Error(statusObj.GetChildAt(0).AsInt4);
@@ -1051,10 +1051,10 @@ namespace SolneDor.IVS.Cameras
             }
 
             GObject statusObj = result.gObj;
-            if (statusObj.Type != GObject.TYPE.STRUCT || statusObj.ChildCount != 1)
+            if (statusObj.Type != GObject.TYPE.LIST || statusObj.ChildCount != 1)
             {
                 log.Warn(_req + " Invalid GObject : " + statusObj.ToString());
-                return new Error(ErrorCode.PROTOCOL_ERROR);
+                return new Error(ErrorCode.SRPCProtocolFailure);
             }
 
             return new Error(statusObj.GetChildAt(0).AsInt4);
@@ -1159,19 +1159,19 @@ namespace SolneDor.IVS.Cameras
                             switch (iRecordingState)
                             {
                                 case -1:
-                                    recordingState = SolneDor.IVS.Globals.RecordingState.NONE;
+                                    recordingState = SolneDor.IVS.Globals.RecordingState.None;
                                     break;
 
                                 case 0:
-                                    recordingState = SolneDor.IVS.Globals.RecordingState.STOP;
+                                    recordingState = SolneDor.IVS.Globals.RecordingState.Alarm;
                                     break;
 
                                 case 1:
-                                    recordingState = SolneDor.IVS.Globals.RecordingState.RECORDING;
+                                    recordingState = SolneDor.IVS.Globals.RecordingState.Normal;
                                     break;
 
                                 case 255:
-                                    recordingState = SolneDor.IVS.Globals.RecordingState.SERVERSTOP;
+                                    recordingState = SolneDor.IVS.Globals.RecordingState.PreAlarm;
                                     break;
                                 default:
                                     return null;

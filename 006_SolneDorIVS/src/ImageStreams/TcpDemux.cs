@@ -239,7 +239,7 @@ namespace SolneDor.IVS.ImageStreams
 			} catch (Exception ex)
 			{
 				log.Error("Exception in TcpDemux.CheckPort with port " + portToCheck.ToString() + ": " + ex.Message);
-				return new Error(ErrorCode.Failed_to_init);
+				return new Error(ErrorCode.ClientConnectionRefused);
 			}
 			return Error.OK;
 		}

@@ -144,10 +144,10 @@ namespace SolneDor.IVS.ImageStreams
             this.multicast = multicast;
             this.DirtyFlagOverride = DirtyFlagOverride;
 
-            if (CoreServiceHelper.GetIEntityMgrProxy(this.instID).IsSubType(EntityType.ImageProviderMobotix, parentEntityType)) bMobotix = true;
+            if (CoreServiceHelper.GetIEntityMgrProxy(this.instID).IsSubType(EntityType.VideoServer_MOBOTIX, parentEntityType)) bMobotix = true;
             else bMobotix = false;
             // voip can use its own optimization
-            if (CoreServiceHelper.GetIEntityMgrProxy(this.instID).IsSubType(EntityType.ET_CAMERA_VOIP, entityType))
+            if (CoreServiceHelper.GetIEntityMgrProxy(this.instID).IsSubType(EntityType.CameraVoip, entityType))
                 isVOIP = true;
             unsyncInputQueue = new Queue(16, 1.2f);
             // The synchronized wrapper is needed because the demux enqueues through InputQueue

@@ -941,7 +941,7 @@ namespace SolneDor.IVS.ImageStreams
 					log.Error("[UdpImageStream.sendFrame] OutOfMemoryException while reading image.");
 					inputQueue.Clear();
 					inputQueue.TrimToSize();
-					Utilities.Invoke((Delegate)NewImageStreamEventHandler, new object[] { this, new NewImageEventArgs(null, timestamp, frameType, new Error(ErrorCode.ERR_MEMORY)) });
+					Utilities.Invoke((Delegate)NewImageStreamEventHandler, new object[] { this, new NewImageEventArgs(null, timestamp, frameType, new Error(ErrorCode.ClientLowSystemResources)) });
 
 			}
 			catch (Exception e)

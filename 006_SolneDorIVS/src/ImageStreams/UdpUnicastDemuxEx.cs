@@ -183,7 +183,7 @@ namespace SolneDor.IVS.ImageStreams
             catch (Exception ex)
             {
                 log.Error("Exception in UdpDemux.CheckUDPPort with port " + port.ToString() + ": " + ex.Message);
-                return new Error(ErrorCode.VCM_LAN_PORT_BINDING_FAILED);
+                return new Error(ErrorCode.ClientUDPPortError);
             }
 
             return Error.OK;

@@ -345,8 +345,8 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             {
                 if (!Connected)
                 {
-                    _log.Warn(tmp + " " + new Error(ErrorCode.NOT_CONNECTED));
-                    return new Error(ErrorCode.NOT_CONNECTED);
+                    _log.Warn(tmp + " " + new Error(ErrorCode.SRPCNotConnected));
+                    return new Error(ErrorCode.SRPCNotConnected);
                 }
                 if (_log.IsDebugEnabled)
                 {
@@ -395,12 +395,12 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                 catch( IOException ex )
                 {
                     _log.Error( tmp, ex );
-                    return new Error(ErrorCode.NETWORK_ERROR);
+                    return new Error(ErrorCode.SRPCNotConnected);
                 }
                 catch (Exception ex)
                 {
                     _log.Error(tmp, ex);
-                    return new Error(ErrorCode.FAILURE);
+                    return new Error(ErrorCode.SRPCUnknown);
                 }
                 finally
                 {
@@ -427,7 +427,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             if (length < 0)
             {
                 _log.Error(tmp + " length is negativ [ " + length + " ]");
-                return new Error(ErrorCode.BAD_ARGUMENT);
+                return new Error(ErrorCode.SRPCArgInvalid);
             }
 
             header = new byte[64];
@@ -465,7 +465,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             if (gObj == null)
             {
                 _log.Error(tmp + " gObject is null");
-                return new Error(ErrorCode.BAD_ARGUMENT);
+                return new Error(ErrorCode.SRPCArgInvalid);
             }
             if (_logExt.IsDebugEnabled)
                 _logExt.Debug(tmp + " " + gObj.ToStringExtended());
@@ -484,7 +484,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             }
 
             if (data == null)
-                return new Error(ErrorCode.FAILURE);
+                return new Error(ErrorCode.SRPCUnknown);
             else
                 return Error.OK;
         }
@@ -517,7 +517,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             {
                 _log.ErrorFormat("{0} no _receiveReq delegate for request {1}", tmp, req.Name);
                 byte[] header;
-                CreateHeader(0, 1, new Error(ErrorCode.FAILURE), out header);
+                CreateHeader(0, 1, new Error(ErrorCode.SRPCUnknown), out header);
                 Send(header, null);
             }
         }
@@ -662,7 +662,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                         }
                         header = null;
                         gObject = null;
-                        onError(new Error(ErrorCode.NETWORK_ERROR));
+                        onError(new Error(ErrorCode.SRPCNotConnected));
                         break;
                     }
                     catch (Exception exc)
@@ -678,7 +678,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                         }
                         header = null;
                         gObject = null;
-                        onError(new Error(ErrorCode.FAILURE));
+                        onError(new Error(ErrorCode.SRPCUnknown));
                         break;
                     }
                     if (readGObjectBytes == expectedGObjectSize)
@@ -718,7 +718,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                         }
                         header = null;
                         gObject = null;
-                        onError(new Error(ErrorCode.NETWORK_ERROR));
+                        onError(new Error(ErrorCode.SRPCNotConnected));
                         break;
                     }
                     catch (Exception exc)
@@ -734,14 +734,14 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                         }
                         header = null;
                         gObject = null;
-                        onError(new Error(ErrorCode.FAILURE));
+                        onError(new Error(ErrorCode.SRPCUnknown));
                         break;
                     }
                     if (readBytes == 0)
                     {
                         // An indication of a close of underlying socket 
                         // (lets hope, we dont makes loops here
-                        onError(new Error(ErrorCode.CONNECTION_ERROR));
+                        onError(new Error(ErrorCode.SRPCConnectionClosed));
                         System.Threading.Thread.Sleep(100);
                         break;
                     }
@@ -765,7 +765,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                                 _log.Error(tmp + " " + this.convertSRPCHeaderToString(header));
                                 invalidHeader = true;
 
-                                onError(new Error(ErrorCode.UNKNOWN));
+                                onError(new Error(ErrorCode.Unknown));
                                 _stopReading = true;
                                 System.Threading.Thread.Sleep(100);
                                 break;
@@ -789,7 +789,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                                 _log.Error(tmp + " " + this.convertSRPCHeaderToString(header));
                                 invalidHeader = true;
 
-                                onError(new Error(ErrorCode.UNKNOWN));
+                                onError(new Error(ErrorCode.Unknown));
                                 _stopReading = true;
                                 System.Threading.Thread.Sleep(100);
                                 break;
@@ -811,7 +811,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                             _log.ErrorFormat("{0} Unknown type byte at index {1} : {2:x2}", tmp, 11, requestOrResponse);
                             _log.Error(tmp + " " + this.convertSRPCHeaderToString(header));
 
-                            onError(new Error(ErrorCode.PROTOCOL_ERROR));
+                            onError(new Error(ErrorCode.SRPCProtocolFailure));
                             _stopReading = true;
                             System.Threading.Thread.Sleep(100);
                             break;
@@ -847,7 +847,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                                 _log.ErrorFormat("{0} Invalid datasize at index {1} : {2}", tmp, 4, expectedGObjectSize);
                                 _log.Error(tmp + " " + this.convertSRPCHeaderToString(header));
 
-                                onError(new Error(ErrorCode.PROTOCOL_ERROR));
+                                onError(new Error(ErrorCode.SRPCProtocolFailure));
                                 _stopReading = true;
                                 System.Threading.Thread.Sleep(100);
                                 break;
@@ -865,7 +865,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                             {
                                 _log.Error(tmp + " Cannot allocate " + expectedGObjectSize + " bytes", exc);
                                 gObject = null;
-                                onError(new Error(ErrorCode.FAILURE));
+                                onError(new Error(ErrorCode.SRPCUnknown));
                                 _stopReading = true;
                                 break;
                             }
@@ -959,7 +959,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
 
                         // send to listener
                         if (returnGObject == null)
-                            onError(new Error(ErrorCode.PROTOCOL_ERROR));
+                            onError(new Error(ErrorCode.SRPCProtocolFailure));
                         else if( requestOrResponse == 0x01 )
                             onResponse(returnGObject);
                         else

@@ -416,7 +416,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
         {
             // With param null, the struct is created with the flag set to true; any non-null
             // array, even an empty one, gets false.
-            GObject gObj = new GObject(GObject.TYPE.STRUCT, name, (param == null));
+            GObject gObj = new GObject(GObject.TYPE.LIST, name, (param == null));
             if (param != null)
             {
                 for (int i = 0; i < param.Length; i++)
@@ -485,7 +485,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                 // Nested ArrayList and Array values become child structs named "name", while the
                 // IEnumerable branches below use an empty name. Receivers may rely on this
                 // difference.
-                GObject child = new GObject(GObject.TYPE.STRUCT, "name", false);
+                GObject child = new GObject(GObject.TYPE.LIST, "name", false);
                 for (int i = 0; i < l.Count; i++)
                 {
                     Object2GObjectRec(ref child, l[i]);
@@ -495,7 +495,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             else if (o is Array)
             {
                 Array l = o as Array;
-                GObject child = new GObject(GObject.TYPE.STRUCT, "name", false);
+                GObject child = new GObject(GObject.TYPE.LIST, "name", false);
                 foreach (var obj in l)
                 {
                     Object2GObjectRec(ref child, obj);
@@ -504,7 +504,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             } 
             else if (o is IEnumerable<Int32>)
             {
-                GObject child = new GObject(GObject.TYPE.STRUCT, "", false);
+                GObject child = new GObject(GObject.TYPE.LIST, "", false);
                 foreach (var value in (IEnumerable<Int32>)o)
                 {
                     child.AddChild(new GObject(value));
@@ -513,7 +513,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             }
             else if (o is IEnumerable<Int64>)
             {
-                GObject child = new GObject(GObject.TYPE.STRUCT, "", false);
+                GObject child = new GObject(GObject.TYPE.LIST, "", false);
                 foreach (var value in (IEnumerable<Int64>)o)
                 {
                     child.AddChild(new GObject(value));
@@ -522,7 +522,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             }
             else if (o is IEnumerable<String>)
             {
-                GObject child = new GObject(GObject.TYPE.STRUCT, "", false);
+                GObject child = new GObject(GObject.TYPE.LIST, "", false);
                 foreach (var value in (IEnumerable<String>)o)
                 {
                     child.AddChild(new GObject(value));

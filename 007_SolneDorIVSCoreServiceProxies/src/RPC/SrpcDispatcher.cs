@@ -110,7 +110,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
       if (_tcpListener != null)
       {
         _log.WarnFormat("{0} Dispatcher already connected.", pre);
-        return new Error(SolneDor.IVS.Globals.ErrorCode.RPCAlreadyListening);
+        return new Error(SolneDor.IVS.ErrorCode.SRPCAlreadyListening);
       }
 
       try
@@ -124,7 +124,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
         _log.Warn(pre + " Cannot start listen on ip v4", e);
         // A bind failure reports the same code as the duplicate start above, so callers cannot
         // tell the two apart by code.
-        return new Error(SolneDor.IVS.Globals.ErrorCode.RPCAlreadyListening);
+        return new Error(SolneDor.IVS.ErrorCode.SRPCAlreadyListening);
       }
 
       if (_listenerThread != null)
@@ -173,7 +173,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
       if (null == _tcpListener && null == _tcpListenerV6)
       {
         _log.ErrorFormat("{0} Could not start listen on port {1}, both ipv4 and ipv6 returned errors", pre, port);
-        return new Error(ErrorCode.RPCCannotListenOnPort);
+        return new Error(ErrorCode.SRPCCannotListenOnPort);
       }
 
       _log.WarnFormat("{0} Listening on at least one of the protocolls on port {1}", pre, port);
@@ -272,7 +272,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
     private void onError(Error error)
     {
       String pre = "[" + getName() + ".onError]";
-      if (error.Code == SolneDor.IVS.Globals.ErrorCode.SocketClosed)
+      if (error.Code == SolneDor.IVS.ErrorCode.SRPCConnectionClosed)
         _log.DebugFormat("{0} Client closed connection", pre);
       else
         _log.ErrorFormat("{0} {1}", pre, error);
@@ -297,7 +297,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
       // RPCServiceUnknown.
       if (null == _nameToHandler)
       {
-        return new SrpcResult((int)SolneDor.IVS.Globals.ErrorCode.RPCServiceUnknown);
+        return new SrpcResult((int)SolneDor.IVS.ErrorCode.SRPCRequestUnknown);
       }
       else if (_nameToHandler.ContainsKey(req.Name))
       {
@@ -314,7 +314,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
       else
       {
         _log.ErrorFormat("{0} No handler for request [{1}] on service [{2}]", pre, req.Name, serviceID);
-        result = new SrpcResult((int)SolneDor.IVS.Globals.ErrorCode.RPCServiceUnknown);
+        result = new SrpcResult((int)SolneDor.IVS.ErrorCode.SRPCRequestUnknown);
       }
       return result;
     }

@@ -70,14 +70,14 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
     /// </summary>
     public override GObject ToGObject()
     {
-      GObject obj = new GObject(GObject.TYPE.STRUCT, TRIGGER_ACTION, false);
+      GObject obj = new GObject(GObject.TYPE.LIST, TRIGGER_ACTION, false);
       obj.AddChild(new GObject("clientID", ClientID));
       obj.AddChild(new GObject("lockTimeout", PTZLockTimeout));
       obj.AddChild(new GObject("action", ActionID));
       obj.AddChild(new GObject("alarmszenario", AlarmScenarioEntityID));
       obj.AddChild(new GObject("alarm", AlarmID));
       obj.AddChild(new GObject("duration", Duration));
-      obj.AddChild(new GObject(GObject.TYPE.BYTE_ARRAY, "data", true));
+      obj.AddChild(new GObject(GObject.TYPE.BYTEARRAY, "data", true));
       return obj;
     }
 

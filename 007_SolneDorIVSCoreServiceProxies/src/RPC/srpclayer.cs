@@ -195,7 +195,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                     if (!_rspContainer.ResultValid)
                     {
                         SrpcResult tmpErr = new SrpcResult();
-                        tmpErr.err = new Error(ErrorCode.EConnectionLost);
+                        tmpErr.err = new Error(ErrorCode.SRPCNotConnected);
                         _rspContainer.Result = tmpErr;
                     }
                 }
@@ -341,18 +341,18 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                 if (_state == SRPCState.Disconnected)
                 {
                     _log.Error("[SRPCLayer.SendREQ] Disconnected, this instance should be disposed");
-                    rhRes.err = new Error(ErrorCode.EConnNoConn);
+                    rhRes.err = new Error(ErrorCode.SRPCNotConnected);
                 }
                 else
                     if (_state == SRPCState.Disposed)
                     {
                         _log.Error("[SRPCLayer.SendREQ] Disposed, this instance should no longer be in use");
-                        rhRes.err = new Error(ErrorCode.EConnBadHandle);
+                        rhRes.err = new Error(ErrorCode.SRPCInternal);
                     }
                     else
                     {
-                        _log.Error("[SRPCLayer.SendREQ] " + _state + " " + new Error(ErrorCode.EConnInvSendStateNum));
-                        rhRes.err = new Error(ErrorCode.EConnInvSendStateNum);
+                        _log.Error("[SRPCLayer.SendREQ] " + _state + " " + new Error(ErrorCode.SRPCResponseNotValid));
+                        rhRes.err = new Error(ErrorCode.SRPCResponseNotValid);
                     }
                 return rhRes;
             }
@@ -434,7 +434,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                 // else is turned into EConnCorrSndRcv, even though a response object did arrive.
                 if (!rhRes.gObj.Name.Equals(req.Name))
                 {
-                    rhRes.err = new Error(ErrorCode.EConnCorrSndRcv);
+                    rhRes.err = new Error(ErrorCode.SRPCResponseNotValid);
                 }
             }
             // Idle is restored even after a timeout or correlation failure, so the next request
@@ -501,7 +501,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             if (_nwLayer == null)
             {
                 if (_log.IsWarnEnabled) _log.Warn("[SRPCLayer.SendError] _nwLayer == null, cannot send " + err);
-                return new Error(ErrorCode.EConnNoConn);
+                return new Error(ErrorCode.SRPCNotConnected);
             }
 
             //
@@ -625,7 +625,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             {
                 _log.Error("[SRPCLayer.nwReceiveRsp] Did wait not for Answer [ " + _state
                     + " ], received " + rsp.Name);
-                onError(new Error(ErrorCode.EConnInvSendStateNum));
+                onError(new Error(ErrorCode.SRPCResponseNotValid));
                 return;
             }
             // Only the first result is kept. A second reply or error for the same request is
@@ -692,7 +692,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             }
             // Timeouts come from this layer's own timer and skip the state check. All other errors
             // count as a reply only while a request is waiting.
-            if (err.Code != ErrorCode.EConnCommTimeout)
+            if (err.Code != ErrorCode.SRPCTimeout)
             {
                 if (_state == SRPCState.Sending)
                 {
@@ -708,28 +708,28 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                     }
                     // A lost or closed connection while no request is waiting marks the layer
                     // Disconnected. Either case is forwarded as EConnConnectionClosed.
-                    if (err.Code == ErrorCode.EConnConnectionLost || err.Code == ErrorCode.EConnConnectionClosed)
+                    if (err.Code == ErrorCode.SRPCNotConnected || err.Code == ErrorCode.SRPCConnectionClosed)
                     {
                         if (_role == SrpcConnection.ConnectionRole.Service &&
-                            (err.Code == ErrorCode.EConnConnectionLost || err.Code == ErrorCode.EConnConnectionClosed))
+                            (err.Code == ErrorCode.SRPCNotConnected || err.Code == ErrorCode.SRPCConnectionClosed))
                             _log.DebugFormat("{0} Client closed connection", "[SRPCLayer.nwReceiveErr]");
                         else
                             _log.ErrorFormat("{0} Lost Connection {1}", "[SRPCLayer.nwReceiveErr]", err);
                         _state = SRPCState.Disconnected;
                         if (_log.IsInfoEnabled)
                         {
-                            _log.Info("[SRPCLayer.nwReceiveErr] Forward " + new Error(ErrorCode.EConnConnectionClosed));
+                            _log.Info("[SRPCLayer.nwReceiveErr] Forward " + new Error(ErrorCode.SRPCConnectionClosed));
                         }
-                        onError(new Error(ErrorCode.EConnConnectionClosed));
+                        onError(new Error(ErrorCode.SRPCConnectionClosed));
                     }
                     else
                     {
                         _log.Error("[SRPCLayer.nwReceiveErr] Protocol Failure " + err);
                         if (_log.IsInfoEnabled)
                         {
-                            _log.Info("[SRPCLayer.nwReceiveErr] Forward " + new Error(ErrorCode.EConnInvSendStateNum));
+                            _log.Info("[SRPCLayer.nwReceiveErr] Forward " + new Error(ErrorCode.SRPCResponseNotValid));
                         }
-                        onError(new Error(ErrorCode.EConnInvSendStateNum));
+                        onError(new Error(ErrorCode.SRPCResponseNotValid));
                     }
                     return;
                 }
@@ -755,9 +755,9 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
 
             // Only timeouts and lost connections are also raised through onError. Other errors
             // reach the caller only through the container.
-            if (err.Code == ErrorCode.EConnCommTimeout || err.Code == ErrorCode.EConnConnectionLost)
+            if (err.Code == ErrorCode.SRPCTimeout || err.Code == ErrorCode.SRPCNotConnected)
             {
-                if (err.Code == ErrorCode.EConnConnectionLost)
+                if (err.Code == ErrorCode.SRPCNotConnected)
                 {
                     if (_log.IsInfoEnabled)
                     {
@@ -808,7 +808,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             // TimedOut tells SendREQ not to send if it has not sent yet. nwReceiveErr then stores
             // the timeout in the container for the waiting sender.
             _state = SRPCState.TimedOut;
-            nwReceiveErr(new Error(ErrorCode.EConnCommTimeout));
+            nwReceiveErr(new Error(ErrorCode.SRPCTimeout));
         }
     }
 }

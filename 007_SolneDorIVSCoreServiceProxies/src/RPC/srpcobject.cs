@@ -33,7 +33,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
         {
             // By default a message has no fields and is sent as a NULL-typed message with only the
             // name.
-            return new GObject(GObject.TYPE.NULL, Name, false);
+            return new GObject(GObject.TYPE.LIST, Name, false);
         }
     }
 }

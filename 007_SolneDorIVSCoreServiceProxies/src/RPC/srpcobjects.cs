@@ -122,7 +122,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
 
         public override GObject ToGObject()
         {
-            GObject gObj = new GObject(GObject.TYPE.NULL, Name, false);
+            GObject gObj = new GObject(GObject.TYPE.LIST, Name, false);
 
             _infos.ForEach(delegate(MobileClientInfo info)
             {
@@ -166,7 +166,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
 
         public GObject ToGObject()
         {
-            GObject gObj = new GObject(GObject.TYPE.NULL, "Client", false);
+            GObject gObj = new GObject(GObject.TYPE.LIST, "Client", false);
             gObj.AddChild(new GObject(IPEndPoint));
             gObj.AddChild(new GObject(LoginTimestamp));
             gObj.AddChild(new GObject(Featureset));
@@ -215,7 +215,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
 
         public override GObject ToGObject()
         {
-            GObject gObj = new GObject(GObject.TYPE.NULL, Name, false);
+            GObject gObj = new GObject(GObject.TYPE.LIST, Name, false);
             gObj.AddChild(new GObject(Status));
             return gObj;
         }
@@ -285,7 +285,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
 
         public override GObject ToGObject()
         {
-            GObject gObj = new GObject(GObject.TYPE.NULL, Name, false);
+            GObject gObj = new GObject(GObject.TYPE.LIST, Name, false);
             gObj.AddChild(new GObject(ID));
             gObj.AddChild(new GObject(ServiceName));
             gObj.AddChild(new GObject((long)EntityType));
@@ -317,7 +317,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
 
         public override GObject ToGObject()
         {
-            GObject gObj = new GObject(GObject.TYPE.NULL, SrpcObject.START_DEVICE, false);
+            GObject gObj = new GObject(GObject.TYPE.LIST, SrpcObject.START_DEVICE, false);
             gObj.AddChild(new GObject(EntityID));
             return gObj;
         }
@@ -343,7 +343,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
 
         public override GObject ToGObject()
         {
-            GObject gObj = new GObject(GObject.TYPE.NULL, SrpcObject.STOP_DEVICE, false);
+            GObject gObj = new GObject(GObject.TYPE.LIST, SrpcObject.STOP_DEVICE, false);
             gObj.AddChild(new GObject(EntityID));
             return gObj;
         }
@@ -375,7 +375,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
 
         public override GObject ToGObject()
         {
-            GObject gObj = new GObject(GObject.TYPE.NULL, Name, false);
+            GObject gObj = new GObject(GObject.TYPE.LIST, Name, false);
             gObj.AddChild(new GObject(ErrorCode));
             return gObj;
         }

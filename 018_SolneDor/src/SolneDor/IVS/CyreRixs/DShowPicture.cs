@@ -48,7 +48,7 @@ namespace SolneDor.IVS.CyreRixs
         public bool bInvalidatePrivacyMask = false;
         public bool bPrivacyMaskSuppressed = false;
         private bool bReCalculatePrivacyMask = false;
-        private ErrorCode MyLocalError = ErrorCode.NoError;
+        private ErrorCode MyLocalError = ErrorCode.OK;
         private bool DirectShowInitCalled = false;
         private string LastErrorMessage = " ";
         
@@ -280,7 +280,7 @@ namespace SolneDor.IVS.CyreRixs
 
                 if (this.MyDewarping != null && this.MyDewarping.Enabled && this.MyDewarping.Manufacturer == "Grandeye")
                 {
-                    if (this.MyDewarping.DewarpingType == DewarpingType.Grandeye01 || this.MyDewarping.DewarpingType == DewarpingType.Grandeye02 || this.MyDewarping.DewarpingType == DewarpingType.Grandeye03 || this.MyDewarping.DewarpingType == DewarpingType.Grandeye04 || this.MyDewarping.DewarpingType == DewarpingType.Grandeye05)
+                    if (this.MyDewarping.DewarpingType == DewarpingType.GrandEyeVCam || this.MyDewarping.DewarpingType == DewarpingType.GrandEyePanorama || this.MyDewarping.DewarpingType == DewarpingType.GrandEyeFisheye || this.MyDewarping.DewarpingType == DewarpingType.GrandEyePanoramaWide || this.MyDewarping.DewarpingType == DewarpingType.GrandEyePanoramaNarrow)
                     {
                         this.DisposeGrandEyeInterface();
                     }
@@ -347,8 +347,8 @@ namespace SolneDor.IVS.CyreRixs
             this.solneDorVideo1.BackColor = System.Drawing.SystemColors.ControlDark;
             this.solneDorVideo1.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
             this.solneDorVideo1.Location = new System.Drawing.Point(0, 0);
-            this.solneDorVideo1.MyAudioError = SolneDor.IVS.Globals.ErrorCode.NoError;
-            this.solneDorVideo1.MyVideoError = SolneDor.IVS.Globals.ErrorCode.NoError;
+            this.solneDorVideo1.MyAudioError = SolneDor.IVS.ErrorCode.OK;
+            this.solneDorVideo1.MyVideoError = SolneDor.IVS.ErrorCode.OK;
             this.solneDorVideo1.Name = "solneDorVideo1";
             this.solneDorVideo1.privacySpecialFeature = "none";
             this.solneDorVideo1.Size = new System.Drawing.Size(152, 104);
@@ -454,7 +454,7 @@ namespace SolneDor.IVS.CyreRixs
             catch (Exception ex)
             {
                 DShowPicture.log.Error("DirectShowInit Exception: " + ex.Message);
-                this.MyLocalError = ErrorCode.errDS_DIRECTSHOW_FAILED;
+                this.MyLocalError = ErrorCode.DSUnknownError;
             }
         }
 
@@ -497,7 +497,7 @@ namespace SolneDor.IVS.CyreRixs
             bool privPassedMMChecked = false;
             if (this.MyPrivacyMask == null)
             {
-                this.MyLocalError = ErrorCode.errDS_DIRECTSHOW_FAILED;
+                this.MyLocalError = ErrorCode.DSUnknownError;
                 return;
             }
             if (this.MyPrivacyMask.ValidFrom > timestamp || timestamp > this.MyPrivacyMask.ValidTill || bInvalidatePrivacyMask)
@@ -516,7 +516,7 @@ namespace SolneDor.IVS.CyreRixs
                 }
                 if (this.MyPrivacyMask == null)
                 {
-                    this.MyLocalError = ErrorCode.errDS_DIRECTSHOW_FAILED;
+                    this.MyLocalError = ErrorCode.DSUnknownError;
                 }
                 privPassedMMChecked = true;
                 bInvalidatePrivacyMask = false;
@@ -531,7 +531,7 @@ namespace SolneDor.IVS.CyreRixs
             {
                 if (this.MyPrivacyMask == null)
                 {
-                    this.MyLocalError = ErrorCode.errDS_DIRECTSHOW_FAILED;
+                    this.MyLocalError = ErrorCode.DSUnknownError;
                     return;
                 }
                 if (privPassedMMChecked && this.MyPrivacyMask != null || this.bReCalculatePrivacyMask && this.MyPrivacyMask != null)
@@ -558,7 +558,7 @@ namespace SolneDor.IVS.CyreRixs
             catch (System.Exception ex)
             {
                 DShowPicture.log.Error("Error Calculating Privacy Mask", ex);
-                this.MyLocalError = ErrorCode.errDS_DIRECTSHOW_FAILED;
+                this.MyLocalError = ErrorCode.DSUnknownError;
                 return;
             }
             if (this.InitAsService == false)
@@ -596,7 +596,7 @@ namespace SolneDor.IVS.CyreRixs
             bool privPassedMMChecked = false;
             if (this.MyPrivacyMask == null)
             {
-                this.MyLocalError = ErrorCode.errDS_DIRECTSHOW_FAILED;
+                this.MyLocalError = ErrorCode.DSUnknownError;
                 return;
             }
             if (this.MyPrivacyMask.ValidFrom > timestamp || timestamp > this.MyPrivacyMask.ValidTill || bInvalidatePrivacyMask)
@@ -615,7 +615,7 @@ namespace SolneDor.IVS.CyreRixs
                 }
                 if (this.MyPrivacyMask == null)
                 {
-                    this.MyLocalError = ErrorCode.errDS_DIRECTSHOW_FAILED;
+                    this.MyLocalError = ErrorCode.DSUnknownError;
                     return;
                 }
                 privPassedMMChecked = true;
@@ -645,7 +645,7 @@ namespace SolneDor.IVS.CyreRixs
                 DirectShowInitCalled = true;
             }
 
-            if (MyLocalError != ErrorCode.NoError)
+            if (MyLocalError != ErrorCode.OK)
             {
                 return;
             }
@@ -1033,7 +1033,7 @@ namespace SolneDor.IVS.CyreRixs
 
         private bool mpegMotionDetectionSupported
         {
-            get { return myVideoSource == VideoSource.MJPEG_DirectShow && false; }
+            get { return myVideoSource == VideoSource.DefaultMJPEG && false; }
         }
 
         public override bool MotionDetectionMaskModified
@@ -1184,7 +1184,7 @@ namespace SolneDor.IVS.CyreRixs
         {
             get
             {
-                return ((this.MyPrivacyMask.Mode & PrivacyMaskMode.ContrastEnhancingOuter) > 0);
+                return ((this.MyPrivacyMask.Mode & PrivacyMaskMode.OfficeMode) > 0);
             }
             set
             {
@@ -1198,7 +1198,7 @@ namespace SolneDor.IVS.CyreRixs
         {
             get
             {
-                return ((this.MyPrivacyMask.Mode & PrivacyMaskMode.MovingObjectsOnly) > 0);
+                return ((this.MyPrivacyMask.Mode & PrivacyMaskMode.MovingObjects) > 0);
             }
             set
             {
@@ -1429,7 +1429,7 @@ namespace SolneDor.IVS.CyreRixs
                 return;
             }
 
-            if (this.MyLocalError != ErrorCode.NoError)
+            if (this.MyLocalError != ErrorCode.OK)
                 FireErrorEvent(new ErrorEventArgs(new Error(MyLocalError)));
             switchToJPEG((newImageEventArgs.ImageData as Image).Width, (newImageEventArgs.ImageData as Image).Height, newImageEventArgs.TimeStamp);
             
@@ -1517,7 +1517,7 @@ namespace SolneDor.IVS.CyreRixs
                 return;
             try
             {
-                if (this.MyLocalError != ErrorCode.NoError)
+                if (this.MyLocalError != ErrorCode.OK)
                 {
                     FireErrorEvent(new ErrorEventArgs(new Error(MyLocalError)));
                     return;
@@ -1525,7 +1525,7 @@ namespace SolneDor.IVS.CyreRixs
 
                 bool localErrorOccurred = false;
 
-                if (this.MyLocalError != ErrorCode.NoError || this.solneDorVideo1.MyVideoError != ErrorCode.NoError || this.solneDorVideo1.MyAudioError != ErrorCode.NoError)
+                if (this.MyLocalError != ErrorCode.OK || this.solneDorVideo1.MyVideoError != ErrorCode.OK || this.solneDorVideo1.MyAudioError != ErrorCode.OK)
                 {
                     localErrorOccurred = true;
                 }
@@ -1554,41 +1554,41 @@ namespace SolneDor.IVS.CyreRixs
 
                     case (Int16)SolneDorMediaFormat.MPEG4_SIMPLE_PROFILE:
                         {
-                            tmpSource = VideoSource.Ti_DirectShow;
+                            tmpSource = VideoSource.DefaultMPEG4;
                             this._streamFormat = "MPEG4 ";
                             break;
                         }
 
                     case (Int16)SolneDorMediaFormat.MPEG4_ADVANCED_SIMPLE_PROFILE:
                         {
-                            tmpSource = VideoSource.Ti_DirectShow;
+                            tmpSource = VideoSource.DefaultMPEG4;
                             this._streamFormat = "MPEG4 ";
                             break;
                         }
 
                     case (Int16)SolneDorMediaFormat.H264_HIGH_PROFILE:
                         {
-                            tmpSource = VideoSource.Ti_Dv3_H264;
+                            tmpSource = VideoSource.DefaultH264;
                             this._streamFormat = "H.264 ";
                             break;
                         }
 
                     case (Int16)SolneDorMediaFormat.MPEG4_SEEIT_PROFILE:
                         {
-                            tmpSource = VideoSource.Ti_Dv3_MPEG4;
+                            tmpSource = VideoSource.DefaultMPEG4;
                             this._streamFormat = "MPEG4 ";
                             break;
                         }
 
                     case (Int16)SolneDorMediaFormat.MPEG4_SEEIT_BP_PROFILE:
                         {
-                            tmpSource = VideoSource.Ti_Dv3_MPEG4_BP;
+                            tmpSource = VideoSource.DefaultMPEG4;
                             this._streamFormat = "MPEG4 ";
                             break;
                         }
                     default:
                         {
-                            tmpSource = VideoSource.Unknown;
+                            tmpSource = VideoSource.None;
                             break;
                         }
                 }
@@ -1603,7 +1603,7 @@ namespace SolneDor.IVS.CyreRixs
                     }
                 }
 
-                ErrorCode errorCode = ErrorCode.NoError;
+                ErrorCode errorCode = ErrorCode.OK;
 
                 int currentOffset = 8;
 
@@ -1661,9 +1661,9 @@ namespace SolneDor.IVS.CyreRixs
                     errorCode = this.solneDorVideo1.PushNewVideoSample(sfd, this.MyImageEffects);
                 }
 
-                if (errorCode == ErrorCode.NoError)
+                if (errorCode == ErrorCode.OK)
                 {
-                    if (localErrorOccurred && this.solneDorVideo1.MyVideoError == ErrorCode.NoError && this.solneDorVideo1.MyAudioError == ErrorCode.NoError)
+                    if (localErrorOccurred && this.solneDorVideo1.MyVideoError == ErrorCode.OK && this.solneDorVideo1.MyAudioError == ErrorCode.OK)
                     {
                         switchToDirectShow(imagewidth, imageheight, tmpSource, newImageEventArgs.TimeStamp);
                         if (jpegStreaming == true)
@@ -1739,36 +1739,36 @@ namespace SolneDor.IVS.CyreRixs
 
                 case (Int16)SolneDorMediaFormat.MPEG4_SIMPLE_PROFILE:
                     {
-                        tmpSource = VideoSource.Ti_DirectShow;
+                        tmpSource = VideoSource.DefaultMPEG4;
                         break;
                     }
 
                 case (Int16)SolneDorMediaFormat.MPEG4_ADVANCED_SIMPLE_PROFILE:
                     {
-                        tmpSource = VideoSource.Ti_DirectShow;
+                        tmpSource = VideoSource.DefaultMPEG4;
                         break;
                     }
 
                 case (Int16)SolneDorMediaFormat.H264_HIGH_PROFILE:
                     {
-                        tmpSource = VideoSource.Ti_Dv3_H264;
+                        tmpSource = VideoSource.DefaultH264;
                         break;
                     }
 
                 case (Int16)SolneDorMediaFormat.MPEG4_SEEIT_PROFILE:
                     {
-                        tmpSource = VideoSource.Ti_Dv3_MPEG4;
+                        tmpSource = VideoSource.DefaultMPEG4;
                         break;
                     }
 
                 case (Int16)SolneDorMediaFormat.MPEG4_SEEIT_BP_PROFILE:
                     {
-                        tmpSource = VideoSource.Ti_Dv3_MPEG4_BP;
+                        tmpSource = VideoSource.DefaultMPEG4;
                         break;
                     }
                 default:
                     {
-                        tmpSource = VideoSource.Unknown;
+                        tmpSource = VideoSource.None;
                         break;
                     }
             }
@@ -1881,7 +1881,7 @@ namespace SolneDor.IVS.CyreRixs
 
             try
             {
-                if (this.MyLocalError != ErrorCode.NoError)
+                if (this.MyLocalError != ErrorCode.OK)
                 {
                     FireErrorEvent(new ErrorEventArgs(new Error(MyLocalError)));
                     return;
@@ -1948,13 +1948,13 @@ namespace SolneDor.IVS.CyreRixs
 
             try
             {
-                if (this.MyLocalError != ErrorCode.NoError)
+                if (this.MyLocalError != ErrorCode.OK)
                 {
                     FireErrorEvent(new ErrorEventArgs(new Error(MyLocalError)));
                     return;
                 }
 
-                bool localErrorOccurred = this.solneDorVideo1.MyVideoError != ErrorCode.NoError || this.solneDorVideo1.MyAudioError != ErrorCode.NoError;
+                bool localErrorOccurred = this.solneDorVideo1.MyVideoError != ErrorCode.OK || this.solneDorVideo1.MyAudioError != ErrorCode.OK;
 
                 Videobuffer = newImageEventArgs.ImageData as byte[];
                 Int16 imagewidth = 640;
@@ -1969,7 +1969,7 @@ namespace SolneDor.IVS.CyreRixs
 
                 if (!localErrorOccurred)
                 {
-                    switchToDirectShow(imagewidth, imageheight, VideoSource.MJPEG_DirectShow, newImageEventArgs.TimeStamp);
+                    switchToDirectShow(imagewidth, imageheight, VideoSource.DefaultMJPEG, newImageEventArgs.TimeStamp);
                     if (jpegStreaming)
                     {
                         log.Error("jpegSetImageDataDS: switching to mjpeg(directShow) didn't work -> forget the image");
@@ -1984,13 +1984,13 @@ namespace SolneDor.IVS.CyreRixs
                 frame.Imagewidth = imagewidth;
                 frame.Imageheight = imageheight;
                 frame.Continue = continueFrame;
-                frame.VideoSource = VideoSource.MJPEG_DirectShow;
+                frame.VideoSource = VideoSource.DefaultMJPEG;
 
                 ErrorCode pushResult = this.solneDorVideo1.PushNewVideoSample(frame, this.MyImageEffects);
-                if (pushResult == ErrorCode.NoError && localErrorOccurred &&
-                    this.solneDorVideo1.MyAudioError == ErrorCode.NoError && this.solneDorVideo1.MyVideoError == ErrorCode.NoError)
+                if (pushResult == ErrorCode.OK && localErrorOccurred &&
+                    this.solneDorVideo1.MyAudioError == ErrorCode.OK && this.solneDorVideo1.MyVideoError == ErrorCode.OK)
                 {
-                    switchToDirectShow(imagewidth, imageheight, VideoSource.MJPEG_DirectShow, newImageEventArgs.TimeStamp);
+                    switchToDirectShow(imagewidth, imageheight, VideoSource.DefaultMJPEG, newImageEventArgs.TimeStamp);
                     if (jpegStreaming)
                     {
                         log.Error("jpegSetImageDataDS: switching to mjpeg(directShow) didn't work -> forget the image");
@@ -2015,13 +2015,13 @@ namespace SolneDor.IVS.CyreRixs
 
             try
             {
-                if (this.MyLocalError != ErrorCode.NoError)
+                if (this.MyLocalError != ErrorCode.OK)
                 {
                     FireErrorEvent(new ErrorEventArgs(new Error(MyLocalError)));
                     return;
                 }
 
-                bool localErrorOccurred = this.solneDorVideo1.MyVideoError != ErrorCode.NoError || this.solneDorVideo1.MyAudioError != ErrorCode.NoError;
+                bool localErrorOccurred = this.solneDorVideo1.MyVideoError != ErrorCode.OK || this.solneDorVideo1.MyAudioError != ErrorCode.OK;
 
                 Videobuffer = newImageEventArgs.ImageData as byte[];
                 Int16 imagewidth = 640;
@@ -2036,7 +2036,7 @@ namespace SolneDor.IVS.CyreRixs
 
                 if (!localErrorOccurred)
                 {
-                    switchToDirectShow(imagewidth, imageheight, VideoSource.MxPEG_DirectShow, newImageEventArgs.TimeStamp);
+                    switchToDirectShow(imagewidth, imageheight, VideoSource.MxPEG, newImageEventArgs.TimeStamp);
                     if (jpegStreaming)
                     {
                         log.Error("jpegSetImageDataDS: switching to mjpeg(directShow) didn't work -> forget the image");
@@ -2051,13 +2051,13 @@ namespace SolneDor.IVS.CyreRixs
                 frame.Imagewidth = imagewidth;
                 frame.Imageheight = imageheight;
                 frame.Continue = continueFrame;
-                frame.VideoSource = VideoSource.MxPEG_DirectShow;
+                frame.VideoSource = VideoSource.MxPEG;
 
                 ErrorCode pushResult = this.solneDorVideo1.PushNewVideoSample(frame, this.MyImageEffects);
-                if (pushResult == ErrorCode.NoError && localErrorOccurred &&
-                    this.solneDorVideo1.MyAudioError == ErrorCode.NoError && this.solneDorVideo1.MyVideoError == ErrorCode.NoError)
+                if (pushResult == ErrorCode.OK && localErrorOccurred &&
+                    this.solneDorVideo1.MyAudioError == ErrorCode.OK && this.solneDorVideo1.MyVideoError == ErrorCode.OK)
                 {
-                    switchToDirectShow(imagewidth, imageheight, VideoSource.MxPEG_DirectShow, newImageEventArgs.TimeStamp);
+                    switchToDirectShow(imagewidth, imageheight, VideoSource.MxPEG, newImageEventArgs.TimeStamp);
                     if (jpegStreaming)
                     {
                         log.Error("jpegSetImageDataDS: switching to mjpeg(directShow) didn't work -> forget the image");
@@ -2216,7 +2216,7 @@ namespace SolneDor.IVS.CyreRixs
                 if (this.MyDewarping.Enabled)
                     this.DoDewarpingForJPEG(ref this.timg);
 
-                if (this.MyLocalError == ErrorCode.NoError)
+                if (this.MyLocalError == ErrorCode.OK)
                 {
                     if (this.MyAddImageArrayCallback != null)
                     {
@@ -2230,12 +2230,12 @@ namespace SolneDor.IVS.CyreRixs
 
         private void SetImageEffectsFlagsFromPrivacyMask()
         {
-            if ((this.MyPrivacyMask.Mode & PrivacyMaskMode.MovingObjectsOnly) == PrivacyMaskMode.MovingObjectsOnly && this.MyPrivacyMask.Enabled)
+            if ((this.MyPrivacyMask.Mode & PrivacyMaskMode.MovingObjects) == PrivacyMaskMode.MovingObjects && this.MyPrivacyMask.Enabled)
                 this.PrivacyMaskMovingObjects = true;
             else
                 this.PrivacyMaskMovingObjects = false;
 
-            if ((this.MyPrivacyMask.Mode & PrivacyMaskMode.ContrastEnhancingOuter) == PrivacyMaskMode.ContrastEnhancingOuter && this.MyPrivacyMask.Enabled)
+            if ((this.MyPrivacyMask.Mode & PrivacyMaskMode.OfficeMode) == PrivacyMaskMode.OfficeMode && this.MyPrivacyMask.Enabled)
                 this.PrivavyMaskOfficeMode = true;
             else
                 this.PrivavyMaskOfficeMode = false;
@@ -2455,7 +2455,7 @@ namespace SolneDor.IVS.CyreRixs
                             this.IVMouseMoveX = xreal;
                             this.IVMouseMoveY = yreal;
                             ViewNumber = 1;
-                            if (MyDewarping.DewarpingType == DewarpingType.Panomorph)
+                            if (MyDewarping.DewarpingType == DewarpingType.ImmerVisionQuad)
                             {
                                 if (this.IVMouseDownY >= (this.IVOutputBuffer.height / 2))
                                     ViewNumber += 2;
@@ -2682,7 +2682,7 @@ namespace SolneDor.IVS.CyreRixs
         public override void StopDisplayingEx()
         {
             if ((this.PrivacyMask.Enabled == false) ||
-                (((this.PrivacyMask.Mode != PrivacyMaskMode.MovingObjectsOnly))))
+                (((this.PrivacyMask.Mode != PrivacyMaskMode.MovingObjects))))
             {
                 StopDisplaying = true;
                 this.Stop();

@@ -93,7 +93,7 @@ namespace SolneDor.IVS.CyreRixs
                     this.RenderModeTypeChanged = false; //Änderung angewendet -> wieder zurücksetzen
 
                     // Quality maps to bilinear; every other value falls back to nearest neighbour.
-                    if (this.renderMode == RenderModeType.Quality)
+                    if (this.renderMode == RenderModeType.HighQuality)
                     {
                         e.Graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.Bilinear;
                     }

@@ -353,13 +353,13 @@ namespace SolneDor.IVS.BarcoInterface
                         // Screen capture is checked before the general video type because a
                         // screen-capture entity may also count as a VIDEO_SOURCE subtype. With the
                         // order reversed, it would be mirrored as an RTSP video.
-                        isScreenScrapingSource = this.entMgrProxy.IsSubType(EntityType.VIDEO_SOURCE_BARCO_SCREEN_SCRAPING, primaryEntity.Type); 
+                        isScreenScrapingSource = this.entMgrProxy.IsSubType(EntityType.Device_BARCO_ScreenScraping, primaryEntity.Type); 
                         if (!isScreenScrapingSource)
                         {
-                            isMediaSource = this.entMgrProxy.IsSubType(EntityType.VIDEO_SOURCE, primaryEntity.Type);
+                            isMediaSource = this.entMgrProxy.IsSubType(EntityType.VideoSource, primaryEntity.Type);
                             if (!isMediaSource)
                             {
-                                isWebPage = this.entMgrProxy.IsSubType(EntityType.WEBPAGE, primaryEntity.Type);
+                                isWebPage = this.entMgrProxy.IsSubType(EntityType.WebPage, primaryEntity.Type);
                             }
                         }
                         if (isScreenScrapingSource)
@@ -462,7 +462,7 @@ namespace SolneDor.IVS.BarcoInterface
                         // targetType is set only for the proactive type. The order of the flags
                         // decides which one wins if several are set: complete desktop, then
                         // desktop number, then window, then area.
-                        if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.PRO_ACTIVE)
+                        if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.PRO)
                         {
                             screenSoureInfo.type = "PRO";
                             if (screenScrapingSource.UseCompleteDesktop)
@@ -482,7 +482,7 @@ namespace SolneDor.IVS.BarcoInterface
                                 screenSourceDetail.targetType = "Area";
                             }
                         }
-                        if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.SC_NET)
+                        if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.SCN)
                         {
                             screenSoureInfo.type = "SCN";
                         }
@@ -586,11 +586,11 @@ namespace SolneDor.IVS.BarcoInterface
                     // Stays "" for an unknown scraping type. The type check below then always
                     // differs and writes "" to the controller.
                     string screenScrapingType = "";
-                    if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.PRO_ACTIVE)
+                    if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.PRO)
                     {
                         screenScrapingType = "PRO";
                     }
-                    if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.SC_NET)
+                    if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.SCN)
                     {
                         screenScrapingType = "SCN";
                     }
@@ -919,7 +919,7 @@ namespace SolneDor.IVS.BarcoInterface
                     int profileTypeCBPs = profile.VideoClassificationNormal;
                     if (videoSource.BaseProfileClassifications.Contains(profileTypeCBPs))
                     {
-                        if (videoSource.BaseProfileTransmission.TransmissionType == TransmissionType.RTP_MULTICAST)
+                        if (videoSource.BaseProfileTransmission.TransmissionType == TransmissionType.RTP_Over_UDP_Multicast)
                         {
                             isMulticast = true;
                         }
@@ -932,7 +932,7 @@ namespace SolneDor.IVS.BarcoInterface
                         {
                             if (videoSource.VideoProfiles[i].Classifications.Contains(profileTypeCBPs))
                             {
-                                if (videoSource.VideoProfiles[i].Transmission.TransmissionType != TransmissionType.RTP_MULTICAST)
+                                if (videoSource.VideoProfiles[i].Transmission.TransmissionType != TransmissionType.RTP_Over_UDP_Multicast)
                                 {
                                     break;
                                 }

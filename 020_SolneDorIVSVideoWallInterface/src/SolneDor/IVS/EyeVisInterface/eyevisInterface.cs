@@ -280,7 +280,7 @@ namespace SolneDor.IVS.EyeVisInterface
 					if (videoSource.BaseProfileClassifications.Contains(VideoClassificationNormal))
 					{
 						// check transmission type
-						if (videoSource.BaseProfileTransmission.TransmissionType == TransmissionType.Multicast)
+						if (videoSource.BaseProfileTransmission.TransmissionType == TransmissionType.RTP_Over_UDP_Multicast)
 							multicast = true;
 					}
 					else
@@ -291,7 +291,7 @@ namespace SolneDor.IVS.EyeVisInterface
 							if (videoSource.VideoProfiles[i].Classifications.Contains(VideoClassificationNormal))
 							{
 								// check transmission type
-								if (videoSource.VideoProfiles[i].Transmission.TransmissionType == TransmissionType.Multicast)
+								if (videoSource.VideoProfiles[i].Transmission.TransmissionType == TransmissionType.RTP_Over_UDP_Multicast)
 									multicast = true;
 								break;
 							}
@@ -868,7 +868,7 @@ namespace SolneDor.IVS.EyeVisInterface
 		/// <returns>Error code</returns>
 		public ErrorCode loadPerspective(GridLayerEntity layerEntity, VideowallScreenModuleEntity screenModuleEntity, out int objectID)
 		{
-			ErrorCode result = ErrorCode.ERROR;
+			ErrorCode result = ErrorCode.Unknown;
 			objectID = -1;
 			try
 			{
