@@ -185,7 +185,7 @@ namespace SolneDor.IVS.Archive
         get
         {
           if (_gridObject == null)
-            return AudioMode.Disabled;
+            return AudioMode.None;
           return _gridObject.AudioMode;
         }
       }

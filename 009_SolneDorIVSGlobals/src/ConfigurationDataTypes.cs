@@ -23,13 +23,13 @@ namespace SolneDor.IVS.Globals
                     case JoystickButtonActionType.ModeLive:
                         return DisplayMode.Live;
                     case JoystickButtonActionType.ModeArchive:
-                        return DisplayMode.Playback;
+                        return DisplayMode.Archive;
                     case JoystickButtonActionType.ModeReport:
                         return DisplayMode.Report;
                     case JoystickButtonActionType.ModeConfiguration:
                         return DisplayMode.Configuration;
                     default:
-                        return DisplayMode.None;
+                        return DisplayMode.Unknown;
                 }
             }
             set
@@ -41,7 +41,7 @@ namespace SolneDor.IVS.Globals
                     case DisplayMode.Live:
                         Type = JoystickButtonActionType.ModeLive;
                         break;
-                    case DisplayMode.Playback:
+                    case DisplayMode.Archive:
                         Type = JoystickButtonActionType.ModeArchive;
                         break;
                     case DisplayMode.Report:

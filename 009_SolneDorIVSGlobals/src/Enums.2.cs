@@ -176,7 +176,10 @@ namespace SolneDor.IVS.Globals
         MPEG1 = 9,
         NATIVE = 10,
         DIVX = 11,
-        MJPEG_on_Bosch_Cam = 12
+        MJPEG_on_Bosch_Cam = 12,
+        MXPEGColor = 13,
+        Proprietary = 14,
+        NTSC_RAWYUV422 = 15
     }
 
     public enum VirtualRightType

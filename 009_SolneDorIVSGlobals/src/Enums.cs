@@ -45,7 +45,8 @@ namespace SolneDor.IVS.Globals
     None = 0,
     Mixed = 1,
     Pure = 2,
-    Auto = 3
+    Auto = 3,
+    Intercom = 4
   }
 
   // Delegates alle in der einen File

@@ -1029,7 +1029,7 @@ namespace SolneDor.IVS.GridObjects
 			{
 				if (camera == null)
 				{
-					return AudioMode.No;
+					return AudioMode.None;
 				}
 				// The intercom subtype is checked before the audio flag, so such cameras report
 				// Intercom even when bWithAudio is false.
@@ -1039,9 +1039,9 @@ namespace SolneDor.IVS.GridObjects
 				}
 				if (!bWithAudio)
 				{
-					return AudioMode.No;
+					return AudioMode.None;
 				}
-				return AudioMode.Yes;
+				return AudioMode.Mixed;
 			}
 		}
 		/// <summary>

@@ -23,25 +23,25 @@ namespace SolneDor.IVS.PRImageProcessing
 		public Error Register(IArchiveCamera cam)
 		{
 			pac=cam;
-			Error e = new Error(Error.ErrorCodes.NOERROR);
+			Error e = new Error(ErrorCode.OK);
 			return e;
 		}
 
 		public Error Deregister(IArchiveCamera cam)
 		{
-			Error e = new Error(Error.ErrorCodes.NOERROR);
+			Error e = new Error(ErrorCode.OK);
 			return e;
 		}
 
 		public Error RegisterSelected(IArchiveCamera cam)
 		{
-			Error e = new Error(Error.ErrorCodes.NOERROR);
+			Error e = new Error(ErrorCode.OK);
 			return e;
 		}
 
 		public Error DeregisterSelected(IArchiveCamera cam)
 		{
-			Error e = new Error(Error.ErrorCodes.NOERROR);
+			Error e = new Error(ErrorCode.OK);
 			return e;
 		}
 
@@ -66,13 +66,13 @@ namespace SolneDor.IVS.PRImageProcessing
 
 		public Error UpdateContentStreamStatus(IArchiveCamera cam, ContentInfo content)
 		{
-			Error e = new Error(Error.ErrorCodes.NOERROR);
+			Error e = new Error(ErrorCode.OK);
 			return e;
 		}
 
 		public Error CameraStopped(IArchiveCamera cam)
 		{
-			Error e = new Error(Error.ErrorCodes.NOERROR);
+			Error e = new Error(ErrorCode.OK);
 			return e;
 		}
 
@@ -85,7 +85,7 @@ namespace SolneDor.IVS.PRImageProcessing
 			recording=true;
 			start=0;
 			stop=TimeUtils.DateTimeToLong(System.DateTime.Now)+10000;
-			Error e = new Error(Error.ErrorCodes.NOERROR);
+			Error e = new Error(ErrorCode.OK);
 			return e;
 		}
 

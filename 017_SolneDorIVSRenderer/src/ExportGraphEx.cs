@@ -602,7 +602,7 @@ namespace SolneDor.IVS.Renderer
                     case SolneDor.IVS.Globals.VideoSource.DefaultH264:
                         MyImageHandler = new ImageExportHandlerDefaultH264Image(MyVideoNumber, CamNameString);
                         break;
-                    case VideoSource.MJPEG:
+                    case VideoSource.DefaultMJPEG:
                         if(ExportVideoSetupData.ExportAviFile)
                         {
                             // MJPEG passes through without decoding only for AVI, with no encoder
@@ -620,10 +620,10 @@ namespace SolneDor.IVS.Renderer
                         }
                         MyImageHandler = new ImageExportHandlerDefaultMJPEGToBitmapImage(MyVideoNumber, CamNameString);
                         break;
-                    case VideoSource.MPEG4:
+                    case VideoSource.DefaultMPEG4:
                         MyImageHandler = new ImageExportHandlerDefaultMPEG4Image(MyVideoNumber, CamNameString);
                         break;
-                    case VideoSource.MXPEG:
+                    case VideoSource.MxPEG:
                         MyImageHandler = new ImageExportHandlerBoschH263Image(MyVideoNumber, CamNameString);
                         break;
                     case VideoSource.MXPEGColor:

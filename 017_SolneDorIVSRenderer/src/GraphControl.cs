@@ -654,27 +654,27 @@ namespace SolneDor.IVS.Renderer
         {
             switch (VideoSource)
             {
-                case VideoSource.VS_H264_IMAGE:
+                case VideoSource.DefaultH264:
                     MyImageHandler = new ImageHandlerDefaultH264Image(MyVideoNumber, CamNameString);
                     break;
-                case VideoSource.VS_MJPEG_IMAGE_BITMAP:
+                case VideoSource.DefaultMJPEG:
                     MyImageHandler = new ImageHandlerDefaultMJPEGImageBitmap(MyVideoNumber, CamNameString);
                     break;
-                case VideoSource.VS_MPEG4_IMAGE:
+                case VideoSource.DefaultMPEG4:
                     MyImageHandler = new ImageHandlerDefaultMPEG4Image(MyVideoNumber, CamNameString);
                     break;
-                case VideoSource.VS_AVI_BOSCH_H263_PLUS:
+                case VideoSource.BoschH263:
                     MyImageHandler = new ImageHandlerBoschH263Image(MyVideoNumber, CamNameString);
                     break;
-                case VideoSource.VS_DIVX:
+                case VideoSource.DIVX:
                     // DivX reuses the H.263 handler, with its source overridden afterwards.
                     MyImageHandler = new ImageHandlerBoschH263Image(MyVideoNumber, CamNameString);
-                    MyImageHandler.MyVideoSource = VideoSource.VS_DIVX;
+                    MyImageHandler.MyVideoSource = VideoSource.DIVX;
                     break;
-                case VideoSource.VS_MPEG2:
+                case VideoSource.MPEG2:
                     MyImageHandler = new ImageHandlerMXPGImage(MyVideoNumber, CamNameString);
                     break;
-                case VideoSource.VS_NONE:
+                case VideoSource.None:
                     MyImageHandler = new ImageHandlerNone();
                     break;
                 default:

@@ -8,6 +8,11 @@ namespace SolneDor.IVS.Utils
     /// </summary>
     internal class ManualExportState
     {
+        // Values of State: the server is preparing the export, then the data is transferred
+        // to the client.
+        internal const int PREPARING = 1;
+        internal const int TRANSFERING = 2;
+
         internal int CameraCount;
         internal float CameraProgress;
         internal int CurrentCameraIndex;

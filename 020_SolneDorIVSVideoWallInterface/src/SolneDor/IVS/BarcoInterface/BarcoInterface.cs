@@ -122,12 +122,12 @@ namespace SolneDor.IVS.BarcoInterface
         }
 
         /// <summary>
-        /// Ends the remote session. Any failure is logged and reported as Error.Unkown; nothing is
+        /// Ends the remote session. Any failure is logged and reported as ErrorCode.Unknown; nothing is
         /// thrown.
         /// </summary>
         private ErrorCode close()
         {
-            ErrorCode errorCode = Error.Unkown;
+            ErrorCode errorCode = ErrorCode.Unknown;
             try
             {
                 _log.Info("[BarcoInterface.close] Trying to close session connection to CMS (Session ID): " + this.sessionId);
@@ -135,7 +135,7 @@ namespace SolneDor.IVS.BarcoInterface
                 // Set only when endSession succeeds. After a failure the polling threads still
                 // treat the session as open.
                 this.sessionClosed = true;
-                errorCode = Error.OK;
+                errorCode = ErrorCode.OK;
             }
             catch (Exception ex)
             {
@@ -1478,11 +1478,11 @@ namespace SolneDor.IVS.BarcoInterface
         /// Shows a layer on one screen module. The display and the perspective are synced first. A
         /// read-only copy of the perspective is then shared in the module's window. On success,
         /// objectIDOfPerspective is the copy's ID; otherwise it is -1. Exceptions are turned into
-        /// LE_LOCAL_ERROR_SCREEN_MODULE_NOT_REACHABLE.
+        /// CMSExceptionError.
         /// </summary>
         public ErrorCode loadPerspective(SolneDor.IVS.Globals.GridLayerEntity layerEntity, SolneDor.IVS.Globals.VideowallScreenModuleEntity screenModuleEntity, out int objectIDOfPerspective)
         {
-            ErrorCode eCode = Error.Unkown;
+            ErrorCode eCode = ErrorCode.Unknown;
             objectIDOfPerspective = -1;
             if (layerEntity != null && screenModuleEntity != null)
             {
@@ -1535,22 +1535,22 @@ namespace SolneDor.IVS.BarcoInterface
                                                           displayInfo.xModuleResolution,
                                                           displayInfo.yModuleResolution);
 
-                            eCode = Error.OK;
+                            eCode = ErrorCode.OK;
                         }
                         else
                         {
-                            eCode = Error.LE_CANT_ADD_PERSPECTIVE;
+                            eCode = ErrorCode.CMSPerspectiveAddError;
                         }
                     }
                     else
                     {
-                        eCode = Error.LE_CANT_MODIFY_DISPLAY;
+                        eCode = ErrorCode.CMSDisplayAddError;
                     }
                 }
                 catch (Exception ex)
                 {
                     _log.Error("[BarcoInterface.loadPerspective] Exception occured in loadPerspective: " + ex.Message);
-                    eCode = Error.LE_LOCAL_ERROR_SCREEN_MODULE_NOT_REACHABLE;
+                    eCode = ErrorCode.CMSExceptionError;
                 }
             }
             else
@@ -2036,7 +2036,7 @@ namespace SolneDor.IVS.BarcoInterface
         /// </summary>
         public ErrorCode getGridElement(int displetID, out SolneDor.IVS.Globals.GridElement gridElement , out int perspectiveObjectID)
         {
-            ErrorCode eCode = Error.Unkown;
+            ErrorCode eCode = ErrorCode.Unknown;
             gridElement = null;
             perspectiveObjectID = 0;
             if (displetID != 0)
@@ -2061,7 +2061,7 @@ namespace SolneDor.IVS.BarcoInterface
                             gridElement.InstallationID = CoreServiceHelper.GetInstallationIDs()[0];
                         }
                         perspectiveObjectID = dispInfo.parentPerspectiveID;
-                        eCode = Error.OK;
+                        eCode = ErrorCode.OK;
                     }
                 }
                 catch (Exception ex)
@@ -2069,7 +2069,7 @@ namespace SolneDor.IVS.BarcoInterface
                     _log.Error("[BarcoInterface.getGridElement] Exception occured: " + ex.Message);
                     gridElement = null;
                     perspectiveObjectID = 0;
-                    return Error.Unkown;
+                    return ErrorCode.Unknown;
                 }
             }
             return eCode;
