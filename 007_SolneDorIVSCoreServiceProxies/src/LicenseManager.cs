@@ -384,7 +384,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             }
             else
             {
-                iEntity = proxy.GetLocalEntity(TreeType.Admin, entityID);
+                iEntity = proxy.GetLocalEntity(TreeType.User, entityID);
 
                 if (null != iEntity)
                 {
