@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using log4net;
 using SolneDor.IVS.Utils;
 using SolneDor.IVS.Globals;
+using Button = System.Windows.Forms.Button;
 using ds = SolneDor.IVS.CoreServiceProxies;
 
 namespace SolneDor.IVS.Archive

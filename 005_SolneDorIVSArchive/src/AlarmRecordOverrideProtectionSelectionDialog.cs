@@ -7,6 +7,7 @@ using log4net;
 using System.Reflection;
 
 using SolneDor.IVS.Globals;
+using Button = System.Windows.Forms.Button;
 using SolneDor.IVS.Layers;
 using SolneDor.IVS.Utils;
 

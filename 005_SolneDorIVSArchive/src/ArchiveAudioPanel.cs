@@ -10,7 +10,7 @@ using log4net;
 using SolneDor.IVS.Cameras;
 using SolneDor.IVS.Layers;
 using SolneDor.IVS.Globals;
-using SolneDor.IVS.Globals.Configuration;
+using static SolneDor.IVS.Globals.Configuration;
 using SolneDor.IVS.CoreServiceProxies;
 
 

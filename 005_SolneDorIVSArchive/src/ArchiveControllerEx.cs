@@ -602,9 +602,9 @@ namespace SolneDor.IVS.Archive
 
       private Action<IArchiveMediaInfoEx> _onRangesUpdated;
 
-      private Func<Guid, long, MediaSourceProxy> _createMediaSourceProxy;
+      private Globals.Func<Guid, long, MediaSourceProxy> _createMediaSourceProxy;
 
-      internal MediaSourceProxyManager(Action<IArchiveMediaInfoEx> rangesUpdatesCallback, Func<Guid, long, MediaSourceProxy> createMediaSourceProxy)
+      internal MediaSourceProxyManager(Action<IArchiveMediaInfoEx> rangesUpdatesCallback, Globals.Func<Guid, long, MediaSourceProxy> createMediaSourceProxy)
       {
         _mediaProxies = new EntityDataStorage<MediaSourceProxy>();
         _onRangesUpdated = rangesUpdatesCallback;
@@ -1107,9 +1107,9 @@ namespace SolneDor.IVS.Archive
       _oldestRangesUpdatedRequest = -1;
 
       IJoystickManager manager = JoystickManagerFactory.GetInstance();
-      manager.ButtonAction += new Action<long, JoystickButtonAction>(onJoystickButton);
-      manager.JogMove += new Action<long, long>(onJogDial);
-      manager.ShuttleMove += new Action<long, long>(onShuttle);
+      manager.ButtonAction += new Globals.Action<long, JoystickButtonAction>(onJoystickButton);
+      manager.JogMove += new Globals.Action<long, long>(onJogDial);
+      manager.ShuttleMove += new Globals.Action<long, long>(onShuttle);
 
       _player = player;
       // This virtual call runs in the base constructor, so an override executes before a
@@ -1178,7 +1178,7 @@ namespace SolneDor.IVS.Archive
 
       if (Utilities.InvokeRequired)
       {
-        Utilities.Invoke(new Action<long, JoystickButtonAction>(onJoystickButton), joystickId, jba);
+        Utilities.Invoke(new Globals.Action<long, JoystickButtonAction>(onJoystickButton), joystickId, jba);
         return;
       }
 
@@ -1232,7 +1232,7 @@ namespace SolneDor.IVS.Archive
     {
       if (Utilities.InvokeRequired)
       {
-        Utilities.Invoke(new Action<long, long>(onJogDial), joystickId, value);
+        Utilities.Invoke(new Globals.Action<long, long>(onJogDial), joystickId, value);
         return;
       }
 
@@ -1256,7 +1256,7 @@ namespace SolneDor.IVS.Archive
     {
       if (Utilities.InvokeRequired)
       {
-        Utilities.Invoke(new Action<long, long>(onShuttle), joystickId, value);
+        Utilities.Invoke(new Globals.Action<long, long>(onShuttle), joystickId, value);
         return;
       }
       float fSpeed = (float)value / 1000;
@@ -1852,7 +1852,7 @@ namespace SolneDor.IVS.Archive
     private float getSpeedFromPlayer()
     {
       if (Utilities.InvokeRequired)
-        return (float)Utilities.Invoke(new Func<float>(getSpeedFromPlayer));
+        return (float)Utilities.Invoke(new Globals.Func<float>(getSpeedFromPlayer));
 
       if (_player != null)
         return _player.Speed;

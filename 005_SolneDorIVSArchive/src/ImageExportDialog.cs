@@ -7,6 +7,7 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using SolneDor.IVS.Utils;
 using SolneDor.IVS.Globals;
+using Button = System.Windows.Forms.Button;
 using SolneDor.IVS.Layers;
 
 using log4net;

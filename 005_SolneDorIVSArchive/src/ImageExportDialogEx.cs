@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using log4net;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
+using Button = System.Windows.Forms.Button;
 using SolneDor.IVS.Layers;
 using SolneDor.IVS.Renderer;
 using SolneDor.IVS.Utils;

@@ -6,7 +6,7 @@ namespace SolneDor.IVS.CoreServiceProxies
   using System.Net.Sockets;
   using SolneDor.IVS.CoreServiceProxies.RPC;
   using SolneDor.IVS.Globals;
-  using SolneDor.IVS.Globals.Configuration;
+  using static SolneDor.IVS.Globals.Configuration;
   using System.IO;
   using System.Net.Security;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using SolneDor.IVS.Globals;
-using SolneDor.IVS.Globals.Configuration;
+using static SolneDor.IVS.Globals.Configuration;
 using SolneDor.IVS.Globals.DataSet;
 
 namespace SolneDor.IVS.CoreServiceProxies

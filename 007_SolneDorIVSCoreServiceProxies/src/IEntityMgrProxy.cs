@@ -4,7 +4,7 @@ namespace SolneDor.IVS.CoreServiceProxies
     using SolneDor.IVS.CoreServiceProxies.RPC;
     using SolneDor.IVS.Events;
     using SolneDor.IVS.Globals;
-    using SolneDor.IVS.Globals.Configuration;
+    using static SolneDor.IVS.Globals.Configuration;
     using log4net;
     using System;
     using System.Collections;

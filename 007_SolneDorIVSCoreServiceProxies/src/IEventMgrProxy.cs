@@ -5,7 +5,7 @@ using System.Threading;
 
 using log4net;
 
-using SolneDor.IVS.Globals.Configuration;
+using static SolneDor.IVS.Globals.Configuration;
 using SolneDor.IVS.CoreServiceProxies.RPC;
 using SolneDor.IVS.Globals;
 

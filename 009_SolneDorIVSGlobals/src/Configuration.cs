@@ -20,7 +20,7 @@ namespace SolneDor.IVS.Globals
         #region getter / setter
         [XmlIgnore]
         static private Configuration _instance = null;  //Singleton
-        public int ZipLibDefaultCodePage = 1;
+        public int ZipLibDefaultCodePage = 850;
         [XmlIgnore]
         public static bool LocalWriteAccess = true;
 
@@ -1485,7 +1485,7 @@ namespace SolneDor.IVS.Globals
             bool found = false;
             for (int i = 0; i < states.Length; i++)
             {
-                if (states[i].ID == newState.ID)
+                if (states[i].ID == newState.ID && states[i].InstallationID == newState.InstallationID)
                 {
                     states[i] = newState;
                     found = true;

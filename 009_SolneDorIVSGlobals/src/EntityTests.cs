@@ -12,7 +12,7 @@ using System.Xml.Serialization;
 namespace SolneDor.IVS.Globals
 {
     /// <summary>
-    /// Checks that every public, non-abstract Entity subclass in this test assembly can be written
+    /// Checks that every public, non-abstract Entity subclass in the Entity assembly can be written
     /// to XML and read back as the same type.
     /// </summary>
     [TestFixture()]
@@ -21,13 +21,13 @@ namespace SolneDor.IVS.Globals
         [Test()]
         public void SerializationTest()
         {
-            Assembly myAssembly = this.GetType( ).Assembly;
+            Assembly myAssembly = typeof( Entity ).Assembly;
 
             IEnumerable<Type> allTypes = myAssembly.GetTypes( );
 
             List<Type> types = new List<Type>( allTypes );
 
-            // Only types from this assembly are scanned, so entities defined elsewhere are not
+            // Only types from the Entity assembly are scanned, so entities defined elsewhere are not
             // covered by this test.
             List<Type> entityTypes = types.FindAll( t => typeof( Entity ).IsAssignableFrom( t ) );
             entityTypes = entityTypes.FindAll( t => !t.IsAbstract );

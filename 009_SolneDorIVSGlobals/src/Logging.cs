@@ -10,7 +10,7 @@ namespace SolneDor.IVS.Globals
     using System.Text;
     using System.Threading;
 
-    using SolneDor.IVS.Configuration;
+    using static SolneDor.IVS.Globals.Configuration;
 
     using log4net;
     using log4net.Config;

@@ -168,13 +168,13 @@ namespace SolneDor.IVS.Globals
             {
                 switch (code)
                 {
-                    case (int)HookType.HCBT_CREATEWND:
+                    case (int)CbtHookAction.HCBT_CREATEWND:
                         HandleCreateWndEvent(wParam, lParam);
                         break;
-                    case (int)HookType.HCBT_DESTROYWND:
+                    case (int)CbtHookAction.HCBT_DESTROYWND:
                         HandleDestroyWndEvent(wParam, lParam);
                         break;                    
-                    case (int)HookType.HCBT_ACTIVATE:
+                    case (int)CbtHookAction.HCBT_ACTIVATE:
                         HandleActivateEvent(wParam, lParam);
                         break;
                 }

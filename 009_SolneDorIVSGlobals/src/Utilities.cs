@@ -1339,17 +1339,17 @@ namespace SolneDor.IVS.Globals
         /// Convenience method calling all instances of a specific AsyncEventHandler
         /// </summary>
         /// <param name="args"></param>
-        public static object CallDelegateWithResult(string name, Delegate del, object[] args)
+        public static object CallDelegateWithResult(string name, Delegate del, params object[] args)
         {
             return CallDelegateWithResult(name, del, args, true);
         }
 
-        public static void CallDelegate(string name, Delegate del, object[] args)
+        public static void CallDelegate(string name, Delegate del, params object[] args)
         {
             CallDelegateWithResult(name, del, args, false);
         }
 
-        public static void BeginCallDelegate(string name, Delegate del, object[] args)
+        public static void BeginCallDelegate(string name, Delegate del, params object[] args)
         {
             string _method = "[Utilities.BeginCallDelegate][" + name + "]";
             int count = 0;

@@ -6,7 +6,8 @@ using System.Reflection;
 using ICSharpCode.SharpZipLib.Zip;
 using log4net;
 using ICSharpCode.SharpZipLib.Core;
-using SolneDor.IVS.Configuration;
+using static SolneDor.IVS.Globals.Configuration;
+using Path = System.IO.Path;
 
 namespace SolneDor.IVS.Globals
 {
@@ -21,7 +22,16 @@ namespace SolneDor.IVS.Globals
         static ZipUtils()
         {
             _log = LogManager.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
-            ZipConstants.DefaultCodePage = Conf.ZipLibDefaultCodePage;
+            try
+            {
+                ZipConstants.DefaultCodePage = Conf.ZipLibDefaultCodePage;
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                // The zip library refuses some pages (1, 2, 3, 42) when set; SetupZiplib then
+                // judges the library's own page.
+                _log.WarnFormat("[ZipUtils] {0} is no valid defaultcodepage", Conf.ZipLibDefaultCodePage);
+            }
         }
 
 
@@ -59,7 +69,14 @@ namespace SolneDor.IVS.Globals
 
             for (int i = 0; i < 2000; i++)
             {
-                ZipConstants.DefaultCodePage = i;
+                try
+                {
+                    ZipConstants.DefaultCodePage = i;
+                }
+                catch (ArgumentOutOfRangeException)
+                {
+                    continue;
+                }
                 if (testZip())
                     return i;
             }

@@ -7,7 +7,7 @@ using System.ComponentModel;
 using System.Threading;
 using System.Windows.Forms;
 using SolneDor.IVS.Globals;
-using SolneDor.IVS.Globals.Configuration;
+using static SolneDor.IVS.Globals.Configuration;
 using SolneDor.IVS.Layers;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.GridObjects;

@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using SolneDor.IVS.Globals.Configuration;
+using static SolneDor.IVS.Globals.Configuration;
 using SolneDor.IVS.PTZ;
 using SolneDor.IVS.Cameras;
 

@@ -6,7 +6,7 @@ using System.ComponentModel;
 using SolneDor.IVS.Cameras;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.Renderer;
-using SolneDor.IVS.Globals.Configuration;
+using static SolneDor.IVS.Globals.Configuration;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.CyreRixs;
 

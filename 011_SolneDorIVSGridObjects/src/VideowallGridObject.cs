@@ -13,7 +13,7 @@ using SolneDor.IVS.Cameras;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Decoder4Service;
 using SolneDor.IVS.Globals;
-using SolneDor.IVS.Globals.Configuration;
+using static SolneDor.IVS.Globals.Configuration;
 using SolneDor.IVS.Globals.Language;
 using SolneDor.IVS.Imaging;
 using SolneDor.IVS.PRImageProcessing;

@@ -11,7 +11,7 @@ using SolneDor.IVS;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Events;
 using SolneDor.IVS.Globals;
-using SolneDor.IVS.Globals.Configuration;
+using static SolneDor.IVS.Globals.Configuration;
 using SolneDor.IVS.Utils;
 
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using SolneDor.IVS.Cameras;
 using SolneDor.IVS.Globals;
-using SolneDor.IVS.Globals.Configuration;
+using static SolneDor.IVS.Globals.Configuration;
 using SolneDor.IVS.CoreServiceProxies;
 
 namespace SolneDor.IVS.PTZ

@@ -13,7 +13,7 @@ using SolneDor.IVS.CoreServiceProxies;
 using FilterImport;
 using SolneDor.IVS.PRImageProcessing;
 using Microsoft.Win32;
-using SolneDor.IVS.Globals.Configuration;
+using static SolneDor.IVS.Globals.Configuration;
 
 namespace SolneDor.IVS.Renderer
 {

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
+using Button = System.Windows.Forms.Button;
 
 namespace SolneDor.IVS.Utils
 {

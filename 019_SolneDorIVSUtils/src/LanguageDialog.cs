@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
 using SolneDor.IVS.Globals;
+using Button = System.Windows.Forms.Button;
 
 namespace SolneDor.IVS.Utils
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using System.Xml.Serialization;
-using SolneDor.IVS.Recording;
 
 namespace SolneDor.IVS.Events
 {

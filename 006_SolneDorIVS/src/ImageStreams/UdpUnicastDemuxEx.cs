@@ -12,7 +12,7 @@ using log4net.ObjectRenderer;
 using System.Reflection;
 using SolneDor.IVS.Cameras;
 using SolneDor.IVS.Globals.Camera;
-using SolneDor.IVS.Globals.Configuration;
+using static SolneDor.IVS.Globals.Configuration;
 
 namespace SolneDor.IVS.ImageStreams
 {

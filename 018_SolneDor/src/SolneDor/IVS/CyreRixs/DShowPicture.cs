@@ -15,7 +15,7 @@ namespace SolneDor.IVS.CyreRixs
     using SolneDor.IVS.RegionSelection;
     using SolneDor.IVS.Utils;
     using log4net;
-    using SolneDor.IVS.Globals.Configuration;
+    using static SolneDor.IVS.Globals.Configuration;
     using System.Collections.Generic;
     using SolneDor.IVS.CoreServiceProxies;
     using System.Drawing.Imaging;
