@@ -28,8 +28,8 @@ namespace SolneDor.IVS.Globals
             }
             catch (ArgumentOutOfRangeException)
             {
-                // The zip library refuses some pages (1, 2, 3, 42) when set; SetupZiplib then
-                // judges the library's own page.
+                // The zip library refuses some pages (1, 2, 3, 42) when set, 1 being the page
+                // older configuration files hold; SetupZiplib then judges the library's own page.
                 _log.WarnFormat("[ZipUtils] {0} is no valid defaultcodepage", Conf.ZipLibDefaultCodePage);
             }
         }
@@ -69,14 +69,7 @@ namespace SolneDor.IVS.Globals
 
             for (int i = 0; i < 2000; i++)
             {
-                try
-                {
-                    ZipConstants.DefaultCodePage = i;
-                }
-                catch (ArgumentOutOfRangeException)
-                {
-                    continue;
-                }
+                ZipConstants.DefaultCodePage = i;
                 if (testZip())
                     return i;
             }

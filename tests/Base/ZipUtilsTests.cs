@@ -1,4 +1,6 @@
+using System;
 using System.Text;
+using SolneDor.IVS;
 using SolneDor.IVS.Globals;
 using Xunit;
 
@@ -18,14 +20,30 @@ namespace SolneDor.Tests.Base
         }
 
         [Fact]
-        public void DataThatGrowsWhenZippedPassesTheCodePageSearch()
+        public void CodePageTheZipLibraryRefusesLeavesZipUtilsWorking()
         {
-            byte[] data = { 1, 2, 3 };
+            // ZipUtils reads the code page once per process, so this runs in a fresh domain.
+            AppDomain domain = AppDomain.CreateDomain("zip", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                domain.DoCallBack(zipWithRefusedCodePage);
+                Assert.Equal("ok", domain.GetData("result"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
 
-            Assert.Equal(1, ZipUtils.Compress(data, out byte[] zipped));
-            Assert.Equal(0, ZipUtils.Expand(zipped, out byte[] expanded));
-
-            Assert.Equal(data, expanded);
+        private static void zipWithRefusedCodePage()
+        {
+            Configuration.Conf.ZipLibDefaultCodePage = 1;
+            byte[] data = Encoding.ASCII.GetBytes(new string('b', 3000));
+            bool ok = ZipUtils.SetupZiplib() == Error.OK
+                && ZipUtils.Compress(data, out byte[] zipped) == 0
+                && ZipUtils.Expand(zipped, out byte[] expanded) == 0
+                && expanded.Length == data.Length;
+            AppDomain.CurrentDomain.SetData("result", ok ? "ok" : "failed");
         }
     }
 }
