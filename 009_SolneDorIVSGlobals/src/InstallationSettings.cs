@@ -9,7 +9,6 @@ namespace SolneDor.IVS.Globals
     /// Configuration.Installations.
     /// </summary>
     [Serializable]
-    [XmlInclude(typeof(TripleDesInfo))]
     public class InstallationSettings
     {
         public Guid InstallationID = Guid.Empty;
@@ -27,7 +26,12 @@ namespace SolneDor.IVS.Globals
         public bool EncryptTraffic;
         public int SSLPortForClient = -1;
         public int SSLPortForServer = -1;
+        /// <summary>
+        /// The traffic key is fetched at each login and never written to the configuration file.
+        /// </summary>
+        [XmlIgnore]
         public CryptoMethod CryptoMethod = CryptoMethod.None;
+        [XmlIgnore]
         public CryptoInfo CryptoInfo;
 
         /// <summary>

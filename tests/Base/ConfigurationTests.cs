@@ -16,7 +16,6 @@ namespace SolneDor.Tests.Base
             Configuration conf = Configuration.CreateDefault();
             conf.UpdateInstallationSettings(new InstallationSettings { InstallationID = installation, EntityMgr = new ServerAddress("127.0.0.1", 60100) });
             conf.SetClientID(installation, 42);
-            conf.GetInstallationSettings(installation).CryptoInfo = new TripleDesInfo { Key = new byte[] { 1, 2, 3 } };
             conf.posConfiguration.QueryDialogBounds = new Rectangle(1, 2, 300, 400);
             conf.lprConfiguration.SummaryColumnWidth = new[] { 10, 20 };
             try
@@ -28,7 +27,6 @@ namespace SolneDor.Tests.Base
                 Assert.Equal("127.0.0.1", settings.EntityMgr.Host);
                 Assert.Equal(60100, settings.EntityMgr.Port);
                 Assert.Equal(42, loaded.GetClientID(installation));
-                Assert.Equal(new byte[] { 1, 2, 3 }, ((TripleDesInfo)settings.CryptoInfo).Key);
                 Assert.Equal(new Rectangle(1, 2, 300, 400), loaded.posConfiguration.QueryDialogBounds);
                 Assert.Equal(new[] { 10, 20 }, loaded.lprConfiguration.SummaryColumnWidth);
                 Assert.Equal(850, loaded.ZipLibDefaultCodePage);
