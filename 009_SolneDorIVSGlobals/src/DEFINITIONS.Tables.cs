@@ -5,8 +5,8 @@ namespace SolneDor.IVS.Globals
 {
     /// <summary>
     /// The device and camera tables of DEFINITIONS, in their plainest form: the types a small
-    /// installation serves (a generic network camera, a PTZ dome, a four channel video server with
-    /// inputs and outputs).
+    /// installation serves (a four channel video server with inputs and outputs, a network camera
+    /// and a PTZ dome, each also as a device of its own).
     /// </summary>
     public partial class DEFINITIONS
     {
@@ -27,7 +27,7 @@ namespace SolneDor.IVS.Globals
         }
 
         private static DEVICE_DEFINITION device(EntityType type, string name, string manufacturer, string api,
-            int nrCams, bool canPTZ, EntityType camType, int nrInputs, int nrOutputs)
+            int nrCams, bool canPTZ, IList<EntityType> camTypes, int nrInputs, int nrOutputs)
         {
             return new DEVICE_DEFINITION(type, name, manufacturer,
                 new List<string> { api },
@@ -37,7 +37,7 @@ namespace SolneDor.IVS.Globals
                 new List<RenderModeType> { RenderModeType.HighQuality, RenderModeType.HighSpeed },
                 nrCams, 0, 25,
                 canPTZ, true, true, true,
-                new List<EntityType> { camType }, 0,
+                camTypes, 0,
                 "", 80, true,
                 true, 443, true,
                 554, true,
@@ -54,12 +54,12 @@ namespace SolneDor.IVS.Globals
 
         public static readonly IList<DEVICE_DEFINITION> Devices = new List<DEVICE_DEFINITION>
         {
-            device(EntityType.VideoServer_Generic_VS, "Generic network camera", "Generic", API_STRINGS.GENERIC_API_1,
-                1, false, EntityType.VideoSource_Generic_CAM, 0, 0),
-            device(EntityType.VideoServer_ONVIF_VS, "ONVIF PTZ dome", "ONVIF", API_STRINGS.GENERIC_ONVIF_API_1,
-                1, true, EntityType.VideoSource_ONVIF_PTZ_CAM, 1, 1),
-            device(EntityType.VideoServer_AXIS_2400, "AXIS 2400", "AXIS", API_STRINGS.AXIS_API_2,
-                4, false, EntityType.VideoSource_AXIS, 4, 4),
+            device(EntityType.VideoServer_AXIS, "AXIS video server", "AXIS", API_STRINGS.AXIS_API_2,
+                4, true, new List<EntityType> { EntityType.VideoSource_AXIS_211, EntityType.VideoSource_AXIS_213 }, 4, 4),
+            device(EntityType.VideoServer_AXIS_211, "AXIS 211", "AXIS", API_STRINGS.AXIS_API_2,
+                1, false, new List<EntityType> { EntityType.VideoSource_AXIS_211 }, 1, 1),
+            device(EntityType.VideoServer_AXIS_213, "AXIS 213", "AXIS", API_STRINGS.AXIS_API_2,
+                1, true, new List<EntityType> { EntityType.VideoSource_AXIS_213 }, 1, 1),
         };
 
         private static readonly VsFeatures _fixed = new VsFeatures();
@@ -70,10 +70,8 @@ namespace SolneDor.IVS.Globals
 
         public static readonly IList<VIDEO_CAMERA_DEFINITION> VideoCameras = new List<VIDEO_CAMERA_DEFINITION>
         {
-            new VIDEO_CAMERA_DEFINITION(EntityType.VideoSource_Generic_CAM, BlobID.VideoSourceDigital, "Generic camera", _fixed, DISPLAY_MODE.FILL_CONTAINER, false),
-            new VIDEO_CAMERA_DEFINITION(EntityType.VideoSource_ONVIF_CAM, BlobID.VideoSourceDigital, "ONVIF camera", _fixed, DISPLAY_MODE.FILL_CONTAINER, false),
-            new VIDEO_CAMERA_DEFINITION(EntityType.VideoSource_ONVIF_PTZ_CAM, BlobID.VideoSourcePTZ, "ONVIF PTZ camera", _ptz, DISPLAY_MODE.AUTO, true),
-            new VIDEO_CAMERA_DEFINITION(EntityType.VideoSource_AXIS, BlobID.VideoSourceAnalog, "AXIS video server channel", _fixed, DISPLAY_MODE.FILL_CONTAINER, false),
+            new VIDEO_CAMERA_DEFINITION(EntityType.VideoSource_AXIS_211, BlobID.VideoSourceDigital, "AXIS 211", _fixed, DISPLAY_MODE.FILL_CONTAINER, false),
+            new VIDEO_CAMERA_DEFINITION(EntityType.VideoSource_AXIS_213, BlobID.VideoSourcePTZ, "AXIS 213", _ptz, DISPLAY_MODE.AUTO, true),
         };
 
         /// <summary>
