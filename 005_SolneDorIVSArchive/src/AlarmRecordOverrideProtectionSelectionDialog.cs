@@ -7,6 +7,7 @@ using log4net;
 using System.Reflection;
 
 using SolneDor.IVS.Globals;
+using Button = System.Windows.Forms.Button;
 using SolneDor.IVS.Layers;
 using SolneDor.IVS.Utils;
 
@@ -125,7 +126,7 @@ namespace SolneDor.IVS.Archive
                 proxyList.Add(_archiveProxy);
                 mediaSourceControlsPanel1.UpdateMediaSources(proxyList);
                 long time0 = _initialTime > 0 ? _initialTime : TimeUtils.NowAsLong;
-                ((IArchiveGridObjectEx)_archiveProxy).Goto(GotoMode.Fullscreen, time0);
+                ((IArchiveGridObjectEx)_archiveProxy).Goto(GotoMode.Nearest, time0);
             }
         }
 

@@ -7,6 +7,7 @@ using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using SolneDor.IVS.Utils;
 using SolneDor.IVS.Globals;
+using Button = System.Windows.Forms.Button;
 using SolneDor.IVS.Layers;
 
 using log4net;
@@ -600,7 +601,7 @@ namespace SolneDor.IVS.Archive
         /// </summary>
         public void SetTimeFromTimeCtrl(long time)
         {
-            _cam?.Goto(GotoMode.SEEK, time);
+            _cam?.Goto(GotoMode.Nearest, time);
         }
 
         /// <summary>
@@ -656,7 +657,7 @@ namespace SolneDor.IVS.Archive
             {
                 _cam = cam;
                 timeControl1.UpdateContent();
-                _cam.Goto(GotoMode.SEEK, Time);
+                _cam.Goto(GotoMode.Nearest, Time);
             }
             return Error.OK;
         }

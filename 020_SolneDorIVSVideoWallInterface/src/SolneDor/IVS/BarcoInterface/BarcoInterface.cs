@@ -122,12 +122,12 @@ namespace SolneDor.IVS.BarcoInterface
         }
 
         /// <summary>
-        /// Ends the remote session. Any failure is logged and reported as Error.Unkown; nothing is
+        /// Ends the remote session. Any failure is logged and reported as ErrorCode.Unknown; nothing is
         /// thrown.
         /// </summary>
         private ErrorCode close()
         {
-            ErrorCode errorCode = Error.Unkown;
+            ErrorCode errorCode = ErrorCode.Unknown;
             try
             {
                 _log.Info("[BarcoInterface.close] Trying to close session connection to CMS (Session ID): " + this.sessionId);
@@ -135,7 +135,7 @@ namespace SolneDor.IVS.BarcoInterface
                 // Set only when endSession succeeds. After a failure the polling threads still
                 // treat the session as open.
                 this.sessionClosed = true;
-                errorCode = Error.OK;
+                errorCode = ErrorCode.OK;
             }
             catch (Exception ex)
             {
@@ -353,13 +353,13 @@ namespace SolneDor.IVS.BarcoInterface
                         // Screen capture is checked before the general video type because a
                         // screen-capture entity may also count as a VIDEO_SOURCE subtype. With the
                         // order reversed, it would be mirrored as an RTSP video.
-                        isScreenScrapingSource = this.entMgrProxy.IsSubType(EntityType.VIDEO_SOURCE_BARCO_SCREEN_SCRAPING, primaryEntity.Type); 
+                        isScreenScrapingSource = this.entMgrProxy.IsSubType(EntityType.Device_BARCO_ScreenScraping, primaryEntity.Type); 
                         if (!isScreenScrapingSource)
                         {
-                            isMediaSource = this.entMgrProxy.IsSubType(EntityType.VIDEO_SOURCE, primaryEntity.Type);
+                            isMediaSource = this.entMgrProxy.IsSubType(EntityType.VideoSource, primaryEntity.Type);
                             if (!isMediaSource)
                             {
-                                isWebPage = this.entMgrProxy.IsSubType(EntityType.WEBPAGE, primaryEntity.Type);
+                                isWebPage = this.entMgrProxy.IsSubType(EntityType.WebPage, primaryEntity.Type);
                             }
                         }
                         if (isScreenScrapingSource)
@@ -462,7 +462,7 @@ namespace SolneDor.IVS.BarcoInterface
                         // targetType is set only for the proactive type. The order of the flags
                         // decides which one wins if several are set: complete desktop, then
                         // desktop number, then window, then area.
-                        if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.PRO_ACTIVE)
+                        if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.PRO)
                         {
                             screenSoureInfo.type = "PRO";
                             if (screenScrapingSource.UseCompleteDesktop)
@@ -482,7 +482,7 @@ namespace SolneDor.IVS.BarcoInterface
                                 screenSourceDetail.targetType = "Area";
                             }
                         }
-                        if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.SC_NET)
+                        if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.SCN)
                         {
                             screenSoureInfo.type = "SCN";
                         }
@@ -586,11 +586,11 @@ namespace SolneDor.IVS.BarcoInterface
                     // Stays "" for an unknown scraping type. The type check below then always
                     // differs and writes "" to the controller.
                     string screenScrapingType = "";
-                    if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.PRO_ACTIVE)
+                    if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.PRO)
                     {
                         screenScrapingType = "PRO";
                     }
-                    if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.SC_NET)
+                    if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.SCN)
                     {
                         screenScrapingType = "SCN";
                     }
@@ -919,7 +919,7 @@ namespace SolneDor.IVS.BarcoInterface
                     int profileTypeCBPs = profile.VideoClassificationNormal;
                     if (videoSource.BaseProfileClassifications.Contains(profileTypeCBPs))
                     {
-                        if (videoSource.BaseProfileTransmission.TransmissionType == TransmissionType.RTP_MULTICAST)
+                        if (videoSource.BaseProfileTransmission.TransmissionType == TransmissionType.RTP_Over_UDP_Multicast)
                         {
                             isMulticast = true;
                         }
@@ -932,7 +932,7 @@ namespace SolneDor.IVS.BarcoInterface
                         {
                             if (videoSource.VideoProfiles[i].Classifications.Contains(profileTypeCBPs))
                             {
-                                if (videoSource.VideoProfiles[i].Transmission.TransmissionType != TransmissionType.RTP_MULTICAST)
+                                if (videoSource.VideoProfiles[i].Transmission.TransmissionType != TransmissionType.RTP_Over_UDP_Multicast)
                                 {
                                     break;
                                 }
@@ -1478,11 +1478,11 @@ namespace SolneDor.IVS.BarcoInterface
         /// Shows a layer on one screen module. The display and the perspective are synced first. A
         /// read-only copy of the perspective is then shared in the module's window. On success,
         /// objectIDOfPerspective is the copy's ID; otherwise it is -1. Exceptions are turned into
-        /// LE_LOCAL_ERROR_SCREEN_MODULE_NOT_REACHABLE.
+        /// CMSExceptionError.
         /// </summary>
         public ErrorCode loadPerspective(SolneDor.IVS.Globals.GridLayerEntity layerEntity, SolneDor.IVS.Globals.VideowallScreenModuleEntity screenModuleEntity, out int objectIDOfPerspective)
         {
-            ErrorCode eCode = Error.Unkown;
+            ErrorCode eCode = ErrorCode.Unknown;
             objectIDOfPerspective = -1;
             if (layerEntity != null && screenModuleEntity != null)
             {
@@ -1535,22 +1535,22 @@ namespace SolneDor.IVS.BarcoInterface
                                                           displayInfo.xModuleResolution,
                                                           displayInfo.yModuleResolution);
 
-                            eCode = Error.OK;
+                            eCode = ErrorCode.OK;
                         }
                         else
                         {
-                            eCode = Error.LE_CANT_ADD_PERSPECTIVE;
+                            eCode = ErrorCode.CMSPerspectiveAddError;
                         }
                     }
                     else
                     {
-                        eCode = Error.LE_CANT_MODIFY_DISPLAY;
+                        eCode = ErrorCode.CMSDisplayAddError;
                     }
                 }
                 catch (Exception ex)
                 {
                     _log.Error("[BarcoInterface.loadPerspective] Exception occured in loadPerspective: " + ex.Message);
-                    eCode = Error.LE_LOCAL_ERROR_SCREEN_MODULE_NOT_REACHABLE;
+                    eCode = ErrorCode.CMSExceptionError;
                 }
             }
             else
@@ -2036,7 +2036,7 @@ namespace SolneDor.IVS.BarcoInterface
         /// </summary>
         public ErrorCode getGridElement(int displetID, out SolneDor.IVS.Globals.GridElement gridElement , out int perspectiveObjectID)
         {
-            ErrorCode eCode = Error.Unkown;
+            ErrorCode eCode = ErrorCode.Unknown;
             gridElement = null;
             perspectiveObjectID = 0;
             if (displetID != 0)
@@ -2061,7 +2061,7 @@ namespace SolneDor.IVS.BarcoInterface
                             gridElement.InstallationID = CoreServiceHelper.GetInstallationIDs()[0];
                         }
                         perspectiveObjectID = dispInfo.parentPerspectiveID;
-                        eCode = Error.OK;
+                        eCode = ErrorCode.OK;
                     }
                 }
                 catch (Exception ex)
@@ -2069,7 +2069,7 @@ namespace SolneDor.IVS.BarcoInterface
                     _log.Error("[BarcoInterface.getGridElement] Exception occured: " + ex.Message);
                     gridElement = null;
                     perspectiveObjectID = 0;
-                    return Error.Unkown;
+                    return ErrorCode.Unknown;
                 }
             }
             return eCode;
