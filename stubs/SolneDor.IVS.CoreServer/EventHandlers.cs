@@ -35,27 +35,36 @@ namespace SolneDor.IVS.CoreServer
             });
             RequestHandler query = (s, req) =>
             {
-                HashSet<long> ids = longSet(Arg(req, 0));
-                HashSet<long> types = longSet(Arg(req, 1));
-                HashSet<long> sources = longSet(Arg(req, 2));
-                HashSet<long> causes = longSet(Arg(req, 3));
-                long start = Arg(req, 4) == null ? long.MinValue : Arg(req, 4).AsInt8;
-                long stop = Arg(req, 5) == null ? long.MaxValue : Arg(req, 5).AsInt8;
+                // [event IDs, types, sources, causes, start, stop, max count, (search text)]
                 int max = Arg(req, 6) == null ? int.MaxValue : Arg(req, 6).AsInt4;
+                string text = Arg(req, 7) == null ? null : Arg(req, 7).AsString;
                 GObject rsp = Reply(req);
-                foreach (StoredEvent ev in Events)
+                foreach (StoredEvent ev in query(req))
                 {
                     if (rsp.ChildCount >= max)
                         break;
-                    if ((ids == null || ids.Contains(ev.ID)) && (types == null || types.Contains(ev.Type))
-                        && (sources == null || sources.Contains(ev.SourceID)) && (causes == null || causes.Contains(ev.CauseID))
-                        && ev.TimeMs >= start && ev.TimeMs <= stop)
+                    if (text == null || System.Text.Encoding.UTF8.GetString(ev.Cnf).Contains(text))
                         rsp.AddChild(new GObject("event", toBytes(ev)));
                 }
                 return rsp;
             };
             Register("GetEvents", query);
             Register("GetEventSlices", query);
+            Register("GetCount", (s, req) => Reply(req).With(new[] { new GObject("count", query(req).Count()) }));
+        }
+
+        /// <summary> The stored events matching [event IDs, types, sources, causes, start, stop]. </summary>
+        private IEnumerable<StoredEvent> query(GObject req)
+        {
+            HashSet<long> ids = longSet(Arg(req, 0));
+            HashSet<long> types = longSet(Arg(req, 1));
+            HashSet<long> sources = longSet(Arg(req, 2));
+            HashSet<long> causes = longSet(Arg(req, 3));
+            long start = Arg(req, 4) == null ? long.MinValue : Arg(req, 4).AsInt8;
+            long stop = Arg(req, 5) == null ? long.MaxValue : Arg(req, 5).AsInt8;
+            return Events.Where(ev => (ids == null || ids.Contains(ev.ID)) && (types == null || types.Contains(ev.Type))
+                && (sources == null || sources.Contains(ev.SourceID)) && (causes == null || causes.Contains(ev.CauseID))
+                && ev.TimeMs >= start && ev.TimeMs <= stop);
         }
 
         /// <summary> Every event the server knows, oldest first. </summary>
