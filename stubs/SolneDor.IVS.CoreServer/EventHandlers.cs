@@ -39,7 +39,7 @@ namespace SolneDor.IVS.CoreServer
                 int max = Arg(req, 6) == null ? int.MaxValue : Arg(req, 6).AsInt4;
                 string text = Arg(req, 7) == null ? null : Arg(req, 7).AsString;
                 GObject rsp = Reply(req);
-                foreach (StoredEvent ev in query(req))
+                foreach (StoredEvent ev in matching(req))
                 {
                     if (rsp.ChildCount >= max)
                         break;
@@ -50,11 +50,11 @@ namespace SolneDor.IVS.CoreServer
             };
             Register("GetEvents", query);
             Register("GetEventSlices", query);
-            Register("GetCount", (s, req) => Reply(req).With(new[] { new GObject("count", query(req).Count()) }));
+            Register("GetCount", (s, req) => Reply(req).With(new[] { new GObject("count", matching(req).Count()) }));
         }
 
         /// <summary> The stored events matching [event IDs, types, sources, causes, start, stop]. </summary>
-        private IEnumerable<StoredEvent> query(GObject req)
+        private IEnumerable<StoredEvent> matching(GObject req)
         {
             HashSet<long> ids = longSet(Arg(req, 0));
             HashSet<long> types = longSet(Arg(req, 1));
