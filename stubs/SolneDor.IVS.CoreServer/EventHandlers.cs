@@ -85,8 +85,9 @@ namespace SolneDor.IVS.CoreServer
             StoredEvent ev = new StoredEvent();
             lock (_ticketLock)
             {
+                // The server's own events are numbered apart from the ID ranges handed to clients.
                 if (_nextServerEventID < 0)
-                    _nextServerEventID = _inst.EventTicketStart - 1000 + 500;
+                    _nextServerEventID = _inst.EventTicketStart + 900000000;
                 ev.ID = _nextServerEventID++;
             }
             ev.Type = type;

@@ -155,7 +155,7 @@ namespace SolneDor.IVS.CoreServer
             XElement events = root.Element("events");
             if (events != null)
             {
-                long id = inst.EventTicketStart - 1000;
+                long id = inst.EventTicketStart + 800000000;
                 long time = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds - 3600000;
                 foreach (XElement ev in events.Elements("event"))
                 {
