@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using OvSDKNet;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Imaging;

@@ -165,6 +165,26 @@ namespace SolneDor.IVS.Globals
             JosytickId = JoystickManager.GetJoystickID();
         }
 
+        /// <summary>
+        /// Binds the driver to its COM device and listens to its events; false when the device
+        /// refuses the subscription.
+        /// </summary>
+        internal bool init(AxisJoystick joystick)
+        {
+            try
+            {
+                _joystick = joystick;
+                _joystick.JoystickMove += onJoystickMove;
+                _joystick.ButtonDown += onButtonDown;
+                _joystick.ButtonUp += onButtonUp;
+            }
+            catch (COMException)
+            {
+                return false;
+            }
+            return true;
+        }
+
         private void onJoystickMove(int id, int x, int y, int z)
         {
             if (JoystickMove != null)

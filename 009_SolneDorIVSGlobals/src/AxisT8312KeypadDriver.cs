@@ -22,6 +22,26 @@ namespace SolneDor.IVS.Globals
         }
 
         /// <summary>
+        /// Binds the driver to its COM keypad and listens to its keys; the combination timer
+        /// starts stopped. False when the device refuses the subscription.
+        /// </summary>
+        internal bool init(AxisJoystickModuleLib.AxisKeyPad keyPad)
+        {
+            try
+            {
+                _joystick = keyPad;
+                _virtualButtonTimer = new System.Threading.Timer(virtualButtonTimerElapsed, null, -1, -1);
+                _joystick.ButtonDown += onButtonDown;
+                _joystick.ButtonUp += onButtonUp;
+            }
+            catch (System.Runtime.InteropServices.COMException)
+            {
+                return false;
+            }
+            return true;
+        }
+
+        /// <summary>
         /// Keys above 9 move up to 100 and above so they never clash with two-digit combinations.
         /// Example: key 10 gives 100, key 21 gives 111.
         /// </summary>

@@ -19,6 +19,37 @@ namespace SolneDor.IVS.Globals
             JosytickId = JoystickManager.GetJoystickID();
         }
 
+        /// <summary>
+        /// Binds the driver to its COM jog dial and listens to its events. The shuttle reports
+        /// positions -7..7; they map to the archive speeds (speed x 1000) of the DirectInput
+        /// shuttle steps, from 0.5 to 10 in either direction. False when the device refuses the
+        /// subscription.
+        /// </summary>
+        internal bool init(AxisJogDial jogDial)
+        {
+            long[] speeds = { 0, 500, 1000, 2000, 3000, 4000, 6000, 10000 };
+            _valueMappings = new Dictionary<long, long>();
+            for (int position = 0; position < speeds.Length; position++)
+            {
+                _valueMappings[position] = speeds[position];
+                _valueMappings[-position] = -speeds[position];
+            }
+            try
+            {
+                _joystick = jogDial;
+                _joystick.Error += onError;
+                _joystick.ButtonDown += onButtonDown;
+                _joystick.ButtonUp += onButtonUp;
+                _joystick.ShuttleMove += onShuttleMove;
+                _joystick.JogMove += onJugMove;
+            }
+            catch (System.Runtime.InteropServices.COMException)
+            {
+                return false;
+            }
+            return true;
+        }
+
         private void onError(int id, int code, string description)
         {
         }
