@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Xml.Serialization;
 
-using SolneDor.IVS.Tools;
 using log4net;
 
 namespace SolneDor.IVS.Globals

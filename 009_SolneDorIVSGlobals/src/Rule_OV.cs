@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using SolneDor.IVS.Globals.Interfaces;
 using GarneRia;
 using System.Drawing;
 using System.Xml.Serialization;

@@ -315,7 +315,7 @@ namespace GarneRia
     }
 
     [StructLayout(LayoutKind.Sequential)]
-    public struct OV_Rule
+    public class OV_Rule
     {
         public OV_GUID ruleId;
         public OV_GUID viewId;

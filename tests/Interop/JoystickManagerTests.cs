@@ -1,0 +1,61 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using SlimDX.DirectInput;
+using SolneDor.IVS.Globals;
+using Xunit;
+
+namespace SolneDor.Tests.Interop
+{
+    public class JoystickManagerTests
+    {
+        /// <summary>
+        /// The factory keeps one manager per process; each step here starts a fresh one, as a
+        /// program start would.
+        /// </summary>
+        private static IJoystickManager startManager()
+        {
+            typeof(JoystickManagerFactory).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            return JoystickManagerFactory.GetInstance();
+        }
+
+        [Fact]
+        public void ManagerFindsNoDeviceThenHandsStandInEventsToListeners()
+        {
+            Assert.Empty(startManager().JoystickIds);
+
+            var device = new StandInDevice(Guid.NewGuid(), "Stand-in pad", 3, 4);
+            var stored = new JoystickConfiguration { InstanceID = device.Instance.InstanceGuid.ToString(), Enabled = true };
+            var home = new JoystickButtonAction { Category = JoystickButtonActionCategory.PTZAction, Type = JoystickButtonActionType.PTZHome };
+            stored.ButtonConfigurations.Add(new JoystickButtonConfiguration { ButtonNumber = 2, ButtonAction = home });
+            lock (DirectInput.AttachedDevices) { DirectInput.AttachedDevices.Add(device); }
+            Configuration.Conf.JoystickConfigurations.Add(stored);
+            try
+            {
+                IJoystickManager manager = startManager();
+                long id = manager.JoystickIds.Single();
+                var moved = new ManualResetEventSlim();
+                var pressed = new ManualResetEventSlim();
+                long[] move = null;
+                JoystickButtonAction action = null;
+                manager.JoystickMove += (j, x, y, z) => { move = new[] { j, x, y, z }; moved.Set(); };
+                manager.ButtonAction += (j, a) => { if (a.ButtonDown) { action = a; pressed.Set(); } };
+
+                var state = new JoystickState { X = 10000 };
+                state.SetButton(2, true);
+                device.Update(state);
+
+                Assert.True(moved.Wait(5000) && pressed.Wait(5000));
+                Assert.Equal(new long[] { id, 10000, 0, 0 }, move);
+                Assert.Equal(JoystickButtonActionType.PTZHome, action.Type);
+            }
+            finally
+            {
+                lock (DirectInput.AttachedDevices) { DirectInput.AttachedDevices.Remove(device); }
+                Configuration.Conf.JoystickConfigurations.Remove(stored);
+            }
+        }
+    }
+}
