@@ -750,8 +750,8 @@ namespace GarneRia
                 // blue. For a pure red pixel (0,0,255), luma is 0.299*255 = 76.2, which truncates
                 // to 76.
                 result[i, 3] = (byte)((0.299 * result[i, 2] + 0.587 * result[i, 1] + 0.114 * result[i, 0]));
-                result[i, 4] = (byte)((0.493 * (result[i, 0] - result[i, 4])));
-                result[i, 5] = (byte)((0.877 * (result[i, 2] - result[i, 4])));
+                result[i, 4] = (byte)((0.493 * (result[i, 0] - result[i, 3])));
+                result[i, 5] = (byte)((0.877 * (result[i, 2] - result[i, 3])));
             }
             return result;
         }
