@@ -1,7 +1,7 @@
 // Stand-in for the COM type library AxisJoystickModuleLib (joystick T8311, keypad T8312 and jog
 // dial T8313 of the Axis control board), which can't be had here. It holds only the handler,
-// device and event types the three 009 COM drivers use. No device is ever attached, so every
-// handler enumerates none.
+// device and event types the three 009 COM drivers use. No device is attached, so every handler
+// enumerates none; a test may attach a keypad (AxisKeyPadHandler.Attached) and press its keys.
 using System.Collections.Generic;
 
 namespace AxisJoystickModuleLib
@@ -33,10 +33,24 @@ namespace AxisJoystickModuleLib
 
     public class AxisKeyPad
     {
+        public AxisKeyPad(int id)
+        {
+            Id = id;
+        }
+
         public int Id { get; private set; }
 
         public event _IAxisKeyPadEvents_ButtonDownEventHandler ButtonDown;
         public event _IAxisKeyPadEvents_ButtonUpEventHandler ButtonUp;
+
+        /// <summary>
+        /// Presses and releases a key, reported the way the device does.
+        /// </summary>
+        public void PressKey(int buttonId)
+        {
+            ButtonDown?.Invoke(Id, buttonId);
+            ButtonUp?.Invoke(Id, buttonId);
+        }
     }
 
     public class AxisJogDial
@@ -67,16 +81,19 @@ namespace AxisJoystickModuleLib
 
     public class AxisKeyPadHandler
     {
-        private readonly List<AxisKeyPad> _attached = new List<AxisKeyPad>();
+        /// <summary>
+        /// The keypads plugged in; none unless a test attaches one.
+        /// </summary>
+        public static readonly List<AxisKeyPad> Attached = new List<AxisKeyPad>();
 
         public int EnumerateKeyPads()
         {
-            return _attached.Count;
+            return Attached.Count;
         }
 
         public AxisKeyPad GetKeyPad(int index)
         {
-            return _attached[index];
+            return Attached[index];
         }
     }
 

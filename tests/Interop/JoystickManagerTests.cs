@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using AxisJoystickModuleLib;
 using SlimDX.DirectInput;
 using SolneDor.IVS.Globals;
 using Xunit;
@@ -54,6 +56,44 @@ namespace SolneDor.Tests.Interop
             finally
             {
                 lock (DirectInput.AttachedDevices) { DirectInput.AttachedDevices.Remove(device); }
+                Configuration.Conf.JoystickConfigurations.Remove(stored);
+            }
+        }
+
+        private static JoystickButtonConfiguration virtualButton(int number, JoystickButtonActionType type)
+        {
+            var action = new JoystickButtonAction { Category = JoystickButtonActionCategory.PTZAction, Type = type };
+            return new JoystickButtonConfiguration { ButtonNumber = number, ButtonAction = action };
+        }
+
+        [Fact]
+        public void KeypadJoinsTwoDigitsAndSendsALoneDigitAfterTheTimeout()
+        {
+            var keypad = new AxisKeyPad(5);
+            var stored = new JoystickConfiguration { InstanceID = "AxisT8312Keypad_5", Enabled = true, VirtualButtonsEnabled = true, VirtualButtonsTimeout = 100 };
+            stored.VirtualButtonConfigurations.Add(virtualButton(47, JoystickButtonActionType.PTZPreset));
+            stored.VirtualButtonConfigurations.Add(virtualButton(4, JoystickButtonActionType.PTZHome));
+            AxisKeyPadHandler.Attached.Add(keypad);
+            Configuration.Conf.JoystickConfigurations.Add(stored);
+            try
+            {
+                IJoystickManager manager = startManager();
+                var sent = new BlockingCollection<JoystickButtonActionType>();
+                manager.ButtonAction += (j, a) => { if (a.ButtonDown) sent.Add(a.Type); };
+                JoystickButtonActionType type;
+
+                keypad.PressKey(4);
+                keypad.PressKey(7);
+                Assert.True(sent.TryTake(out type, 5000));
+                Assert.Equal(JoystickButtonActionType.PTZPreset, type);
+
+                keypad.PressKey(4);
+                Assert.True(sent.TryTake(out type, 5000));
+                Assert.Equal(JoystickButtonActionType.PTZHome, type);
+            }
+            finally
+            {
+                AxisKeyPadHandler.Attached.Remove(keypad);
                 Configuration.Conf.JoystickConfigurations.Remove(stored);
             }
         }
