@@ -1,9 +1,10 @@
 /* Stand-in for ImageSupport.dll, the native video-analytics library that 003's
- * DecryptedOvDllWrapper binds to; it is not rebuilt here. It has no analytics engine: it exports
+ * DecryptedOvDllWrapper binds to (UnEncryptedOvDllWrapper loads the same library, and the storage
+ * calls, under other names); it is not rebuilt here. It has no analytics engine: it exports
  * the calls OVWrapper.InitMemory and dispose make, lists no memory to reserve, opens no storage,
  * refuses to create an engine (Initialize returns no handle, whatever the licence key) and
- * answers every call on a missing handle with OV_STATUS_FAIL. Built into the test output as
- * libImageSupport.so by tests/SolneDor.Tests.csproj. */
+ * answers every call on a missing handle with OV_STATUS_FAIL. Built into the test output by
+ * tests/SolneDor.Tests.csproj. */
 #include <stddef.h>
 
 #define OV_STATUS_FAIL 1
