@@ -50,8 +50,6 @@ namespace SlimDX.DirectInput
 
     public class DeviceObjectInstance
     {
-        public string Name { get; set; }
-        public ObjectDeviceType ObjectType { get; set; }
     }
 
     public class Capabilities
@@ -231,7 +229,7 @@ namespace SlimDX.DirectInput
             {
                 for (int i = 0; i < _device.AxesCount; i++)
                 {
-                    ret.Add(new DeviceObjectInstance { Name = "Axis " + i, ObjectType = ObjectDeviceType.Axis });
+                    ret.Add(new DeviceObjectInstance());
                 }
             }
             return ret;
