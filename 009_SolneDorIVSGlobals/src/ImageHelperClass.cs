@@ -161,5 +161,18 @@ namespace SolneDor.IVS.Globals
                     return "Unknown";
             }
         }
+
+        /// <summary>
+        /// A copy of the image scaled to width x height.
+        /// </summary>
+        public static Image ResizeImage(Image image, int width, int height)
+        {
+            Bitmap bmp = new Bitmap(width, height);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.DrawImage(image, 0, 0, width, height);
+            }
+            return bmp;
+        }
     }
 }

@@ -89,6 +89,14 @@ namespace SolneDor.IVS.Globals
 	}
 	public class GroupEntity : Entity
 	{
+		/// <summary>
+		/// Group IDs the server gives fixed groups (IAuthMgrProxy.IsAdmin tests 1020).
+		/// </summary>
+		public enum IntStatus : long
+		{
+			ADMINISTRATORS = 1020
+		}
+
 		#region id
 		/// <summary>
 		/// Another name for ID. It reads and writes the same value.

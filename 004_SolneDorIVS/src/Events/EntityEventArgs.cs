@@ -197,6 +197,14 @@ namespace SolneDor.IVS.Events
 
     public class EntityChangedArgs : EntityEventArgs
     {
+        /// <summary>
+        /// Kinds of change, sent as the source ID of an entity-manager change.
+        /// </summary>
+        public enum EChangeType : long
+        {
+            ModificationChange = 0
+        }
+
         #region Fields
 
         /// <summary>
