@@ -1231,7 +1231,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		/// <summary>
 		/// Second part of the login after Init (and the encryption key): type tree, admin and user
 		/// trees, ID and event ID ranges, entity cache, image blobs, licence, NAT mapping and the
-		/// watchdog. Only then is the proxy Connected.
+		/// watchdog. Only then is the proxy Ready.
 		/// </summary>
 		public override Error Init2() {
 			string method = "[" + getName() + ".Init2]";
