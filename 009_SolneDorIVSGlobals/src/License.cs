@@ -5,7 +5,8 @@ namespace SolneDor.IVS.Globals
 {
 	/// <summary>
 	/// The licence of an installation as the entity manager hands it out. A licence holds only
-	/// what the server wrote into it: a fresh or null licence has no features and no modules.
+	/// what the server wrote into it: a fresh licence has every feature off and every count 0, and
+	/// the null licence has no features and no modules at all, so it grants nothing.
 	/// </summary>
 	public class License : Entity
 	{
@@ -25,7 +26,10 @@ namespace SolneDor.IVS.Globals
 		/// </summary>
 		public static License CreateNullLicense()
 		{
-			return new License() { IsNullLicense = true };
+			License license = new License() { IsNullLicense = true };
+			license.LicenseInfo.Features = null;
+			license.LicenseInfo.Modules = null;
+			return license;
 		}
 
 		[XmlIgnore]

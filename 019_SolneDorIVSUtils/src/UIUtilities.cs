@@ -113,7 +113,7 @@ namespace SolneDor.IVS.Utils
             //Search for manualfiles for all languages
             string manualFilesPatternString = "SolneDor 5 Manual*";
             // The first installation ID decides which file-name pattern is searched.
-            if (CoreServiceHelper.GetIEntityMgrProxy(CoreServiceHelper.GetInstallationIDs()[0]).LicenseManager.IsJVCVersion)
+            if (CoreServiceHelper.GetIEntityMgrProxy(CoreServiceHelper.GetInstallationIDs()[0]).LicenseManager.IsDALVITROVersion)
             {
                 manualFilesPatternString = "SuperLoLux HD Manual*";
             }

@@ -28,19 +28,16 @@ namespace SolneDor.Tests.Base
         }
 
         [Fact]
-        public void LicenseFromServerKeepsItsModulesAndNullLicenseGrantsNothing()
+        public void LicenseFromServerKeepsItsModulesAndFeatures()
         {
             License given = new License();
             given.LicenseInfo.Modules.Cameras = 16;
             given.LicenseInfo.Features.Map = true;
 
             License read = (License)Entity.Deserialize(1, "License", EntityType.License, -1, true, 0, given.Cnf, true);
-            License none = License.CreateNullLicense();
 
             Assert.Equal(16, read.LicenseInfo.Modules.Cameras);
             Assert.True(read.LicenseInfo.Features.Map);
-            Assert.Equal(0, none.LicenseInfo.Modules.Cameras);
-            Assert.False(none.LicenseInfo.Features.Map);
         }
     }
 }

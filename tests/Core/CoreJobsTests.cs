@@ -163,6 +163,12 @@ namespace SolneDor.Tests.Core
             alarms.StartAlarmHandling();
             try
             {
+                // The stand-in grants no licence, so the client leaves a triggered alarm alone.
+                StoredEvent unlicensed = _client.Server.PushEvent((long)EventType.AlarmTriggered, 701L, 501L, null);
+                Assert.False(LoggedOnClient.WaitFor(() => { lock (received) return received.Any(e => e.ID == unlicensed.ID); }, 1));
+
+                // Behind the licence check: the proxy as a service runs it handles the alarm.
+                Assert.Equal(Error.OK, alarms.InitService(5000));
                 StoredEvent alarm = _client.Server.PushEvent((long)EventType.AlarmTriggered, 701L, 501L, null);
                 Assert.True(LoggedOnClient.WaitFor(() => { lock (received) return received.Any(e => e.ID == alarm.ID && e.Type == EventType.AlarmTriggered); }));
             }
@@ -170,6 +176,8 @@ namespace SolneDor.Tests.Core
             {
                 alarms.StopAlarmHandling();
                 alarms.OnAlarmEvent -= handler;
+                IAlarmMgrProxy.DisposeInstance();
+                IAlarmMgrProxy.GetInstance().InitClient(5000);
             }
 
             List<IVSEventArgs> found;
@@ -216,6 +224,8 @@ namespace SolneDor.Tests.Core
             Assert.False(lic.EnableSDK);
             Assert.False(lic.EnableMultiInstallationLogin);
             Assert.False(lic.EnableAccessControl);
+            Assert.False(lic.EnablePTZ);
+            Assert.False(lic.EnableAlarms);
             Assert.Equal(0, lic.NumberOfCameras);
             Assert.Equal(0, lic.NumberOfIOs);
             IEntity camera = CoreServiceHelper.GetIEntityMgrProxy(_client.InstallationID).GetLocalEntity(TreeType.Admin, 501L);
