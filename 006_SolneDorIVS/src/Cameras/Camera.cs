@@ -96,7 +96,7 @@ namespace SolneDor.IVS.Cameras
             // A null entity or an entity that is neither a camera nor an audio type yields null
             // rather than a camera.
             if (ent == null) return null;
-            if (!CoreServiceHelper.IsSubType(EntityTypes.ET_Camera, ent) && !CoreServiceHelper.IsSubType(EntityTypes.ET_Audio, ent))
+            if (!CoreServiceHelper.IsSubType(EntityType.VideoSource, ent) && !CoreServiceHelper.IsSubType(EntityType.AudioSource, ent))
             {
                 log.Error("Entity " + ent.Name + "[ID: " + ent.ID + "] is not a Camera or Audio");
                 return null;
@@ -528,7 +528,7 @@ namespace SolneDor.IVS.Cameras
             // These setters only change the required state and raise a user event on the state
             // machine. The engine compares the required and requested states and carries out the
             // change. They do not check initialization or connection.
-            camSm.SmEvent = (int)Event.user;
+            camSm.SmEvent = (int)SmEvents.EV_SetParameter;
 
             return Error.OK;
         }
@@ -543,7 +543,7 @@ namespace SolneDor.IVS.Cameras
 
             requiredState.bAlarm = bAlarm;
 
-            camSm.SmEvent = (int)Event.user;
+            camSm.SmEvent = (int)SmEvents.EV_SetParameter;
 
             return Error.OK;
         }
@@ -557,7 +557,7 @@ namespace SolneDor.IVS.Cameras
             log.Debug("SetSelectedMode: " + bSelected);
             requiredState.bSelected = bSelected;
             
-            camSm.SmEvent = (int)Event.user;
+            camSm.SmEvent = (int)SmEvents.EV_SetParameter;
 
             return Error.OK;
 
@@ -576,7 +576,7 @@ namespace SolneDor.IVS.Cameras
             requiredState.bJump = true;
             requiredState.lJumpPosition = tsPosition;
 
-            camSm.SmEvent = (int)Event.user;
+            camSm.SmEvent = (int)SmEvents.EV_SetParameter;
 
             return Error.OK;
 
@@ -593,7 +593,7 @@ namespace SolneDor.IVS.Cameras
             requiredState.bLiveStreaming = true;
             requiredState.bArchiveStreaming = false;
 
-            camSm.SmEvent = (int)Event.user;
+            camSm.SmEvent = (int)SmEvents.EV_SetParameter;
 
             return Error.OK;
         }
@@ -608,7 +608,7 @@ namespace SolneDor.IVS.Cameras
             requiredState.lPosition = tsPosition;
             requiredState.bLiveStreaming = false;
 
-            camSm.SmEvent = (int)Event.user;
+            camSm.SmEvent = (int)SmEvents.EV_SetParameter;
 
             return Error.OK;
         }
@@ -621,7 +621,7 @@ namespace SolneDor.IVS.Cameras
             requiredState.bLiveStreaming = false;
             requiredState.bArchiveStreaming = false;
 
-            camSm.SmEvent = (int)Event.user;
+            camSm.SmEvent = (int)SmEvents.EV_SetParameter;
 
             // After the required state is cleared, images already queued from the stopped stream
             // are dropped so they are not shown after the stop.
@@ -652,7 +652,7 @@ namespace SolneDor.IVS.Cameras
 
             requiredState.bLiveStreaming = false;
 
-            camSm.SmEvent = (int)Event.user;
+            camSm.SmEvent = (int)SmEvents.EV_SetParameter;
 
             return Error.OK;
         }
@@ -823,7 +823,7 @@ namespace SolneDor.IVS.Cameras
             {
                 log.Error("AddPresetPosition returned with error: " + error);
                 camError = error;
-                camSm.SmEvent = (int)Event.error;
+                camSm.SmEvent = (int)SmEvents.EV_Disonnected;
             }
             // The field is cleared before the caller is called, which allows a new request from
             // within the callback.
@@ -864,7 +864,7 @@ namespace SolneDor.IVS.Cameras
             {
                 log.Error("RemovePresetPosition returned with error: " + error);
                 camError = error;
-                camSm.SmEvent = (int)Event.error;
+                camSm.SmEvent = (int)SmEvents.EV_Disonnected;
             }
             if (remoteRemovePresetPositionCallback != null)
             {
@@ -902,7 +902,7 @@ namespace SolneDor.IVS.Cameras
             {
                 log.Error("AddHomePosition returned with error: " + error);
                 camError = error;
-                camSm.SmEvent = (int)Event.error;
+                camSm.SmEvent = (int)SmEvents.EV_Disonnected;
             }
             if (remoteAddHomePositionCallback  != null)
             {
@@ -940,7 +940,7 @@ namespace SolneDor.IVS.Cameras
             {
                 log.Error("InvokeActionPosition returned with error: " + error);
                 camError = error;
-                camSm.SmEvent = (int)Event.error;
+                camSm.SmEvent = (int)SmEvents.EV_Disonnected;
             }
             if (remoteInvokeActionCallback != null)
             {
@@ -982,7 +982,7 @@ namespace SolneDor.IVS.Cameras
             {
                 log.Error("StartMotionDetectionConfiguration returned with error: " + error);
                 camError = error;
-                camSm.SmEvent = (int)Event.error;
+                camSm.SmEvent = (int)SmEvents.EV_Disonnected;
             }
             if (remoteStartMotionDetectionConfigurationCallback != null)
             {
@@ -1020,7 +1020,7 @@ namespace SolneDor.IVS.Cameras
             {
                 log.Error("StopMotionDetectionConfiguration returned with error: " + error);
                 camError = error;
-                camSm.SmEvent = (int)Event.error;
+                camSm.SmEvent = (int)SmEvents.EV_Disonnected;
             }
             if (remoteStopMotionDetectionConfigurationCallback != null)
             {
@@ -1043,7 +1043,7 @@ namespace SolneDor.IVS.Cameras
             requiredLockState.lockTimeout = timeout;
             requiredLockState.sendUnlock = false;
 
-            camSm.SmEvent = (int)Event.user;
+            camSm.SmEvent = (int)SmEvents.EV_SetParameter;
 
             return Error.OK;
         }
@@ -1056,7 +1056,7 @@ namespace SolneDor.IVS.Cameras
             requiredLockState.sendLock = false;
             requiredLockState.sendUnlock = true;
 
-            camSm.SmEvent = (int)Event.user;
+            camSm.SmEvent = (int)SmEvents.EV_SetParameter;
 
             return Error.OK;
         }
@@ -1289,64 +1289,6 @@ namespace SolneDor.IVS.Cameras
     }
 
 
-    /// <summary>
-    /// Event that publishes a new StateChange.
-    /// </summary>
-    public class NewStateEventArgs : EventArgs
-    {
-        private CameraEngine.States newState;
-
-        public NewStateEventArgs(CameraEngine.States newState)
-        {
-            this.newState = newState;
-        }
-        public CameraEngine.States Result
-        {
-            get
-            {
-                return newState;
-            }
-        }
-    }
-    /// <summary>
-    /// Event that publishes a new AuthChanged.
-    /// </summary>
-    public class AuthChangedEventArgs : EventArgs
-    {
-        private CamRights accessRights;
-
-        public AuthChangedEventArgs(CamRights accessRights)
-        {
-            this.accessRights = accessRights;
-        }
-        public CamRights Result
-        {
-            get
-            {
-                return accessRights;
-            }
-        }
-    }
-    /// <summary>
-    /// Event that publishes a new CameraPresetChanged.
-    /// </summary>
-    public class NewPresetPositionsEventArgs : EventArgs
-    {
-        private ArrayList newPresetPositionsEventArgs;
-
-        public NewPresetPositionsEventArgs(ArrayList newPresetPositionsEventArgs)
-        {
-            this.newPresetPositionsEventArgs = newPresetPositionsEventArgs;
-        }
-
-        public ArrayList Result
-        {
-            get
-            {
-                return newPresetPositionsEventArgs;
-            }
-        }
-    }
     /// <summary>
     /// Returns an error message to the requesting object.
     /// </summary>

@@ -8,9 +8,7 @@ using System.Reflection;
 
 using log4net;
 
-using SolneDor.IVS.Enums;
 using SolneDor.IVS.Globals;
-using SolneDor.IVS.CoreService;
 using SolneDor.IVS.CoreServiceProxies.RPC;
 
 namespace SolneDor.IVS.Cameras

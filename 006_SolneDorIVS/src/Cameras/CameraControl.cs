@@ -1,5 +1,4 @@
 using System;
-using SolneDor.IVS.Globals.Camera;
 
 namespace SolneDor.IVS.Cameras
 {
@@ -47,6 +46,9 @@ namespace SolneDor.IVS.Cameras
 
         // Size of image streah input queue
         public const int QUEUE_SIZE = 10;
+
+        // Count camera instances and log the count on every create and dispose
+        public static bool EnableCameraInstanceLogging = false;
 
         // Ticks per millisecond
         private const long MSEC_FACTOR = 10000L;

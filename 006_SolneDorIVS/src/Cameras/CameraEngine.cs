@@ -821,21 +821,21 @@ namespace SolneDor.IVS.Cameras
             string streamingProtocolString = Configuration.Conf.StreamingProtocol.ToString();
             // TCP is used only when it is configured and multicast is off. Multicast always forces
             // UDP.
-            if (Configuration.Conf.StreamingProtocol == StreamingProtocolType.Tcp &&
+            if (Configuration.Conf.StreamingProtocol == StreamingProtocolType.TCP &&
                                     !multicast.Enabled) // dont use tcp on multicast streams
             {
 
 
-                this.imageStream = TcpImageStream.GetInstance(useSharedMemory: bConfigMode, optimizedVersion: optimized);
-                streamingProtocolString = StreamingProtocolType.Tcp.ToString();
+                this.imageStream = TcpImageStream.GetInstance(IsConfigMode: bConfigMode, UseOptimizedJPEGMode: optimized);
+                streamingProtocolString = StreamingProtocolType.TCP.ToString();
 
                 sessionID = CoreServiceHelper.NextID(Ent.InstallationID);
             }
             else
             {
                 
-                this.imageStream = UdpImageStream.GetInstance(useSharedMemory: bConfigMode, optimizedVersion: optimized);
-                streamingProtocolString = StreamingProtocolType.Udp.ToString();
+                this.imageStream = UdpImageStream.GetInstance(IsConfigMode: bConfigMode, UseOptimizedJPEGMode: optimized);
+                streamingProtocolString = StreamingProtocolType.UDP.ToString();
 
                 UdpImageStream udpImageStream = (UdpImageStream) imageStream  ;
 
@@ -850,7 +850,7 @@ namespace SolneDor.IVS.Cameras
             // The session ID chosen above goes both to the stream and, through the dispatcher
             // header, to the server. BeginOpenContentStream later receives the same value, so all
             // three must match.
-            bool succ = this.imageStream.Init(parentType, camType, this.streamType, (ulong)sessionID, info.getDispatcherHeaderBytes(ent.ID, ConnectionProtcol.Stream, sessionID, Configuration.Conf.GetClientID(this.ent.InstallationID)),  this.ent.InstallationID,this.ent.ID, this.info.Host, this.info.Port, multicast, changeImageRotation);
+            bool succ = this.imageStream.Init(parentType, camType, this.streamType, (ulong)sessionID, info.getDispatcherHeaderBytes(ent.ID, ConnectionProtcol.ContentStream, sessionID, Configuration.Conf.GetClientID(this.ent.InstallationID)),  this.ent.InstallationID,this.ent.ID, this.info.Host, this.info.Port, multicast, changeImageRotation);
 
             
             if (!succ)
@@ -1797,7 +1797,7 @@ namespace SolneDor.IVS.Cameras
         private void onEntityChanged(IVSEventArgs ivsEvent)
         {
             // Tree type changes are ignored by both entity handlers.
-            if (ivsEvent.Type == SolneDor.IVS.CoreServiceProxies.EventType.IVS_EVENT_TYPE_ENTITY_TREETYPE_CHANGED)
+            if (ivsEvent.Type == EventType.IVS_EVENT_TYPE_ENTITY_TREETYPE_CHANGED)
             {
                 return;
             }
@@ -1853,7 +1853,7 @@ namespace SolneDor.IVS.Cameras
 
         private void onPresetEntityChanged(IVSEventArgs ivsEvent)
         {
-            if (ivsEvent.Type == SolneDor.IVS.CoreServiceProxies.EventType.IVS_EVENT_TYPE_ENTITY_TREETYPE_CHANGED)
+            if (ivsEvent.Type == EventType.IVS_EVENT_TYPE_ENTITY_TREETYPE_CHANGED)
             {
                 return;
             }
@@ -2726,6 +2726,11 @@ namespace SolneDor.IVS.Cameras
                 return this.engineEvent;
             }
         }
+
+        public CameraEngine.States Result
+        {
+            get { return this.engineEvent; }
+        }
     }
 
     public class AuthChangedEventArgs : EventArgs
@@ -2747,6 +2752,11 @@ namespace SolneDor.IVS.Cameras
                 return this.camRights;
             }
         }
+
+        public CamRights Result
+        {
+            get { return this.camRights; }
+        }
     }
 
     public class NewPresetPositionsEventArgs : EventArgs
@@ -2766,6 +2776,11 @@ namespace SolneDor.IVS.Cameras
             {
                 return new ArrayList(presetPositions);
             }
+        }
+
+        public ArrayList Result
+        {
+            get { return PresetPositions; }
         }
     }
 }

@@ -7,6 +7,7 @@ using SolneDor.IVS.Globals;
 using System.Collections;
 using System.ComponentModel;
 using log4net;
+using Queue = SolneDor.IVS.CoreServiceProxies.RPC.Queue;
 
 
 namespace SolneDor.IVS.Cameras
@@ -47,6 +48,41 @@ namespace SolneDor.IVS.Cameras
             if (info != null)
                 return _class + "<" + info.ServiceID + ">";
             return _class;
+        }
+
+        /// <summary>
+        /// Takes over the resolved connection to the camera service: the SRPC connection on it,
+        /// with the error and server-request callbacks, and the request queue that sends through
+        /// it. Name becomes the entity's name.
+        /// </summary>
+        public virtual Error Init(SrpcConnectionInfo info, IEntity ent)
+        {
+            string _req = "[" + getName() + ".Init]";
+
+            cleanupSrpc();
+            if (info == null || ent == null)
+            {
+                log.Error(_req + " no connection info or entity");
+                return new Error(ErrorCode.CmInitSRPC);
+            }
+
+            this.info = info;
+            Name = ent.Name;
+
+            srpc = SrpcConnection.GetSRPC(info, Constants.SRPC_TIMEOUT, ent.InstallationID);
+            if (srpc == null)
+            {
+                log.Error(_req + " Error initializing SRPC");
+                return new Error(ErrorCode.CmInitSRPC);
+            }
+            srpc.OnError = srpcErrorCallback;
+            srpc.ReceivedREQ = srpcReceiveCallback;
+
+            queue = new Queue(Constants.QUEUE_SIZE);
+            queue.Send = srpc.SendREQ;
+            queue.ErrorTimeout = new Error(ErrorCode.CmTimeout);
+            queue.ErrorOverflow = new Error(ErrorCode.CmQueueOverflow);
+            return Error.OK;
         }
 		
 		#region properties/fields

@@ -35,4 +35,20 @@ namespace SolneDor.IVS.Cameras
         public int nTiltSpeed;
         public int nZoomSpeed;
     }
+
+    /// <summary>
+    /// States of the table-driven StateMachine that are not table rows: 0 is idle.
+    /// </summary>
+    public enum State
+    {
+        SM_STATE_IDLE = 0
+    }
+
+    /// <summary>
+    /// Events of the StateMachine that are not table columns: 0 does nothing.
+    /// </summary>
+    public enum Events
+    {
+        SM_EVENT_NOP = 0
+    }
 }

@@ -1,5 +1,4 @@
 using System;
-using SolneDor.IVS.Globals.Camera;
 
 namespace SolneDor.IVS.Cameras
 {

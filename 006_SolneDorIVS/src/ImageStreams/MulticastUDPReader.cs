@@ -3,10 +3,8 @@ using System.Threading;
 using System.Collections;
 using System.Windows.Forms;
 using System.Net;
-using SolneDor.IVS.Base.Exceptions;
 
 using log4net;
-using SolneDor.IVS.Base;
 using SolneDor.IVS.ImageStreams;
 
 namespace SolneDor.IVS.ImageStreams

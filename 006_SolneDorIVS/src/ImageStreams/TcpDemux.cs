@@ -188,7 +188,7 @@ namespace SolneDor.IVS.ImageStreams
 				}
 				// The static init flags are reset here so that the next GetInstance starts a new
 				// monitor thread.
-				if (tcpDemuxers.Keys.Count > 0)
+				if (tcpDemuxers.Keys.Count == 0)
 				{
 					AnyTCPDemuxInitialized = false;
 					FirstTcpDemuxinitialized = false;

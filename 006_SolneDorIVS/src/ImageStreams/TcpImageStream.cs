@@ -9,12 +9,6 @@ using System.Runtime.CompilerServices;
 using log4net;
 
 using SolneDor.IVS.Globals;
-using GlobalMulticasts;
-using SolneDor.IVS.Socket;
-using SolneDor.IVS.Globals.Serialization;
-using SolneDor.IVS.VoIP.Packets;
-using Utils;
-using SolneDor.IVS.Packets.RTP;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS;
 using System.Security.Cryptography;
@@ -343,8 +337,8 @@ namespace SolneDor.IVS.ImageStreams
             NewImageEventArgs imageArgs;
             // Frame layout: bytes 4..11 hold the timestamp, bytes 12..15 the frame type, and the
             // payload starts at offset 20. Every branch below strips these 20 bytes.
-            long timeStamp = (long)Utils.Utils.ToUlong(data[4], data[5], data[6], data[7], data[8], data[9], data[10], data[11]);
-            int whatIsThis = (int)Utils.Utils.ToUint(data[12], data[13], data[14], data[15]);
+            long timeStamp = (long)Utils.ToUlong(data[4], data[5], data[6], data[7], data[8], data[9], data[10], data[11]);
+            int whatIsThis = (int)Utils.ToUint(data[12], data[13], data[14], data[15]);
 
             // Counts every dequeued frame, including ones dropped below. processedSegmentCounter
             // is incremented only at the end of the method, so early returns never reach it.
@@ -451,7 +445,7 @@ namespace SolneDor.IVS.ImageStreams
                 {
                     // Frames of types 49 and 51 are never reclassified. Any other frame whose
                     // payload at offset 20 checks as MxPEG is treated as MxPEG from here on.
-                    if (whatIsThis != 51 && whatIsThis != 49 && Utils.Utils.CheckForMxPEG(data, 20)) whatIsThis = ImageProvider.IMAGE_MxPEG;
+                    if (whatIsThis != 51 && whatIsThis != 49 && Utils.CheckForMxPEG(data, 20)) whatIsThis = ImageProvider.IMAGE_MxPEG;
 
                     if (whatIsThis == ImageProvider.IMAGE_MxPEG || bUseMxPEG)
                     {

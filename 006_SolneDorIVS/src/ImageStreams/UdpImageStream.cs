@@ -290,7 +290,7 @@ namespace SolneDor.IVS.ImageStreams
 			log.Debug("UDPImageStream. INIT");
 
 			// This subtype test alone decides whether frames take the MxPEG/bitmap path below.
-			if (CoreServiceHelper.GetIEntityMgrProxy(instID).IsSubType((EntityType)EntityClass.BlueRiver2002, parentEntityType))
+			if (CoreServiceHelper.GetIEntityMgrProxy(instID).IsSubType(EntityType.ImageProviderMobotix, parentEntityType))
 			{
 				bMobotix = true;
 			}
@@ -809,7 +809,7 @@ namespace SolneDor.IVS.ImageStreams
 					// Audio is held back during the wait only when entityType is not a subtype of
 					// EntityClass.IOPortAudio. Such audio also sets anyAudioFrameReceived, which
 					// enlarges the video queue limits.
-					if (!CoreServiceHelper.GetIEntityMgrProxy(instID).IsSubType((EntityType)EntityClass.IOPortAudio, entityType))
+					if (!CoreServiceHelper.GetIEntityMgrProxy(instID).IsSubType(EntityType.ET_CAMERA_VOIP, entityType))
 					{
 						this.anyAudioFrameReceived = true;
 						if (this.waitForNextIFrame)

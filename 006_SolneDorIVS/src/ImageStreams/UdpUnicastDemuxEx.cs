@@ -453,7 +453,7 @@ namespace SolneDor.IVS.ImageStreams
             // Index for visual streams with audio are much larger while seeking (audio are always
             // transmitted, so some images are skiped. The following only expands the limit for
             // the max. list size
-            int queueSizeMax = Constants.QUEUE_SIZE + 130;
+            int queueSizeMax = Cameras.Constants.QUEUE_SIZE + 130;
 
             if (stream.AnyAudioFrameReceived)
             {
