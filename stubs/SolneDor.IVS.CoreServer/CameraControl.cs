@@ -38,6 +38,7 @@ namespace SolneDor.IVS.CoreServer
         private readonly long cameraID;
         private readonly string name;
         private readonly Action<GObject> push;
+        private readonly Func<bool> connected;
         private readonly CameraState state;
         private readonly object playLock = new object();
 
@@ -50,11 +51,13 @@ namespace SolneDor.IVS.CoreServer
         private Timer mover;
 
         /// <param name="push">sends a server request (a status notice) on this connection</param>
-        public CameraControl(long cameraID, string name, Action<GObject> push)
+        /// <param name="connected">tells whether the connection is still there</param>
+        public CameraControl(long cameraID, string name, Action<GObject> push, Func<bool> connected)
         {
             this.cameraID = cameraID;
             this.name = name;
             this.push = push;
+            this.connected = connected;
             this.state = State(cameraID);
         }
 
@@ -307,6 +310,11 @@ namespace SolneDor.IVS.CoreServer
 
         private void play(object timerState)
         {
+            if (!connected())
+            {
+                Dispose();
+                return;
+            }
             long ts;
             lock (playLock)
             {
@@ -373,6 +381,11 @@ namespace SolneDor.IVS.CoreServer
         /// <summary> Continuous moves advance the position by a tenth of the speed per tick. </summary>
         private void move(object timerState)
         {
+            if (!connected())
+            {
+                Dispose();
+                return;
+            }
             lock (state.Sync)
             {
                 state.Pan += state.PanSpeed / 10;

@@ -36,11 +36,11 @@ namespace SolneDor.IVS.CoreServer
         }
 
         /// <summary>
-        /// Serves one stream socket whose first dispatcher header has been read already; returns
-        /// when the client closes it. Every further 64-byte header on it registers one more
-        /// session.
+        /// Serves one stream socket whose first dispatcher header (for firstSessionID) has been
+        /// read already; returns when the client closes it. Every further 64-byte header on it
+        /// registers one more session.
         /// </summary>
-        public static void Serve(Socket socket, byte[] firstHeader)
+        public static void Serve(Socket socket, ulong firstSessionID)
         {
             CameraStreams s = new CameraStreams(socket);
             lock (registryLock)
@@ -51,7 +51,7 @@ namespace SolneDor.IVS.CoreServer
             }
             try
             {
-                s.register(firstHeader);
+                s.register(firstSessionID);
                 byte[] header = new byte[DispatcherHeaderSize];
                 while (readFull(s.stream, header))
                 {
@@ -86,7 +86,11 @@ namespace SolneDor.IVS.CoreServer
         {
             if (header[0] != 0xDA || header[1] != 0xDA || header[2] != 0xBA || header[3] != 0xBA)
                 throw new IOException("bad dispatcher header on a stream socket");
-            ulong sessionID = (ulong)ReadInt(header, 13, 8);
+            register((ulong)ReadInt(header, 13, 8));
+        }
+
+        private void register(ulong sessionID)
+        {
             lock (registryLock)
             {
                 bySession[sessionID] = this;
