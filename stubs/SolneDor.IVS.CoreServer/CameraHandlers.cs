@@ -52,6 +52,12 @@ namespace SolneDor.IVS.CoreServer
             return CameraControl.State(cameraID);
         }
 
+        /// <summary> Closes the content-stream connections of all cameras. </summary>
+        public void DropCameraStreams()
+        {
+            CameraStreams.DropAll();
+        }
+
         private GObject onCameraRequest(Session session, GObject req)
         {
             CameraControl control;

@@ -190,6 +190,21 @@ namespace SolneDor.IVS.CoreServer
             }
         }
 
+        /// <summary> Closes every stream socket, as a lost network would. </summary>
+        public static void DropAll()
+        {
+            List<CameraStreams> copy;
+            lock (registryLock)
+            {
+                copy = new List<CameraStreams>(all);
+            }
+            foreach (CameraStreams s in copy)
+            {
+                try { s.socket.Shutdown(SocketShutdown.Both); } catch (Exception) { }
+                s.close();
+            }
+        }
+
         private void close()
         {
             lock (registryLock)
