@@ -59,7 +59,7 @@ namespace SolneDor.IVS.Cameras
             // general ID is generated.
             if (Constants.EnableCameraInstanceLogging)
             {
-                _instanceID = Utilities.IncreaseInstanceCounter(_class);
+                _instanceID = Utilities.IncreaseInstanceCounter(_class, null);
                 string strLogPrefix = "[" + getName() + ".ctor]";
                 log.Fatal(strLogPrefix + String.Format(" instance count: {0}", Utilities.GetInstanceCount(_class)));
             }
@@ -76,7 +76,7 @@ namespace SolneDor.IVS.Cameras
         {
             if (Constants.EnableCameraInstanceLogging)
             {
-                _instanceID = Utilities.IncreaseInstanceCounter(_class);
+                _instanceID = Utilities.IncreaseInstanceCounter(_class, null);
                 string strLogPrefix = "[" + getName() + ".ctor]";
                 log.Fatal(strLogPrefix + String.Format(" instance count: {0}", Utilities.GetInstanceCount(_class)));
             }
@@ -146,7 +146,7 @@ namespace SolneDor.IVS.Cameras
                 // in that case.
                 if (Constants.EnableCameraInstanceLogging)
                 {
-                    Utilities.DecreaseInstanceCounter(_instanceID, _class);
+                    Utilities.DecreaseInstanceCounter(_instanceID, _class, null);
                     log.Fatal(strLogPrefix + String.Format(" instance count: {0}", Utilities.GetInstanceCount(_class)));
                 }
             }

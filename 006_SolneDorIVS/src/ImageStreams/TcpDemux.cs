@@ -878,7 +878,9 @@ namespace SolneDor.IVS.ImageStreams
 			// only headerpart as estimation: Integer and Long parts
 			void readHeaderPart()
 			{				
-				int bytesRead = dataStream.Read(headerBuffer, frameOffset, HEADER_PART_SIZE - frameOffset);
+				// The 20 bytes go behind the magic, so the fields sit at the same offsets as in a
+				// full header.
+				int bytesRead = dataStream.Read(headerBuffer, SYNC_SIZE + frameOffset, HEADER_PART_SIZE - frameOffset);
                 if (exiting)
                 {
                     return;

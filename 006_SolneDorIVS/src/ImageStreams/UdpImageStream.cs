@@ -290,7 +290,7 @@ namespace SolneDor.IVS.ImageStreams
 			log.Debug("UDPImageStream. INIT");
 
 			// This subtype test alone decides whether frames take the MxPEG/bitmap path below.
-			if (CoreServiceHelper.GetIEntityMgrProxy(instID).IsSubType(EntityType.ImageProviderMobotix, parentEntityType))
+			if (CoreServiceHelper.GetIEntityMgrProxy(instID).IsSubType(EntityType.VideoServer_MOBOTIX, parentEntityType))
 			{
 				bMobotix = true;
 			}
@@ -809,7 +809,7 @@ namespace SolneDor.IVS.ImageStreams
 					// Audio is held back during the wait only when entityType is not a subtype of
 					// EntityClass.IOPortAudio. Such audio also sets anyAudioFrameReceived, which
 					// enlarges the video queue limits.
-					if (!CoreServiceHelper.GetIEntityMgrProxy(instID).IsSubType(EntityType.ET_CAMERA_VOIP, entityType))
+					if (!CoreServiceHelper.GetIEntityMgrProxy(instID).IsSubType(EntityType.CameraVoip, entityType))
 					{
 						this.anyAudioFrameReceived = true;
 						if (this.waitForNextIFrame)
@@ -827,10 +827,10 @@ namespace SolneDor.IVS.ImageStreams
 				{
 					if (Utils.CheckForMxPEG(cachedFrame, HEADERSIZE))
 					{
-						frameType = (int)NewImageEventArgs.ImageTypes.TYPE_MXPEG;
+						frameType = ImageProvider.IMAGE_MxPEG;
 					}
 
-					if (frameType == (int)NewImageEventArgs.ImageTypes.TYPE_MXPEG || bUseMxPEG == true)
+					if (frameType == ImageProvider.IMAGE_MxPEG || bUseMxPEG == true)
 					{
 						byte[] newFrame = new byte[cachedFrame.Length - HEADERSIZE];
 						// remove additional header info
@@ -838,7 +838,7 @@ namespace SolneDor.IVS.ImageStreams
 
 						if (frameType == 0)
 						{
-							frameType = (int)NewImageEventArgs.ImageTypes.TYPE_MXPEG_JPEG;
+							frameType = ImageProvider.IMAGE_MxPEG_DIGEST_JPEG;
 						}
 
 						nie = new NewImageEventArgs(newFrame, timestamp, frameType, Error.OK);
@@ -850,7 +850,7 @@ namespace SolneDor.IVS.ImageStreams
 					{
 						if (frameType == 0)
 						{
-							frameType = (int)NewImageEventArgs.ImageTypes.TYPE_BITMAP;
+							frameType = ImageProvider.IMAGE_JPEG_BITMAP;
 
 							MemoryStream memstream = new MemoryStream(cachedFrame, HEADERSIZE, cachedFrame.Length - HEADERSIZE);
 							Bitmap bmp = new Bitmap(memstream);
@@ -884,7 +884,7 @@ namespace SolneDor.IVS.ImageStreams
 									break;
 								}
 
-								frameType = (int)NewImageEventArgs.ImageTypes.TYPE_BITMAP;
+								frameType = ImageProvider.IMAGE_JPEG_BITMAP;
 								MemoryStream memstream = new MemoryStream(cachedFrame, HEADERSIZE, cachedFrame.Length - HEADERSIZE);
 								Bitmap bmp = new Bitmap(memstream);
 								nie = new NewImageEventArgs(bmp, timestamp, frameType, Error.OK);
@@ -949,7 +949,7 @@ namespace SolneDor.IVS.ImageStreams
 				// On any other failure, subscribers still get a 1x1 bitmap with Error.Unknown, so
 				// every delivered frame produces one event.
 				log.Warn("readImage exception: " + e.Message + e.StackTrace);
-				nie = new NewImageEventArgs(new Bitmap(1, 1), timestamp, (int)NewImageEventArgs.ImageTypes.TYPE_BITMAP, Error.Unknown);
+				nie = new NewImageEventArgs(new Bitmap(1, 1), timestamp, ImageProvider.IMAGE_JPEG_BITMAP, Error.Unknown);
 				if (NewImageStreamEventHandler.Target.GetType().IsSubclassOf(typeof(System.Windows.Forms.Control)))
 				{
 					Utilities.Invoke((Delegate)NewImageStreamEventHandler, new object[] { this, nie });
