@@ -37,8 +37,8 @@ namespace SolneDor.IVS.CoreServer
 
         private readonly long cameraID;
         private readonly string name;
-        private readonly Action<GObject> push;
-        private readonly Func<bool> connected;
+        private readonly System.Action<GObject> push;
+        private readonly System.Func<bool> connected;
         private readonly CameraState state;
         private readonly object playLock = new object();
 
@@ -52,7 +52,7 @@ namespace SolneDor.IVS.CoreServer
 
         /// <param name="push">sends a server request (a status notice) on this connection</param>
         /// <param name="connected">tells whether the connection is still there</param>
-        public CameraControl(long cameraID, string name, Action<GObject> push, Func<bool> connected)
+        public CameraControl(long cameraID, string name, System.Action<GObject> push, System.Func<bool> connected)
         {
             this.cameraID = cameraID;
             this.name = name;
@@ -119,11 +119,11 @@ namespace SolneDor.IVS.CoreServer
                     lock (playLock) { cursor = CameraRecording.AtOrAfter(req.GetChildAt(0).AsInt8); }
                     return status(req, 0);
                 case "ReadNextFrame":
-                    return status(req, readFrame(CameraRecording.Next(req.GetChildAt(0).AsInt8), (int)ErrorCode.VIDEO_EOF));
+                    return status(req, readFrame(CameraRecording.Next(req.GetChildAt(0).AsInt8), (int)ErrorCode.MDSVideoEOF));
                 case "ReadPreviousFrame":
-                    return status(req, readFrame(CameraRecording.Previous(req.GetChildAt(0).AsInt8), (int)ErrorCode.VIDEO_BOF));
+                    return status(req, readFrame(CameraRecording.Previous(req.GetChildAt(0).AsInt8), (int)ErrorCode.MDSVideoBOF));
                 case "ReadNearestFrame":
-                    return status(req, readFrame(CameraRecording.Nearest(req.GetChildAt(0).AsInt8), (int)ErrorCode.VIDEO_EOF));
+                    return status(req, readFrame(CameraRecording.Nearest(req.GetChildAt(0).AsInt8), (int)ErrorCode.MDSVideoEOF));
                 case "StopStreaming":
                     stopPlaying();
                     return status(req, 0);
