@@ -11,7 +11,8 @@ using log4net.Repository;
 using log4net.ObjectRenderer;
 using System.Reflection;
 using SolneDor.IVS.Cameras;
-using SolneDor.IVS.Globals.Configuration;
+using SolneDor.IVS.Globals.Camera;
+using static SolneDor.IVS.Globals.Configuration;
 
 namespace SolneDor.IVS.ImageStreams
 {
