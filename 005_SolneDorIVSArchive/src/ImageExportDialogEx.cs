@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using log4net;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
+using Button = System.Windows.Forms.Button;
 using SolneDor.IVS.Layers;
 using SolneDor.IVS.Renderer;
 using SolneDor.IVS.Utils;
@@ -595,7 +596,7 @@ namespace SolneDor.IVS.Archive
                 // An initial time of zero or less, including the default of -1, means starting at
                 // the current time.
                 long time = _initialTime > 0 ? _initialTime : TimeUtils.NowAsLong;
-                _archiveProxy.Goto(GotoMode.Unsynced, time);
+                _archiveProxy.Goto(GotoMode.Nearest, time);
             }
         }
         #endregion

@@ -6,7 +6,8 @@ using System.Reflection;
 using ICSharpCode.SharpZipLib.Zip;
 using log4net;
 using ICSharpCode.SharpZipLib.Core;
-using SolneDor.IVS.Configuration;
+using static SolneDor.IVS.Globals.Configuration;
+using Path = System.IO.Path;
 
 namespace SolneDor.IVS.Globals
 {
@@ -21,7 +22,16 @@ namespace SolneDor.IVS.Globals
         static ZipUtils()
         {
             _log = LogManager.GetLogger(MethodInfo.GetCurrentMethod().DeclaringType);
-            ZipConstants.DefaultCodePage = Conf.ZipLibDefaultCodePage;
+            try
+            {
+                ZipConstants.DefaultCodePage = Conf.ZipLibDefaultCodePage;
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                // The zip library refuses some pages (1, 2, 3, 42) when set, 1 being the page
+                // older configuration files hold; SetupZiplib then judges the library's own page.
+                _log.WarnFormat("[ZipUtils] {0} is no valid defaultcodepage", Conf.ZipLibDefaultCodePage);
+            }
         }
 
 
@@ -40,7 +50,7 @@ namespace SolneDor.IVS.Globals
             if (newDefaultCodePage < 0)
             {
                 _log.WarnFormat("{0} No valid defaultcodepage found", "[ZipUtils.SetupZiplib]");
-                return new Error(ErrorCode.ZIPLIB_CONFIGURATION_MISSING);
+                return new Error(ErrorCode.ClientZiplib);
             }
             _log.WarnFormat("{0} New defaultcodepage: {1}", "[ZipUtils.SetupZiplib]", newDefaultCodePage);
             Conf.ZipLibDefaultCodePage = newDefaultCodePage;

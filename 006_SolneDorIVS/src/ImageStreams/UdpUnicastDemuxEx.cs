@@ -11,7 +11,6 @@ using log4net.Repository;
 using log4net.ObjectRenderer;
 using System.Reflection;
 using SolneDor.IVS.Cameras;
-using SolneDor.IVS.Globals.Camera;
 using static SolneDor.IVS.Globals.Configuration;
 
 namespace SolneDor.IVS.ImageStreams
@@ -183,7 +182,7 @@ namespace SolneDor.IVS.ImageStreams
             catch (Exception ex)
             {
                 log.Error("Exception in UdpDemux.CheckUDPPort with port " + port.ToString() + ": " + ex.Message);
-                return new Error(ErrorCode.VCM_LAN_PORT_BINDING_FAILED);
+                return new Error(ErrorCode.ClientUDPPortError);
             }
 
             return Error.OK;
