@@ -33,13 +33,12 @@ namespace SolneDor.IVS.CoreServer
         private const int StreamWait = 5000;
         private const int MoveTick = 100;
 
-        private static readonly Dictionary<long, CameraState> states = new Dictionary<long, CameraState>();
-
         private readonly long cameraID;
         private readonly string name;
         private readonly System.Action<GObject> push;
         private readonly System.Func<bool> connected;
         private readonly CameraState state;
+        private readonly CameraStreamRegistry streams;
         private readonly object playLock = new object();
 
         private ulong sessionID;
@@ -50,29 +49,19 @@ namespace SolneDor.IVS.CoreServer
         private long cursor;
         private Timer mover;
 
+        /// <param name="state">the camera's state on this server</param>
+        /// <param name="streams">the server's stream sockets</param>
         /// <param name="push">sends a server request (a status notice) on this connection</param>
         /// <param name="connected">tells whether the connection is still there</param>
-        public CameraControl(long cameraID, string name, System.Action<GObject> push, System.Func<bool> connected)
+        internal CameraControl(long cameraID, string name, CameraState state, CameraStreamRegistry streams,
+            System.Action<GObject> push, System.Func<bool> connected)
         {
             this.cameraID = cameraID;
             this.name = name;
+            this.state = state;
+            this.streams = streams;
             this.push = push;
             this.connected = connected;
-            this.state = State(cameraID);
-        }
-
-        public static CameraState State(long cameraID)
-        {
-            lock (states)
-            {
-                CameraState s;
-                if (!states.TryGetValue(cameraID, out s))
-                {
-                    s = new CameraState();
-                    states[cameraID] = s;
-                }
-                return s;
-            }
         }
 
         /// <summary>
@@ -98,7 +87,7 @@ namespace SolneDor.IVS.CoreServer
                     return status(req, 0);
                 case "CloseContentStream":
                     stopPlaying();
-                    if (sessionOpen) CameraStreams.Forget(sessionID);
+                    if (sessionOpen) CameraStreams.Forget(streams, sessionID);
                     sessionOpen = false;
                     return status(req, 0);
                 case "SetStreamParameter":
@@ -349,7 +338,7 @@ namespace SolneDor.IVS.CoreServer
 
         private bool sendFrame(long ts)
         {
-            CameraStreams s = CameraStreams.Find(sessionID, StreamWait);
+            CameraStreams s = CameraStreams.Find(streams, sessionID, StreamWait);
             if (s == null) return false;
             byte[] jpeg = CameraPictures.Draw(name, ts, 0, 0);
             if (!s.SendFrame(sessionID, FRAME_TYPE.JPEG, ts, jpeg)) return false;
@@ -447,7 +436,7 @@ namespace SolneDor.IVS.CoreServer
                     mover = null;
                 }
             }
-            if (sessionOpen) CameraStreams.Forget(sessionID);
+            if (sessionOpen) CameraStreams.Forget(streams, sessionID);
             sessionOpen = false;
         }
     }

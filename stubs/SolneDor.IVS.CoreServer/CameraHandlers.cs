@@ -26,6 +26,8 @@ namespace SolneDor.IVS.CoreServer
         };
 
         private readonly Dictionary<Session, CameraControl> _cameraControls = new Dictionary<Session, CameraControl>();
+        private readonly Dictionary<long, CameraState> _cameraStates = new Dictionary<long, CameraState>();
+        private readonly CameraStreamRegistry _cameraStreams = new CameraStreamRegistry();
 
         partial void registerMoreHandlers()
         {
@@ -39,7 +41,7 @@ namespace SolneDor.IVS.CoreServer
             }
             StreamOpened = session =>
             {
-                Thread t = new Thread(() => CameraStreams.Serve(session.Socket, (ulong)session.SessionID));
+                Thread t = new Thread(() => CameraStreams.Serve(_cameraStreams, session.Socket, (ulong)session.SessionID));
                 t.IsBackground = true;
                 t.Name = "CoreServer.stream";
                 t.Start();
@@ -49,13 +51,22 @@ namespace SolneDor.IVS.CoreServer
         /// <summary> What the stand-in's camera with this entity ID was told. </summary>
         public CameraState CameraState(long cameraID)
         {
-            return CameraControl.State(cameraID);
+            lock (_cameraStates)
+            {
+                CameraState s;
+                if (!_cameraStates.TryGetValue(cameraID, out s))
+                {
+                    s = new CameraState();
+                    _cameraStates[cameraID] = s;
+                }
+                return s;
+            }
         }
 
         /// <summary> Closes the content-stream connections of all cameras. </summary>
         public void DropCameraStreams()
         {
-            CameraStreams.DropAll();
+            CameraStreams.DropAll(_cameraStreams);
         }
 
         private GObject onCameraRequest(Session session, GObject req)
@@ -75,7 +86,8 @@ namespace SolneDor.IVS.CoreServer
                 {
                     InstEntity ent;
                     string name = _inst.Entities.TryGetValue(session.ServiceID, out ent) ? ent.Name : "";
-                    control = new CameraControl(session.ServiceID, name, session.Push, () => session.Connected);
+                    control = new CameraControl(session.ServiceID, name, CameraState(session.ServiceID), _cameraStreams,
+                        session.Push, () => session.Connected);
                     _cameraControls[session] = control;
                 }
             }

@@ -10,6 +10,15 @@ using System.Threading;
 
 namespace SolneDor.IVS.CoreServer
 {
+    /// <summary> The stream sockets of one server, by the session ids registered on them. </summary>
+    internal class CameraStreamRegistry
+    {
+        internal readonly object Lock = new object();
+        internal readonly Dictionary<ulong, CameraStreams> BySession = new Dictionary<ulong, CameraStreams>();
+        internal readonly List<CameraStreams> All = new List<CameraStreams>();
+        internal Timer PingTimer;
+    }
+
     internal class CameraStreams
     {
         public const int DispatcherHeaderSize = 64;
@@ -18,19 +27,16 @@ namespace SolneDor.IVS.CoreServer
         /// <summary> Pings go out more often than the client's 15 s read timeout. </summary>
         public const int PingInterval = 5000;
 
-        private static readonly object registryLock = new object();
-        private static readonly Dictionary<ulong, CameraStreams> bySession = new Dictionary<ulong, CameraStreams>();
-        private static readonly List<CameraStreams> all = new List<CameraStreams>();
-        private static Timer pingTimer;
-
+        private readonly CameraStreamRegistry registry;
         private readonly Socket socket;
         private readonly NetworkStream stream;
         private readonly object writeLock = new object();
         private readonly List<ulong> sessions = new List<ulong>();
         private volatile bool closed = false;
 
-        private CameraStreams(Socket socket)
+        private CameraStreams(CameraStreamRegistry registry, Socket socket)
         {
+            this.registry = registry;
             this.socket = socket;
             this.stream = new NetworkStream(socket, true);
         }
@@ -40,14 +46,14 @@ namespace SolneDor.IVS.CoreServer
         /// read already; returns when the client closes it. Every further 64-byte header on it
         /// registers one more session.
         /// </summary>
-        public static void Serve(Socket socket, ulong firstSessionID)
+        public static void Serve(CameraStreamRegistry registry, Socket socket, ulong firstSessionID)
         {
-            CameraStreams s = new CameraStreams(socket);
-            lock (registryLock)
+            CameraStreams s = new CameraStreams(registry, socket);
+            lock (registry.Lock)
             {
-                all.Add(s);
-                if (pingTimer == null)
-                    pingTimer = new Timer(ping, null, PingInterval, PingInterval);
+                registry.All.Add(s);
+                if (registry.PingTimer == null)
+                    registry.PingTimer = new Timer(ping, registry, PingInterval, PingInterval);
             }
             try
             {
@@ -91,11 +97,11 @@ namespace SolneDor.IVS.CoreServer
 
         private void register(ulong sessionID)
         {
-            lock (registryLock)
+            lock (registry.Lock)
             {
-                bySession[sessionID] = this;
+                registry.BySession[sessionID] = this;
                 if (!sessions.Contains(sessionID)) sessions.Add(sessionID);
-                Monitor.PulseAll(registryLock);
+                Monitor.PulseAll(registry.Lock);
             }
         }
 
@@ -103,31 +109,31 @@ namespace SolneDor.IVS.CoreServer
         /// The socket a session registered on, waiting up to timeoutMs for the client's header,
         /// which may come after the control request that needs it; null when none came.
         /// </summary>
-        public static CameraStreams Find(ulong sessionID, int timeoutMs)
+        public static CameraStreams Find(CameraStreamRegistry registry, ulong sessionID, int timeoutMs)
         {
             DateTime until = DateTime.UtcNow.AddMilliseconds(timeoutMs);
-            lock (registryLock)
+            lock (registry.Lock)
             {
                 CameraStreams s;
-                while (!bySession.TryGetValue(sessionID, out s))
+                while (!registry.BySession.TryGetValue(sessionID, out s))
                 {
                     int left = (int)(until - DateTime.UtcNow).TotalMilliseconds;
                     if (left <= 0) return null;
-                    Monitor.Wait(registryLock, left);
+                    Monitor.Wait(registry.Lock, left);
                 }
                 return s;
             }
         }
 
         /// <summary> Forgets a session (CloseContentStream); the socket stays for the others. </summary>
-        public static void Forget(ulong sessionID)
+        public static void Forget(CameraStreamRegistry registry, ulong sessionID)
         {
-            lock (registryLock)
+            lock (registry.Lock)
             {
                 CameraStreams s;
-                if (bySession.TryGetValue(sessionID, out s))
+                if (registry.BySession.TryGetValue(sessionID, out s))
                 {
-                    bySession.Remove(sessionID);
+                    registry.BySession.Remove(sessionID);
                     s.sessions.Remove(sessionID);
                 }
             }
@@ -177,10 +183,11 @@ namespace SolneDor.IVS.CoreServer
 
         private static void ping(object state)
         {
+            CameraStreamRegistry registry = (CameraStreamRegistry)state;
             List<CameraStreams> copy;
-            lock (registryLock)
+            lock (registry.Lock)
             {
-                copy = new List<CameraStreams>(all);
+                copy = new List<CameraStreams>(registry.All);
             }
             byte[] header = new byte[FrameHeaderSize];
             WriteHeader(header, 0, -1, 0);
@@ -191,12 +198,12 @@ namespace SolneDor.IVS.CoreServer
         }
 
         /// <summary> Closes every stream socket, as a lost network would. </summary>
-        public static void DropAll()
+        public static void DropAll(CameraStreamRegistry registry)
         {
             List<CameraStreams> copy;
-            lock (registryLock)
+            lock (registry.Lock)
             {
-                copy = new List<CameraStreams>(all);
+                copy = new List<CameraStreams>(registry.All);
             }
             foreach (CameraStreams s in copy)
             {
@@ -207,17 +214,17 @@ namespace SolneDor.IVS.CoreServer
 
         private void close()
         {
-            lock (registryLock)
+            lock (registry.Lock)
             {
                 if (closed) return;
                 closed = true;
                 foreach (ulong id in sessions)
                 {
                     CameraStreams s;
-                    if (bySession.TryGetValue(id, out s) && s == this) bySession.Remove(id);
+                    if (registry.BySession.TryGetValue(id, out s) && s == this) registry.BySession.Remove(id);
                 }
                 sessions.Clear();
-                all.Remove(this);
+                registry.All.Remove(this);
             }
             try { stream.Close(); } catch (Exception) { }
         }
