@@ -304,6 +304,10 @@ namespace SolneDor.IVS.CoreServer
                 Dispose();
                 return;
             }
+            // A stream whose socket is not (or no longer) registered skips the tick; the client
+            // registers it again after a reconnect.
+            CameraStreams s = CameraStreams.Find(streams, sessionID, 0);
+            if (s == null) return;
             long ts;
             lock (playLock)
             {
@@ -323,7 +327,7 @@ namespace SolneDor.IVS.CoreServer
                     cursor = ts + CameraRecording.Step;
                 }
             }
-            if (!sendFrame(ts)) stopPlaying();
+            sendFrame(s, ts);
         }
 
         /// <summary> Sends the one frame at ts (stopping a running playback), or returns the end code. </summary>
@@ -333,13 +337,12 @@ namespace SolneDor.IVS.CoreServer
             stopPlaying();
             if (ts < 0) return endCode;
             lock (playLock) { cursor = ts; }
-            return sendFrame(ts) ? 0 : (int)ErrorCode.SRPCNotConnected;
+            CameraStreams s = CameraStreams.Find(streams, sessionID, StreamWait);
+            return s != null && sendFrame(s, ts) ? 0 : (int)ErrorCode.SRPCNotConnected;
         }
 
-        private bool sendFrame(long ts)
+        private bool sendFrame(CameraStreams s, long ts)
         {
-            CameraStreams s = CameraStreams.Find(streams, sessionID, StreamWait);
-            if (s == null) return false;
             byte[] jpeg = CameraPictures.Draw(name, ts, 0, 0);
             if (!s.SendFrame(sessionID, FRAME_TYPE.JPEG, ts, jpeg)) return false;
             lock (state.Sync) { state.FramesSent++; }
