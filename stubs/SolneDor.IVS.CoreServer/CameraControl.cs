@@ -327,7 +327,14 @@ namespace SolneDor.IVS.CoreServer
                     cursor = ts + CameraRecording.Step;
                 }
             }
-            sendFrame(s, ts);
+            try
+            {
+                sendFrame(s, ts);
+            }
+            catch (Exception)
+            {
+                // A frame that cannot be drawn is skipped; the timer thread must not die.
+            }
         }
 
         /// <summary> Sends the one frame at ts (stopping a running playback), or returns the end code. </summary>

@@ -64,11 +64,9 @@ namespace SolneDor.IVS.CoreServer
                     s.register(header);
                 }
             }
-            catch (IOException)
+            catch (Exception)
             {
-            }
-            catch (ObjectDisposedException)
-            {
+                // A lost or misbehaving client ends only its own socket.
             }
             finally
             {
