@@ -535,7 +535,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				_state = ProxyState.Uninitialized;
 				return new Error(ErrorCode.ClientCreateSRPC);
 			}
-			_srpc.OnError = Action;
+			_srpc.OnError = onSrpcError;
 			// The queue sends through this SRPC connection and reports timeouts and overflows with
 			// these error codes.
 			_queue = new Queue(30);

@@ -46,7 +46,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 return new Error(ErrorCode.AutPInternal);
             }
 
-            GObject gObj = new GObject(GObject.TYPE.LIST, "SetUser");
+            GObject gObj = new GObject(GObject.TYPE.LIST, "SetUser", false);
             gObj.AddChild(new GObject(_currentUserID));
             gObj.AddChild(new GObject(info.ID));
             gObj.AddChild(new GObject(info.Name));
@@ -128,7 +128,7 @@ namespace SolneDor.IVS.CoreServiceProxies
             string md5Pass = Utilities.CreateMD5(pass);
             string md5Pass2 = (pass2 == null ? null : Utilities.CreateMD5(pass2));
 
-            GObject gObj = new GObject(GObject.TYPE.LIST, "SetPassword");
+            GObject gObj = new GObject(GObject.TYPE.LIST, "SetPassword", false);
             gObj.AddChild(new GObject(_currentUserID));
             gObj.AddChild(new GObject(userID));
             gObj.AddChild(new GObject(md5Pass));
@@ -264,7 +264,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 return new Error(ErrorCode.AutPInternal);
             }
 
-            GObject gObj = new GObject(GObject.TYPE.LIST, "SetGroup");
+            GObject gObj = new GObject(GObject.TYPE.LIST, "SetGroup", false);
             gObj.AddChild(new GObject(_currentUserID));
             gObj.AddChild(new GObject(info.ID));
             gObj.AddChild(new GObject(info.Name));

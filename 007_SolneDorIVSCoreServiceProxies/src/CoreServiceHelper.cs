@@ -8,7 +8,6 @@ using System.Threading;
 using log4net;
 
 using SolneDor.IVS.CoreServiceProxies.RPC;
-using SolneDor.IVS.DbInterface.Help;
 using SolneDor.IVS.Events;
 using SolneDor.IVS.Globals;
 
@@ -1955,6 +1954,17 @@ namespace SolneDor.IVS.CoreServiceProxies
     }
 
     #region Additional Functions
+
+    /// <summary>
+    /// Writes a diagnostic line to the helper's log.
+    /// </summary>
+    internal static void Trace (string message)
+    {
+      if (_log.IsDebugEnabled)
+      {
+        _log.Debug ("[CoreServiceHelper.Trace] " + message);
+      }
+    }
 
     public static Profile GetProfile ()
     {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using SolneDor.IVS.Globals;
 using static SolneDor.IVS.Globals.Configuration;
-using SolneDor.IVS.Globals.DataSet;
 
 namespace SolneDor.IVS.CoreServiceProxies
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using SolneDor.IVS.Globals;
 using static SolneDor.IVS.Globals.Configuration;
-using SolneDor.IVS.Globals.DataSet;
 
 namespace SolneDor.IVS.CoreServiceProxies
 {

@@ -312,10 +312,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 			// try to detect server version for background compatibility with old rpc serialization behavior
 			byte[] version = emProxy.VersionAsBytes;
-			// Old serialization is chosen only when both bytes are within the limits. For example,
-			// 5.3 and 4.2 select it, but 5.4 and 6.0 do not. Any other version keeps the current
-			// setting of _useNewEventSerialization.
-			if (version[0] <= 5 && version[1] <= 3)
+			// Old serialization is chosen for servers before 5.4. For example, 5.3, 4.2 and 4.5
+			// select it, but 5.4 and 6.0 do not. Any other version keeps the current setting of
+			// _useNewEventSerialization.
+			if (version[0] < 5 || (version[0] == 5 && version[1] <= 3))
 			{
 				this._useNewEventSerialization = false;
 			}
@@ -349,7 +349,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			_log.Info(method + " EvtMgr Proxy Initialized");
 
 			//We are a service, so we always play with the highest featureset
-			this.ClientFeatureSet = (int)_globals.ClientFeatureSet.AllInOne;
+			this.ClientFeatureSet = global::SolneDor.IVS.CoreServiceProxies.ClientFeatureSet.MASTER;
 
 			return Error.OK;
 		}
@@ -842,7 +842,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if (profilecomment.Profile.ClientFeatureSet < 0)
 			{
 				//Use the default featureset
-				profilecomment.Profile.ClientFeatureSet = (int)_globals.ClientFeatureSet.AllInOne;
+				profilecomment.Profile.ClientFeatureSet = global::SolneDor.IVS.CoreServiceProxies.ClientFeatureSet.MASTER;
 			}
 
 			_globals.GObject request;
@@ -1028,9 +1028,10 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			}
 
 
-			// Log events skip the Initialized check, so they can be announced during init or
-			// reconnect.
-			if ((EventType)evt.Type != EventType.Logging && ! checkState(_globals.ProxyState.Ready, method)) {
+			// Log events skip the state check, so they can be announced during init or reconnect.
+			// Others need the proxy initializing or initialized: the log-on announcement goes out
+			// while the subscription is still initializing.
+			if ((EventType)evt.Type != EventType.Logging && ! checkStates(new _globals.ProxyState[] {_globals.ProxyState.Initializing, _globals.ProxyState.Ready}, method)) {
 				return new Error(ErrorCode.EvtPBadState);
 			}
 
