@@ -2,6 +2,8 @@ using System;
 using System.Threading;
 using SolneDor.IVS;
 using SolneDor.IVS.Cameras;
+using SolneDor.IVS.CoreServer;
+using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
 using Xunit;
 
@@ -33,6 +35,25 @@ namespace SolneDor.Tests.Cameras
 
                 CameraFixture.WaitFor(() => cam.HasError(ErrorCode.ClientContentStreamTCPConnectionBroken), 10000, "the broken stream");
                 cam.NextImage(i => i.Result == Error.OK && i.TimeStamp > before.TimeStamp + 1000);
+            }
+        }
+
+        [Fact]
+        public void DisabledCameraStopsInTheInvalidStateWithItsErrorAndNeverConnects()
+        {
+            IEntity disabled = CoreServiceHelper.GetIEntityMgrProxy(f.InstallationID).GetLocalEntityCopy(TreeType.Admin, CameraFixture.CarPark);
+            disabled.Enabled = false;
+            CameraState server = f.Server.CameraState(CameraFixture.CarPark);
+            int before;
+            lock (server.Sync) before = server.Requests.Count;
+
+            using (Watched cam = new Watched(Camera.GetInstance(disabled)))
+            {
+                cam.Camera.Init();
+                CameraFixture.WaitFor(() => cam.HasError(ErrorCode.SRPCResponseNotValid), 5000, "the disabled error");
+                Thread.Sleep(500);
+                Assert.Equal(CameraEngine.States.ST_Invalid, cam.Camera.State);
+                lock (server.Sync) Assert.Equal(before, server.Requests.Count);
             }
         }
 
