@@ -58,14 +58,6 @@ namespace SolneDor.Tests.Cameras
             return CoreServiceHelper.GetIEntityMgrProxy(InstallationID).GetLocalEntity(TreeType.Admin, id);
         }
 
-        /// <summary> A camera as the tiles build one, with its events collected. </summary>
-        public Watched Open(long id)
-        {
-            Camera camera = Camera.GetInstance(Entity(id));
-            Assert.NotNull(camera);
-            return new Watched(camera);
-        }
-
         public static void WaitFor(System.Func<bool> condition, int timeoutMs, string what)
         {
             DateTime until = DateTime.UtcNow.AddMilliseconds(timeoutMs);
@@ -77,6 +69,7 @@ namespace SolneDor.Tests.Cameras
         }
     }
 
+    /// <summary> A camera as the tiles build one (Camera.GetInstance), with its events collected. </summary>
     public class Watched : IDisposable
     {
         public readonly Camera Camera;
