@@ -11,7 +11,6 @@ using log4net.Repository;
 using log4net.ObjectRenderer;
 using System.Reflection;
 using SolneDor.IVS.Cameras;
-using SolneDor.IVS.Globals.Camera;
 using static SolneDor.IVS.Globals.Configuration;
 
 namespace SolneDor.IVS.ImageStreams
@@ -453,7 +452,7 @@ namespace SolneDor.IVS.ImageStreams
             // Index for visual streams with audio are much larger while seeking (audio are always
             // transmitted, so some images are skiped. The following only expands the limit for
             // the max. list size
-            int queueSizeMax = Constants.QUEUE_SIZE + 130;
+            int queueSizeMax = Cameras.Constants.QUEUE_SIZE + 130;
 
             if (stream.AnyAudioFrameReceived)
             {
