@@ -75,6 +75,9 @@ namespace SolneDor.Tests.Cameras
                 long jump = from - 10 * 60 * 1000;
                 cam.Camera.JumpInStream(jump);
                 cam.NextImage(i => i.TimeStamp >= jump && i.TimeStamp < jump + 2000);
+                long back = from - 5 * 60 * 1000;
+                cam.Camera.JumpInStream(back);
+                cam.NextImage(i => i.TimeStamp >= back && i.TimeStamp < back + 2000);
 
                 cam.Camera.ReadFrame(GotoMode.Next, from);
                 cam.NextImage(i => i.TimeStamp == from + 200);

@@ -1473,7 +1473,8 @@ namespace SolneDor.IVS.Cameras
                 return;
             }
 
-            this.actState.bJump = false;
+            this.requiredState.bJump = false;
+            this.requestedState.bJump = false;
         }
 
         void gotReadFrameCallback(Error error)
