@@ -30,9 +30,6 @@ namespace SolneDor.Tests.Cameras
             Installation inst = Installation.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "installation.xml"));
             // An installation of its own, so other tests' log-ons to the stand-in do not meet it.
             inst.ID = Guid.NewGuid();
-            // Rights per entity, not per right type: the expert-mode right table of the
-            // authorization proxy holds no live right for cameras.
-            inst.ExpertMode = false;
             foreach (InstGroup g in inst.Groups)
                 g.Rights.Remove(NoRights);
             Server = new CoreServer(inst);

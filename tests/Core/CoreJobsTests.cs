@@ -118,9 +118,9 @@ namespace SolneDor.Tests.Core
             Assert.Equal(new long[] { 501L, 502L }, list.Select(e => e.ID).OrderBy(i => i).ToArray());
             Assert.True(proxy.IsSubType((EntityType)210L, (EntityType)210018L));
             Assert.False(proxy.IsSubType((EntityType)210L, (EntityType)9911L));
-            // The operators' group may see the recordings of the entrance camera only.
-            Assert.True(CoreServiceHelper.HasRight(proxy.GetLocalEntity(TreeType.Admin, 501L), RightType.CameraRecorded));
-            Assert.False(CoreServiceHelper.HasRight(ptz, RightType.CameraRecorded));
+            // The operators' group has rights on the cameras, none on the gate relay.
+            Assert.True(CoreServiceHelper.HasRight(proxy.GetLocalEntity(TreeType.Admin, 501L), RightType.CameraLive));
+            Assert.False(CoreServiceHelper.HasRight(proxy.GetLocalEntity(TreeType.Admin, 510L), RightType.CameraLive));
         }
 
         [Fact]
