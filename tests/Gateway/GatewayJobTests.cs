@@ -27,7 +27,6 @@ namespace SolneDor.Tests.Gateway
                 Assert.Equal(UserStatus.LoggedIn, lProfiles.UserStatus);
                 Assert.Equal(new[] { "Main", "Lobby" }, lProfiles.ProfileNames.ToArray());
                 Assert.Equal("EN", lProfiles.Language);
-                Assert.Equal(8, lSession.Connection.RecorderService.VideoStreamingService.MaxRealtimeStreams);
                 Assert.NotNull(lSession.Connection.RecorderService.VideoStreamingService.RealtimeGroup);
 
                 EventWaiter<AuthenticationEventArgs> lStatus = new EventWaiter<AuthenticationEventArgs>(e => true);

@@ -54,8 +54,7 @@ namespace SolneDor.Tests.Gateway
                 lSession.Connection.SessionError += lErrors.Handler;
                 lSession.Connection.ProfileService.GetProfile("Other");
                 var lRefusal = Assert.IsType<Briberio.Clients.Gateway.SDK.Exceptions.RequestValidationException>(lErrors.Wait().GetException());
-                Assert.Equal("user/profile", lRefusal.Request);
-                Assert.Equal("InvalidProfile", lRefusal.Status);
+                Assert.Equal("Request 'user/profile' refused by the gateway: InvalidProfile", lRefusal.Message);
                 Assert.Null(lSession.Connection.ProfileService.CurrentProfile);
             }
         }

@@ -96,23 +96,16 @@ namespace SolneDor.Tests.Gateway
     {
         private readonly Func<T, bool> _match;
         private readonly System.Collections.Concurrent.BlockingCollection<T> _events = new System.Collections.Concurrent.BlockingCollection<T>();
-        private object _lastSender;
 
         public EventWaiter(Func<T, bool> aMatch)
         {
             _match = aMatch;
         }
 
-        public object LastSender
-        {
-            get { return _lastSender; }
-        }
-
         public void Handler(object aSender, T aArgs)
         {
             if (_match(aArgs))
             {
-                _lastSender = aSender;
                 _events.Add(aArgs);
             }
         }

@@ -25,16 +25,6 @@ namespace Briberio.Clients.Gateway.SDK.Recorder
             _channelContext = aChannelContext;
         }
 
-        public Int32 MaxRealtimeStreams
-        {
-            get { return _maxRealtimeStreams; }
-        }
-
-        public Int32 MaxPlaybackStreams
-        {
-            get { return _maxPlaybackStreams; }
-        }
-
         /// <summary>
         /// The realtime group; null until logged on.
         /// </summary>
