@@ -17,9 +17,9 @@ namespace SolneDor.IVS.CoreServiceProxies
 		New = 2,
 		/// <summary> Handled and set aside. </summary>
 		Deferred = 3,
-		/// <summary> Processed and controled by operator </summary>
 		/// <summary> Processing taken back: neither new nor processed. </summary>
 		Open = 4,
+		/// <summary> Processed and controled by operator </summary>
 		Processed = 5,
 	}
 

@@ -5,6 +5,7 @@ using System.Threading;
 using SolneDor.IVS;
 using SolneDor.IVS.Cameras;
 using SolneDor.IVS.CoreServer;
+using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
 using Xunit;
 
@@ -89,6 +90,8 @@ namespace SolneDor.Tests.Cameras
         [Fact]
         public void PTZCommandsReachTheServerAndStatusComesBack()
         {
+            // Without a licence the tiles offer no PTZ; the test starts behind that check.
+            Assert.False(CoreServiceHelper.GetILicenseManager(f.InstallationID).EnablePTZ);
             CameraState server = f.Server.CameraState(CameraFixture.YardPTZ);
             using (Watched cam = new Watched(Camera.GetInstance(f.Entity(CameraFixture.YardPTZ))))
             {

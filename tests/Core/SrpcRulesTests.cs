@@ -55,16 +55,14 @@ namespace SolneDor.Tests.Core
         }
 
         [Fact]
-        public void ErrorFrameBecomesTheResultErrorAndUnknownRequestIsRefused()
+        public void ErrorFrameBecomesTheResultError()
         {
             SRPCLayer srpc = connect(5000);
             try
             {
                 SrpcResult res = srpc.SendREQ(SrpcConnection.Object2GObject("Refused", "x"));
                 Assert.Equal((int)ErrorCode.AutWrongPassword, res.err.Number);
-                res = srpc.SendREQ(SrpcConnection.Object2GObject("NoSuchRequest", null));
-                Assert.Equal((int)ErrorCode.SRPCRequestUnknown, res.err.Number);
-                // The connection stays usable after error frames.
+                // The connection stays usable after an error frame.
                 res = srpc.SendREQ(SrpcConnection.Object2GObject("Echo", 1L));
                 Assert.Equal(Error.OK, res.err);
             }

@@ -204,8 +204,8 @@ namespace SolneDor.IVS.Cameras
             GObject obj = new GObject(GObject.TYPE.LIST, "SetAbsolutePTZ", false);
             obj.AddChild(new GObject(nPan));
             obj.AddChild(new GObject(nTilt));
-            // SetAbsolutePTZ always takes three children; the axis not being set goes as an
-            // UNDEFINED placeholder named after that axis.
+            // SetAbsolutePTZ always takes three children; the axis not being set goes as a
+            // NULL placeholder named after that axis.
             obj.AddChild(new GObject(GObject.TYPE.INT4, "nZoom", true)); /* this is send only for compatibility with server older as this version that have not yet implemented compound commands */
             SrpcResult result = fire(obj);
             if (result.err != Error.OK)

@@ -103,6 +103,12 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             entry.Queued = DateTime.Now;
             lock (_entries.SyncRoot)
             {
+                // Checked again under the lock: Dispose may have ended the worker meanwhile.
+                if (_disposed)
+                {
+                    entry.Result = new SrpcResult() { err = new Error(ErrorCode.ClientDisconnected) };
+                    return;
+                }
                 if (_entries.Full)
                 {
                     entry.Result = new SrpcResult() { err = ErrorOverflow };
