@@ -128,7 +128,10 @@ namespace SolneDor.IVS.Globals
     public enum StreamingProtocolType
     {
         UDP = 0,
-        TCP = 1
+        TCP = 1,
+        HTTP = 2,
+        Rtsp = 3,
+        MJPEG_Multicast = 4
     }
 
     /// <summary>

@@ -475,7 +475,7 @@ namespace SolneDor.IVS.Cameras
             SrpcResult result;
             // Case-insensitive match on the protocol name. HTTP uses the short three-argument
             // form; every other protocol also sends the protocol name and the client ID.
-            if (sProtocol.ToLower() == "http")
+            if (sProtocol.ToLower() == StreamingProtocolType.HTTP.ToString().ToLower())
                 result = request("OpenContentStream", nType, nTCPPort, nSessionID);
             else
                 result = request("OpenContentStream", nType, nTCPPort, nSessionID, sProtocol, clientID);

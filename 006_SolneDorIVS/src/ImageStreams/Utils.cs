@@ -13,7 +13,7 @@ namespace SolneDor.IVS.ImageStreams
 	    public static Error CheckPort()
 	    {
             //MCast is not support --> hard code 
-            if (Configuration.Conf.StreamingProtocol.ToString() == "MJPEG_Multicast")
+            if (Configuration.Conf.StreamingProtocol == StreamingProtocolType.MJPEG_Multicast)
             {
                 return Error.OK;
             }
