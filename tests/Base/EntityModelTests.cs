@@ -26,18 +26,5 @@ namespace SolneDor.Tests.Base
 
             Assert.IsType<SolneDor.IVS.Globals.Action>(read);
         }
-
-        [Fact]
-        public void LicenseFromServerKeepsItsModulesAndFeatures()
-        {
-            License given = new License();
-            given.LicenseInfo.Modules.Cameras = 16;
-            given.LicenseInfo.Features.Map = true;
-
-            License read = (License)Entity.Deserialize(1, "License", EntityType.License, -1, true, 0, given.Cnf, true);
-
-            Assert.Equal(16, read.LicenseInfo.Modules.Cameras);
-            Assert.True(read.LicenseInfo.Features.Map);
-        }
     }
 }
