@@ -20,7 +20,7 @@ namespace SolneDor.IVS.Globals
         public int SourceID = 0;
         public int DestinationID = 777777;
 
-        public SPCDevice() : base(-1, "SPC", EntityType.ATSDevice, (long)EntityMediaID.SPC_Device) { }
+        public SPCDevice() : base(-1, "SPC", EntityType.SPCDevice, (long)EntityMediaID.SPC_Device) { }
 
         protected override IEntity createCopy()
         {

@@ -39,7 +39,7 @@ namespace SolneDor.IVS.Globals
 
         public ServerInfo(long id, string name, long mediaID) : base(id, 
                                                                        name, 
-                                                                       EntityType.VideoServer,
+                                                                       EntityType.EmailSmtp,
                                                                        mediaID)
         {
             string methodName = "[" + getName() + ".ctor]";       // debug

@@ -19,12 +19,22 @@ namespace SolneDor.Tests.Base
             Assert.Equal("Door", copy.Name);
         }
 
-        [Fact]
-        public void ActionTypeMapsToTheActionEntity()
+        /// <summary>
+        /// The type an entity class gives itself must be the key under which the type map finds
+        /// that class again; these are classes whose type names were spelled apart from the map.
+        /// </summary>
+        [Theory]
+        [InlineData(typeof(SolneDor.IVS.Globals.Action))]
+        [InlineData(typeof(SPCDevice))]
+        [InlineData(typeof(ATSDevice))]
+        [InlineData(typeof(ServerInfo))]
+        public void EntityWrittenUnderItsOwnTypeIsReadBackAsTheSameClass(System.Type entityClass)
         {
-            IEntity read = Entity.Deserialize(5, "Output", EntityType.Action, -1, true, 0, null, true);
+            Entity written = (Entity)System.Activator.CreateInstance(entityClass);
 
-            Assert.IsType<SolneDor.IVS.Globals.Action>(read);
+            IEntity read = Entity.Deserialize(5, "Entity", written.Type, -1, true, 0, written.Cnf, true);
+
+            Assert.IsType(entityClass, read);
         }
     }
 }
