@@ -1262,6 +1262,16 @@ namespace SolneDor.IVS.Cameras
         }
 
         /// <summary>
+        /// The target of the event's last subscriber, as Delegate.Target gives it on .NET; Mono
+        /// gives null for a delegate with more than one subscriber.
+        /// </summary>
+        private static object target(Delegate d)
+        {
+            Delegate[] all = d.GetInvocationList();
+            return all[all.Length - 1].Target;
+        }
+
+        /// <summary>
         /// Raises OnAbsolutePTZ, marshalling to the UI thread as described for the other Invoke
         /// helpers.
         /// </summary>
@@ -1273,10 +1283,10 @@ namespace SolneDor.IVS.Cameras
                 // subscriber. If that target is a Control on another thread, the whole multicast
                 // delegate is marshalled to its UI thread. Otherwise every handler runs on the
                 // calling thread, which for server status notices is the receive thread.
-                if (OnAbsolutePTZ.Target.GetType().IsSubclassOf(typeof(Control)) &&
-                    ((Control)OnAbsolutePTZ.Target).InvokeRequired)
+                if (target(OnAbsolutePTZ).GetType().IsSubclassOf(typeof(Control)) &&
+                    ((Control)target(OnAbsolutePTZ)).InvokeRequired)
                 {
-                    ((Control)OnAbsolutePTZ.Target).Invoke(OnAbsolutePTZ, new object[] { sender, absolutePTZEventArgs });
+                    ((Control)target(OnAbsolutePTZ)).Invoke(OnAbsolutePTZ, new object[] { sender, absolutePTZEventArgs });
                 }
                 else
                 {
@@ -1289,10 +1299,10 @@ namespace SolneDor.IVS.Cameras
         {
             if (OnAutoIris != null)
             {
-                if (OnAutoIris.Target.GetType().IsSubclassOf(typeof(Control)) &&
-                    ((Control)OnAutoIris.Target).InvokeRequired)
+                if (target(OnAutoIris).GetType().IsSubclassOf(typeof(Control)) &&
+                    ((Control)target(OnAutoIris)).InvokeRequired)
                 {
-                    ((Control)OnAutoIris.Target).Invoke(OnAutoIris, new object[] { sender, autoIrisEventArgs });
+                    ((Control)target(OnAutoIris)).Invoke(OnAutoIris, new object[] { sender, autoIrisEventArgs });
                 }
                 else
                 {
@@ -1305,10 +1315,10 @@ namespace SolneDor.IVS.Cameras
         {
             if (OnAutoFocus != null)
             {
-                if (OnAutoFocus.Target.GetType().IsSubclassOf(typeof(Control)) &&
-                    ((Control)OnAutoFocus.Target).InvokeRequired)
+                if (target(OnAutoFocus).GetType().IsSubclassOf(typeof(Control)) &&
+                    ((Control)target(OnAutoFocus)).InvokeRequired)
                 {
-                    ((Control)OnAutoFocus.Target).Invoke(OnAutoFocus, new object[] { sender, autoFocusEventArgs });
+                    ((Control)target(OnAutoFocus)).Invoke(OnAutoFocus, new object[] { sender, autoFocusEventArgs });
                 }
                 else
                 {
@@ -1321,10 +1331,10 @@ namespace SolneDor.IVS.Cameras
         {
             if (OnZeroLux != null)
             {
-                if (OnZeroLux.Target.GetType().IsSubclassOf(typeof(Control)) &&
-                    ((Control)OnZeroLux.Target).InvokeRequired)
+                if (target(OnZeroLux).GetType().IsSubclassOf(typeof(Control)) &&
+                    ((Control)target(OnZeroLux)).InvokeRequired)
                 {
-                    ((Control)OnZeroLux.Target).Invoke(OnZeroLux, new object[] { sender, zeroLuxEventArgs });
+                    ((Control)target(OnZeroLux)).Invoke(OnZeroLux, new object[] { sender, zeroLuxEventArgs });
                 }
                 else
                 {
@@ -1339,8 +1349,8 @@ namespace SolneDor.IVS.Cameras
             {
                 try
                 {
-                if (OnContentStream.Target.GetType().IsSubclassOf(typeof(Control)) &&
-            ((Control)OnContentStream.Target).InvokeRequired)
+                if (target(OnContentStream).GetType().IsSubclassOf(typeof(Control)) &&
+            ((Control)target(OnContentStream)).InvokeRequired)
             {
                 // Checked again just before dispatching, because disposal may begin while the
                 // receive callback is running. An ObjectDisposedException from a control torn down
@@ -1348,7 +1358,7 @@ namespace SolneDor.IVS.Cameras
                 // thread.
                 if (disposing)
                     return;
-                ((Control)OnContentStream.Target).Invoke(OnContentStream, new object[] { sender, contentInfo });
+                ((Control)target(OnContentStream)).Invoke(OnContentStream, new object[] { sender, contentInfo });
             }
                 else
                 {
@@ -1368,10 +1378,10 @@ namespace SolneDor.IVS.Cameras
         {
             if (OnRecording != null)
             {
-                if (OnRecording.Target.GetType().IsSubclassOf(typeof(Control)) &&
-                    ((Control)OnRecording.Target).InvokeRequired)
+                if (target(OnRecording).GetType().IsSubclassOf(typeof(Control)) &&
+                    ((Control)target(OnRecording)).InvokeRequired)
                 {
-                    ((Control)OnRecording.Target).Invoke(OnRecording, new object[] { sender, recordingEventArgs });
+                    ((Control)target(OnRecording)).Invoke(OnRecording, new object[] { sender, recordingEventArgs });
                 }
                 else
                 {
@@ -1384,10 +1394,10 @@ namespace SolneDor.IVS.Cameras
         {
             if (OnService != null)
             {
-                if (OnService.Target.GetType().IsSubclassOf(typeof(Control)) &&
-                    ((Control)OnService.Target).InvokeRequired)
+                if (target(OnService).GetType().IsSubclassOf(typeof(Control)) &&
+                    ((Control)target(OnService)).InvokeRequired)
                 {
-                    ((Control)OnService.Target).Invoke(OnService, new object[] { sender, serviceEventArgs });
+                    ((Control)target(OnService)).Invoke(OnService, new object[] { sender, serviceEventArgs });
                 }
                 else
                 {
@@ -1400,10 +1410,10 @@ namespace SolneDor.IVS.Cameras
         {
             if (OnStatusControlLock != null)
             {
-                if (OnStatusControlLock.Target.GetType().IsSubclassOf(typeof(Control)) &&
-                    ((Control)OnStatusControlLock.Target).InvokeRequired)
+                if (target(OnStatusControlLock).GetType().IsSubclassOf(typeof(Control)) &&
+                    ((Control)target(OnStatusControlLock)).InvokeRequired)
                 {
-                    ((Control)OnStatusControlLock.Target).Invoke(OnStatusControlLock, new object[] { sender, statusControlLockEventArgs });
+                    ((Control)target(OnStatusControlLock)).Invoke(OnStatusControlLock, new object[] { sender, statusControlLockEventArgs });
                 }
                 else
                 {
@@ -1416,10 +1426,10 @@ namespace SolneDor.IVS.Cameras
         {
             if (OnMotionDetectionInfo != null)
             {
-                if (OnMotionDetectionInfo.Target.GetType().IsSubclassOf(typeof(Control)) &&
-                    ((Control)OnMotionDetectionInfo.Target).InvokeRequired)
+                if (target(OnMotionDetectionInfo).GetType().IsSubclassOf(typeof(Control)) &&
+                    ((Control)target(OnMotionDetectionInfo)).InvokeRequired)
                 {
-                    ((Control)OnMotionDetectionInfo.Target).Invoke(OnMotionDetectionInfo, new object[] { sender, motionDetectionInfoEventArgs });
+                    ((Control)target(OnMotionDetectionInfo)).Invoke(OnMotionDetectionInfo, new object[] { sender, motionDetectionInfoEventArgs });
                 }
                 else
                 {
@@ -1432,10 +1442,10 @@ namespace SolneDor.IVS.Cameras
         {
             if (OnMultipleFrames != null)
             {
-                if (OnMultipleFrames.Target.GetType().IsSubclassOf(typeof(Control)) &&
-                    ((Control)OnMultipleFrames.Target).InvokeRequired)
+                if (target(OnMultipleFrames).GetType().IsSubclassOf(typeof(Control)) &&
+                    ((Control)target(OnMultipleFrames)).InvokeRequired)
                 {
-                    ((Control)OnMultipleFrames.Target).Invoke(OnMultipleFrames, new object[] { sender, multipleFramesEventArgs });
+                    ((Control)target(OnMultipleFrames)).Invoke(OnMultipleFrames, new object[] { sender, multipleFramesEventArgs });
                 }
                 else
                 {
