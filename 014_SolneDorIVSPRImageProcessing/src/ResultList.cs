@@ -44,7 +44,7 @@ namespace SolneDor.IVS.PRImageProcessing
 				// Wider images are scaled to 160 px keeping aspect, e.g. 640x480 becomes 160x120.
 				if(ResX>160)
 				{
-					data=ImageHelperClass.ResizeByteArrayImage(data, ResX, ResY, 160, (int)(ResY/(ResX/(double)160)));
+					data=PrMatrixRGB.ResizeByteArrayRaw(data, ResX, ResY, 160, (int)(ResY/(ResX/(double)160)));
 					ResY = (int)(ResY/(ResX/(double)160));
 					ResX=160;
 				}

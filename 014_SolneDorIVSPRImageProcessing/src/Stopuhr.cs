@@ -49,7 +49,7 @@ namespace SolneDor.IVS.PRImageProcessing
 	}
 
 	public enum ImageType {RGB, GRAYSCALE};
-  public enum DistanceType { EUCLIDEAN, EUCLIDEAN_APPROX, MANHATTAN, OLDSCHOOL };
+  public enum DistanceType { EUCLIDEAN, EUCLIDEAN_APPROX, MANHATTAN, OLDSCHOOL, ALTERED_SCHUMACHER, CHESSBOARD, QUASI_EUCLIDEAN };
 
   public interface Filter
   {
