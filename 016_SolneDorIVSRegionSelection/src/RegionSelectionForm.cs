@@ -528,7 +528,8 @@ namespace SolneDor.IVS.RegionSelection
 			{
 				return new byte[1];
 			}
-			TempImageToProcess = new Bitmap(width, height);
+			// 24 bit like the mask read back below; Mono's GDI+ leaves 32 bit bitmaps unflipped.
+			TempImageToProcess = new Bitmap(width, height, PixelFormat.Format24bppRgb);
 			Graphics gr2 = Graphics.FromImage(TempImageToProcess);
 			gr2.Clear(Color.Black);
 			// Opaque white on a black background gives a two-tone mask.
