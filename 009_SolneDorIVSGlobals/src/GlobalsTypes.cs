@@ -39,6 +39,71 @@ namespace SolneDor.IVS.Globals
 	}
 
 	/// <summary>
+	/// A flyout window is requested for this entity, in this size; AlarmArchiveMode and ISearchMode
+	/// open it as an alarm archive or an iSearch, over ArchiveTimeFrame.
+	/// </summary>
+	public class FlyoutEventArgs : EventArgs
+	{
+		public IEntity Entity;
+		public System.Drawing.Size PreferredSize;
+		public bool AlarmArchiveMode;
+		public bool ISearchMode;
+		public long ArchiveTimeFrame;
+
+		public FlyoutEventArgs(IEntity entity, System.Drawing.Size preferredSize)
+		{
+			Entity = entity;
+			PreferredSize = preferredSize;
+		}
+
+		public FlyoutEventArgs(IEntity entity, System.Drawing.Size preferredSize, bool alarmArchiveMode, long archiveTimeFrame)
+			: this(entity, preferredSize)
+		{
+			AlarmArchiveMode = alarmArchiveMode;
+			ArchiveTimeFrame = archiveTimeFrame;
+		}
+	}
+
+	/// <summary>
+	/// A layer now shows this camera in place of another.
+	/// </summary>
+	public class CameraChangedEventArgs : EventArgs
+	{
+		public IEntity Entity;
+
+		public CameraChangedEventArgs(IEntity entity)
+		{
+			Entity = entity;
+		}
+	}
+
+	/// <summary>
+	/// What a drag carries between the trees, layers and tiles (an entity or a grid object); its full
+	/// type name is the data format.
+	/// </summary>
+	public class DragDropObject
+	{
+		public long EntityID = -1;
+		public Guid InstallationID;
+		public string EntityName;
+		public EntityType EntityType;
+		public object DraggedObject;
+
+		public DragDropObject()
+		{
+		}
+
+		public DragDropObject(IEntity entity)
+		{
+			EntityID = entity.ID;
+			InstallationID = entity.InstallationID;
+			EntityName = entity.Name;
+			EntityType = entity.Type;
+			DraggedObject = entity;
+		}
+	}
+
+	/// <summary>
 	/// Media (icon) IDs of entity classes, taken from BlobID.
 	/// </summary>
 	public enum EntityMediaID : long
