@@ -126,6 +126,8 @@ namespace SolneDor.IVS.CoreServer
             registerEntityHandlers();
             registerAuthHandlers();
             registerEventHandlers();
+            registerBlobHandlers();
+            registerAlarmHandlers();
             registerMoreHandlers();
         }
 

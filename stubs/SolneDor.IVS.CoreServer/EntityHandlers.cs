@@ -1,5 +1,5 @@
 // Stand-in core server: entity manager requests (service 2 and the location of every service):
-// connection setup, version, type tree, entity trees and look-ups, ID tickets, blobs, licence,
+// connection setup, version, type tree, entity trees and look-ups, ID tickets, licence,
 // and TriggerAction on the service that owns an action.
 using System;
 using System.Collections.Generic;
@@ -130,15 +130,6 @@ namespace SolneDor.IVS.CoreServer
             });
             Register("GetTicket", (s, req) => ticket(req, ref _nextTicket));
             Register("GetEventTicket", (s, req) => ticket(req, ref _nextEventTicket));
-            Register("GetBlobsByType", (s, req) =>
-            {
-                // The installation holds no blobs (images).
-                return Reply(req);
-            });
-            Register("GetBlobByID", (s, req) =>
-            {
-                throw new ServerError(ErrorCode.EntIDNotFound);
-            });
             Register("LocateEntityByID", (s, req) =>
             {
                 long id = Arg(req, 0).AsInt8;

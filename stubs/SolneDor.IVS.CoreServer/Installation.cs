@@ -66,7 +66,7 @@ namespace SolneDor.IVS.CoreServer
         public byte[] Cnf = new byte[0];
     }
 
-    public class Installation
+    public partial class Installation
     {
         public Guid ID;
         public string Name;
@@ -170,6 +170,7 @@ namespace SolneDor.IVS.CoreServer
                     inst.Events.Add(se);
                 }
             }
+            inst.readBlobs(root.Element("blobs"));
             return inst;
         }
 
