@@ -1,21 +1,50 @@
+using System.Linq;
 using GarneRia;
+using log4net;
+using log4net.Appender;
+using log4net.Core;
+using log4net.Repository.Hierarchy;
 using Xunit;
 
 namespace SolneDor.Tests.Interop
 {
     public class OVWrapperTests
     {
-        [Fact]
-        public void InitMemoryWithoutAnalyticsEngineLeavesWrapperUninitialized()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void WithoutAnalyticsEngineEveryCallEndsInTheLibrarysRefusal(bool uncrypted)
         {
-            var wrapper = new OVWrapper();
-            wrapper.setUncrypted(false);
+            var log = new MemoryAppender();
+            var logger = (Logger)LogManager.GetLogger(typeof(OVWrapper)).Logger;
+            logger.Level = Level.All;
+            logger.AddAppender(log);
+            logger.Repository.Configured = true;
+            try
+            {
+                var wrapper = new OVWrapper();
+                wrapper.setUncrypted(uncrypted);
 
-            wrapper.InitMemory(640, 480, new byte[16]);
+                Assert.True(wrapper.InitMemory(4, 2, new byte[16]));
+                Assert.False(wrapper.isInitialized());
+                wrapper.processFrameRGB(new byte[4 * 2 * 3], 4, 2);
+                wrapper.getNextEvent();
+                Assert.Null(wrapper.GetTargets());
+                OV_Rule rule = wrapper.newOVRule();
+                Assert.Equal(OV_EVENT_TYPE.TRIPWIRE_EVENT, rule.ruleDescription.type);
+                wrapper.pushOVRule(rule);
+                wrapper.dispose();
 
-            Assert.False(wrapper.isInitialized());
-            Assert.Equal("0.0.0.0", wrapper.GetOVLibraryVersion());
-            wrapper.dispose();
+                string[] lines = log.GetEvents().Select(e => e.RenderedMessage).ToArray();
+                Assert.Contains("Ov Handle is Nullpointer", lines);
+                Assert.Contains("0.0.0.0", lines);
+                Assert.Contains("AddRule: OV_STATUS_FAIL", lines);
+                Assert.Contains("Dispose: OV_STATUS_FAIL", lines);
+            }
+            finally
+            {
+                logger.RemoveAppender(log);
+            }
         }
 
         [Fact]
