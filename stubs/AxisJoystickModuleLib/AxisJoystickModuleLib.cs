@@ -1,7 +1,8 @@
 // Stand-in for the COM type library AxisJoystickModuleLib (joystick T8311, keypad T8312 and jog
 // dial T8313 of the Axis control board), which can't be had here. It holds only the handler,
 // device and event types the three 009 COM drivers use. No device is attached, so every handler
-// enumerates none; a test may attach a keypad (AxisKeyPadHandler.Attached) and press its keys.
+// enumerates none; a test may attach a joystick, a keypad or a jog dial (the handlers' Attached
+// lists) and move it or press its buttons, which raises the device's events.
 using System.Collections.Generic;
 
 namespace AxisJoystickModuleLib
@@ -23,12 +24,32 @@ namespace AxisJoystickModuleLib
 
     public class AxisJoystick
     {
+        public AxisJoystick(int id, string productGuid)
+        {
+            Id = id;
+            ProductGuid = productGuid;
+        }
+
         public int Id { get; private set; }
         public string ProductGuid { get; private set; }
 
         public event _IAxisJoystickEvents_JoystickMoveEventHandler JoystickMove;
         public event _IAxisJoystickEvents_ButtonDownEventHandler ButtonDown;
         public event _IAxisJoystickEvents_ButtonUpEventHandler ButtonUp;
+
+        /// <summary>
+        /// Moves the stick to x, y, z, each in -1000..1000.
+        /// </summary>
+        public void Move(int x, int y, int z)
+        {
+            JoystickMove?.Invoke(Id, x, y, z);
+        }
+
+        public void PressButton(int buttonId)
+        {
+            ButtonDown?.Invoke(Id, buttonId);
+            ButtonUp?.Invoke(Id, buttonId);
+        }
     }
 
     public class AxisKeyPad
@@ -55,6 +76,11 @@ namespace AxisJoystickModuleLib
 
     public class AxisJogDial
     {
+        public AxisJogDial(int id)
+        {
+            Id = id;
+        }
+
         public int Id { get; private set; }
 
         public event _IAxisJogDialEvents_ButtonDownEventHandler ButtonDown;
@@ -62,20 +88,42 @@ namespace AxisJoystickModuleLib
         public event _IAxisJogDialEvents_ShuttleMoveEventHandler ShuttleMove;
         public event _IAxisJogDialEvents_JogMoveEventHandler JogMove;
         public event _IAxisJogDialEvents_ErrorEventHandler Error;
+
+        /// <summary>
+        /// Presses and releases a button; the device numbers its buttons from 1.
+        /// </summary>
+        public void PressButton(int buttonId)
+        {
+            ButtonDown?.Invoke(Id, buttonId);
+            ButtonUp?.Invoke(Id, buttonId);
+        }
+
+        public void TurnShuttle(int position)
+        {
+            ShuttleMove?.Invoke(Id, position);
+        }
+
+        public void TurnJog(int steps)
+        {
+            JogMove?.Invoke(Id, steps);
+        }
     }
 
     public class AxisJoystickHandler
     {
-        private readonly List<AxisJoystick> _attached = new List<AxisJoystick>();
+        /// <summary>
+        /// The joysticks plugged in; none unless a test attaches one.
+        /// </summary>
+        public static readonly List<AxisJoystick> Attached = new List<AxisJoystick>();
 
         public int EnumerateJoysticks()
         {
-            return _attached.Count;
+            return Attached.Count;
         }
 
         public AxisJoystick GetJoystick(int index)
         {
-            return _attached[index];
+            return Attached[index];
         }
     }
 
@@ -99,16 +147,19 @@ namespace AxisJoystickModuleLib
 
     public class AxisJogDialHandler
     {
-        private readonly List<AxisJogDial> _attached = new List<AxisJogDial>();
+        /// <summary>
+        /// The jog dials plugged in; none unless a test attaches one.
+        /// </summary>
+        public static readonly List<AxisJogDial> Attached = new List<AxisJogDial>();
 
         public int EnumerateJogDials()
         {
-            return _attached.Count;
+            return Attached.Count;
         }
 
         public AxisJogDial GetJogDial(int index)
         {
-            return _attached[index];
+            return Attached[index];
         }
     }
 }

@@ -60,7 +60,7 @@ namespace SolneDor.Tests.Interop
             }
         }
 
-        private static JoystickButtonConfiguration virtualButton(int number, JoystickButtonActionType type)
+        private static JoystickButtonConfiguration buttonConf(int number, JoystickButtonActionType type)
         {
             var action = new JoystickButtonAction { Category = JoystickButtonActionCategory.PTZAction, Type = type };
             return new JoystickButtonConfiguration { ButtonNumber = number, ButtonAction = action };
@@ -71,8 +71,8 @@ namespace SolneDor.Tests.Interop
         {
             var keypad = new AxisKeyPad(5);
             var stored = new JoystickConfiguration { InstanceID = "AxisT8312Keypad_5", Enabled = true, VirtualButtonsEnabled = true, VirtualButtonsTimeout = 100 };
-            stored.VirtualButtonConfigurations.Add(virtualButton(47, JoystickButtonActionType.PTZPreset));
-            stored.VirtualButtonConfigurations.Add(virtualButton(4, JoystickButtonActionType.PTZHome));
+            stored.VirtualButtonConfigurations.Add(buttonConf(47, JoystickButtonActionType.PTZPreset));
+            stored.VirtualButtonConfigurations.Add(buttonConf(4, JoystickButtonActionType.PTZHome));
             AxisKeyPadHandler.Attached.Add(keypad);
             Configuration.Conf.JoystickConfigurations.Add(stored);
             try
@@ -95,6 +95,51 @@ namespace SolneDor.Tests.Interop
             {
                 AxisKeyPadHandler.Attached.Remove(keypad);
                 Configuration.Conf.JoystickConfigurations.Remove(stored);
+            }
+        }
+    
+
+        [Fact]
+        public void JoystickAndJogDialEventsBecomeMovesAndActionsAsConfigured()
+        {
+            // The product id the T8311 driver accepts.
+            var joystick = new AxisJoystick(7, "113107c0-0000-0000-0000-504944564944");
+            var jogDial = new AxisJogDial(3);
+            var stick = new JoystickConfiguration { InstanceID = joystick.ProductGuid + "_7", YAxisReverted = true, ZAxisEnabled = false };
+            stick.ButtonConfigurations.Add(buttonConf(3, JoystickButtonActionType.PTZHome));
+            var dial = new JoystickConfiguration { InstanceID = "AxisT8313JogDial_3" };
+            dial.ButtonConfigurations.Add(buttonConf(0, JoystickButtonActionType.PTZPreset));
+            AxisJoystickHandler.Attached.Add(joystick);
+            AxisJogDialHandler.Attached.Add(jogDial);
+            Configuration.Conf.JoystickConfigurations.AddRange(new[] { stick, dial });
+            try
+            {
+                IJoystickManager manager = startManager();
+                long stickId = manager.JoystickIds.Single(j => manager.GetJoystickName(j) == "Axis T8311 Joystick");
+                long dialId = manager.JoystickIds.Single(j => manager.GetJoystickName(j) == "Axis T8313 Jogdial");
+                var seen = new List<string>();
+                manager.JoystickMove += (j, x, y, z) => seen.Add($"move {j} {x} {y} {z}");
+                manager.ButtonAction += (j, a) => { if (a.ButtonDown) seen.Add($"button {j} {a.Type}"); };
+                manager.ShuttleMove += (j, v) => seen.Add($"shuttle {j} {v}");
+                manager.JogMove += (j, v) => seen.Add($"jog {j} {v}");
+
+                joystick.Move(500, -1000, 1000);
+                joystick.PressButton(3);
+                jogDial.PressButton(1);
+                jogDial.TurnShuttle(-2);
+                jogDial.TurnJog(4);
+
+                // Half right is 5000 on the common scale, 4375 after the response curve; full
+                // back is reverted by the configuration; Z is off.
+                Assert.Equal(new[] { $"move {stickId} 4375 -10000 0", $"button {stickId} PTZHome", $"button {dialId} PTZPreset",
+                    $"shuttle {dialId} -1000", $"jog {dialId} 4" }, seen);
+            }
+            finally
+            {
+                AxisJoystickHandler.Attached.Remove(joystick);
+                AxisJogDialHandler.Attached.Remove(jogDial);
+                Configuration.Conf.JoystickConfigurations.Remove(stick);
+                Configuration.Conf.JoystickConfigurations.Remove(dial);
             }
         }
     }
