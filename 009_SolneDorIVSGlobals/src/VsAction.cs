@@ -20,7 +20,8 @@ namespace SolneDor.IVS.Globals
 
     protected virtual VsAction createCopy()
     {
-      return new VsAction();
+      // Of the action's own class, so that the copy casts back to it (VideoSourceEntity.doCopy).
+      return (VsAction)Activator.CreateInstance(GetType());
     }
 
     protected virtual void doCopy(ref VsAction vsAction)
