@@ -126,6 +126,7 @@ namespace SolneDor.IVS.CoreServer
             registerEntityHandlers();
             registerAuthHandlers();
             registerEventHandlers();
+            registerConfigHandlers();
             registerMoreHandlers();
         }
 
