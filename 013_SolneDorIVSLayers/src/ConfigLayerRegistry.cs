@@ -147,7 +147,8 @@ namespace SolneDor.IVS.Layers
             IList<string> patterns = new List<string>
             {
                 "SolneDor*config*.dll",
-                "SolneDor.IVS.GridLayer.dll"
+                // The grid layers are built into the program's own assembly.
+                Path.GetFileName(typeof(ConfigLayer).Assembly.Location)
             };
 
             // Both maps are cleared first so that calling Init again rebuilds the registry instead

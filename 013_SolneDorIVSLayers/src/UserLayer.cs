@@ -14,7 +14,6 @@ using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Events;
 using SolneDor.IVS.Globals;
 using static SolneDor.IVS.Globals.Configuration;
-using SolneDor.IVS.Globals.Security;
 using SolneDor.IVS.Utils;
 
 namespace SolneDor.IVS.Layers {

@@ -51,7 +51,8 @@ namespace SolneDor.IVS.Layers {
             _initialized = true;
             Type type;
             Assembly asm;
-            var path = Path.Combine(Utilities.ApplicationDirectoryName, "SolneDor.IVS.GridLayer.dll");
+            // The grid layers are built into the program's own assembly.
+            var path = typeof(UserLayer).Assembly.Location;
             // Load failures are swallowed so the registry falls back to the bin subfolder.
             try {
                 asm = Assembly.LoadFrom(path);
