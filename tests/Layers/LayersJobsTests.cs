@@ -1,0 +1,229 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using SolneDor.IVS;
+using SolneDor.IVS.CoreServer;
+using SolneDor.IVS.CoreServiceProxies;
+using SolneDor.IVS.Globals;
+using SolneDor.IVS.Layers;
+using SolneDor.IVS.Utils;
+using SolneDor.Tests.Core;
+using TreeNode = SolneDor.IVS.CoreServer.TreeNode;
+using Xunit;
+
+namespace SolneDor.Tests.Layers
+{
+    /// <summary> A list of 2x2 grid layers, as the grid layer part builds one on SummaryConfigLayer. </summary>
+    public class GridLayerList : SummaryConfigLayer
+    {
+        protected override IEntity createNewEntity()
+        {
+            return GridLayerEntity.createRegularRowsxColumnsLayer(-1, "", -1, 2, 2);
+        }
+    }
+
+    /// <summary> A page that writes the name typed into it into the entity. </summary>
+    public class NamePage : ConfigPage
+    {
+        public string TypedName;
+
+        public void Type(string name)
+        {
+            TypedName = name;
+            modified(this, EventArgs.Empty);
+        }
+
+        public override void UpdateEntity()
+        {
+            Entity.Name = TypedName;
+        }
+
+        public DataValidResult NotNegativeLong(string input)
+        {
+            return checkForNotNegativeLong("Field", input);
+        }
+    }
+
+    [Collection("CoreServer")]
+    public class LayersJobsTests
+    {
+        private const long LayersFolder = 104;
+        private readonly LoggedOnClient _client;
+
+        public LayersJobsTests(LoggedOnClient client)
+        {
+            _client = client;
+        }
+
+        private IEntity local(TreeType tree, long id)
+        {
+            return CoreServiceHelper.GetIEntityMgrProxy(_client.InstallationID).GetLocalEntity(tree, id);
+        }
+
+        /// <summary> Runs the form's messages until the condition holds, at most 10 seconds. </summary>
+        private static void pump(System.Func<bool> condition, string what)
+        {
+            DateTime until = DateTime.UtcNow.AddSeconds(10);
+            while (!condition())
+            {
+                Assert.True(DateTime.UtcNow < until, "timed out waiting for " + what);
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        private static void click(Control layer, string button)
+        {
+            ((System.Windows.Forms.Button)layer.Controls.Find(button, true).Single()).PerformClick();
+        }
+
+        private TreeNode serverNode(long id)
+        {
+            TreeNode node;
+            lock (_client.Server.Installation)
+                return _client.Server.Installation.UserNodes.TryGetValue(id, out node) ? node : null;
+        }
+
+        [Fact]
+        public void ListAddsCopiesEditsAndDeletesEntitiesAtTheServer()
+        {
+            Queue<string> answers = new Queue<string>(new[] { " ", "Entrance wall", null });
+            List<string> infos = new List<string>();
+            List<Error> errors = new List<Error>();
+            List<IEntity> opened = new List<IEntity>();
+            List<IEntity> closed = new List<IEntity>();
+            bool askDelete = Configuration.Conf.AskDelete;
+            Configuration.Conf.AskDelete = false;
+            try
+            {
+                using (Form form = new Form())
+                using (GridLayerList layer = new GridLayerList())
+                {
+                    // The host's input, info, error, open and close delegates.
+                    layer.Input = (m1, m2, def) => new InputResult(DialogResult.OK, answers.Dequeue() ?? def);
+                    layer.ShowInfo = (msg, desc) => infos.Add(msg);
+                    layer.ShowError = (msg, err, desc) => errors.Add(err);
+                    layer.OpenConfigLayer = e => opened.Add(e);
+                    layer.CloseLayer = e => closed.Add(e);
+                    layer.Dock = DockStyle.Fill;
+                    form.Controls.Add(layer);
+                    form.Show();
+                    Assert.Equal(Error.OK, layer.Init(local(TreeType.User, LayersFolder)));
+                    EntityListBox list = (EntityListBox)layer.Controls.Find("lbEntities", true).Single();
+                    int before = list.Items.Count;
+
+                    // Add: a blank name is refused (NameValid), the next one is created under the list's entity.
+                    click(layer, "bAdd");
+                    Assert.Equal(new[] { "ConfigLayer.DataInvalidMsg" }, infos);
+                    pump(() => list.Entities.Any(e => e.Name == "Entrance wall"), "the added layer in the list");
+                    IEntity added = list.Entities.Single(e => e.Name == "Entrance wall");
+                    Assert.Contains(serverNode(LayersFolder).Children, n => n.Entity.ID == added.ID);
+
+                    // Copy: the proposed name is taken; the copy keeps the layout under a new ID.
+                    list.SelectedEntity = added;
+                    click(layer, "bCopy");
+                    pump(() => list.Items.Count == before + 2, "the copy in the list");
+                    IEntity copy = list.Entities.Single(e => e.Name == "Entrance wall SummaryConfigLayer.Copy");
+                    Assert.NotEqual(added.ID, copy.ID);
+                    InstEntity original = _client.Server.Installation.Entities[added.ID];
+                    Assert.Equal(original.Cnf, _client.Server.Installation.Entities[copy.ID].Cnf);
+                    Assert.Equal(65L, _client.Server.Installation.Entities[copy.ID].Type);
+
+                    // Edit asks the host to open the selected entity's configuration.
+                    list.SelectedEntity = copy;
+                    click(layer, "bEdit");
+                    Assert.Equal(copy.ID, Assert.Single(opened).ID);
+
+                    // Delete removes it at the server and from the list.
+                    click(layer, "bDelete");
+                    pump(() => !list.Contains(_client.InstallationID, copy.ID), "the copy to leave the list");
+                    Assert.False(_client.Server.Installation.Entities.ContainsKey(copy.ID));
+                    Assert.Null(serverNode(copy.ID));
+
+                    // A delete the server refuses (gone there already) reaches the host's error delegate.
+                    _client.Server.DeleteEntity(added.ID);
+                    list.SelectedEntity = list.Entities.Single(e => e.ID == added.ID);
+                    click(layer, "bDelete");
+                    pump(() => errors.Count == 1, "the error");
+                    Assert.Equal(ErrorCode.EntIDNotFound, errors[0].Code);
+                    Assert.Empty(infos.Skip(1));
+
+                    layer.LayerClose();
+                    Assert.Equal(LayersFolder, Assert.Single(closed).ID);
+                }
+            }
+            finally
+            {
+                Configuration.Conf.AskDelete = askDelete;
+            }
+        }
+
+        [Fact]
+        public void ConfigLayerSavesWhatItsPagesChangedAtTheServer()
+        {
+            long id = CoreServiceHelper.NextID(_client.InstallationID);
+            InstEntity layout = _client.Server.SetEntity(id, "Car park wall", 65, -1, true, null);
+            List<IEntity> updated = new List<IEntity>();
+            using (Form form = new Form())
+            using (ConfigLayer layer = new ConfigLayer())
+            using (NamePage page = new NamePage())
+            {
+                layer.AddConfigPage(page);
+                layer.EntityUpdated = e => updated.Add(e);
+                form.Controls.Add(layer);
+                form.Show();
+                // The layer edits a copy of the entity loaded from the server.
+                IEntity stale = new Entity(id, "stale", (EntityType)65, -1) { InstallationID = _client.InstallationID };
+                Assert.Equal(Error.OK, layer.Init(stale));
+                Assert.Equal("Car park wall", layer.Entity.Name);
+                Assert.False(layer.bOK.Enabled);
+
+                page.Type("Car park wall, east");
+                Assert.True(layer.DataModified);
+                layer.bOK.PerformClick();
+                pump(() => updated.Count == 1, "the save");
+                Assert.Equal("Car park wall, east", layout.Name);
+                Assert.False(layer.DataModified);
+            }
+        }
+
+        [Fact]
+        public void NamePortAndNumberChecksFollowTheirRules()
+        {
+            using (ConfigLayer layer = new ConfigLayer())
+            using (NamePage page = new NamePage())
+            {
+                layer.AddConfigPage(page);
+                // Cameras keep unique names: another camera's name is taken, the camera's own is not.
+                Assert.Equal(Error.OK, layer.Init(local(TreeType.Admin, 501)));
+                Assert.True(page.NameValid("Entrance").IsValid);
+                Assert.True(page.NameValid("North gate").IsValid);
+                DataValidResult taken = page.NameValid("Car park");
+                Assert.False(taken.IsValid);
+                Assert.Equal("ConfigLayer.NameNotUnique", taken.Message);
+                Assert.Equal("ConfigLayer.NameNotEmpty", page.NameValid("").Message);
+                Assert.False(page.NameValid("  ").IsValid);
+
+                foreach (string port in new[] { "1", "60000", "65535" })
+                    Assert.True(page.PortValid(port, "Port").IsValid, port);
+                foreach (string port in new[] { "", "0", "65536", "-5", "80a" })
+                    Assert.False(page.PortValid(port, "Port").IsValid, port);
+
+                Assert.True(page.NotNegativeLong("0").IsValid);
+                Assert.False(page.NotNegativeLong("-1").IsValid);
+                Assert.False(page.NotNegativeLong("12x").IsValid);
+            }
+        }
+
+        [Fact]
+        public void ConfigRegistryAnswersNotLicensedLayerWhereTheLicenceRefuses()
+        {
+            // The stand-in grants no licence, so every entity is refused.
+            ConfigLayerRegistry.Init();
+            using (ConfigLayer layer = ConfigLayerRegistry.GetLayer(local(TreeType.Admin, 501)))
+                Assert.IsType<NotLicensedLayer>(layer);
+        }
+    }
+}
