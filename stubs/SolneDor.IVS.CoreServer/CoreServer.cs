@@ -128,6 +128,7 @@ namespace SolneDor.IVS.CoreServer
             registerEventHandlers();
             registerBlobHandlers();
             registerAlarmHandlers();
+            registerConfigHandlers();
             registerMoreHandlers();
         }
 
