@@ -126,6 +126,9 @@ namespace SolneDor.IVS.CoreServer
             registerEntityHandlers();
             registerAuthHandlers();
             registerEventHandlers();
+            registerBlobHandlers();
+            registerAlarmHandlers();
+            registerConfigHandlers();
             registerMoreHandlers();
         }
 
