@@ -123,7 +123,7 @@ namespace SolneDor.IVS.GridObjects
         public ArchiveCameraGridObject(IEntity ent)
             : base(ent)
         {
-            if (Constants.EnableCameraInstanceLogging)
+            if (Cameras.Constants.EnableCameraInstanceLogging)
             {
                 _instanceID = Utilities.IncreaseInstanceCounter(_class, null);
                 
@@ -204,7 +204,7 @@ namespace SolneDor.IVS.GridObjects
                     sefStreamingTimer = null;
                 }
 
-                if (disposing && Constants.EnableCameraInstanceLogging)
+                if (disposing && Cameras.Constants.EnableCameraInstanceLogging)
                 {
                     Utilities.DecreaseInstanceCounter(_instanceID, _class, null);
                     

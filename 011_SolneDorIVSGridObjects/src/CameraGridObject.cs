@@ -156,8 +156,8 @@ namespace SolneDor.IVS.GridObjects {
         public CameraGridObject(IEntity ent)
             : base(ent) {
 
-            if (SolneDor.IVS.Globals.Constants.EnableCameraInstanceLogging) {
-                _instanceID = SolneDor.IVS.Globals.Utilities.IncreaseInstanceCounter(_class);
+            if (SolneDor.IVS.Cameras.Constants.EnableCameraInstanceLogging) {
+                _instanceID = SolneDor.IVS.Globals.Utilities.IncreaseInstanceCounter(_class, null);
                 var name = "[" + getName() + ".ctor]";
                 log.Fatal(name + " instance count: " + Utilities.GetInstanceCount(_class));
             } else {
@@ -193,9 +193,40 @@ namespace SolneDor.IVS.GridObjects {
 
         public int LastFrameType => lastFrameType;
 
+        /// <summary>
+        /// The tile shows its camera alone (the grid layer's one-camera view).
+        /// </summary>
+        public bool SingleCameraMode { get; set; }
+
+        /// <summary>
+        /// Frame types of a camera stream, as NewImageEventArgs.FrameType carries them (the
+        /// FRAME_TYPE codes), and the stream formats the grid layer names by LastFrameType.
+        /// </summary>
+        public enum FrameType
+        {
+            JPEG = FRAME_TYPE.JPEG,
+            Mpeg = FRAME_TYPE.MXPEG,
+            Fisheye = FRAME_TYPE.GRANDEYE_JPEG,
+            PCM = FRAME_TYPE.AUDIO,
+            I = FRAME_TYPE.MPEG4_IFRAME,
+            B = FRAME_TYPE.MPEG4_BFRAME,
+            P = FRAME_TYPE.MPEG4_PFRAME,
+            H264 = FRAME_TYPE.MPEG4_IFRAME,
+            TrackingData = FRAME_TYPE.VA_TFRAME,
+            TrackingRules = FRAME_TYPE.VA_RFRAME,
+            NetStatistic = FRAME_TYPE.STATISTICALDATA,
+            PresetPosition = FRAME_TYPE.PRESETINFO,
+            ErrorImage = FRAME_TYPE.MESSAGEJPEG,
+            Mjpeg = FRAME_TYPE.MOBOTIX_JPEG,
+            IaImgEngine = FRAME_TYPE.JPEG_VIDEO_FRAME_DEVICE_VI_MD,
+            IaDecoder = FRAME_TYPE.JPEG_VIDEO_FRAME_DEVICE_VI_MD_EM,
+            Mxpeg = 1000,
+            H264IFramesOnly = 1001
+        }
+
         public bool Started {
             get {
-                if (camera.State == SolneDor.IVS.Cameras.CameraEngine.States.Started) 
+                if (camera.State == SolneDor.IVS.Cameras.CameraEngine.States.ST_Running) 
                     return true;
                 return false;
             }
@@ -458,8 +489,8 @@ namespace SolneDor.IVS.GridObjects {
                     }
 
                     if (components != null) components.Dispose();
-                    if (SolneDor.IVS.Globals.Constants.EnableCameraInstanceLogging) {
-                        Utilities.DecreaseInstanceCounter(_instanceID, _class);
+                    if (SolneDor.IVS.Cameras.Constants.EnableCameraInstanceLogging) {
+                        Utilities.DecreaseInstanceCounter(_instanceID, _class, null);
                         log.Fatal(name + " instance count: " + Utilities.GetInstanceCount(_class));
                     }
                 }
@@ -564,7 +595,7 @@ namespace SolneDor.IVS.GridObjects {
             var deviceType = SolneDor.IVS.Utils.EntityTypeHelper.GetVideoServerType(this.Entity as VideoSourceEntity);
             deviceDefinition = DEFINITIONS.GetDeviceDefinition(deviceType);
             bWithAudio = deviceDefinition.CanAudio;
-            if (deviceType == 209900)  //force Audio for SVX, since CanAudio is still missing
+            if ((long)deviceType == 209900)  //force Audio for SVX, since CanAudio is still missing
                 bWithAudio = true;
 
            // Detect, whether camera (any stream ) supports audio
@@ -3414,7 +3445,7 @@ namespace SolneDor.IVS.GridObjects {
                         // The base image is resized to the overlay's size so both arrays line up
                         // pixel by pixel.
                         if (MyOverlayImage.Width != videowidth || MyOverlayImage.Height != videoheight) {
-                            Bitmap resizedImage = ImageHelperClass.ResizeBitmap(ImageHelperClass.ArrayToImage(image, flip, videowidth, videoheight), MyOverlayImage.Width, MyOverlayImage.Height, false);
+                            Bitmap resizedImage = ImageHelperClass.ResizeBitmap((Bitmap)ImageHelperClass.ArrayToImage(image, flip, videowidth, videoheight), MyOverlayImage.Width, MyOverlayImage.Height, false);
                             image = ImageHelperClass.ImageToArray(resizedImage);
                             videowidth = MyOverlayImage.Width;
                             videoheight = MyOverlayImage.Height;

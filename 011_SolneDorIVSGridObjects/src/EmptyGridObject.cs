@@ -6,7 +6,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using SolneDor.SolneDorClasses;
-using SolneDor.IVS.NavigationHandling.gui;
 using SolneDor.IVS.CyreRixs;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;

@@ -227,15 +227,15 @@ namespace SolneDor.IVS.GridObjects {
         }
 
         public virtual void BeginUpdate() {
-            this.getEntityMgrProxy().BeginGetEntityByID(new Globals.Action<Globals.Error, IEntity>(this.updateCallback), this.Entity.ID);
+            this.getEntityMgrProxy().BeginGetEntityByID(new Globals.Action<Error, IEntity>(this.updateCallback), this.Entity.ID);
         }
 
         /// <summary>
         /// Any error other than OK drops the update silently, and the tile keeps its previous
         /// entity.
         /// </summary>
-        protected virtual void updateCallback(Globals.Error error, IEntity entity) {
-            if (error == Globals.Error.OK) {
+        protected virtual void updateCallback(Error error, IEntity entity) {
+            if (error == Error.OK) {
                 this.updateContent(entity);
             }
         }
@@ -335,7 +335,7 @@ namespace SolneDor.IVS.GridObjects {
 
             // Visibility is evaluated at once, not only when the auth data next changes.
             checkAuthData();
-            return Globals.Error.OK;
+            return Error.OK;
         }
         #endregion Init
 

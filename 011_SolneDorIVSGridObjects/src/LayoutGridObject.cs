@@ -254,7 +254,7 @@ namespace SolneDor.IVS.GridObjects
             // icons, on an empty picture.
             try
             {
-                this.cyreRix.SetImageData(new NewImageEventArgs(new System.Drawing.Bitmap(new System.IO.MemoryStream(layoutEntity.ImageData)), 0, (int)(SolneDor.IVS.Globals.ImageSource.DS_RawImageBuffer), Error.OK));
+                this.cyreRix.SetImageData(new NewImageEventArgs(new System.Drawing.Bitmap(new System.IO.MemoryStream(layoutEntity.ImageData)), 0, FRAME_TYPE.BITMAP, Error.OK));
             }
             catch (Exception e)
             {
@@ -273,7 +273,7 @@ namespace SolneDor.IVS.GridObjects
                 dbgError = AddLayoutObject(layoutElement);
                 if (dbgError != Error.OK)
                 {
-                    if (dbgError.Code == ExtCodes.EntityNotFound)
+                    if (dbgError.Code == ErrorCode.EntIDNotFound)
                     {
                         log.Info(this.Name + ": " + "Remove LayoutElement LayoutElement: " + layoutElement.ID);
                     }
@@ -2367,7 +2367,7 @@ namespace SolneDor.IVS.GridObjects
             set
             {
                 SolneDor.IVS.Globals.LayoutEntity layoutEntity = (SolneDor.IVS.Globals.LayoutEntity)this.Entity;
-                this.cyreRix.SetImageData(new NewImageEventArgs(value, 0, (int)(SolneDor.IVS.Globals.ImageSource.DS_RawImageBuffer), Error.OK));
+                this.cyreRix.SetImageData(new NewImageEventArgs(value, 0, FRAME_TYPE.BITMAP, Error.OK));
                 this.ResizeLayoutImage();
 
                 System.IO.MemoryStream memoryStream = new System.IO.MemoryStream();

@@ -9,8 +9,6 @@ using System.Windows.Forms;
 
 using log4net;
 
-using SolneDor.IVS.Audio.Base;
-using SolneDor.IVS.Camera;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Decoder4Service;
 using SolneDor.IVS.Events;
@@ -18,7 +16,6 @@ using SolneDor.IVS.Globals;
 using SolneDor.IVS.PRImageProcessing;
 using SolneDor.IVS.PTZ;
 using SolneDor.IVS.Renderer;
-using SolneDor.IVS.CyreRix;
 using SolneDor.IVS.Utils;
 
 namespace SolneDor.IVS.GridObjects

@@ -42,11 +42,11 @@ namespace SolneDor.IVS.GridObjects
             : base(ent)
         {
             string stamp;
-            if (Constants.EnableCameraInstanceLogging)
+            if (Cameras.Constants.EnableCameraInstanceLogging)
             {
                 // With instance logging on, the ID comes from the per-class counter, which Dispose
                 // decreases again; otherwise a plain generated ID is used and nothing is counted.
-                _instanceID = Utilities.IncreaseInstanceCounter(_class);
+                _instanceID = Utilities.IncreaseInstanceCounter(_class, null);
                 stamp = "[" + getName() + ".ctor]";
                 log.Fatal(stamp + " instance count: " + Utilities.GetInstanceCount(_class));
             }
@@ -146,9 +146,9 @@ namespace SolneDor.IVS.GridObjects
 
             // The counter is decreased only on an explicit dispose, matching the increase in the
             // constructor when instance logging is enabled.
-            if (disposing && Constants.EnableCameraInstanceLogging)
+            if (disposing && Cameras.Constants.EnableCameraInstanceLogging)
             {
-                Utilities.DecreaseInstanceCounter(_instanceID, _class);
+                Utilities.DecreaseInstanceCounter(_instanceID, _class, null);
                 log.Fatal(stamp + " instance count: " + Utilities.GetInstanceCount(_class));
             }
             

@@ -8,14 +8,11 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Reflection;
 
-using SolneDor.IVS.Audio;
 using SolneDor.IVS.Cameras;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Decoder4Service;
 using SolneDor.IVS.Globals;
 using static SolneDor.IVS.Globals.Configuration;
-using SolneDor.IVS.Globals.Language;
-using SolneDor.IVS.Imaging;
 using SolneDor.IVS.PRImageProcessing;
 using SolneDor.IVS.PTZ;
 using SolneDor.IVS.Utils;
@@ -135,8 +132,8 @@ namespace SolneDor.IVS.GridObjects
         #region       Constructor
         public VideowallGridObject(IEntity ent)
             : base(ent) {
-            if (Constants.EnableCameraInstanceLogging) {
-                _instanceID = Utilities.IncreaseInstanceCounter(_class);
+            if (Cameras.Constants.EnableCameraInstanceLogging) {
+                _instanceID = Utilities.IncreaseInstanceCounter(_class, null);
                 String _name = "[" + getName() + ".ctor]";
                 if (log.IsFatalEnabled)
                     log.Fatal(_name + " instance count: " + Utilities.GetInstanceCount(_class));
@@ -188,8 +185,8 @@ namespace SolneDor.IVS.GridObjects
                 if (null != components) {
                     components.Dispose();
                 }
-                if (Constants.EnableCameraInstanceLogging) {
-                    Utilities.DecreaseInstanceCounter(_instanceID, _class);
+                if (Cameras.Constants.EnableCameraInstanceLogging) {
+                    Utilities.DecreaseInstanceCounter(_instanceID, _class, null);
                     if (log.IsFatalEnabled)
                         log.Fatal(_name + " instance count: " + Utilities.GetInstanceCount(_class));
                 }
@@ -1469,12 +1466,12 @@ namespace SolneDor.IVS.GridObjects
                     DefaultOnNewImageDelegate x =  new DefaultOnNewImageDelegate(OnNewErrorImage);
                     // The blended bytes are turned back into an image and delivered on the UI
                     // thread when required.
-                    Utilities.Invoke(x, new object[] { this, new NewImageEventArgs(myImaging.ArrayToImage(image, false, videowidth, videoheight), TimeUtils.DateTimeToLong(DateTime.Now), Decoder4Service.Tools.ColorDecodersByPassFilter.BlackWhite.NO_EFFECT, Error.OK) });
+                    Utilities.Invoke(x, new object[] { this, new NewImageEventArgs(myImaging.ArrayToImage(image, false, videowidth, videoheight), TimeUtils.DateTimeToLong(DateTime.Now), FRAME_TYPE.BITMAP, Error.OK) });
 
                 }
                 else
                 {
-                    OnNewErrorImage(this, new NewImageEventArgs(myImaging.ArrayToImage(image, false, videowidth, videoheight), TimeUtils.DateTimeToLong(DateTime.Now), Decoder4Service.Tools.ColorDecodersByPassFilter.BlackWhite.NO_EFFECT, Error.OK));
+                    OnNewErrorImage(this, new NewImageEventArgs(myImaging.ArrayToImage(image, false, videowidth, videoheight), TimeUtils.DateTimeToLong(DateTime.Now), FRAME_TYPE.BITMAP, Error.OK));
                 }
                 OverlayActive = true;
             }
