@@ -6,6 +6,20 @@ namespace SolneDor.IVS.Globals
     #region Enums
 
     /// <summary>
+    /// Codes of the audio formats in byte 4 of an audio frame's header (DShowPicture reads them by
+    /// name, DefaultServicePicture by number).
+    /// </summary>
+    public enum AudioCodec
+    {
+        G711A = 0,
+        G711U = 1,
+        G722 = 2,
+        AAC_LC = 3,
+        HE_AAC = 4,
+        G726 = 9
+    }
+
+    /// <summary>
     /// Overlay to display over the images of an archive
     /// </summary>
     public enum Overlay

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using GarneRia;
@@ -35,6 +36,14 @@ namespace SolneDor.IVS.Globals
                 bmp.UnlockBits(bd);
             }
             return bmp;
+        }
+
+        /// <summary>
+        /// ArrayToImage of a buffer whose rows are top-down.
+        /// </summary>
+        public static Bitmap ArrayToImage(ref byte[] data, int width, int height)
+        {
+            return (Bitmap)ArrayToImage(data, false, width, height);
         }
 
         public static byte[] ImageToArray(Image image)
@@ -77,6 +86,31 @@ namespace SolneDor.IVS.Globals
                 }
             }
             return data;
+        }
+
+        /// <summary>
+        /// The raw 24 bit buffer of a bitmap, rows top-down, written into data; data is replaced by
+        /// a new array when its length does not fit the bitmap.
+        /// </summary>
+        public static void ImageToArrayRef(ref Bitmap image, ref byte[] data)
+        {
+            int row = image.Width * 3;
+            if (data == null || data.Length != row * image.Height)
+            {
+                data = new byte[row * image.Height];
+            }
+            BitmapData bd = image.LockBits(new Rectangle(0, 0, image.Width, image.Height), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+            try
+            {
+                for (int y = 0; y < image.Height; y++)
+                {
+                    Marshal.Copy(new IntPtr(bd.Scan0.ToInt64() + (long)y * bd.Stride), data, y * row, row);
+                }
+            }
+            finally
+            {
+                image.UnlockBits(bd);
+            }
         }
 
         /// <summary>
@@ -160,6 +194,22 @@ namespace SolneDor.IVS.Globals
                 default:
                     return "Unknown";
             }
+        }
+
+        /// <summary>
+        /// A 24 bit copy of the bitmap scaled to width x height; without interpolate every target
+        /// pixel takes the nearest source pixel (e.g. rows doubled when the height doubles).
+        /// </summary>
+        public static Bitmap ResizeBitmap(Bitmap image, int width, int height, bool interpolate)
+        {
+            Bitmap bmp = new Bitmap(width, height, PixelFormat.Format24bppRgb);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.InterpolationMode = interpolate ? InterpolationMode.HighQualityBicubic : InterpolationMode.NearestNeighbor;
+                g.PixelOffsetMode = PixelOffsetMode.Half;
+                g.DrawImage(image, 0, 0, width, height);
+            }
+            return bmp;
         }
 
         /// <summary>
