@@ -170,7 +170,7 @@ namespace SolneDor.IVS.Renderer
                 pSample.SetPreroll(true);
                 hr = pSample.SetSyncPoint(false);
                 hr = pSample.SetActualDataLength(0);
-                Marshal.ReleaseComObject(pSample);
+                if (Marshal.IsComObject(pSample)) Marshal.ReleaseComObject(pSample);
                 return 0;
             }
 
@@ -229,7 +229,7 @@ namespace SolneDor.IVS.Renderer
             if (this.Stop == true)
             {
                 hr = pSample.SetActualDataLength(0);
-                Marshal.ReleaseComObject(pSample);
+                if (Marshal.IsComObject(pSample)) Marshal.ReleaseComObject(pSample);
                 hr = 1;
                 return hr;
             }
@@ -281,7 +281,7 @@ namespace SolneDor.IVS.Renderer
             finally
             {
                 // Done with the sample media interface
-                Marshal.ReleaseComObject(pSample);
+                if (Marshal.IsComObject(pSample)) Marshal.ReleaseComObject(pSample);
 
                 // Runs on every path through the try block, including failures. This means the
                 // delivered counter also advances for samples that carried no data.
@@ -335,7 +335,7 @@ namespace SolneDor.IVS.Renderer
             if (ActualDataLength == 0)
             {
                 log.Debug("ActualDataLength: " + ActualDataLength.ToString());
-                Marshal.ReleaseComObject(pSample);
+                if (Marshal.IsComObject(pSample)) Marshal.ReleaseComObject(pSample);
                 return 0;
             }
 
@@ -355,7 +355,7 @@ namespace SolneDor.IVS.Renderer
             
             this.TimeStampCheck =this.MyTimeStampTracker.LastDeliveredTimestamp;
 
-            Marshal.ReleaseComObject(pSample);
+            if (Marshal.IsComObject(pSample)) Marshal.ReleaseComObject(pSample);
             return 0;
         }
 

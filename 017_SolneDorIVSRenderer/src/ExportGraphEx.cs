@@ -381,12 +381,12 @@ namespace SolneDor.IVS.Renderer
 
                 if (MyMultiplexer != null)
                 {
-                    Marshal.FinalReleaseComObject(MyMultiplexer);
+                    if (Marshal.IsComObject(MyMultiplexer)) Marshal.FinalReleaseComObject(MyMultiplexer);
                     MyMultiplexer = null;
                 }
                 if (MyFileWriter != null)
                 {
-                    Marshal.FinalReleaseComObject(MyFileWriter);
+                    if (Marshal.IsComObject(MyFileWriter)) Marshal.FinalReleaseComObject(MyFileWriter);
                     MyFileWriter = null;
                 }
 
@@ -397,7 +397,7 @@ namespace SolneDor.IVS.Renderer
                     {
                         if (MyAdditionalImageHandlers[i] != null)
                         {
-                            Marshal.FinalReleaseComObject(MyAdditionalImageHandlers[i]);
+                            if (Marshal.IsComObject(MyAdditionalImageHandlers[i])) Marshal.FinalReleaseComObject(MyAdditionalImageHandlers[i]);
                             MyAdditionalImageHandlers[i] = null;
                         }
                     }
@@ -409,7 +409,7 @@ namespace SolneDor.IVS.Renderer
                     {
                         if (MyAdditionalGenericImageSourceFilters[i] != null)
                         {
-                            Marshal.FinalReleaseComObject(MyAdditionalGenericImageSourceFilters[i]);
+                            if (Marshal.IsComObject(MyAdditionalGenericImageSourceFilters[i])) Marshal.FinalReleaseComObject(MyAdditionalGenericImageSourceFilters[i]);
                             MyAdditionalGenericImageSourceFilters[i] = null;
                         }
                     }
@@ -422,7 +422,7 @@ namespace SolneDor.IVS.Renderer
                     {
                         if (MyAdditionalDecoders[i] != null)
                         {
-                            Marshal.FinalReleaseComObject(MyAdditionalDecoders[i]);
+                            if (Marshal.IsComObject(MyAdditionalDecoders[i])) Marshal.FinalReleaseComObject(MyAdditionalDecoders[i]);
                             MyAdditionalDecoders[i] = null;
                         }
                     }
@@ -433,7 +433,7 @@ namespace SolneDor.IVS.Renderer
                     {
                         if (MyAdditionalVideoScalers[i] != null)
                         {
-                            Marshal.FinalReleaseComObject(MyAdditionalVideoScalers[i]);
+                            if (Marshal.IsComObject(MyAdditionalVideoScalers[i])) Marshal.FinalReleaseComObject(MyAdditionalVideoScalers[i]);
                             MyAdditionalVideoScalers[i] = null;
                         }
 
@@ -441,7 +441,7 @@ namespace SolneDor.IVS.Renderer
                 }
                 if (StreamCombineFilter != null)
                 {
-                    Marshal.FinalReleaseComObject(StreamCombineFilter);
+                    if (Marshal.IsComObject(StreamCombineFilter)) Marshal.FinalReleaseComObject(StreamCombineFilter);
                     StreamCombineFilter = null;
                 }
 
@@ -853,10 +853,10 @@ namespace SolneDor.IVS.Renderer
             // Release COM objects
 
             Marshal.FreeCoTaskMem(caGUID.pElems);
-            Marshal.ReleaseComObject(pPropPages);
+            if (Marshal.IsComObject(pPropPages)) Marshal.ReleaseComObject(pPropPages);
 
             if (filterInfo.pGraph != null)
-                Marshal.ReleaseComObject(filterInfo.pGraph);
+                if (Marshal.IsComObject(filterInfo.pGraph)) Marshal.ReleaseComObject(filterInfo.pGraph);
         }
 
         /// <summary>
@@ -1322,7 +1322,7 @@ namespace SolneDor.IVS.Renderer
                     MyFilterGraph.Connect(VideoOutputPinToBeRendered, destinationPin);
 
                     VideoOutputPinToBeRendered = DsFindPin.ByDirection(filterhandle, PinDirection.Output, 0);
-                Marshal.ReleaseComObject(destinationPin);
+                if (Marshal.IsComObject(destinationPin)) Marshal.ReleaseComObject(destinationPin);
 
 
             }
@@ -1459,7 +1459,7 @@ namespace SolneDor.IVS.Renderer
                          VideoOutputPinToBeRendered = nextPin;
 
                      if (destinationPin != null)
-                         Marshal.ReleaseComObject(destinationPin);
+                         if (Marshal.IsComObject(destinationPin)) Marshal.ReleaseComObject(destinationPin);
                  }
                  
                 }
@@ -1497,8 +1497,8 @@ namespace SolneDor.IVS.Renderer
                 IPin SrcPin = DsFindPin.ByDirection(soundFilter, PinDirection.Output, 0);
                 IPin DestPin = DsFindPin.ByDirection(MyMultiplexer, PinDirection.Input, 1);
                 MyFilterGraph.Connect(SrcPin,DestPin);
-                Marshal.ReleaseComObject(DestPin);
-                Marshal.ReleaseComObject(SrcPin);
+                if (Marshal.IsComObject(DestPin)) Marshal.ReleaseComObject(DestPin);
+                if (Marshal.IsComObject(SrcPin)) Marshal.ReleaseComObject(SrcPin);
             }
             catch (Exception ex)
             {

@@ -103,8 +103,8 @@ namespace SolneDor.IVS.Renderer
         private Guid SampleGrabberSubtype;
         public bool MySampleNew = false;
         public ErrorCode MyErrorCode = 0;
-        public AudioGraphSetupData AudioGraphSetupData = null;
-        public VideoGraphSetupData VideoGraphSetupData = null;
+        public AudioGraphSetupData AudioGraphSetupData;
+        public VideoGraphSetupData VideoGraphSetupData;
         private Hashtable analyticsRuleHash = null;
         /// <summary>
         /// Set first thing in CloseInterfaces; callbacks, pushes and window calls check it and
@@ -245,22 +245,22 @@ namespace SolneDor.IVS.Renderer
             Completed = null;
             if (VideoOutputPinToBeRendered != null)
             {
-                Marshal.FinalReleaseComObject(VideoOutputPinToBeRendered);
+                if (Marshal.IsComObject(VideoOutputPinToBeRendered)) Marshal.FinalReleaseComObject(VideoOutputPinToBeRendered);
                 VideoOutputPinToBeRendered = null;
             }
             if (MySampleGrabber != null)
             {
-                Marshal.FinalReleaseComObject(MySampleGrabber);
+                if (Marshal.IsComObject(MySampleGrabber)) Marshal.FinalReleaseComObject(MySampleGrabber);
                 MySampleGrabber = null;
             }
             if (MyGenericImageSourceFilter != null)
             {
-                Marshal.FinalReleaseComObject(MyGenericImageSourceFilter);
+                if (Marshal.IsComObject(MyGenericImageSourceFilter)) Marshal.FinalReleaseComObject(MyGenericImageSourceFilter);
                 MyGenericImageSourceFilter = null;
             }
             if (MyGenericAudioSourceFilter != null)
             {
-                Marshal.FinalReleaseComObject(MyGenericAudioSourceFilter);
+                if (Marshal.IsComObject(MyGenericAudioSourceFilter)) Marshal.FinalReleaseComObject(MyGenericAudioSourceFilter);
                 MyGenericAudioSourceFilter = null;
             }
             if (MyFilterGraph != null)
@@ -289,49 +289,48 @@ namespace SolneDor.IVS.Renderer
                 // its COM object is freed.
                 hr = MyFilterGraph.Abort();
                 hr = CheckForError(hr, "CloseInterfaces,Abort FilterGraph");
-                Marshal.FinalReleaseComObject(MyFilterGraph);
+                if (Marshal.IsComObject(MyFilterGraph)) Marshal.FinalReleaseComObject(MyFilterGraph);
                 MyFilterGraph = null;
-                // Reads VideoGraphSetupData, which is null for an audio-only graph; the catch
-                // below then skips the remaining releases.
+                // Reads VideoGraphSetupData, which keeps its default values in an audio-only graph.
                 log.Debug("[Renderer.VideoGraphControl]CloseInterfaces done for " + VideoGraphSetupData.myVideoSource.ToString() + " in Graph #" + MyVideoNumber.ToString() + CamNameString);
                 if (MyBasicVideo != null)
                 {
-                    Marshal.FinalReleaseComObject(MyBasicVideo);
+                    if (Marshal.IsComObject(MyBasicVideo)) Marshal.FinalReleaseComObject(MyBasicVideo);
                     MyBasicVideo = null;
                 }
                 if (MyBasicAudio != null)
                 {
-                    Marshal.FinalReleaseComObject(MyBasicAudio);
+                    if (Marshal.IsComObject(MyBasicAudio)) Marshal.FinalReleaseComObject(MyBasicAudio);
                     MyBasicAudio = null;
                 }
                 if (MyVideoWindow != null)
                 {
-                    Marshal.FinalReleaseComObject(MyVideoWindow);
+                    if (Marshal.IsComObject(MyVideoWindow)) Marshal.FinalReleaseComObject(MyVideoWindow);
                     MyVideoWindow = null;
                 }
                 if (MyMediaControl != null)
                 {
-                    Marshal.FinalReleaseComObject(MyMediaControl);
+                    if (Marshal.IsComObject(MyMediaControl)) Marshal.FinalReleaseComObject(MyMediaControl);
                     MyMediaControl = null;
                 }
                 if (MyMediaFilter != null)
                 {
-                    Marshal.FinalReleaseComObject(MyMediaFilter);
+                    if (Marshal.IsComObject(MyMediaFilter)) Marshal.FinalReleaseComObject(MyMediaFilter);
                     MyMediaFilter = null;
                 }
                 if (MyVideoDecoder != null)
                 {
-                    Marshal.FinalReleaseComObject(MyVideoDecoder);
+                    if (Marshal.IsComObject(MyVideoDecoder)) Marshal.FinalReleaseComObject(MyVideoDecoder);
                     MyVideoDecoder = null;
                 }
                 if (MyAudioDecoder != null)
                 {
-                    Marshal.FinalReleaseComObject(MyAudioDecoder);
+                    if (Marshal.IsComObject(MyAudioDecoder)) Marshal.FinalReleaseComObject(MyAudioDecoder);
                     MyAudioDecoder = null;
                 }
                 if (MyModuleConfig != null)
                 {
-                    Marshal.FinalReleaseComObject(MyModuleConfig);
+                    if (Marshal.IsComObject(MyModuleConfig)) Marshal.FinalReleaseComObject(MyModuleConfig);
                     MyModuleConfig = null;
                 }
                 if (MyImageHandler != null)
@@ -341,7 +340,7 @@ namespace SolneDor.IVS.Renderer
                 }
                 if (VideoOutputPinToBeRendered != null)
                 {
-                    Marshal.FinalReleaseComObject(VideoOutputPinToBeRendered);
+                    if (Marshal.IsComObject(VideoOutputPinToBeRendered)) Marshal.FinalReleaseComObject(VideoOutputPinToBeRendered);
                     VideoOutputPinToBeRendered = null;
                 }
                 if (MediaEventThread != null)
@@ -353,7 +352,7 @@ namespace SolneDor.IVS.Renderer
                 }
                 if (MyMediaEvent != null)
                 {
-                    Marshal.FinalReleaseComObject(MyMediaEvent);
+                    if (Marshal.IsComObject(MyMediaEvent)) Marshal.FinalReleaseComObject(MyMediaEvent);
                     MyMediaEvent = null;
                 }
             }
@@ -879,17 +878,17 @@ namespace SolneDor.IVS.Renderer
                 {
                     if (MyGenericImageSourceFilter != null)
                     {
-                        Marshal.FinalReleaseComObject(MyGenericImageSourceFilter);
+                        if (Marshal.IsComObject(MyGenericImageSourceFilter)) Marshal.FinalReleaseComObject(MyGenericImageSourceFilter);
                         MyGenericImageSourceFilter = null;
                     }
                     if (MyVideoDecoder != null)
                     {
-                        Marshal.FinalReleaseComObject(MyVideoDecoder);
+                        if (Marshal.IsComObject(MyVideoDecoder)) Marshal.FinalReleaseComObject(MyVideoDecoder);
                         MyVideoDecoder = null;
                     }
                     if (MyNullRenderer != null)
                     {
-                        Marshal.FinalReleaseComObject(MyNullRenderer);
+                        if (Marshal.IsComObject(MyNullRenderer)) Marshal.FinalReleaseComObject(MyNullRenderer);
                         MyNullRenderer = null;
                     }
                 }
@@ -1047,8 +1046,8 @@ namespace SolneDor.IVS.Renderer
         {
             try
             {
-                // Reads VideoGraphSetupData whenever a graph exists. An audio-only graph reached
-                // this point with a null VideoGraphSetupData would throw here.
+                // Reads VideoGraphSetupData whenever a graph exists; an audio-only graph has its
+                // default values there.
                 if ((MyFilterGraph != null) && (VideoGraphSetupData.myVideoSource != VideoSource.None)) //already a video graph only add audio stuff
                 {
                     AudioOnlyGraph = false;
@@ -1099,12 +1098,12 @@ namespace SolneDor.IVS.Renderer
                     {
                         if (MyGenericAudioSourceFilter != null)
                         {
-                            Marshal.FinalReleaseComObject(MyGenericAudioSourceFilter);
+                            if (Marshal.IsComObject(MyGenericAudioSourceFilter)) Marshal.FinalReleaseComObject(MyGenericAudioSourceFilter);
                             MyGenericAudioSourceFilter = null;
                         }
                         if (MyAudioDecoder != null)
                         {
-                            Marshal.FinalReleaseComObject(MyAudioDecoder);
+                            if (Marshal.IsComObject(MyAudioDecoder)) Marshal.FinalReleaseComObject(MyAudioDecoder);
                             MyAudioDecoder = null;
                         }
                     }
@@ -1184,8 +1183,7 @@ namespace SolneDor.IVS.Renderer
         }
         /// <summary>
         /// Builds a screen graph from a caller-given media type and decoder name, without a full
-        /// setup object. It writes into the existing VideoGraphSetupData, so that object must
-        /// already exist.
+        /// setup object. It writes into the fields of VideoGraphSetupData.
         /// </summary>
         public ErrorCode InitVideoGraphControl2(TransCodingGatewayChannelSolneDorEntity myTranscodingChannel, AMMediaType amt, IntPtr hWin, string DecoderName, string DecoderGuid, Int32 samplewidth, Int32 sampleheight, Int32 MyVideoNumber, ImageEffectsFlags MyImageEffects, RTSPListener.MySetTextDelegate ShowTextCallback, bool UseSampleGrabber)
         {
@@ -1462,7 +1460,7 @@ namespace SolneDor.IVS.Renderer
                         // Skips the 40-byte bitmap info header at the start of the image, e.g.
                         // 1228840 bytes give 1228800 bytes of pixels.
                         MyTempSample = new byte[bufferlen - 40];
-                        Marshal.Copy(new IntPtr(myPointer.ToInt32() + 40), MyTempSample, 0, bufferlen - 40);
+                        Marshal.Copy(new IntPtr(myPointer.ToInt64() + 40), MyTempSample, 0, bufferlen - 40);
 
                     }
                 }
@@ -1515,7 +1513,7 @@ namespace SolneDor.IVS.Renderer
                     int flippedI = videoHeight - i - 1;
                     // Row i goes to row height-1-i, e.g. with height 480 row 0 lands at offset
                     // 479*stride.
-                    Marshal.Copy(new IntPtr(source.ToInt32() + (i * videoStride)), dest, flippedI * videoStride, videoStride);
+                    Marshal.Copy(new IntPtr(source.ToInt64() + (i * videoStride)), dest, flippedI * videoStride, videoStride);
                 }
             }
             else
@@ -1537,7 +1535,7 @@ namespace SolneDor.IVS.Renderer
                 {
                     for (int x = 0; x < stride; x = x + 3)
                     {
-                        Marshal.Copy(dest, x + y * stride, new IntPtr(source.ToInt32() + (y * videoStride) + (stride - x)), 3);
+                        Marshal.Copy(dest, x + y * stride, new IntPtr(source.ToInt64() + (y * videoStride) + (stride - x)), 3);
                     }
                 }
             }
@@ -1556,7 +1554,7 @@ namespace SolneDor.IVS.Renderer
                 for (int i = 0; i < videoHeight; i++)
                 {
                     int flippedI = videoHeight - i - 1;
-                    Marshal.Copy(source, flippedI * videoStride, new IntPtr(dest.ToInt32() + (i * videoStride)), videoStride);
+                    Marshal.Copy(source, flippedI * videoStride, new IntPtr(dest.ToInt64() + (i * videoStride)), videoStride);
                 }
             }
             else
@@ -1578,7 +1576,7 @@ namespace SolneDor.IVS.Renderer
             if (sampleDataLength == 0)
             {
                 pSample.SetMediaTime((DsLong)0L, (DsLong)0L);
-                Marshal.ReleaseComObject(pSample);
+                if (Marshal.IsComObject(pSample)) Marshal.ReleaseComObject(pSample);
                 return 0;
             }
 
@@ -1593,7 +1591,7 @@ namespace SolneDor.IVS.Renderer
                 MyImageHandler.SetTimeStampsForAvi(pSample, MyImageHandler.MyTimeStampTracker.LastDeliveredTimestamp);
             }
             TimeStampCheck = MyImageHandler.MyTimeStampTracker.LastDeliveredTimestamp;
-            Marshal.ReleaseComObject(pSample);
+            if (Marshal.IsComObject(pSample)) Marshal.ReleaseComObject(pSample);
             return 0;
         }
 
@@ -1697,7 +1695,7 @@ namespace SolneDor.IVS.Renderer
                             }
                         }
                     }
-                    if ((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.Rotate) > 0)
+                    if ((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.Rotate180) > 0)
                     {
                         try
                         {
@@ -1715,7 +1713,7 @@ namespace SolneDor.IVS.Renderer
                     }
                     // Blur works on the top-down copy. When blur returns no buffer, the frame is
                     // replaced with a black one.
-                    if ((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.PrivacyVideoBlur) > 0)
+                    if ((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.PrivacyMaskMovingObjects) > 0)
                     {
                         if (myImaging == null)
                             myImaging = new PrMatrixRGB();
@@ -1737,7 +1735,7 @@ namespace SolneDor.IVS.Renderer
                             DataalreadyCopied = false;
                         }
                     }
-                    if ((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.PrivacyVideoBlurGrayWhite) > 0)
+                    if ((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.PrivavyMaskOfficeMode) > 0)
                     {
                         if (myImaging == null)
                             myImaging = new PrMatrixRGB();
@@ -1768,20 +1766,20 @@ namespace SolneDor.IVS.Renderer
                     }
                     // The static mask is drawn straight into the graph buffer, so the copy in
                     // MyTempSample is marked out of date.
-                    if ((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.PrivacyVideoBox) > 0)
+                    if ((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.PrivacyMaskStaticMode) > 0)
                     {
                         MyErrorCode = PrMatrixRGB.ApplyStaticMask(pBuffer, tempwidth, tempheight, VideoGraphSetupData.MyPrivacyMask);
                         DataalreadyCopied = false;
                     }
                     if (MyImageHandler.ShowTrackingData) //Trackingdata should be shown
                     {
-                        if (((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowTrackingRectsOnRealtimeLive) > 0) || ((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowTrackingRectsOnPlayback) > 0))
+                        if (((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowRules) > 0) || ((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.TrackinData) > 0))
                         {
-                            bool ShowTrack = (VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.TrackingRectsEnableTrack) > 0;
-                            bool ShowObj = (VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowTrackingRectsOnRealtimeLive) > 0;
-                            bool ShowENR = (VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.TrackingRectsEnableEnterNExit) > 0;
-                            bool ShowLot = (VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.TrackingRectsEnableLoT) > 0;
-                            bool ShowIncidents = (VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowTrackingRectsOnPlayback) > 0;
+                            bool ShowTrack = (VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowClassification) > 0;
+                            bool ShowObj = (VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowRules) > 0;
+                            bool ShowENR = (VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowCounts) > 0;
+                            bool ShowLot = (VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowSymbolic) > 0;
+                            bool ShowIncidents = (VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.TrackinData) > 0;
 
                             if (MyImageHandler.MySyncdTrackingDataBuffer.Count > 0)
                             {
@@ -2102,7 +2100,7 @@ namespace SolneDor.IVS.Renderer
             // Tracking overlays are only drawn for the selected view.
             if (Selected)
             {
-                if (((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowTrackingRectsOnPlayback) > 0) || ((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowTrackingRectsOnRealtimeLive) > 0) || ((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.LifeTimeLineEnable) > 0))
+                if (((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.TrackinData) > 0) || ((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowRules) > 0) || ((VideoGraphSetupData.MyImageEffects & ImageEffectsFlags.LifeTimeLineEnable) > 0))
                 {
                     MyImageHandler.ShowTrackingData = true;
                 }
@@ -2125,7 +2123,7 @@ namespace SolneDor.IVS.Renderer
             }
             if (this.VideoGraphSetupData.IsArchiveVideo)
             {
-                if (!NewFrame.Continue && (NewFrame.FrameType == (int)RealVideoFrameType.FRAMETYPE_PFRAME))
+                if (!NewFrame.Continue && (NewFrame.FrameType == FRAME_TYPE.MPEG4_PFRAME))
                 {
                     log.Warn("******************************************************************************************************");
                     log.Warn("Frame received from CM after Discontinuity is P-Frame but should be I-Frame " + TimeUtils.LongToDateTime(NewFrame.TimeStamp).ToString() + CamNameString);
@@ -2134,11 +2132,11 @@ namespace SolneDor.IVS.Renderer
             }
             // Two I-frames in a row are treated as a break in the stream, so the decoder gets a
             // discontinuity flag.
-            if (NewFrame.Continue && (LastFrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME) && NewFrame.FrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME)
+            if (NewFrame.Continue && (LastFrameType == FRAME_TYPE.MPEG4_IFRAME) && NewFrame.FrameType == FRAME_TYPE.MPEG4_IFRAME)
             {
                 NewFrame.Continue = false;
             }
-            if (LastFrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME && NewFrame.FrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME && (this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.DefaultH264)))
+            if (LastFrameType == FRAME_TYPE.MPEG4_IFRAME && NewFrame.FrameType == FRAME_TYPE.MPEG4_IFRAME && (this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.DefaultH264)))
             {
                 NewFrame.Continue = false;
             }
@@ -2147,19 +2145,19 @@ namespace SolneDor.IVS.Renderer
             {
                 return MyErrorCode;
             }
-            if (log.IsInfoEnabled && FirstPFrame && NewFrame.FrameType == (int)RealVideoFrameType.FRAMETYPE_PFRAME)
+            if (log.IsInfoEnabled && FirstPFrame && NewFrame.FrameType == FRAME_TYPE.MPEG4_PFRAME)
             {
                 FirstPFrame = false;
                 log.Info("[Renderer.GraphControl] First P Frame in Graph #" + MyVideoNumber.ToString() + CamNameString);
             }
             if (CheckForFirstIFrame)
             {
-                if (NewFrame.FrameType == (int)RealVideoFrameType.FRAMETYPE_PFRAME)
+                if (NewFrame.FrameType == FRAME_TYPE.MPEG4_PFRAME)
                 {
                     log.Info("[Renderer.GraphControl] First Frame was P-Frame, waiting for I-Frame in Graph #" + MyVideoNumber.ToString() + CamNameString);
                     return ErrorCode.OK;
                 }
-                else if (NewFrame.FrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME)
+                else if (NewFrame.FrameType == FRAME_TYPE.MPEG4_IFRAME)
                 {
                     CheckForFirstIFrame = false;
                     log.Info("[Renderer.GraphControl] First I Frame in Graph #" + MyVideoNumber.ToString() + CamNameString);
@@ -2169,7 +2167,7 @@ namespace SolneDor.IVS.Renderer
             bool ContinueSamegroup = false;
             // For MPEG-4 style sources, consecutive I-frames continue the same group of pictures
             // instead of starting a new one.
-            if ((LastFrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME && NewFrame.FrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME))
+            if ((LastFrameType == FRAME_TYPE.MPEG4_IFRAME && NewFrame.FrameType == FRAME_TYPE.MPEG4_IFRAME))
             {
                 if ((this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.DefaultMPEG4) || (this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.BoschH263))) || (this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.DIVX)))
                 {
@@ -2181,7 +2179,7 @@ namespace SolneDor.IVS.Renderer
             {
                 // An archive I-frame after a break marks a discontinuity explicitly, except for
                 // H.264, which is passed false.
-                if (!NewFrame.Continue && (NewFrame.FrameType == (int)RealVideoFrameType.FRAMETYPE_IFRAME))
+                if (!NewFrame.Continue && (NewFrame.FrameType == FRAME_TYPE.MPEG4_IFRAME))
                 {
                     if (this.VideoGraphSetupData.myVideoSource.Equals(VideoSource.DefaultH264))
                     {
@@ -2253,7 +2251,7 @@ namespace SolneDor.IVS.Renderer
             MyFrame.Continue = Continue;
             MyFrame.Imageheight = Imageheight;
             MyFrame.Imagewidth = Imagewidth;
-            MyFrame.FrameType = (int)RealVideoFrameType.FRAMETYPE_IFRAME;
+            MyFrame.FrameType = FRAME_TYPE.MPEG4_IFRAME;
             MyFrame.TimeStamp = 0;
             ErrorCode ec = ErrorCode.OK;
             if (VideoGraphSetupData.myVideoSource != VideoSource.DefaultH264)
@@ -2310,7 +2308,7 @@ namespace SolneDor.IVS.Renderer
             }
             else
             {
-                if (this.AudioGraphSetupData != null)
+                if (!this.AudioGraphSetupData.Equals(default(AudioGraphSetupData)))
                 {
                     if (this.AudioGraphSetupData.myAudioSource == AudioSource.DefaultPCM)
                     {
@@ -3138,12 +3136,12 @@ namespace SolneDor.IVS.Renderer
                 // the caller.
                 if (MyInputPin != null)
                 {
-                    Marshal.FinalReleaseComObject(MyInputPin);
+                    if (Marshal.IsComObject(MyInputPin)) Marshal.FinalReleaseComObject(MyInputPin);
                     MyInputPin = null;
                 }
                 if (MyOutputPin != null)
                 {
-                    Marshal.FinalReleaseComObject(MyOutputPin);
+                    if (Marshal.IsComObject(MyOutputPin)) Marshal.FinalReleaseComObject(MyOutputPin);
                     MyOutputPin = null;
                 }
             }
@@ -3174,7 +3172,7 @@ namespace SolneDor.IVS.Renderer
             {
                 if (MyInputPin != null)
                 {
-                    Marshal.FinalReleaseComObject(MyInputPin);
+                    if (Marshal.IsComObject(MyInputPin)) Marshal.FinalReleaseComObject(MyInputPin);
                     MyInputPin = null;
                 }
             }
@@ -3205,7 +3203,7 @@ namespace SolneDor.IVS.Renderer
             {
                 if (MyInputPin != null)
                 {
-                    Marshal.FinalReleaseComObject(MyInputPin);
+                    if (Marshal.IsComObject(MyInputPin)) Marshal.FinalReleaseComObject(MyInputPin);
                     MyInputPin = null;
                 }
             }
@@ -3235,7 +3233,7 @@ namespace SolneDor.IVS.Renderer
             {
                 if (MyInputPin != null)
                 {
-                    Marshal.FinalReleaseComObject(MyInputPin);
+                    if (Marshal.IsComObject(MyInputPin)) Marshal.FinalReleaseComObject(MyInputPin);
                     MyInputPin = null;
                 }
             }
@@ -3416,7 +3414,7 @@ namespace SolneDor.IVS.Renderer
 
                         // Release temporary object
                         if (TempInPin != null)
-                            Marshal.ReleaseComObject(TempInPin);
+                            if (Marshal.IsComObject(TempInPin)) Marshal.ReleaseComObject(TempInPin);
                     }
                 }
 

@@ -63,6 +63,19 @@ namespace SolneDor.IVS.Renderer
         E_COOR_RELATIVE = 1,
     }
 
+    /// <summary>
+    /// Codes of the video formats in byte 4 of a compressed frame's header, the same table
+    /// DefaultServicePicture reads by number (008).
+    /// </summary>
+    public enum SolneDorMediaFormat
+    {
+        MPEG4_SIMPLE_PROFILE = 0,
+        MPEG4_ADVANCED_SIMPLE_PROFILE = 5,
+        H264_HIGH_PROFILE = 6,
+        MPEG4_SEEIT_PROFILE = 7,
+        MPEG4_SEEIT_BP_PROFILE = 8,
+    }
+
     public enum VideoDestination
     {
         Screen = 0,
@@ -437,6 +450,22 @@ namespace SolneDor.IVS.Renderer
 
     #region SolneDor Structures
     /// <summary>
+    /// A video buffer of the panomorph dewarping SDK (DotNetIMV1Wrapper): its size, the part of
+    /// it in use and its pixels.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public unsafe class ImmerVisionVideo_Buffer
+    {
+        public uint width;
+        public uint height;
+        public uint frameX;
+        public uint frameY;
+        public uint frameWidth;
+        public uint frameHeight;
+        public void* data;
+    }
+
+    /// <summary>
     /// VideoSource and the sample size give extra setup data for building the video graph.
     /// </summary>
     public struct AdditionalVideoGraphSetupData
@@ -510,7 +539,11 @@ namespace SolneDor.IVS.Renderer
         ShowRules = 2048,
         ShowClassification = 4096,
         ShowCounts = 8192,
-        ShowSymbolic = 16384
+        ShowSymbolic = 16384,
+        LifeTimeLineEnable = 32768,
+        NoMoreCampraxis = 65536,
+        MouseCapture = 131072,
+        TimeStampCapture = 262144
 
     }
     #endregion

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using SolneDor.IVS.Globals;
 using System.Reflection;
-using SolneDor.IVS.MediaService;
 
 namespace SolneDor.IVS.Renderer
 {

@@ -1,4 +1,3 @@
-using SolneDor.IVS.CoreSystem;
 using System.Drawing.Imaging;
 namespace SolneDor.IVS.Renderer
 {

@@ -140,8 +140,7 @@ namespace SolneDor.IVS.Renderer
 					// Row i of the output takes source row Height-1-i, since the sample's first
 					// line is the bottom line.
 					int k = bmp.Height - i - 1;
-					// Pointers go through ToInt32, so addresses must fit in 32 bits.
-					CopyMemory(new IntPtr(ip.ToInt32() + i * stride), new IntPtr(sourceScan0.ToInt32() + k * stride), iRead / bmp.Height);
+					CopyMemory(new IntPtr(ip.ToInt64() + i * stride), new IntPtr(sourceScan0.ToInt64() + k * stride), iRead / bmp.Height);
 				}
 
 				bmp.UnlockBits(bd);
@@ -214,7 +213,7 @@ namespace SolneDor.IVS.Renderer
 				for (Int32 i = 0; i < decoder.Frames[0].PixelHeight && (long)(i + 1) * stride <= iSize; i++)
 				{
 					Int32 k = decoder.Frames[0].PixelHeight - i - 1;
-					CopyMemory(new IntPtr(ip.ToInt32() + i * stride), new IntPtr(((IntPtr)Scan0).ToInt32() + k * stride), iRead / decoder.Frames[0].PixelHeight);
+					CopyMemory(new IntPtr(ip.ToInt64() + i * stride), new IntPtr(((IntPtr)Scan0).ToInt64() + k * stride), iRead / decoder.Frames[0].PixelHeight);
 				}
 			}///try
 			catch (FileNotFoundException ex)

@@ -207,7 +207,7 @@ namespace SolneDor.IVS.Renderer
 
         public ErrorCode Init(VideoSource mySource, int samplewidth, int sampleheight, bool Restart, bool IsISearch, bool IsArchiveVideo, Globals.VsPrivacyMask MyPrivacyMask, ImageEffectsFlags MyImageEffects, string CamName)
         {
-            return Init(" ", mySource, samplewidth, sampleheight, Restart, IsISearch, IsArchiveVideo, MyPrivacyMask, MyImageEffects, new Globals.VsDewarping(false), CamName);
+            return Init(" ", mySource, samplewidth, sampleheight, Restart, IsISearch, IsArchiveVideo, MyPrivacyMask, MyImageEffects, new Globals.VsDewarping(), CamName);
         }
 
         //Archive Video (Old Signature with Dewarping
@@ -587,10 +587,10 @@ namespace SolneDor.IVS.Renderer
                 {
                     // Only real video frame types start a graph; any other frame type is ignored
                     // until one arrives.
-                    if (NewFrame.FrameType == SolneDorFrameType.IFrame ||
-                        NewFrame.FrameType == SolneDorFrameType.PFrame ||
-                        NewFrame.FrameType == SolneDorFrameType.BFrame ||
-                        NewFrame.FrameType == SolneDorFrameType.MJPEGFrame)
+                    if (NewFrame.FrameType == FRAME_TYPE.MPEG4_IFRAME ||
+                        NewFrame.FrameType == FRAME_TYPE.MPEG4_PFRAME ||
+                        NewFrame.FrameType == FRAME_TYPE.MPEG4_BFRAME ||
+                        NewFrame.FrameType == FRAME_TYPE.JPEG)
                     {
                         // The flag is set before the build. CheckVideoGraphInit clears it on every
                         // return path, and the build runs synchronously on the calling thread.
@@ -758,7 +758,7 @@ namespace SolneDor.IVS.Renderer
             }
             try
             {
-                if (FrameType == (int)SolneDorFrameType.Audio)
+                if (FrameType == FRAME_TYPE.AUDIO)
                 {
                     if (!ReadyForAudio)
                     {

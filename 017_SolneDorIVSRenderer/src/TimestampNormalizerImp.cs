@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Collections;
-using SolneDor.IVS.CoreSystem;
 using SolneDor.IVS.PRImageProcessing;
 using SolneDor.IVS.CoreServiceProxies;
 

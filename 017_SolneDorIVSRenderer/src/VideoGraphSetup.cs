@@ -2,7 +2,6 @@ using System;
 using DirectShowLib;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.RTSPServer;
-using SolneDor.IVS.CoreSystem;
 using SolneDor.IVS.PRImageProcessing;
 
 namespace SolneDor.IVS.Renderer {

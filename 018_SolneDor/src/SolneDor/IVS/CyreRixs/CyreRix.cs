@@ -53,7 +53,7 @@ namespace SolneDor.IVS.CyreRixs {
 		/// <summary>
 		/// Die ErrorImage-PictureBox
 		/// </summary>
-		public SolneDor.IVS.Globals.InterpolatedPictureBox ErrorMessagePictureBox;
+		public InterpolatedPictureBox ErrorMessagePictureBox;
 		private System.Windows.Forms.Label ErrorMessageLabel;
 		private System.Windows.Forms.Label ErrorMessageLabel2;
 
@@ -145,7 +145,7 @@ namespace SolneDor.IVS.CyreRixs {
 		/// Der Inhalt der Methode darf nicht mit dem Code-Editor geändert werden.
 		/// </summary>
 		private void InitializeComponent() {
-            this.ErrorMessagePictureBox = new SolneDor.IVS.Globals.InterpolatedPictureBox();
+            this.ErrorMessagePictureBox = new InterpolatedPictureBox();
             this.ErrorMessageLabel = new System.Windows.Forms.Label();
             this.ErrorMessageLabel2 = new System.Windows.Forms.Label();
             ((System.ComponentModel.ISupportInitialize)(this.ErrorMessagePictureBox)).BeginInit();

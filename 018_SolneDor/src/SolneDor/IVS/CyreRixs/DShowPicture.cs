@@ -55,7 +55,7 @@ namespace SolneDor.IVS.CyreRixs
         private SolneDor.IVS.Renderer.SolneDorTrackingData LastTrackingDataSample;
         protected ArrayList mySyncdImageBuffer = null;
 
-        private ImageEffectsFlags MyImageEffects = ImageEffectsFlags.NoFalgs;
+        private ImageEffectsFlags MyImageEffects = ImageEffectsFlags.None;
         private SolneDor.IVS.Globals.VsPrivacyMask MyPrivacyMask = new VsPrivacyMask();
         private SolneDor.IVS.Globals.VsPrivacyMask MyPrivacyMaskCopyForJPEG = new VsPrivacyMask();
 
@@ -307,7 +307,7 @@ namespace SolneDor.IVS.CyreRixs
 
         private void InitializeComponent()
         {
-            this.JPEGinterpolatedPictureBox = new SolneDor.IVS.Globals.InterpolatedPictureBox();
+            this.JPEGinterpolatedPictureBox = new InterpolatedPictureBox();
             this.solneDorVideo1 = new SolneDor.IVS.Renderer.SolneDorVideo();
             ((System.ComponentModel.ISupportInitialize)(this.ErrorMessagePictureBox)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.JPEGinterpolatedPictureBox)).BeginInit();
@@ -1175,9 +1175,9 @@ namespace SolneDor.IVS.CyreRixs
             set
             {
                 if (value)
-                    this.MyImageEffects |= ImageEffectsFlags.PrivacyMaskStatic;
+                    this.MyImageEffects |= ImageEffectsFlags.PrivacyMaskStaticMode;
                 else
-                    this.MyImageEffects &= ~ImageEffectsFlags.PrivacyMaskStatic;
+                    this.MyImageEffects &= ~ImageEffectsFlags.PrivacyMaskStaticMode;
             }
         }
         public bool PrivavyMaskOfficeMode
@@ -1189,9 +1189,9 @@ namespace SolneDor.IVS.CyreRixs
             set
             {
                 if (value)
-                    this.MyImageEffects |= ImageEffectsFlags.PrivacyMaskOffice;
+                    this.MyImageEffects |= ImageEffectsFlags.PrivavyMaskOfficeMode;
                 else
-                    this.MyImageEffects &= ~ImageEffectsFlags.PrivacyMaskOffice;
+                    this.MyImageEffects &= ~ImageEffectsFlags.PrivavyMaskOfficeMode;
             }
         }
         public bool PrivacyMaskMovingObjects
@@ -1203,9 +1203,9 @@ namespace SolneDor.IVS.CyreRixs
             set
             {
                 if (value)
-                    this.MyImageEffects |= ImageEffectsFlags.PrivacyMaskMotion;
+                    this.MyImageEffects |= ImageEffectsFlags.PrivacyMaskMovingObjects;
                 else
-                    this.MyImageEffects &= ~ImageEffectsFlags.PrivacyMaskMotion;
+                    this.MyImageEffects &= ~ImageEffectsFlags.PrivacyMaskMovingObjects;
             }
         }
 
@@ -1241,14 +1241,14 @@ namespace SolneDor.IVS.CyreRixs
         }
         public override bool ShowTrackingData
         {
-            get { return ((this.MyImageEffects & ImageEffectsFlags.ShowTrackingdata) > 0); }
+            get { return ((this.MyImageEffects & ImageEffectsFlags.TrackinData) > 0); }
             set
             {
                 _ShowTrackingData = value;
                 if (value)
-                    this.MyImageEffects |= ImageEffectsFlags.ShowTrackingdata;
+                    this.MyImageEffects |= ImageEffectsFlags.TrackinData;
                 else
-                    this.MyImageEffects &= ~ImageEffectsFlags.ShowTrackingdata;
+                    this.MyImageEffects &= ~ImageEffectsFlags.TrackinData;
             }
         }
 
@@ -1435,7 +1435,7 @@ namespace SolneDor.IVS.CyreRixs
             
             try
             {
-                if ((MyImageEffects == ImageEffectsFlags.NoFalgs || MyImageEffects == ImageEffectsFlags.Rotate180) && !this.MyDewarping.Enabled)
+                if ((MyImageEffects == ImageEffectsFlags.None || MyImageEffects == ImageEffectsFlags.Rotate180) && !this.MyDewarping.Enabled)
                 {
                     this.doJPEGImageEffectsActive = false;
 
@@ -1691,37 +1691,37 @@ namespace SolneDor.IVS.CyreRixs
 
                 case (Int16)SolneDor.IVS.Globals.AudioCodec.G711A:
                     {
-                        tmpSource = SolneDor.IVS.Renderer.AudioSource.Ti_Dv3_G711;
+                        tmpSource = SolneDor.IVS.Renderer.AudioSource.DefaultG711A_law;
                         break;
                     }
                 case (Int16)SolneDor.IVS.Globals.AudioCodec.G711U:
                     {
-                        tmpSource = SolneDor.IVS.Renderer.AudioSource.Ti_Dv3_G711U;
+                        tmpSource = SolneDor.IVS.Renderer.AudioSource.DefaultG711u_law;
                         break;
                     }
                 case (Int16)SolneDor.IVS.Globals.AudioCodec.G722:
                     {
-                        tmpSource = SolneDor.IVS.Renderer.AudioSource.Ti_Dv3_G711;
+                        tmpSource = SolneDor.IVS.Renderer.AudioSource.DefaultG711A_law;
                         break;
                     }
                 case (Int16)SolneDor.IVS.Globals.AudioCodec.AAC_LC:
                     {
-                        tmpSource = SolneDor.IVS.Renderer.AudioSource.Ti_Dv3_AAC_LC;
+                        tmpSource = SolneDor.IVS.Renderer.AudioSource.DefaultAAC;
                         break;
                     }
                 case (Int16)SolneDor.IVS.Globals.AudioCodec.HE_AAC:
                     {
-                        tmpSource = SolneDor.IVS.Renderer.AudioSource.Ti_Dv3_HE_AAC;
+                        tmpSource = SolneDor.IVS.Renderer.AudioSource.DefaultAAC;
                         break;
                     }
                 case (Int16)SolneDor.IVS.Globals.AudioCodec.G726:
                     {
-                        tmpSource = SolneDor.IVS.Renderer.AudioSource.Ti_Dv3_G726;
+                        tmpSource = SolneDor.IVS.Renderer.AudioSource.DefaultG726;
                         break;
                     }
                 default:
                     {
-                        tmpSource = SolneDor.IVS.Renderer.AudioSource.Unknown;
+                        tmpSource = SolneDor.IVS.Renderer.AudioSource.None;
                         break;
                     }
             }
@@ -1817,49 +1817,49 @@ namespace SolneDor.IVS.CyreRixs
 
                     case (Int16)SolneDor.IVS.Globals.AudioCodec.G711A:
                         {
-                            tmpSource = SolneDor.IVS.Renderer.AudioSource.Ti_Dv3_G711;
+                            tmpSource = SolneDor.IVS.Renderer.AudioSource.DefaultG711A_law;
                             if (bitrate == 0)
                                 bitrate = 32;
                             break;
                         }
                     case (Int16)SolneDor.IVS.Globals.AudioCodec.G711U:
                         {
-                            tmpSource = SolneDor.IVS.Renderer.AudioSource.Ti_Dv3_G711U;
+                            tmpSource = SolneDor.IVS.Renderer.AudioSource.DefaultG711u_law;
                             if (bitrate == 0)
                                 bitrate = 64;
                             break;
                         }
                     case (Int16)SolneDor.IVS.Globals.AudioCodec.G722:
                         {
-                            tmpSource = SolneDor.IVS.Renderer.AudioSource.Ti_Dv3_G711;
+                            tmpSource = SolneDor.IVS.Renderer.AudioSource.DefaultG711A_law;
                             if (bitrate == 0)
                                 bitrate = 32;
                             break;
                         }
                     case (Int16)SolneDor.IVS.Globals.AudioCodec.AAC_LC:
                         {
-                            tmpSource = SolneDor.IVS.Renderer.AudioSource.Ti_Dv3_AAC_LC;
+                            tmpSource = SolneDor.IVS.Renderer.AudioSource.DefaultAAC;
                             if (bitrate == 0)
                                 bitrate = 128;
                             break;
                         }
                     case (Int16)SolneDor.IVS.Globals.AudioCodec.HE_AAC:
                         {
-                            tmpSource = SolneDor.IVS.Renderer.AudioSource.Ti_Dv3_HE_AAC;
+                            tmpSource = SolneDor.IVS.Renderer.AudioSource.DefaultAAC;
                             if (bitrate == 0)
                                 bitrate = 128;
                             break;
                         }
                     case (Int16)SolneDor.IVS.Globals.AudioCodec.G726:
                         {
-                            tmpSource = SolneDor.IVS.Renderer.AudioSource.Ti_Dv3_G726;
+                            tmpSource = SolneDor.IVS.Renderer.AudioSource.DefaultG726;
                             if (bitrate == 0)
                                 bitrate = 64;
                             break;
                         }
                     default:
                         {
-                            tmpSource = SolneDor.IVS.Renderer.AudioSource.Unknown;
+                            tmpSource = SolneDor.IVS.Renderer.AudioSource.None;
                             break;
                         }
                 }
@@ -2190,14 +2190,14 @@ namespace SolneDor.IVS.CyreRixs
                     }
                 }
 
-                if ((this.MyImageEffects & ImageEffectsFlags.PrivacyMaskMotion) > 0)
+                if ((this.MyImageEffects & ImageEffectsFlags.PrivacyMaskMovingObjects) > 0)
                 {
                     if (this.myImaging == null)
                         this.myImaging = new PrMatrixRGB();
                     this.timg = this.myImaging.BlurMotionOptimized(this.timg, this.niea.TimeStamp, this.MyPrivacyMaskCopyForJPEG);
                 }
 
-                if ((this.MyImageEffects & ImageEffectsFlags.PrivacyMaskOffice) > 0)
+                if ((this.MyImageEffects & ImageEffectsFlags.PrivavyMaskOfficeMode) > 0)
                 {
                     if (this.myImaging == null)
                         this.myImaging = new PrMatrixRGB();
@@ -2205,7 +2205,7 @@ namespace SolneDor.IVS.CyreRixs
                         this.timg = this.myImaging.BlurMotionOptimizedOffice(this.timg, this.niea.TimeStamp, this.MyPrivacyMaskCopyForJPEG);
                 }
 
-                if ((this.MyImageEffects & ImageEffectsFlags.PrivacyMaskStatic) > 0 && this.MyPrivacyMaskCopyForJPEG != null)
+                if ((this.MyImageEffects & ImageEffectsFlags.PrivacyMaskStaticMode) > 0 && this.MyPrivacyMaskCopyForJPEG != null)
                 {
                     if (this.MyPrivacyMaskCopyForJPEG.StaticMaskByteArray.Length != this.timg.Width * (this.timg.Height * 3))
                         this.MyPrivacyMaskCopyForJPEG.StaticMaskByteArray = RegionSelectionForm.CalculateMask(this.MyPrivacyMask.StaticAreas, this.timg.Width, this.timg.Height, false, true);
