@@ -1,4 +1,7 @@
 using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Runtime.InteropServices;
 using SolneDor.IVS.Globals;
 
 namespace SolneDor.IVS.Renderer
@@ -37,6 +40,31 @@ namespace SolneDor.IVS.Renderer
             {
                 callback(MyTempSample, width, height, MyImageHandler.MyTimeStampTracker.LastDeliveredTimestamp);
             }
+        }
+
+        /// <summary>
+        /// A 24 bit bitmap holding a copy of the rows of a frame buffer (rows in buffer order).
+        /// The grabber draws on such copies and writes them back: a bitmap made over the buffer
+        /// memory itself is read as 32 bit pixels by libgdiplus.
+        /// </summary>
+        private static Bitmap BufferToBitmap(IntPtr pBuffer, int width, int height, int stride)
+        {
+            Bitmap bmp = new Bitmap(width, height, PixelFormat.Format24bppRgb);
+            BitmapData bd = bmp.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+            try
+            {
+                byte[] row = new byte[width * 3];
+                for (int y = 0; y < height; y++)
+                {
+                    Marshal.Copy(new IntPtr(pBuffer.ToInt64() + (long)y * stride), row, 0, row.Length);
+                    Marshal.Copy(row, 0, new IntPtr(bd.Scan0.ToInt64() + (long)y * bd.Stride), row.Length);
+                }
+            }
+            finally
+            {
+                bmp.UnlockBits(bd);
+            }
+            return bmp;
         }
     }
 }

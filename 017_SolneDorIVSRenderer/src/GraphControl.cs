@@ -1684,13 +1684,14 @@ namespace SolneDor.IVS.Renderer
                                     // 4CIF Bosch frames hold only one field. The top half of the
                                     // buffer is read as a 704 x (height/2) image and stretched to
                                     // full height.
-                                    bmp = new Bitmap(tempwidth, tempheight / 2, videoStride, PixelFormat.Format24bppRgb, pBuffer);
+                                    bmp = BufferToBitmap(pBuffer, tempwidth, tempheight / 2, videoStride);
                                     Bitmap bitmap2 = ImageHelperClass.ResizeBitmap(bmp, tempwidth, tempheight, false);
                                     ImageHelperClass.ImageToArrayRef(ref bitmap2, ref MyTempSample);
                                     Marshal.Copy(MyTempSample, 0, pBuffer, MyTempSample.Length);
                                     bmp.Dispose();
                                     bitmap2.Dispose();
-                                    DataalreadyCopied = true;
+                                    // MyTempSample holds the rows in buffer order, not the top-down copy.
+                                    DataalreadyCopied = false;
                                 }
                             }
                         }
@@ -1699,12 +1700,13 @@ namespace SolneDor.IVS.Renderer
                     {
                         try
                         {
-                            bmp = new Bitmap(tempwidth, tempheight, videoStride, PixelFormat.Format24bppRgb, pBuffer);
+                            bmp = BufferToBitmap(pBuffer, tempwidth, tempheight, videoStride);
                             bmp.RotateFlip(RotateFlipType.Rotate180FlipNone);
                             ImageHelperClass.ImageToArrayRef(ref bmp, ref MyTempSample);
                             Marshal.Copy(MyTempSample, 0, pBuffer, MyTempSample.Length);
                             bmp.Dispose();
-                            DataalreadyCopied = true;
+                            // MyTempSample holds the rows in buffer order, not the top-down copy.
+                            DataalreadyCopied = false;
                         }
                         catch (Exception ex)
                         {
@@ -1788,7 +1790,7 @@ namespace SolneDor.IVS.Renderer
                                     // GDI+ expects top-down rows. Rotate180FlipX is a vertical
                                     // flip, so the overlay is drawn on the visual image; the
                                     // bottom-up copy-back below writes it to the right rows.
-                                    Bitmap bmp = new Bitmap(tempwidth, tempheight, videoStride, PixelFormat.Format24bppRgb, pBuffer);
+                                    Bitmap bmp = BufferToBitmap(pBuffer, tempwidth, tempheight, videoStride);
                                     bmp.RotateFlip(RotateFlipType.Rotate180FlipX);
 
                                     // Rule names are loaded from the core service once per graph
@@ -1847,7 +1849,7 @@ namespace SolneDor.IVS.Renderer
                     if (ShowTimeCode)
                     {
                         string TimeString = TimeUtils.LongToDateTime(MyImageHandler.MyTimeStampTracker.LastDeliveredTimestamp).ToShortDateString() + " " + TimeUtils.LongToDateTime(MyImageHandler.MyTimeStampTracker.LastDeliveredTimestamp).ToLongTimeString();
-                        Bitmap bmp = new Bitmap(tempwidth, tempheight, videoStride, PixelFormat.Format24bppRgb, pBuffer);
+                        Bitmap bmp = BufferToBitmap(pBuffer, tempwidth, tempheight, videoStride);
                         bmp.RotateFlip(RotateFlipType.Rotate180FlipX);
                         var g = Graphics.FromImage(bmp);
 
@@ -1925,7 +1927,7 @@ namespace SolneDor.IVS.Renderer
                         string filename = "";
                         try
                         {
-                            Bitmap bmp = new Bitmap(tempwidth, tempheight, videoStride, PixelFormat.Format24bppRgb, pBuffer);
+                            Bitmap bmp = BufferToBitmap(pBuffer, tempwidth, tempheight, videoStride);
                             bmp.RotateFlip(RotateFlipType.Rotate180FlipX);
                             filename = JPEGFilenamePart1 + "_" + TimeUtils.LongToDateTime(MyImageHandler.MyTimeStampTracker.LastDeliveredTimestamp).ToString("yyyy'-'MM'-'dd HH.mm.ss.fff") + ".jpg";
                             bmp.Save(filename, ImageFormat.Jpeg);
