@@ -1,0 +1,102 @@
+using System;
+using System.Linq;
+using System.Threading;
+using DirectShowLib;
+using DirectShowLib.StandIn;
+using SolneDor.IVS;
+using SolneDor.IVS.CyreRixs;
+using SolneDor.IVS.Globals;
+using SolneDor.IVS.Renderer;
+using Xunit;
+
+namespace SolneDor.Tests.Render
+{
+    /// <summary>
+    /// The graph path on the DirectShow stand-in (no codec: the decoders hand on black frames and
+    /// silence): compressed frames pushed to a DShowPicture build and run their graphs.
+    /// </summary>
+    // One collection: the stand-in's list of created graphs is shared.
+    [Collection("Graphs")]
+    public class GraphPathTests
+    {
+        private const int W = 352, H = 288;
+
+        /// <summary> A compressed frame as 006 hands it on: size, format code, header and frame. </summary>
+        private static NewImageEventArgs Compressed(int frameType, int format, long ts, byte[] payload)
+        {
+            byte[] data = new byte[16 + payload.Length];
+            data[0] = W >> 8; data[1] = W & 0xFF;
+            data[2] = H >> 8; data[3] = H & 0xFF;
+            data[4] = (byte)format;
+            // Length of the first part (here the whole payload), then of a second part (none).
+            data[8] = (byte)(payload.Length >> 24); data[9] = (byte)(payload.Length >> 16);
+            data[10] = (byte)(payload.Length >> 8); data[11] = (byte)payload.Length;
+            Array.Copy(payload, 0, data, 12, payload.Length);
+            return new NewImageEventArgs(data, ts, frameType, Error.OK);
+        }
+
+        /// <summary> An audio frame: format code, then the length of its data at offset 8. </summary>
+        private static NewImageEventArgs Audio(long ts, byte[] payload)
+        {
+            byte[] data = new byte[12 + payload.Length];
+            data[4] = (byte)AudioCodec.G711U;
+            data[10] = (byte)(payload.Length >> 8); data[11] = (byte)payload.Length;
+            Array.Copy(payload, 0, data, 12, payload.Length);
+            return new NewImageEventArgs(data, ts, FRAME_TYPE.AUDIO, Error.OK);
+        }
+
+        private static void WaitFor(System.Func<bool> condition, string what)
+        {
+            DateTime until = DateTime.UtcNow.AddSeconds(10);
+            while (!condition())
+            {
+                Assert.True(DateTime.UtcNow < until, "timed out waiting for " + what);
+                Thread.Sleep(20);
+            }
+        }
+
+        private static Filter Find(FilterGraph graph, string name)
+        {
+            IBaseFilter f;
+            Assert.True(graph.FindFilterByName(name, out f) == 0, name + " is not in the graph: " + string.Join(", ", graph.FilterNames));
+            return (Filter)f;
+        }
+
+        [Fact]
+        public void H264AndG711BuildTheirGraphsRunAndStop()
+        {
+            int before = FilterGraph.Created.Length;
+            using (DShowPicture picture = new DShowPicture(new VsPrivacyMask()))
+            {
+                picture.Selected = true;
+                long ts = 1000000;
+                picture.SetImageData(Compressed(FRAME_TYPE.MPEG4_IFRAME, (int)SolneDorMediaFormat.H264_HIGH_PROFILE, ts, new byte[] { 0, 0, 0, 1, 0x65, 1 }), false);
+                FilterGraph video = FilterGraph.Created.Skip(before).Single();
+                const string source = "GenericSampleSourceFilter(@SolneDor GraphControl)", decoder = "MainConceptH264Decoder@SolneDor GraphControl)";
+                Assert.Equal(new[] { source, decoder, "Video Renderer" }, video.FilterNames);
+                Assert.Equal(new[] { source + " -> " + decoder, decoder + " -> Video Renderer" }, video.Connections);
+                Assert.True(video.Running);
+                for (int i = 1; i <= 12; i++)
+                    picture.SetImageData(Compressed(FRAME_TYPE.MPEG4_PFRAME, (int)SolneDorMediaFormat.H264_HIGH_PROFILE, ts + 40 * i, new byte[] { 0, 0, 0, 1, 0x41, (byte)i }), true);
+                ImageHandler handler = picture.solneDorVideo1.myVideoGraph.MyImageHandler;
+                WaitFor(() => Find(video, "Video Renderer").ReceivedSamples == 13, "13 decoded frames");
+                Assert.Equal(13, Find(video, decoder).ReceivedSamples);
+                Assert.Equal(ts + 40 * 12, handler.MyTimeStampTracker.LastDeliveredTimestamp);
+
+                // Audio waits until the video handler has delivered more than 10 frames.
+                picture.SetImageData(Compressed(FRAME_TYPE.MPEG4_PFRAME, (int)SolneDorMediaFormat.H264_HIGH_PROFILE, ts + 40 * 13, new byte[] { 0, 0, 0, 1, 0x41, 13 }), true);
+                picture.SetImageData(Audio(ts + 40 * 13, new byte[160]), true);
+                FilterGraph audio = FilterGraph.Created.Skip(before + 1).Single();
+                const string audioSource = "GenericAduioSampleSourceFilter(@SolneDor GraphControl)", g711 = "G711 Decoder(@SolneDor GraphControl)";
+                Assert.Equal(new[] { audioSource + " -> " + g711, g711 + " -> Audio Renderer" }, audio.Connections);
+                WaitFor(() => Find(audio, "Audio Renderer").ReceivedSamples == 1, "the decoded audio");
+
+                picture.StopEx();
+                Assert.Null(picture.solneDorVideo1.myVideoGraph);
+                Assert.False(video.Running);
+                Assert.False(audio.Running);
+                Assert.True(handler.Stop);
+            }
+        }
+    }
+}
