@@ -24,11 +24,6 @@ namespace SolneDor.IVS.RTSPServer
         private long timeStamp;
         private SolneDorFrameData newestFrame;
 
-        public RTSPListener(TransCodingGatewayChannelSolneDorEntity channel)
-        {
-            TransCodingGatewayChannelData = channel;
-        }
-
         /// <summary> The timestamp of the frame the image handler delivered last. </summary>
         public void UpdateTimeStamp(long timestamp)
         {
