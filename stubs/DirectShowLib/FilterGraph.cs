@@ -11,7 +11,7 @@ namespace DirectShowLib
 {
     public class FilterGraph : IFilterGraph2, IMediaControl, IMediaEvent, IMediaFilter, IVideoWindow, IBasicVideo, IBasicAudio
     {
-        private static readonly List<FilterGraph> created = new List<FilterGraph>();
+        private static readonly List<WeakReference> created = new List<WeakReference>();
         private readonly List<Filter> filters = new List<Filter>();
         private readonly List<string> connections = new List<string>();
         private readonly Queue<EventCode> events = new Queue<EventCode>();
@@ -21,15 +21,22 @@ namespace DirectShowLib
         public FilterGraph()
         {
             lock (created)
-                created.Add(this);
+            {
+                created.RemoveAll(w => !w.IsAlive);
+                created.Add(new WeakReference(this));
+            }
         }
 
         #region what a test reads
 
-        /// <summary> Graphs made in this process, oldest first. </summary>
+        /// <summary> Graphs made in this process and still in use, oldest first. </summary>
         public static FilterGraph[] Created
         {
-            get { lock (created) return created.ToArray(); }
+            get
+            {
+                lock (created)
+                    return created.ConvertAll(w => (FilterGraph)w.Target).FindAll(g => g != null).ToArray();
+            }
         }
 
         /// <summary> The names the filters were added under, in the order added. </summary>

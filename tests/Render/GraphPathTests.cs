@@ -65,13 +65,13 @@ namespace SolneDor.Tests.Render
         [Fact]
         public void H264AndG711BuildTheirGraphsRunAndStop()
         {
-            int before = FilterGraph.Created.Length;
+            FilterGraph[] before = FilterGraph.Created;
             using (DShowPicture picture = new DShowPicture(new VsPrivacyMask()))
             {
                 picture.Selected = true;
                 long ts = 1000000;
                 picture.SetImageData(Compressed(FRAME_TYPE.MPEG4_IFRAME, (int)SolneDorMediaFormat.H264_HIGH_PROFILE, ts, new byte[] { 0, 0, 0, 1, 0x65, 1 }), false);
-                FilterGraph video = FilterGraph.Created.Skip(before).Single();
+                FilterGraph video = FilterGraph.Created.Except(before).Single();
                 const string source = "GenericSampleSourceFilter(@SolneDor GraphControl)", decoder = "MainConceptH264Decoder@SolneDor GraphControl)";
                 Assert.Equal(new[] { source, decoder, "Video Renderer" }, video.FilterNames);
                 Assert.Equal(new[] { source + " -> " + decoder, decoder + " -> Video Renderer" }, video.Connections);
@@ -86,7 +86,7 @@ namespace SolneDor.Tests.Render
                 // Audio waits until the video handler has delivered more than 10 frames.
                 picture.SetImageData(Compressed(FRAME_TYPE.MPEG4_PFRAME, (int)SolneDorMediaFormat.H264_HIGH_PROFILE, ts + 40 * 13, new byte[] { 0, 0, 0, 1, 0x41, 13 }), true);
                 picture.SetImageData(Audio(ts + 40 * 13, new byte[160]), true);
-                FilterGraph audio = FilterGraph.Created.Skip(before + 1).Single();
+                FilterGraph audio = FilterGraph.Created.Except(before).Except(new[] { video }).Single();
                 const string audioSource = "GenericAduioSampleSourceFilter(@SolneDor GraphControl)", g711 = "G711 Decoder(@SolneDor GraphControl)";
                 Assert.Equal(new[] { audioSource + " -> " + g711, g711 + " -> Audio Renderer" }, audio.Connections);
                 WaitFor(() => Find(audio, "Audio Renderer").ReceivedSamples == 1, "the decoded audio");
