@@ -65,7 +65,7 @@ namespace SolneDor.IVS.Utils {
             }
             // The subscription keeps the endpoint current: a data change triggers a new lookup,
             // and a disappearance clears it.
-            Error err = CoreServiceHelper.GetIEntityMgrProxy(entity.InstallationID).RegisterForEntityChanged(entity.ID, _entityEvent);
+            CoreServiceHelper.GetIEntityMgrProxy(entity.InstallationID).RegisterForEntityChanged(entity.ID, _entityEvent);
         }
 
         public void Dispose() {
@@ -392,7 +392,7 @@ namespace SolneDor.IVS.Utils {
             range = null;
             long searchedTimeStamp = TimeUtils.DateTimeToLong(time);
 
-            GObject req = new GObject(GObject.TYPE.LIST, "GetAlarmTimerange");
+            GObject req = new GObject(GObject.TYPE.LIST, "GetAlarmTimerange", false);
             req.AddChild(new GObject(_entity.ID));
             req.AddChild(new GObject(searchedTimeStamp));
             if (CumulationDeltaGetAlarmRecording >= 0) {
@@ -527,7 +527,7 @@ namespace SolneDor.IVS.Utils {
                 
             }
 
-            GObject req = new GObject(GObject.TYPE.LIST, "GetRecordingInfos");
+            GObject req = new GObject(GObject.TYPE.LIST, "GetRecordingInfos", false);
             req.AddChild(new GObject(_entity.ID));
             if (CumulationDeltaUpdateRanges >= 0) {
                 if (_log.IsInfoEnabled) _log.InfoFormat("{0} Using CumulationDeltaUpdateRanges = {1}", fctName, CumulationDeltaUpdateRanges);
@@ -766,7 +766,7 @@ namespace SolneDor.IVS.Utils {
 
             List<AlarmRecordingInfo> ranges = new List<AlarmRecordingInfo>();
 
-            GObject req = new GObject(GObject.TYPE.LIST, "GetAlarmScenarioOccurrencies");
+            GObject req = new GObject(GObject.TYPE.LIST, "GetAlarmScenarioOccurrencies", false);
             req.AddChild(new GObject(startTimestamp));
             req.AddChild(new GObject(stopTimestamp));
 
@@ -1098,7 +1098,7 @@ namespace SolneDor.IVS.Utils {
 
             range = Range.NoRecordingRange;
 
-            GObject req = new GObject(GObject.TYPE.LIST, "GetAlarmInstance");
+            GObject req = new GObject(GObject.TYPE.LIST, "GetAlarmInstance", false);
             req.AddChild(new GObject(alarmID));
 
 
@@ -1146,7 +1146,7 @@ namespace SolneDor.IVS.Utils {
 
             ranges = new List<IRecording>();
 
-            GObject req = new GObject(GObject.TYPE.LIST, "GetAlarmInstances");
+            GObject req = new GObject(GObject.TYPE.LIST, "GetAlarmInstances", false);
 
             // A start before timestamp 0 is raised to 0.
             long from = Math.Max(0, TimeUtils.DateTimeToLong(start));
@@ -1183,7 +1183,7 @@ namespace SolneDor.IVS.Utils {
                 return err;
             }
             GObject res2 = o.GetChildAt(1);
-            if (res2.Type != GObject.TYPE.INT8) {
+            if (res2.Type != GObject.TYPE.BYTEARRAY) {
                 _log.Error(fctName + " Invalid GObject : " + o.ToStringExtended());
                 return new Error(ErrorCode.SRPCResponseNotValid);
             }
@@ -1243,7 +1243,7 @@ namespace SolneDor.IVS.Utils {
 
             string fctName = "[" + getName() + ".StartAlarmRecording]";
 
-            GObject req = new GObject(GObject.TYPE.LIST, "StartAlarmRecording");
+            GObject req = new GObject(GObject.TYPE.LIST, "StartAlarmRecording", false);
 
             req.AddChild(new GObject(alarmID));
             req.AddChild(new GObject(preAlarm));
@@ -1282,7 +1282,7 @@ namespace SolneDor.IVS.Utils {
         public Error MarkAlarmRecording(ref long startTimestamp, ref long stopTimestamp, ref long alarmID) {
             string fctName = "[" + getName() + ".StartAlarmRecording]";
 
-            GObject req = new GObject(GObject.TYPE.LIST, "MarkAsAlarmRecording");
+            GObject req = new GObject(GObject.TYPE.LIST, "MarkAsAlarmRecording", false);
 
             req.AddChild(new GObject(alarmID));
             req.AddChild(new GObject(startTimestamp));
@@ -1327,7 +1327,7 @@ namespace SolneDor.IVS.Utils {
         public Error SetWriteProtection(ref long startTimestamp, ref long stopTimestamp) {
             string fctName = "[" + getName() + ".SetWriteProtection]";
 
-            GObject req = new GObject(GObject.TYPE.LIST, "SetWriteProtection");
+            GObject req = new GObject(GObject.TYPE.LIST, "SetWriteProtection", false);
 
             req.AddChild(new GObject(startTimestamp));
             req.AddChild(new GObject(stopTimestamp));
@@ -1362,7 +1362,7 @@ namespace SolneDor.IVS.Utils {
         public Error RemoveWriteProtection(long startTimestamp, long stopTimestamp) {
             string fctName = "[" + getName() + ".SetWriteProtection]";
 
-            GObject req = new GObject(GObject.TYPE.LIST, "RemoveWriteProtection");
+            GObject req = new GObject(GObject.TYPE.LIST, "RemoveWriteProtection", false);
 
             req.AddChild(new GObject(startTimestamp));
             req.AddChild(new GObject(stopTimestamp));
@@ -1452,7 +1452,7 @@ namespace SolneDor.IVS.Utils {
 
             protectedRanges = new List<Range>();
 
-            GObject req = new GObject(GObject.TYPE.LIST, "GetWriteProtections");
+            GObject req = new GObject(GObject.TYPE.LIST, "GetWriteProtections", false);
 
             req.AddChild(new GObject(startTimestamp));
             req.AddChild(new GObject(stopTimestamp));
