@@ -8,6 +8,8 @@ namespace SolneDor.IVS.Globals
 	/// </summary>
 	public abstract class Constants : SolneDor.IVS.Constants
 	{
+		/// <summary> The small logo at the top of a printed report (200x50): a blank placeholder, the art is missing. </summary>
+		public static readonly System.Drawing.Image solnedorLogoKlein = new System.Drawing.Bitmap(200, 50);
 	}
 
 	/// <summary>
