@@ -2,10 +2,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using log4net;
-using SolneDor.IVS.Globals.Log;
-using SolneDor.IVS.Globals.Enums;
-using SolneDor.IVS.Globals.Misc;
-using SolneDor.IVS.Globals.Log.Categories;
 
 namespace SolneDor.IVS.Utils
 {

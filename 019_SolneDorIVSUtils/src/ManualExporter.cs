@@ -1,7 +1,6 @@
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.Events;
-using SolneDor.IVS.MediaManagement;
 
 using System;
 using System.Collections.Generic;

@@ -9,6 +9,7 @@ namespace SolneDor.IVS.Utils
     using System.Collections.Generic;
     using System.Drawing;
     using System.Windows.Forms;
+    using Constants = SolneDor.IVS.Globals.Constants;
 
     public partial class MmDBDialog : DefaultForm
     {

@@ -4,9 +4,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing;
 using System.Drawing.Text;
 using log4net;
-using SolneDor.IVS.Globals.Log;
-using SolneDor.IVS.Globals.Enums;
-using SolneDor.IVS.Globals.Log.Categories;
 
 namespace SolneDor.IVS.Utils
 {
