@@ -126,6 +126,8 @@ namespace SolneDor.IVS.CoreServer
             registerEntityHandlers();
             registerAuthHandlers();
             registerEventHandlers();
+            registerMediaSourceHandlers();
+            registerMultiMediaDBHandlers();
             registerMoreHandlers();
         }
 
