@@ -42,9 +42,9 @@ namespace SolneDor.IVS.Globals
 			_allCultures.Add(new CultureInfo("ro-RO"));
 			_allCultures.Add(new CultureInfo("sk-SK"));
 			_allCultures.Add(new CultureInfo("hr-HR"));
-			// This entry is built from a numeric LCID, not a name; the same value closes the
-			// neutral mapping.
-			_allCultures.Add(new CultureInfo(3098));
+			// Serbian (Cyrillic) by the name Mono also knows (its old LCID 3098, sr-Cyrl-CS, is
+			// missing there); the same culture closes the neutral mapping.
+			_allCultures.Add(new CultureInfo("sr-Cyrl-RS"));
 			_neutralToSpecific = new Dictionary<CultureInfo, CultureInfo>();
 			_neutralToSpecific.Add(new CultureInfo("en"), new CultureInfo("en-us"));
 			_neutralToSpecific.Add(new CultureInfo("de"), new CultureInfo("de-de"));
@@ -67,7 +67,7 @@ namespace SolneDor.IVS.Globals
 			_neutralToSpecific.Add(new CultureInfo("ro"), new CultureInfo("ro-RO"));
 			_neutralToSpecific.Add(new CultureInfo("sk"), new CultureInfo("sk-SK"));
 			_neutralToSpecific.Add(new CultureInfo("hr"), new CultureInfo("hr-HR"));
-			_neutralToSpecific.Add(new CultureInfo("sr"), new CultureInfo(3098));
+			_neutralToSpecific.Add(new CultureInfo("sr"), new CultureInfo("sr-Cyrl-RS"));
 		}
 
 		/// <summary>
