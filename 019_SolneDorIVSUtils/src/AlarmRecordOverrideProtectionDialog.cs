@@ -103,18 +103,31 @@ namespace SolneDor.IVS.Utils
         {
             List<IAsyncResult> arrIARs = new List<IAsyncResult>();
             List<IEntity> lstVSs = state as List<IEntity>;
+            // The callbacks run after their requests report completion, on several threads: the
+            // results are stored one at a time and counted, and shown when all have arrived.
+            CountdownEvent answered = new CountdownEvent(lstVSs.Count);
             foreach (IEntity currentEntity in lstVSs)
             {
                 MediaSourceProxy proxy = new MediaSourceProxy(currentEntity); // don't use using here because of callback
                 // Asks for every protected period from timestamp 0 up to the current time.
                 IAsyncResult iar = proxy.BeginListWriteProtections(delegate(Error error, List<Globals.Range> list)
                 {
-                    if (error != Error.OK)
+                    try
                     {
-                        _collectedErrors.Add(currentEntity, error);
-                        return;
+                        lock (_collectedRanges)
+                        {
+                            if (error != Error.OK)
+                            {
+                                _collectedErrors.Add(currentEntity, error);
+                                return;
+                            }
+                            _collectedRanges.Add(currentEntity, list);
+                        }
                     }
-                    _collectedRanges.Add(currentEntity, list);
+                    finally
+                    {
+                        answered.Signal();
+                    }
                 }, 0, TimeUtils.NowAsLong);
                 arrIARs.Add(iar);
             }
@@ -128,6 +141,7 @@ namespace SolneDor.IVS.Utils
                     continue;
                 iar.AsyncWaitHandle.WaitOne();
             }
+            answered.Wait();
             showResults();
         }
 
