@@ -120,6 +120,20 @@ namespace SolneDor.Tests.Utils
         }
 
         [Fact]
+        public void RtspInformationIsStoredReadAndRemoved()
+        {
+            MediaSourceProxy msp = new MediaSourceProxy(f.Entity(CameraFixture.CarPark));
+            Assert.Equal(Error.OK, msp.SetRTSPInfo(42, "rtsp://127.0.0.1:554/car-park"));
+            string rtsp;
+            Assert.Equal(Error.OK, msp.GetRTSPInfo(42, out rtsp));
+            Assert.Equal("rtsp://127.0.0.1:554/car-park", rtsp);
+            Assert.Equal(Error.OK, msp.RemoveRTSPInfo(42));
+            // A failed read still answers OK, without a string.
+            Assert.Equal(Error.OK, msp.GetRTSPInfo(42, out rtsp));
+            Assert.Null(rtsp);
+        }
+
+        [Fact]
         public void ContentFrameStatisticCountsTheRecordedFramesOfTheSpan()
         {
             MediaSourceProxy msp = new MediaSourceProxy(f.Entity(CameraFixture.Entrance));
