@@ -4,7 +4,7 @@
 // to now); the alarm recordings that clients start or mark, the write-protected spans and the
 // RTSP information they store are kept per camera, so what one request stores the next reads.
 // Times are ms since 1970 UTC. Requests and replies (each reply a struct named after the request):
-//   GetRecordingInfos [int8 camera, int8|NULL cumulation, int8|NULL alarm id, int8|NULL from, int8|NULL to]
+//   GetRecordingInfos [int8 camera, int8|NULL cumulation (not applied), int8|NULL alarm id, int8|NULL from, int8|NULL to]
 //       -> [int8 reference time, bytes: per range a 5-byte start offset, a 4-byte length (-1: still
 //          recording) and a track byte (0 alarm, 1 normal)]
 //   GetAlarmTimerange [int8 camera, int8 time, (int8 cumulation)] -> [int8 start, int8 stop, NULL audio header]
