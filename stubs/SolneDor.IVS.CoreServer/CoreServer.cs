@@ -129,6 +129,8 @@ namespace SolneDor.IVS.CoreServer
             registerBlobHandlers();
             registerAlarmHandlers();
             registerConfigHandlers();
+            registerMediaSourceHandlers();
+            registerMultiMediaDBHandlers();
             registerMoreHandlers();
         }
 
