@@ -629,6 +629,15 @@ namespace SolneDor.IVS.CyreRixs {
 		}
 
 		/// <summary>
+		/// Frames read in one go (SingleContentFrame, as MultipleFramesEventArgs carries them), each
+		/// set as its own image in their order.
+		/// </summary>
+		public virtual void SetImageData(System.Collections.ArrayList frames, Boolean continueFrame) {
+			foreach (SingleContentFrame frame in frames)
+				SetImageData(new NewImageEventArgs(frame.Data, frame.StartTimeStamp, frame.FrameType, Error.OK), continueFrame);
+		}
+
+		/// <summary>
 		/// sets the newImageEventArgs as new index key frame 
 		/// </summary>
 		/// <param name="newImageEventArgs">the new image</param>
