@@ -63,7 +63,12 @@ namespace SolneDor.Tests.Tiles
         /// <summary> A private field of the control (its designer's parts). </summary>
         public static T Part<T>(object owner, string name)
         {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(owner);
+            for (Type t = owner.GetType(); ; t = t.BaseType)
+            {
+                FieldInfo field = t.GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+                if (field != null)
+                    return (T)field.GetValue(owner);
+            }
         }
 
         /// <summary> Raises a mouse event on a control as a press, drag or release on it does. </summary>
