@@ -183,5 +183,45 @@ namespace SolneDor.Tests.Tiles
             Assert.False(ui.Run(() => buttons.bHome.Enabled || buttons.bFocusPlus.Enabled || buttons.bAutoIris.Enabled));
             Assert.Equal(0, ui.Run(() => presets.Items.Count));
         }
+
+        [Fact]
+        public void SelectingTheDomesTileGivesThePanelItsCameraAndThePadMovesIt()
+        {
+            SolneDor.IVS.GridObjects.GridObject tile = ui.Run(() => SolneDor.IVS.GridObjects.GridObject.GetInstance(full(CameraFixture.YardPTZ), (IArchivePanel)null));
+            try
+            {
+                ui.Show(tile);
+                Assert.Equal(Error.OK, ui.Run(() => tile.Init()));
+                ui.Run(() => tile.Enabled = true);
+                SolneDor.IVS.CyreRixs.CyreRix picture = TileUi.Part<SolneDor.IVS.CyreRixs.CyreRix>(tile, "cyreRix");
+                CameraFixture.WaitFor(() => ui.Run(() => picture.GetImage()) != null, 10000, "the dome's picture");
+                ui.Run(() =>
+                {
+                    ptz = new PTZControl();
+                    ptz.SetPTZManager(PTZManagerFactory.GetInstance());
+                    ptz.Init();
+                });
+                Assert.True(ui.Run(() => tile.ObjSelect()));
+                Assert.Equal(CameraFixture.YardPTZ, mgr.ActiveEntity.ID);
+                // Selecting sets the camera's stream parameters again; PTZ waits until it streams.
+                Camera camera = TileUi.Part<Camera>(tile, "camera");
+                CameraFixture.WaitFor(() => camera.State == CameraEngine.States.ST_Running || camera.State == CameraEngine.States.ST_Stopped, 5000, "the selected camera");
+
+                PictureBox pad = TileUi.Part<RelativePTZControl>(ptz, "myRelativePTZControl").pbPT;
+                int pan = server.Pan;
+                ui.Run(() =>
+                {
+                    TileUi.Mouse(pad, "OnMouseDown", pad.Width / 2, pad.Height / 2);
+                    TileUi.Mouse(pad, "OnMouseMove", pad.Width / 4, pad.Height / 2);
+                });
+                CameraFixture.WaitFor(() => server.Pan < pan - 2000, 5000, "the pan to the left");
+                ui.Run(() => TileUi.Mouse(pad, "OnMouseUp", pad.Width / 4, pad.Height / 2));
+                CameraFixture.WaitFor(() => server.PanSpeed == 0, 5000, "the stop");
+            }
+            finally
+            {
+                ui.Run(() => { tile.Dispose(); ptz.Dispose(); });
+            }
+        }
     }
 }
