@@ -231,5 +231,21 @@ namespace SolneDor.Tests.Tiles
             CameraFixture.WaitFor(() => ui.Run(() => previewPicture.GetImage()) != null, 10000, "the preview's frame");
             ui.Run(() => preview.Dispose());
         }
+
+        [Fact]
+        public void ACameraErrorShowsItsOverlayAndAGoodFrameClearsIt()
+        {
+            LiveCameraGridObject live = open<LiveCameraGridObject>(full(CameraFixture.Entrance));
+            CyreRix picture = TileUi.Part<CyreRix>(live, "cyreRix");
+            CameraFixture.WaitFor(() => ui.Run(() => picture.GetImage() as Bitmap) != null, 10000, "the first frame");
+            System.Reflection.MethodInfo onError = typeof(CameraGridObject).GetMethod("OnErrorEx", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new Type[] { typeof(Error) }, null);
+            foreach (var c in new[] { Tuple.Create(-33599, Overlay.AccesDenied), Tuple.Create(-20100, Overlay.Error_Network), Tuple.Create(-1, Overlay.Error_Unknown) })
+            {
+                ui.Run(() => onError.Invoke(live, new object[] { new Error(c.Item1) }));
+                CameraFixture.WaitFor(() => ui.Run(() => live.ShowOverlay) == c.Item2, 5000, "the overlay for " + c.Item1);
+            }
+            ui.Run(() => onError.Invoke(live, new object[] { Error.OK }));
+            Assert.Equal(Overlay.None, ui.Run(() => live.ShowOverlay));
+        }
     }
 }
