@@ -65,7 +65,7 @@ namespace SolneDor.IVS.Utils {
             }
             // The subscription keeps the endpoint current: a data change triggers a new lookup,
             // and a disappearance clears it.
-            Error err = CoreServiceHelper.GetIEntityMgrProxy(entity.InstallationID).RegisterForEntityChanged(entity.ID, _entityEvent);
+            CoreServiceHelper.GetIEntityMgrProxy(entity.InstallationID).RegisterForEntityChanged(entity.ID, _entityEvent);
         }
 
         public void Dispose() {
