@@ -21,17 +21,18 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetApplicationWindowsDetailOperationCompleted(object arg) {
-            // While mu is null, nothing is raised and the outcome is dropped, including any Error.
-            // A caller that needs to learn of a failed asynchronous call has to assign mu before
+            // While setApplicationWindowsDetailCompleted is null, nothing is raised and the outcome
+            // is dropped, including any Error. A caller that needs to learn of a failed
+            // asynchronous call has to subscribe to setApplicationWindowsDetailCompleted before
             // starting it.
-            if ((this.mu != null)) {
+            if ((this.setApplicationWindowsDetailCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
                 // InvokeAsync always hands this callback an InvokeCompletedEventArgs, so the cast
                 // holds. Its Results array is ignored because the operation returns nothing. Only
                 // Error, Cancelled and the caller's UserState are passed on. A server fault or
                 // transport failure arrives here as Error and is not thrown to the code that
                 // started the call.
-                this.mu(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setApplicationWindowsDetailCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -76,12 +77,12 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetApplicationsInfoOperationCompleted(object arg) {
-            // Completion of setApplicationsInfo goes through mv and no other field. Assigning only
-            // the field used by another operation leaves this one silent.
-            if ((this.mv != null)) {
+            // Completion of setApplicationsInfo goes through setApplicationsInfoCompleted and no other event. Subscribing
+            // only to the event of another operation leaves this one silent.
+            if ((this.setApplicationsInfoCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
                 // The sender passed on is this proxy instance, not the original caller.
-                this.mv(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setApplicationsInfoCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -110,9 +111,9 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetAudioDecoratorDetailOperationCompleted(object arg) {
-            if ((this.mw != null)) {
+            if ((this.setAudioDecoratorDetailCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.mw(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setAudioDecoratorDetailCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -141,11 +142,11 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetAudioDecoratorsDetailOperationCompleted(object arg) {
-            // Completion of the list form goes through mx, not mw, so code that watches both
-            // single and list calls needs both assigned.
-            if ((this.mx != null)) {
+            // Completion of the list form goes through setAudioDecoratorsDetailCompleted, not setAudioDecoratorDetailCompleted, so code that watches both
+            // single and list calls needs both subscribed.
+            if ((this.setAudioDecoratorsDetailCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.mx(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setAudioDecoratorsDetailCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -174,9 +175,9 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetBorderDecoratorDetailOperationCompleted(object arg) {
-            if ((this.my != null)) {
+            if ((this.setBorderDecoratorDetailCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.my(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setBorderDecoratorDetailCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -205,9 +206,9 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetBorderDecoratorsDetailOperationCompleted(object arg) {
-            if ((this.mz != null)) {
+            if ((this.setBorderDecoratorsDetailCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.mz(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setBorderDecoratorsDetailCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -238,9 +239,9 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetConfigurationInfoOperationCompleted(object arg) {
-            if ((this.na != null)) {
+            if ((this.setConfigurationInfoCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.na(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setConfigurationInfoCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -269,9 +270,9 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetConfigurationsInfoOperationCompleted(object arg) {
-            if ((this.nb != null)) {
+            if ((this.setConfigurationsInfoCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.nb(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setConfigurationsInfoCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -300,9 +301,9 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetDateTimeDecoratorDetailOperationCompleted(object arg) {
-            if ((this.nc != null)) {
+            if ((this.setDateTimeDecoratorDetailCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.nc(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setDateTimeDecoratorDetailCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -331,9 +332,9 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetDateTimeDecoratorsDetailOperationCompleted(object arg) {
-            if ((this.nd != null)) {
+            if ((this.setDateTimeDecoratorsDetailCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.nd(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setDateTimeDecoratorsDetailCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -362,9 +363,9 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetDecoratorInfoOperationCompleted(object arg) {
-            if ((this.ne != null)) {
+            if ((this.setDecoratorInfoCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ne(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setDecoratorInfoCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -393,9 +394,9 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetDecoratorsInfoOperationCompleted(object arg) {
-            if ((this.nf != null)) {
+            if ((this.setDecoratorsInfoCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.nf(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setDecoratorsInfoCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -424,9 +425,9 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetDisplayInfoOperationCompleted(object arg) {
-            if ((this.ng != null)) {
+            if ((this.setDisplayInfoCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.ng(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setDisplayInfoCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -457,10 +458,11 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetDisplayInfo2OperationCompleted(object arg) {
-            // Completion of setDisplayInfo2 goes through nh, apart from ng used by setDisplayInfo.
-            if ((this.nh != null)) {
+            // Completion of setDisplayInfo2 goes through setDisplayInfo2Completed, apart from setDisplayInfoCompleted
+            // used by setDisplayInfo.
+            if ((this.setDisplayInfo2Completed != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
-                this.nh(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setDisplayInfo2Completed(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
         
@@ -489,11 +491,11 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
         }
         
         private void OnsetDisplaysInfoOperationCompleted(object arg) {
-            if ((this.ni != null)) {
+            if ((this.setDisplaysInfoCompleted != null)) {
                 System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
                 // The cancelled flag is passed through unchanged, so a handler should check
                 // Cancelled and Error before treating the call as applied.
-                this.ni(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+                this.setDisplaysInfoCompleted(this, new System.ComponentModel.AsyncCompletedEventArgs(invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
             }
         }
     }

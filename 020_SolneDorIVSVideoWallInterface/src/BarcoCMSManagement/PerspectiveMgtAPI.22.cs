@@ -16,13 +16,6 @@ namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement
     
     
     /// <remarks/>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "2.0.50727.4927")]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Web.Services.WebServiceBindingAttribute(Name="PerspectiveMgtAPIBinding", Namespace="http://openapi.cms.barco.com/")]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(rectangularShape))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(dimension2D))]
-    [System.Xml.Serialization.XmlIncludeAttribute(typeof(point2D))]
     public partial class PerspectiveMgtAPI : System.Web.Services.Protocols.SoapHttpClientProtocol {
         
         [System.Web.Services.Protocols.SoapRpcMethodAttribute("", RequestNamespace="http://openapi.cms.barco.com/", ResponseNamespace="http://openapi.cms.barco.com/", Use=System.Web.Services.Description.SoapBindingUse.Literal)]

@@ -7,13 +7,6 @@ using System.Xml.Serialization;
 namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
     using System.Xml.Serialization;
 
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "2.0.50727.4927")]
-    [DebuggerStepThroughAttribute()]
-    [DesignerCategoryAttribute("code")]
-    [WebServiceBindingAttribute(Name="PerspectiveMgtAPIBinding", Namespace="http://openapi.cms.barco.com/")]
-    [XmlIncludeAttribute(typeof(rectangularShape))]
-    [XmlIncludeAttribute(typeof(dimension2D))]
-    [XmlIncludeAttribute(typeof(point2D))]
     public partial class PerspectiveMgtAPI : SoapHttpClientProtocol {
         private void OnunsubscribeSquidModeConfigurationOperationCompleted(object arg) {
             if ((this.unsubscribeSquidModeConfigurationCompleted != null)) {
