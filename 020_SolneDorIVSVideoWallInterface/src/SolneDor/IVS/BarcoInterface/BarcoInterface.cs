@@ -77,8 +77,8 @@ namespace SolneDor.IVS.BarcoInterface
         private static bool FirstCMSInitialized = false;
         #region SolneDor Colors
         /// <summary>
-        /// Border colour that marks the selected zone. It is compared through ToArgb, which
-        /// includes alpha, against the colour stored on a border decorator.
+        /// Border colour that marks the selected zone. Border decorators store colours as RGB
+        /// without alpha, so it is compared through the low 24 bits of ToArgb.
         /// </summary>
         static Color CurrentZoneColor
         {
@@ -784,7 +784,7 @@ namespace SolneDor.IVS.BarcoInterface
                                     {
                                         _log.Warn(" VideoSource (" + sourceInfo.name + ") exists but has different EntityID. Changing existing VideoSource to new ID amd Parameters. Please do not use identical Names for different IDs!");
                                     }
-                                    Entity pageParent = videoSource.Parent;
+                                    Entity pageParent = videoSource.Parent as Entity;
                                     _log.Info("[BarcoInterface.addVideoSource] Video source (" + sourceInfo.name + ") already added. Checking parameter.");
                                     if (sourceInfo.name != videoSource.Name ||
                                            sourceInfo.width != 200 ||
@@ -823,7 +823,7 @@ namespace SolneDor.IVS.BarcoInterface
                     }
                     if (!foundSource)
                     {
-                        Entity pageParent = videoSource.Parent;
+                        Entity pageParent = videoSource.Parent as Entity;
                         // video source wasn't found, create a new one
                         SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.sourceInfo newSourceInfo = new SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.sourceInfo();
                         SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.videoSourceDetail videoSourceDetail = new SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.videoSourceDetail();
@@ -1678,7 +1678,7 @@ namespace SolneDor.IVS.BarcoInterface
                                                         SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.borderDecoratorDetail borderDecoratorDetail = this.barcoCmsServer.getBorderDecoratorDetail(this.sessionId, decoratorInfo.decoratorId);
                                                         if (borderDecoratorDetail != null)
                                                         {
-                                                            if (borderDecoratorDetail.color != AlarmZoneColor.ToArgb() && borderDecoratorDetail.blinkingColor != AlarmZoneColor.ToArgb() && borderDecoratorDetail.color != CurrentZoneColor.ToArgb())
+                                                            if (borderDecoratorDetail.color != (AlarmZoneColor.ToArgb() & 0xFFFFFF) && borderDecoratorDetail.blinkingColor != (AlarmZoneColor.ToArgb() & 0xFFFFFF) && borderDecoratorDetail.color != (CurrentZoneColor.ToArgb() & 0xFFFFFF))
                                                             {
                                                                 continue;
                                                             }
@@ -1693,7 +1693,7 @@ namespace SolneDor.IVS.BarcoInterface
                                                                 {
                                                                     isAlarmZone = true;
                                                                 }
-                                                                if (borderDecoratorDetail.color == CurrentZoneColor.ToArgb())
+                                                                if (borderDecoratorDetail.color == (CurrentZoneColor.ToArgb() & 0xFFFFFF))
                                                                 {
                                                                     isCurrentZone = true;
                                                                 }
@@ -2859,7 +2859,7 @@ namespace SolneDor.IVS.BarcoInterface
                                             case "DisplayWindowShared":
                                                 // values[0] must be non-empty because
                                                 // VideowallScreenContentChanged parses it as the
-                                                // window ID.
+                                                // window ID (the only value of this event).
                                                 if (currEvent.values[0].Length > 0)
                                                 {
                                                     VideowallScreenContentChanged(myInterface, currEvent);
@@ -2907,9 +2907,10 @@ namespace SolneDor.IVS.BarcoInterface
         {
             string logString = "[BarcoInterface.VideowallScreenContentChanged]";
             SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.objectId window = new SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.objectId();
-            // The first event value is read as the window ID. Text that is not a number throws,
-            // and the event thread logs it.
-            window.id = Convert.ToInt32(currEvent.values[0]);
+            // The last event value is read as the window ID: DisplayWindowShared carries only the
+            // window, DispletPropertyChanged names the changed properties before it. Text that is
+            // not a number throws, and the event thread logs it.
+            window.id = Convert.ToInt32(currEvent.values[currEvent.values.Length - 1]);
             SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.windowInfo changedWindow = MyBarcoInterface.barcoCmsServer.getWindowInfo(MyBarcoInterface.sessionId, window);
             SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.perspectiveWindowDetail perspectiveWindowDetail = MyBarcoInterface.barcoCmsServer.getPerspectiveWindowDetail(MyBarcoInterface.sessionId, window);
             if (perspectiveWindowDetail != null)
@@ -2944,7 +2945,7 @@ namespace SolneDor.IVS.BarcoInterface
                                 SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.borderDecoratorDetail borderDecoratorDetail = MyBarcoInterface.barcoCmsServer.getBorderDecoratorDetail(MyBarcoInterface.sessionId, decoratorInfo.decoratorId);
                                 if (borderDecoratorDetail != null)
                                 {
-                                    if (borderDecoratorDetail.color != AlarmZoneColor.ToArgb() && borderDecoratorDetail.blinkingColor != AlarmZoneColor.ToArgb() && borderDecoratorDetail.color != CurrentZoneColor.ToArgb())
+                                    if (borderDecoratorDetail.color != (AlarmZoneColor.ToArgb() & 0xFFFFFF) && borderDecoratorDetail.blinkingColor != (AlarmZoneColor.ToArgb() & 0xFFFFFF) && borderDecoratorDetail.color != (CurrentZoneColor.ToArgb() & 0xFFFFFF))
                                     {
                                         continue;
                                     }
