@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Linq;
+using BarcoCMS;
+using SolneDor.IVS.Globals;
+using SolneDor.Tests.Core;
+using Xunit;
+using Wall = SolneDor.IVS.VideoWallInterface.VideoWallInterface;
+
+namespace SolneDor.Tests.VideoWall
+{
+    /// <summary>
+    /// The video-wall jobs as 010's GridLayer calls VideoWallInterface, for each controller
+    /// stand-in: controller A (Barco), controller B (Eyevis) and the display agent.
+    /// </summary>
+    [Collection("CoreServer")]
+    public partial class WallTests : IClassFixture<WallFixture>
+    {
+        private static readonly string[] Tiles2x2 = { "501 0 0 50 50", "502 50 0 50 50", "503 0 50 50 50", "504 50 50 50 50" };
+        private readonly WallFixture _wall;
+
+        public WallTests(LoggedOnClient client, WallFixture wall)
+        {
+            _wall = wall;
+            _wall.Init(client);
+        }
+
+        [Theory]
+        [InlineData(VideowallType.Barco)]
+        [InlineData(VideowallType.Eyevis)]
+        [InlineData(VideowallType.SolneDorDisplayAgent)]
+        public void LoadShowsTheLayersCamerasAndUnloadClearsTheModule(VideowallType type)
+        {
+            Wall wall = _wall.Load(type, _wall.Layer2x2());
+            Assert.Equal(Tiles2x2, _wall.Shown(type));
+
+            Assert.True(wall.unloadPerspective(_wall.Modules[type]));
+            WallFixture.WaitUntil(() => !_wall.Shown(type).Intersect(Tiles2x2).Any(), "the cameras to leave the wall");
+        }
+
+        [Theory]
+        [InlineData(VideowallType.Barco)]
+        [InlineData(VideowallType.Eyevis)]
+        [InlineData(VideowallType.SolneDorDisplayAgent)]
+        public void ReadBackGivesTheLayerItsTilesAndTheShownObject(VideowallType type)
+        {
+            GridLayerEntity layer = _wall.Layer2x2();
+            Wall wall = _wall.Load(type, layer);
+
+            int selected = -1;
+            GridLayerEntity shown = wall.getPerspective(_wall.Modules[type], ref selected);
+            Assert.Equal(layer.ID, shown.ID);
+            Assert.Equal(9001L, shown.OriginalEntityID);
+            Assert.Equal(_wall.Modules[type].ID, shown.VideowallScreenModuleID);
+            Assert.Equal(Tiles2x2, shown.GridElements.Select(g => g.ID + " " + g.X + " " + g.Y + " " + g.Width + " " + g.Height));
+            Assert.Equal(-1, selected);
+            Assert.Equal(layer.VideowallObjectID, wall.getDisplayedPerspectiveObjectID(_wall.Modules[type]));
+        }
+
+        [Theory]
+        [InlineData(VideowallType.Barco)]
+        [InlineData(VideowallType.Eyevis)]
+        [InlineData(VideowallType.SolneDorDisplayAgent)]
+        public void ChangingATilesSourceChangesOnlyThatTile(VideowallType type)
+        {
+            GridLayerEntity layer = _wall.Layer2x2();
+            Wall wall = _wall.Load(type, layer);
+
+            // As GridLayer does it: the layer already holds the new tile.
+            layer.GridElements[0] = new GridElement(_wall.InstallationID, 504, 0, 0, 50, 50);
+            Assert.True(wall.changeDispletSource(_wall.Modules[type], layer, layer.GridElements[0]));
+            string[] expected = { "504 0 0 50 50", "502 50 0 50 50", "503 0 50 50 50", "504 50 50 50 50" };
+            WallFixture.WaitUntil(() => _wall.Shown(type).OrderBy(t => t).SequenceEqual(expected.OrderBy(t => t)), "the changed tile");
+        }
+
+        [Theory]
+        [InlineData(VideowallType.Barco)]
+        [InlineData(VideowallType.Eyevis)]
+        [InlineData(VideowallType.SolneDorDisplayAgent)]
+        public void TileBordersMarkTheSelectedTileAndAlarmZonesAndComeOff(VideowallType type)
+        {
+            GridLayerEntity layer = _wall.Layer2x2();
+            Wall wall = _wall.Load(type, layer);
+            VideowallScreenModuleEntity module = _wall.Modules[type];
+
+            layer.GridElements[1].SelectedBorder = true;
+            layer.AlarmZoneGridElements.Add(new AlarmZoneGridElement(1, layer.GridElements[2]));
+            Assert.True(wall.changeWindowBorderDecorator(module, layer));
+            int selected = -1;
+            GridLayerEntity shown = wall.getPerspective(module, ref selected);
+            Assert.Equal(1, selected);
+            Assert.Equal(new[] { 503L }, shown.AlarmZoneGridElements.Cast<AlarmZoneGridElement>().Select(z => z.GridElement.ID));
+
+            layer.GridElements[1].SelectedBorder = false;
+            layer.AlarmZoneGridElements.Clear();
+            Assert.True(wall.changeWindowBorderDecorator(module, layer));
+            WallFixture.WaitUntil(() =>
+            {
+                int none = -1;
+                return wall.getPerspective(module, ref none).AlarmZoneGridElements.Count == 0 && none == -1;
+            }, "the borders to come off");
+        }
+
+        [Theory]
+        [InlineData(VideowallType.Barco)]
+        [InlineData(VideowallType.Eyevis)]
+        [InlineData(VideowallType.SolneDorDisplayAgent)]
+        public void AChangeMadeAtTheWallReachesTheRegisteredLayer(VideowallType type)
+        {
+            GridLayerEntity layer = _wall.Layer2x2();
+            Wall wall = _wall.Load(type, layer);
+            BlockingCollection<GridElement> changes = new BlockingCollection<GridElement>();
+            wall.RegisterGridLayer(() => layer, (objectID, tile) => changes.Add(tile));
+            try
+            {
+                // The operator at the wall puts camera 503 into the top right tile.
+                if (type == VideowallType.Barco)
+                {
+                    // The client fetches and handles the load's own events first (two fetches
+                    // later they are handled), so only the change can report the new camera.
+                    int fetches = _wall.Barco.Model.EventFetches;
+                    WallFixture.WaitUntil(() => _wall.Barco.Model.EventFetches >= fetches + 2, "the load's events to be handled");
+                    CmsObject source = _wall.Barco.Model.Objects("source").First(s => s["tags"] == "503");
+                    _wall.Barco.ExecuteCommand("source " + _wall.ShownDisplets()[1].Id + " " + source.Id);
+                }
+                else if (type == VideowallType.Eyevis)
+                    _wall.Eyevis.ExecuteCommand("tile " + WallFixture.EyevisHost + " 2 503");
+                else
+                    _wall.Agent.ExecuteCommand("tile " + _wall.Modules[type].ID + " 2 503");
+
+                GridElement changed;
+                Stopwatch waited = Stopwatch.StartNew();
+                do
+                    Assert.True(changes.TryTake(out changed, TimeSpan.FromSeconds(15) - waited.Elapsed), "no change came back");
+                while (changed.ID != 503);
+                Assert.Equal(new float[] { 50, 0, 50, 50 }, new[] { changed.X, changed.Y, changed.Width, changed.Height });
+            }
+            finally
+            {
+                wall.DeregisterGridLayer();
+            }
+        }
+
+        [Theory]
+        [InlineData(VideowallType.Barco, "127.0.0.1")]
+        [InlineData(VideowallType.Eyevis, "::1")]
+        [InlineData(VideowallType.SolneDorDisplayAgent, "127.0.0.1")]
+        public void AModuleWhoseControllerDoesNotAnswerGetsNoInterface(VideowallType type, string host)
+        {
+            // Controller B's instances go by host alone, so its unreachable module has a host of
+            // its own.
+            int port = WallFixture.ClosedPort();
+            VideowallScreenModuleEntity module = WallFixture.Module(8790 + (int)type, type,
+                type == VideowallType.Barco ? host + ":" + port : host, port, "wall-x");
+            Stopwatch took = Stopwatch.StartNew();
+            Assert.Null(Wall.GetInstance(module));
+            Assert.True(took.Elapsed < TimeSpan.FromSeconds(5), "GetInstance took " + took.Elapsed);
+        }
+
+        [Theory]
+        [InlineData(VideowallType.Barco)]
+        [InlineData(VideowallType.Eyevis)]
+        public void AControllerThatGoesAwayIsReportedNotReachable(VideowallType type)
+        {
+            BarcoCMS.CmsServer lost = new BarcoCMS.CmsServer();
+            VideowallScreenModuleEntity module = _wall.Modules[type];
+            if (type == VideowallType.Barco)
+                module = WallFixture.Module(8719, type, "127.0.0.1:" + lost.Start(0), 0, "wall-lost");
+            Wall wall = Wall.GetInstance(module);
+            BlockingCollection<long> reported = new BlockingCollection<long>();
+            wall.OnScreenModuleNotReachable = m => reported.Add(m.ID);
+            try
+            {
+                // Controller A is checked every 10 seconds; B is polled where the client looks
+                // for its events, which now has no one listening.
+                lost.Dispose();
+                Wall.eyevisSupervisorPortLocal = type == VideowallType.Eyevis ? WallFixture.ClosedPort() : _wall.Eyevis.EventPort;
+                long id;
+                Assert.True(reported.TryTake(out id, TimeSpan.FromSeconds(15)), "no report");
+                Assert.Equal(module.ID, id);
+            }
+            finally
+            {
+                wall.OnScreenModuleNotReachable = null;
+                Wall.eyevisSupervisorPortLocal = _wall.Eyevis.EventPort;
+            }
+        }
+    }
+}
