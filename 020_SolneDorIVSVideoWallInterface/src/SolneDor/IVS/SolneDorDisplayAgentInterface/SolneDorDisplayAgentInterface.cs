@@ -300,36 +300,45 @@ namespace SolneDor.IVS.SolneDorDisplayAgentInterface
 		{
 			while (true)
 			{
-				List<SolneDorDisplayAgentInterface> agents;
+				// The modules are taken under the lock, since GetInstance adds to them.
+				List<KeyValuePair<SolneDorDisplayAgentInterface, VideowallScreenModuleEntity>> modules = new List<KeyValuePair<SolneDorDisplayAgentInterface, VideowallScreenModuleEntity>>();
 				lock (HashTableLock)
 				{
 					if (exiting)
 					{
 						return;
 					}
-					agents = new List<SolneDorDisplayAgentInterface>();
 					foreach (SolneDorDisplayAgentInterface agent in agentInterfaces.Values)
 					{
-						agents.Add(agent);
+						foreach (VideowallScreenModuleEntity module in agent.wallNames)
+						{
+							modules.Add(new KeyValuePair<SolneDorDisplayAgentInterface, VideowallScreenModuleEntity>(agent, module));
+						}
 					}
 				}
-				foreach (SolneDorDisplayAgentInterface agent in agents)
+				foreach (KeyValuePair<SolneDorDisplayAgentInterface, VideowallScreenModuleEntity> entry in modules)
 				{
-					foreach (VideowallScreenModuleEntity module in agent.wallNames.ToArray())
+					SolneDorDisplayAgentInterface agent = entry.Key;
+					VideowallScreenModuleEntity module = entry.Value;
+					string answer = agent.execute("GET " + module.ID);
+					string shown;
+					if (answer == null || (agent.shownLayers.TryGetValue(module.ID, out shown) && shown == answer))
 					{
-						string answer = agent.execute("GET " + module.ID);
-						string shown;
-						if (answer == null || (agent.shownLayers.TryGetValue(module.ID, out shown) && shown == answer))
-						{
-							continue;
-						}
-						agent.shownLayers[module.ID] = answer;
-						int selectedIndex = -1;
-						GridLayerEntity layer = parseLayer(answer, module, ref selectedIndex);
+						continue;
+					}
+					agent.shownLayers[module.ID] = answer;
+					int selectedIndex = -1;
+					GridLayerEntity layer = parseLayer(answer, module, ref selectedIndex);
+					try
+					{
 						if (layer != null && agent.OnVideowallScreenContentChanged != null)
 						{
 							agent.OnVideowallScreenContentChanged(layer);
 						}
+					}
+					catch (Exception e)
+					{
+						_log.Error("Error in agentEventThreadFunction: ", e);
 					}
 				}
 				Thread.Sleep(1000);
