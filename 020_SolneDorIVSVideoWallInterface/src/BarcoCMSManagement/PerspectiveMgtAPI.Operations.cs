@@ -1,5 +1,4 @@
 namespace SolneDor.IVS.VideoWallInterface.BarcoCMSManagement {
-    using System.Web.Services.Protocols;
 
     /// <summary>
     /// The members of the proxy that its other parts name and no part holds: the completion
