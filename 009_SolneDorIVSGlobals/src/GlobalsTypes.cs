@@ -8,6 +8,8 @@ namespace SolneDor.IVS.Globals
 	/// </summary>
 	public abstract class Constants : SolneDor.IVS.Constants
 	{
+		/// <summary> The small logo at the top of a printed report (200x50): a blank placeholder, the art is missing. </summary>
+		public static readonly System.Drawing.Image solnedorLogoKlein = new System.Drawing.Bitmap(200, 50);
 	}
 
 	/// <summary>
@@ -35,6 +37,71 @@ namespace SolneDor.IVS.Globals
 		public GridObjectSelectionEventArgs(IEntity entity)
 		{
 			Entity = entity;
+		}
+	}
+
+	/// <summary>
+	/// A flyout window is requested for this entity, in this size; AlarmArchiveMode and ISearchMode
+	/// open it as an alarm archive or an iSearch, over ArchiveTimeFrame.
+	/// </summary>
+	public class FlyoutEventArgs : EventArgs
+	{
+		public IEntity Entity;
+		public System.Drawing.Size PreferredSize;
+		public bool AlarmArchiveMode;
+		public bool ISearchMode;
+		public long ArchiveTimeFrame;
+
+		public FlyoutEventArgs(IEntity entity, System.Drawing.Size preferredSize)
+		{
+			Entity = entity;
+			PreferredSize = preferredSize;
+		}
+
+		public FlyoutEventArgs(IEntity entity, System.Drawing.Size preferredSize, bool alarmArchiveMode, long archiveTimeFrame)
+			: this(entity, preferredSize)
+		{
+			AlarmArchiveMode = alarmArchiveMode;
+			ArchiveTimeFrame = archiveTimeFrame;
+		}
+	}
+
+	/// <summary>
+	/// A layer now shows this camera in place of another.
+	/// </summary>
+	public class CameraChangedEventArgs : EventArgs
+	{
+		public IEntity Entity;
+
+		public CameraChangedEventArgs(IEntity entity)
+		{
+			Entity = entity;
+		}
+	}
+
+	/// <summary>
+	/// What a drag carries between the trees, layers and tiles (an entity or a grid object); its full
+	/// type name is the data format.
+	/// </summary>
+	public class DragDropObject
+	{
+		public long EntityID = -1;
+		public Guid InstallationID;
+		public string EntityName;
+		public EntityType EntityType;
+		public object DraggedObject;
+
+		public DragDropObject()
+		{
+		}
+
+		public DragDropObject(IEntity entity)
+		{
+			EntityID = entity.ID;
+			InstallationID = entity.InstallationID;
+			EntityName = entity.Name;
+			EntityType = entity.Type;
+			DraggedObject = entity;
 		}
 	}
 

@@ -126,6 +126,11 @@ namespace SolneDor.IVS.CoreServer
             registerEntityHandlers();
             registerAuthHandlers();
             registerEventHandlers();
+            registerBlobHandlers();
+            registerAlarmHandlers();
+            registerConfigHandlers();
+            registerMediaSourceHandlers();
+            registerMultiMediaDBHandlers();
             registerMoreHandlers();
         }
 
