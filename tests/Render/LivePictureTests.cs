@@ -56,7 +56,7 @@ namespace SolneDor.Tests.Render
                     picture.Save(ms);
                     ms.Position = 0;
                     using (Bitmap saved = new Bitmap(ms))
-                        Assert.True(Pictures.Difference(shown, saved) < Pictures.Difference(first, last));
+                        Assert.True(Pictures.Difference(shown, saved) < Pictures.Difference(first, saved), "the saved picture is not the last frame");
                 }
             }
         }
