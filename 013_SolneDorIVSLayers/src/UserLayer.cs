@@ -23,7 +23,11 @@ namespace SolneDor.IVS.Layers {
 
     public enum LayerParentType {
         Display,
-        Flyout
+        Flyout,
+        Nothing,
+        Pipframe,
+        STANDALONE,
+        SwitchedLayerTab
     }
 
     public delegate void LayerDragEnterHandler(object sender, DragEventArgs e);
