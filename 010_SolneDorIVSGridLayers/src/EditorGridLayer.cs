@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using SolneDor.ClientCore.FPEGlue;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.GridObjects;
-using SolneDor.IVS.GridObjects.GridObjects;
 using SolneDor.IVS.Globals;
-using SolneDor.IVS.Globals.Statics;
 using SolneDor.IVS.Layers;
 
 namespace SolneDor.IVS.GridLayers
@@ -24,7 +21,7 @@ namespace SolneDor.IVS.GridLayers
 		public event SelectionChangedHandler OnSelectionChanged;
 
 		Rectangle theRectangle = new Rectangle(new Point(0, 0), new Size(0, 0));
-		public override Error Init(Globals.IEntity ent)
+		public override Error Init(IEntity ent)
 		{
 			Error ret = Error.Unknown;
 

@@ -18,6 +18,7 @@ namespace SolneDor.IVS.GridLayers
 
     public delegate void GridLayerEventHandler(object sender);
     public delegate void GridLayerChangedHandler(object sender, EventArgs e);
+    public delegate void GridObjectDeSelectAsAlarmZoneHandler(object sender, int alarmZoneIndex);
 
     #endregion
 
@@ -114,11 +115,10 @@ namespace SolneDor.IVS.GridLayers
                 _OnGridElementChanged(gridEl2);
             }
 
-            // o is the layer-changed event. The null check skips raising it when nobody has
-            // subscribed.
-            if (o != null)
+            // The null check skips raising the layer-changed event when nobody has subscribed.
+            if (OnGridLayerChanged != null)
             {
-                o(this, EventArgs.Empty);
+                OnGridLayerChanged(this, EventArgs.Empty);
             }
         }
 
@@ -299,10 +299,18 @@ namespace SolneDor.IVS.GridLayers
         #region Protected layer methods
         protected void FireOnGridLayerChanged(object sender)
         {
-            if (o != null)
+            if (OnGridLayerChanged != null)
             {
-                o(sender, EventArgs.Empty);
+                OnGridLayerChanged(sender, EventArgs.Empty);
             }
+        }
+
+        /// <summary>
+        /// Lays the tiles out again after a change of their flags or places.
+        /// </summary>
+        protected void redrawGrid()
+        {
+            Layer_Resize(this, EventArgs.Empty);
         }
 
         protected void Layer_Resize(object sender, EventArgs e)
@@ -867,6 +875,11 @@ namespace SolneDor.IVS.GridLayers
         protected void requestFlyout(GridObject gObj)
         {
             requestFlyout(gObj, false, false, -1);
+        }
+
+        protected void requestFlyout(GridObject gObj, bool alarmArchive)
+        {
+            requestFlyout(gObj, alarmArchive, false, -1);
         }
 
         protected void requestFlyout(GridObject gObj, bool alarmArchive, bool isearch, long archiveTimerange)

@@ -7,7 +7,6 @@ using SolneDor.IVS.Globals;
 using log4net;
 using System.Drawing;
 using SolneDor.IVS.CoreServiceProxies;
-using SolneDor.IVS.Utils.UserMessage;
 
 namespace SolneDor.IVS.GridLayers
 {

@@ -10,14 +10,10 @@ namespace SolneDor.IVS.GridLayers
     using SolneDor.IVS.CoreServiceProxies;
     using SolneDor.IVS.Events;
     using SolneDor.IVS.GridObjects;
-    using SolneDor.IVS.GridObjects.ToolTip;
     using SolneDor.IVS.Globals;
     using SolneDor.IVS.Layers;
-    using SolneDor.IVS.LayerServiceProxies;
     using SolneDor.IVS.Renderer;
     using SolneDor.IVS.CyreRixs;
-    using SolneDor.IVS.UI;
-    using SolneDor.IVS.UI.Controls;
     using SolneDor.IVS.Utils;
     using SolneDor.IVS.VideoWallInterface;
 
@@ -38,131 +34,131 @@ namespace SolneDor.IVS.GridLayers
 			}
 
 			//NOTE: lastContextMenuTarget can't be null at this point
-			if(entryID == ContextMenuItemId.Cancel)
+			if(entryID == ILayerContextMenuItemID.Cancel)
 			{
 				//Nothing to do
 			}
-			else if(entryID == ContextMenuItemId.SizeToOriginalSize)
+			else if(entryID == ILayerContextMenuItemID.OriginalSize)
 			{
 				// Reaches the form only when the tile reports a preferred size above 1x1.
 				resizeToOriginalSize(lastContextMenuTarget);
 			}
-			else if(entryID == ContextMenuItemId.CloseLayer)
+			else if(entryID == ILayerContextMenuItemID.Close)
 			{
 				fireLayerClosed();
 			}
-			else if(entryID == ContextMenuItemId.RemoveTile)
+			else if(entryID == ILayerContextMenuItemID.Remove)
 			{
 				removeGridObject(lastContextMenuTarget);
 			}
-			else if(entryID == ContextMenuItemId.FocusTile)
+			else if(entryID == ILayerContextMenuItemID.FocusTile)
 			{
 				// Reuses the focus menu handler with an empty EventArgs, so it does not depend on
 				// the sender or args.
 				this.miFocusTile_Click(this, EventArgs.Empty);
 			}
-			else if(entryID == ContextMenuItemId.OpenFlyout)
+			else if(entryID == ILayerContextMenuItemID.ShowFlyout)
 			{
 				// With no further arguments this uses the default flyout behaviour;
-				// OpenFlyoutAtLastPosition passes true instead.
+				// the alarm archive flyout passes true instead.
 				requestFlyout(lastContextMenuTarget);
 			}
-			else if(entryID == ContextMenuItemId.OpenFlyoutAtLastPosition)
+			else if(entryID == ILayerContextMenuItemID.ArchiveFlyout_Alarm)
 			{
 				requestFlyout(lastContextMenuTarget, true);
 			}
-			else if(entryID == ContextMenuItemId.OpenFlyout1Min)
+			else if(entryID == ILayerContextMenuItemID.ArchiveFlyout_01min)
 			{
 				// The last argument is a span in milliseconds, e.g. 60 * 1000 = 60000 for one
 				// minute. The entries below follow the same pattern up to 60 * 60 * 1000 = 3600000
 				// for one hour.
 				requestFlyout(lastContextMenuTarget, false, false, 60 * 1000);
 			}
-			else if(entryID == ContextMenuItemId.OpenFlyout2Min)
+			else if(entryID == ILayerContextMenuItemID.ArchiveFlyout_02min)
 			{
 				requestFlyout(lastContextMenuTarget, false, false, 2 * 60 * 1000);
 			}
-			else if(entryID == ContextMenuItemId.OpenFlyout5Min)
+			else if(entryID == ILayerContextMenuItemID.ArchiveFlyout_05min)
 			{
 				requestFlyout(lastContextMenuTarget, false, false, 5 * 60 * 1000);
 			}
-			else if(entryID == ContextMenuItemId.OpenFlyout10Min)
+			else if(entryID == ILayerContextMenuItemID.ArchiveFlyout_10min)
 			{
 				requestFlyout(lastContextMenuTarget, false, false, 10 * 60 * 1000);
 			}
-			else if(entryID == ContextMenuItemId.OpenFlyout15Min)
+			else if(entryID == ILayerContextMenuItemID.ArchiveFlyout_15min)
 			{
 				requestFlyout(lastContextMenuTarget, false, false, 15 * 60 * 1000);
 			}
-			else if(entryID == ContextMenuItemId.OpenFlyout30Min)
+			else if(entryID == ILayerContextMenuItemID.ArchiveFlyout_30min)
 			{
 				requestFlyout(lastContextMenuTarget, false, false, 30 * 60 * 1000);
 			}
-			else if(entryID == ContextMenuItemId.OpenFlyout1H)
+			else if(entryID == ILayerContextMenuItemID.ArchiveFlyout_60min)
 			{
 				requestFlyout(lastContextMenuTarget, false, false, 60 * 60 * 1000);
 			}
-			else if(entryID == ContextMenuItemId.UseDelayed1Min)
+			else if(entryID == ILayerContextMenuItemID.ISearchFlyout_01min)
 			{
-				// The UseDelayed entries use the same spans as the OpenFlyout entries above and
-				// differ only in passing true as the third argument.
+				// The iSearch flyout entries use the same spans as the archive flyout entries above
+				// and differ only in passing true as the third argument.
 				requestFlyout(lastContextMenuTarget, false, true, 60 * 1000);
 			}
-			else if(entryID == ContextMenuItemId.UseDelayed2Min)
+			else if(entryID == ILayerContextMenuItemID.ISearchFlyout_02min)
 			{
 				requestFlyout(lastContextMenuTarget, false, true, 2 * 60 * 1000);
 			}
-			else if(entryID == ContextMenuItemId.UseDelayed5Min)
+			else if(entryID == ILayerContextMenuItemID.ISearchFlyout_05min)
 			{
 				requestFlyout(lastContextMenuTarget, false, true, 5 * 60 * 1000);
 			}
-			else if(entryID == ContextMenuItemId.UseDelayed10Min)
+			else if(entryID == ILayerContextMenuItemID.ISearchFlyout_10min)
 			{
 				requestFlyout(lastContextMenuTarget, false, true, 10 * 60 * 1000);
 			}
-			else if(entryID == ContextMenuItemId.UseDelayed15Min)
+			else if(entryID == ILayerContextMenuItemID.ISearchFlyout_15min)
 			{
 				requestFlyout(lastContextMenuTarget, false, true, 15 * 60 * 1000);
 			}
-			else if(entryID == ContextMenuItemId.UseDelayed30Min)
+			else if(entryID == ILayerContextMenuItemID.ISearchFlyout_30min)
 			{
 				requestFlyout(lastContextMenuTarget, false, true, 30 * 60 * 1000);
 			}
-			else if(entryID == ContextMenuItemId.UseDelayed1H)
+			else if(entryID == ILayerContextMenuItemID.ISearchFlyout_60min)
 			{
 				requestFlyout(lastContextMenuTarget, false, true, 60 * 60 * 1000);
 			}
-			else if(entryID == ContextMenuItemId.PrintImage)
+			else if(entryID == ILayerContextMenuItemID.Print)
 			{
 				printSingleImage(lastContextMenuTarget);
 			}
-			else if(entryID == ContextMenuItemId.ExportSingleImage)
+			else if(entryID == ILayerContextMenuItemID.ExportJpeg)
 			{
 				exportSingleImage(lastContextMenuTarget);
 			}
-			else if(entryID == ContextMenuItemId.ExportSequenceAVI)
+			else if(entryID == ILayerContextMenuItemID.ExportAvi)
 			{
 				// The "as" cast gives null for tiles that are not cameras. Each camera handler
 				// below checks for null and then does nothing.
 				exportSequenceAvi(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.ExportSequenceSolneDorClient)
+			else if(entryID == ILayerContextMenuItemID.ExportSolneDorSequenceClient)
 			{
 				exportSequenceSolneDorClient(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.ExportSequenceSolneDorServer)
+			else if(entryID == ILayerContextMenuItemID.ExportSolneDorSequenceServer)
 			{
 				exportSequenceSolneDorServer(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.UpdateTimerange)
+			else if(entryID == ILayerContextMenuItemID.UpdateTimeranges)
 			{
 				updateTimerange(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.SetRecordingOverride)
+			else if(entryID == ILayerContextMenuItemID.RecordingOverrideProtection)
 			{
 				setRecordingOverride(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.StartISearch)
+			else if(entryID == ILayerContextMenuItemID.ISearch)
 			{
 				// This path checks for null here because it sets the search entity before starting
 				// the search.
@@ -173,83 +169,83 @@ namespace SolneDor.IVS.GridLayers
 					this.StartISearch();
 				}
 			}
-			else if(entryID == ContextMenuItemId.ToggleTrackingObject)
+			else if(entryID == ILayerContextMenuItemID.TrackingDataObjects)
 			{
 				toggleShowTrackingDataObjects(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.ToggleTrackingEvents)
+			else if(entryID == ILayerContextMenuItemID.TrackingDataRules)
 			{
 				toggleShowTrackingDataRules(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.ToggleTrackingSymbolics)
+			else if(entryID == ILayerContextMenuItemID.TrackingDataSymbolic)
 			{
 				toggleShowTrackingDataSymbolic(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.ToggleTrackingClassification)
+			else if(entryID == ILayerContextMenuItemID.TrackingDataClassifications)
 			{
 				toggleShowTrackingDataClassifications(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.ToggleTrackingCounts)
+			else if(entryID == ILayerContextMenuItemID.TrackingDataCounts)
 			{
 				toggleShowTrackingDataCounts(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.StartAlarmRecording)
+			else if(entryID == ILayerContextMenuItemID.AlarmRecordingStart)
 			{
 				startAlarmRecording(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.StartAlarmRecordingWithComment)
+			else if(entryID == ILayerContextMenuItemID.AlarmRecordingStartWithComment)
 			{
 				startAlarmRecordingWithComment(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.StopAlarmRecording)
+			else if(entryID == ILayerContextMenuItemID.AlarmRecordingStop)
 			{
 				stopAlarmRecording(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.StopAlarmRecordingWithComment)
+			else if(entryID == ILayerContextMenuItemID.AlarmRecordingStopWithComment)
 			{
 				stopAlarmRecordingWithComment(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.TogglePrivacyMask)
+			else if(entryID == ILayerContextMenuItemID.PrivacyMasking)
 			{
 				togglePrivacyMasking(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.UseAsDefaultFlyout)
+			else if(entryID == ILayerContextMenuItemID.UseAsDefaultFlyout)
 			{
 				// Applies to the layer as a whole, not to the clicked tile.
 				UseAsDefaultFlyoutTemplate();
 			}
-			else if(entryID == ContextMenuItemId.UseLastPositionAsDefault)
+			else if(entryID == ILayerContextMenuItemID.UseDefaultFlyout)
 			{
 				// Flips the stored flag first, so the setter receives the new value.
 				useDefaultFlyoutPosition = !useDefaultFlyoutPosition;
 				SetUseDefaultFlyoutPosition(useDefaultFlyoutPosition);
 			}
-			else if(entryID == ContextMenuItemId.RequestPtzLock)
+			else if(entryID == ILayerContextMenuItemID.PTZLockRequest)
 			{
 				requestPTZLock(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.ReleasePtzLock)
+			else if(entryID == ILayerContextMenuItemID.PTZLockRelease)
 			{
 				releasePTZLock(lastContextMenuTarget as CameraGridObject);
 			}
-			else if(entryID == ContextMenuItemId.TriggerAlarmZoneA)
+			else if(entryID == ILayerContextMenuItemID.SelectAlarmZone1)
 			{
 				// Zones A to D map to the numbers 1 to 4 passed on.
 				selectAlarmZone(lastContextMenuTarget, 1);
 			}
-			else if(entryID == ContextMenuItemId.TriggerAlarmZoneB)
+			else if(entryID == ILayerContextMenuItemID.SelectAlarmZone2)
 			{
 				selectAlarmZone(lastContextMenuTarget, 2);
 			}
-			else if(entryID == ContextMenuItemId.TriggerAlarmZoneC)
+			else if(entryID == ILayerContextMenuItemID.SelectAlarmZone3)
 			{
 				selectAlarmZone(lastContextMenuTarget, 3);
 			}
-			else if(entryID == ContextMenuItemId.TriggerAlarmZoneD)
+			else if(entryID == ILayerContextMenuItemID.SelectAlarmZone4)
 			{
 				selectAlarmZone(lastContextMenuTarget, 4);
 			}
-			else if(entryID == ContextMenuItemId.DeselectTile)
+			else if(entryID == ILayerContextMenuItemID.Deselect)
 			{
 				deselectTile(lastContextMenuTarget);
 			}

@@ -207,9 +207,9 @@ namespace SolneDor.IVS.GridLayers
             }
             // Redraws before raising the change notification, so listeners see the updated grid.
             this.redrawGrid();
-            if (this.o != null)
+            if (this.OnGridLayerChanged != null)
             {
-                this.o(this, EventArgs.Empty);
+                this.OnGridLayerChanged(this, EventArgs.Empty);
             }
         }
 

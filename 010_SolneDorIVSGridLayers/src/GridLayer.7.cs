@@ -11,7 +11,7 @@ using SolneDor.IVS.GridObjects;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.VideoWallInterface;
 using SolneDor.IVS.CoreServiceProxies;
-using SolneDor.IVS.CyreRix;
+using SolneDor.IVS.CyreRixs;
 using SolneDor.IVS.Renderer;
 
 namespace SolneDor.IVS.GridLayers
@@ -167,7 +167,9 @@ namespace SolneDor.IVS.GridLayers
                     CoreServiceHelper.GetIEntityMgrProxy(InstallationID).GetEntityByID(MyScreenModuleID, out ent);
                     VideowallScreenModuleEntity vsme = ent as VideowallScreenModuleEntity;
                     VideoWallInterface.VideoWallInterface videowallIf = VideoWallInterface.VideoWallInterface.GetInstance(vsme);
-                    videowallIf.RegisterGridLayer(new VideoWallInterface.VideoWallInterface.GetCurrentStateEntityHandler(GetCurrentStateEntity), GridLayer_OnVideowallChanged);
+                    // GetInstance answers null for a module that is unknown or whose wall cannot be reached.
+                    if (videowallIf != null)
+                        videowallIf.RegisterGridLayer(new VideoWallInterface.VideoWallInterface.GetCurrentStateEntityHandler(GetCurrentStateEntity), GridLayer_OnVideowallChanged);
                     ((GridLayerEntity)Entity).VideowallScreenModuleID = MyScreenModuleID;
                     ((GridLayerEntity)Entity).VideowallScreenModuleInstallationID = InstallationID;
                     UpdateScreenInfo();
@@ -182,7 +184,8 @@ namespace SolneDor.IVS.GridLayers
                         VideowallScreenModuleEntity vsme = ent as VideowallScreenModuleEntity;
                         VideoWallInterface.VideoWallInterface videowallIf = VideoWallInterface.VideoWallInterface.GetInstance(vsme);
 
-                        videowallIf.DeregisterGridLayer();
+                        if (videowallIf != null)
+                            videowallIf.DeregisterGridLayer();
                         ((GridLayerEntity)Entity).VideowallScreenModuleID = MyScreenModuleID;
                         UpdateScreenInfo();
                     }
@@ -218,8 +221,8 @@ namespace SolneDor.IVS.GridLayers
                         int rt = -1;
                         if (vsme != null)
                         {
-                            GridLayerEntity perspective =
-                                VideoWallInterface.VideoWallInterface.GetInstance(vsme).getPerspective(vsme, ref rt);
+                            VideoWallInterface.VideoWallInterface videowallIf = VideoWallInterface.VideoWallInterface.GetInstance(vsme);
+                            GridLayerEntity perspective = videowallIf == null ? null : videowallIf.getPerspective(vsme, ref rt);
                             if (perspective != null)
                             {
                                 UpdateVideowallRepresentation(perspective);
@@ -560,17 +563,17 @@ namespace SolneDor.IVS.GridLayers
                 {
                     ((GridLayerEntity)Entity).AlarmZoneGridElements.Add(new AlarmZoneGridElement(AlarmZoneIndex, toDelGe));
                     gridObjects[actIndex].ObjSelectAlarmZone(AlarmZoneIndex);
-                    if (p != null) p.Invoke(this, AlarmZoneIndex);
+                    if (OnGridObjectDeselectAsAlarmZone != null) OnGridObjectDeselectAsAlarmZone.Invoke(this, AlarmZoneIndex);
                 }
                 else if (toDelGe.Equals(toDelAge.GridElement))
                 {
-                    if (p != null) p.Invoke(this, AlarmZoneIndex);
+                    if (OnGridObjectDeselectAsAlarmZone != null) OnGridObjectDeselectAsAlarmZone.Invoke(this, AlarmZoneIndex);
                     ((GridLayerEntity)Entity).AlarmZoneGridElements.Remove(toDelGe);
                     gridObjects[actIndex].ObjDeSelectAlarmZone(AlarmZoneIndex);
                 }
                 else
                 {
-                    if (p != null) p.Invoke(this, AlarmZoneIndex);
+                    if (OnGridObjectDeselectAsAlarmZone != null) OnGridObjectDeselectAsAlarmZone.Invoke(this, AlarmZoneIndex);
                     toDelAge.GridElement = toDelGe;
                     gridObjects[actIndex].ObjSelectAlarmZone(AlarmZoneIndex);
                 }
@@ -617,14 +620,14 @@ namespace SolneDor.IVS.GridLayers
                     {
                         ((GridLayerEntity)Entity).AlarmZoneGridElements.Add(new AlarmZoneGridElement(AlarmZoneIndex, toDelGe));
                         gridObjects[actIndex].ObjSelectAlarmZone(AlarmZoneIndex);
-                        if (p != null) p.Invoke(this, AlarmZoneIndex);
+                        if (OnGridObjectDeselectAsAlarmZone != null) OnGridObjectDeselectAsAlarmZone.Invoke(this, AlarmZoneIndex);
                     }
                 }
                 else if (toDelGe.Equals(toDelAge.GridElement))
                 {
                     if (deselectOnly)
                     {
-                        if (p != null) p.Invoke(this, AlarmZoneIndex);
+                        if (OnGridObjectDeselectAsAlarmZone != null) OnGridObjectDeselectAsAlarmZone.Invoke(this, AlarmZoneIndex);
                         ((GridLayerEntity)Entity).AlarmZoneGridElements.Remove(toDelGe);
                         gridObjects[actIndex].ObjDeSelectAlarmZone(AlarmZoneIndex);
                     }
@@ -633,7 +636,7 @@ namespace SolneDor.IVS.GridLayers
                 {
                     if(!deselectOnly)
                     {
-                        if (p != null) p.Invoke(this, AlarmZoneIndex);
+                        if (OnGridObjectDeselectAsAlarmZone != null) OnGridObjectDeselectAsAlarmZone.Invoke(this, AlarmZoneIndex);
                         toDelAge.GridElement = toDelGe;
                         gridObjects[actIndex].ObjSelectAlarmZone(AlarmZoneIndex);
                     }
@@ -746,7 +749,8 @@ namespace SolneDor.IVS.GridLayers
                 if (vsme != null)
                 {
                     VideoWallInterface.VideoWallInterface videowallIf = VideoWallInterface.VideoWallInterface.GetInstance(vsme);
-                    videowallIf.changeDispletSource(vsme, (GridLayerEntity)CurrentStateEntity, NewGridElement);
+                    if (videowallIf != null)
+                        videowallIf.changeDispletSource(vsme, (GridLayerEntity)CurrentStateEntity, NewGridElement);
                 }
             }
         }
@@ -783,7 +787,8 @@ namespace SolneDor.IVS.GridLayers
                             if (vsme.MyVideowallType == VideowallType.WindowDecorator)
                                 return;
                         VideoWallInterface.VideoWallInterface videowallIf = VideoWallInterface.VideoWallInterface.GetInstance(vsme);
-                        videowallIf.changeWindowBorderDecorator(vsme, (GridLayerEntity)CurrentStateEntity);
+                        if (videowallIf != null)
+                            videowallIf.changeWindowBorderDecorator(vsme, (GridLayerEntity)CurrentStateEntity);
                     }
                 }
             }

@@ -155,7 +155,7 @@ namespace SolneDor.IVS.GridLayers
             gridObjectsLock = new object();
             this.dragObjectIndex = -1;
 
-            if (Constants.EnableCameraInstanceLogging)
+            if (Cameras.Constants.EnableCameraInstanceLogging)
             {
                 this._instanceID = Utilities.IncreaseInstanceCounter(_class, null);
                 string s = "[" + getName() + ".ctor]";
@@ -219,7 +219,7 @@ namespace SolneDor.IVS.GridLayers
                     components.Dispose();
                 }
 
-                if (Constants.EnableCameraInstanceLogging)
+                if (Cameras.Constants.EnableCameraInstanceLogging)
                 {
                     Utilities.DecreaseInstanceCounter(this._instanceID, _class, null);
                     log.Fatal(s + " instance count: " + Utilities.GetInstanceCount(_class));

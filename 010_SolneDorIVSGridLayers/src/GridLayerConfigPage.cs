@@ -6,7 +6,6 @@ namespace SolneDor.IVS.GridLayers
 {
     using SolneDor.IVS.CoreServiceProxies;
     using SolneDor.IVS.Layers;
-    using SolneDor.IVS.UserConfigurator;
     using SolneDor.IVS.Utils;
     [System.ComponentModel.ToolboxItem(false)]
     public partial class GridLayerConfigPage : ConfigPage
