@@ -286,7 +286,7 @@ namespace SolneDor.IVS.ISearch
                     // A one-occurrence search without the steps view returns only the last result,
                     // the final bisection probe; otherwise every result is returned in list order.
                     // A result without stored data gets a null image at the same index.
-                    if (!this.checkBoxShowSteps.Checked & SearchPreferences.Requirement == ISearchApplications.OneOccurance)
+                    if (!this.checkBoxShowSteps.Checked & SearchPreferences.Requirement == ISearchApplications.SingleEvent)
                     {
                         resultArray = new long[1];
                         imageArray = new Image[1];
@@ -586,7 +586,7 @@ namespace SolneDor.IVS.ISearch
 
                 ImageRecon = null; 
                 ShowImage.add(true);
-                aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame }, GotoMode.Next, RequestedImageTime);
+                aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)FRAME_TYPE.JPEG, (int)FRAME_TYPE.MPEG4_PFRAME }, GotoMode.Next, RequestedImageTime);
                 SelectionAllowed = true;
             }
         }
@@ -634,7 +634,7 @@ namespace SolneDor.IVS.ISearch
                 // During a one-occurrence search each delivered frame becomes the next probe for
                 // ProcessFramesSingleSearch. It is capped at 640×480 (480×640 portrait), each edge
                 // on its own.
-                if (this.SearchStarted & SearchPreferences.Requirement == ISearchApplications.OneOccurance)
+                if (this.SearchStarted & SearchPreferences.Requirement == ISearchApplications.SingleEvent)
                 {
 
                     ISearchImageFrame TempImage = new ISearchImageFrame(((aco.MyDecodedImageBuffer[0].FlipImage)) ? MyImageProcessor.flip((byte[])aco.MyDecodedImageBuffer[0].ImageArray.Clone(), aco.MyDecodedImageBuffer[0].videoWidth, aco.MyDecodedImageBuffer[0].videoHeight) : (byte[])aco.MyDecodedImageBuffer[0].ImageArray.Clone(),
@@ -804,7 +804,7 @@ namespace SolneDor.IVS.ISearch
 
             ImageRecon = null;
             ShowImage.add(true);
-            aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame }, GotoMode.Next, StartISearchAtTime);
+            aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)FRAME_TYPE.JPEG, (int)FRAME_TYPE.MPEG4_PFRAME }, GotoMode.Next, StartISearchAtTime);
             SelectionAllowed = true;
         }
 
@@ -2084,7 +2084,7 @@ namespace SolneDor.IVS.ISearch
                 
                 DateTime start = TimeUtils.LongToDateTime(this.SearchStart);
                 DateTime end = TimeUtils.LongToDateTime(this.SearchEnd);
-                aco.RequestFrames(this.OnRequestedImageBlocks, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame, (int)Message.RequestIFrame }, -1, SearchStart, SearchEnd);
+                aco.RequestFrames(this.OnRequestedImageBlocks, new ArrayList() { (int)FRAME_TYPE.JPEG, (int)FRAME_TYPE.MPEG4_PFRAME, (int)FRAME_TYPE.MPEG4_IFRAME }, -1, SearchStart, SearchEnd);
             }
             else
             {
@@ -2160,7 +2160,7 @@ namespace SolneDor.IVS.ISearch
             }
             switch (SearchPreferences.Requirement)
             {
-                case ISearchApplications.AllOccurance:
+                case ISearchApplications.AnyMotion:
 
                     checkBoxShowSteps.Visible = false;
                     aco.CancelRequest();
@@ -2354,7 +2354,7 @@ namespace SolneDor.IVS.ISearch
                     }
                     break;
                 // One-occurrence search, also taken for any other Requirement value.
-                case ISearchApplications.OneOccurance:
+                case ISearchApplications.SingleEvent:
                 default:
                     checkBoxShowSteps.Visible = true;
                     if (SearchEnd > SearchStart)
@@ -2573,7 +2573,7 @@ namespace SolneDor.IVS.ISearch
                 if (RequestedImageTime != OldRequestedImageTime)
                 {
                     OldRequestedImageTime = RequestedImageTime;
-                    aco.RequestFrames(this.OnRequestedImageSingleStep, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame, (int)Message.RequestIFrame }, GotoMode.Next, RequestedImageTime);
+                    aco.RequestFrames(this.OnRequestedImageSingleStep, new ArrayList() { (int)FRAME_TYPE.JPEG, (int)FRAME_TYPE.MPEG4_PFRAME, (int)FRAME_TYPE.MPEG4_IFRAME }, GotoMode.Next, RequestedImageTime);
                     i = 0;
                 }
                 else
@@ -2805,7 +2805,7 @@ namespace SolneDor.IVS.ISearch
             // WaitForImage must be set before the request, because the callback ignores frames
             // while it is false.
             WaitForImage = true;
-            aco.RequestFrames(this.OnRequestedImageSingleFrame, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame, (int)Message.RequestIFrame }, GotoMode.Next, time);
+            aco.RequestFrames(this.OnRequestedImageSingleFrame, new ArrayList() { (int)FRAME_TYPE.JPEG, (int)FRAME_TYPE.MPEG4_PFRAME, (int)FRAME_TYPE.MPEG4_IFRAME }, GotoMode.Next, time);
             while (WaitForImage)
             {
                 Application.DoEvents();
@@ -3078,7 +3078,7 @@ namespace SolneDor.IVS.ISearch
                         timeControl.Time = aisro.timestamp;
                     }
 
-                    aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame }, GotoMode.Next, RequestedImageTime);
+                    aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)FRAME_TYPE.JPEG, (int)FRAME_TYPE.MPEG4_PFRAME }, GotoMode.Next, RequestedImageTime);
                 }
                 catch (Exception e2)
                 {
@@ -3398,7 +3398,7 @@ namespace SolneDor.IVS.ISearch
         }
         private void checkBoxShowSteps_CheckedChanged(object sender, EventArgs e)
         {
-            if(SearchPreferences.Requirement == ISearchApplications.OneOccurance)
+            if(SearchPreferences.Requirement == ISearchApplications.SingleEvent)
             {
                 showResults();
             }
@@ -3443,7 +3443,7 @@ namespace SolneDor.IVS.ISearch
             
             for (int i = 0; i < ISearchResults.Count; i++)
             {
-                aco.RequestFrames(this.SingleFrameReadyCallback, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame, (int)Message.RequestIFrame }, GotoMode.Next, ISearchResults.item(i).timestamp);
+                aco.RequestFrames(this.SingleFrameReadyCallback, new ArrayList() { (int)FRAME_TYPE.JPEG, (int)FRAME_TYPE.MPEG4_PFRAME, (int)FRAME_TYPE.MPEG4_IFRAME }, GotoMode.Next, ISearchResults.item(i).timestamp);
                 
                 DateTime StartDate = DateTime.Now;
                 this.WaitForImageAtExport = true;
@@ -3486,7 +3486,7 @@ namespace SolneDor.IVS.ISearch
                     // The steps view and the all-occurrences search list every result. A
                     // one-occurrence search otherwise lists only the last one, the final probe.
                     // The last row is selected, which triggers treeViewResults_AfterSelect.
-                    if (checkBoxShowSteps.Checked | SearchPreferences.Requirement == ISearchApplications.AllOccurance)
+                    if (checkBoxShowSteps.Checked | SearchPreferences.Requirement == ISearchApplications.AnyMotion)
                     {
                         treeViewResults.Nodes.Clear();
                         for (int myCount = Math.Min(0, ISearchResults.Count - 1); myCount < ISearchResults.Count; myCount++)
@@ -3613,7 +3613,7 @@ namespace SolneDor.IVS.ISearch
         {
             if (radioButtonSearchApplicationSearchAll.Checked)
             {
-                SearchPreferences.Requirement = ISearchApplications.AllOccurance;
+                SearchPreferences.Requirement = ISearchApplications.AnyMotion;
             }
         }
 
@@ -3621,7 +3621,7 @@ namespace SolneDor.IVS.ISearch
         {
             if (radioButtonSearchApplicationSearchOne.Checked)
             {
-                SearchPreferences.Requirement = ISearchApplications.OneOccurance;
+                SearchPreferences.Requirement = ISearchApplications.SingleEvent;
             }
         }
 
