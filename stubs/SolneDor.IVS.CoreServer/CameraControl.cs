@@ -116,6 +116,8 @@ namespace SolneDor.IVS.CoreServer
                 case "StopStreaming":
                     stopPlaying();
                     return status(req, 0);
+                case "ReadMultipleFrames":
+                    return readMultipleFrames(req);
                 case "GetJpegSnapshot":
                     {
                         long now = CameraRecording.Now();
@@ -346,6 +348,48 @@ namespace SolneDor.IVS.CoreServer
             lock (playLock) { cursor = ts; }
             CameraStreams s = CameraStreams.Find(streams, sessionID, StreamWait);
             return s != null && sendFrame(s, ts) ? 0 : (int)ErrorCode.SRPCNotConnected;
+        }
+
+        /// <summary>
+        /// The recorded frames from "from" to "to" (media types, track, from, to, max. volume in
+        /// bytes) in one reply: status, first and last time, and the frames [type, track, time,
+        /// length, JPEG] up to the volume (at least one). A volume of 0 asks for the bounds only:
+        /// the first and last recorded time in the span, no frames. Only the JPEG media type is
+        /// recorded; a list without it gets no frames. Past the recording the list is empty.
+        /// </summary>
+        private GObject readMultipleFrames(GObject req)
+        {
+            GObject types = req.GetChildAt(0);
+            bool jpeg = types.IsNull || types.ChildCount == 0;
+            for (int i = 0; !jpeg && i < types.ChildCount; i++)
+                jpeg = types.GetChildAt(i).AsInt4 == FRAME_TYPE.JPEG;
+            long from = req.GetChildAt(2).AsInt8, to = Math.Min(req.GetChildAt(3).AsInt8, CameraRecording.End);
+            long maxVolume = req.GetChildAt(4).AsInt8;
+            long first = CameraRecording.AtOrAfter(from);
+            bool any = from <= CameraRecording.End && first <= to;
+            GObject frames = new GObject(GObject.TYPE.LIST, "frames", false);
+            long last = first, volume = 0;
+            if (any && maxVolume <= 0)
+                last = CameraRecording.Previous(to + 1);
+            for (long t = first; any && jpeg && maxVolume > 0 && t <= to; t += CameraRecording.Step)
+            {
+                byte[] data = CameraPictures.Draw(name, t, 0, 0);
+                if (frames.ChildCount > 0 && volume + data.Length > maxVolume) break;
+                volume += data.Length;
+                GObject f = new GObject(GObject.TYPE.LIST, "frame", false);
+                f.AddChild(new GObject("type", FRAME_TYPE.JPEG));
+                f.AddChild(new GObject("track", 0));
+                f.AddChild(new GObject("ts", t));
+                f.AddChild(new GObject("len", (long)data.Length));
+                f.AddChild(new GObject("data", data));
+                frames.AddChild(f);
+                last = t;
+            }
+            GObject rsp = status(req, 0);
+            rsp.AddChild(new GObject("actualFrom", any && (maxVolume <= 0 || frames.ChildCount > 0) ? first : 0L));
+            rsp.AddChild(new GObject("actualTo", any && (maxVolume <= 0 || frames.ChildCount > 0) ? last : 0L));
+            rsp.AddChild(frames);
+            return rsp;
         }
 
         private bool sendFrame(CameraStreams s, long ts)

@@ -18,7 +18,7 @@ namespace SolneDor.IVS.CoreServer
         {
             "Login", "OpenContentStream", "CloseContentStream", "SetStreamParameter", "GetContentInfo",
             "StartLiveStreaming", "StartStreaming", "JumpInStream", "ReadNextFrame", "ReadPreviousFrame",
-            "ReadNearestFrame", "StopStreaming", "GetJpegSnapshot", "LockControl", "UnlockControl",
+            "ReadNearestFrame", "ReadMultipleFrames", "StopStreaming", "GetJpegSnapshot", "LockControl", "UnlockControl",
             "SetAbsolutePTZ", "SetCenterPT", "SetRelativePTZ", "SetContinuousPTZ", "StopAllControlCommands",
             "SetHomePosition", "SetPresetPosition", "AddPresetPosition", "RemovePresetPosition", "AddHomePosition",
             "SetAutoIris", "SetAutoFocus", "SetZeroLux", "SetAbsoluteIris", "SetRelativeIris", "SetContinuousIris",
