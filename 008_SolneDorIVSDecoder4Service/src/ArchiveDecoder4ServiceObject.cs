@@ -70,7 +70,7 @@ namespace SolneDor.IVS.Decoder4Service
         {
           string funcName;
 
-          if (Constants.EnableCameraInstanceLogging)
+          if (Cameras.Constants.EnableCameraInstanceLogging)
           {
               _instanceID = Utilities.IncreaseInstanceCounter(_class, null);
               funcName = "[" + getName() + ".ctor]";
@@ -88,7 +88,7 @@ namespace SolneDor.IVS.Decoder4Service
         public override void Dispose()
         {
           string funcName = "[" + getName() + ".Dispose]";
-          if (Constants.EnableCameraInstanceLogging)
+          if (Cameras.Constants.EnableCameraInstanceLogging)
           {
               Utilities.DecreaseInstanceCounter(_instanceID, _class, null);
               log.Fatal(funcName + " instance count: " + Utilities.GetInstanceCount(_class));

@@ -6,7 +6,6 @@ using System.Threading;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Cameras;
 using SolneDor.IVS.Globals;
-using SolneDor.IVS.Globals.Exceptions;
 using SolneDor.IVS.PRImageProcessing;
 using SolneDor.IVS.Renderer;
 using SolneDor.IVS.RTSPServer;
@@ -127,7 +126,7 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                if (camera.State == SolneDor.IVS.Cameras.CameraEngine.States.running)
+                if (camera.State == SolneDor.IVS.Cameras.CameraEngine.States.ST_Running)
                     return true;
                 return false;
             }
@@ -275,9 +274,9 @@ namespace SolneDor.IVS.Decoder4Service
         {
             // With instance logging on, IDs come from a per-class counter and creation is logged
             // at Fatal level so it appears at any log threshold. Otherwise a generated ID is used.
-            if (Constants.EnableCameraInstanceLogging)
+            if (Cameras.Constants.EnableCameraInstanceLogging)
             {
-                _instanceID = Utilities.IncreaseInstanceCounter(_class);
+                _instanceID = Utilities.IncreaseInstanceCounter(_class, null);
                 string methodName = "[" + getName() + ".ctor]";
                 log.Fatal(methodName + " instance count: " + Utilities.GetInstanceCount(_class));
             }
@@ -328,9 +327,9 @@ namespace SolneDor.IVS.Decoder4Service
                         camera.MyDispose();
                         camera = null;
                     }
-                    if (Constants.EnableCameraInstanceLogging)
+                    if (Cameras.Constants.EnableCameraInstanceLogging)
                     {
-                        Utilities.DecreaseInstanceCounter(_instanceID, _class);
+                        Utilities.DecreaseInstanceCounter(_instanceID, _class, null);
                         log.Fatal(methodName + " instance count: " + Utilities.GetInstanceCount(_class));
                     }
                     if (MyDecodedImageBuffer != null)

@@ -614,7 +614,7 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                return (((myVideoGraphSetupData.MyPrivacyMask.Mode & PrivacyMaskAlgorithmSettings.Static) > 0) ? true : false);
+                return (((myVideoGraphSetupData.MyPrivacyMask.Mode & PrivacyMaskMode.Static) > 0) ? true : false);
             }
             set
             {
@@ -633,7 +633,7 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                return (((myVideoGraphSetupData.MyPrivacyMask.Mode & PrivacyMaskAlgorithmSettings.Office) > 0) ? true : false);
+                return (((myVideoGraphSetupData.MyPrivacyMask.Mode & PrivacyMaskMode.OfficeMode) > 0) ? true : false);
             }
             set
             {
@@ -652,7 +652,7 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                return (((myVideoGraphSetupData.MyPrivacyMask.Mode & PrivacyMaskAlgorithmSettings.MovingObjects) > 0) ? true : false);
+                return (((myVideoGraphSetupData.MyPrivacyMask.Mode & PrivacyMaskMode.MovingObjects) > 0) ? true : false);
             }
             set
             {
@@ -843,11 +843,11 @@ namespace SolneDor.IVS.Decoder4Service
                             rotImg.RotateFlip(RotateFlipType.Rotate180FlipNone);
                         else if (TheVideoSource.ImageRotation == 270000)
                             rotImg.RotateFlip(RotateFlipType.Rotate270FlipNone);
-                        imgEventArgs = new NewImageEventArgs(rotImg, ((SingleContentFrame)ImagesData[step]).StartTimeStamp, StreamMediaType.ImageJpeg, Error.OK);
+                        imgEventArgs = new NewImageEventArgs(rotImg, ((SingleContentFrame)ImagesData[step]).StartTimeStamp, FRAME_TYPE.BITMAP, Error.OK);
 
                     }
                     else
-                        imgEventArgs = new NewImageEventArgs(new Bitmap(new MemoryStream(((SingleContentFrame)ImagesData[step]).Data)), ((SingleContentFrame)ImagesData[step]).StartTimeStamp, StreamMediaType.ImageJpeg, Error.OK);
+                        imgEventArgs = new NewImageEventArgs(new Bitmap(new MemoryStream(((SingleContentFrame)ImagesData[step]).Data)), ((SingleContentFrame)ImagesData[step]).StartTimeStamp, FRAME_TYPE.BITMAP, Error.OK);
                 }
                 else
                 {
@@ -881,35 +881,35 @@ namespace SolneDor.IVS.Decoder4Service
             switch (newImageEventArgs.FrameType)
             {              
                 // MPEG/H264 I-P-Frames Delta-Update-Frame
-                case StreamMediaType.ImageMpeg:
+                case FRAME_TYPE.MPEG4_IFRAME:
                     this.mpegSetImageData(newImageEventArgs, continueFrame);
                     ignoreLeadingPFrames = false;
                     break;
 
                 // MPEG/H264 I-Frame, P-Frames dependent on Last Frame
-                case StreamMediaType.ImageMpegIFrame:
-                case StreamMediaType.ImageMpegPFrame:
+                case FRAME_TYPE.MPEG4_BFRAME:
+                case FRAME_TYPE.MPEG4_PFRAME:
                     if (!ignoreLeadingPFrames)
                         this.mpegSetImageData(newImageEventArgs, continueFrame);
                     break;
 
-                case StreamMediaType.ImageJpeg:
+                case FRAME_TYPE.BITMAP:
                     this.jpegSetImageData(newImageEventArgs);
                     break;
 
                 // DirectShowPicture JPG
-                case StreamMediaType.ImageDirectShowJPEG:
-                case StreamMediaType.ImageDirectShowJPEGPartial:
+                case FRAME_TYPE.JPEG:
+                case FRAME_TYPE.GRANDEYE_JPEG:
                     this.jpegSetImageDataDS(newImageEventArgs, continueFrame);
                     break;
 
-                case StreamMediaType.AudioSample:
+                case FRAME_TYPE.AUDIO:
                     this.mpegSetAudioData(newImageEventArgs, continueFrame);
                     break;
 
                 // TRACKINGDATA
-                case StreamMediaType.TrackingDataNextJPEG:
-                case StreamMediaType.TrackingDataLastJPEG:
+                case FRAME_TYPE.VA_TFRAME:
+                case FRAME_TYPE.VA_RFRAME:
                 {
                     if (this._ShowTrackingData == true)//tracking data can be turned on or OFF by docking as well
                     {
@@ -1534,15 +1534,15 @@ namespace SolneDor.IVS.Decoder4Service
         }
         private void SetImageEffectsFlagsFromPrivacyMask()
         {
-            if (((myVideoGraphSetupData.MyPrivacyMask.Mode & PrivacyMaskAlgorithmSettings.MovingObjects) == PrivacyMaskAlgorithmSettings.MovingObjects) && myVideoGraphSetupData.MyPrivacyMask.Enabled)
+            if (((myVideoGraphSetupData.MyPrivacyMask.Mode & PrivacyMaskMode.MovingObjects) == PrivacyMaskMode.MovingObjects) && myVideoGraphSetupData.MyPrivacyMask.Enabled)
                 PrivacyMaskMovingObjects = true;
             else
                 PrivacyMaskMovingObjects = false;
-            if (((myVideoGraphSetupData.MyPrivacyMask.Mode & PrivacyMaskAlgorithmSettings.Office) == PrivacyMaskAlgorithmSettings.Office) && myVideoGraphSetupData.MyPrivacyMask.Enabled)
+            if (((myVideoGraphSetupData.MyPrivacyMask.Mode & PrivacyMaskMode.OfficeMode) == PrivacyMaskMode.OfficeMode) && myVideoGraphSetupData.MyPrivacyMask.Enabled)
                 PrivavyMaskOfficeMode = true;
             else
                 PrivavyMaskOfficeMode = false;
-            if (((myVideoGraphSetupData.MyPrivacyMask.Mode & PrivacyMaskAlgorithmSettings.Static) == PrivacyMaskAlgorithmSettings.Static) && myVideoGraphSetupData.MyPrivacyMask.Enabled)
+            if (((myVideoGraphSetupData.MyPrivacyMask.Mode & PrivacyMaskMode.Static) == PrivacyMaskMode.Static) && myVideoGraphSetupData.MyPrivacyMask.Enabled)
                 PrivacyMaskStaticMode = true;
             else
                 PrivacyMaskStaticMode = false;                

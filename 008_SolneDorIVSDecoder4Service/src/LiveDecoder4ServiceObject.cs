@@ -32,7 +32,7 @@ namespace SolneDor.IVS.Decoder4Service
             : base(ent)
         {
             string funcName;
-            if (Constants.EnableCameraInstanceLogging)
+            if (Cameras.Constants.EnableCameraInstanceLogging)
             {
                 // With instance logging on, the ID comes from the shared per-class counter, which
                 // Dispose decrements again.
@@ -78,7 +78,7 @@ namespace SolneDor.IVS.Decoder4Service
             // shared state.
             this.StopLiveStream();
 
-            if (Constants.EnableCameraInstanceLogging)
+            if (Cameras.Constants.EnableCameraInstanceLogging)
             {
                 Utilities.DecreaseInstanceCounter(_instanceID, _class, null);
                 _log.Fatal(funcName + " instance count: " + Utilities.GetInstanceCount(_class));
