@@ -207,7 +207,7 @@ namespace SolneDor.IVS.Decoder4Service
                 myVideoGraphSetupData.samplewidth = width;
                 myVideoGraphSetupData.sampleheight = height;
                 myVideoGraphSetupData.RTSPServer = RTSPServer;
-                myVideoGraphSetupData.myVideoDestination = VideoDestination.MemoryBuffer;
+                myVideoGraphSetupData.myVideoDestination = VideoDestination.NullRenderer;
 
                 #region handle Options
                 solneDorVideo1.MyAddImageArrayCallback = this.MyAddImageArrayCallback;
@@ -217,7 +217,7 @@ namespace SolneDor.IVS.Decoder4Service
                 // changes for multiple frames in Export MPEG File
                 if (myExportVideoSetupData.ExportAviFile)
                 {
-                    myVideoGraphSetupData.myVideoDestination = VideoDestination.VideoFile;
+                    myVideoGraphSetupData.myVideoDestination = VideoDestination.AVIFile;
                     myExportVideoSetupData.VideoGraphSetupData = myVideoGraphSetupData;
                     myExportVideoSetupData.AudioGraphSetupData = myAudioGraphSetupData;
                     solneDorVideo1.Init(myExportVideoSetupData);
@@ -409,7 +409,7 @@ namespace SolneDor.IVS.Decoder4Service
             }
         }
 
-        public virtual SolneDor.IVS.Renderer.Error RequestFrames(SolneDor.IVS.Renderer.ImageCollection.SingleFrameReadyCallback cb)
+        public virtual SolneDor.IVS.Error RequestFrames(SolneDor.IVS.Renderer.ImageCollection.SingleFrameReadyCallback cb)
         {
             MyDecodedImageBuffer = new SolneDor.IVS.Renderer.ImageCollection(cb, this.FireErrorEvent);
             SetNewImageCallback(new SolneDor.IVS.Renderer.ImageCollection.AddImageArrayCallback(MyDecodedImageBuffer.AddImageArray));
@@ -491,17 +491,17 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.flipHorizontal) > 0) ? true : false);
+                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.FlipHorizontal) > 0) ? true : false);
             }
             set
             {
                 if (value == true)
                 {
-                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.flipHorizontal;
+                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.FlipHorizontal;
                 }
                 else
                 {
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.flipHorizontal;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.FlipHorizontal;
                 }
             }
         }
@@ -510,17 +510,17 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.flipVertical) > 0) ? true : false);
+                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.FlipVertical) > 0) ? true : false);
             }
             set
             {
                 if (value == true)
                 {
-                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.flipVertical;
+                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.FlipVertical;
                 }
                 else
                 {
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.flipVertical;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.FlipVertical;
                 }
             }
         }
@@ -529,9 +529,9 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                if (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.rotate180) > 0)
-                    || ((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.rotate270) > 0)
-                    || ((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.rotate90) > 0))
+                if (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.Rotate180) > 0)
+                    || ((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.Rotate270) > 0)
+                    || ((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.Rotate90) > 0))
                     return false;
                 else
                     return true;
@@ -540,9 +540,9 @@ namespace SolneDor.IVS.Decoder4Service
             {
                 if (value == true)
                 {
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.rotate180;                
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.rotate270;                                    
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.rotate90;                                    
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.Rotate180;                
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.Rotate270;                                    
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.Rotate90;                                    
                 }
             }
         }
@@ -551,19 +551,19 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.rotate90) > 0) ? true : false);
+                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.Rotate90) > 0) ? true : false);
             }
             set
             {
                 if (value == true)
                 {
-                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.rotate90;
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.rotate180;
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.rotate270;
+                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.Rotate90;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.Rotate180;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.Rotate270;
                 }
                 else
                 {
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.rotate90;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.Rotate90;
                 }
             }
         }
@@ -572,19 +572,19 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.rotate180) > 0) ? true : false);
+                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.Rotate180) > 0) ? true : false);
             }
             set
             {
                 if (value == true)
                 {
-                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.rotate180;
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.rotate270;
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.rotate90;
+                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.Rotate180;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.Rotate270;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.Rotate90;
                 }
                 else
                 {
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.rotate180;                
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.Rotate180;                
                 }
             }
         }
@@ -593,19 +593,19 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.rotate270) > 0) ? true : false);
+                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.Rotate270) > 0) ? true : false);
             }
             set
             {
                 if (value == true)
                 {
-                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.rotate270 ;
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.rotate180;
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.rotate90;
+                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.Rotate270 ;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.Rotate180;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.Rotate90;
                 }
                 else
                 {
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.rotate270;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.Rotate270;
                 }
             }
         }
@@ -620,11 +620,11 @@ namespace SolneDor.IVS.Decoder4Service
             {
                 if (value == true)
                 {
-                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.privacyMaskStatic;
+                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.PrivacyMaskStaticMode;
                 }
                 else
                 {
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.privacyMaskStatic;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.PrivacyMaskStaticMode;
                 }
             }
         }
@@ -639,11 +639,11 @@ namespace SolneDor.IVS.Decoder4Service
             {
                 if (value == true)
                 {
-                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.privacyMaskOffice;
+                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.PrivavyMaskOfficeMode;
                 }
                 else
                 {
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.privacyMaskOffice;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.PrivavyMaskOfficeMode;
                 }
             }
         }
@@ -658,11 +658,11 @@ namespace SolneDor.IVS.Decoder4Service
             {
                 if (value == true)
                 {
-                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.privacyMaskMovingObjects;
+                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.PrivacyMaskMovingObjects;
                 }
                 else
                 {
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.privacyMaskMovingObjects;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.PrivacyMaskMovingObjects;
                 }
             }
         }
@@ -682,17 +682,17 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.deInterlace) > 0) ? true : false);
+                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.DeInterlace) > 0) ? true : false);
             }
             set
             {
                 if (value == true)
                 {
-                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.deInterlace;
+                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.DeInterlace;
                 }
                 else
                 {
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.deInterlace;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.DeInterlace;
                 }
             }
         }
@@ -701,18 +701,18 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.showTrackingData) > 0) ? true : false);
+                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.TrackinData) > 0) ? true : false);
             }
             set
             {
                 _ShowTrackingData = value;
                 if (value == true)
                 {
-                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.showTrackingData;
+                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.TrackinData;
                 }
                 else
                 {
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.showTrackingData;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.TrackinData;
                 }
             }
         }
@@ -721,18 +721,18 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.showRules) > 0) ? true : false);
+                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowRules) > 0) ? true : false);
             }
             set
             {
                 _ShowRules = value;
                 if (value == true)
                 {
-                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.showRules;
+                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.ShowRules;
                 }
                 else
                 {
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.showRules;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.ShowRules;
                 }
             }
         }
@@ -740,18 +740,18 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.showSymbolic) > 0) ? true : false);
+                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowSymbolic) > 0) ? true : false);
             }
             set
             {
                 _ShowSymbolic = value;
                 if (value == true)
                 {
-                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.showSymbolic;
+                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.ShowSymbolic;
                 }
                 else
                 {
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.showSymbolic;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.ShowSymbolic;
                 }
             }
         }
@@ -760,18 +760,18 @@ namespace SolneDor.IVS.Decoder4Service
         {
             get
             {
-                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.showClassification) > 0) ? true : false);
+                return (((myVideoGraphSetupData.MyImageEffects & ImageEffectsFlags.ShowClassification) > 0) ? true : false);
             }
             set
             {
                 _ShowShowClassification = value;
                 if (value == true)
                 {
-                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.showClassification;
+                    myVideoGraphSetupData.MyImageEffects |= ImageEffectsFlags.ShowClassification;
                 }
                 else
                 {
-                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.showClassification;
+                    myVideoGraphSetupData.MyImageEffects &= ~ImageEffectsFlags.ShowClassification;
                 }
             }
         }
@@ -933,7 +933,7 @@ namespace SolneDor.IVS.Decoder4Service
             {
                 _streamFormat = "JPEG ";
 
-                if (myVideoGraphSetupData.MyImageEffects != ImageEffectsFlags.none && myVideoGraphSetupData.MyImageEffects != ImageEffectsFlags.rotate180)
+                if (myVideoGraphSetupData.MyImageEffects != ImageEffectsFlags.None && myVideoGraphSetupData.MyImageEffects != ImageEffectsFlags.Rotate180)
                 {
                     if (_ShowTrackingData && _anyTrackingDataReceived)
                     {
@@ -1176,37 +1176,37 @@ namespace SolneDor.IVS.Decoder4Service
                 switch (Audiocodingtype)
                 {
                     case 0:
-                        MyAudiosource = AudioSource.G711;
+                        MyAudiosource = AudioSource.DefaultG711u_law;
                         if (Audiobitrate == 0)
                             Audiobitrate = 32;
                         break;
                     case 1:
-                        MyAudiosource = AudioSource.ADPCM;
+                        MyAudiosource = AudioSource.IMA_ADPCM;
                         if (Audiobitrate == 0)
                             Audiobitrate = 64;
                         break;
                     case 2:
-                        MyAudiosource = AudioSource.G711;
+                        MyAudiosource = AudioSource.DefaultG711u_law;
                         if (Audiobitrate == 0)
                             Audiobitrate = 32;
                         break;                    
                     case 3:
-                        MyAudiosource = AudioSource.MP3_dec;
+                        MyAudiosource = AudioSource.None;
                         if (Audiobitrate == 0)
                             Audiobitrate = 128;
                         break;
                     case 4:
-                        MyAudiosource = AudioSource.MP3_tel;
+                        MyAudiosource = AudioSource.None;
                         if (Audiobitrate == 0)
                             Audiobitrate = 128;
                         break;
                     case 9:
-                        MyAudiosource = AudioSource.AAC;
+                        MyAudiosource = AudioSource.DefaultAAC;
                         if (Audiobitrate == 0)
                             Audiobitrate = 64;
                         break;
                     default:
-                        MyAudiosource = AudioSource.LAST;
+                        MyAudiosource = AudioSource.None;
                         break;
                 }
                 
@@ -1465,7 +1465,7 @@ namespace SolneDor.IVS.Decoder4Service
                             analyticsRuleHash = new Hashtable();
                             List<IEntity> analyticsModules=null;
                             //rules and modules dont go well therefor we have to do this
-                            bool res = CoreServiceHelper.GetEntitiesByType(EntityType.VideoAnalysis, out analyticsModules);
+                            Error res = CoreServiceHelper.GetEntitiesByType(EntityType.VideoAnalysis, out analyticsModules);
                             if (analyticsModules != null)
                             {
                                 foreach (VideoAnalysis analyticsModule in analyticsModules)
@@ -1490,21 +1490,21 @@ namespace SolneDor.IVS.Decoder4Service
                     }
                 }
                 #region Focus of Attention
-                if (((myVideoGraphSetupData.MyImageEffects) & ImageEffectsFlags.privacyMaskMovingObjects) > 0)
+                if (((myVideoGraphSetupData.MyImageEffects) & ImageEffectsFlags.PrivacyMaskMovingObjects) > 0)
                 {
                     if (myImaging == null)
                         myImaging = new PrMatrixRGB();
                     timg = myImaging.BlurMotionOptimized(timg, niea.TimeStamp, MyPrivacyMaskCopyForJPEG);
                 }
                 
-                if (((myVideoGraphSetupData.MyImageEffects) & ImageEffectsFlags.privacyMaskOffice) > 0)
+                if (((myVideoGraphSetupData.MyImageEffects) & ImageEffectsFlags.PrivavyMaskOfficeMode) > 0)
                 {
                     if (myImaging == null)
                         myImaging = new PrMatrixRGB();
                     if (timg != null)
                         timg = myImaging.BlurMotionOptimizedOffice(timg, niea.TimeStamp, MyPrivacyMaskCopyForJPEG);
                 }
-                if (((myVideoGraphSetupData.MyImageEffects) & ImageEffectsFlags.privacyMaskStatic) > 0)
+                if (((myVideoGraphSetupData.MyImageEffects) & ImageEffectsFlags.PrivacyMaskStaticMode) > 0)
                 {
                     if(MyPrivacyMaskCopyForJPEG.StaticMaskByteArray.Length!= (niea.ImageData as System.Drawing.Image).Width * (niea.ImageData as System.Drawing.Image).Height *3)
                         MyPrivacyMaskCopyForJPEG.StaticMaskByteArray = RegionSelectionForm.CalculateMask(myVideoGraphSetupData.MyPrivacyMask.StaticAreas, (niea.ImageData as System.Drawing.Image).Width, (niea.ImageData as System.Drawing.Image).Height, false, true);
