@@ -114,6 +114,9 @@ namespace SolneDor.IVS.ISearch
             }
             
             TimeSpan timeElapsed = DateTime.Now - tick;
+            // The workers' results are joined in the order they finished: hand them on in time order.
+            if (resultsAsLong != null)
+                Array.Sort(resultsAsLong, resultsAsImages);
 
             // Runs on the dispatcher thread, not the UI thread, so the callback must marshal to
             // the UI itself if it touches controls.
@@ -143,8 +146,8 @@ namespace SolneDor.IVS.ISearch
                 // the callback receives null arrays.
                 if (results.Images != null)
 				{
-					// The first non-empty result is adopted as is; later ones are appended, so
-					// merged order follows which worker finished first, not time order.
+					// The first non-empty result is adopted as is; later ones are appended (in
+					// the order the workers finish; WaitForModules sorts them by time).
 					if(this.resultsAsLong == null)
 					{
 						this.resultsAsLong = results.TimeStamps;

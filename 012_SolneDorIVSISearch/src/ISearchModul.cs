@@ -46,7 +46,7 @@ namespace SolneDor.IVS.ISearch
 		private long oldTime = 0;
 		static public object ModuleLock = new object();
 
-		public delegate void SendRequestFramesCB(SolneDor.IVS.GridObjects.ArchiveCameraGridObject cgo);
+		public delegate void SendRequestFramesCB(ArchiveDecoder4ServiceObject cgo);
 		private object camLock = new object();
 
 		private ISearchImageFrame actualISImageFrame;
