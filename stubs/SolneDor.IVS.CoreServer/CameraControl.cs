@@ -4,6 +4,8 @@
 // PTZ commands and pushes the camera's PTZ status back as server requests.
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using SolneDor.IVS;
 using SolneDor.IVS.Globals;
@@ -48,6 +50,12 @@ namespace SolneDor.IVS.CoreServer
         private bool live;
         private long cursor;
         private Timer mover;
+        /// <summary> Where the session's frames go as datagrams when the client asked for UDP, else null. </summary>
+        private IPEndPoint udpTarget;
+        private uint udpFrameNr;
+
+        /// <summary> The client's address, the target of a UDP content stream. </summary>
+        public IPAddress ClientAddress = IPAddress.Loopback;
 
         /// <param name="state">the camera's state on this server</param>
         /// <param name="streams">the server's stream sockets</param>
@@ -84,6 +92,9 @@ namespace SolneDor.IVS.CoreServer
                     stopPlaying();
                     sessionID = (ulong)req.GetChildAt(2).AsInt8;
                     sessionOpen = true;
+                    udpTarget = req.ChildCount > 3 && req.GetChildAt(3).AsString.ToUpper() == "UDP"
+                        ? new IPEndPoint(ClientAddress, req.GetChildAt(1).AsInt4) : null;
+                    udpFrameNr = 0;
                     return status(req, 0);
                 case "CloseContentStream":
                     stopPlaying();
@@ -308,8 +319,8 @@ namespace SolneDor.IVS.CoreServer
             }
             // A stream whose socket is not (or no longer) registered skips the tick; the client
             // registers it again after a reconnect.
-            CameraStreams s = CameraStreams.Find(streams, sessionID, 0);
-            if (s == null) return;
+            CameraStreams s = udpTarget != null ? null : CameraStreams.Find(streams, sessionID, 0);
+            if (s == null && udpTarget == null) return;
             long ts;
             lock (playLock)
             {
@@ -346,8 +357,8 @@ namespace SolneDor.IVS.CoreServer
             stopPlaying();
             if (ts < 0) return endCode;
             lock (playLock) { cursor = ts; }
-            CameraStreams s = CameraStreams.Find(streams, sessionID, StreamWait);
-            return s != null && sendFrame(s, ts) ? 0 : (int)ErrorCode.SRPCNotConnected;
+            CameraStreams s = udpTarget != null ? null : CameraStreams.Find(streams, sessionID, StreamWait);
+            return (s != null || udpTarget != null) && sendFrame(s, ts) ? 0 : (int)ErrorCode.SRPCNotConnected;
         }
 
         /// <summary>
@@ -395,9 +406,49 @@ namespace SolneDor.IVS.CoreServer
         private bool sendFrame(CameraStreams s, long ts)
         {
             byte[] jpeg = CameraPictures.Draw(name, ts, 0, 0);
-            if (!s.SendFrame(sessionID, FRAME_TYPE.JPEG, ts, jpeg)) return false;
+            if (udpTarget != null ? !sendDatagrams(ts, jpeg) : !s.SendFrame(sessionID, FRAME_TYPE.JPEG, ts, jpeg)) return false;
             lock (state.Sync) { state.FramesSent++; }
             return true;
+        }
+
+        /// <summary>
+        /// A frame as UDP segments: each datagram has a 24-byte header (DA BE EF BA, session ID,
+        /// frame number, frame size, offset) and a part of the frame, which is laid out as on the
+        /// TCP stream (time at 4, frame type at 12, the JPEG from 20). A session's frames are
+        /// numbered from 0, the number the client waits for first.
+        /// </summary>
+        private bool sendDatagrams(long ts, byte[] jpeg)
+        {
+            const int header = 24, segment = 8192;
+            byte[] frame = new byte[20 + jpeg.Length];
+            CameraStreams.WriteInt(frame, 4, ts, 8);
+            CameraStreams.WriteInt(frame, 12, FRAME_TYPE.JPEG, 4);
+            Array.Copy(jpeg, 0, frame, 20, jpeg.Length);
+            uint nr;
+            lock (playLock) { nr = udpFrameNr++; }
+            try
+            {
+                using (UdpClient udp = new UdpClient(udpTarget.AddressFamily))
+                {
+                    for (int offset = 0; offset < frame.Length; offset += segment)
+                    {
+                        int size = Math.Min(segment, frame.Length - offset);
+                        byte[] d = new byte[header + size];
+                        d[0] = 0xDA; d[1] = 0xBE; d[2] = 0xEF; d[3] = 0xBA;
+                        CameraStreams.WriteInt(d, 4, (long)sessionID, 8);
+                        CameraStreams.WriteInt(d, 12, nr, 4);
+                        CameraStreams.WriteInt(d, 16, frame.Length, 4);
+                        CameraStreams.WriteInt(d, 20, offset, 4);
+                        Array.Copy(frame, offset, d, header, size);
+                        udp.Send(d, d.Length, udpTarget);
+                    }
+                }
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
         }
 
         #endregion

@@ -88,6 +88,7 @@ namespace SolneDor.IVS.CoreServer
                     string name = _inst.Entities.TryGetValue(session.ServiceID, out ent) ? ent.Name : "";
                     control = new CameraControl(session.ServiceID, name, CameraState(session.ServiceID), _cameraStreams,
                         session.Push, () => session.Connected);
+                    control.ClientAddress = ((System.Net.IPEndPoint)session.Socket.RemoteEndPoint).Address;
                     _cameraControls[session] = control;
                 }
             }
