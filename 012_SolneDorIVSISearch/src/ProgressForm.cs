@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace SolneDor.IVS.ISearch
@@ -8,7 +9,9 @@ namespace SolneDor.IVS.ISearch
     /// Modal progress dialog of a running search. The search threads report through the set*
     /// methods, which may be called from any thread. The only way out for the operator is the
     /// cancel button (DialogResult.Cancel); when the search closes the dialog itself, ShowDialog
-    /// returns DialogResult.OK.
+    /// returns DialogResult.OK. ShowDialog keeps the calling thread in a message loop of its own
+    /// until the dialog closes: a WinForms modal loop switches the other windows' Enabled off
+    /// (under Mono), which stops the search form's hidden archive tile that delivers the frames.
     /// </summary>
     public class ProgressForm : Form
     {
@@ -35,10 +38,26 @@ namespace SolneDor.IVS.ISearch
             _found.SetBounds(180, 72, 170, 18);
             _cancel.SetBounds(275, 98, 75, 24);
             _cancel.Text = "Cancel";
-            _cancel.Click += delegate { _cancelled = true; DialogResult = DialogResult.Cancel; };
+            _cancel.Click += delegate { _cancelled = true; DialogResult = DialogResult.Cancel; Close(); };
             CancelButton = _cancel;
             Controls.AddRange(new Control[] { _progress, _buffer, _label, _fps, _found, _cancel });
             setFound();
+        }
+
+        public new DialogResult ShowDialog()
+        {
+            return ShowDialog(null);
+        }
+
+        public new DialogResult ShowDialog(IWin32Window owner)
+        {
+            Show(owner);
+            while (!IsDisposed && Visible)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+            return DialogResult;
         }
 
         /// <summary>Runs the update on the dialog's thread (directly while it has no window yet).</summary>
