@@ -344,7 +344,9 @@ namespace SolneDor.IVS.ISearch
 
         private void ISearch_Load(object sender, System.EventArgs e)
         {
-            timeControl.ArchivePanel = new PseudoArchivePanel2(this.aco.ArchivePanel.SelectedCamera);
+            // The hidden tile is the panel's only camera; it registers with its PseudoPanel only
+            // once it is shown, after this Load.
+            timeControl.ArchivePanel = new PseudoArchivePanel2(this.aco);
             paneltimecontrol.Controls.Add(timeControl);
             // The time control sits 202 px from the left and is 200 px narrower plus a 4 px
             // border, leaving a left strip of the panel to the start/end fields.
