@@ -2059,10 +2059,10 @@ namespace SolneDor.IVS.ISearch
                     }
                     else
                     {
-                        // The buffer is empty or the queue is full. Finish if nothing more can
-                        // arrive; otherwise block until the next Set from ProcessFrames, the
-                        // block-request callback or a cancel path.
-                        if (((ArchiveCameraGridObject)aco).MyDecodedImageBuffer.LastFrameSendToDecoder && ((ArchiveCameraGridObject)aco).RequestedPacketsComplete)
+                        // The buffer is empty or the queue is full. Finish once the buffer is
+                        // empty and nothing more can arrive; otherwise block until the next Set
+                        // from ProcessFrames, the block-request callback or a cancel path.
+                        if (d == 0 && ((ArchiveCameraGridObject)aco).MyDecodedImageBuffer.LastFrameSendToDecoder && ((ArchiveCameraGridObject)aco).RequestedPacketsComplete)
                         {
                             this.SearchEndReached = true;
                             return;
