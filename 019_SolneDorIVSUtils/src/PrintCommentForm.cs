@@ -6,8 +6,10 @@ namespace SolneDor.IVS.Utils
     /// <summary>
     /// Shows the picture about to be printed with its camera, recording time, print time and user,
     /// and asks for a comment to print with it; OK hands the comment back in UserComment.
+    /// A plain Form: its callers set TopLevel before ShowDialog, which under Mono shows a form
+    /// whose window already exists (as DefaultForm's constructor makes it).
     /// </summary>
-    public class PrintCommentForm : DefaultForm
+    public class PrintCommentForm : Form
     {
         private readonly PictureBox pbImage = new PictureBox();
         private readonly Label lCamName = new Label();

@@ -8,8 +8,10 @@ namespace SolneDor.IVS.Utils
     /// <summary>
     /// Asks the user for a comment (on an alarm recording started or stopped from a tile); OK
     /// hands it back in UserComment.
+    /// A plain Form: its callers set TopLevel before ShowDialog, which under Mono shows a form
+    /// whose window already exists (as DefaultForm's constructor makes it).
     /// </summary>
-    public class UserCommentForm : DefaultForm
+    public class UserCommentForm : Form
     {
         private readonly TextBox tbComment = new TextBox();
 
