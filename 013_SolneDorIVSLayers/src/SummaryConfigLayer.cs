@@ -182,7 +182,9 @@ namespace SolneDor.IVS.Layers {
                 EntityAddedArgs e = args as EntityAddedArgs;
                 // Only direct children of this layer's entity belong in the list.
                 if (e.ParentID == Entity.ID) {
-                    IEntity current = entMgrProxy.GetLocalEntityCopy(TreeType.User, args.SourceID);
+                    // An entity placed under this layer's entity in the admin tree (as grid
+                    // layers are) may not be in the user tree yet.
+                    IEntity current = entMgrProxy.GetLocalEntityCopy(TreeType.User, args.SourceID) ?? entMgrProxy.GetLocalEntityCopy(TreeType.Admin, args.SourceID);
                     // The entity may already be listed, so it is added only once.
                     if (!Page.lbEntities.Contains(current.InstallationID, current.ID)) {
                         Page.lbEntities.AddEntity(current);
