@@ -103,10 +103,12 @@ namespace SolneDor.IVS.GridLayers
         private Color ColorTitlebar = Color.FromArgb(51, 102, 204);
         protected Color myColorBackground = Conf.GridElementBackgroundColor;
         /// <summary>
-        /// gridObjects in der Form einer Matrix
+        /// gridObjects in der Form einer Matrix.
+        /// The list and its lock exist before UserLayer's constructor sets the display options,
+        /// which the overrides here hand on to the tiles under the lock.
         /// </summary>
-        protected List<GridObject> gridObjects = null;
-        private object gridObjectsLock = null;
+        protected List<GridObject> gridObjects = new List<GridObject>();
+        private object gridObjectsLock = new object();
         private int dragObjectIndex;
 
         /// <summary>
