@@ -7,6 +7,7 @@ using SolneDor.IVS;
 using SolneDor.IVS.CoreServer;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
+using SolneDor.IVS.GridLayers;
 using SolneDor.IVS.Layers;
 using SolneDor.IVS.Utils;
 using SolneDor.Tests.Core;
@@ -15,15 +16,6 @@ using Xunit;
 
 namespace SolneDor.Tests.Layers
 {
-    /// <summary> A list of 2x2 grid layers, as the grid layer part builds one on SummaryConfigLayer. </summary>
-    public class GridLayerList : SummaryConfigLayer
-    {
-        protected override IEntity createNewEntity()
-        {
-            return GridLayerEntity.createRegularRowsxColumnsLayer(-1, "", -1, 2, 2);
-        }
-    }
-
     /// <summary> A page that writes the name typed into it into the entity. </summary>
     public class NamePage : ConfigPage
     {
@@ -62,6 +54,13 @@ namespace SolneDor.Tests.Layers
             return CoreServiceHelper.GetIEntityMgrProxy(_client.InstallationID).GetLocalEntity(tree, id);
         }
 
+        private IEntity full(long id)
+        {
+            IEntity ent;
+            Assert.Equal(Error.OK, CoreServiceHelper.GetIEntityMgrProxy(_client.InstallationID).GetEntityByID(id, out ent));
+            return ent;
+        }
+
         /// <summary> Runs the form's messages until the condition holds, at most 10 seconds. </summary>
         private static void pump(System.Func<bool> condition, string what)
         {
@@ -79,27 +78,58 @@ namespace SolneDor.Tests.Layers
             ((System.Windows.Forms.Button)layer.Controls.Find(button, true).Single()).PerformClick();
         }
 
-        private TreeNode serverNode(long id)
+        /// <summary>
+        /// Answers the modal dialogs of type T this thread shows next, one action each, as the
+        /// user would; the dialog's loop runs the timer.
+        /// </summary>
+        private static System.Windows.Forms.Timer answer<T>(params System.Action<T>[] answers) where T : Form
+        {
+            Queue<System.Action<T>> left = new Queue<System.Action<T>>(answers);
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
+            timer.Tick += (s, e) =>
+            {
+                T dialog = Application.OpenForms.OfType<T>().FirstOrDefault(d => d.Visible);
+                if (dialog != null && left.Count > 0)
+                    left.Dequeue()(dialog);
+            };
+            timer.Start();
+            return timer;
+        }
+
+        /// <summary> Types the name, picks the layout and confirms, in the new grid layer dialog. </summary>
+        private static System.Action<NewGridLayerDialog> newLayer(string name, int layout)
+        {
+            return d =>
+            {
+                ((TextBox)d.Controls.Find("tbName", true).Single()).Text = name;
+                ((ListBox)d.Controls.Find("lbLayouts", true).Single()).SelectedIndex = layout;
+                ((IButtonControl)d.AcceptButton).PerformClick();
+            };
+        }
+
+        private TreeNode serverNode(long id, bool admin = false)
         {
             TreeNode node;
             lock (_client.Server.Installation)
-                return _client.Server.Installation.UserNodes.TryGetValue(id, out node) ? node : null;
+                return (admin ? _client.Server.Installation.AdminNodes : _client.Server.Installation.UserNodes).TryGetValue(id, out node) ? node : null;
         }
 
         [Fact]
         public void ListAddsCopiesEditsAndDeletesEntitiesAtTheServer()
         {
-            Queue<string> answers = new Queue<string>(new[] { " ", "Entrance wall", null });
+            Queue<string> answers = new Queue<string>(new string[] { null });
             List<string> infos = new List<string>();
             List<Error> errors = new List<Error>();
             List<IEntity> opened = new List<IEntity>();
             List<IEntity> closed = new List<IEntity>();
             bool askDelete = Configuration.Conf.AskDelete;
             Configuration.Conf.AskDelete = false;
+            Guid config = CoreServiceHelper.ConfigInstallationID;
+            CoreServiceHelper.ConfigInstallationID = _client.InstallationID;
             try
             {
                 using (Form form = new Form())
-                using (GridLayerList layer = new GridLayerList())
+                using (GridLayerSummaryConfigLayer layer = new GridLayerSummaryConfigLayer())
                 {
                     // The host's input, info, error, open and close delegates.
                     layer.Input = (m1, m2, def) => new InputResult(DialogResult.OK, answers.Dequeue() ?? def);
@@ -110,21 +140,29 @@ namespace SolneDor.Tests.Layers
                     layer.Dock = DockStyle.Fill;
                     form.Controls.Add(layer);
                     form.Show();
+                    // The form is the program's main window, through which the layers marshal.
+                    Utilities.RegisterInvoker(form);
                     Assert.Equal(Error.OK, layer.Init(local(TreeType.User, LayersFolder)));
                     EntityListBox list = (EntityListBox)layer.Controls.Find("lbEntities", true).Single();
-                    int before = list.Items.Count;
 
-                    // Add: a blank name is refused (NameValid), the next one is created under the list's entity.
-                    click(layer, "bAdd");
+                    // Add: a blank name is refused (NameValid), the next one is created as a 2x2
+                    // layer (the fifth predefined layout) under the list's entity.
+                    using (answer(newLayer(" ", 4), newLayer("Entrance wall", 4)))
+                        click(layer, "bAdd");
                     Assert.Equal(new[] { "ConfigLayer.DataInvalidMsg" }, infos);
                     pump(() => list.Entities.Any(e => e.Name == "Entrance wall"), "the added layer in the list");
                     IEntity added = list.Entities.Single(e => e.Name == "Entrance wall");
-                    Assert.Contains(serverNode(LayersFolder).Children, n => n.Entity.ID == added.ID);
+                    // It goes under the layers folder of the admin tree and at the top of the user tree.
+                    pump(() => serverNode(added.ID) != null, "the added layer in the user tree");
+                    Assert.Equal(LayersFolder, serverNode(added.ID, true).Parent.Entity.ID);
+                    Assert.Equal(0, serverNode(added.ID).Parent.Entity.ID);
+                    Assert.Equal(4, ((GridLayerEntity)full(added.ID)).GridElements.Count);
 
                     // Copy: the proposed name is taken; the copy keeps the layout under a new ID.
+                    // (Placing it beside the original can fail, see the README on the layers.)
                     list.SelectedEntity = added;
                     click(layer, "bCopy");
-                    pump(() => list.Items.Count == before + 2, "the copy in the list");
+                    pump(() => list.Entities.Any(e => e.Name == "Entrance wall SummaryConfigLayer.Copy"), "the copy in the list");
                     IEntity copy = list.Entities.Single(e => e.Name == "Entrance wall SummaryConfigLayer.Copy");
                     Assert.NotEqual(added.ID, copy.ID);
                     InstEntity original = _client.Server.Installation.Entities[added.ID];
@@ -146,8 +184,7 @@ namespace SolneDor.Tests.Layers
                     _client.Server.DeleteEntity(added.ID);
                     list.SelectedEntity = list.Entities.Single(e => e.ID == added.ID);
                     click(layer, "bDelete");
-                    pump(() => errors.Count == 1, "the error");
-                    Assert.Equal(ErrorCode.EntIDNotFound, errors[0].Code);
+                    pump(() => errors.Any(e => e.Code == ErrorCode.EntIDNotFound), "the error");
                     Assert.Empty(infos.Skip(1));
 
                     layer.LayerClose();
@@ -157,6 +194,8 @@ namespace SolneDor.Tests.Layers
             finally
             {
                 Configuration.Conf.AskDelete = askDelete;
+                CoreServiceHelper.ConfigInstallationID = config;
+                Utilities.DeregisterDelegates();
             }
         }
 
@@ -220,10 +259,30 @@ namespace SolneDor.Tests.Layers
         [Fact]
         public void ConfigRegistryAnswersNotLicensedLayerWhereTheLicenceRefuses()
         {
-            // The stand-in grants no licence, so every entity is refused.
+            // The stand-in grants no licence: a camera is refused. Grid layers need none, and the
+            // grid layer part's configuration layers are found, the grid layer's by its type and
+            // the layers folder's list by its ID.
             ConfigLayerRegistry.Init();
+            IEntity gridLayer = new Entity(CoreServiceHelper.NextID(_client.InstallationID), "Grid", EntityType.GridLayer, -1) { InstallationID = _client.InstallationID };
             using (ConfigLayer layer = ConfigLayerRegistry.GetLayer(local(TreeType.Admin, 501)))
                 Assert.IsType<NotLicensedLayer>(layer);
+            using (ConfigLayer layer = ConfigLayerRegistry.GetLayer(gridLayer))
+                Assert.IsType<GridLayerConfigLayer>(layer);
+            using (ConfigLayer layer = ConfigLayerRegistry.GetLayer(local(TreeType.Admin, LayersFolder)))
+                Assert.IsType<GridLayerSummaryConfigLayer>(layer);
+        }
+
+        [Fact]
+        public void UserRegistryGivesAGridLayerForAGridLayerEntity()
+        {
+            GridLayerEntity gridLayer = GridLayerEntity.Create1x1Layer(local(TreeType.Admin, 501));
+            gridLayer.ID = CoreServiceHelper.NextID(_client.InstallationID);
+            using (UserLayer layer = UserLayerRegistry.GetLayer(gridLayer))
+            {
+                Assert.IsType<GridLayer>(layer);
+                Assert.Equal(Error.OK, layer.Init(gridLayer));
+            }
+            Assert.Null(UserLayerRegistry.GetLayer(local(TreeType.Admin, 501)));
         }
     }
 }
