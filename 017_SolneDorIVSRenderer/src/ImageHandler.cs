@@ -349,6 +349,15 @@ namespace SolneDor.IVS.Renderer
             pSample.SetTime(MyTimeStampTracker.AviTimeStampTicksPosition, MyTimeStampTracker.AviTimeStampTicksPosition + AviFrameDurationTicks - 1);
             return _MismatchFound;
         }
+
+        /// <summary>
+        /// Length in ms of the AVI timeline stamped so far (SetTimeStampsForAvi), up to the end of
+        /// the last frame; 0 before the first.
+        /// </summary>
+        public long AviDuration
+        {
+            get { return MyTimeStampTracker == null ? 0 : MyTimeStampTracker.AviTimeStampPosition + AviFrameDuration; }
+        }
         #endregion
 
         #region --push--
