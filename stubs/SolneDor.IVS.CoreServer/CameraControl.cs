@@ -44,6 +44,8 @@ namespace SolneDor.IVS.CoreServer
         private readonly object playLock = new object();
 
         private ulong sessionID;
+        /// <summary> The client the session belongs to (0 in the short form of OpenContentStream). </summary>
+        private ulong clientID;
         private bool sessionOpen = false;
         private int jpegSpeed = 0;
         private Timer player;
@@ -91,6 +93,7 @@ namespace SolneDor.IVS.CoreServer
                 case "OpenContentStream":
                     stopPlaying();
                     sessionID = (ulong)req.GetChildAt(2).AsInt8;
+                    clientID = req.ChildCount > 4 ? (ulong)req.GetChildAt(4).AsInt8 : 0;
                     sessionOpen = true;
                     udpTarget = req.ChildCount > 3 && req.GetChildAt(3).AsString.ToUpper() == "UDP"
                         ? new IPEndPoint(ClientAddress, req.GetChildAt(1).AsInt4) : null;
@@ -319,7 +322,7 @@ namespace SolneDor.IVS.CoreServer
             }
             // A stream whose socket is not (or no longer) registered skips the tick; the client
             // registers it again after a reconnect.
-            CameraStreams s = udpTarget != null ? null : CameraStreams.Find(streams, sessionID, 0);
+            CameraStreams s = udpTarget != null ? null : CameraStreams.Find(streams, sessionID, clientID, 0);
             if (s == null && udpTarget == null) return;
             long ts;
             lock (playLock)
@@ -357,7 +360,7 @@ namespace SolneDor.IVS.CoreServer
             stopPlaying();
             if (ts < 0) return endCode;
             lock (playLock) { cursor = ts; }
-            CameraStreams s = udpTarget != null ? null : CameraStreams.Find(streams, sessionID, StreamWait);
+            CameraStreams s = udpTarget != null ? null : CameraStreams.Find(streams, sessionID, clientID, StreamWait);
             return (s != null || udpTarget != null) && sendFrame(s, ts) ? 0 : (int)ErrorCode.SRPCNotConnected;
         }
 

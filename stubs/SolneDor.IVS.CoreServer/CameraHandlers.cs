@@ -41,7 +41,7 @@ namespace SolneDor.IVS.CoreServer
             }
             StreamOpened = session =>
             {
-                Thread t = new Thread(() => CameraStreams.Serve(_cameraStreams, session.Socket, (ulong)session.SessionID));
+                Thread t = new Thread(() => CameraStreams.Serve(_cameraStreams, session.Socket, (ulong)session.SessionID, (ulong)session.ClientID));
                 t.IsBackground = true;
                 t.Name = "CoreServer.stream";
                 t.Start();

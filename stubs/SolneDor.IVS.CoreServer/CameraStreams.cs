@@ -1,7 +1,9 @@
 // Stand-in core server, camera side: the content-stream sockets. It replaces the streaming part
 // of a camera service: a client opens one socket per server, sends a 64-byte dispatcher header
-// (protocol 1, session id at 13..20) for each stream it registers on it, and receives frames with
-// a 24-byte header (DA BA DA BA, u64 session id, i32 medium, i32 size) plus pings.
+// (protocol 1, session id at 13..20, client id at 21..28) for each stream it registers on it, and
+// receives frames with a 24-byte header (DA BA DA BA, u64 session id, i32 medium, i32 size) plus
+// pings. The client sends only its latest header (again after a reconnect), so a socket serves
+// every session of the client that registered it, not only the sessions named in its headers.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,11 +12,12 @@ using System.Threading;
 
 namespace SolneDor.IVS.CoreServer
 {
-    /// <summary> The stream sockets of one server, by the session ids registered on them. </summary>
+    /// <summary> The stream sockets of one server, by the session and client ids registered on them. </summary>
     internal class CameraStreamRegistry
     {
         internal readonly object Lock = new object();
         internal readonly Dictionary<ulong, CameraStreams> BySession = new Dictionary<ulong, CameraStreams>();
+        internal readonly Dictionary<ulong, CameraStreams> ByClient = new Dictionary<ulong, CameraStreams>();
         internal readonly List<CameraStreams> All = new List<CameraStreams>();
         internal Timer PingTimer;
     }
@@ -46,7 +49,7 @@ namespace SolneDor.IVS.CoreServer
         /// read already; returns when the client closes it. Every further 64-byte header on it
         /// registers one more session.
         /// </summary>
-        public static void Serve(CameraStreamRegistry registry, Socket socket, ulong firstSessionID)
+        public static void Serve(CameraStreamRegistry registry, Socket socket, ulong firstSessionID, ulong clientID)
         {
             CameraStreams s = new CameraStreams(registry, socket);
             lock (registry.Lock)
@@ -57,7 +60,7 @@ namespace SolneDor.IVS.CoreServer
             }
             try
             {
-                s.register(firstSessionID);
+                s.register(firstSessionID, clientID);
                 byte[] header = new byte[DispatcherHeaderSize];
                 while (readFull(s.stream, header))
                 {
@@ -90,30 +93,32 @@ namespace SolneDor.IVS.CoreServer
         {
             if (header[0] != 0xDA || header[1] != 0xDA || header[2] != 0xBA || header[3] != 0xBA)
                 throw new IOException("bad dispatcher header on a stream socket");
-            register((ulong)ReadInt(header, 13, 8));
+            register((ulong)ReadInt(header, 13, 8), (ulong)ReadInt(header, 21, 8));
         }
 
-        private void register(ulong sessionID)
+        private void register(ulong sessionID, ulong clientID)
         {
             lock (registry.Lock)
             {
                 registry.BySession[sessionID] = this;
+                registry.ByClient[clientID] = this;
                 if (!sessions.Contains(sessionID)) sessions.Add(sessionID);
                 Monitor.PulseAll(registry.Lock);
             }
         }
 
         /// <summary>
-        /// The socket a session registered on, waiting up to timeoutMs for the client's header,
-        /// which may come after the control request that needs it; null when none came.
+        /// The socket a session registered on, else its client's, waiting up to timeoutMs for the
+        /// client's header, which may come after the control request that needs it; null when
+        /// none came.
         /// </summary>
-        public static CameraStreams Find(CameraStreamRegistry registry, ulong sessionID, int timeoutMs)
+        public static CameraStreams Find(CameraStreamRegistry registry, ulong sessionID, ulong clientID, int timeoutMs)
         {
             DateTime until = DateTime.UtcNow.AddMilliseconds(timeoutMs);
             lock (registry.Lock)
             {
                 CameraStreams s;
-                while (!registry.BySession.TryGetValue(sessionID, out s))
+                while (!registry.BySession.TryGetValue(sessionID, out s) && !registry.ByClient.TryGetValue(clientID, out s))
                 {
                     int left = (int)(until - DateTime.UtcNow).TotalMilliseconds;
                     if (left <= 0) return null;
@@ -221,6 +226,8 @@ namespace SolneDor.IVS.CoreServer
                     CameraStreams s;
                     if (registry.BySession.TryGetValue(id, out s) && s == this) registry.BySession.Remove(id);
                 }
+                foreach (ulong id in new List<ulong>(registry.ByClient.Keys))
+                    if (registry.ByClient[id] == this) registry.ByClient.Remove(id);
                 sessions.Clear();
                 registry.All.Remove(this);
             }
