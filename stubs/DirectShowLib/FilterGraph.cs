@@ -1,7 +1,8 @@
 // Stand-in for DirectShowLib's FilterGraph and SampleGrabber coclasses. The graph records the
-// filters added and the pins connected, renders an open pin into a default renderer, runs and
-// stops its source filters, and queues the events its filters raise. IVideoWindow, IBasicVideo
-// and IBasicAudio are answered by its renderers (StandIn.cs); there is no window to draw in.
+// filters added and the pins connected, renders an open pin into a free input of a filter in the
+// graph or else into a default renderer, runs and stops its source filters, and queues the events
+// its filters raise. IVideoWindow, IBasicVideo and IBasicAudio are answered by its renderers
+// (StandIn.cs); there is no window to draw in.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -109,7 +110,11 @@ namespace DirectShowLib
             return HResult.S_OK;
         }
 
-        /// <summary> Ends the chain at an open output pin in the default renderer of its kind. </summary>
+        /// <summary>
+        /// Ends the chain at an open output pin. As DirectShow's intelligent connect does, a free
+        /// input pin of a filter already in the graph that takes the pin's type comes first (the
+        /// open outputs of that filter are rendered in turn); else the default renderer of its kind.
+        /// </summary>
         public int Render(IPin ppinOut)
         {
             Pin output = ppinOut as Pin;
@@ -117,6 +122,22 @@ namespace DirectShowLib
                 return HResult.E_POINTER;
             if (output.Connected != null)
                 return HResult.VFW_E_ALREADY_CONNECTED;
+            Filter[] all;
+            lock (filters)
+                all = filters.ToArray();
+            foreach (Filter f in all)
+            {
+                Pin free = f == output.Owner ? null : f.Pins.Find(p => p.Direction == PinDirection.Input && p.Connected == null);
+                if (free == null || Connect(output, free) != HResult.S_OK)
+                    continue;
+                foreach (Pin o in f.Pins.FindAll(p => p.Direction == PinDirection.Output && p.Connected == null))
+                {
+                    int rendered = Render(o);
+                    if (rendered < 0)
+                        return rendered;
+                }
+                return HResult.S_OK;
+            }
             Filter renderer;
             string name;
             if (output.MediaType.majorType == MediaType.Video)
