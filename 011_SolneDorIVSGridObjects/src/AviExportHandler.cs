@@ -1175,7 +1175,7 @@ namespace SolneDor.IVS.GridObjects
 
                         if (contentframe.FrameType == MediaTypes.AUDIO)
                         {
-                            AudioSource audioSource = AudioSource.SIZE;
+                            AudioSource audioSource = AudioSource.None;
                             short bitrate = 64;
                             try
                             {
@@ -1194,33 +1194,33 @@ namespace SolneDor.IVS.GridObjects
                                 switch (audioCodec)
                                 {
                                     case 0:
-                                        audioSource = AudioSource.UNKNOWN;
+                                        audioSource = AudioSource.None;
                                         if (bitrate == 0) bitrate = 32;
                                         break;
                                     case 1:
-                                        audioSource = AudioSource.MP2;
+                                        audioSource = AudioSource.None;
                                         if (bitrate == 0) bitrate = 64;
                                         break;
                                     case 2:
-                                        audioSource = AudioSource.UNKNOWN;
+                                        audioSource = AudioSource.None;
                                         if(bitrate == 0) bitrate = 32;
                                         break;
                                     case 3:
-                                        audioSource = AudioSource.ADPCM;
+                                        audioSource = AudioSource.IMA_ADPCM;
                                         if (bitrate == 0) bitrate = 128;
                                         break;
                                     case 4:
-                                        audioSource = AudioSource.MP3;
+                                        audioSource = AudioSource.None;
                                         if (bitrate == 0) bitrate = 128;
                                         break;
                                     case 9:
-                                        audioSource = AudioSource.MP3_CUSTOM_SOUND;
+                                        audioSource = AudioSource.None;
                                         if (bitrate == 0) bitrate = 64;
                                         break;
-                                    // Unknown codec ids leave audioSource at SIZE, and the bitrate
+                                    // Unknown codec ids leave audioSource at None, and the bitrate
                                     // stays as decoded.
                                     default:
-                                        audioSource = AudioSource.SIZE;
+                                        audioSource = AudioSource.None;
                                         break;
                                 }
                             }
@@ -1233,7 +1233,7 @@ namespace SolneDor.IVS.GridObjects
                             // decides the settings.
                             exportVideoSetupData.AudioGraphSetupData.myAudioSource = audioSource;
                             exportVideoSetupData.AudioGraphSetupData.Bitrate = bitrate;
-                            exportVideoSetupData.AudioGraphSetupData.myAudioDestination = AudioDestination.BUFFER;
+                            exportVideoSetupData.AudioGraphSetupData.myAudioDestination = AudioDestination.NullRenderer;
                             // The buffer size is the packet length minus 12, and it is truncated
                             // to short.
                             exportVideoSetupData.AudioGraphSetupData.AudioSourceFilterBufferSize = (short)(contentframe.Data.Length - 12);

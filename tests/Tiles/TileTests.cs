@@ -165,6 +165,58 @@ namespace SolneDor.Tests.Tiles
         }
 
         [Fact]
+        public void AviExportFromAnArchiveTileRunsThroughTheExportGraphToItsEnd()
+        {
+            tile = ui.Run(() => GridObject.GetInstance(full(CameraFixture.CarPark), new RegisteringPanel(), false, new GridPosition()));
+            ArchiveCameraGridObjectEx archive = Assert.IsType<ArchiveCameraGridObjectEx>(tile);
+            ui.Show(tile);
+            long from = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds - 20 * 60 * 1000;
+            from -= from % 200;
+            Assert.Equal(Error.OK, ui.Run(() => archive.Init(from)));
+            string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".avi");
+            System.Collections.Generic.List<AviExportHandler.ExportStatus> states = new System.Collections.Generic.List<AviExportHandler.ExportStatus>();
+            // As 005's AviExportDialogEx.StartAviExport sets it up for the tile's camera: span, file,
+            // container and no transcoding (the only codec choice where no encoder is registered).
+            AviExportHandler export = ui.Run(() =>
+            {
+                AviExportHandler h = new AviExportHandler();
+                h.cbHeartbeat = s => { lock (states) states.Add(s); };
+                h.VideoSourceEntity = (VideoSourceEntity)full(archive.CameraID);
+                h.startTime = from;
+                h.stopTime = from + 2000;
+                h.ContainerFormat = "avi";
+                h.Encoder = "";
+                h.hwinConfigWindow = ui.Form.Handle;
+                h.setFilename(file, true);
+                return h;
+            });
+            try
+            {
+                Assert.True(export.CheckParameters());
+                ui.Run(() => export.go());
+                CameraFixture.WaitFor(() => export.status == AviExportHandler.ExportStatus.stopped || export.status == AviExportHandler.ExportStatus.error, 20000, "the end of the export");
+                Assert.Equal(Error.OK, export.lastError);
+                lock (states)
+                    Assert.Equal(new[] { AviExportHandler.ExportStatus.finished, AviExportHandler.ExportStatus.stopped }, states.GetRange(states.Count - 2, 2).ToArray());
+                Assert.Equal(from, export.Report.firstPos);
+                Assert.Equal(100, export.Report.percent);
+                // Without an encoder the frames pass the graph as they are: the stand-in's file
+                // writer holds the span's 11 JPEG pictures (one every 200 ms).
+                byte[] written = System.IO.File.ReadAllBytes(file);
+                int pictures = 0;
+                for (int i = 0; i + 2 < written.Length; i++)
+                    if (written[i] == 0xFF && written[i + 1] == 0xD8 && written[i + 2] == 0xFF)
+                        pictures++;
+                Assert.Equal(11, pictures);
+            }
+            finally
+            {
+                export.StopCam();
+                System.IO.File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void TheTileFollowsTheEntityTypeAndTheMode()
         {
             System.Func<IEntity, bool, GridObject> pick = (ent, config) => ui.Run(() => GridObject.GetInstance(ent, (IArchivePanel)null, config));
