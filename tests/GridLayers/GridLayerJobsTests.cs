@@ -54,12 +54,13 @@ namespace SolneDor.Tests.GridLayers
             Assert.True(places[0].Right <= places[1].Left && places[0].Bottom <= places[2].Top, string.Join(" ", places));
 
             // A press on the car park's tile selects it: the layer reports its camera.
-            TileUi.Mouse(g.Tiles[1], "OnMouseDown", 5, 5);
+            GridObject carPark = g.Tiles[1];
+            g.Ui.Run(() => TileUi.Mouse(carPark, "OnMouseDown", 5, 5));
             Assert.Equal(CameraFixture.CarPark, Assert.Single(g.Selected).ID);
             Assert.Equal(1, g.Ui.Run(() => g.Layer.SelectedIndex));
 
             // A double click sends the selected camera to the focus tile, which keeps its place.
-            TileUi.Raise(g.Tiles[1], "OnDoubleClick", EventArgs.Empty);
+            g.Ui.Run(() => TileUi.Raise(carPark, "OnDoubleClick", EventArgs.Empty));
             GridObject focus = g.Tiles.Single(t => g.Ui.Run(() => t.IsFocusTile));
             Assert.Equal(CameraFixture.CarPark, focus.Entity.ID);
             Assert.Equal(places[0], g.Ui.Run(() => focus.Bounds));

@@ -289,7 +289,11 @@ namespace SolneDor.Tests.Tiles
         {
             LiveCameraGridObject live = open<LiveCameraGridObject>(full(CameraFixture.Entrance));
             CyreRix picture = TileUi.Part<CyreRix>(live, "cyreRix");
-            CameraFixture.WaitFor(() => ui.Run(() => picture.GetImage() as Bitmap) != null, 10000, "the first frame");
+            // Before the first frame the picture holds a placeholder, and the camera reports OK once
+            // its live stream runs (an OK clears the overlay): the errors come after both.
+            Bitmap first = null;
+            CameraFixture.WaitFor(() => live.camera.State == SolneDor.IVS.Cameras.CameraEngine.States.ST_Running
+                && (first = ui.Run(() => picture.GetImage() as Bitmap)) != null && first.Width == 320, 10000, "the first frame");
             System.Reflection.MethodInfo onError = typeof(CameraGridObject).GetMethod("OnErrorEx", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new Type[] { typeof(Error) }, null);
             foreach (var c in new[] { Tuple.Create(-33599, Overlay.AccesDenied), Tuple.Create(-20100, Overlay.Error_Network), Tuple.Create(-1, Overlay.Error_Unknown) })
             {

@@ -105,9 +105,10 @@ namespace SolneDor.Tests.Utils
                 ManualExportInfo info = export(now - 3000, now - 1000, CameraFixture.Entrance);
                 info.SilentExport = false;
                 Assert.Equal(Error.OK, new ManualExporter(info).StartExport());
-                Assert.True(finished.WaitOne(0));
-                Assert.Equal(Error.OK, result);
                 Assert.Single(exported(dir));
+                // The export thread reports OnFinished after it has closed the dialog.
+                Assert.True(finished.WaitOne(30000));
+                Assert.Equal(Error.OK, result);
             }
         }
 
