@@ -8,19 +8,13 @@ using System.Threading;
 using System.Timers;
 using System.Windows.Forms;
 
-using SolneDor.IVS.Architecture;
-using SolneDor.IVS.Audio;
-using SolneDor.IVS.CameraControl;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Events;
 using SolneDor.IVS.GridLayers;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.Layers;
 using SolneDor.IVS.Renderer;
-using SolneDor.IVS.Rendering;
-using SolneDor.IVS.CyreRix;
 using SolneDor.IVS.Utils;
-using Microsoft.DirectX.AudioVideoPlayback;
 
 using log4net;
 using System.Reflection;

@@ -10,8 +10,6 @@ using log4net;
 
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.Layers;
-using SolneDor.IVS.ProfilingUtils;
-using SolneDor.IVS.Strings;
 using SolneDor.IVS.Utils;
 
 namespace SolneDor.IVS.Archive

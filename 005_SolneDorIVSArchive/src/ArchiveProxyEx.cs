@@ -7,9 +7,7 @@ using System.Runtime.CompilerServices;
 using SolneDor.IVS.Globals;
 using System.Windows.Forms;
 using SolneDor.IVS.CoreServiceProxies;
-using SolneDor.IVS.GridObject;
 using SolneDor.IVS.Events;
-using SolneDor.IVS.Audio;
 
 namespace SolneDor.IVS.Archive
 {

@@ -5,8 +5,6 @@ using System.Windows.Forms;
 using log4net;
 
 using SolneDor.IVS.Layers;
-using Microsoft.DirectX;
-using SolneDor.IVS.Camera;
 
 namespace SolneDor.IVS.Archive
 {

@@ -6,17 +6,13 @@ using System.Text;
 using log4net;
 using System.Reflection;
 
-using DataObjects = SolneDor.CoreServices.DataObjects;
-using Timing = SolneDor.CoreServices.DataObjects.Timing;
 using System.Drawing;
 using System.IO;
-using SolneDor.IVS.Base;
 using System.Linq;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.Layers;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.GridObjects;
-using SolneDor.IVS.Camera;
 using SolneDor.IVS.Renderer;
 
 namespace SolneDor.IVS.Archive

@@ -291,7 +291,7 @@ namespace SolneDor.IVS.Archive
         /// create controls for buttons
         /// </summary>
         /// <param name="bDef">Button definition</param>
-        public void CreateButtons(Buttons[] bDef)
+        public void CreateButtons(params Buttons[] bDef)
         {
             string _func = "[" + getName() + ".CreateButtons]";
             // Builds a new list each call, and setPlayState only clears the buttons held in it.

@@ -12,7 +12,6 @@ using global::SolneDor.IVS;
 using global::SolneDor.IVS.Globals;
 using global::SolneDor.IVS.Utils;
 using global::SolneDor.IVS.Layers;
-using global::SolneDor.IVS.Factory;
 
 namespace SolneDor.IVS.Archive
 {

@@ -11,8 +11,6 @@ using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.Utils;
 using SolneDor.IVS.Audios;
-using SolneDor.IVS.Actions.ArchiveGridObjects;
-using SolneDor.IVS.Actions.IntelliMail;
 
 namespace SolneDor.IVS.Archive
 {
