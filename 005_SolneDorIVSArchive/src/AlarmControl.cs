@@ -514,7 +514,7 @@ namespace SolneDor.IVS.Archive
                 // This specific error code is reported as an informational notice showing the
                 // configured maximum, not as a failure. Any other non-OK result is shown as an
                 // error, and parsing still goes on with whatever events came back.
-                if (result.Value.Code == -26202)
+                if ((int)result.Value.Code == -26202)
                 {
                     _log.Info(_method + " " + result.Value);
                     Utilities.ShowInfo(
@@ -573,7 +573,7 @@ namespace SolneDor.IVS.Archive
 
             foreach (KeyValuePair<Guid, Error> result in results)
             {
-                if (result.Value.Code == -26202)
+                if ((int)result.Value.Code == -26202)
                 {
                     _log.Info(_method + " " + result.Value);
                     Utilities.ShowInfo(

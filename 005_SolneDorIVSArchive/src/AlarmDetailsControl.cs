@@ -420,7 +420,7 @@ public class AlarmDetailsControl : UserControl
                 e = ds.CoreServiceHelper.GetIEntityMgrProxy(alarm.InstallationID).GetLocalEntity(TreeType.User, alarm.Event.CauseID);
                 // For a VOIP alarm the event cause is the audio channel, so its parent is the
                 // device whose recording is asked for.
-                if (e != null && e.Type == (long)EntityType.AudioSource)
+                if (e != null && (long)e.Type == (long)EntityType.AudioSource)
                 {
                     cams.Add(e.Parent.ID);
                 }

@@ -288,7 +288,7 @@ namespace SolneDor.IVS.Archive
       {
       case 1 : return AlarmComparer.SortByMember.Name;
       case 0 : return AlarmComparer.SortByMember.Priority;
-      case 2 : return AlarmComparer.SortByMember.Status;
+      case 2 : return AlarmComparer.SortByMember.StatusArchive;
       }
       // Column 3 and any unknown column sort by time.
       return AlarmComparer.SortByMember.Time;

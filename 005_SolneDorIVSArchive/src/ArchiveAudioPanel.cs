@@ -409,7 +409,7 @@ namespace SolneDor.IVS.Archive
 		    audioEndTime = audioStartTime;
 
 			// Check for audio frame type
-			if (newImageEventArgs.FrameType != FrameTypeCodes.FRAME_TYPE_AUDIO_PACKET)
+			if (newImageEventArgs.FrameType != FRAME_TYPE.AUDIO)
 				return;
 
 			// get audio data
@@ -422,7 +422,7 @@ namespace SolneDor.IVS.Archive
 
             // read audio header
             int firstInt = Utilities.GetInt4(audiodata, 0);
-            if (firstInt != (int)AUDIO_HEADER_BEGIN.AUDIO_HEADER_BEGIN_MAGIC)
+            if (firstInt != unchecked((int)AudioHeader.AUDIO_HEADER_BEGIN))
             {
                 log.Error("Audio OnNewImage: Error: audioData without AUDIO_HEADER_BEGIN");
                 return;

@@ -12,7 +12,6 @@ using SolneDor.IVS.Cameras;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.Layers;
-using SolneDor.IVS.Resources;
 
 namespace SolneDor.IVS.Archive
 {
@@ -70,11 +69,11 @@ namespace SolneDor.IVS.Archive
 
             Dock = DockStyle.Fill;
 
-            _miDelete = new ToolStripMenuItem(Resources.Constants.GetString("ArchiveAudio_DeleteAudio"));
+            _miDelete = new ToolStripMenuItem(Constants.GetString("ArchiveAudio_DeleteAudio"));
             _miDelete.Click += new EventHandler(miDelete_Click);
             _miDelete.Image = popupImageList.Images[0];
 
-            _miWavExport = new ToolStripMenuItem(Resources.Constants.GetString("ArchiveAudio_WavExport"));
+            _miWavExport = new ToolStripMenuItem(Constants.GetString("ArchiveAudio_WavExport"));
             _miWavExport.Click += new EventHandler(miWavExport_Click);
             _miWavExport.Image = popupImageList.Images[1];
 
@@ -340,7 +339,7 @@ namespace SolneDor.IVS.Archive
             audioStartTime = newImageEventArgs.TimeStamp;
             audioEndTime = audioStartTime;
 
-            if (newImageEventArgs.FrameType != PictureDataType.PICTURE_DATA_TYPE_AUDIO_WAVE_COPY_VERBATIM)
+            if (newImageEventArgs.FrameType != FRAME_TYPE.AUDIO)
             {
                return;
             }

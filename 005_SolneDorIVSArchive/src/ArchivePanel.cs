@@ -731,7 +731,7 @@ namespace SolneDor.IVS.Archive
                 if (err != Error.OK)
                 {
                     // CamNotAvailableForExport produces no error box here.
-                    if ((int)err.Code != (int)SolneDorErrorCodes.CamNotAvailableForExport)
+                    if ((int)err.Code != (int)ErrorCode.MDSExportNoContentData)
                     {
                         Utilities.ShowError(manualExporter.LastErrorMsg, null, manualExporter.LastErrorDesc);
                     }
@@ -817,7 +817,7 @@ namespace SolneDor.IVS.Archive
                 if (aed._exportInProgress)
                 {
                     aed.Visible = true;
-                    aed.FinishedAviExport(new Error(SolneDorErrorCodes.CancelledByUser));
+                    aed.FinishedAviExport(new Error(ErrorCode.ClientAviExportAborted));
                     aed.Visible = false;
                 }
             }
@@ -987,7 +987,7 @@ namespace SolneDor.IVS.Archive
             if (!_mediaProxies.ContainsKey(cam.CameraID))
             {
                 _log.Error("[ArchivePanel.GetRange] No Data for cam : " + cam);
-                return new Error(SolneDorErrorCodes.RecordingSessionNotFound);
+                return new Error(ErrorCode.MDSSeqInfoNotAvailable);
             }
             
             // GetCumulatedRanges also refreshes _rangesValid from the proxy, so it must run before
@@ -995,7 +995,7 @@ namespace SolneDor.IVS.Archive
             IList<Range> rs = GetCumulatedRanges(cam.CameraID);
             if (!_rangesValid)
             {
-                return new Error(SolneDorErrorCodes.RangesNotValid);
+                return new Error(ErrorCode.ClientArchiveRangesNotYetValid);
             }
 
             MyRange range = findRange(time, rs, 0, rs.Count - 1, true);

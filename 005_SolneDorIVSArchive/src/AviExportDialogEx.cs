@@ -145,6 +145,17 @@ namespace SolneDor.IVS.Archive
         {
         }
 
+        void IArchivePanelEx.RegisterSelected(IArchiveGridObjectEx gridObject)
+        {
+            _gridObject = gridObject;
+            if (_restrictions != null && _restrictions.Count > 0)
+            {
+                _restrictions.ForEach(r => gridObject.AddRestriction(r));
+            }
+            updateMediaSources();
+            setExportRange();
+        }
+
         void IArchivePanelEx.Deregister(IArchiveGridObjectEx gridObject)
         {
         }
