@@ -17,6 +17,11 @@ namespace SolneDor.IVS.Globals
         void Goto(GotoMode mode, DateTime time);
 
         /// <summary>
+        /// The installation of the grid object and of its media info (the same one)
+        /// </summary>
+        new Guid InstallationID { get; }
+
+        /// <summary>
         /// Cumulated ranges within all times
         /// </summary>
         List<Range> CumulatedRanges { get; }
