@@ -23,7 +23,12 @@ namespace SolneDor.IVS.Layers {
 
     public enum LayerParentType {
         Display,
-        Flyout
+        Flyout,
+        // Layers shown in 005's export, loop and protection dialogs.
+        Dialog,
+        Other,
+        User,
+        ArchivePanelEx
     }
 
     public delegate void LayerDragEnterHandler(object sender, DragEventArgs e);
