@@ -1069,14 +1069,14 @@ namespace SolneDor.IVS.Archive
                 try
                 {
 
-                    if (status == AviExportHandler.ExportStatus.IDLE)
+                    if (status == AviExportHandler.ExportStatus.idle)
                     {
                     }
-                    else if (status == AviExportHandler.ExportStatus.STARTED)
+                    else if (status == AviExportHandler.ExportStatus.initialized)
                     {
                     }
 
-                    else if (status ==  AviExportHandler.ExportStatus.WAITING_FOR_CAMINIT)
+                    else if (status ==  AviExportHandler.ExportStatus.waiting)
                     {
                         DisplayWaitingForCamera(true);
                         _log.Debug("AviExport: Waiting for camera initialization");
@@ -1089,7 +1089,7 @@ namespace SolneDor.IVS.Archive
                             DisplayWaitingForCamera(false);
                         }
 
-                        if (status == AviExportHandler.ExportStatus.RUNNING && aviExportHandler != null)
+                        if (status == AviExportHandler.ExportStatus.running && aviExportHandler != null)
                         {
                             AviExportHandler.AviExportReport report = aviExportHandler.Report;
                             // pbProgress.Maximum is 1000, so percent is scaled by 10 and clamped.
@@ -1116,7 +1116,7 @@ namespace SolneDor.IVS.Archive
                             }
                         }
 
-                        if (status == AviExportHandler.ExportStatus.FINISHED)
+                        if (status == AviExportHandler.ExportStatus.stopped)
                         {
                             _log.Warn("AviExport Export stopped");
                             // This runs while aviExportHandler is still set, because
@@ -1124,7 +1124,7 @@ namespace SolneDor.IVS.Archive
                             // runtime and audio flag are passed in here first.
                             FinishedAviExport(false, aviExportHandler.getFilename(), aviExportHandler.secondsRuntime, aviExportHandler.HadAudio);
                         }
-                        else if (status == AviExportHandler.ExportStatus.ALLFINISHED)
+                        else if (status == AviExportHandler.ExportStatus.finished)
                         {
                             pbProgress.Value = 0;
 
@@ -1133,12 +1133,12 @@ namespace SolneDor.IVS.Archive
 
                             resultMessage = Constants.GetString("AviExport.ErrorOKMsg");
 
-                            if(aviExportHandler.Exportwarnings.ContainsKey(AviExportHandler.AviExportWarning.ResolutionChanged))
+                            if(aviExportHandler.Exportwarnings.ContainsKey(AviExportHandler.AviExportWarning.ResolutionChangeDetected))
                             {
                                 resultMessage +=Environment.NewLine+Environment.NewLine+ Constants.GetString("AviExport.ResolutionChanged");
                                 messageIcon = MessageBoxIcon.Warning;
                             }
-                            if(aviExportHandler.Exportwarnings.ContainsKey(AviExportHandler.AviExportWarning.FramerateChanged))
+                            if(aviExportHandler.Exportwarnings.ContainsKey(AviExportHandler.AviExportWarning.FramerateChangeDetected))
                             {
                                 resultMessage += Environment.NewLine + Environment.NewLine + Constants.GetString("AviExport.FramerateChanged");
                                 messageIcon = MessageBoxIcon.Warning;
@@ -1148,7 +1148,7 @@ namespace SolneDor.IVS.Archive
                             _log.Warn("AviExport: Avi Export finished");
                             _log.Info(aviExportHandler.Report.ToString());
                         }
-                        else if (status == AviExportHandler.ExportStatus.ERROR)
+                        else if (status == AviExportHandler.ExportStatus.error)
                         {
                             _log.Error("AviExport error" + aviExportHandler.lastError.ToDescriptionString() + ": " + aviExportHandler.lastError.ToStringWithCode());
                             MessageBox.Show(aviExportHandler.lastError.ToDescriptionString() + ": " + aviExportHandler.lastError.ToStringWithCode());
@@ -1240,6 +1240,72 @@ namespace SolneDor.IVS.Archive
                 aviExportHandler = null;
             }
         }
+
+        #region StartAviExport
+        /// <summary>
+        /// Hands the dialog's camera, span, file, format, codec and options to a new
+        /// AviExportHandler and starts it; its heartbeat drives ShowProgress until the export ends.
+        /// A span or file the handler does not accept is reported and nothing starts.
+        /// </summary>
+        private void StartAviExport()
+        {
+            IEntity entity = null;
+            if (_mediaInfo != null)
+            {
+                CoreServiceHelper.GetIEntityMgrProxy(_mediaInfo.InstallationID).GetEntityByID(_mediaInfo.EntityID, out entity);
+            }
+            VideoSourceEntity videoSource = entity as VideoSourceEntity;
+            string fileName = AviFilename;
+            if (videoSource == null || fileName.Length == 0 || ExportStartTime < 0 || ExportStopTime <= ExportStartTime)
+            {
+                showError(new Error(ErrorCode.ClientAviExportError));
+                return;
+            }
+
+            aviExportHandler = new AviExportHandler();
+            aviExportHandler.cbHeartbeat = new AviExportHandler.Heartbeat(ShowProgress);
+            aviExportHandler.VideoSourceEntity = videoSource;
+            aviExportHandler.startTime = ExportStartTime;
+            aviExportHandler.stopTime = ExportStopTime;
+            aviExportHandler.ContainerFormat = Path.GetExtension(fileName).TrimStart('.').ToLower();
+            aviExportHandler.Encoder = (cbCodec.SelectedIndex < 0 || cbCodec.SelectedIndex == m_iRememberNoTranscodingOption)
+                ? "" : cbCodec.SelectedItem.ToString();
+            aviExportHandler.IncludeAudio = cbExportAudio.Checked;
+            aviExportHandler.OnlyIFrames = checkBoxIFrames.Checked;
+            if (checkBox1.Checked && toNumber(tbFramerate.Text) > 0)
+            {
+                aviExportHandler.ExportFps = toNumber(tbFramerate.Text);
+            }
+            aviExportHandler.showTrackingData = showTrackingData;
+            aviExportHandler.showTrackingRules = showTrackingRules;
+            aviExportHandler.showTrackingClassification = showTrackingClassification;
+            if (_MyDewarpingOptions != null)
+            {
+                aviExportHandler.MyDewarpingOptions = _MyDewarpingOptions;
+            }
+            aviExportHandler.hwinConfigWindow = Handle;
+            // The save dialog has already asked before an existing file is replaced.
+            aviExportHandler.setFilename(fileName, true);
+            if (!aviExportHandler.CheckParameters())
+            {
+                aviExportHandler.StopCam();
+                aviExportHandler = null;
+                showError(new Error(ErrorCode.ClientAviExportError));
+                return;
+            }
+
+            Configuration.Conf.AviPathName = fileName;
+            if (cbCodec.SelectedItem != null)
+            {
+                Configuration.Conf.AviCodec = cbCodec.SelectedItem.ToString();
+            }
+            _ignoreError = false;
+            _exportInProgress = true;
+            pbProgress.Value = 0;
+            enableControls(false);
+            aviExportHandler.go();
+        }
+        #endregion
 
         #region bExport_Click
         /// <summary>
