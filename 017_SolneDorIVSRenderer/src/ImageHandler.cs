@@ -17,6 +17,14 @@ namespace SolneDor.IVS.Renderer
     /// </summary>
     public class ImageHandler : IGenericSampleCB, IDisposable
     {
+        /// <summary>
+        /// A handler's state as 005's AVI export dialog takes it in its (empty) handler-status
+        /// callbacks; no caller names a state.
+        /// </summary>
+        public enum ImagehandlerStatus
+        {
+        }
+
         internal static readonly ILog log = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 
         /// <summary> One second in DirectShow reference time (100 ns units). </summary>
