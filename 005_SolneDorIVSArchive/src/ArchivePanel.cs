@@ -730,8 +730,8 @@ namespace SolneDor.IVS.Archive
                 err = manualExporter.StartExport();
                 if (err != Error.OK)
                 {
-                    // CamNotAvailableForExport produces no error box here.
-                    if ((int)err.Code != (int)ErrorCode.MDSExportNoContentData)
+                    // A camera with no archive (ClientArchiveNoContent) produces no error box here.
+                    if ((int)err.Code != (int)ErrorCode.ClientArchiveNoContent)
                     {
                         Utilities.ShowError(manualExporter.LastErrorMsg, null, manualExporter.LastErrorDesc);
                     }

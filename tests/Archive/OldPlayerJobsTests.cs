@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using SolneDor.IVS;
+using SolneDor.IVS.Archive;
+using SolneDor.IVS.Globals;
+using SolneDor.IVS.Layers;
+using SolneDor.IVS.Utils;
+using SolneDor.Tests.Cameras;
+using SolneDor.Tests.Utils;
+using Xunit;
+
+namespace SolneDor.Tests.Archive
+{
+    /// <summary>
+    /// The old archive player (ArchivePanel) as a host program places it, against the core-server
+    /// stand-in's recordings and media database.
+    /// </summary>
+    [Collection("CoreServer")]
+    public class OldPlayerJobsTests : IClassFixture<CameraFixture>, IDisposable
+    {
+        private readonly CameraFixture f;
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "SolneDor.Tests.Archive." + Guid.NewGuid().ToString("N"));
+        private readonly string installDir = Path.Combine(Path.GetTempPath(), "SolneDor.Tests.Install." + Guid.NewGuid().ToString("N"));
+        private readonly long now = TimeUtils.NowAsLong;
+
+        public OldPlayerJobsTests(CameraFixture fixture)
+        {
+            f = fixture;
+            Directory.CreateDirectory(dir);
+            // Every export takes the offline viewer from the installation folder.
+            Directory.CreateDirectory(Path.Combine(installDir, "tools", "OfflineViewer"));
+            File.WriteAllText(Path.Combine(installDir, "tools", "OfflineViewer", "SolneDor-OfflineViewer.exe"), "viewer");
+            Environment.SetEnvironmentVariable("SolneDorINSTALL", installDir);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("SolneDorINSTALL", null);
+            Directory.Delete(dir, true);
+            Directory.Delete(installDir, true);
+        }
+
+        private static T find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>
+        /// The host's dialogs: the export dialog is filled in as the user would (span marked on its
+        /// time bar, standard recordings, standard password) and confirmed; other dialogs run.
+        /// </summary>
+        private void registerHost(UiHost host, long start, long stop, List<string> messages)
+        {
+            Utilities.RegisterDelegates(new DefaultDelegateWrapper
+            {
+                Invoker = host.Main,
+                ShowDialog = form =>
+                {
+                    if (!(form is ImageExportDialog))
+                        return form.ShowDialog();
+                    return UiHost.ShowDialog(form, () =>
+                    {
+                        TimeControl bar = find<TimeControl>(form, "timeControl1");
+                        bar.Time = start;
+                        find<ButtonWithStyle>(form, "buttonWithStyle1").PerformClick();
+                        bar.Time = stop;
+                        find<ButtonWithStyle>(form, "buttonWithStyle2").PerformClick();
+                        find<CheckBox>(form, "cbExportStandard").Checked = true;
+                        form.DialogResult = DialogResult.OK;
+                    });
+                },
+                ShowError = (msg, err, desc) => messages.Add("error " + err),
+                ShowInfo = (msg, desc) => messages.Add("info"),
+                StartAsyncOperation = () => { },
+                EndAsyncOperation = () => { }
+            });
+        }
+
+        [Fact]
+        public void ImageExportWritesTheSpanMarkedInTheDialogToTheLocalFolder()
+        {
+            Configuration.Conf.ExportLocalPath = dir;
+            Configuration.Conf.ExportUseStandardPassword = true;
+            List<string> messages = new List<string>();
+            int before = f.Server.ExportSequences.Count;
+            using (UiHost host = new UiHost())
+            using (ArchivePanel panel = new ArchivePanel())
+            {
+                registerHost(host, now - 6000, now - 2000, messages);
+                panel.CreateLayer = entity =>
+                {
+                    UserLayer layer = new UserLayer();
+                    layer.Init(entity);
+                    return layer;
+                };
+                panel.Init();
+
+                panel.ShowImageExportDialog(f.InstallationID, CameraFixture.Entrance, 800);
+
+                Assert.Equal(new[] { "info" }, messages);
+                Assert.Single(Directory.GetFiles(dir, "Entrance_*.mjpg"));
+                Assert.Equal(CameraFixture.Entrance, f.Server.ExportSequences.Skip(before).Single().CameraID);
+            }
+        }
+    }
+}
