@@ -147,9 +147,10 @@ namespace SolneDor.IVS.CoreServer
             return ev;
         }
 
+        /// <summary> The IDs of a filter list; null (no filter) for a missing or an empty list. </summary>
         private static HashSet<long> longSet(GObject list)
         {
-            if (list == null)
+            if (list == null || list.ChildCount == 0)
                 return null;
             return new HashSet<long>(list.GetChildren().Select(c => c.AsInt8));
         }
