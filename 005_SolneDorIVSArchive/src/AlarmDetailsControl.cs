@@ -428,7 +428,8 @@ public class AlarmDetailsControl : UserControl
             MediaSourceProxy proxy = null;
             foreach (long l in cams)
             {
-                proxy = Player.GetMediaProxy(alarm.InstallationID, l);
+                proxy = Player != null ? Player.GetMediaProxy(alarm.InstallationID, l)
+                    : PlayerEx.GetMediaProxy(alarm.InstallationID, l) as MediaSourceProxy;
                 if (proxy == null)
                 {
                     continue;
@@ -1127,7 +1128,7 @@ public class AlarmDetailsControl : UserControl
             if (error != Error.OK)
             {
                 _log.Warn(f + " " + error);
-                Player.showError(error);
+                Utilities.ShowError(error);
                 return;
             }
 

@@ -71,6 +71,7 @@ namespace SolneDor.IVS.Archive
             rbByName.AutoSize = true;
             rbByName.Checked = true;
             rbByName.CheckedChanged += onModeChanged;
+            clbAlarms.Name = "clbAlarms";
             clbAlarms.Location = new Point(24, 92);
             clbAlarms.Size = new Size(300, 100);
             clbAlarms.CheckOnClick = true;
@@ -84,6 +85,7 @@ namespace SolneDor.IVS.Archive
             cbManualRecordings.Location = new Point(8, 292);
             cbManualRecordings.AutoSize = true;
             cbManualRecordings.CheckedChanged += onModeChanged;
+            clbVideoSources.Name = "clbVideoSources";
             clbVideoSources.Location = new Point(24, 316);
             clbVideoSources.Size = new Size(300, 100);
             clbVideoSources.CheckOnClick = true;
