@@ -286,17 +286,19 @@ namespace SolneDor.IVS.Archive
       /// <summary>
       /// Runs the latest stored goto at most once per timer period. A time of -1 means nothing is
       /// pending, and times of 0 or less are dropped. It runs either on the caller's thread or on a
-      /// thread-pool thread from System.Timers.Timer.
+      /// thread-pool thread from System.Timers.Timer. The timer is stopped and the pending time
+      /// taken before the goto runs, so a goto stored meanwhile starts the timer again and is not
+      /// lost.
       /// </summary>
       private void gotoTimerElapsed(object sender, ElapsedEventArgs args)
       {
-        if (_lastGotoTime > 0)
+        _gotoTimer.Stop();
+        long time = Interlocked.Exchange(ref _lastGotoTime, -1);
+        if (time > 0)
         {
-          _controller.onTimeChangedFromUI(_gridObject, _lastGotoMode, _lastGotoTime);
-          _lastGotoTime = -1;
+          _controller.onTimeChangedFromUI(_gridObject, _lastGotoMode, time);
           _lastGotoExecuted = TimeUtils.NowAsLong;
         }
-        _gotoTimer.Stop();
       }
 
       /// <summary>
@@ -1570,7 +1572,7 @@ namespace SolneDor.IVS.Archive
           state = getState(gridObject, gridObject.Time + 1);
           if (_synchronized)
           {
-            state = getSynchronizedState(gridObject.Time - 1);
+            state = getSynchronizedState(gridObject.Time + 1);
           }
           if (state.Stop < TimeUtils.MaxAsLong)
           {
