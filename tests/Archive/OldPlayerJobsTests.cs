@@ -6,10 +6,13 @@ using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using SolneDor.IVS;
 using SolneDor.IVS.Archive;
+using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
+using SolneDor.IVS.GridObjects;
 using SolneDor.IVS.Layers;
 using SolneDor.IVS.Utils;
 using SolneDor.Tests.Cameras;
+using SolneDor.Tests.Tiles;
 using SolneDor.Tests.Utils;
 using Xunit;
 
@@ -104,6 +107,61 @@ namespace SolneDor.Tests.Archive
                 Assert.Equal(new[] { "info" }, messages);
                 Assert.Single(Directory.GetFiles(dir, "Entrance_*.mjpg"));
                 Assert.Equal(CameraFixture.Entrance, f.Server.ExportSequences.Skip(before).Single().CameraID);
+            }
+        }
+
+        /// <summary>
+        /// The old player with an archive tile of the program (011's ArchiveCameraGridObject), as a
+        /// grid layer places them in the window: the selected tile follows the player's time bar,
+        /// plays, pauses and steps; the time bar follows the tile.
+        /// </summary>
+        [Fact]
+        public void PlayerDrivesTheSelectedArchiveTile()
+        {
+            using (TileUi ui = new TileUi())
+            {
+                ArchivePanel panel = ui.Run(() => new ArchivePanel { Dock = DockStyle.Bottom, Height = 160 });
+                IEntity ent;
+                Assert.Equal(Error.OK, CoreServiceHelper.GetIEntityMgrProxy(f.InstallationID).GetEntityByID(CameraFixture.CarPark, out ent));
+                ArchiveCameraGridObject tile = ui.Run(() => (ArchiveCameraGridObject)GridObject.GetInstance(ent, panel));
+                try
+                {
+                    ui.Run(() =>
+                    {
+                        panel.Init();
+                        tile.Dock = DockStyle.Fill;
+                        ui.Form.Controls.Clear();
+                        ui.Form.Controls.Add(tile);
+                        ui.Form.Controls.Add(panel);
+                    });
+                    Assert.Equal(Error.OK, ui.Run(() => tile.Init()));
+                    ui.Run(() => tile.Enabled = true);
+                    ui.Run(() => tile.ObjSelect());
+                    CameraFixture.WaitFor(() => ui.Run(() => panel.SelectedCamera == tile && panel.SelectedProxy != null), 10000, "the selected tile in the player");
+
+                    long from = now - 20 * 60 * 1000;
+                    from -= from % 200;
+                    ui.Run(() => panel.SetTimeFromExternal(from));
+                    CameraFixture.WaitFor(() => ui.Run(() => tile.Time) == from && ui.Run(() => panel.Time) == from, 10000, "the tile and the time bar at the time");
+
+                    ui.Run(() => panel.SetPlayFromExternal());
+                    Assert.True(ui.Run(() => panel.IsPlaying));
+                    CameraFixture.WaitFor(() => ui.Run(() => panel.Time) >= from + 1000, 10000, "the time bar following the playing tile");
+                    ui.Run(() => panel.SetPauseFromExternal());
+                    Assert.False(ui.Run(() => panel.IsPlaying));
+                    long paused = ui.Run(() => tile.Time);
+                    ui.Run(() => panel.SingleStepForwardFromExternal());
+                    CameraFixture.WaitFor(() => ui.Run(() => tile.Time) == paused - (paused - from) % 200 + 200, 5000, "the step forward");
+                }
+                finally
+                {
+                    ui.Run(() =>
+                    {
+                        tile.Dispose();
+                        panel.MyDispose();
+                        panel.Dispose();
+                    });
+                }
             }
         }
     }
