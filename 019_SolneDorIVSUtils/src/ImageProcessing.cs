@@ -177,7 +177,12 @@ namespace SolneDor.IVS.Utils
 
             // create the image to draw onto
             Bitmap _bitmap = new Bitmap(_Width, _Height, PixelFormat.Format24bppRgb);
-            _bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+            // A picture without a resolution (a JPEG frame without one, as Mono's GDI+ reads it)
+            // keeps the new bitmap's own, which SetResolution would refuse.
+            if (image.HorizontalResolution > 0 && image.VerticalResolution > 0)
+            {
+                _bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+            }
 
             // get the image graphics
             Graphics _g = Graphics.FromImage(_bitmap);
