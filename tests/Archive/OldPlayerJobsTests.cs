@@ -164,5 +164,127 @@ namespace SolneDor.Tests.Archive
                 }
             }
         }
+
+        /// <summary>
+        /// The camera's layer as the host's grid layer opens it for the AVI dialog: it shows the
+        /// camera's archive tile (011's ArchiveCameraGridObject) bound to the dialog as its panel.
+        /// </summary>
+        private class TileLayer : UserLayer
+        {
+            public ArchiveCameraGridObject Tile;
+
+            public override void LayerShow()
+            {
+                if (Tile == null)
+                {
+                    IEntity ent;
+                    Assert.Equal(Error.OK, CoreServiceHelper.GetIEntityMgrProxy(Entity.InstallationID).GetEntityByID(Entity.ID, out ent));
+                    Tile = (ArchiveCameraGridObject)GridObject.GetInstance(ent, ArchivePanel);
+                    Tile.Dock = DockStyle.Fill;
+                    Controls.Add(Tile);
+                    Assert.Equal(Error.OK, Tile.Init());
+                    Tile.Enabled = true;
+                }
+                base.LayerShow();
+            }
+        }
+
+        /// <summary>
+        /// The old player's AVI export: the span marked on the dialog's time bar is read frame by
+        /// frame from the camera's tile into a Motion-JPEG AVI at the frame rate chosen.
+        /// </summary>
+        [Fact]
+        public void AviExportWritesTheMarkedSpanOfTheTileInTheDialog()
+        {
+            string file = Path.Combine(dir, "export.avi");
+            long start = now - 10 * 60 * 1000;
+            start -= start % 1000;
+            long stop = start + 4000;
+            List<string> messages = new List<string>();
+            using (TileUi ui = new TileUi())
+            {
+                ArchivePanel panel = ui.Run(() => new ArchivePanel());
+                TileLayer layer = null;
+                Utilities.RegisterDelegates(new DefaultDelegateWrapper
+                {
+                    Invoker = ui.Form,
+                    ShowDialog = form =>
+                    {
+                        System.Windows.Forms.Timer guard = new System.Windows.Forms.Timer { Interval = 30000 };
+                        guard.Tick += (o, e) => { guard.Stop(); form.DialogResult = DialogResult.Cancel; };
+                        guard.Start();
+                        try
+                        {
+                            return UiHost.ShowDialog(form, () =>
+                            {
+                                TimeControl bar = find<TimeControl>(form, "timeControl1");
+                                bar.Time = start;
+                                find<ButtonWithStyle>(form, "buttonWithStyle1").PerformClick();
+                                bar.Time = stop;
+                                find<ButtonWithStyle>(form, "buttonWithStyle2").PerformClick();
+                                form.Controls.OfType<TextBox>().Single().Text = file;
+                                form.Controls.OfType<NumericUpDown>().Single().Value = 5;
+                                form.Controls.OfType<System.Windows.Forms.Button>().Single(b => b.Name == "bExport").PerformClick();
+                            });
+                        }
+                        finally
+                        {
+                            guard.Dispose();
+                        }
+                    },
+                    // The export's end is reported; the user closes the dialog then.
+                    ShowInfo = (msg, desc) =>
+                    {
+                        lock (messages) messages.Add("info " + desc);
+                        foreach (Form open in Application.OpenForms.OfType<AviExportDialog>().ToList())
+                            open.DialogResult = DialogResult.OK;
+                    },
+                    ShowError = (msg, err, desc) => { lock (messages) messages.Add("error " + err); },
+                    StartAsyncOperation = () => { },
+                    EndAsyncOperation = () => { }
+                });
+                try
+                {
+                    ui.Run(() =>
+                    {
+                        panel.CreateLayer = entity =>
+                        {
+                            layer = new TileLayer();
+                            layer.Init(entity);
+                            return layer;
+                        };
+                        panel.Init();
+                        panel.SetTimeFromExternal(start);
+                        panel.ShowAviDialog(f.InstallationID, CameraFixture.CarPark, 160, 120);
+                    });
+                }
+                finally
+                {
+                    ui.Run(() =>
+                    {
+                        if (layer != null)
+                            layer.Dispose();
+                        panel.MyDispose();
+                        panel.Dispose();
+                    });
+                }
+            }
+
+            Assert.Equal(new[] { "info " + file }, messages);
+            byte[] avi = File.ReadAllBytes(file);
+            Assert.Equal("RIFF", System.Text.Encoding.ASCII.GetString(avi, 0, 4));
+            Assert.Equal("AVI ", System.Text.Encoding.ASCII.GetString(avi, 8, 4));
+            // Motion-JPEG at five frames a second, the tile's picture size; the four seconds give
+            // a frame every 200 ms (the background picture's fades come before and after them).
+            Assert.Equal(200000, BitConverter.ToInt32(avi, 32));
+            Assert.Equal(160, BitConverter.ToInt32(avi, 64));
+            Assert.Equal(120, BitConverter.ToInt32(avi, 68));
+            int frames = BitConverter.ToInt32(avi, 48);
+            int index = Enumerable.Range(0, avi.Length - 4).Last(i => System.Text.Encoding.ASCII.GetString(avi, i, 4) == "idx1");
+            Assert.Equal(frames * 16, BitConverter.ToInt32(avi, index + 4));
+            bool background = typeof(GridObject).GetProperty("SolneDorBackgroundImage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null) != null;
+            int fades = background ? 5 + 5 + 10 : 0;
+            Assert.InRange(frames - fades, 19, 21);
+        }
     }
 }
