@@ -286,7 +286,7 @@ namespace SolneDor.IVS.ISearch
                     // A one-occurrence search without the steps view returns only the last result,
                     // the final bisection probe; otherwise every result is returned in list order.
                     // A result without stored data gets a null image at the same index.
-                    if (!this.checkBoxShowSteps.Checked & SearchPreferences.Requirement == ISearchApplications.OneOccurance)
+                    if (!this.checkBoxShowSteps.Checked & SearchPreferences.Requirement == ISearchApplications.SingleEvent)
                     {
                         resultArray = new long[1];
                         imageArray = new Image[1];
@@ -344,7 +344,9 @@ namespace SolneDor.IVS.ISearch
 
         private void ISearch_Load(object sender, System.EventArgs e)
         {
-            timeControl.ArchivePanel = new PseudoArchivePanel2(this.aco.ArchivePanel.SelectedCamera);
+            // The hidden tile is the panel's only camera; it registers with its PseudoPanel only
+            // once it is shown, after this Load.
+            timeControl.ArchivePanel = new PseudoArchivePanel2(this.aco);
             paneltimecontrol.Controls.Add(timeControl);
             // The time control sits 202 px from the left and is 200 px narrower plus a 4 px
             // border, leaving a left strip of the panel to the start/end fields.
@@ -586,7 +588,7 @@ namespace SolneDor.IVS.ISearch
 
                 ImageRecon = null; 
                 ShowImage.add(true);
-                aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame }, GotoMode.Next, RequestedImageTime);
+                aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)FRAME_TYPE.JPEG, (int)FRAME_TYPE.MPEG4_PFRAME }, GotoMode.Next, RequestedImageTime);
                 SelectionAllowed = true;
             }
         }
@@ -634,7 +636,7 @@ namespace SolneDor.IVS.ISearch
                 // During a one-occurrence search each delivered frame becomes the next probe for
                 // ProcessFramesSingleSearch. It is capped at 640×480 (480×640 portrait), each edge
                 // on its own.
-                if (this.SearchStarted & SearchPreferences.Requirement == ISearchApplications.OneOccurance)
+                if (this.SearchStarted & SearchPreferences.Requirement == ISearchApplications.SingleEvent)
                 {
 
                     ISearchImageFrame TempImage = new ISearchImageFrame(((aco.MyDecodedImageBuffer[0].FlipImage)) ? MyImageProcessor.flip((byte[])aco.MyDecodedImageBuffer[0].ImageArray.Clone(), aco.MyDecodedImageBuffer[0].videoWidth, aco.MyDecodedImageBuffer[0].videoHeight) : (byte[])aco.MyDecodedImageBuffer[0].ImageArray.Clone(),
@@ -804,7 +806,7 @@ namespace SolneDor.IVS.ISearch
 
             ImageRecon = null;
             ShowImage.add(true);
-            aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame }, GotoMode.Next, StartISearchAtTime);
+            aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)FRAME_TYPE.JPEG, (int)FRAME_TYPE.MPEG4_PFRAME }, GotoMode.Next, StartISearchAtTime);
             SelectionAllowed = true;
         }
 
@@ -2057,10 +2059,10 @@ namespace SolneDor.IVS.ISearch
                     }
                     else
                     {
-                        // The buffer is empty or the queue is full. Finish if nothing more can
-                        // arrive; otherwise block until the next Set from ProcessFrames, the
-                        // block-request callback or a cancel path.
-                        if (((ArchiveCameraGridObject)aco).MyDecodedImageBuffer.LastFrameSendToDecoder && ((ArchiveCameraGridObject)aco).RequestedPacketsComplete)
+                        // The buffer is empty or the queue is full. Finish once the buffer is
+                        // empty and nothing more can arrive; otherwise block until the next Set
+                        // from ProcessFrames, the block-request callback or a cancel path.
+                        if (d == 0 && ((ArchiveCameraGridObject)aco).MyDecodedImageBuffer.LastFrameSendToDecoder && ((ArchiveCameraGridObject)aco).RequestedPacketsComplete)
                         {
                             this.SearchEndReached = true;
                             return;
@@ -2084,7 +2086,7 @@ namespace SolneDor.IVS.ISearch
                 
                 DateTime start = TimeUtils.LongToDateTime(this.SearchStart);
                 DateTime end = TimeUtils.LongToDateTime(this.SearchEnd);
-                aco.RequestFrames(this.OnRequestedImageBlocks, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame, (int)Message.RequestIFrame }, -1, SearchStart, SearchEnd);
+                aco.RequestFrames(this.OnRequestedImageBlocks, new ArrayList() { (int)FRAME_TYPE.JPEG, (int)FRAME_TYPE.MPEG4_PFRAME, (int)FRAME_TYPE.MPEG4_IFRAME }, -1, SearchStart, SearchEnd);
             }
             else
             {
@@ -2160,7 +2162,7 @@ namespace SolneDor.IVS.ISearch
             }
             switch (SearchPreferences.Requirement)
             {
-                case ISearchApplications.AllOccurance:
+                case ISearchApplications.AnyMotion:
 
                     checkBoxShowSteps.Visible = false;
                     aco.CancelRequest();
@@ -2354,7 +2356,7 @@ namespace SolneDor.IVS.ISearch
                     }
                     break;
                 // One-occurrence search, also taken for any other Requirement value.
-                case ISearchApplications.OneOccurance:
+                case ISearchApplications.SingleEvent:
                 default:
                     checkBoxShowSteps.Visible = true;
                     if (SearchEnd > SearchStart)
@@ -2573,7 +2575,7 @@ namespace SolneDor.IVS.ISearch
                 if (RequestedImageTime != OldRequestedImageTime)
                 {
                     OldRequestedImageTime = RequestedImageTime;
-                    aco.RequestFrames(this.OnRequestedImageSingleStep, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame, (int)Message.RequestIFrame }, GotoMode.Next, RequestedImageTime);
+                    aco.RequestFrames(this.OnRequestedImageSingleStep, new ArrayList() { (int)FRAME_TYPE.JPEG, (int)FRAME_TYPE.MPEG4_PFRAME, (int)FRAME_TYPE.MPEG4_IFRAME }, GotoMode.Next, RequestedImageTime);
                     i = 0;
                 }
                 else
@@ -2805,7 +2807,7 @@ namespace SolneDor.IVS.ISearch
             // WaitForImage must be set before the request, because the callback ignores frames
             // while it is false.
             WaitForImage = true;
-            aco.RequestFrames(this.OnRequestedImageSingleFrame, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame, (int)Message.RequestIFrame }, GotoMode.Next, time);
+            aco.RequestFrames(this.OnRequestedImageSingleFrame, new ArrayList() { (int)FRAME_TYPE.JPEG, (int)FRAME_TYPE.MPEG4_PFRAME, (int)FRAME_TYPE.MPEG4_IFRAME }, GotoMode.Next, time);
             while (WaitForImage)
             {
                 Application.DoEvents();
@@ -3078,7 +3080,7 @@ namespace SolneDor.IVS.ISearch
                         timeControl.Time = aisro.timestamp;
                     }
 
-                    aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame }, GotoMode.Next, RequestedImageTime);
+                    aco.RequestFrames(this.OnRequestedImageJustPutTheShitInAFuckingPictureBox, new ArrayList() { (int)FRAME_TYPE.JPEG, (int)FRAME_TYPE.MPEG4_PFRAME }, GotoMode.Next, RequestedImageTime);
                 }
                 catch (Exception e2)
                 {
@@ -3398,7 +3400,7 @@ namespace SolneDor.IVS.ISearch
         }
         private void checkBoxShowSteps_CheckedChanged(object sender, EventArgs e)
         {
-            if(SearchPreferences.Requirement == ISearchApplications.OneOccurance)
+            if(SearchPreferences.Requirement == ISearchApplications.SingleEvent)
             {
                 showResults();
             }
@@ -3443,7 +3445,7 @@ namespace SolneDor.IVS.ISearch
             
             for (int i = 0; i < ISearchResults.Count; i++)
             {
-                aco.RequestFrames(this.SingleFrameReadyCallback, new ArrayList() { (int)Message.RequestFrame, (int)Message.RequestEncodedFrame, (int)Message.RequestIFrame }, GotoMode.Next, ISearchResults.item(i).timestamp);
+                aco.RequestFrames(this.SingleFrameReadyCallback, new ArrayList() { (int)FRAME_TYPE.JPEG, (int)FRAME_TYPE.MPEG4_PFRAME, (int)FRAME_TYPE.MPEG4_IFRAME }, GotoMode.Next, ISearchResults.item(i).timestamp);
                 
                 DateTime StartDate = DateTime.Now;
                 this.WaitForImageAtExport = true;
@@ -3486,7 +3488,7 @@ namespace SolneDor.IVS.ISearch
                     // The steps view and the all-occurrences search list every result. A
                     // one-occurrence search otherwise lists only the last one, the final probe.
                     // The last row is selected, which triggers treeViewResults_AfterSelect.
-                    if (checkBoxShowSteps.Checked | SearchPreferences.Requirement == ISearchApplications.AllOccurance)
+                    if (checkBoxShowSteps.Checked | SearchPreferences.Requirement == ISearchApplications.AnyMotion)
                     {
                         treeViewResults.Nodes.Clear();
                         for (int myCount = Math.Min(0, ISearchResults.Count - 1); myCount < ISearchResults.Count; myCount++)
@@ -3613,7 +3615,7 @@ namespace SolneDor.IVS.ISearch
         {
             if (radioButtonSearchApplicationSearchAll.Checked)
             {
-                SearchPreferences.Requirement = ISearchApplications.AllOccurance;
+                SearchPreferences.Requirement = ISearchApplications.AnyMotion;
             }
         }
 
@@ -3621,7 +3623,7 @@ namespace SolneDor.IVS.ISearch
         {
             if (radioButtonSearchApplicationSearchOne.Checked)
             {
-                SearchPreferences.Requirement = ISearchApplications.OneOccurance;
+                SearchPreferences.Requirement = ISearchApplications.SingleEvent;
             }
         }
 

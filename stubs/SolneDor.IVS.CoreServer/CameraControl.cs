@@ -4,6 +4,8 @@
 // PTZ commands and pushes the camera's PTZ status back as server requests.
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using SolneDor.IVS;
 using SolneDor.IVS.Globals;
@@ -48,6 +50,12 @@ namespace SolneDor.IVS.CoreServer
         private bool live;
         private long cursor;
         private Timer mover;
+        /// <summary> Where the session's frames go as datagrams when the client asked for UDP, else null. </summary>
+        private IPEndPoint udpTarget;
+        private uint udpFrameNr;
+
+        /// <summary> The client's address, the target of a UDP content stream. </summary>
+        public IPAddress ClientAddress = IPAddress.Loopback;
 
         /// <param name="state">the camera's state on this server</param>
         /// <param name="streams">the server's stream sockets</param>
@@ -84,6 +92,9 @@ namespace SolneDor.IVS.CoreServer
                     stopPlaying();
                     sessionID = (ulong)req.GetChildAt(2).AsInt8;
                     sessionOpen = true;
+                    udpTarget = req.ChildCount > 3 && req.GetChildAt(3).AsString.ToUpper() == "UDP"
+                        ? new IPEndPoint(ClientAddress, req.GetChildAt(1).AsInt4) : null;
+                    udpFrameNr = 0;
                     return status(req, 0);
                 case "CloseContentStream":
                     stopPlaying();
@@ -116,6 +127,8 @@ namespace SolneDor.IVS.CoreServer
                 case "StopStreaming":
                     stopPlaying();
                     return status(req, 0);
+                case "ReadMultipleFrames":
+                    return readMultipleFrames(req);
                 case "GetJpegSnapshot":
                     {
                         long now = CameraRecording.Now();
@@ -306,8 +319,8 @@ namespace SolneDor.IVS.CoreServer
             }
             // A stream whose socket is not (or no longer) registered skips the tick; the client
             // registers it again after a reconnect.
-            CameraStreams s = CameraStreams.Find(streams, sessionID, 0);
-            if (s == null) return;
+            CameraStreams s = udpTarget != null ? null : CameraStreams.Find(streams, sessionID, 0);
+            if (s == null && udpTarget == null) return;
             long ts;
             lock (playLock)
             {
@@ -344,16 +357,98 @@ namespace SolneDor.IVS.CoreServer
             stopPlaying();
             if (ts < 0) return endCode;
             lock (playLock) { cursor = ts; }
-            CameraStreams s = CameraStreams.Find(streams, sessionID, StreamWait);
-            return s != null && sendFrame(s, ts) ? 0 : (int)ErrorCode.SRPCNotConnected;
+            CameraStreams s = udpTarget != null ? null : CameraStreams.Find(streams, sessionID, StreamWait);
+            return (s != null || udpTarget != null) && sendFrame(s, ts) ? 0 : (int)ErrorCode.SRPCNotConnected;
+        }
+
+        /// <summary>
+        /// The recorded frames from "from" to "to" (media types, track, from, to, max. volume in
+        /// bytes) in one reply: status, first and last time, and the frames [type, track, time,
+        /// length, JPEG] up to the volume (at least one). A volume of 0 asks for the bounds only:
+        /// the first and last recorded time in the span, no frames. Only the JPEG media type is
+        /// recorded; a list without it gets no frames. Past the recording the list is empty.
+        /// </summary>
+        private GObject readMultipleFrames(GObject req)
+        {
+            GObject types = req.GetChildAt(0);
+            bool jpeg = types.IsNull || types.ChildCount == 0;
+            for (int i = 0; !jpeg && i < types.ChildCount; i++)
+                jpeg = types.GetChildAt(i).AsInt4 == FRAME_TYPE.JPEG;
+            long from = req.GetChildAt(2).AsInt8, to = Math.Min(req.GetChildAt(3).AsInt8, CameraRecording.End);
+            long maxVolume = req.GetChildAt(4).AsInt8;
+            long first = CameraRecording.AtOrAfter(from);
+            bool any = from <= CameraRecording.End && first <= to;
+            GObject frames = new GObject(GObject.TYPE.LIST, "frames", false);
+            long last = first, volume = 0;
+            if (any && maxVolume <= 0)
+                last = CameraRecording.Previous(to + 1);
+            for (long t = first; any && jpeg && maxVolume > 0 && t <= to; t += CameraRecording.Step)
+            {
+                byte[] data = CameraPictures.Draw(name, t, 0, 0);
+                if (frames.ChildCount > 0 && volume + data.Length > maxVolume) break;
+                volume += data.Length;
+                GObject f = new GObject(GObject.TYPE.LIST, "frame", false);
+                f.AddChild(new GObject("type", FRAME_TYPE.JPEG));
+                f.AddChild(new GObject("track", 0));
+                f.AddChild(new GObject("ts", t));
+                f.AddChild(new GObject("len", (long)data.Length));
+                f.AddChild(new GObject("data", data));
+                frames.AddChild(f);
+                last = t;
+            }
+            GObject rsp = status(req, 0);
+            rsp.AddChild(new GObject("actualFrom", any && (maxVolume <= 0 || frames.ChildCount > 0) ? first : 0L));
+            rsp.AddChild(new GObject("actualTo", any && (maxVolume <= 0 || frames.ChildCount > 0) ? last : 0L));
+            rsp.AddChild(frames);
+            return rsp;
         }
 
         private bool sendFrame(CameraStreams s, long ts)
         {
             byte[] jpeg = CameraPictures.Draw(name, ts, 0, 0);
-            if (!s.SendFrame(sessionID, FRAME_TYPE.JPEG, ts, jpeg)) return false;
+            if (udpTarget != null ? !sendDatagrams(ts, jpeg) : !s.SendFrame(sessionID, FRAME_TYPE.JPEG, ts, jpeg)) return false;
             lock (state.Sync) { state.FramesSent++; }
             return true;
+        }
+
+        /// <summary>
+        /// A frame as UDP segments: each datagram has a 24-byte header (DA BE EF BA, session ID,
+        /// frame number, frame size, offset) and a part of the frame, which is laid out as on the
+        /// TCP stream (time at 4, frame type at 12, the JPEG from 20). A session's frames are
+        /// numbered from 0, the number the client waits for first.
+        /// </summary>
+        private bool sendDatagrams(long ts, byte[] jpeg)
+        {
+            const int header = 24, segment = 8192;
+            byte[] frame = new byte[20 + jpeg.Length];
+            CameraStreams.WriteInt(frame, 4, ts, 8);
+            CameraStreams.WriteInt(frame, 12, FRAME_TYPE.JPEG, 4);
+            Array.Copy(jpeg, 0, frame, 20, jpeg.Length);
+            uint nr;
+            lock (playLock) { nr = udpFrameNr++; }
+            try
+            {
+                using (UdpClient udp = new UdpClient(udpTarget.AddressFamily))
+                {
+                    for (int offset = 0; offset < frame.Length; offset += segment)
+                    {
+                        int size = Math.Min(segment, frame.Length - offset);
+                        byte[] d = new byte[header + size];
+                        d[0] = 0xDA; d[1] = 0xBE; d[2] = 0xEF; d[3] = 0xBA;
+                        CameraStreams.WriteInt(d, 4, (long)sessionID, 8);
+                        CameraStreams.WriteInt(d, 12, nr, 4);
+                        CameraStreams.WriteInt(d, 16, frame.Length, 4);
+                        CameraStreams.WriteInt(d, 20, offset, 4);
+                        Array.Copy(frame, offset, d, header, size);
+                        udp.Send(d, d.Length, udpTarget);
+                    }
+                }
+                return true;
+            }
+            catch (SocketException)
+            {
+                return false;
+            }
         }
 
         #endregion
