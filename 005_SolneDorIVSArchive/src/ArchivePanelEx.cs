@@ -252,6 +252,11 @@ namespace SolneDor.IVS.Archive
 
         public void SelectedChanged()
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(SelectedChanged));
+                return;
+            }
             mediaSourceControlsPanel1.SelectedChanged();
         }
 
@@ -272,6 +277,11 @@ namespace SolneDor.IVS.Archive
             }
             set
             {
+                if (InvokeRequired)
+                {
+                    Invoke(new Action<bool>(v => Synchronized = v), value);
+                    return;
+                }
                 bSync.State = value ? 1 : 0;
                 mediaSourceControlsPanel1.Synchronized = value;
                 setBSyncToolTip();
@@ -310,6 +320,11 @@ namespace SolneDor.IVS.Archive
                 // Rounds to the nearest tenth and clamps to 1..100, i.e. 0.1x to 10x. For example,
                 // 15 becomes 100 and 0.04 becomes 1. Assigning the value raises ValueChanged,
                 // which passes the speed on to the controller.
+                if (InvokeRequired)
+                {
+                    Invoke(new Action<float>(v => Speed = v), value);
+                    return;
+                }
                 int val = (int)Math.Round(value * 10);
                 val = Math.Min(100, val);
                 val = Math.Max(1, val);
@@ -325,16 +340,28 @@ namespace SolneDor.IVS.Archive
             }
             set
             {
+                if (InvokeRequired)
+                {
+                    Invoke(new Action<bool>(v => JumpGaps = v), value);
+                    return;
+                }
                 bJumpGaps.State = value ? 1 : 0;
             }
         }
 
         /// <summary>
         /// Exactly one of pause, play backward and play forward has State 1 after each of these
-        /// methods.
+        /// methods. The controller calls them (and the other IArchivePlayerUIEx members) from its
+        /// timer and tile threads too, so they run on the UI thread: buttons redrawn on another
+        /// thread crashed Mono's GDI+.
         /// </summary>
         public void SetPause()
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(SetPause));
+                return;
+            }
             bPause.State = 1;
             bPlayBackwards.State = 0;
             bPlayForward.State = 0;
@@ -342,6 +369,11 @@ namespace SolneDor.IVS.Archive
 
         public void SetPlayBackward()
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(SetPlayBackward));
+                return;
+            }
             bPause.State = 0;
             bPlayBackwards.State = 1;
             bPlayForward.State = 0;
@@ -349,6 +381,11 @@ namespace SolneDor.IVS.Archive
 
         public void SetPlayForward()
         {
+            if (InvokeRequired)
+            {
+                Invoke(new MethodInvoker(SetPlayForward));
+                return;
+            }
             bPause.State = 0;
             bPlayBackwards.State = 0;
             bPlayForward.State = 1;
