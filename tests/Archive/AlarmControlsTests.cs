@@ -7,6 +7,9 @@ using Xunit;
 
 namespace SolneDor.Tests.Archive
 {
+    // In the UI tests' collection: libgdiplus measures a new form's text, and measuring it on two
+    // threads at once crashed the test process.
+    [Collection("CoreServer")]
     public class AlarmControlsTests
     {
         [Fact]

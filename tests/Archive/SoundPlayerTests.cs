@@ -74,7 +74,9 @@ namespace SolneDor.Tests.Archive
                 player.RunAt(10100);
                 Assert.True(player.Playing);
                 Assert.Equal(10100, started);
-                CameraFixture.WaitFor(() => !player.Playing, 5000, "the end of the audio");
+                // The end is raised after the clock has stopped.
+                CameraFixture.WaitFor(() => System.Threading.Interlocked.Read(ref ended) != -1, 5000, "the end of the audio");
+                Assert.False(player.Playing);
                 Assert.Equal(10300, ended);
                 Assert.Equal(10300, player.CurrentTime);
 
