@@ -24,6 +24,10 @@ namespace SolneDor.IVS.Layers {
     public enum LayerParentType {
         Display,
         Flyout,
+        Nothing,
+        Pipframe,
+        STANDALONE,
+        SwitchedLayerTab,
         // Layers shown in 005's export, loop and protection dialogs.
         Dialog,
         Other,
