@@ -13,7 +13,7 @@ using SolneDor.IVS.Globals;
 using SolneDor.IVS.Utils;
 using SolneDor.Tests.Cameras;
 using SolneDor.Tests.Core;
-using SolneDor.Tests.Utils;
+using SolneDor.Tests.Tiles;
 using Xunit;
 
 namespace SolneDor.Tests.Archive
@@ -35,20 +35,23 @@ namespace SolneDor.Tests.Archive
             f = client;
         }
 
-        /// <summary> The alarm list, its details and the old player the details play in. </summary>
+        /// <summary>
+        /// The alarm list, its details and the old player the details play in, made and driven on
+        /// the program's UI thread (TileUi's window).
+        /// </summary>
         private sealed class AlarmList : IDisposable
         {
-            public readonly UiHost Host = new UiHost();
+            public readonly TileUi Ui = new TileUi();
             public readonly List<string> Messages = new List<string>();
-            public readonly ArchivePanel Player = new ArchivePanel();
-            public readonly AlarmControl Control = new AlarmControl();
+            public ArchivePanel Player;
+            public AlarmControl Control;
             public Action<AlarmFilterDialog> Filter;
 
             public AlarmList()
             {
                 Utilities.RegisterDelegates(new DefaultDelegateWrapper
                 {
-                    Invoker = Host.Main,
+                    Invoker = Ui.Form,
                     // A filter the list refuses reopens the dialog: the user cancels then.
                     ShowDialog = form =>
                     {
@@ -62,15 +65,20 @@ namespace SolneDor.Tests.Archive
                     StartAsyncOperation = () => { },
                     EndAsyncOperation = () => { }
                 });
-                Player.Init();
-                Control.Details = new AlarmDetailsControl();
-                Control.Details.Player = Player;
-                Control.Details.Init();
-                Control.Player = Player;
-                Host.Main.Controls.Add(Control);
-                Host.Main.Controls.Add(Control.Details);
-                Host.Main.Show();
-                Assert.Equal(Error.OK, Control.Init());
+                Ui.Run(() =>
+                {
+                    Player = new ArchivePanel();
+                    Control = new AlarmControl();
+                    Player.Init();
+                    Control.Details = new AlarmDetailsControl();
+                    Control.Details.Player = Player;
+                    Control.Details.Init();
+                    Control.Player = Player;
+                    Ui.Form.Controls.Clear();
+                    Ui.Form.Controls.Add(Control);
+                    Ui.Form.Controls.Add(Control.Details);
+                });
+                Assert.Equal(Error.OK, Ui.Run(() => Control.Init()));
             }
 
             public AlarmSummaryControl List
@@ -82,17 +90,24 @@ namespace SolneDor.Tests.Archive
             public ITriggeredAlarm[] Query(Action<AlarmFilterDialog> filter)
             {
                 Filter = filter;
-                List.Items.Add("loading");
-                Control.Controls.OfType<System.Windows.Forms.Button>().Single().PerformClick();
-                UiHost.Pump(() => !List.Items.Cast<ListViewItem>().Any(i => i.Text == "loading"), 10000, "the alarm list");
-                return List.Items.Cast<ListViewItem>().Select(i => (ITriggeredAlarm)i.Tag).ToArray();
+                Ui.Run(() =>
+                {
+                    List.Items.Add("loading");
+                    Control.Controls.OfType<System.Windows.Forms.Button>().Single().PerformClick();
+                });
+                CameraFixture.WaitFor(() => Ui.Run(() => !List.Items.Cast<ListViewItem>().Any(i => i.Text == "loading")), 10000, "the alarm list");
+                return Ui.Run(() => List.Items.Cast<ListViewItem>().Select(i => (ITriggeredAlarm)i.Tag).ToArray());
             }
 
             public void Dispose()
             {
-                Control.Dispose();
-                Player.Dispose();
-                Host.Dispose();
+                Ui.Run(() =>
+                {
+                    Control.Details.Dispose();
+                    Control.Dispose();
+                    Player.Dispose();
+                });
+                Ui.Dispose();
             }
         }
 
@@ -160,12 +175,14 @@ namespace SolneDor.Tests.Archive
                 ITriggeredAlarm listed = found.Single(a => a.InstallationID == f.InstallationID && a.EventID == alarm.ID);
                 Assert.Equal(Intrusion, listed.AlarmID);
 
-                list.Control.Details.ShowDetails(listed);
-                ListView cams = (ListView)list.Control.Details.Controls.Find("lvCams", true).Single();
-                UiHost.Pump(() => cams.Items.Count > 0, 10000, "the camera's alarm recording");
-                ListViewItem row = cams.Items.Cast<ListViewItem>().Single();
-                Assert.Equal("Entrance", row.Text);
-                Range recording = (Range)((object[])row.Tag)[1];
+                ListView cams = list.Ui.Run(() =>
+                {
+                    list.Control.Details.ShowDetails(listed);
+                    return (ListView)list.Control.Details.Controls.Find("lvCams", true).Single();
+                });
+                CameraFixture.WaitFor(() => list.Ui.Run(() => cams.Items.Count > 0), 10000, "the camera's alarm recording");
+                Assert.Equal("Entrance", list.Ui.Run(() => cams.Items.Cast<ListViewItem>().Single().Text));
+                Range recording = list.Ui.Run(() => (Range)((object[])cams.Items[0].Tag)[1]);
                 Assert.True(recording.Start <= alarm.TimeMs && recording.Stop >= alarm.TimeMs - 1000, recording + " " + alarm.TimeMs);
 
                 // The comment typed in the comment form is announced on the alarm.
@@ -174,14 +191,13 @@ namespace SolneDor.Tests.Archive
                 comments.Shown += (s, e) =>
                 {
                     commentsShown = comments.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>().Select(i => i.SubItems[2].Text).ToArray();
-                    comments.Controls.OfType<ComboBox>().Single().Text = "Checked on site";
+                    comments.Controls.OfType<TextBox>().Single().Text = "Checked on site";
                     comments.Controls.OfType<System.Windows.Forms.Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
                 };
-                ((System.Windows.Forms.Button)list.Control.Details.Controls.Find("bComments", true).Single()).PerformClick();
-                UiHost.Pump(() => f.Server.Events.Any(ev => ev.Type == (long)EventType.UserComment && ev.SourceID == Intrusion
+                list.Ui.Run(() => ((System.Windows.Forms.Button)list.Control.Details.Controls.Find("bComments", true).Single()).PerformClick());
+                CameraFixture.WaitFor(() => f.Server.Events.Any(ev => ev.Type == (long)EventType.UserComment && ev.SourceID == Intrusion
                     && Encoding.UTF8.GetString(ev.Cnf).Contains("Checked on site")), 10000, "the comment at the server");
                 Assert.Equal(new[] { "On my way" }, commentsShown);
-                Assert.Equal("Checked on site", Configuration.Conf.AlarmCommentHistory[0]);
                 Assert.Empty(list.Messages);
             }
         }

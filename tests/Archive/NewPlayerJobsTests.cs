@@ -395,12 +395,10 @@ namespace SolneDor.Tests.Archive
         [Fact]
         public void SpeedIsKeptInTenthsFromATenthToTenTimes()
         {
-            panel.Speed = 2.54f;
-            Assert.Equal(2.5f, panel.Speed);
-            panel.Speed = 15;
-            Assert.Equal(10f, panel.Speed);
-            panel.Speed = 0.04f;
-            Assert.Equal(0.1f, panel.Speed);
+            System.Func<float, float> set = v => ui.Run(() => { panel.Speed = v; return panel.Speed; });
+            Assert.Equal(2.5f, set(2.54f));
+            Assert.Equal(10f, set(15));
+            Assert.Equal(0.1f, set(0.04f));
         }
     }
 }

@@ -2,18 +2,25 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using SolneDor.IVS.Archive;
+using SolneDor.Tests.Tiles;
 using Xunit;
 
 namespace SolneDor.Tests.Archive
 {
     /// <summary> The old player's speed control and the timeline's "jump to time" dialog. </summary>
-    // In the UI tests' collection: libgdiplus measures a new form's text, and measuring it on two
-    // threads at once crashed the test process.
+    // In the UI tests' collection and on the program's UI thread (TileUi's window): libgdiplus
+    // measures a new form's text, and measuring it on two threads at once crashed the test process.
     [Collection("CoreServer")]
     public class PlayerControlsTests
     {
         [Fact]
         public void SpeedIsKeptInTenthsAndOnlyTheUsersChangesAreRaised()
+        {
+            using (TileUi ui = new TileUi())
+                ui.Run(speedIsKeptInTenthsAndOnlyTheUsersChangesAreRaised);
+        }
+
+        private static void speedIsKeptInTenthsAndOnlyTheUsersChangesAreRaised()
         {
             using (SpeedControl speed = new SpeedControl())
             {
@@ -42,6 +49,12 @@ namespace SolneDor.Tests.Archive
 
         [Fact]
         public void JumpToTimeKeepsTheTimeWithinItsBounds()
+        {
+            using (TileUi ui = new TileUi())
+                ui.Run(jumpToTimeKeepsTheTimeWithinItsBounds);
+        }
+
+        private static void jumpToTimeKeepsTheTimeWithinItsBounds()
         {
             using (TimeDialog dialog = new TimeDialog())
             {
