@@ -420,7 +420,7 @@ public class AlarmDetailsControl : UserControl
                 e = ds.CoreServiceHelper.GetIEntityMgrProxy(alarm.InstallationID).GetLocalEntity(TreeType.User, alarm.Event.CauseID);
                 // For a VOIP alarm the event cause is the audio channel, so its parent is the
                 // device whose recording is asked for.
-                if (e != null && e.Type == (long)EntityType.AudioSource)
+                if (e != null && (long)e.Type == (long)EntityType.AudioSource)
                 {
                     cams.Add(e.Parent.ID);
                 }
@@ -428,7 +428,8 @@ public class AlarmDetailsControl : UserControl
             MediaSourceProxy proxy = null;
             foreach (long l in cams)
             {
-                proxy = Player.GetMediaProxy(alarm.InstallationID, l);
+                proxy = Player != null ? Player.GetMediaProxy(alarm.InstallationID, l)
+                    : PlayerEx.GetMediaProxy(alarm.InstallationID, l) as MediaSourceProxy;
                 if (proxy == null)
                 {
                     continue;
@@ -1127,7 +1128,7 @@ public class AlarmDetailsControl : UserControl
             if (error != Error.OK)
             {
                 _log.Warn(f + " " + error);
-                Player.showError(error);
+                Utilities.ShowError(error);
                 return;
             }
 

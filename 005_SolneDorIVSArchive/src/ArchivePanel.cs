@@ -10,8 +10,6 @@ using log4net;
 
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.Layers;
-using SolneDor.IVS.ProfilingUtils;
-using SolneDor.IVS.Strings;
 using SolneDor.IVS.Utils;
 
 namespace SolneDor.IVS.Archive
@@ -732,8 +730,8 @@ namespace SolneDor.IVS.Archive
                 err = manualExporter.StartExport();
                 if (err != Error.OK)
                 {
-                    // CamNotAvailableForExport produces no error box here.
-                    if ((int)err.Code != (int)SolneDorErrorCodes.CamNotAvailableForExport)
+                    // A camera with no archive (ClientArchiveNoContent) produces no error box here.
+                    if ((int)err.Code != (int)ErrorCode.ClientArchiveNoContent)
                     {
                         Utilities.ShowError(manualExporter.LastErrorMsg, null, manualExporter.LastErrorDesc);
                     }
@@ -819,7 +817,7 @@ namespace SolneDor.IVS.Archive
                 if (aed._exportInProgress)
                 {
                     aed.Visible = true;
-                    aed.FinishedAviExport(new Error(SolneDorErrorCodes.CancelledByUser));
+                    aed.FinishedAviExport(new Error(ErrorCode.ClientAviExportAborted));
                     aed.Visible = false;
                 }
             }
@@ -989,7 +987,7 @@ namespace SolneDor.IVS.Archive
             if (!_mediaProxies.ContainsKey(cam.CameraID))
             {
                 _log.Error("[ArchivePanel.GetRange] No Data for cam : " + cam);
-                return new Error(SolneDorErrorCodes.RecordingSessionNotFound);
+                return new Error(ErrorCode.MDSSeqInfoNotAvailable);
             }
             
             // GetCumulatedRanges also refreshes _rangesValid from the proxy, so it must run before
@@ -997,7 +995,7 @@ namespace SolneDor.IVS.Archive
             IList<Range> rs = GetCumulatedRanges(cam.CameraID);
             if (!_rangesValid)
             {
-                return new Error(SolneDorErrorCodes.RangesNotValid);
+                return new Error(ErrorCode.ClientArchiveRangesNotYetValid);
             }
 
             MyRange range = findRange(time, rs, 0, rs.Count - 1, true);

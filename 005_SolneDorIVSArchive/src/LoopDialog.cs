@@ -12,7 +12,6 @@ using global::SolneDor.IVS;
 using global::SolneDor.IVS.Globals;
 using global::SolneDor.IVS.Utils;
 using global::SolneDor.IVS.Layers;
-using global::SolneDor.IVS.Factory;
 
 namespace SolneDor.IVS.Archive
 {
@@ -539,6 +538,17 @@ namespace SolneDor.IVS.Archive
         void IArchivePanelEx.Register(IArchiveGridObjectEx gridObject)
         {
 
+        }
+
+        void IArchivePanelEx.RegisterSelected(IArchiveGridObjectEx gridObject)
+        {
+            _gridObject = gridObject;
+            if (_restrictions != null && _restrictions.Count > 0)
+            {
+                _restrictions.ForEach(r => gridObject.AddRestriction(r));
+            }
+            updateMediaSources();
+            setExportRange();
         }
 
         void IArchivePanelEx.Deregister(IArchiveGridObjectEx gridObject)

@@ -27,7 +27,12 @@ namespace SolneDor.IVS.Layers {
         Nothing,
         Pipframe,
         STANDALONE,
-        SwitchedLayerTab
+        SwitchedLayerTab,
+        // Layers shown in 005's export, loop and protection dialogs.
+        Dialog,
+        Other,
+        User,
+        ArchivePanelEx
     }
 
     public delegate void LayerDragEnterHandler(object sender, DragEventArgs e);
