@@ -8,11 +8,11 @@ using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Decoder4Service;
 using SolneDor.IVS.Events;
 using SolneDor.IVS.Globals;
-using SolneDor.IVS.GridLayer;
+using SolneDor.IVS.GridLayers;
 using SolneDor.IVS.Layers;
 using SolneDor.IVS.PTZ;
 using System.Drawing;
-using SolneDor.IVS.Camera;
+using SolneDor.IVS.Cameras;
 using System.Collections;
 
 namespace SolneDor.SDK

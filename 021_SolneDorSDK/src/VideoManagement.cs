@@ -1247,9 +1247,9 @@ namespace SolneDor.SDK
 		/// </summary>
 		public void StartAlarmHandling()
 		{
-			// Each call adds one more lambda handler, which cannot be removed. Calling this twice
-			// delivers every alarm event twice.
-			IAlarmMgrProxy.GetInstance().OnAlarmEvent += evt => fireIVSEvent(evt);
+			// Each call adds onAlarmHandling once more. Calling this twice delivers every alarm
+			// event twice.
+			IAlarmMgrProxy.GetInstance().OnAlarmEvent += onAlarmHandling;
 			IAlarmMgrProxy.GetInstance().StartAlarmHandling();
 		}
 
@@ -2494,6 +2494,7 @@ namespace SolneDor.SDK
 				// This type never raises CurrentArchiveTimeChanged; the event is only there to
 				// satisfy the interface.
 				get { return disposed ? DateTime.MinValue : TimeUtils.LongToDateTime(_panel.Time); }
+				set { if (!disposed) _panel.SetTimeFromExternal(TimeUtils.DateTimeToLong(value)); }
 			}
 
 			public float CurrentPlaybackSpeed
