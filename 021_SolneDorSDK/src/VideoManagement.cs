@@ -1487,7 +1487,7 @@ namespace SolneDor.SDK
 							marked.Add(act.Cam);
 						}
 					}
-					l.SetAlarm(_lastAlarm.InstallationID, marked, null);
+					l.SetAlarm(_lastAlarm.InstallationID, marked, new List<long>());
 				}
 				
 				layer = l;
@@ -1986,8 +1986,6 @@ namespace SolneDor.SDK
 					// use it.
 					_lastAlarm = alarm;
 					_lastAlarmEventID = args.ID;
-
-					fireIVSEvent(args);
 				}
 			}
 
