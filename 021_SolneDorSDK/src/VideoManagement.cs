@@ -2037,7 +2037,7 @@ namespace SolneDor.SDK
 
 		private byte[] loginToByteArray(string host, int port, string user, string pass, string pass2, bool adLogin, string profile, int streamingProtocol, int streamingPort, bool newArchive)
 		{
-			GObject data = new GObject(GObject.TYPE.LIST, "data");
+			GObject data = new GObject(GObject.TYPE.LIST, "data", false);
 			data.AddChild(new GObject(host));
 			data.AddChild(new GObject(port));
 			data.AddChild(new GObject(user));
