@@ -147,9 +147,10 @@ namespace SolneDor.IVS.CoreServer
             return ev;
         }
 
+        /// <summary> A filter's IDs; a null or empty list filters nothing. </summary>
         private static HashSet<long> longSet(GObject list)
         {
-            if (list == null)
+            if (list == null || list.ChildCount == 0)
                 return null;
             return new HashSet<long>(list.GetChildren().Select(c => c.AsInt8));
         }
