@@ -147,7 +147,7 @@ namespace SolneDor.IVS.CoreServer
             return ev;
         }
 
-        /// <summary> A filter's IDs; a null or empty list filters nothing. </summary>
+        /// <summary> The IDs of a filter list; null (no filter) for a missing or an empty list. </summary>
         private static HashSet<long> longSet(GObject list)
         {
             if (list == null || list.ChildCount == 0)

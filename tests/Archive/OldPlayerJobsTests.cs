@@ -1,0 +1,290 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using SolneDor.IVS;
+using SolneDor.IVS.Archive;
+using SolneDor.IVS.CoreServiceProxies;
+using SolneDor.IVS.Globals;
+using SolneDor.IVS.GridObjects;
+using SolneDor.IVS.Layers;
+using SolneDor.IVS.Utils;
+using SolneDor.Tests.Cameras;
+using SolneDor.Tests.Tiles;
+using SolneDor.Tests.Utils;
+using Xunit;
+
+namespace SolneDor.Tests.Archive
+{
+    /// <summary>
+    /// The old archive player (ArchivePanel) as a host program places it, against the core-server
+    /// stand-in's recordings and media database.
+    /// </summary>
+    [Collection("CoreServer")]
+    public class OldPlayerJobsTests : IClassFixture<CameraFixture>, IDisposable
+    {
+        private readonly CameraFixture f;
+        private readonly string dir = Path.Combine(Path.GetTempPath(), "SolneDor.Tests.Archive." + Guid.NewGuid().ToString("N"));
+        private readonly string installDir = Path.Combine(Path.GetTempPath(), "SolneDor.Tests.Install." + Guid.NewGuid().ToString("N"));
+        private readonly long now = TimeUtils.NowAsLong;
+
+        public OldPlayerJobsTests(CameraFixture fixture)
+        {
+            f = fixture;
+            Directory.CreateDirectory(dir);
+            // Every export takes the offline viewer from the installation folder.
+            Directory.CreateDirectory(Path.Combine(installDir, "tools", "OfflineViewer"));
+            File.WriteAllText(Path.Combine(installDir, "tools", "OfflineViewer", "SolneDor-OfflineViewer.exe"), "viewer");
+            Environment.SetEnvironmentVariable("SolneDorINSTALL", installDir);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("SolneDorINSTALL", null);
+            Directory.Delete(dir, true);
+            Directory.Delete(installDir, true);
+        }
+
+        private static T find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>
+        /// The host's dialogs: the export dialog is filled in as the user would (span marked on its
+        /// time bar, standard recordings, standard password) and confirmed; other dialogs run.
+        /// </summary>
+        private void registerHost(UiHost host, long start, long stop, List<string> messages)
+        {
+            Utilities.RegisterDelegates(new DefaultDelegateWrapper
+            {
+                Invoker = host.Main,
+                ShowDialog = form =>
+                {
+                    if (!(form is ImageExportDialog))
+                        return form.ShowDialog();
+                    return UiHost.ShowDialog(form, () =>
+                    {
+                        TimeControl bar = find<TimeControl>(form, "timeControl1");
+                        bar.Time = start;
+                        find<ButtonWithStyle>(form, "buttonWithStyle1").PerformClick();
+                        bar.Time = stop;
+                        find<ButtonWithStyle>(form, "buttonWithStyle2").PerformClick();
+                        find<CheckBox>(form, "cbExportStandard").Checked = true;
+                        form.DialogResult = DialogResult.OK;
+                    });
+                },
+                ShowError = (msg, err, desc) => messages.Add("error " + err),
+                ShowInfo = (msg, desc) => messages.Add("info"),
+                StartAsyncOperation = () => { },
+                EndAsyncOperation = () => { }
+            });
+        }
+
+        [Fact]
+        public void ImageExportWritesTheSpanMarkedInTheDialogToTheLocalFolder()
+        {
+            Configuration.Conf.ExportLocalPath = dir;
+            Configuration.Conf.ExportUseStandardPassword = true;
+            List<string> messages = new List<string>();
+            int before = f.Server.ExportSequences.Count;
+            using (UiHost host = new UiHost())
+            using (ArchivePanel panel = new ArchivePanel())
+            {
+                registerHost(host, now - 6000, now - 2000, messages);
+                panel.CreateLayer = entity =>
+                {
+                    UserLayer layer = new UserLayer();
+                    layer.Init(entity);
+                    return layer;
+                };
+                panel.Init();
+
+                panel.ShowImageExportDialog(f.InstallationID, CameraFixture.Entrance, 800);
+
+                Assert.Equal(new[] { "info" }, messages);
+                Assert.Single(Directory.GetFiles(dir, "Entrance_*.mjpg"));
+                Assert.Equal(CameraFixture.Entrance, f.Server.ExportSequences.Skip(before).Single().CameraID);
+            }
+        }
+
+        /// <summary>
+        /// The old player with an archive tile of the program (011's ArchiveCameraGridObject), as a
+        /// grid layer places them in the window: the selected tile follows the player's time bar,
+        /// plays, pauses and steps; the time bar follows the tile.
+        /// </summary>
+        [Fact]
+        public void PlayerDrivesTheSelectedArchiveTile()
+        {
+            using (TileUi ui = new TileUi())
+            {
+                ArchivePanel panel = ui.Run(() => new ArchivePanel { Dock = DockStyle.Bottom, Height = 160 });
+                IEntity ent;
+                Assert.Equal(Error.OK, CoreServiceHelper.GetIEntityMgrProxy(f.InstallationID).GetEntityByID(CameraFixture.CarPark, out ent));
+                ArchiveCameraGridObject tile = ui.Run(() => (ArchiveCameraGridObject)GridObject.GetInstance(ent, panel));
+                try
+                {
+                    ui.Run(() =>
+                    {
+                        panel.Init();
+                        tile.Dock = DockStyle.Fill;
+                        ui.Form.Controls.Clear();
+                        ui.Form.Controls.Add(tile);
+                        ui.Form.Controls.Add(panel);
+                    });
+                    Assert.Equal(Error.OK, ui.Run(() => tile.Init()));
+                    ui.Run(() => tile.Enabled = true);
+                    ui.Run(() => tile.ObjSelect());
+                    CameraFixture.WaitFor(() => ui.Run(() => panel.SelectedCamera == tile && panel.SelectedProxy != null), 10000, "the selected tile in the player");
+
+                    long from = now - 20 * 60 * 1000;
+                    from -= from % 200;
+                    ui.Run(() => panel.SetTimeFromExternal(from));
+                    CameraFixture.WaitFor(() => ui.Run(() => tile.Time) == from && ui.Run(() => panel.Time) == from, 10000, "the tile and the time bar at the time");
+
+                    ui.Run(() => panel.SetPlayFromExternal());
+                    Assert.True(ui.Run(() => panel.IsPlaying));
+                    CameraFixture.WaitFor(() => ui.Run(() => panel.Time) >= from + 1000, 10000, "the time bar following the playing tile");
+                    ui.Run(() => panel.SetPauseFromExternal());
+                    Assert.False(ui.Run(() => panel.IsPlaying));
+                    long paused = ui.Run(() => tile.Time);
+                    ui.Run(() => panel.SingleStepForwardFromExternal());
+                    CameraFixture.WaitFor(() => ui.Run(() => tile.Time) == paused - (paused - from) % 200 + 200, 5000, "the step forward");
+                }
+                finally
+                {
+                    ui.Run(() =>
+                    {
+                        tile.Dispose();
+                        panel.MyDispose();
+                        panel.Dispose();
+                    });
+                }
+            }
+        }
+
+        /// <summary>
+        /// The camera's layer as the host's grid layer opens it for the AVI dialog: it shows the
+        /// camera's archive tile (011's ArchiveCameraGridObject) bound to the dialog as its panel.
+        /// </summary>
+        private class TileLayer : UserLayer
+        {
+            public ArchiveCameraGridObject Tile;
+
+            public override void LayerShow()
+            {
+                if (Tile == null)
+                {
+                    IEntity ent;
+                    Assert.Equal(Error.OK, CoreServiceHelper.GetIEntityMgrProxy(Entity.InstallationID).GetEntityByID(Entity.ID, out ent));
+                    Tile = (ArchiveCameraGridObject)GridObject.GetInstance(ent, ArchivePanel);
+                    Tile.Dock = DockStyle.Fill;
+                    Controls.Add(Tile);
+                    Assert.Equal(Error.OK, Tile.Init());
+                    Tile.Enabled = true;
+                }
+                base.LayerShow();
+            }
+        }
+
+        /// <summary>
+        /// The old player's AVI export: the span marked on the dialog's time bar is read frame by
+        /// frame from the camera's tile into a Motion-JPEG AVI at the frame rate chosen.
+        /// </summary>
+        [Fact]
+        public void AviExportWritesTheMarkedSpanOfTheTileInTheDialog()
+        {
+            string file = Path.Combine(dir, "export.avi");
+            long start = now - 10 * 60 * 1000;
+            start -= start % 1000;
+            long stop = start + 4000;
+            List<string> messages = new List<string>();
+            using (TileUi ui = new TileUi())
+            {
+                ArchivePanel panel = ui.Run(() => new ArchivePanel());
+                TileLayer layer = null;
+                Utilities.RegisterDelegates(new DefaultDelegateWrapper
+                {
+                    Invoker = ui.Form,
+                    ShowDialog = form =>
+                    {
+                        System.Windows.Forms.Timer guard = new System.Windows.Forms.Timer { Interval = 30000 };
+                        guard.Tick += (o, e) => { guard.Stop(); form.DialogResult = DialogResult.Cancel; };
+                        guard.Start();
+                        try
+                        {
+                            return UiHost.ShowDialog(form, () =>
+                            {
+                                TimeControl bar = find<TimeControl>(form, "timeControl1");
+                                bar.Time = start;
+                                find<ButtonWithStyle>(form, "buttonWithStyle1").PerformClick();
+                                bar.Time = stop;
+                                find<ButtonWithStyle>(form, "buttonWithStyle2").PerformClick();
+                                form.Controls.OfType<TextBox>().Single().Text = file;
+                                form.Controls.OfType<NumericUpDown>().Single().Value = 5;
+                                form.Controls.OfType<System.Windows.Forms.Button>().Single(b => b.Name == "bExport").PerformClick();
+                            });
+                        }
+                        finally
+                        {
+                            guard.Dispose();
+                        }
+                    },
+                    // The export's end is reported; the user closes the dialog then.
+                    ShowInfo = (msg, desc) =>
+                    {
+                        lock (messages) messages.Add("info " + desc);
+                        foreach (Form open in Application.OpenForms.OfType<AviExportDialog>().ToList())
+                            open.DialogResult = DialogResult.OK;
+                    },
+                    ShowError = (msg, err, desc) => { lock (messages) messages.Add("error " + err); },
+                    StartAsyncOperation = () => { },
+                    EndAsyncOperation = () => { }
+                });
+                try
+                {
+                    ui.Run(() =>
+                    {
+                        panel.CreateLayer = entity =>
+                        {
+                            layer = new TileLayer();
+                            layer.Init(entity);
+                            return layer;
+                        };
+                        panel.Init();
+                        panel.SetTimeFromExternal(start);
+                        panel.ShowAviDialog(f.InstallationID, CameraFixture.CarPark, 160, 120);
+                    });
+                }
+                finally
+                {
+                    ui.Run(() =>
+                    {
+                        if (layer != null)
+                            layer.Dispose();
+                        panel.MyDispose();
+                        panel.Dispose();
+                    });
+                }
+            }
+
+            Assert.Equal(new[] { "info " + file }, messages);
+            byte[] avi = File.ReadAllBytes(file);
+            Assert.Equal("RIFF", System.Text.Encoding.ASCII.GetString(avi, 0, 4));
+            Assert.Equal("AVI ", System.Text.Encoding.ASCII.GetString(avi, 8, 4));
+            // Motion-JPEG at five frames a second, the tile's picture size; the four seconds give
+            // a frame every 200 ms (the background picture's fades come before and after them).
+            Assert.Equal(200000, BitConverter.ToInt32(avi, 32));
+            Assert.Equal(160, BitConverter.ToInt32(avi, 64));
+            Assert.Equal(120, BitConverter.ToInt32(avi, 68));
+            int frames = BitConverter.ToInt32(avi, 48);
+            int index = Enumerable.Range(0, avi.Length - 4).Last(i => System.Text.Encoding.ASCII.GetString(avi, i, 4) == "idx1");
+            Assert.Equal(frames * 16, BitConverter.ToInt32(avi, index + 4));
+            bool background = typeof(GridObject).GetProperty("SolneDorBackgroundImage", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null) != null;
+            int fades = background ? 5 + 5 + 10 : 0;
+            Assert.InRange(frames - fades, 19, 21);
+        }
+    }
+}
