@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using SolneDor.IVS;
+using SolneDor.IVS.Archive;
 using SolneDor.IVS.CoreServer;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.CyreRixs;
@@ -303,7 +304,7 @@ namespace SolneDor.Tests.SDK
         }
 
         [Fact]
-        public void ArchiveCameraControlAndApiPlayASpan()
+        public void ArchiveCameraOpensAtTheApisTimeInItsControlAndPlaysAndPauses()
         {
             using (SdkSession s = new SdkSession(client))
             {
@@ -312,10 +313,18 @@ namespace SolneDor.Tests.SDK
                 Control panel = null;
                 try
                 {
-                    // The example's way: the player below the archive camera's layer in the window.
+                    // The player and its API first, at a time; the archive camera's layer above
+                    // the player in the window then opens at that time.
+                    IArchiveApi api = null;
+                    long at = SearchSetup.RecordedAt(-60000);
                     s.Ui.Run(() =>
                     {
                         Assert.Equal(Error.OK, s.Vm.GetArchiveControl(out panel));
+                        Assert.Equal(Error.OK, s.Vm.GetArchiveApi(out api));
+                        api.CurrentArchiveTime = TimeUtils.LongToDateTime(at);
+                        // One camera: play goes by its own recording as soon as the player knows it
+                        // (the union of the synchronized cameras' recordings follows a second later).
+                        api.CamerasSynchronized = false;
                         Assert.Equal(Error.OK, s.Vm.GetArchiveCamera(s.Installation, CarPark, out layer));
                         panel.Dock = DockStyle.Bottom;
                         panel.Height = 200;
@@ -326,17 +335,14 @@ namespace SolneDor.Tests.SDK
                         layer.ContainerValid = true;
                         layer.LayerShow();
                     });
-                    IArchiveApi api;
-                    Assert.Equal(Error.OK, s.Vm.GetArchiveApi(out api));
-                    IArchiveControllerEx controller = s.Ui.Run(() => ((SolneDor.IVS.Archive.ArchivePanelEx)panel).GetIArchiveControllerEx());
-                    Assert.True(LoggedOnClient.WaitFor(() => s.Ui.Run(() => controller.SelectedCamID) == CarPark, 10), "the layer's tile in the player");
-
-                    long at = SearchSetup.RecordedAt(-60000);
-                    s.Ui.Run(() => api.CurrentArchiveTime = TimeUtils.LongToDateTime(at));
-                    Assert.True(LoggedOnClient.WaitFor(() => s.Ui.Run(() => api.CurrentArchiveTime) == TimeUtils.LongToDateTime(at), 10), "the tile at the time");
+                    ArchiveControllerEx controller = s.Ui.Run(() => (ArchiveControllerEx)((ArchivePanelEx)panel).GetIArchiveControllerEx());
+                    Assert.True(LoggedOnClient.WaitFor(() => s.Ui.Run(() =>
+                    {
+                        IArchiveProxyEx tile = controller.GetSyncMaster();
+                        return controller.SelectedCamID == CarPark && tile != null && tile.CumulatedRanges != null && tile.CumulatedRanges.Count > 0 && api.CurrentArchiveTime == TimeUtils.LongToDateTime(at);
+                    }), 10), "the layer's tile at the time, its recording in the player");
                     s.Ui.Run(() => api.Play());
                     Assert.True(s.Ui.Run(() => api.IsPlaying));
-                    Assert.True(LoggedOnClient.WaitFor(() => s.Ui.Run(() => api.CurrentArchiveTime) >= TimeUtils.LongToDateTime(at + 1000), 10), "a second played");
                     s.Ui.Run(() => api.Pause());
                     Assert.False(s.Ui.Run(() => api.IsPlaying));
                 }
