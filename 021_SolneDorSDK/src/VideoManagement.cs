@@ -1247,9 +1247,9 @@ namespace SolneDor.SDK
 		/// </summary>
 		public void StartAlarmHandling()
 		{
-			// Each call adds one more lambda handler, which cannot be removed. Calling this twice
-			// delivers every alarm event twice.
-			IAlarmMgrProxy.GetInstance().OnAlarmEvent += evt => fireIVSEvent(evt);
+			// Each call adds onAlarmHandling once more. Calling this twice delivers every alarm
+			// event twice.
+			IAlarmMgrProxy.GetInstance().OnAlarmEvent += onAlarmHandling;
 			IAlarmMgrProxy.GetInstance().StartAlarmHandling();
 		}
 
@@ -1487,7 +1487,7 @@ namespace SolneDor.SDK
 							marked.Add(act.Cam);
 						}
 					}
-					l.SetAlarm(_lastAlarm.InstallationID, marked, null);
+					l.SetAlarm(_lastAlarm.InstallationID, marked, new List<long>());
 				}
 				
 				layer = l;
@@ -1986,8 +1986,6 @@ namespace SolneDor.SDK
 					// use it.
 					_lastAlarm = alarm;
 					_lastAlarmEventID = args.ID;
-
-					fireIVSEvent(args);
 				}
 			}
 
@@ -2039,7 +2037,7 @@ namespace SolneDor.SDK
 
 		private byte[] loginToByteArray(string host, int port, string user, string pass, string pass2, bool adLogin, string profile, int streamingProtocol, int streamingPort, bool newArchive)
 		{
-			GObject data = new GObject(GObject.TYPE.LIST, "data");
+			GObject data = new GObject(GObject.TYPE.LIST, "data", false);
 			data.AddChild(new GObject(host));
 			data.AddChild(new GObject(port));
 			data.AddChild(new GObject(user));
@@ -2494,6 +2492,7 @@ namespace SolneDor.SDK
 				// This type never raises CurrentArchiveTimeChanged; the event is only there to
 				// satisfy the interface.
 				get { return disposed ? DateTime.MinValue : TimeUtils.LongToDateTime(_panel.Time); }
+				set { if (!disposed) _panel.SetTimeFromExternal(TimeUtils.DateTimeToLong(value)); }
 			}
 
 			public float CurrentPlaybackSpeed
