@@ -1941,7 +1941,9 @@ namespace SolneDor.IVS.Renderer
                     if ((MyAddImageArrayCallback != null) && (!MyImageHandler.SkipOneFrame))
                     {
                         // Passes the top-down copy with the decoded size, not the target size.
-                        MyAddImageArrayCallback(MyTempSample, videoWidth, videoHeight, MyImageHandler.MyTimeStampTracker.LastDeliveredTimestamp, false, VideoGraphSetupData.MyPrivacyMask.StaticAreas);
+                        // The receiver keeps the array (ImageCollection buffers it), and
+                        // MyTempSample is overwritten by the next frame, so it gets its own copy.
+                        MyAddImageArrayCallback((byte[])MyTempSample.Clone(), videoWidth, videoHeight, MyImageHandler.MyTimeStampTracker.LastDeliveredTimestamp, false, VideoGraphSetupData.MyPrivacyMask.StaticAreas);
                     }
                 }
                 MyImageHandler.SkipOneFrame = false;
