@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using SolneDor.IVS;
+using SolneDor.IVS.Archive;
 using SolneDor.IVS.CyreRixs;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.GridLayers;
@@ -65,6 +66,40 @@ namespace SolneDor.Tests.GridLayers
             Assert.Equal(CameraFixture.CarPark, focus.Entity.ID);
             Assert.Equal(places[0], g.Ui.Run(() => focus.Bounds));
             Assert.Equal(new long[] { 502, 503, 504, 502 }, g.Tiles.Select(t => t.Entity.ID));
+        }
+
+        /// <summary> The time the archive tile's title bar shows (the frame it shows). </summary>
+        private string shown(GridObject tile)
+        {
+            return g.Ui.Run(() => TileUi.Part<Label>(tile, "titlebar").Text);
+        }
+
+        private static string title(long time)
+        {
+            DateTime t = TimeUtils.LongToDateTime(time);
+            return "Entrance " + t + "." + t.ToString("fff");
+        }
+
+        [Fact]
+        public void ArchiveLayerPlaysFromThePlayersTime()
+        {
+            // The stand-in records a frame every 200 ms; the player is set to one before the layer opens.
+            long start = TimeUtils.NowAsLong - 20 * 60000;
+            start -= start % 200;
+            g.OpenArchive(CameraFixture.Entrance, start);
+            ArchiveCameraGridObjectEx tile = Assert.IsType<ArchiveCameraGridObjectEx>(Assert.Single(g.Tiles));
+            CameraFixture.WaitFor(() => shown(tile) == title(start), 10000, "the frame at the player's time");
+
+            // A seek on the player moves the tile; play runs it on from there until paused.
+            long sought = start + 60000;
+            g.Ui.Run(() => g.Player.SetTimeFromExternal(sought));
+            CameraFixture.WaitFor(() => shown(tile) == title(sought) && g.Ui.Run(() => tile.Time) == sought, 10000, "the frame at the sought time");
+            IArchiveControllerEx controller = g.Ui.Run(() => g.Player.GetIArchiveControllerEx());
+            g.Ui.Run(() => controller.StartPlayForward());
+            Assert.True(g.Ui.Run(() => tile.IsPlaying));
+            CameraFixture.WaitFor(() => g.Ui.Run(() => tile.Time) >= sought + 1000, 10000, "the playback");
+            g.Ui.Run(() => controller.Pause());
+            Assert.False(g.Ui.Run(() => tile.IsPlaying));
         }
 
         [Fact]

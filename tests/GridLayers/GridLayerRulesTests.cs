@@ -7,6 +7,7 @@ using SolneDor.IVS;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.GridLayers;
 using SolneDor.IVS.GridObjects;
+using SolneDor.IVS.Utils;
 using SolneDor.Tests.Cameras;
 using SolneDor.Tests.Tiles;
 using Xunit;
@@ -61,8 +62,7 @@ namespace SolneDor.Tests.GridLayers
 
             // In the archive the sequence exports are listed, but off while the licence grants no
             // export, even with the right.
-            GridLayer archive = g.Ui.Run(() => new GridLayer { ArchivePanelEx = new GridUi.Panel() });
-            g.Open(g.OneCamera(CameraFixture.Entrance), archive);
+            g.OpenArchive(CameraFixture.Entrance, TimeUtils.NowAsLong - 60000);
             Assert.IsType<ArchiveCameraGridObjectEx>(Assert.Single(g.Tiles));
             var menu = g.Menu();
             Assert.NotNull(GridUi.Entry(menu, ILayerContextMenuItemID.ISearch));

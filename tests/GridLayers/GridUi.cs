@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using SolneDor.IVS;
+using SolneDor.IVS.Archive;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.CyreRixs;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.GridLayers;
 using SolneDor.IVS.GridObjects;
+using SolneDor.IVS.Utils;
 using SolneDor.Tests.Cameras;
 using SolneDor.Tests.Tiles;
 using Xunit;
@@ -65,21 +67,18 @@ namespace SolneDor.Tests.GridLayers
             return Full(id);
         }
 
-        /// <summary> The archive panel's side of the tiles' registration, as an archive controller keeps it. </summary>
-        public class Panel : IArchivePanelEx
+        /// <summary> The new archive player below an archive layer, as 021's GetArchiveCamera joins them. </summary>
+        public ArchivePanelEx Player;
+
+        /// <summary> The player set to the time, then GetArchiveCamera's layer of the camera, its tile registered with the player. </summary>
+        public GridLayer OpenArchive(long camera, long time)
         {
-            public void Register(IArchiveGridObjectEx gridObject) { }
-            public void RegisterSelected(IArchiveGridObjectEx gridObject) { }
-            public void Deregister(IArchiveGridObjectEx gridObject) { }
-            public void DeregisterSelected(IArchiveGridObjectEx gridObject) { }
-            public void PositionChanged(IArchiveGridObjectEx gridObject) { }
-            public IArchiveGridObjectEx Selected { get { return null; } }
-            public long CurrentArchiveTime { get { return 0; } }
-            public void UpdateTimeRange() { }
-            public void ShowAviDialog(IArchiveGridObjectEx gridObject, int width, int height, bool showTrackingData, bool showTrackingRules, bool showTrackingClassification, VsDewarping MyDewarpingOptions) { }
-            public void FinishedAviExport(Error result) { }
-            public void ShowImageExportDialog(bool localExport, IArchiveGridObjectEx gridObject, long mmdbID) { }
-            public void ShowRecordingOverrideProtectionDialog(IArchiveGridObjectEx gridObject, long mmdbID) { }
+            Player = Ui.Run(() => new ArchivePanelEx { Dock = DockStyle.Bottom, Height = 200 });
+            Ui.Run(() => Player.SetTimeFromExternal(time));
+            // The camera's recording is known to the player first, as after a tile's first look-up
+            // (while it is fetched, the player keeps a tile where it is when the ranges arrive).
+            Assert.Equal(Error.OK, ((MediaSourceProxy)Ui.Run(() => Player.GetIArchiveControllerEx()).GetIArchiveMediaInfoEx(F.InstallationID, camera)).UpdateRanges());
+            return Open(OneCamera(camera), Ui.Run(() => new GridLayer { PreserveAspectRatio = true, ArchivePanelEx = Player.GetIArchivePanelEx() }));
         }
 
         public GridLayer Open(IEntity ent, GridLayer layer = null)
@@ -93,6 +92,8 @@ namespace SolneDor.Tests.GridLayers
                 Layer.CloseLayer = e => Closed.Add(e);
             });
             Ui.Show(Layer);
+            if (Player != null)
+                Ui.Run(() => Ui.Form.Controls.Add(Player));
             Assert.Equal(Error.OK, Ui.Run(() => Layer.Init(ent)));
             Ui.Run(() =>
             {
@@ -176,6 +177,8 @@ namespace SolneDor.Tests.GridLayers
         {
             if (Layer != null)
                 Ui.Run(() => Layer.Dispose());
+            if (Player != null)
+                Ui.Run(() => Player.Dispose());
             Ui.Dispose();
         }
     }
