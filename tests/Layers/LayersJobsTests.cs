@@ -160,6 +160,9 @@ namespace SolneDor.Tests.Layers
 
                     // Copy: the proposed name is taken; the copy keeps the layout under a new ID.
                     // (Placing it beside the original can fail, see the README on the layers.)
+                    // Mono's list box scrolls past its items when a selection is made before the
+                    // window has given it room for one row.
+                    pump(() => list.ClientSize.Height >= list.ItemHeight, "the list laid out");
                     list.SelectedEntity = added;
                     click(layer, "bCopy");
                     pump(() => list.Entities.Any(e => e.Name == "Entrance wall SummaryConfigLayer.Copy"), "the copy in the list");
