@@ -325,6 +325,14 @@ namespace SolneDor.Tests.SDK
                         // One camera: play goes by its own recording as soon as the player knows it
                         // (the union of the synchronized cameras' recordings follows a second later).
                         api.CamerasSynchronized = false;
+                    });
+                    ArchiveControllerEx controller = s.Ui.Run(() => (ArchiveControllerEx)((ArchivePanelEx)panel).GetIArchiveControllerEx());
+                    // The camera's recording is known to the player first, as after an earlier look-up:
+                    // a tile that registers before it is sent to its time (a goto, which pauses)
+                    // 150 ms after the recording arrives, and a play started meanwhile stops there.
+                    Assert.Equal(Error.OK, ((MediaSourceProxy)controller.GetIArchiveMediaInfoEx(s.Installation, CarPark)).UpdateRanges());
+                    s.Ui.Run(() =>
+                    {
                         Assert.Equal(Error.OK, s.Vm.GetArchiveCamera(s.Installation, CarPark, out layer));
                         panel.Dock = DockStyle.Bottom;
                         panel.Height = 200;
@@ -335,7 +343,6 @@ namespace SolneDor.Tests.SDK
                         layer.ContainerValid = true;
                         layer.LayerShow();
                     });
-                    ArchiveControllerEx controller = s.Ui.Run(() => (ArchiveControllerEx)((ArchivePanelEx)panel).GetIArchiveControllerEx());
                     Assert.True(LoggedOnClient.WaitFor(() => s.Ui.Run(() =>
                     {
                         IArchiveProxyEx tile = controller.GetSyncMaster();
@@ -343,8 +350,25 @@ namespace SolneDor.Tests.SDK
                     }), 10), "the layer's tile at the time, its recording in the player");
                     s.Ui.Run(() => api.Play());
                     Assert.True(s.Ui.Run(() => api.IsPlaying));
+                    // The API's time is the tile's: it runs on while playing and stands still once paused.
+                    Assert.True(LoggedOnClient.WaitFor(() => s.Ui.Run(() => api.CurrentArchiveTime) >= TimeUtils.LongToDateTime(at + 1000), 10), "the playback");
                     s.Ui.Run(() => api.Pause());
                     Assert.False(s.Ui.Run(() => api.IsPlaying));
+                    // (A frame already on its way may still come: the time is read once it has
+                    // stood for half a second.)
+                    DateTime paused = DateTime.MinValue, since = DateTime.UtcNow;
+                    Assert.True(LoggedOnClient.WaitFor(() =>
+                    {
+                        DateTime t = s.Ui.Run(() => api.CurrentArchiveTime);
+                        if (t != paused)
+                        {
+                            paused = t;
+                            since = DateTime.UtcNow;
+                        }
+                        return DateTime.UtcNow - since > TimeSpan.FromMilliseconds(500);
+                    }, 10), "the time to stand");
+                    System.Threading.Thread.Sleep(1000);
+                    Assert.Equal(paused, s.Ui.Run(() => api.CurrentArchiveTime));
                 }
                 finally
                 {
