@@ -295,8 +295,7 @@ namespace SolneDor.IVS.CoreServer
                 stopPlaying();
                 this.live = live;
                 cursor = from;
-                // The recording is played at the speed set (thousandths): a frame every Step ms at 1.
-                int ms = live ? interval() : jpegSpeed >= 100 && jpegSpeed <= 10000 ? (int)(CameraRecording.Step * 1000 / jpegSpeed) : (int)CameraRecording.Step;
+                int ms = live ? interval() : (int)CameraRecording.Step;
                 player = new Timer(play, null, 0, ms);
             }
             return 0;
