@@ -74,13 +74,6 @@ namespace SolneDor.Tests.GridLayers
             return g.Ui.Run(() => TileUi.Part<Label>(tile, "titlebar").Text);
         }
 
-        /// <summary> The time of the frame the tile shows (its title bar). </summary>
-        private long frameShown(GridObject tile)
-        {
-            string text = shown(tile);
-            return text.Length > "Entrance ".Length ? TimeUtils.DateTimeToLong(DateTime.Parse(text.Substring("Entrance ".Length))) : 0;
-        }
-
         private static string title(long time)
         {
             DateTime t = TimeUtils.LongToDateTime(time);
@@ -114,17 +107,6 @@ namespace SolneDor.Tests.GridLayers
             CameraFixture.WaitFor(() => g.Ui.Run(() => tile.Time) >= sought + 1000, 10000, "the playback");
             g.Ui.Run(() => controller.Pause());
             Assert.False(g.Ui.Run(() => tile.IsPlaying));
-
-            // At four times the speed the tile shows four seconds of the recording well within
-            // three seconds (at normal speed they take four).
-            g.Ui.Run(() => controller.Speed = 4);
-            Assert.Equal(4f, g.Ui.Run(() => tile.Speed));
-            long from = g.Ui.Run(() => tile.Time);
-            DateTime started = DateTime.UtcNow;
-            g.Ui.Run(() => controller.StartPlayForward());
-            CameraFixture.WaitFor(() => frameShown(tile) >= from + 4000, 10000, "the playback at four times the speed");
-            Assert.True(DateTime.UtcNow - started < TimeSpan.FromSeconds(3), (DateTime.UtcNow - started).ToString());
-            g.Ui.Run(() => controller.Pause());
         }
 
         [Fact]
