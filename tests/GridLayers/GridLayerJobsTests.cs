@@ -95,6 +95,13 @@ namespace SolneDor.Tests.GridLayers
             g.Ui.Run(() => g.Player.SetTimeFromExternal(sought));
             CameraFixture.WaitFor(() => shown(tile) == title(sought) && g.Ui.Run(() => tile.Time) == sought, 10000, "the frame at the sought time");
             IArchiveControllerEx controller = g.Ui.Run(() => g.Player.GetIArchiveControllerEx());
+
+            // A step shows the next recorded frame, a step back the one before.
+            g.Ui.Run(() => controller.StepForward());
+            CameraFixture.WaitFor(() => shown(tile) == title(sought + 200) && g.Ui.Run(() => tile.Time) == sought + 200, 10000, "the next frame");
+            g.Ui.Run(() => controller.StepBackward());
+            CameraFixture.WaitFor(() => shown(tile) == title(sought) && g.Ui.Run(() => tile.Time) == sought, 10000, "the frame before");
+
             g.Ui.Run(() => controller.StartPlayForward());
             Assert.True(g.Ui.Run(() => tile.IsPlaying));
             CameraFixture.WaitFor(() => g.Ui.Run(() => tile.Time) >= sought + 1000, 10000, "the playback");
