@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using SolneDor.IVS;
 using SolneDor.IVS.Archive;
@@ -139,6 +140,10 @@ namespace SolneDor.Tests.GridLayers
             finally
             {
                 g.Ui.Run(() => g.Ui.Form.ClientSize = before);
+                // The window system confirms each resize later, and the window takes the size it
+                // confirms: the next tests' tiles are laid out once it keeps its size again.
+                int kept = 0;
+                CameraFixture.WaitFor(() => { Thread.Sleep(100); kept = g.Ui.Run(() => g.Ui.Form.ClientSize) == before ? kept + 1 : 0; return kept == 5; }, 10000, "the window's size back");
             }
 
             // Remove leaves an empty tile in its place.
