@@ -22,17 +22,13 @@ namespace SolneDor.Tests.Base
         [Fact]
         public void CodePageTheZipLibraryRefusesLeavesZipUtilsWorking()
         {
-            // ZipUtils reads the code page once per process, so this runs in a fresh domain.
+            // ZipUtils reads the code page once per process, so this runs in a fresh domain. The
+            // domain stays loaded: its configuration starts Windows Forms there (Screen), whose X11
+            // driver installs the process's X error handler, and an unloaded domain's handler
+            // crashes the process at the next X error.
             AppDomain domain = AppDomain.CreateDomain("zip", null, AppDomain.CurrentDomain.SetupInformation);
-            try
-            {
-                domain.DoCallBack(zipWithRefusedCodePage);
-                Assert.Equal("ok", domain.GetData("result"));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            domain.DoCallBack(zipWithRefusedCodePage);
+            Assert.Equal("ok", domain.GetData("result"));
         }
 
         private static void zipWithRefusedCodePage()
