@@ -32,6 +32,16 @@ namespace SolneDor.Tests.Tiles
                 ready.WaitOne();
             }
             Utilities.RegisterInvoker(form);
+            // The tiles share one blink timer, made with the first tile, and a Forms timer ticks
+            // only on the thread that made it: in the program the main window's. One left by a
+            // tile a test made on its own thread never ticks, so the next tile here makes a new one.
+            FieldInfo blink = typeof(SolneDor.IVS.GridObjects.GridObject).GetField("alarmTimer", BindingFlags.NonPublic | BindingFlags.Static);
+            System.Windows.Forms.Timer made = (System.Windows.Forms.Timer)blink.GetValue(null);
+            if (made != null)
+            {
+                blink.SetValue(null, null);
+                made.Dispose();
+            }
         }
 
         public Form Form
