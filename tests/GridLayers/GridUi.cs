@@ -63,7 +63,20 @@ namespace SolneDor.Tests.GridLayers
             for (int i = 0; i < 4; i++)
                 cnf += "<GridElements><ID>" + cameras[i] + "</ID><X>" + (i % 2) * 50 + "</X><Y>" + (i / 2) * 50 + "</Y><Width>50</Width><Height>50</Height></GridElements>";
             cnf += "<FocusTileGridElements><X>0</X><Y>0</Y><Width>50</Width><Height>50</Height></FocusTileGridElements></GridLayerEntity>";
-            F.Server.SetEntity(id, "Four cameras", 65, -1, true, cnf);
+            // The stand-in announces the layer (EntityChanged), and a layer open by then reloads
+            // itself from the server on it: the announcement is awaited first.
+            System.Threading.ManualResetEvent announced = new System.Threading.ManualResetEvent(false);
+            IVSEventHandler seen = e => { if (e.SourceID == id) announced.Set(); };
+            CoreServiceHelper.OnEntityChanged += seen;
+            try
+            {
+                F.Server.SetEntity(id, "Four cameras", 65, -1, true, cnf);
+                Assert.True(announced.WaitOne(10000), "the layer's announcement");
+            }
+            finally
+            {
+                CoreServiceHelper.OnEntityChanged -= seen;
+            }
             return Full(id);
         }
 
