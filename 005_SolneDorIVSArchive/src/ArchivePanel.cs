@@ -864,22 +864,27 @@ namespace SolneDor.IVS.Archive
             String tag = "[" + getName() + ".GetMediaProxy]";
             MediaSourceProxy ret = null;
 
-            if (_mediaProxies.ContainsKey(camID))
+            // Tiles ask from their own threads while the selection reads the cache: both under
+            // the lock RegisterSelected_Asynchronizer takes.
+            lock (this)
             {
-                ret = _mediaProxies[camID];
-            }
-            else
-            {
-                IEntity entity = CoreServiceProxies.CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.Admin, camID);
-                if (entity != null)
+                if (_mediaProxies.ContainsKey(camID))
                 {
-                    ret = new MediaSourceProxy(entity);
-
-                    _mediaProxies[camID] = ret;
+                    ret = _mediaProxies[camID];
                 }
                 else
                 {
-                    _log.Info(tag + " Cannot create MediaSourceProxy, unknown camera : " + camID);
+                    IEntity entity = CoreServiceProxies.CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.Admin, camID);
+                    if (entity != null)
+                    {
+                        ret = new MediaSourceProxy(entity);
+
+                        _mediaProxies[camID] = ret;
+                    }
+                    else
+                    {
+                        _log.Info(tag + " Cannot create MediaSourceProxy, unknown camera : " + camID);
+                    }
                 }
             }
 
