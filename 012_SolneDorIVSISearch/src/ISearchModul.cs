@@ -31,6 +31,13 @@ namespace SolneDor.IVS.ISearch
 		protected ImageCollectionData lastIcd;
 		private long searchBegin = 0;
 		private long searchEnd = 0;
+		// A later slice's module also reads the frames of the EdgeMs before its slice and an
+		// earlier one those after it, so each slice's first and last frames are tested against the
+		// three frames before them, with the motion state of the frame before, as one module
+		// tests them; only changes inside the slice are reported (5 s hold four frames at 1 fps).
+		private const long EdgeMs = 5000;
+		private long requestBegin = 0;
+		private long requestEnd = 0;
 		private UniversalRegionTypeCollection areaOfInterest = null;
 		private ISearchImageFrameCollection Images = new ISearchImageFrameCollection();
 		private PrMatrixRGB myImage = new PrMatrixRGB();
@@ -71,6 +78,8 @@ namespace SolneDor.IVS.ISearch
 			{
 				this.searchEnd = searchEnd;
 				this.searchBegin = searchBegin;
+				requestBegin = myID > 0 ? searchBegin - EdgeMs : searchBegin;
+				requestEnd = myID < numberOfModules - 1 ? searchEnd + EdgeMs : searchEnd;
 				IEntity ae0;
                 // Failures here are only logged, leaving myArchiveCamera null; StartSearch then
                 // fails when it uses it.
@@ -113,7 +122,7 @@ namespace SolneDor.IVS.ISearch
 
 			// Frames are delivered asynchronously into MyDecodedImageBuffer;
 			// OnRequestedImageBlocks is only a wake-up signal.
-			cgo.RequestFrames(new ImageCollection.NextFrameReadyCallback(OnRequestedImageBlocks), new ArrayList(new int[] { 0, 33, 35 }), -1, searchBegin, searchEnd);
+			cgo.RequestFrames(new ImageCollection.NextFrameReadyCallback(OnRequestedImageBlocks), new ArrayList(new int[] { 0, 33, 35 }), -1, requestBegin, requestEnd);
 		}
 		#endregion
 		#region Search
@@ -247,7 +256,7 @@ namespace SolneDor.IVS.ISearch
 			{
 				// With doubles, an empty span gives Infinity or NaN, not an exception, so the
 				// catch does not handle it. Example: begin 0, end 200, time 50 gives 0.25.
-				percentage = (double)((double)(time - searchBegin) / (double)(searchEnd - searchBegin));
+				percentage = (double)((double)(time - requestBegin) / (double)(requestEnd - requestBegin));
 			}
 			catch { }
 		}
@@ -292,7 +301,8 @@ namespace SolneDor.IVS.ISearch
                                 if (!wasMotionBefore | (searchPreferences.DeadTime <= 0))  
 								{
 									myImage.showMarkers = true;
-									ISearchResults.add(actualISImageFrame.data, actualISImageFrame.timestamp, actualISImageFrame.width, actualISImageFrame.height);
+									if (actualISImageFrame.timestamp >= searchBegin && actualISImageFrame.timestamp < searchEnd)
+										ISearchResults.add(actualISImageFrame.data, actualISImageFrame.timestamp, actualISImageFrame.width, actualISImageFrame.height);
 									wasMotionBefore = true;
 									oldTime = actualISImageFrame.timestamp;
 								}

@@ -51,12 +51,12 @@ namespace SolneDor.Tests.Search
         [Fact]
         public void SearchFindsTheChangesInTheRegionWithOneToFourThreads()
         {
-            // A minute from x.300 on: with one to four workers, every slice starts at x.300, so
-            // the frames each worker cannot test (the three of a slice's start and its last one)
-            // are never a full second's.
+            // A minute from x.800 on: with two to four workers, every later slice starts at x.800,
+            // so its first frames (x.800, the full second, x.200) are tested with the frames before
+            // it, as one worker tests them.
             long from = SearchSetup.RecordedAt(-30 * 60 * 1000);
-            from = from - from % 1000 + 300;
-            Rectangle digits = SearchSetup.SecondsDigits(f, from + 1700);
+            from = from - from % 1000 + 800;
+            Rectangle digits = SearchSetup.SecondsDigits(f, from + 1200);
 
             long[] one = search(1, from, from + 60000, digits);
             Assert.NotEmpty(one);
