@@ -101,7 +101,7 @@ namespace SolneDor.IVS.Renderer
 
 		/// <summary>
 		/// GDI+ decode path. The frame is always removed from the buffer, even after a decode
-		/// error.
+		/// error, which sends nothing.
 		/// </summary>
 		private int GetImageNet20(IntPtr ip, int iSize, out int iRead)
 		{
@@ -148,6 +148,7 @@ namespace SolneDor.IVS.Renderer
 			catch (Exception ex)
 			{
 				log.Error("[Renderer.Imagehandler.GetImage]: " + new Error(ErrorCode.DSUnknownVideoError).ToString() + CamName, ex);
+				iRead = 0;
 			}
 			// Never report more bytes than the sample holds.
 			if (iRead > iSize)

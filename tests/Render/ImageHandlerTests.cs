@@ -89,6 +89,22 @@ namespace SolneDor.Tests.Render
         }
 
         [Fact]
+        public void MjpegFrameThatDoesNotDecodeSendsNoSample()
+        {
+            const int w = 64, h = 48;
+            using (GraphControl gc = Graph(VideoSource.DefaultMJPEG, w, h))
+            {
+                Assert.Equal(ErrorCode.OK, gc.PushNewSample(Frame(new byte[] { 0xFF, 0xD8, 1, 2, 3 }, FRAME_TYPE.JPEG, 1000, w, h, VideoSource.DefaultMJPEG), 0, 0, ImageEffectsFlags.None));
+                int hr;
+                // The first call may only find that the WPF decoder is missing; the frame stays.
+                for (int i = 0; i < 3 && gc.MyImageHandler.BufferedSamples > 0; i++)
+                    Assert.Empty(Sample(gc.MyImageHandler, w * h * 3, out hr));
+                Assert.Equal(0, gc.MyImageHandler.BufferedSamples);
+                Assert.Equal(0, gc.MyImageHandler.framesDelivered);
+            }
+        }
+
+        [Fact]
         public void FramesGoOutInPushOrderWithTheirTimestampsUntilTheEndMarker()
         {
             using (GraphControl gc = Graph(VideoSource.DefaultH264, 352, 288))
