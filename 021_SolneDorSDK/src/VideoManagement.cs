@@ -2240,9 +2240,10 @@ namespace SolneDor.SDK
 		
 		private void onPTZControlDisposed(object sender, System.EventArgs args)
 		{
-			// Disposing the container form also disposes _ptz, which can bring this handler back.
+			// Disposing the container form also disposes _ptz; a form that is already disposing
+			// (closed by the host) is what disposes _ptz here and is not disposed again.
 			// Both fields are nulled afterwards.
-			if (_ptzPanelForm != null)
+			if (_ptzPanelForm != null && !_ptzPanelForm.Disposing)
 			{
 				// this is disposing the _ptz object too
 				if (Utilities.InvokeRequired)

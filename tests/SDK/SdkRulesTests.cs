@@ -1,8 +1,11 @@
 using System;
+using System.Reflection;
+using System.Windows.Forms;
 using SolneDor.IVS;
 using SolneDor.IVS.CoreServer;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
+using SolneDor.IVS.PTZ;
 using SolneDor.Tests.Core;
 using Xunit;
 
@@ -10,7 +13,7 @@ namespace SolneDor.Tests.SDK
 {
     /// <summary>
     /// The rules Init rests on: the log-on packed to bytes and back, the streaming protocol and
-    /// port it chooses, and the feature set it checks.
+    /// port it chooses, and the feature set it checks; and how the PTZ control's hidden form ends.
     /// </summary>
     [Collection("CoreServer")]
     public class SdkRulesTests
@@ -106,6 +109,34 @@ namespace SolneDor.Tests.SDK
                 {
                     s.Vm.UseCustomResources = false;
                 }
+            }
+        }
+
+        [Fact]
+        public void ClosingThePTZControlsHiddenFormDisposesTheControlOnce()
+        {
+            using (SdkSession s = new SdkSession(client))
+            {
+                IPTZApi api = null;
+                Assert.Equal(Error.OK, s.Ui.Run(() => s.Vm.GetPTZApi(out api)));
+                Form hidden = (Form)s.Field("_ptzPanelForm");
+                Control ptz = (Control)s.Field("_ptz");
+                // Counted ahead of the SDK's own handler: a second disposal throws, ending what
+                // would go on until the stack overflows.
+                EventHandler sdk = (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), s.Vm,
+                    s.Vm.GetType().GetMethod("onPTZControlDisposed", BindingFlags.NonPublic | BindingFlags.Instance));
+                int disposals = 0;
+                s.Ui.Run(() =>
+                {
+                    ptz.Disposed -= sdk;
+                    ptz.Disposed += (o, e) => { if (++disposals > 1) throw new InvalidOperationException("the PTZ control is disposed again"); };
+                    ptz.Disposed += sdk;
+                    hidden.Close();
+                });
+                Assert.Equal(1, disposals);
+                Assert.True(hidden.IsDisposed);
+                Assert.Null(s.Field("_ptz"));
+                Assert.Null(s.Field("_ptzPanelForm"));
             }
         }
 
