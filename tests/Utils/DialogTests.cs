@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -37,6 +38,24 @@ namespace SolneDor.Tests.Utils
         private static void ok(Form dialog)
         {
             ((IButtonControl)dialog.AcceptButton).PerformClick();
+        }
+
+        /// <summary>
+        /// Clicks the button where a user can: the control under its centre on screen is the
+        /// button, and it stands above the dialog's Close panel.
+        /// </summary>
+        private static void click(Form dialog, string name)
+        {
+            Button button = find<Button>(dialog, name);
+            Rectangle bounds = button.RectangleToScreen(button.ClientRectangle);
+            Point centre = new Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2);
+            Control hit = dialog;
+            for (Control child; (child = hit.GetChildAtPoint(hit.PointToClient(centre))) != null; )
+                hit = child;
+            Assert.Same(button, hit);
+            Panel close = find<Panel>(dialog, "panel1");
+            Assert.True(bounds.Bottom <= close.RectangleToScreen(close.ClientRectangle).Top, name + " " + bounds);
+            button.PerformClick();
         }
 
         [Fact]
@@ -154,14 +173,14 @@ namespace SolneDor.Tests.Utils
                 // The cameras of this installation (the other installation's have the same IDs).
                 foreach (ListViewItem camera in find<ListView>(dialog, "listView").Items)
                     camera.Checked = ((IEntity)camera.Tag).InstallationID == f.InstallationID;
-                find<Button>(dialog, "bRequest").PerformClick();
+                click(dialog, "bRequest");
                 ListView list = find<ListView>(dialog, "lvProtectedAlarmrecordings");
                 UiHost.Pump(() => list.Items.Count > 0 && find<Button>(dialog, "bRequest").Enabled, 10000, "the protected recordings");
                 ListViewItem item = list.Items.Cast<ListViewItem>().Single(i => ((Range)i.Tag).InstallationID == f.InstallationID);
                 Assert.Equal("Entrance", item.Text);
 
                 item.Checked = true;
-                find<Button>(dialog, "bRemove").PerformClick();
+                click(dialog, "bRemove");
                 Assert.StartsWith("info", Assert.Single(host.Messages));
             }
             List<Range> left;
