@@ -640,16 +640,16 @@ public class AlarmDetailsControl : UserControl
                 }
                 if (!rs.ContainsKey(e.SourceID))
                 {
-                    rs[e.SourceID] = new Range(e.SourceID, -1, -1);
+                    rs[e.SourceID] = new Range(e.InstallationID, e.SourceID, true, -1, -1);
                 }
                 r = rs[e.SourceID];
                 if ((long)e.Type == (long)EventType.AlarmRecordingStart)
                 {
-                    r = new Range(r.ID, e.TimeAsLong, r.Stop);
+                    r = new Range(r.InstallationID, r.ID, true, e.TimeAsLong, r.Stop);
                 }
                 else
                 {
-                    r = new Range(r.ID, r.Start, e.TimeAsLong);
+                    r = new Range(r.InstallationID, r.ID, true, r.Start, e.TimeAsLong);
                 }
                 rs[e.SourceID] = r;
             }

@@ -203,6 +203,35 @@ namespace SolneDor.Tests.Archive
         }
 
         [Fact]
+        public void DetailsOfAnAlarmWithoutCameraListShowTheCameraOfItsRecordingEvents()
+        {
+            // A version 1 alarm carries no cameras: its recording comes as single start and stop
+            // events the alarm caused.
+            StoredEvent alarm = f.Server.PushEvent((long)EventType.AlarmTriggered, Intrusion, -1, new AlarmTriggeredArgs().Cnf);
+            f.Server.PushEvent((long)EventType.AlarmRecordingStart, CameraFixture.Entrance, alarm.ID, null);
+            f.Server.PushEvent((long)EventType.AlarmRecordingStop, CameraFixture.Entrance, alarm.ID, null);
+
+            using (AlarmList list = new AlarmList())
+            {
+                ITriggeredAlarm listed = list.Query(d =>
+                {
+                    lastMinutes(d);
+                    d.AlarmFilterMode = d.ALARM_FILTER_BY_NAME;
+                    check(d, "clbAlarms", Intrusion);
+                }).Single(a => a.InstallationID == f.InstallationID && a.EventID == alarm.ID);
+                Assert.False(listed.RecordingCameraIDsValid);
+
+                ListView cams = list.Ui.Run(() =>
+                {
+                    list.Control.Details.ShowDetails(listed);
+                    return (ListView)list.Control.Details.Controls.Find("lvCams", true).Single();
+                });
+                CameraFixture.WaitFor(() => list.Ui.Run(() => cams.Items.Count > 0), 10000, "the camera's alarm recording");
+                Assert.Equal("Entrance", list.Ui.Run(() => cams.Items.Cast<ListViewItem>().Single().Text));
+            }
+        }
+
+        [Fact]
         public void FilterNarrowsTheListByTimePriorityAndCamera()
         {
             StoredEvent alarm = trigger();
