@@ -129,6 +129,7 @@ namespace SolneDor.IVS.CoreServer
                     return status(req, readFrame(CameraRecording.Nearest(req.GetChildAt(0).AsInt8), (int)ErrorCode.MDSVideoEOF));
                 case "StopStreaming":
                     stopPlaying();
+                    lock (playLock) { udpFrameNr = 0; }
                     return status(req, 0);
                 case "ReadMultipleFrames":
                     return readMultipleFrames(req);
@@ -418,7 +419,7 @@ namespace SolneDor.IVS.CoreServer
         /// A frame as UDP segments: each datagram has a 24-byte header (DA BE EF BA, session ID,
         /// frame number, frame size, offset) and a part of the frame, which is laid out as on the
         /// TCP stream (time at 4, frame type at 12, the JPEG from 20). A session's frames are
-        /// numbered from 0, the number the client waits for first.
+        /// numbered from 0, the number the client waits for first and again after StopStreaming.
         /// </summary>
         private bool sendDatagrams(long ts, byte[] jpeg)
         {
