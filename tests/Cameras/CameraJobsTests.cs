@@ -87,6 +87,44 @@ namespace SolneDor.Tests.Cameras
             }
         }
 
+        /// <summary>
+        /// Over HTTP, as 021's Init streams, the frames come in numbered UDP segments and the
+        /// stream waits for frame 0 again after a stop, also when the stop came while a frame was
+        /// still with a subscriber that takes its time (as a tile drawing it does): steps after
+        /// the stop show their frames.
+        /// </summary>
+        [Fact]
+        public void ArchiveStepsAfterAStopShowTheirFramesOverHttp()
+        {
+            StreamingProtocolType protocol = Configuration.Conf.StreamingProtocol;
+            Configuration.Conf.StreamingProtocol = StreamingProtocolType.HTTP;
+            SolneDor.Tests.Search.SearchSetup.UseStreamingPort();
+            try
+            {
+                using (Watched cam = new Watched(Camera.GetInstance(f.Entity(CameraFixture.CarPark))))
+                {
+                    cam.Camera.OnNewImage += (s, e) => Thread.Sleep(100);
+                    cam.Init();
+                    long from = nowMs() - 20 * 60 * 1000;
+                    from -= from % 200;
+                    cam.Camera.Start(from);
+                    cam.NextImage(i => i.TimeStamp == from + 200);
+                    cam.Camera.Stop();
+                    CameraFixture.WaitFor(() => cam.Camera.State == CameraEngine.States.ST_Stopped, 5000, "the stop");
+
+                    long step = from - 60000;
+                    cam.Camera.ReadFrame(GotoMode.Next, step);
+                    cam.NextImage(i => i.TimeStamp == step + 200);
+                    cam.Camera.ReadFrame(GotoMode.Previous, step);
+                    cam.NextImage(i => i.TimeStamp == step - 200);
+                }
+            }
+            finally
+            {
+                Configuration.Conf.StreamingProtocol = protocol;
+            }
+        }
+
         [Fact]
         public void PTZCommandsReachTheServerAndStatusComesBack()
         {

@@ -74,6 +74,8 @@ namespace SolneDor.IVS.ImageStreams
 
 		private bool runThread = true;
 
+		private volatile bool clearRequested = false;
+
 		private StreamType streamType;
 
 		private Queue inputQueue = null;
@@ -199,9 +201,9 @@ namespace SolneDor.IVS.ImageStreams
 		{
 			this.inputQueue.Clear();
 			inputQueue.TrimToSize();
-			contentFrames.Clear();
-			// The next frame expected after this reset is 0; see lastContentFrameNr.
-			this.lastContentFrameNr = unchecked(Math.Max(0, (uint)(-1)));
+			// The worker thread resets its frames before it takes the next segment: a reset made
+			// here was overwritten by the frame it was delivering meanwhile.
+			clearRequested = true;
 		}
 
 		public int MaximumSegmentsPerContentFrame
@@ -472,6 +474,14 @@ namespace SolneDor.IVS.ImageStreams
 						inputQueue.Clear();
 						inputQueue.TrimToSize();
 						break;
+					}
+
+					if (clearRequested)
+					{
+						clearRequested = false;
+						contentFrames.Clear();
+						// The next frame expected after this reset is 0; see lastContentFrameNr.
+						this.lastContentFrameNr = unchecked(Math.Max(0, (uint)(-1)));
 					}
 
 					data = (byte[])inputQueue.Dequeue();
