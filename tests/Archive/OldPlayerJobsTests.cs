@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using SolneDor.IVS;
 using SolneDor.IVS.Archive;
+using SolneDor.IVS.Cameras;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.GridObjects;
@@ -29,10 +30,14 @@ namespace SolneDor.Tests.Archive
         private readonly string dir = Path.Combine(Path.GetTempPath(), "SolneDor.Tests.Archive." + Guid.NewGuid().ToString("N"));
         private readonly string installDir = Path.Combine(Path.GetTempPath(), "SolneDor.Tests.Install." + Guid.NewGuid().ToString("N"));
         private readonly long now = TimeUtils.NowAsLong;
+        private readonly StreamingProtocolType protocol = Configuration.Conf.StreamingProtocol;
 
         public OldPlayerJobsTests(CameraFixture fixture)
         {
             f = fixture;
+            // The client streams over HTTP, as 021's Init sets it (at a free port here).
+            Configuration.Conf.StreamingProtocol = StreamingProtocolType.HTTP;
+            SolneDor.Tests.Search.SearchSetup.UseStreamingPort();
             Directory.CreateDirectory(dir);
             // Every export takes the offline viewer from the installation folder.
             Directory.CreateDirectory(Path.Combine(installDir, "tools", "OfflineViewer"));
@@ -42,6 +47,7 @@ namespace SolneDor.Tests.Archive
 
         public void Dispose()
         {
+            Configuration.Conf.StreamingProtocol = protocol;
             Environment.SetEnvironmentVariable("SolneDorINSTALL", null);
             Directory.Delete(dir, true);
             Directory.Delete(installDir, true);
@@ -113,7 +119,7 @@ namespace SolneDor.Tests.Archive
         /// <summary>
         /// The old player with an archive tile of the program (011's ArchiveCameraGridObject), as a
         /// grid layer places them in the window: the selected tile follows the player's time bar,
-        /// plays, pauses and steps; the time bar follows the tile.
+        /// plays, pauses and steps, and seeks after playing faster; the time bar follows the tile.
         /// </summary>
         [Fact]
         public void PlayerDrivesTheSelectedArchiveTile()
@@ -149,9 +155,26 @@ namespace SolneDor.Tests.Archive
                     CameraFixture.WaitFor(() => ui.Run(() => panel.Time) >= from + 1000, 10000, "the time bar following the playing tile");
                     ui.Run(() => panel.SetPauseFromExternal());
                     Assert.False(ui.Run(() => panel.IsPlaying));
-                    long paused = ui.Run(() => tile.Time);
+                    // Once the camera has stopped, a step shows the next recorded frame (the tile's
+                    // time is its last frame's), a step back the one before.
+                    CameraFixture.WaitFor(() => ui.Run(() => tile.camera.State) == CameraEngine.States.ST_Stopped, 5000, "the camera stopped");
+                    long paused = CameraFixture.Standing(() => ui.Run(() => tile.Time), "the last frame");
                     ui.Run(() => panel.SingleStepForwardFromExternal());
                     CameraFixture.WaitFor(() => ui.Run(() => tile.Time) == paused - (paused - from) % 200 + 200, 5000, "the step forward");
+                    ui.Run(() => panel.SingleStepBackwardFromExternal());
+                    CameraFixture.WaitFor(() => ui.Run(() => tile.Time) == paused - (paused - from) % 200, 5000, "the step back");
+
+                    // Played at four times the speed and paused, a seek and a step show their frames.
+                    ui.Run(() => panel.SetSpeedFromExternal(4));
+                    ui.Run(() => panel.SetPlayFromExternal());
+                    CameraFixture.WaitFor(() => ui.Run(() => tile.Time) >= paused + 1000, 10000, "the faster playback");
+                    ui.Run(() => panel.SetPauseFromExternal());
+                    CameraFixture.WaitFor(() => ui.Run(() => tile.camera.State) == CameraEngine.States.ST_Stopped, 5000, "the camera stopped again");
+                    long sought = from - 60000;
+                    ui.Run(() => panel.SetTimeFromExternal(sought));
+                    CameraFixture.WaitFor(() => ui.Run(() => tile.Time) == sought, 5000, "the sought frame");
+                    ui.Run(() => panel.SingleStepForwardFromExternal());
+                    CameraFixture.WaitFor(() => ui.Run(() => tile.Time) == sought + 200, 5000, "the step after the seek");
                 }
                 finally
                 {

@@ -64,6 +64,27 @@ namespace SolneDor.Tests.Cameras
                 Thread.Sleep(20);
             }
         }
+
+        /// <summary>
+        /// Waits until the value (a paused tile's time) has stood for half a second, as a frame
+        /// already on its way when the tile paused may still come, and returns it.
+        /// </summary>
+        public static long Standing(System.Func<long> value, string what)
+        {
+            long last = long.MinValue;
+            DateTime since = DateTime.UtcNow;
+            WaitFor(() =>
+            {
+                long v = value();
+                if (v != last)
+                {
+                    last = v;
+                    since = DateTime.UtcNow;
+                }
+                return DateTime.UtcNow - since > TimeSpan.FromMilliseconds(500);
+            }, 10000, what);
+            return last;
+        }
     }
 
     /// <summary> A camera as the tiles build one (Camera.GetInstance), with its events collected. </summary>

@@ -96,18 +96,18 @@ namespace SolneDor.Tests.GridLayers
             g.Ui.Run(() => g.Player.SetTimeFromExternal(sought));
             CameraFixture.WaitFor(() => shown(tile) == title(sought) && g.Ui.Run(() => tile.Time) == sought, 10000, "the frame at the sought time");
             IArchiveControllerEx controller = g.Ui.Run(() => g.Player.GetIArchiveControllerEx());
-
-            // A step shows the next recorded frame, a step back the one before.
-            g.Ui.Run(() => controller.StepForward());
-            CameraFixture.WaitFor(() => shown(tile) == title(sought + 200) && g.Ui.Run(() => tile.Time) == sought + 200, 10000, "the next frame");
-            g.Ui.Run(() => controller.StepBackward());
-            CameraFixture.WaitFor(() => shown(tile) == title(sought) && g.Ui.Run(() => tile.Time) == sought, 10000, "the frame before");
-
             g.Ui.Run(() => controller.StartPlayForward());
             Assert.True(g.Ui.Run(() => tile.IsPlaying));
             CameraFixture.WaitFor(() => g.Ui.Run(() => tile.Time) >= sought + 1000, 10000, "the playback");
             g.Ui.Run(() => controller.Pause());
             Assert.False(g.Ui.Run(() => tile.IsPlaying));
+
+            // Paused, a step shows the next recorded frame, a step back the one before.
+            long paused = CameraFixture.Standing(() => g.Ui.Run(() => tile.camera.LastImageTimeStamp), "the last frame");
+            g.Ui.Run(() => controller.StepForward());
+            CameraFixture.WaitFor(() => shown(tile) == title(paused + 200) && g.Ui.Run(() => tile.Time) == paused + 200, 10000, "the next frame");
+            g.Ui.Run(() => controller.StepBackward());
+            CameraFixture.WaitFor(() => shown(tile) == title(paused) && g.Ui.Run(() => tile.Time) == paused, 10000, "the frame before");
         }
 
         [Fact]

@@ -16,6 +16,7 @@ using SolneDor.IVS.GridObjects;
 using SolneDor.IVS.PTZ;
 using SolneDor.IVS.Utils;
 using SolneDor.SDK;
+using SolneDor.Tests.Cameras;
 using SolneDor.Tests.Core;
 using SolneDor.Tests.Search;
 using SolneDor.Tests.Tiles;
@@ -303,12 +304,22 @@ namespace SolneDor.Tests.SDK
             }
         }
 
+        /// <summary> The archive tile's camera delivered the frame at the time, and the API's time is there. </summary>
+        private static bool showsFrame(SdkSession s, IArchiveApi api, ILayer layer, long frame)
+        {
+            return s.Ui.Run(() => ((CameraGridObject)((GridLayer)layer).GridObjects.Single()).camera.LastImageTimeStamp == frame
+                && api.CurrentArchiveTime == TimeUtils.LongToDateTime(frame));
+        }
+
         [Fact]
-        public void ArchiveCameraOpensAtTheApisTimeInItsControlAndPlaysAndPauses()
+        public void ArchiveCameraOpensAtTheApisTimeInItsControlAndPlaysPausesStepsAndSeeks()
         {
             using (SdkSession s = new SdkSession(client))
             {
                 s.LeaveAsInit();
+                // Init streams over HTTP (at a free port here).
+                Configuration.Conf.StreamingProtocol = StreamingProtocolType.HTTP;
+                SearchSetup.UseStreamingPort();
                 ILayer layer = null;
                 Control panel = null;
                 try
@@ -330,10 +341,10 @@ namespace SolneDor.Tests.SDK
                     // The camera's recording is known to the player first, as after an earlier look-up:
                     // a tile that registers before it is sent to its time (a goto, which pauses)
                     // 150 ms after the recording arrives, and a play started meanwhile stops there.
-                    Assert.Equal(Error.OK, ((MediaSourceProxy)controller.GetIArchiveMediaInfoEx(s.Installation, CarPark)).UpdateRanges());
+                    Assert.Equal(Error.OK, ((MediaSourceProxy)controller.GetIArchiveMediaInfoEx(s.Installation, Entrance)).UpdateRanges());
                     s.Ui.Run(() =>
                     {
-                        Assert.Equal(Error.OK, s.Vm.GetArchiveCamera(s.Installation, CarPark, out layer));
+                        Assert.Equal(Error.OK, s.Vm.GetArchiveCamera(s.Installation, Entrance, out layer));
                         panel.Dock = DockStyle.Bottom;
                         panel.Height = 200;
                         layer.Dock = DockStyle.Fill;
@@ -346,7 +357,7 @@ namespace SolneDor.Tests.SDK
                     Assert.True(LoggedOnClient.WaitFor(() => s.Ui.Run(() =>
                     {
                         IArchiveProxyEx tile = controller.GetSyncMaster();
-                        return controller.SelectedCamID == CarPark && tile != null && tile.CumulatedRanges != null && tile.CumulatedRanges.Count > 0 && api.CurrentArchiveTime == TimeUtils.LongToDateTime(at);
+                        return controller.SelectedCamID == Entrance && tile != null && tile.CumulatedRanges != null && tile.CumulatedRanges.Count > 0 && api.CurrentArchiveTime == TimeUtils.LongToDateTime(at);
                     }), 10), "the layer's tile at the time, its recording in the player");
                     s.Ui.Run(() => api.Play());
                     Assert.True(s.Ui.Run(() => api.IsPlaying));
@@ -354,21 +365,28 @@ namespace SolneDor.Tests.SDK
                     Assert.True(LoggedOnClient.WaitFor(() => s.Ui.Run(() => api.CurrentArchiveTime) >= TimeUtils.LongToDateTime(at + 1000), 10), "the playback");
                     s.Ui.Run(() => api.Pause());
                     Assert.False(s.Ui.Run(() => api.IsPlaying));
-                    // (A frame already on its way may still come: the time is read once it has
-                    // stood for half a second.)
-                    DateTime paused = DateTime.MinValue, since = DateTime.UtcNow;
-                    Assert.True(LoggedOnClient.WaitFor(() =>
-                    {
-                        DateTime t = s.Ui.Run(() => api.CurrentArchiveTime);
-                        if (t != paused)
-                        {
-                            paused = t;
-                            since = DateTime.UtcNow;
-                        }
-                        return DateTime.UtcNow - since > TimeSpan.FromMilliseconds(500);
-                    }, 10), "the time to stand");
+                    long paused = CameraFixture.Standing(() => TimeUtils.DateTimeToLong(s.Ui.Run(() => api.CurrentArchiveTime)), "the time to stand");
                     System.Threading.Thread.Sleep(1000);
-                    Assert.Equal(paused, s.Ui.Run(() => api.CurrentArchiveTime));
+                    Assert.Equal(TimeUtils.LongToDateTime(paused), s.Ui.Run(() => api.CurrentArchiveTime));
+                    Assert.True(showsFrame(s, api, layer, paused), "the frame paused at");
+
+                    // Paused, a step shows the next recorded frame, a step back the one before.
+                    s.Ui.Run(() => api.SingleStep());
+                    Assert.True(LoggedOnClient.WaitFor(() => showsFrame(s, api, layer, paused + 200), 10), "the next frame");
+                    s.Ui.Run(() => api.SingleStepBackwards());
+                    Assert.True(LoggedOnClient.WaitFor(() => showsFrame(s, api, layer, paused), 10), "the frame before");
+
+                    // Played at four times the speed and paused, a seek and a step show their frames.
+                    s.Ui.Run(() => api.Play());
+                    s.Ui.Run(() => api.CurrentPlaybackSpeed = 4);
+                    Assert.True(LoggedOnClient.WaitFor(() => s.Ui.Run(() => api.CurrentArchiveTime) >= TimeUtils.LongToDateTime(paused + 1000), 10), "the faster playback");
+                    s.Ui.Run(() => api.Pause());
+                    CameraFixture.Standing(() => TimeUtils.DateTimeToLong(s.Ui.Run(() => api.CurrentArchiveTime)), "the time to stand again");
+                    long sought = at - 30000;
+                    s.Ui.Run(() => api.CurrentArchiveTime = TimeUtils.LongToDateTime(sought));
+                    Assert.True(LoggedOnClient.WaitFor(() => showsFrame(s, api, layer, sought), 10), "the sought frame");
+                    s.Ui.Run(() => api.SingleStep());
+                    Assert.True(LoggedOnClient.WaitFor(() => showsFrame(s, api, layer, sought + 200), 10), "the frame after the sought one");
                 }
                 finally
                 {
