@@ -42,8 +42,9 @@ namespace SolneDor.IVS.Utils
         protected override void Dispose(bool disposing)
         {
             // Dispose may be called from a thread that does not own the handle, so the call is
-            // passed to the owning thread.
-            if (InvokeRequired)
+            // passed to the owning thread. The finalizer's Dispose(false) frees no window and
+            // stays on its own thread.
+            if (disposing && InvokeRequired)
             {
                 Invoke(new Action<bool>(Dispose), disposing);
 

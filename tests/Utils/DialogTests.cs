@@ -3,10 +3,12 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using SolneDor.IVS;
 using SolneDor.IVS.CoreServer;
 using SolneDor.IVS.CoreServiceProxies;
+using SolneDor.IVS.GridLayers;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.Utils;
 using SolneDor.Tests.Cameras;
@@ -37,6 +39,50 @@ namespace SolneDor.Tests.Utils
         private static void ok(Form dialog)
         {
             ((IButtonControl)dialog.AcceptButton).PerformClick();
+        }
+
+        /// <summary> 010's new grid layer dialog, noting what its finalizer's Dispose(false) threw. </summary>
+        private class DroppedDialog : NewGridLayerDialog
+        {
+            public static volatile bool Finalized;
+            public static Exception Thrown;
+
+            protected override void Dispose(bool disposing)
+            {
+                try
+                {
+                    base.Dispose(disposing);
+                }
+                catch (Exception e)
+                {
+                    Thrown = e;
+                }
+                Finalized |= !disposing;
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static void cancelNewGridLayer()
+        {
+            // As 010's GridLayerSummaryConfigLayer adds a layer: shown, cancelled, never disposed.
+            NewGridLayerDialog dialog = new DroppedDialog();
+            Assert.Equal(DialogResult.Cancel, UiHost.ShowDialog(dialog, () => find<Button>(dialog, "bCancel").PerformClick()));
+        }
+
+        [Fact]
+        public void DialogLeftToTheFinalizerIsDisposedThereWithoutThrowing()
+        {
+            // A program ends on an exception from the finalizer thread; the test host only
+            // swallows it, so the dialog notes it.
+            using (UiHost host = new UiHost())
+                cancelNewGridLayer();
+            CameraFixture.WaitFor(() =>
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                return DroppedDialog.Finalized;
+            }, 10000, "the dropped dialog's finalizer");
+            Assert.Null(DroppedDialog.Thrown);
         }
 
         [Fact]
