@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
+using System.Threading;
 using System.Windows.Forms;
 using SolneDor.IVS;
 using SolneDor.IVS.CoreServer;
@@ -61,21 +61,20 @@ namespace SolneDor.Tests.Utils
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static void cancelNewGridLayer()
-        {
-            // As 010's GridLayerSummaryConfigLayer adds a layer: shown, cancelled, never disposed.
-            NewGridLayerDialog dialog = new DroppedDialog();
-            Assert.Equal(DialogResult.Cancel, UiHost.ShowDialog(dialog, () => find<Button>(dialog, "bCancel").PerformClick()));
-        }
-
         [Fact]
         public void DialogLeftToTheFinalizerIsDisposedThereWithoutThrowing()
         {
+            // As 010's GridLayerSummaryConfigLayer adds a layer: shown on its window's thread,
+            // cancelled, never disposed. That thread then ends, so no stack still holds the dialog.
+            Thread ui = new Thread(() =>
+            {
+                NewGridLayerDialog dialog = new DroppedDialog();
+                UiHost.ShowDialog(dialog, () => find<Button>(dialog, "bCancel").PerformClick());
+            });
+            ui.Start();
+            Assert.True(ui.Join(30000));
             // A program ends on an exception from the finalizer thread; the test host only
             // swallows it, so the dialog notes it.
-            using (UiHost host = new UiHost())
-                cancelNewGridLayer();
             CameraFixture.WaitFor(() =>
             {
                 GC.Collect();
