@@ -65,22 +65,27 @@ namespace SolneDor.Tests.Utils
         public void DialogLeftToTheFinalizerIsDisposedThereWithoutThrowing()
         {
             // As 010's GridLayerSummaryConfigLayer adds a layer: shown on its window's thread,
-            // cancelled, never disposed. That thread then ends, so no stack still holds the dialog.
+            // cancelled, never disposed. That thread then ends, so no stack still holds the
+            // dialogs; of three, one at least is collected though a stale word that Mono scans
+            // on some stack may keep one.
             Thread ui = new Thread(() =>
             {
-                NewGridLayerDialog dialog = new DroppedDialog();
-                UiHost.ShowDialog(dialog, () => find<Button>(dialog, "bCancel").PerformClick());
+                for (int i = 0; i < 3; i++)
+                {
+                    NewGridLayerDialog dialog = new DroppedDialog();
+                    UiHost.ShowDialog(dialog, () => find<Button>(dialog, "bCancel").PerformClick());
+                }
             });
             ui.Start();
             Assert.True(ui.Join(30000));
             // A program ends on an exception from the finalizer thread; the test host only
-            // swallows it, so the dialog notes it.
+            // swallows it, so the dialogs note it.
             CameraFixture.WaitFor(() =>
             {
                 GC.Collect();
                 GC.WaitForPendingFinalizers();
                 return DroppedDialog.Finalized;
-            }, 10000, "the dropped dialog's finalizer");
+            }, 10000, "a dropped dialog's finalizer");
             Assert.Null(DroppedDialog.Thrown);
         }
 
