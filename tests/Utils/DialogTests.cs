@@ -4,10 +4,12 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using SolneDor.IVS;
 using SolneDor.IVS.CoreServer;
 using SolneDor.IVS.CoreServiceProxies;
+using SolneDor.IVS.GridLayers;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.Utils;
 using SolneDor.Tests.Cameras;
@@ -56,6 +58,54 @@ namespace SolneDor.Tests.Utils
             Panel close = find<Panel>(dialog, "panel1");
             Assert.True(bounds.Bottom <= close.RectangleToScreen(close.ClientRectangle).Top, name + " " + bounds);
             button.PerformClick();
+        }
+
+        /// <summary> 010's new grid layer dialog, noting what its finalizer's Dispose(false) threw. </summary>
+        private class DroppedDialog : NewGridLayerDialog
+        {
+            public static volatile bool Finalized;
+            public static Exception Thrown;
+
+            protected override void Dispose(bool disposing)
+            {
+                try
+                {
+                    base.Dispose(disposing);
+                }
+                catch (Exception e)
+                {
+                    Thrown = e;
+                }
+                Finalized |= !disposing;
+            }
+        }
+
+        [Fact]
+        public void DialogLeftToTheFinalizerIsDisposedThereWithoutThrowing()
+        {
+            // As 010's GridLayerSummaryConfigLayer adds a layer: shown on its window's thread,
+            // cancelled, never disposed. That thread then ends, so no stack still holds the
+            // dialogs; of three, one at least is collected though a stale word that Mono scans
+            // on some stack may keep one.
+            Thread ui = new Thread(() =>
+            {
+                for (int i = 0; i < 3; i++)
+                {
+                    NewGridLayerDialog dialog = new DroppedDialog();
+                    UiHost.ShowDialog(dialog, () => find<Button>(dialog, "bCancel").PerformClick());
+                }
+            });
+            ui.Start();
+            Assert.True(ui.Join(30000));
+            // A program ends on an exception from the finalizer thread; the test host only
+            // swallows it, so the dialogs note it.
+            CameraFixture.WaitFor(() =>
+            {
+                GC.Collect();
+                GC.WaitForPendingFinalizers();
+                return DroppedDialog.Finalized;
+            }, 10000, "a dropped dialog's finalizer");
+            Assert.Null(DroppedDialog.Thrown);
         }
 
         [Fact]
