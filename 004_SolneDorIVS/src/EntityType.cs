@@ -2338,7 +2338,6 @@ namespace SolneDor.IVS
 		InterfaceOutput = 9030L,
 		ConfigDir = 9031L,
 		CameraVoip = 9032L,
-		VideoSource_E = 9033L,
 		SolneDorCamBase = 9034L,
 		VideoSource_IP360 = 9035L,
 		CCR_Dual_Recognition = 9036L,

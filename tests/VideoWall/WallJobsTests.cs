@@ -3,7 +3,11 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Linq;
 using BarcoCMS;
+using EyevisSupervisor;
+using SolneDor.IVS;
+using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
+using SolneDor.IVS.Utils;
 using SolneDor.Tests.Core;
 using Xunit;
 using Wall = SolneDor.IVS.VideoWallInterface.VideoWallInterface;
@@ -37,6 +41,31 @@ namespace SolneDor.Tests.VideoWall
 
             Assert.True(wall.unloadPerspective(_wall.Modules[type]));
             WallFixture.WaitUntil(() => !_wall.Shown(type).Intersect(Tiles2x2).Any(), "the cameras to leave the wall");
+        }
+
+        [Fact]
+        public void ControllerBFromVersion141ShowsTheLayersCamerasByTheirRtspUrls()
+        {
+            // Controller B's instances go by host, so the module of this controller names the
+            // loopback address in another way.
+            using (Supervisor eyevis = new Supervisor(141))
+            {
+                VideowallScreenModuleEntity module = WallFixture.Module(8722, VideowallType.Eyevis, "127.1", eyevis.Start(0, 0), "wall-b141");
+                module.InstallationID = _wall.InstallationID;
+                // The cameras' recorders have stored their RTSP URLs.
+                for (long camera = 501; camera <= 504; camera++)
+                {
+                    IEntity ent = CoreServiceHelper.GetIEntityMgrProxy(_wall.InstallationID).GetLocalEntity(TreeType.Admin, camera);
+                    Assert.Equal(Error.OK, new MediaSourceProxy(ent).SetRTSPInfo(camera, "rtsp://127.0.0.1:554/" + camera));
+                }
+
+                int objectID;
+                Assert.Equal(ErrorCode.OK, Wall.GetInstance(module).loadPerspective(_wall.Layer2x2(), module, out objectID));
+                WallFixture.WaitUntil(() => eyevis.WindowsOf("wall-b141").Count(w => w.Osd != null) == 4, "the windows");
+                Assert.Equal(Tiles2x2, eyevis.WindowsOf("wall-b141").Select(w => string.Join(" ", w.Alias.Split('-').Skip(2).Take(5))));
+                Assert.Equal(new[] { "url=rtsp://127.0.0.1:554/501", "url=rtsp://127.0.0.1:554/502", "url=rtsp://127.0.0.1:554/503", "url=rtsp://127.0.0.1:554/504" },
+                    eyevis.WindowsOf("wall-b141").Select(w => w.Source));
+            }
         }
 
         [Theory]

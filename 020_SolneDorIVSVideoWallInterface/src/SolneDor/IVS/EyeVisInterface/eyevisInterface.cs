@@ -821,7 +821,7 @@ namespace SolneDor.IVS.EyeVisInterface
 						entMgrProxy.GetEntityByID(gridElement.ID, out gridElementEntity);
 
 							VideoSourceEntity videoSource = null;
-							if (entMgrProxy.IsSubType(EntityType.VideoSource_E, gridElementEntity.Type))
+							if (entMgrProxy.IsSubType(EntityType.VideoSource, gridElementEntity.Type))
 							{
 								videoSource = gridElementEntity as VideoSourceEntity;
 								_log.Info("[EyeVisInterface.changeDispletSource] GridElement contains video source. Entity ID of video source: " + videoSource.ID);
@@ -909,7 +909,7 @@ namespace SolneDor.IVS.EyeVisInterface
 						entMgrProxy.GetEntityByID(gridElement.ID, out gridElementEntity);
 
 						VideoSourceEntity videoSource = null;
-						if (entMgrProxy.IsSubType(EntityType.VideoSource_E, gridElementEntity.Type))
+						if (entMgrProxy.IsSubType(EntityType.VideoSource, gridElementEntity.Type))
 						{
 							videoSource = gridElementEntity as VideoSourceEntity;
 							_log.Info("[EyeVisInterface.loadPerspective] GridElement contains video source. Entity ID of video source: " + videoSource.ID);
