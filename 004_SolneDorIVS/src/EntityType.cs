@@ -2321,7 +2321,6 @@ namespace SolneDor.IVS
 		EndOfQueryList = 9013L,
 		Right = 9014L,
 		VideowallCompound = 9015L,
-		VideowallWindowDecorator = 9016L,
 		QuadMux = 9017L,
 		Cell = 9018L,
 		CMR = 9019L,

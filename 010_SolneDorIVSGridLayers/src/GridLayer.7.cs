@@ -158,8 +158,8 @@ namespace SolneDor.IVS.GridLayers
         /// <returns></returns>
         public bool SetVideowallScreenModuleID(long MyScreenModuleID, Guid InstallationID)
         {
-            if (((Entity.Type == EntityType.VideowallScreenModule)) || 
-                ((Entity.Type == EntityType.VideowallWindowDecorator)))
+            if (((Entity.Type == EntityType.VideowallLayer)) || 
+                ((Entity.Type == EntityType.GridLayer)))
             {
                 if (MyScreenModuleID != -1)
                 {
@@ -325,7 +325,7 @@ namespace SolneDor.IVS.GridLayers
             if (Configuration.Conf.IsVideowallClient)
             {
                 //Mosaik Context
-                if ((Entity.Type == EntityType.VideowallScreenModule) || (Entity.Type == EntityType.VideowallWindowDecorator))
+                if ((Entity.Type == EntityType.VideowallLayer) || (Entity.Type == EntityType.GridLayer))
                 {
                     if ((Entity as GridLayerEntity).VideowallObjectID != -1)
                         _OnGridObjectsAnyBorderChanged(SourceIsXchangeGridElements);
@@ -801,7 +801,7 @@ namespace SolneDor.IVS.GridLayers
                 return Error.OK;
            
             Error e = Update(ent);
-            if (ent.Type == EntityType.VideowallScreenModule)
+            if (ent.Type == EntityType.VideowallLayer)
                 this.SetVideowallObjectID((ent as GridLayerEntity).VideowallObjectID);
 
             if (OnCameraChanged != null)

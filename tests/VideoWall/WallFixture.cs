@@ -9,9 +9,12 @@ using BarcoCMS;
 using EyevisSupervisor;
 using SolneDor.IVS;
 using SolneDor.IVS.CoreServer;
+using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.DisplayAgent;
 using SolneDor.IVS.Globals;
+using SolneDor.IVS.GridLayers;
 using SolneDor.Tests.Core;
+using SolneDor.Tests.Tiles;
 using Xunit;
 using Wall = SolneDor.IVS.VideoWallInterface.VideoWallInterface;
 
@@ -20,17 +23,20 @@ namespace SolneDor.Tests.VideoWall
     /// <summary>
     /// The three controller stand-ins on loopback ports and one screen module entity for each in
     /// the installation the client logged on to first (the controllers' wall-side reports name
-    /// that installation), as a dispatcher client sees them.
+    /// that installation), as a dispatcher client sees them, and a video-wall layer to put on them.
     /// </summary>
     public class WallFixture : IDisposable
     {
         public const string BarcoHost = "wall-a", EyevisHost = "wall-b";
+        /// <summary> The installation's video-wall layer of the four cameras, tiled as Layer2x2. </summary>
+        public const long WallLayerID = 9002;
 
         public readonly CmsServer Barco = new CmsServer();
         public readonly Supervisor Eyevis = new Supervisor(140);
         public readonly DisplayAgent Agent = new DisplayAgent();
         public readonly Dictionary<VideowallType, VideowallScreenModuleEntity> Modules = new Dictionary<VideowallType, VideowallScreenModuleEntity>();
         public Guid InstallationID;
+        private LoggedOnClient _client;
         private readonly int _eventPort = Wall.eyevisSupervisorPortLocal;
         private readonly bool _dispatcher = Configuration.Conf.VideowallDispatcherMode;
 
@@ -46,11 +52,14 @@ namespace SolneDor.Tests.VideoWall
             Modules[VideowallType.SolneDorDisplayAgent] = Module(8731, VideowallType.SolneDorDisplayAgent, "127.0.0.1", agentPort, "wall-c");
         }
 
-        /// <summary> Puts the modules into the first installation's stand-in (once). </summary>
+        /// <summary>
+        /// Puts the modules and the video-wall layer into the first installation's stand-in (once).
+        /// </summary>
         public void Init(LoggedOnClient client)
         {
             if (InstallationID != Guid.Empty)
                 return;
+            _client = client;
             InstallationID = client.InstallationID;
             foreach (VideowallScreenModuleEntity module in Modules.Values)
             {
@@ -59,7 +68,16 @@ namespace SolneDor.Tests.VideoWall
                 {
                     ID = module.ID, Name = module.Name, Type = (long)EntityType.VideowallScreenModule, Cnf = Encoding.UTF8.GetString(module.Cnf)
                 };
+                // Among the devices, where a layer on the module finds its name.
+                client.Server.SetTreeLocation(module.ID, 101, (int)TreeType.Admin, -1);
             }
+            WaitUntil(() => Modules.Values.All(m => CoreServiceHelper.GetIEntityMgrProxy(InstallationID).GetLocalEntity(m.ID) != null), "the modules in the client's tree");
+            client.Server.Installation.Entities[WallLayerID] = new InstEntity
+            {
+                ID = WallLayerID, Name = "Yard wall", Type = (long)EntityType.VideowallLayer,
+                Cnf = "<VideowallLayerEntity>" + string.Concat(Layer2x2().GridElements.Select(g => "<GridElements><ID>" + g.ID + "</ID><X>" + g.X
+                    + "</X><Y>" + g.Y + "</Y><Width>" + g.Width + "</Width><Height>" + g.Height + "</Height></GridElements>")) + "</VideowallLayerEntity>"
+            };
         }
 
         /// <summary> A module of a two-module wall; it is the right one (index 1). </summary>
@@ -102,6 +120,71 @@ namespace SolneDor.Tests.VideoWall
             layer.VideowallObjectID = objectID;
             WaitUntil(() => Shown(type).Count == layer.GridElements.Count, "the layer on the wall");
             return wall;
+        }
+
+        /// <summary> The entity as the stand-in holds it. </summary>
+        public IEntity Stored(long id)
+        {
+            IEntity ent;
+            Assert.Equal(Error.OK, CoreServiceHelper.GetIEntityMgrProxy(InstallationID).GetEntityByID(id, out ent));
+            return ent;
+        }
+
+        /// <summary>
+        /// The installation's video-wall layer, loaded onto the module, in a grid layer shown in
+        /// the window as a host opens one.
+        /// </summary>
+        public GridLayer ShowLoaded(TileUi ui, VideowallType type)
+        {
+            GridLayerEntity ent = (GridLayerEntity)Stored(WallLayerID).Copy;
+            Load(type, ent);
+            GridLayer layer = ui.Run(() => new GridLayer());
+            ui.Show(layer);
+            Assert.Equal(Error.OK, ui.Run(() => layer.Init(ent)));
+            ui.Run(() =>
+            {
+                layer.ContainerValid = true;
+                layer.LayerShow();
+            });
+            return layer;
+        }
+
+        /// <summary> Takes the layer off its module and closes it. </summary>
+        public void Close(TileUi ui, GridLayer layer)
+        {
+            ui.Run(() =>
+            {
+                layer.SetVideowallScreenModuleID(-1, InstallationID);
+                layer.Dispose();
+            });
+        }
+
+        /// <summary> The operator at the wall puts the camera into the module's tile at x, y (percent). </summary>
+        public void TypeAtTheWall(VideowallType type, int x, int y, long camera)
+        {
+            string[] at = { x.ToString(), y.ToString() };
+            if (type == VideowallType.Barco)
+            {
+                // The client fetches and handles the events before the change first (two fetches
+                // later they are handled), so only the change can report the new camera.
+                int fetches = Barco.Model.EventFetches;
+                WaitUntil(() => Barco.Model.EventFetches >= fetches + 2, "the earlier events to be handled");
+                CmsObject source = Barco.Model.Objects("source").First(s => s["tags"] == camera.ToString());
+                CmsObject displet = ShownDisplets().First(d => new[] { percent(d["x"]), percent(d["y"]) }.SequenceEqual(at));
+                Barco.ExecuteCommand("source " + displet.Id + " " + source.Id);
+            }
+            else if (type == VideowallType.Eyevis)
+            {
+                // The console counts every window of the display host, those of earlier loads too.
+                int n = Eyevis.WindowsOf(EyevisHost).Select(w => w.Alias.Split('-')).ToList()
+                    .FindIndex(a => a.Length == 9 && a[0] == "$" + Modules[type].ID && a.Skip(3).Take(2).SequenceEqual(at)) + 1;
+                Eyevis.ExecuteCommand("tile " + EyevisHost + " " + n + " " + camera);
+            }
+            else
+            {
+                int n = Agent.Tiles(Modules[type].ID).ToList().FindIndex(t => t.Split(',').Skip(2).Take(2).SequenceEqual(at)) + 1;
+                Agent.ExecuteCommand("tile " + Modules[type].ID + " " + n + " " + camera);
+            }
         }
 
         /// <summary>
@@ -157,6 +240,16 @@ namespace SolneDor.Tests.VideoWall
             Barco.Dispose();
             Eyevis.Dispose();
             Agent.Dispose();
+            if (_client != null)
+            {
+                // The layers' tiles streamed from the core stand-in. Logging off closes their
+                // content stream (left open, it was still reconnecting when the test host unloaded
+                // and crashed it now and then); the collection is logged on again.
+                foreach (Guid id in CoreServiceHelper.GetInstallationIDs().ToArray())
+                    CoreServiceHelper.RemoveInstallation(id);
+                CoreServiceHelper.DisposeProxies();
+                Assert.Equal(Error.OK, CoreServiceHelper.InitClient(LoggedOnClient.Login(_client.Server, "operator", "secret")));
+            }
         }
     }
 }

@@ -7,8 +7,10 @@ using EyevisSupervisor;
 using SolneDor.IVS;
 using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
+using SolneDor.IVS.GridLayers;
 using SolneDor.IVS.Utils;
 using SolneDor.Tests.Core;
+using SolneDor.Tests.Tiles;
 using Xunit;
 using Wall = SolneDor.IVS.VideoWallInterface.VideoWallInterface;
 
@@ -144,19 +146,7 @@ namespace SolneDor.Tests.VideoWall
             try
             {
                 // The operator at the wall puts camera 503 into the top right tile.
-                if (type == VideowallType.Barco)
-                {
-                    // The client fetches and handles the load's own events first (two fetches
-                    // later they are handled), so only the change can report the new camera.
-                    int fetches = _wall.Barco.Model.EventFetches;
-                    WallFixture.WaitUntil(() => _wall.Barco.Model.EventFetches >= fetches + 2, "the load's events to be handled");
-                    CmsObject source = _wall.Barco.Model.Objects("source").First(s => s["tags"] == "503");
-                    _wall.Barco.ExecuteCommand("source " + _wall.ShownDisplets()[1].Id + " " + source.Id);
-                }
-                else if (type == VideowallType.Eyevis)
-                    _wall.Eyevis.ExecuteCommand("tile " + WallFixture.EyevisHost + " 2 503");
-                else
-                    _wall.Agent.ExecuteCommand("tile " + _wall.Modules[type].ID + " 2 503");
+                _wall.TypeAtTheWall(type, 50, 0, 503);
 
                 GridElement changed;
                 Stopwatch waited = Stopwatch.StartNew();
@@ -168,6 +158,36 @@ namespace SolneDor.Tests.VideoWall
             finally
             {
                 wall.DeregisterGridLayer();
+            }
+        }
+
+        [Theory]
+        [InlineData(VideowallType.Barco)]
+        [InlineData(VideowallType.Eyevis)]
+        [InlineData(VideowallType.SolneDorDisplayAgent)]
+        public void AGridLayerPutOnAModuleSendsItsTilesThereAndTakesTheWallsChanges(VideowallType type)
+        {
+            using (TileUi ui = new TileUi())
+            {
+                GridLayer layer = _wall.ShowLoaded(ui, type);
+                try
+                {
+                    // The host puts the layer on the module.
+                    Assert.True(ui.Run(() => layer.SetVideowallScreenModuleID(_wall.Modules[type].ID, _wall.InstallationID)));
+
+                    // Camera 501 replaces the bottom right tile's camera.
+                    ui.Run(() => layer.ReplaceGridElementSource(new GridElement(_wall.InstallationID, 501, 50, 50, 50, 50), false));
+                    WallFixture.WaitUntil(() => _wall.Shown(type).Contains("501 50 50 50 50"), "the tile's camera on the wall");
+
+                    // The operator at the wall puts camera 503 into the top right tile.
+                    _wall.TypeAtTheWall(type, 50, 0, 503);
+                    WallFixture.WaitUntil(() => ui.Run(() => ((GridLayerEntity)layer.Entity).GridElements.Any(g => g.ID == 503 && g.X == 50 && g.Y == 0)),
+                        "the wall's camera in the layer", 15);
+                }
+                finally
+                {
+                    _wall.Close(ui, layer);
+                }
             }
         }
 
