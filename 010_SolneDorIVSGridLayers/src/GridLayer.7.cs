@@ -216,7 +216,7 @@ namespace SolneDor.IVS.GridLayers
                     {
                         IEntity ent;
                         CoreServiceHelper.GetIEntityMgrProxy(((GridLayerEntity)Entity).InstallationID)
-                            .GetEntityByID(((GridLayerEntity)Entity).ID, out ent);
+                            .GetEntityByID(((GridLayerEntity)Entity).VideowallScreenModuleID, out ent);
                         VideowallScreenModuleEntity vsme = ent as VideowallScreenModuleEntity;
                         int rt = -1;
                         if (vsme != null)

@@ -2,6 +2,8 @@ using System.Linq;
 using BarcoCMS;
 using EyevisSupervisor;
 using SolneDor.IVS.Globals;
+using SolneDor.IVS.GridLayers;
+using SolneDor.Tests.Tiles;
 using Xunit;
 using Wall = SolneDor.IVS.VideoWallInterface.VideoWallInterface;
 
@@ -9,7 +11,8 @@ namespace SolneDor.Tests.VideoWall
 {
     /// <summary>
     /// The rules the jobs rest on: how a tile finds its displet on controller A, how A's stored
-    /// and shown perspectives are tagged, and how B's window lists and the agent's layers are read.
+    /// and shown perspectives are tagged, how B's window lists and the agent's layers are read, and
+    /// how a grid layer on a module takes what the module shows when a report names another load.
     /// </summary>
     public partial class WallTests
     {
@@ -78,6 +81,34 @@ namespace SolneDor.Tests.VideoWall
             finally
             {
                 eyevis.Execute("cleanwindow(" + string.Join(")(", aliases) + ")");
+            }
+        }
+
+        [Fact]
+        public void AChangeReportedForAnotherLoadReloadsTheLayerFromItsModule()
+        {
+            VideowallType type = VideowallType.SolneDorDisplayAgent;
+            using (TileUi ui = new TileUi())
+            {
+                GridLayer layer = _wall.ShowLoaded(ui, type);
+                try
+                {
+                    Assert.True(ui.Run(() => layer.SetVideowallScreenModuleID(_wall.Modules[type].ID, _wall.InstallationID)));
+                    // The module has since been given another load of the layer, with camera 503
+                    // in the top right tile; a change is reported under that load's object.
+                    GridLayerEntity again = (GridLayerEntity)_wall.Stored(WallFixture.WallLayerID).Copy;
+                    again.GridElements[1] = new GridElement(_wall.InstallationID, 503, 50, 0, 50, 50);
+                    _wall.Load(type, again);
+                    ui.Run(() => layer.GridLayer_OnVideowallChanged(again.VideowallObjectID, again.GridElements[1]));
+
+                    GridLayerEntity shown = ui.Run(() => (GridLayerEntity)layer.Entity);
+                    Assert.Equal(again.VideowallObjectID, shown.VideowallObjectID);
+                    Assert.Equal(again.GridElements, shown.GridElements);
+                }
+                finally
+                {
+                    _wall.Close(ui, layer);
+                }
             }
         }
 
