@@ -3,8 +3,14 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Linq;
 using BarcoCMS;
+using EyevisSupervisor;
+using SolneDor.IVS;
+using SolneDor.IVS.CoreServiceProxies;
 using SolneDor.IVS.Globals;
+using SolneDor.IVS.GridLayers;
+using SolneDor.IVS.Utils;
 using SolneDor.Tests.Core;
+using SolneDor.Tests.Tiles;
 using Xunit;
 using Wall = SolneDor.IVS.VideoWallInterface.VideoWallInterface;
 
@@ -37,6 +43,31 @@ namespace SolneDor.Tests.VideoWall
 
             Assert.True(wall.unloadPerspective(_wall.Modules[type]));
             WallFixture.WaitUntil(() => !_wall.Shown(type).Intersect(Tiles2x2).Any(), "the cameras to leave the wall");
+        }
+
+        [Fact]
+        public void ControllerBFromVersion141ShowsTheLayersCamerasByTheirRtspUrls()
+        {
+            // Controller B's instances go by host, so the module of this controller names the
+            // loopback address in another way.
+            using (Supervisor eyevis = new Supervisor(141))
+            {
+                VideowallScreenModuleEntity module = WallFixture.Module(8722, VideowallType.Eyevis, "127.1", eyevis.Start(0, 0), "wall-b141");
+                module.InstallationID = _wall.InstallationID;
+                // The cameras' recorders have stored their RTSP URLs.
+                for (long camera = 501; camera <= 504; camera++)
+                {
+                    IEntity ent = CoreServiceHelper.GetIEntityMgrProxy(_wall.InstallationID).GetLocalEntity(TreeType.Admin, camera);
+                    Assert.Equal(Error.OK, new MediaSourceProxy(ent).SetRTSPInfo(camera, "rtsp://127.0.0.1:554/" + camera));
+                }
+
+                int objectID;
+                Assert.Equal(ErrorCode.OK, Wall.GetInstance(module).loadPerspective(_wall.Layer2x2(), module, out objectID));
+                WallFixture.WaitUntil(() => eyevis.WindowsOf("wall-b141").Count(w => w.Osd != null) == 4, "the windows");
+                Assert.Equal(Tiles2x2, eyevis.WindowsOf("wall-b141").Select(w => string.Join(" ", w.Alias.Split('-').Skip(2).Take(5))));
+                Assert.Equal(new[] { "url=rtsp://127.0.0.1:554/501", "url=rtsp://127.0.0.1:554/502", "url=rtsp://127.0.0.1:554/503", "url=rtsp://127.0.0.1:554/504" },
+                    eyevis.WindowsOf("wall-b141").Select(w => w.Source));
+            }
         }
 
         [Theory]
@@ -115,19 +146,7 @@ namespace SolneDor.Tests.VideoWall
             try
             {
                 // The operator at the wall puts camera 503 into the top right tile.
-                if (type == VideowallType.Barco)
-                {
-                    // The client fetches and handles the load's own events first (two fetches
-                    // later they are handled), so only the change can report the new camera.
-                    int fetches = _wall.Barco.Model.EventFetches;
-                    WallFixture.WaitUntil(() => _wall.Barco.Model.EventFetches >= fetches + 2, "the load's events to be handled");
-                    CmsObject source = _wall.Barco.Model.Objects("source").First(s => s["tags"] == "503");
-                    _wall.Barco.ExecuteCommand("source " + _wall.ShownDisplets()[1].Id + " " + source.Id);
-                }
-                else if (type == VideowallType.Eyevis)
-                    _wall.Eyevis.ExecuteCommand("tile " + WallFixture.EyevisHost + " 2 503");
-                else
-                    _wall.Agent.ExecuteCommand("tile " + _wall.Modules[type].ID + " 2 503");
+                _wall.TypeAtTheWall(type, 50, 0, 503);
 
                 GridElement changed;
                 Stopwatch waited = Stopwatch.StartNew();
@@ -139,6 +158,36 @@ namespace SolneDor.Tests.VideoWall
             finally
             {
                 wall.DeregisterGridLayer();
+            }
+        }
+
+        [Theory]
+        [InlineData(VideowallType.Barco)]
+        [InlineData(VideowallType.Eyevis)]
+        [InlineData(VideowallType.SolneDorDisplayAgent)]
+        public void AGridLayerPutOnAModuleSendsItsTilesThereAndTakesTheWallsChanges(VideowallType type)
+        {
+            using (TileUi ui = new TileUi())
+            {
+                GridLayer layer = _wall.ShowLoaded(ui, type);
+                try
+                {
+                    // The host puts the layer on the module.
+                    Assert.True(ui.Run(() => layer.SetVideowallScreenModuleID(_wall.Modules[type].ID, _wall.InstallationID)));
+
+                    // Camera 501 replaces the bottom right tile's camera.
+                    ui.Run(() => layer.ReplaceGridElementSource(new GridElement(_wall.InstallationID, 501, 50, 50, 50, 50), false));
+                    WallFixture.WaitUntil(() => _wall.Shown(type).Contains("501 50 50 50 50"), "the tile's camera on the wall");
+
+                    // The operator at the wall puts camera 503 into the top right tile.
+                    _wall.TypeAtTheWall(type, 50, 0, 503);
+                    WallFixture.WaitUntil(() => ui.Run(() => ((GridLayerEntity)layer.Entity).GridElements.Any(g => g.ID == 503 && g.X == 50 && g.Y == 0)),
+                        "the wall's camera in the layer", 15);
+                }
+                finally
+                {
+                    _wall.Close(ui, layer);
+                }
             }
         }
 
