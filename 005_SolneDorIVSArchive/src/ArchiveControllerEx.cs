@@ -1434,6 +1434,8 @@ namespace SolneDor.IVS.Archive
       fireArchiveTimeChanged();
       if (proxies != null)
       {
+        // The player offers play on the new proxy set, so the union play looks up is built first.
+        if (_synchronized) updateSynchronizedRanges();
         _player.Update(proxies);
       }
       // Re-applying the setter recomputes the union ranges and aligns all panes to the master for

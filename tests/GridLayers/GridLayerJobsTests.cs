@@ -96,6 +96,8 @@ namespace SolneDor.Tests.GridLayers
             g.Ui.Run(() => g.Player.SetTimeFromExternal(sought));
             CameraFixture.WaitFor(() => shown(tile) == title(sought) && g.Ui.Run(() => tile.Time) == sought, 10000, "the frame at the sought time");
             IArchiveControllerEx controller = g.Ui.Run(() => g.Player.GetIArchiveControllerEx());
+            // Play is offered once the player has taken the tile in (its row on the timeline).
+            CameraFixture.WaitFor(() => g.Ui.Run(() => g.Player.MediaSourceControlsPanel.MediaControls.Count) == 1, 10000, "the tile in the player");
             g.Ui.Run(() => controller.StartPlayForward());
             Assert.True(g.Ui.Run(() => tile.IsPlaying));
             CameraFixture.WaitFor(() => g.Ui.Run(() => tile.Time) >= sought + 1000, 10000, "the playback");
