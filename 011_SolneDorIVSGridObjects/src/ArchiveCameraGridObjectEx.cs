@@ -377,6 +377,10 @@ namespace SolneDor.IVS.GridObjects
 			// The clock is frozen before the camera stops, so no tick can advance Time while the
 			// stop is in progress.
 			nmStreamingTimer.Enabled = false;
+			// A tick puts the clock a second past the last frame before that time is shown (see
+			// OnNmStreamingTimerTick); paused before then, it stands at the frame shown.
+			if (Math.Abs(virtualStreamingTime - nmTimeLastImage) < Math.Abs(showNmSpeed * 2 * 1000))
+				virtualStreamingTime = nmTimeLastImage;
 			try
 			{
 				VideoSourceArchiveStopArgs eventArgs = new VideoSourceArchiveStopArgs();

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using SolneDor.IVS;
@@ -100,8 +101,16 @@ namespace SolneDor.Tests.GridLayers
             CameraFixture.WaitFor(() => g.Ui.Run(() => g.Player.MediaSourceControlsPanel.MediaControls.Count) == 1, 10000, "the tile in the player");
             g.Ui.Run(() => controller.StartPlayForward());
             Assert.True(g.Ui.Run(() => tile.IsPlaying));
-            CameraFixture.WaitFor(() => g.Ui.Run(() => tile.Time) >= sought + 1000, 10000, "the playback");
-            g.Ui.Run(() => controller.Pause());
+            // Each second while it plays, a tick puts the tile's clock a second on until the next
+            // frame comes; the pause comes just after one, with the clock at a frame before it.
+            System.Windows.Forms.Timer clock = TileUi.Part<System.Windows.Forms.Timer>(tile, "nmStreamingTimer");
+            CameraFixture.WaitFor(() => g.Ui.Run(() =>
+            {
+                if (tile.Time < sought + 1000 || tile.Time != tile.camera.LastImageTimeStamp) return false;
+                typeof(System.Windows.Forms.Timer).GetMethod("OnTick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(clock, new object[] { EventArgs.Empty });
+                controller.Pause();
+                return true;
+            }), 10000, "the playback");
             Assert.False(g.Ui.Run(() => tile.IsPlaying));
 
             // Paused, a step shows the next recorded frame, a step back the one before.
