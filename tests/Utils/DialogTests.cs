@@ -13,6 +13,7 @@ using SolneDor.IVS.GridLayers;
 using SolneDor.IVS.Globals;
 using SolneDor.IVS.Utils;
 using SolneDor.Tests.Cameras;
+using SolneDor.Tests.Tiles;
 using Xunit;
 using Button = System.Windows.Forms.Button;
 
@@ -83,20 +84,20 @@ namespace SolneDor.Tests.Utils
         [Fact]
         public void DialogLeftToTheFinalizerIsDisposedThereWithoutThrowing()
         {
-            // As 010's GridLayerSummaryConfigLayer adds a layer: shown on its window's thread,
-            // cancelled, never disposed. That thread then ends, so no stack still holds the
-            // dialogs; of three, one at least is collected though a stale word that Mono scans
-            // on some stack may keep one.
-            Thread ui = new Thread(() =>
-            {
-                for (int i = 0; i < 3; i++)
+            // As 010's GridLayerSummaryConfigLayer adds a layer: shown on its window's thread (the
+            // tests' main window's, which lives on as the program's does: Mono's X11 driver
+            // crashed now and then on events for the windows of a thread that had ended),
+            // cancelled, never disposed. Of three, one at least is collected though a stale word
+            // that Mono scans on some stack may keep one.
+            using (TileUi ui = new TileUi())
+                ui.Run(() =>
                 {
-                    NewGridLayerDialog dialog = new DroppedDialog();
-                    UiHost.ShowDialog(dialog, () => find<Button>(dialog, "bCancel").PerformClick());
-                }
-            });
-            ui.Start();
-            Assert.True(ui.Join(30000));
+                    for (int i = 0; i < 3; i++)
+                    {
+                        NewGridLayerDialog dialog = new DroppedDialog();
+                        UiHost.ShowDialog(dialog, () => find<Button>(dialog, "bCancel").PerformClick());
+                    }
+                });
             // A program ends on an exception from the finalizer thread; the test host only
             // swallows it, so the dialogs note it.
             CameraFixture.WaitFor(() =>
