@@ -13,6 +13,7 @@ namespace SolneDor.IVS.Globals
 	/// the screen (0 to 100), not pixels, so one layout fits any screen size.
 	/// </summary>
 	[Serializable]
+	[XmlInclude(typeof(VideowallLayerEntity))]
     public class GridLayerEntity : Entity
     {
         private static readonly ILog _log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);

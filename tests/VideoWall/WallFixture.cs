@@ -131,13 +131,18 @@ namespace SolneDor.Tests.VideoWall
         }
 
         /// <summary>
-        /// The installation's video-wall layer, loaded onto the module, in a grid layer shown in
-        /// the window as a host opens one.
+        /// The installation's video-wall layer, as the entity manager gives it, loaded onto the
+        /// module (which keeps its configuration at the server), in a grid layer shown in the
+        /// window as a host opens one.
         /// </summary>
         public GridLayer ShowLoaded(TileUi ui, VideowallType type)
         {
-            GridLayerEntity ent = (GridLayerEntity)Stored(WallLayerID).Copy;
+            VideowallLayerEntity ent = (VideowallLayerEntity)Stored(WallLayerID);
             Load(type, ent);
+            InstEntity stored = _client.Server.Installation.Entities[Modules[type].ID];
+            VideowallScreenModuleEntity module = (VideowallScreenModuleEntity)Entity.Deserialize(stored.ID, stored.Name,
+                EntityType.VideowallScreenModule, -1, true, 0, stored.Cnf == null ? null : Encoding.UTF8.GetBytes(stored.Cnf), true);
+            Assert.Equal(new object[] { type, Modules[type].HostIP, Modules[type].Port }, new object[] { module.MyVideowallType, module.HostIP, module.Port });
             GridLayer layer = ui.Run(() => new GridLayer());
             ui.Show(layer);
             Assert.Equal(Error.OK, ui.Run(() => layer.Init(ent)));
