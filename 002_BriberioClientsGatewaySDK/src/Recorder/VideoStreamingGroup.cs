@@ -235,11 +235,12 @@ namespace Briberio.Clients.Gateway.SDK.Recorder
             VideoStreamingChannel lStreamingChannel = null;
 
             // Locking the shared streaming service keeps the capacity check and slot claim atomic
-            // across groups; this path does not take the _subscribedChannels lock while writing
+            // across groups; this path also takes the _subscribedChannels lock while writing
             // both collections.
             lock (_channelContext.RecorderService.VideoStreamingService)
             {
                 if (CanCreateStreamingChannel(aCameraProfile))
+                lock (_subscribedChannels)
                 {
                     // Returns the lowest free slot, or -1 when all are taken, so
                     // CanCreateStreamingChannel must rule out a full group first or the array
