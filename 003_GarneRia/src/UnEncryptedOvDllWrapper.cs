@@ -114,7 +114,7 @@ namespace GarneRia
         public static extern OV_STATUS OV_GetAllAllowedRuleTypes(IntPtr ovHandle, out OV_RULES_ALLOWED RulesAllowed);
         //This function is for Getting Rules according to view Id
         [DllImport("ObjectVideoOnBoard.dll")]
-        public static extern int OV_GetRulesForView(IntPtr ovHandle, OV_GUID ViewID, out OV_Rule[] RuleBuffer, int MaxRules);
+        public static extern int OV_GetRulesForView(IntPtr ovHandle, OV_GUID ViewID, [In, Out] OV_Rule[] RuleBuffer, int MaxRules);
         /// <summary>
         /// pRuleBuffer must hold at least MaxRules rules. The int result is the value the native
         /// call reports, often a count.
@@ -122,11 +122,11 @@ namespace GarneRia
         [DllImport("ObjectVideoOnBoard.dll")]
         public static extern int OV_GetRulesForView(IntPtr ovHandle, IntPtr ViewID, IntPtr pRuleBuffer, int MaxRules);
         /// <summary>
-        /// The out array overload leaves allocation of the array to the marshaller and the native
-        /// side. The IntPtr forms let the caller size the buffer.
+        /// The array overload passes a caller-sized buffer of MaxRules rules for the native side
+        /// to fill. The IntPtr forms let the caller size the buffer.
         /// </summary>
         [DllImport("ObjectVideoOnBoard.dll")]
-        public static extern int OV_GetAllRulesForSensor(IntPtr ovHandle, out OV_Rule[] RuleBuffer, int MaxRules);
+        public static extern int OV_GetAllRulesForSensor(IntPtr ovHandle, [In, Out] OV_Rule[] RuleBuffer, int MaxRules);
         //This is a function for getting Number of rules in view
         [DllImport("ObjectVideoOnBoard.dll")]
         public static extern int OV_GetNumberOfRulesInView(IntPtr ovHandle, IntPtr ViewID);
@@ -707,12 +707,13 @@ namespace GarneRia
         }
 
         /// <summary>
-        /// The marshaller and the native side fill the array. MaxRules caps how many rules are
+        /// The array is sized to MaxRules and the native side fills it. MaxRules caps how many rules are
         /// returned.
         /// </summary>
         public int GetRulesForView(IntPtr ovHandle, OV_GUID ViewID, out OV_Rule[] RuleBuffer, int MaxRules)
         {
-            return OV_GetRulesForView(ovHandle, ViewID, out RuleBuffer, MaxRules);
+            RuleBuffer = new OV_Rule[MaxRules];
+            return OV_GetRulesForView(ovHandle, ViewID, RuleBuffer, MaxRules);
         }
 
         public int GetRulesForView(IntPtr ovHandle, IntPtr ViewID, IntPtr pRuleBuffer, int MaxRules)
@@ -722,7 +723,8 @@ namespace GarneRia
 
         public int GetAllRulesForSensor(IntPtr ovHandle, out OV_Rule[] RuleBuffer, int MaxRules)
         {
-            return OV_GetAllRulesForSensor(ovHandle, out RuleBuffer, MaxRules);
+            RuleBuffer = new OV_Rule[MaxRules];
+            return OV_GetAllRulesForSensor(ovHandle, RuleBuffer, MaxRules);
         }
 
         public int GetNumberOfRulesInView(IntPtr ovHandle, IntPtr ViewID)
