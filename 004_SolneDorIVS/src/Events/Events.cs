@@ -45,7 +45,7 @@ namespace SolneDor.IVS.Events
         /// Creates a VideoSourceArchiveStartArgs object adapted for SolneDor's use and excluded from SolneDor's convention of interface descriptions.
         /// </summary>
         public VideoSourceArchiveStartArgs(long id, long sid, long cid, System.DateTime time) :
-            base(id, EventType.VideoSourceDeleted, sid, cid, time)
+            base(id, EventType.ArchivePlay, sid, cid, time)
         {
         }
     }
@@ -90,8 +90,7 @@ namespace SolneDor.IVS.Events
         /// </summary>
         public VideoSourceArchiveStopArgs()
         {
-            // Only this constructor sets ArchiveStop; the full-argument constructor passes a
-            // different event type to the base.
+            // Both constructors of this class agree on ArchiveStop.
             Type = EventType.ArchiveStop;
         }
 
@@ -99,7 +98,7 @@ namespace SolneDor.IVS.Events
         /// Creates a VideoSourceArchiveStopArgs object adapted for SolneDor's use and excluded from SolneDor's convention of interface descriptions.
         /// </summary>
         public VideoSourceArchiveStopArgs(long id, long sid, long cid, System.DateTime time) :
-            base(id, EventType.VideoSourceDeleted, sid, cid, time)
+            base(id, EventType.ArchiveStop, sid, cid, time)
         {
         }
     }
@@ -193,8 +192,7 @@ namespace SolneDor.IVS.Events
         /// Creates an object from type VideoSourceUserExportSequenceArgs.
         /// </summary>
         public VideoSourceUserExportSequenceArgs() {
-            // The full-argument constructor below passes a different event type to the base than
-            // this one sets.
+            // Both constructors of this class agree on ImageExportUserSequence.
             Type = EventType.ImageExportUserSequence;
          }
 
@@ -202,7 +200,7 @@ namespace SolneDor.IVS.Events
         /// Creates a VideoSourceUserExportSequenceArgs object adapted for SolneDor's use and excluded from SolneDor's convention of interface descriptions.
         /// </summary>
         public VideoSourceUserExportSequenceArgs(long id, long sid, long cid, System.DateTime time) :
-            base(id, EventType.VideoSourceDeleted, sid, cid, time)
+            base(id, EventType.ImageExportUserSequence, sid, cid, time)
         {
         }
     }
