@@ -241,7 +241,7 @@ namespace SolneDor.IVS
             get{
                 if (_xml_header_2.Length == 0)
                 {
-                    _xml_header_2 = _textCodec.GetBytes(" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:xsi=\"http://www.w3c.org/2001/XMLSchema-instance\">");
+                    _xml_header_2 = _textCodec.GetBytes(" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\">");
                 }
                 return _xml_header_2;
             }
