@@ -548,9 +548,8 @@ public class AlarmDetailsControl : UserControl
 
             if (this.InvokeRequired)
             {
-                // The alarm check has already passed, so the two-argument callback is enough on
-                // the UI thread.
-                Invoke(new MediaSourceProxy.GetAlarmRecordingCallback(getAlarmRecording_Callback), new object[] { error, r });
+                // The alarm is checked again on the UI thread, where ShowDetails changes it.
+                Invoke(new GetAlarmRecordingCallback(getAlarmRecording_Callback2), new object[] { error, r, alarm });
                 return;
             }
 
@@ -600,7 +599,22 @@ public class AlarmDetailsControl : UserControl
 
             //here the archive is requesting from the grabserver
             Utilities.StartAsyncOperation();
-            ds.CoreServiceHelper.GetIEventMgrProxy(alarm.InstallationID).BeginGetEvents(showDetails_Callback, null, null, null, new long[] { alarm.EventID }, null, -1, -1, -1);
+            ds.CoreServiceHelper.GetIEventMgrProxy(alarm.InstallationID).BeginGetEvents(delegate(Error err, List<IVSEventArgs> evs) { showDetailsForAlarm(alarm, err, evs); }, null, null, null, new long[] { alarm.EventID }, null, -1, -1, -1);
+        }
+
+        private void showDetailsForAlarm(ds.ITriggeredAlarm alarm, Error error, List<IVSEventArgs> events)
+        {
+            if (this.InvokeRequired)
+            {
+                this.Invoke((MethodInvoker)delegate { showDetailsForAlarm(alarm, error, events); });
+                return;
+            }
+            if (alarm != _currentAlarm)
+            {
+                Utilities.EndAsyncOperation();
+                return;
+            }
+            showDetails_Callback(error, events);
         }
 
         /// <summary>
@@ -1062,11 +1076,11 @@ public class AlarmDetailsControl : UserControl
                     return;
                 }
                 Size dragSize = SystemInformation.DragSize;
-                // The box spans the system drag size, centred on the x of the press and ending at
-                // its y. Moving out of it starts the drag.
+                // The box spans the system drag size, centred on the press point. Moving out of
+                // it starts the drag.
                 _dragBox = new Rectangle(
                     new Point(args.X - (dragSize.Width / 2),
-                              args.Y - dragSize.Height),
+                              args.Y - (dragSize.Height / 2)),
                     dragSize);
             }
             else
