@@ -132,9 +132,8 @@ namespace SolneDor.IVS.Archive
 
       // Runs Init on a thread-pool thread; EndInit runs as its completion callback.
       InitDelegate del = new InitDelegate( this.Init );
-      IAsyncResult iar = del.BeginInvoke( ref cb, new AsyncCallback( this.EndInit ), null );
-      // Set after BeginInvoke returns, so EndInit logs an error and returns if Init finishes
-      // before this line runs.
+      IAsyncResult iar = del.BeginInvoke( ref cb, new AsyncCallback( this.EndInit ), del );
+      // Set after BeginInvoke returns; EndInit takes the delegate from the async state.
       _del = del;
 
       if( _log.IsDebugEnabled )
@@ -151,7 +150,7 @@ namespace SolneDor.IVS.Archive
       if( _log.IsDebugEnabled )
         _log.Debug( cmethod );
 
-      InitDelegate del = _del;
+      InitDelegate del = iar.AsyncState as InitDelegate;
       if( del == null )
       {
         _log.Error( cmethod + " Could not get function delegate, returning ..." );
