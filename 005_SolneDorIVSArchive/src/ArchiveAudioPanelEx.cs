@@ -704,7 +704,11 @@ namespace SolneDor.IVS.Archive
 
             set
             {
-                camera.SetStreamParameter(value);
+                speed = value;
+                if (camera != null)
+                {
+                    camera.SetStreamParameter(value);
+                }
             }
         }
         int IArchiveGridObjectEx.Volume
@@ -724,7 +728,10 @@ namespace SolneDor.IVS.Archive
             {
                 // Volume and mute are written to the shared settings only; the player is updated
                 // through the change event, so all panels using the same settings follow it.
-                _settings.Volume = value;
+                if (_settings != null)
+                {
+                    _settings.Volume = value;
+                }
             }
         }
 
@@ -754,7 +761,10 @@ namespace SolneDor.IVS.Archive
             }
             set
             {
-                _settings.Mute = value;
+                if (_settings != null)
+                {
+                    _settings.Mute = value;
+                }
             }
         }
 
