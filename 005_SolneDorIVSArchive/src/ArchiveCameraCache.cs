@@ -135,8 +135,8 @@ namespace SolneDor.IVS.Archive
                 _log.Debug("[AlarmDetailsControl.ArchiveCameraCache.onEntityChanged] Having " + _archiveCameraInfos.Count + " cams, adding [ " + 
                     camEntity.ID + " / " + camEntity.Archive.OriginalID+" ]");
 
-                // An EntitySet for a camera already cached adds a second entry, so GetCameraInfo
-                // can return the same EntityID twice.
+                // An EntitySet for a camera already cached replaces the existing entry.
+                _archiveCameraInfos.Remove(new ArchiveCameraInfo(camEntity.ID, -1));
                 _archiveCameraInfos.Add(new ArchiveCameraInfo(camEntity.ID, camEntity.Archive.OriginalID));
 
                 _log.Debug("[AlarmDetailsControl.ArchiveCameraCache.onEntityChanged] After adding, now " + _archiveCameraInfos.Count + " cams");
