@@ -48,11 +48,13 @@ namespace SolneDor.IVS.Archive
 
         private void onRangesUpdated(IArchiveMediaInfoEx mediaInfo)
         {
+            _lastRange = null;
             Utilities.CallDelegate("[ArchiveProxyEx.onTimeChanged]", RangesUpdated, new object[] { this });
         }
 
         private void onRestrictionsChanged(IArchiveGridObjectEx sender)
         {
+            _lastRange = null;
             Utilities.CallDelegate("[ArchiveProxyEx.onRestrictionsChanged]", RestrictionsChanged, new object[] { this });
             // A restriction change alters which ranges the restricted queries return, so
             // RangesUpdated is raised as well, after RestrictionsChanged.
@@ -225,26 +227,28 @@ namespace SolneDor.IVS.Archive
         {
             // Range lookup is cached: a new range is fetched only when no range is cached yet or
             // time falls outside the cached one, so repeated jumps within one range skip the range
-            // query. The cache is not cleared when ranges or restrictions change, so a stale range
-            // can still be used for a time inside it.
-            if (_lastRange == null || _lastRange.Start > time || _lastRange.Stop < time)
+            // query. The cache is cleared when ranges or restrictions change.
+            // The cache is read once, since the range handlers clear it on other threads.
+            Range range = _lastRange;
+            if (range == null || range.Start > time || range.Stop < time)
             {
                 if (_gridObject.HasRestrictions)
                 {
                     // With restrictions set, the range is taken from the restricted cumulated
                     // ranges, so footage hidden by a restriction counts as not recorded and gets
                     // the still-frame path below.
-                    _lastRange = ArchiveControllerEx.GetRange(_mediaInfo.GetCumulatedRanges(_gridObject.Restrictions), time);
+                    range = ArchiveControllerEx.GetRange(_mediaInfo.GetCumulatedRanges(_gridObject.Restrictions), time);
                 }
                 else
                 {
-                    _lastRange = ArchiveControllerEx.GetRange(_mediaInfo.GetCumulatedRanges(), time);
+                    range = ArchiveControllerEx.GetRange(_mediaInfo.GetCumulatedRanges(), time);
                 }
+                _lastRange = range;
             }
 
             // Relies on GetRange returning a non-null Range for any time, including times outside
             // every recording; a null result would throw here.
-            if (_lastRange.IsRecording)
+            if (range.IsRecording)
             {
                 // Overlay is only assigned when it differs, so jumping within recorded footage
                 // does not reassign ShowOverlay on every call.
