@@ -824,7 +824,7 @@ namespace SolneDor.IVS.Archive
                     return "";
                 }
 
-                if (cbFormat.SelectedText.ToLower().Contains("mxg"))
+                if (cbFormat.Text.ToLower().Contains("mxg"))
                 {
                     if (!tbFilename.Text.ToLower().EndsWith(".mxg"))
                     {
@@ -836,7 +836,7 @@ namespace SolneDor.IVS.Archive
 
                     }
                 }
-                if (cbFormat.SelectedText.ToLower().Contains("avi"))
+                if (cbFormat.Text.ToLower().Contains("avi"))
                 {
                     if (!tbFilename.Text.ToLower().EndsWith(".avi"))
                     {
@@ -847,7 +847,7 @@ namespace SolneDor.IVS.Archive
                         return tbFilename.Text + ".avi";
                     }
                 }
-                if (cbFormat.SelectedText.ToLower().Contains("jpg"))
+                if (cbFormat.Text.ToLower().Contains("jpg"))
                 {
                     if (!tbFilename.Text.ToLower().EndsWith(".jpg"))
                     {
