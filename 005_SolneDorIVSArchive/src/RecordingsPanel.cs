@@ -150,7 +150,7 @@ namespace SolneDor.IVS.Archive
             // Integer division. Example: VisibleDuration 4700 over Width 470 gives 10 time units
             // per pixel; CurrentTime 12345 then gives a left edge of 12340 and a right edge of
             // 12350.
-            _onePixelOfTime = _visibleDuration / this.Width;                
+            _onePixelOfTime = Math.Max(1L, _visibleDuration / this.Width);                
             _currentPixelLeftTime = _currentTime - (_currentTime % _onePixelOfTime);            
             _currentPixelRightTime = _currentPixelLeftTime + _onePixelOfTime;
 
