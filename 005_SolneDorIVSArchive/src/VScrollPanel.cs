@@ -108,15 +108,15 @@ namespace SolneDor.IVS.Archive {
         _log.DebugFormat( "{0} Checking {1},{2} against {3},{4}", _method, ctrlTop, ctrlBottom, this.Top, this.Bottom );
       }
 
-      if ( ctrlTop >= this.Top && ctrlBottom <= this.Bottom ) {
+      if ( ctrlTop >= 0 && ctrlBottom <= this.Height ) {
         _log.InfoFormat( "{0} Control already visible: {1} / {2}", _method, ctrl.Bounds, this.panel1.Bounds );
         return;
       }
 
-      if ( ctrlTop < this.Top )
-        vScrollBar1.Value += ( ctrlTop - this.Top );
+      if ( ctrlTop < 0 )
+        vScrollBar1.Value += ctrlTop;
       else
-        vScrollBar1.Value -= this.Bottom - ctrlBottom;
+        vScrollBar1.Value -= this.Height - ctrlBottom;
     }
 
     protected override void OnSizeChanged(EventArgs e) {
@@ -203,16 +203,19 @@ namespace SolneDor.IVS.Archive {
         _log.DebugFormat( "{0} {1}", _method, ctrl );
       }
 
-      // Rows are stacked as ctrlCount times this control's preferred height, which assumes every
-      // row has the same height.
-      ctrl.Location = new System.Drawing.Point( 0, panel1.DisplayRectangle.Top + ctrlCount * ctrl.PreferredSize.Height );
+      // Each new row is placed below the lowest existing row.
+      int rowTop = panel1.DisplayRectangle.Top;
+      foreach ( Control control in panel1.Controls ) {
+        rowTop = Math.Max( rowTop, control.Bottom );
+      }
+      ctrl.Location = new System.Drawing.Point( 0, rowTop );
       ctrl.Size = new System.Drawing.Size( panel1.DisplayRectangle.Width, ctrl.PreferredSize.Height );
       ctrl.Anchor = AnchorStyles.Left | AnchorStyles.Top | AnchorStyles.Right;
       panel1.Controls.Add( ctrl );
 
       // Growing the panel raises panel1_SizeChanged, which decides whether the scrollbar is
       // needed.
-      panel1.Size = new System.Drawing.Size( panel1.Width, ctrl.Bottom - panel1.Top );
+      panel1.Size = new System.Drawing.Size( panel1.Width, ctrl.Bottom );
 
       if ( _log.IsDebugEnabled ) {
         _log.DebugFormat( "{0} Control Bounds = {1}, Panel Bounds = {2}", _method, ctrl.Bounds, panel1.Bounds );
