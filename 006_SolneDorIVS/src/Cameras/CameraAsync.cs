@@ -190,9 +190,10 @@ namespace SolneDor.IVS.Cameras
         private Error reqGetContentInfo(ref GetContentInfoCallback cb, out string sMimeType, out int nStreamType)
         {
             // This overload exists only to match the delegate signature. It ignores the callback
-            // and forwards to the base class request of the same name, whose Error is what
-            // EndInvoke returns.
-            return this.reqGetContentInfo(out sMimeType, out nStreamType);
+            // and forwards to the base class request of the same name, whose Error, or
+            // Error.Unknown when it throws, is what EndInvoke returns.
+            try { return this.reqGetContentInfo(out sMimeType, out nStreamType); }
+            catch (Exception e) { log.Error("reqGetContentInfo Exception: " + e.Message); sMimeType = ""; nStreamType = 0; return Error.Unknown; }
         }
 
         /// <summary>
@@ -219,8 +220,8 @@ namespace SolneDor.IVS.Cameras
                 return;
             }
 
-            // If reqGetContentInfo threw, EndInvoke rethrows here on the pool thread, and the
-            // callback is not invoked.
+            // If the base request threw, reqGetContentInfo logged it and returned Error.Unknown,
+            // so the callback is still invoked.
             error = delInstance.EndInvoke(ref cb, out sMimeType, out nStreamType, iar);
             // CallDelegate is given a tag for its log messages, the callback, and the arguments,
             // in the callback's own parameter order.
@@ -259,7 +260,8 @@ namespace SolneDor.IVS.Cameras
         {
             // Forwards to the base class overload without the callback. That request does the real
             // work and any locking that applies.
-            return this.reqSetCenterPTZ(nCenterX, nCenterY);
+            try { return this.reqSetCenterPTZ(nCenterX, nCenterY); }
+            catch (Exception e) { log.Error("reqSetCenterPTZ Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -311,7 +313,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetAbsolutePT(int nPan, int nTilt, ref SetAbsolutePTCallback cb)
         {
             // Only adapts the signature. The callback plays no part in the request.
-            return this.reqSetAbsolutePT(nPan, nTilt);
+            try { return this.reqSetAbsolutePT(nPan, nTilt); }
+            catch (Exception e) { log.Error("reqSetAbsolutePT Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -360,7 +363,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetAbsoluteZ(int nZoom, ref SetAbsoluteZCallback cb)
         {
             // Adapts the delegate signature to the base class request.
-            return this.reqSetAbsoluteZ(nZoom);
+            try { return this.reqSetAbsoluteZ(nZoom); }
+            catch (Exception e) { log.Error("reqSetAbsoluteZ Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -438,11 +442,12 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetRelativePT(int nPan, int nTilt, ref SetRelativePTCallback cb)
         {
             // The callback argument is ignored. The base overload returns the result.
-            return this.reqSetRelativePT(nPan, nTilt);
+            try { return this.reqSetRelativePT(nPan, nTilt); }
+            catch (Exception e) { log.Error("reqSetRelativePT Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
-        /// Completion for SetRelativePT. If the request threw, EndInvoke rethrows here.
+        /// Completion for SetRelativePT. Exceptions from the request are logged by reqSetRelativePT.
         /// </summary>
         private void EndSetRelativePT(IAsyncResult iar)
         {
@@ -486,7 +491,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetRelativeZ(int nZoom, ref SetRelativeZCallback cb)
         {
             // Forwards without the callback.
-            return this.reqSetRelativeZ(nZoom);
+            try { return this.reqSetRelativeZ(nZoom); }
+            catch (Exception e) { log.Error("reqSetRelativeZ Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -559,7 +565,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetContinuousPTZ(int nPanSpeed, int nTiltSpeed, int nZoomSpeed, ref SetContinuousPTZCallback cb)
         {
             // Forwards the three speeds unchanged.
-            return this.reqSetContinuousPTZ(nPanSpeed, nTiltSpeed, nZoomSpeed);
+            try { return this.reqSetContinuousPTZ(nPanSpeed, nTiltSpeed, nZoomSpeed); }
+            catch (Exception e) { log.Error("reqSetContinuousPTZ Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -609,7 +616,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetAbsoluteIris(int nStep, ref SetAbsoluteIrisCallback cb)
         {
             // Adapts the signature. The callback is not used.
-            return this.reqSetAbsoluteIris(nStep);
+            try { return this.reqSetAbsoluteIris(nStep); }
+            catch (Exception e) { log.Error("reqSetAbsoluteIris Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -659,7 +667,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetRelativeIris(int nStep, ref SetRelativeIrisCallback cb)
         {
             // Forwards without the callback.
-            return this.reqSetRelativeIris(nStep);
+            try { return this.reqSetRelativeIris(nStep); }
+            catch (Exception e) { log.Error("reqSetRelativeIris Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -709,7 +718,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetContinuousIris(int nSpeed, ref SetContinuousIrisCallback cb)
         {
             // Forwards the speed unchanged.
-            return this.reqSetContinuousIris(nSpeed);
+            try { return this.reqSetContinuousIris(nSpeed); }
+            catch (Exception e) { log.Error("reqSetContinuousIris Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -758,7 +768,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetAutoIris(bool bActive, ref SetAutoIrisCallback cb)
         {
             // Adapts the signature. The base class sets the automatic iris.
-            return this.reqSetAutoIris(bActive);
+            try { return this.reqSetAutoIris(bActive); }
+            catch (Exception e) { log.Error("reqSetAutoIris Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -808,7 +819,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetAbsoluteFocus(int nStep, ref SetAbsoluteFocusCallback cb)
         {
             // Forwards without the callback.
-            return this.reqSetAbsoluteFocus(nStep);
+            try { return this.reqSetAbsoluteFocus(nStep); }
+            catch (Exception e) { log.Error("reqSetAbsoluteFocus Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -858,7 +870,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetRelativeFocus(int nStep, ref SetRelativeFocusCallback cb)
         {
             // Forwards without the callback.
-            return this.reqSetRelativeFocus(nStep);
+            try { return this.reqSetRelativeFocus(nStep); }
+            catch (Exception e) { log.Error("reqSetRelativeFocus Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -908,7 +921,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetContinuousFocus(int nSpeed, ref SetContinuousFocusCallback cb)
         {
             // Forwards the speed unchanged.
-            return this.reqSetContinuousFocus(nSpeed);
+            try { return this.reqSetContinuousFocus(nSpeed); }
+            catch (Exception e) { log.Error("reqSetContinuousFocus Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -958,7 +972,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetAutoFocus(bool bActive, ref SetAutoFocusCallback cb)
         {
             // Forwards without the callback.
-            return this.reqSetAutoFocus(bActive);
+            try { return this.reqSetAutoFocus(bActive); }
+            catch (Exception e) { log.Error("reqSetAutoFocus Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1008,7 +1023,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetZeroLux(bool bActive, ref SetZeroLuxCallback cb)
         {
             // Forwards without the callback.
-            return this.reqSetZeroLux(bActive);
+            try { return this.reqSetZeroLux(bActive); }
+            catch (Exception e) { log.Error("reqSetZeroLux Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1058,7 +1074,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetAutoZeroLux(bool bActive, ref SetAutoZeroLuxCallback cb)
         {
             // Forwards without the callback.
-            return this.reqSetAutoZeroLux(bActive);
+            try { return this.reqSetAutoZeroLux(bActive); }
+            catch (Exception e) { log.Error("reqSetAutoZeroLux Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1106,7 +1123,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetHomePosition(ref SetHomePositionCallback cb)
         {
             // Forwards to the base class request.
-            return this.reqSetHomePosition();
+            try { return this.reqSetHomePosition(); }
+            catch (Exception e) { log.Error("reqSetHomePosition Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1154,7 +1172,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqStopAllControlCommands(ref StopAllControlCommandsCallback cb)
         {
             // Forwards to the base class request.
-            return this.reqStopAllControlCommands();
+            try { return this.reqStopAllControlCommands(); }
+            catch (Exception e) { log.Error("reqStopAllControlCommands Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1202,7 +1221,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetPresetPosition(string position, ref SetPresetPositionCallback cb)
         {
             // Forwards the name unchanged.
-            return this.reqSetPresetPosition(position);
+            try { return this.reqSetPresetPosition(position); }
+            catch (Exception e) { log.Error("reqSetPresetPosition Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1260,7 +1280,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqOpenContentStream(StreamType nType, int nTCPPort, long clientID, long nSessionID, string sProtocol, ref OpenContentStreamCallback cb)
         {
             // Forwards every parameter unchanged, including the protocol string.
-            return this.reqOpenContentStream(nType, nTCPPort, clientID, nSessionID, sProtocol);
+            try { return this.reqOpenContentStream(nType, nTCPPort, clientID, nSessionID, sProtocol); }
+            catch (Exception e) { log.Error("reqOpenContentStream Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1318,7 +1339,13 @@ namespace SolneDor.IVS.Cameras
             ref OpenVCSStreamCallback cb, out string sMulticastHost, out int nVideoPort, out string sMulticastHostIFrame, out int nVideoPortIFrame)
         {
             // Forwards to the base class request, which assigns all four out values.
-            return this.reqOpenVCSStream(nType, nTCPPort, nSessionID, out sMulticastHost, out nVideoPort, out sMulticastHostIFrame, out nVideoPortIFrame);
+            try { return this.reqOpenVCSStream(nType, nTCPPort, nSessionID, out sMulticastHost, out nVideoPort, out sMulticastHostIFrame, out nVideoPortIFrame); }
+            catch (Exception e)
+            {
+                log.Error("reqOpenVCSStream Exception: " + e.Message);
+                sMulticastHost = ""; nVideoPort = 0; sMulticastHostIFrame = ""; nVideoPortIFrame = 0;
+                return Error.Unknown;
+            }
         }
 
         /// <summary>
@@ -1343,9 +1370,8 @@ namespace SolneDor.IVS.Cameras
             
             // EndInvoke must receive the same IAsyncResult that BeginInvoke returned. It fills the
             // out values with what reqOpenVCSStream produced on the worker thread, so the defaults
-            // assigned above are always replaced before the callback sees them. If the worker
-            // threw, EndInvoke rethrows that exception here, and neither the callback nor the
-            // logging below it runs.
+            // assigned above are always replaced before the callback sees them. If the base
+            // request threw, the worker logged it and returned Error.Unknown with empty values.
             error = delInstance.EndInvoke(ref cb, out sMulticastHost, out nVideoPort, out sMulticastHostIFrame, out nVideoPortIFrame, iar);
             Globals.Utilities.CallDelegate("[CameraAsync.EndAddPresetPosition]", cb, error, sMulticastHost, nVideoPort, sMulticastHostIFrame, nVideoPortIFrame);
         }
@@ -1371,7 +1397,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqCloseContentStream(ref CloseContentStreamCallback cb)
         {
             // Forwards to the base class request.
-            return reqCloseContentStream();
+            try { return reqCloseContentStream(); }
+            catch (Exception e) { log.Error("reqCloseContentStream Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1426,7 +1453,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqSetStreamParameter(int jpegSpeed, string mpegSpeed, bool bWithAudio, int videoClassification, ref SetStreamParameterCallback cb)
         {
             // Forwards all four values.
-            return this.reqSetStreamParameter(jpegSpeed, mpegSpeed, bWithAudio, videoClassification);
+            try { return this.reqSetStreamParameter(jpegSpeed, mpegSpeed, bWithAudio, videoClassification); }
+            catch (Exception e) { log.Error("reqSetStreamParameter Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1474,7 +1502,8 @@ namespace SolneDor.IVS.Cameras
         {
             // The delegate calls the limit nBandwithLimit, and here it arrives as nRatio. It is
             // the same value, forwarded.
-            return reqSetBandwidthLimit(nRatio);
+            try { return reqSetBandwidthLimit(nRatio); }
+            catch (Exception e) { log.Error("reqSetBandwidthLimit Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1525,7 +1554,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqJumpInStream(long tsPosition, ref JumpInStreamCallback cb)
         {
             // Forwards the position unchanged.
-            return this.reqJumpInStream(tsPosition);
+            try { return this.reqJumpInStream(tsPosition); }
+            catch (Exception e) { log.Error("reqJumpInStream Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1572,7 +1602,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqStartLiveStreaming(ref StartLiveStreamingCallback cb)
         {
             // Forwards to the base class request.
-            return this.reqStartLiveStreaming();
+            try { return this.reqStartLiveStreaming(); }
+            catch (Exception e) { log.Error("reqStartLiveStreaming Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1621,7 +1652,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqStartStreaming(long tsPosition, ref StartStreamingCallback cb)
         {
             // Forwards the position unchanged.
-            return reqStartStreaming(tsPosition);
+            try { return reqStartStreaming(tsPosition); }
+            catch (Exception e) { log.Error("reqStartStreaming Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1668,7 +1700,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqStopStreaming(ref StopStreamingCallback cb)
         {
             // Forwards to the base class request.
-            return reqStopStreaming();
+            try { return reqStopStreaming(); }
+            catch (Exception e) { log.Error("reqStopStreaming Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1726,7 +1759,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqReadFrame(GotoMode gotoMode, long tsPosition, ref ReadFrameCallback cb)
         {
             // Forwards both values unchanged.
-            return reqReadFrame(gotoMode, tsPosition);
+            try { return reqReadFrame(gotoMode, tsPosition); }
+            catch (Exception e) { log.Error("reqReadFrame Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -1785,7 +1819,13 @@ namespace SolneDor.IVS.Cameras
         /// </summary>
         private Error reqReadMultipleFrames(ArrayList mediaTypes, int track, long from, long to, long maxVolume, ref ReadMultipleFramesCallback cb, out MultipleFramesEventArgs multipleFramesEventArgs)
         {
-            return reqReadMultipleFrames(mediaTypes, track, from, to, maxVolume, out multipleFramesEventArgs);
+            try { return reqReadMultipleFrames(mediaTypes, track, from, to, maxVolume, out multipleFramesEventArgs); }
+            catch (Exception e)
+            {
+                log.Error("reqReadMultipleFrames Exception: " + e.Message);
+                multipleFramesEventArgs = new MultipleFramesEventArgs(Error.Unknown, 0, 0, new System.Collections.ArrayList());
+                return Error.Unknown;
+            }
         }
 
         /// <summary>
@@ -1846,7 +1886,13 @@ namespace SolneDor.IVS.Cameras
         private Error reqGetJpegSnapshot(int nWidth, int nHeight, ref GetJpegSnapshotCallback cb, out JpegSnapshotEventArgs jpegSnapshotEventArgs)
         {
             // Forwards the size. The base class fills in the event args.
-            return reqGetJpegSnapshot(nWidth, nHeight, out jpegSnapshotEventArgs);
+            try { return reqGetJpegSnapshot(nWidth, nHeight, out jpegSnapshotEventArgs); }
+            catch (Exception e)
+            {
+                log.Error("reqGetJpegSnapshot Exception: " + e.Message);
+                jpegSnapshotEventArgs = new JpegSnapshotEventArgs(Error.Unknown, 0, 0, new byte[0]);
+                return Error.Unknown;
+            }
         }
 
         /// <summary>
@@ -1905,7 +1951,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqAddPresetPosition(long entityID, string position, ref AddPresetPositionCallback cb, out byte[] ptzData)
         {
             // Forwards the values. The base class assigns ptzData.
-            return reqAddPresetPosition(entityID, position, out ptzData);
+            try { return reqAddPresetPosition(entityID, position, out ptzData); }
+            catch (Exception e) { log.Error("reqAddPresetPosition Exception: " + e.Message); ptzData = new byte[1]; return Error.Unknown; }
         }
 
         /// <summary>
@@ -1958,7 +2005,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqRemovePresetPosition(string position, ref RemovePresetPositionCallback cb)
         {
             // Forwards without the callback.
-            return reqRemovePresetPosition(position);
+            try { return reqRemovePresetPosition(position); }
+            catch (Exception e) { log.Error("reqRemovePresetPosition Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -2008,7 +2056,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqAddHomePosition(ref AddHomePositionCallback cb, out byte[] ptzData)
         {
             // Forwards. The base class assigns ptzData.
-            return reqAddHomePosition(out ptzData);
+            try { return reqAddHomePosition(out ptzData); }
+            catch (Exception e) { log.Error("reqAddHomePosition Exception: " + e.Message); ptzData = new byte[1]; return Error.Unknown; }
         }
 
         /// <summary>
@@ -2057,7 +2106,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqInvokeAction(long nActionID, ref InvokeActionCallback cb)
         {
             // Forwards the id unchanged.
-            return reqInvokeAction(nActionID);
+            try { return reqInvokeAction(nActionID); }
+            catch (Exception e) { log.Error("reqInvokeAction Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -2105,7 +2155,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqStartMotionDetectionConfiguration(byte[] configData, ref StartMotionDetectionConfigurationCallback cb)
         {
             // Forwards the configuration bytes.
-            return reqStartMotionDetectionConfiguration(configData);
+            try { return reqStartMotionDetectionConfiguration(configData); }
+            catch (Exception e) { log.Error("reqStartMotionDetectionConfiguration Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -2152,7 +2203,8 @@ namespace SolneDor.IVS.Cameras
         private Error reqStopMotionDetectionConfiguration(ref StopMotionDetectionConfigurationCallback cb)
         {
             // Forwards to the base class request.
-            return reqStopMotionDetectionConfiguration();
+            try { return reqStopMotionDetectionConfiguration(); }
+            catch (Exception e) { log.Error("reqStopMotionDetectionConfiguration Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -2197,7 +2249,8 @@ namespace SolneDor.IVS.Cameras
         /// </summary>
         private Error reqLogin(string user, long clientId, long userId, ref Action<Error> cb)
         {
-            return reqLogin(user, clientId, userId);
+            try { return reqLogin(user, clientId, userId); }
+            catch (Exception e) { log.Error("reqLogin Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -2243,7 +2296,8 @@ namespace SolneDor.IVS.Cameras
         /// </summary>
         private Error reqLock(long timeout, ref LockCallback cb)
         {
-            return reqLock(timeout);
+            try { return reqLock(timeout); }
+            catch (Exception e) { log.Error("reqLock Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
@@ -2288,7 +2342,8 @@ namespace SolneDor.IVS.Cameras
         /// </summary>
         private Error reqUnlock(ref UnlockCallback cb)
         {
-            return reqUnlock();
+            try { return reqUnlock(); }
+            catch (Exception e) { log.Error("reqUnlock Exception: " + e.Message); return Error.Unknown; }
         }
 
         /// <summary>
