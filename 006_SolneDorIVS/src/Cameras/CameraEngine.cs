@@ -2228,9 +2228,12 @@ namespace SolneDor.IVS.Cameras
                     OnNewPresetPositions(this, new NewPresetPositionsEventArgs(this.presetPositions));
                 }
 
-                // After an error, the fetch is requested again at once, and subscribers are given
-                // an empty list in the meantime.
-                this.getPresetPositions();
+                // After an error, the fetch is retried through presetTimer after a random delay,
+                // and subscribers are given an empty list in the meantime.
+                if (this.presetTimer != null)
+                {
+                    this.presetTimer.Change(ReconnectRandom.RangeNumber, -1);
+                }
 
                 return;
             }
