@@ -139,13 +139,14 @@ namespace SolneDor.IVS.ImageStreams
                 frameSize = totalFrameSize;
                 frameData = new byte[totalFrameSize];
                 segmentCount++;
+                segmentInfos = new ArrayList();
 
                 if (log.IsDebugEnabled)
                 {
                     int numSegments = (int)(totalFrameSize / segmentSize) + 1; ;
                     segmentInfos = new ArrayList(numSegments);
-                    segmentInfos.Add(info);
                 }
+                segmentInfos.Add(info);
             }
             else
             {
@@ -160,7 +161,6 @@ namespace SolneDor.IVS.ImageStreams
                 }
                 segmentCount++;
 
-                if (log.IsDebugEnabled)
                 {
                     int i;
                     for (i = segmentInfos.Count - 1; i >= 0; i--)
