@@ -186,12 +186,12 @@ namespace SolneDor.IVS.ImageStreams
                     log.Error("UdpMultiDemux: invalid sessionID " + sessionID + " from " + remoteIpEndPoint.Address.ToString());
                     return;
                 }
-                // A stream bound to a different multicast port ends processing of this datagram
-                // for all remaining streams, not only this one.
+                // A stream bound to a different multicast port is skipped; the remaining streams
+                // still receive this datagram.
                 if (rtpReceiver.Multicast.Port != Port)
                 {
                     if (log.IsErrorEnabled) log.Error("UdpMultiDemux: invalid Port for sessionID " + sessionID + " Expected: " + rtpReceiver.Multicast.Port + " Actual: " + Port);
-                    return;
+                    continue;
                 }
 
                 // With audio the limit becomes 173 segments.
