@@ -99,9 +99,9 @@ namespace SolneDor.IVS.ImageStreams
                 }
                 multicastPorts.Add(sessionID, imageStream.Multicast.Port);
                 MulticastUDPReader udpReader = GetUdpReaderInstance(imageStream.Multicast.Port);
-                // A group is joined only once per address; later sessions on the same address
-                // reuse that membership, and a repeated join on the same socket could fail.
-                if (!multicastMemberships.ContainsValue(imageStream.Multicast.Address))
+                // A group is joined only once per address and port; later sessions on the same address
+                // and port reuse that membership, and a repeated join on the same socket could fail.
+                if (!IsGroupJoinedOnPort(imageStream.Multicast.Address, imageStream.Multicast.Port, sessionID))
                 {
                     udpReader.udpClient.JoinMulticastGroup(IPAddress.Parse(imageStream.Multicast.Address));
                 }
@@ -170,15 +170,29 @@ namespace SolneDor.IVS.ImageStreams
             }
         }
 
+        private static bool IsGroupJoinedOnPort(string address, int port, ulong excludeSessionID)
+        {
+            foreach (DictionaryEntry entry in multicastMemberships)
+            {
+                ulong otherID = (ulong)entry.Key;
+                if (otherID != excludeSessionID && address.Equals(entry.Value)
+                    && multicastPorts.ContainsKey(otherID) && (int)multicastPorts[otherID] == port)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         private void RemoveMulticastMembership(ulong sessionID)
         {
             if (multicastMemberships.ContainsKey(sessionID))
             {
                 string membership = (string)multicastMemberships[sessionID];
                 multicastMemberships.Remove(sessionID);
-                // The group is dropped only when no other session still maps to the same address,
+                // The group is dropped only when no other session still maps to the same address and port,
                 // keeping shared subscriptions alive for the remaining sessions.
-                if (!multicastMemberships.ContainsValue(membership))
+                if (!IsGroupJoinedOnPort(membership, (int)multicastPorts[sessionID], sessionID))
                 {
                     // Reads multicastPorts for this session, so Close must run this before
                     // removing the session's port entry.
