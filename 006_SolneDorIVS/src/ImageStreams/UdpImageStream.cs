@@ -531,6 +531,7 @@ namespace SolneDor.IVS.ImageStreams
 								cf.Delete();
 							}
 							this.contentFrames.Clear();
+							lastContentFrameNr = uint.MaxValue;
 							log.Error("imageStreamThread: received more than " + 20.ToString() + " old frame segments, resetting contentFrames, EntityID:" + entID.ToString() + " Session ID:" + sessionID.ToString());
 						}
 					}
