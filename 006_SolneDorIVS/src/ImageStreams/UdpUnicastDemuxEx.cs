@@ -112,6 +112,11 @@ namespace SolneDor.IVS.ImageStreams
                     catch (Exception ex)
                     {
                         log.Error("Exception in UdpUnicastDemux.GetInstance with port " + udpPort.ToString() + ": " + ex.Message);
+                        if (udpClient != null)
+                        {
+                            udpClient.Close();
+                            udpClient = null;
+                        }
                         // On a bind failure no instance is kept, so the next call tries again from
                         // scratch.
                         me = null;
