@@ -107,9 +107,8 @@ namespace SolneDor.IVS.CoreServiceProxies
 
         _log.Info(msg + " query for " + userName);
 
-        // The Error from GetUser is discarded, so this returns OK with user still null when the
-        // lookup fails or finds several entries.
-        GetUser(userName, out user);
+        // The Error from GetUser is passed on, so user is null only when the result is not OK.
+        return GetUser(userName, out user);
       }
       catch (Exception e)
       {
@@ -276,10 +275,10 @@ namespace SolneDor.IVS.CoreServiceProxies
 
           _log.Debug(msg + " memberof[ " + i + " ].ToString = [" + item + "]");
 
-          // Splitting a distinguished name on commas keeps every CN= part, not only the first.
+          // Only the first part of the distinguished name, split on commas, is taken as the group.
           // "CN=Ops,OU=X,DC=y" yields "Ops". A CN value that contains an escaped comma is cut at
           // that comma.
-          foreach (string possibleGroup in item.Split(','))
+          foreach (string possibleGroup in item.Split(',').Take(1))
           {
             _log.Debug(msg + " possible group [" + possibleGroup + "]");
             if (possibleGroup.StartsWith("CN="))
