@@ -499,6 +499,8 @@ namespace SolneDor.IVS.CoreServiceProxies
                 return Error.Unknown;
 
             Alarm alarmScenario = GetAlarm(eAlarmTriggered.InstallationID, eAlarmTriggered.SourceID);
+            if (alarmScenario == null)
+                return Error.Unknown;
             TriggeredAlarm myAlarm = new TriggeredAlarm((AlarmTriggeredArgs)eAlarmTriggered, alarmScenario);
             
             // A low-priority alarm loaded this way ends 15 minutes after loading. For example,
@@ -580,6 +582,8 @@ namespace SolneDor.IVS.CoreServiceProxies
                     AlarmTriggeredArgs myEvent = new AlarmTriggeredArgs(eventID, alarmID, -1, TimeUtils.LongToDateTime(time)) { InstallationID = installationID };
 
                     Alarm alarmScenario = GetAlarm(installationID, alarmID);
+                    if (alarmScenario == null)
+                        continue;
                     var temp = new TriggeredAlarm(myEvent, alarmScenario);
                     temp.AlarmEnded = true;
                     temp.EndTime = DateTime.Now;
@@ -720,6 +724,8 @@ namespace SolneDor.IVS.CoreServiceProxies
                 }
 
                 Alarm alarmScenario = GetAlarm(args.InstallationID, args.SourceID);
+                if (alarmScenario == null)
+                    return;
                 TriggeredAlarm myAlarm = new TriggeredAlarm((AlarmTriggeredArgs)args, alarmScenario);
                 lock (this)
                     _idToTriggeredAlarm[args.InstallationID, myAlarm.EventID] = myAlarm;
