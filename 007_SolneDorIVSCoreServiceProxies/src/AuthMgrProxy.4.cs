@@ -452,12 +452,19 @@ namespace SolneDor.IVS.CoreServiceProxies
             {
                 _log.Debug(signature + " Adding " + user + " to " + group);
             }
-            UserAddedToGroupArgs ea = new UserAddedToGroupArgs(em.NextEventID, user.EntityID, -1,
-                DateTime.Now, userID, groupID);
-            notify(ea);
-            ea = new UserAddedToGroupArgs(em.NextEventID, group.EntityID, -1,
-                DateTime.Now, userID, groupID);
-            notify(ea);
+            UserAddedToGroupArgs ea;
+            if (user != null)
+            {
+                ea = new UserAddedToGroupArgs(em.NextEventID, user.EntityID, -1,
+                    DateTime.Now, userID, groupID);
+                notify(ea);
+            }
+            if (group != null)
+            {
+                ea = new UserAddedToGroupArgs(em.NextEventID, group.EntityID, -1,
+                    DateTime.Now, userID, groupID);
+                notify(ea);
+            }
             return Error.OK;
         }
 
@@ -510,12 +517,19 @@ namespace SolneDor.IVS.CoreServiceProxies
                     break;
                 }
             }
-            UserRemovedFromGroupArgs ea = new UserRemovedFromGroupArgs(em.NextEventID, user.EntityID, -1,
-                DateTime.Now, userID, groupID);
-            notify(ea);
-            ea = new UserRemovedFromGroupArgs(em.NextEventID, group.EntityID, -1,
-                DateTime.Now, userID, groupID);
-            notify(ea);
+            UserRemovedFromGroupArgs ea;
+            if (user != null)
+            {
+                ea = new UserRemovedFromGroupArgs(em.NextEventID, user.EntityID, -1,
+                    DateTime.Now, userID, groupID);
+                notify(ea);
+            }
+            if (group != null)
+            {
+                ea = new UserRemovedFromGroupArgs(em.NextEventID, group.EntityID, -1,
+                    DateTime.Now, userID, groupID);
+                notify(ea);
+            }
             return Error.OK;
         }
 
@@ -656,6 +670,11 @@ namespace SolneDor.IVS.CoreServiceProxies
             }
             string[] groupNames;
             res = ActiveDirectory.GetUserGroups(userEntry, out groupNames);
+            if (res != Error.OK)
+            {
+                _log.Warn(signature + " ActiveDirectory.GetUserGroups( " + result.UserID + " ) returned " + res);
+                return res;
+            }
             List<GroupEntity> catchedGroups = new List<GroupEntity>();
             foreach (GroupEntity ge in _idToGroup.Values)
             {
