@@ -672,8 +672,8 @@ namespace SolneDor.IVS.CoreServiceProxies
                 // 10:00:00 and it is now 09:59:30, so the interval is 30000 + 500 = 30500 ms,
                 // which lands half a second past the boundary. The tick therefore sees the new
                 // range state and does not fire just before it. The interval is computed from
-                // DateTime.Now, so a change that already passed gives a small or negative value.
-                _timer.Interval = nextTick.Subtract(DateTime.Now).TotalMilliseconds + 500;
+                // DateTime.Now, so a change that already passed is waited for half a second.
+                _timer.Interval = Math.Max(nextTick.Subtract(DateTime.Now).TotalMilliseconds + 500, 500);
                 _timer.Start();
             }
             else
