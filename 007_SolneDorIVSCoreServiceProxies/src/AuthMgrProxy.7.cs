@@ -371,9 +371,9 @@ namespace SolneDor.IVS.CoreServiceProxies
 
                 _groupsOfCurrentUser.Add(group);
 
-                // Any timeId of zero or more is logged here, and timeRange.NextChange is read. For
+                // Only a timeId with a looked-up time range is logged here with timeRange.NextChange. For
                 // timeId == 0 no lookup was made, so timeRange is still null at this point.
-                if (timeId >= 0)
+                if (timeId >= 0 && timeRange != null)
                 {
                     _log.WarnFormat(
                         "{0} Group [{1}/{2}] restricted by Timepattern {3}, next tick is {4} ",
@@ -547,7 +547,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                     _log.Info(prefix + " User is in Group : " + group);
                 }
 
-                if (timeId >= 0)
+                if (timeId >= 0 && timeRange != null)
                 {
                     _log.WarnFormat(
                         "{0} Group [{1}/{2}] restricted by Timepattern {3}, next tick is {4} ",
@@ -660,9 +660,8 @@ namespace SolneDor.IVS.CoreServiceProxies
                 _log.Info(prefix + " Next Tick is " + tick + ", starting Timer");
                 // The interval is the time until the next change plus 500 ms, so the timer fires
                 // just after the boundary rather than just before it. Example: a change 10 s from
-                // now gives 10,500 ms. A change already in the past yields zero or a negative
-                // value, which System.Timers.Timer rejects when the interval is set.
-                _timer.Interval = tick.Subtract(DateTime.Now).TotalMilliseconds + 500;
+                // now gives 10,500 ms. A change already in the past is waited for half a second.
+                _timer.Interval = Math.Max(tick.Subtract(DateTime.Now).TotalMilliseconds + 500, 500);
                 // System.Timers.Timer accepts no interval above int.MaxValue ms (about 24.8 days),
                 // so a more distant change is clamped and the timer fires early, and the tick is
                 // then worked out again from scratch.
