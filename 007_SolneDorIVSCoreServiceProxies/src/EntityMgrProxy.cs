@@ -1320,9 +1320,6 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if(_log.IsInfoEnabled) {
 				_log.Info( method );
 			}
-			// The state is set first so that a running reconnect loop sees Disposed and stops
-			// retrying.
-			_state = ProxyState.Disposed;
 			// Config mode is ended while the connection still exists, because EndConfiguration has
 			// to send a request.
 			if( _cfgMode ) {
@@ -1341,12 +1338,15 @@ namespace SolneDor.IVS.CoreServiceProxies {
 					_registerServiceTimer = null;
 				}
 				lock( _registeredServices ) {
-					foreach( RegisterServiceInfo regInfo in _registeredServices ) {
+					foreach( RegisterServiceInfo regInfo in _registeredServices.ToArray() ) {
 						Deregister( regInfo.ID );
 					}
 				}
 				_registeredServices.Clear();
 			}
+			// The state is set once the server-side cleanup above is done, so that a running
+			// reconnect loop sees Disposed and stops retrying.
+			_state = ProxyState.Disposed;
 			// Unsubscribes from the static watchdog event. A disposed instance would otherwise
 			// keep receiving ticks.
 			SrpcConnection.OnWatchdogTick -= onSRPCTimerElapsed;
@@ -1933,10 +1933,13 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		protected override long getNextEventID() {
 			String method = "[" + getName() + ".getNextEventID]";
 			// With the range used up, this blocks and polls every 25 ms until a background fetch
-			// resets the range. Without a fetch in flight it keeps waiting.
+			// resets the range. Without a fetch in flight it starts one.
 			if( _nextEventID == _maxEventID ) {
 				_log.Info( method + " No more EventIDs, wait synchron for new ones" );
 				while( _nextEventID == _maxEventID ) {
+					if( !_eventidIsUpdating ) {
+						BeginGetNewEventIDRange();
+					}
 					Thread.Sleep( 25 );
 				}
 				if(_log.IsDebugEnabled) {
@@ -1968,6 +1971,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			if( _nextID == _maxID ) {
 				_log.Info( method + " No more IDs, wait synchron for new ones" );
 				while( _nextID == _maxID ) {
+					if( !_idIsUpdating ) {
+						BeginGetNewIDRange();
+					}
 					Thread.Sleep( 25 );
 				}
 				if(_log.IsDebugEnabled) {
@@ -4235,7 +4241,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 					entities.RemoveAt( entities.Count - 1 );
 					foreach( IEntity subChild in child.Children ) {
 						ids.Add( subChild.ID );
-						entities.AddRange( subChild.Children );
+						entities.Add( subChild );
 					}
 				}
 				if( _idToUserEntity.TryGetValue( args.SourceID, out child ) ) {
@@ -4247,7 +4253,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 					entities.RemoveAt( entities.Count - 1 );
 					foreach( IEntity subChild in child.Children ) {
 						ids.Add( subChild.ID );
-						entities.AddRange( subChild.Children );
+						entities.Add( subChild );
 					}
 				}
 				foreach( Int64 id in ids ) {
