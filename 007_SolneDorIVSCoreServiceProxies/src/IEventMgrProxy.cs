@@ -404,8 +404,9 @@ namespace SolneDor.IVS.CoreServiceProxies
             {
                 eventID = gobj.GetChildAt(num++).AsInt8;
                 eventType = (EventType)Enum.ToObject(typeof(EventType), gobj.GetChildAt(num++).AsInt8);
-                sourceID = gobj.GetChildAt(num++).AsInt8;
-                // CauseID may arrive NULL-flagged and maps back to -1. SourceID is read as-is.
+                sourceID = (gobj.GetChildAt(num).Status[GObject.STATUS.NULL]) ? -1 : gobj.GetChildAt(num).AsInt8;
+                num++;
+                // SourceID and CauseID may arrive NULL-flagged and map back to -1.
                 causeID = (gobj.GetChildAt(num).Status[GObject.STATUS.NULL]) ? -1 : gobj.GetChildAt(num).AsInt8;
                 num++;
                 time = gobj.GetChildAt(num++).AsInt8;
