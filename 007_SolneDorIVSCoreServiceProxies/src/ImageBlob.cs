@@ -112,8 +112,8 @@ namespace SolneDor.IVS.CoreServiceProxies
 
 		public byte[] GetData(int index)
 		{
-			// List order decides: the first entry that is neither 16 nor 32 square is returned for
-			// any index, even before a matching 16 or 32 entry.
+			// A matching 16 or 32 entry is preferred; otherwise the first entry that is neither
+			// 16 nor 32 square is returned for any index.
 			foreach (ImageInfo info in _imageInfos)
 			{
 				if (index == INDEX_16PX && info.ImageSize == new Size(16, 16))
@@ -124,6 +124,9 @@ namespace SolneDor.IVS.CoreServiceProxies
 				{
 					return info.ImageData;
 				}
+			}
+			foreach (ImageInfo info in _imageInfos)
+			{
 				if (info.ImageSize != new Size(16, 16) && info.ImageSize != new Size(32, 32))
 				{
 					return info.ImageData;
@@ -218,7 +221,14 @@ namespace SolneDor.IVS.CoreServiceProxies
                 {
                     data = largest;
                 }
-                ret =  Image.FromStream(new MemoryStream(data));
+                if (data == null || data.Length == 0)
+                {
+                    ret = new Bitmap(1, 1);
+                }
+                else
+                {
+                    ret =  Image.FromStream(new MemoryStream(data));
+                }
 			}
 			// resize image if needed
 			if (width > 0 && height > 0 )
