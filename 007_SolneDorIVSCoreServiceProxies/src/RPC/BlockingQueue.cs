@@ -83,10 +83,10 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             QueueEntry entry = null;
             lock (syncRoot)
             {
-                if (count == 0)
+                while (count == 0)
                 {
-                    // Wait with no loop. A waiter woken while another consumer empties the queue
-                    // first will read a null slot and drive count negative.
+                    // Wait in a loop, so a waiter woken after another consumer has emptied the
+                    // queue waits again instead of reading an empty slot.
                     Monitor.Wait(syncRoot);
                 }
                 entry = buffer[head];
