@@ -28,9 +28,9 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
       {
         lock (this)
         {
-          // Uses a single if, not a loop, so a spurious or early wakeup returns whatever _content
-          // holds, possibly the previous value.
-          if (!_hasResult)
+          // Uses a loop, not a single if, so a spurious or early wakeup waits again until a result
+          // has been set.
+          while (!_hasResult)
           {
             try
             {
