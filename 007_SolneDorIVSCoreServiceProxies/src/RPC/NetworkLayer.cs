@@ -481,6 +481,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             catch (Exception exc)
             {
                 _log.Error(tmp + " Cannot Serialize GObject", exc);
+                data = null;
             }
 
             if (data == null)
@@ -647,7 +648,8 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                 {
                     try
                     {
-                        readGObjectBytes += _inStream.Read(gObject, readGObjectBytes, (expectedGObjectSize - readGObjectBytes));
+                        readBytes = _inStream.Read(gObject, readGObjectBytes, (expectedGObjectSize - readGObjectBytes));
+                        readGObjectBytes += readBytes;
                     }
                     catch (System.IO.IOException ioExc)
                     {
@@ -679,6 +681,12 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                         header = null;
                         gObject = null;
                         onError(new Error(ErrorCode.SRPCUnknown));
+                        break;
+                    }
+                    if (readBytes == 0 && readGObjectBytes < expectedGObjectSize)
+                    {
+                        // An indication of a close of underlying socket
+                        onError(new Error(ErrorCode.SRPCConnectionClosed));
                         break;
                     }
                     if (readGObjectBytes == expectedGObjectSize)
