@@ -384,6 +384,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             if ((rhRes.err = _nwLayer.Serialize(req, out pdu)).Code != ErrorCode.OK)
             {
                 _timer.Stop();
+                _state = SRPCState.Idle;
                 return rhRes;
             }
 
@@ -393,6 +394,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             if ((rhRes.err = _nwLayer.CreateHeader(pdu.Length, proto_Req, Error.OK, out hdr)) != Error.OK)
             {
                 _timer.Stop();
+                _state = SRPCState.Idle;
                 return rhRes;
             }
 
@@ -441,11 +443,12 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                     rhRes.err = new Error(ErrorCode.SRPCResponseNotValid);
                 }
             }
-            // Idle is restored even after a timeout or correlation failure, so the next request
-            // may reuse this instance.
-            _state = SRPCState.Idle;
-
             if (_timer != null) _timer.Stop();
+
+            // Idle is restored even after a timeout or correlation failure, so the next request
+            // may reuse this instance. A disconnected or disposed state is kept.
+            if (_state != SRPCState.Disconnected && _state != SRPCState.Disposed)
+                _state = SRPCState.Idle;
 
             return rhRes;
         }
@@ -480,13 +483,14 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             //
             // And finally send
             //
-            _state = SRPCState.Sending;
+            bool wasIdle = _state == SRPCState.Idle;
+            if (wasIdle) _state = SRPCState.Sending;
 
             rhRes.err = _nwLayer.Send(hdr, pdu);
 
             // The state goes back to Idle whether or not Send succeeded. A send failure is
             // reported only through the returned error.
-            _state = SRPCState.Idle;
+            if (wasIdle) _state = SRPCState.Idle;
             return rhRes;
         }
 
@@ -807,6 +811,10 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
                 {
                     _log.Info("[SRPCLayer.TimerCallback] Already disposed, discard timeout");
                 }
+                return;
+            }
+            if (_state == SRPCState.Idle)
+            {
                 return;
             }
             // TimedOut tells SendREQ not to send if it has not sent yet. nwReceiveErr then stores
