@@ -423,7 +423,8 @@ namespace SolneDor.IVS.Decoder4Service
         {
             base.OnContentStream(sender, contentInfo);
             //  pass all content infos to archive panel for later use
-            ArchivePanel.UpdateContentStreamStatus(this, contentInfo);
+            if (this.ArchivePanel != null)
+                ArchivePanel.UpdateContentStreamStatus(this, contentInfo);
         }
         #endregion
 
@@ -662,15 +663,15 @@ namespace SolneDor.IVS.Decoder4Service
             }
             else
             {
-                // TheProfile is used without a null check, unlike in Pause().
+                // Without a profile the user name falls back to "Unknown", as in Pause().
                 if (args.Pause)
-                    Pause(TheProfile.Name, args.UserID);
+                    Pause(TheProfile != null ? TheProfile.Name : "Unknown", args.UserID);
                 else
                 {
                     // Only seeks with an archive time above zero start playback; a plain resume
                     // without GoTo is ignored.
                     if (args.GoTo && args.ArchiveTime > 0)
-                        Start(args.ArchiveTime, TheProfile.Name, args.UserID);
+                        Start(args.ArchiveTime, TheProfile != null ? TheProfile.Name : "Unknown", args.UserID);
                 }
             }
         }
