@@ -461,7 +461,7 @@ namespace SolneDor.IVS.Decoder4Service
                 servicePicture = null;
 
             // A gateway that is not dirty-flag overridden gets no service picture.
-            // servicePicture.Init below is then called on null.
+            // servicePicture.Init below is then skipped.
             if (entityMgrProxy.IsSubType(EntityType.TransCodingGatewayDevice, iiEntityType) && !vsEntity.DirtyFlagOverride)
             {
                 servicePicture = null;
@@ -484,7 +484,8 @@ namespace SolneDor.IVS.Decoder4Service
             if (servicePicture != null && RTSPServer != null)
                 servicePicture.RTSPServer = RTSPServer;
 
-            servicePicture.Init(vsEntity, streamType, iiEntityType);
+            if (servicePicture != null)
+                servicePicture.Init(vsEntity, streamType, iiEntityType);
 
 
             if (camera != null)
@@ -660,13 +661,13 @@ namespace SolneDor.IVS.Decoder4Service
                 {
                     neuOverlay = Overlay.Lost_Connection;
                 }
-                else if (err > -33000 && err < -34000)
+                else if (err <= -33701 && err >= -33750)
                 {
-                    if (err >= -33701 && err <= -33739)
+                    if (err <= -33701 && err >= -33739)
                     {
                         neuOverlay = Overlay.Waiting;
                     }
-                    else if (err > -33739 && err <= -33750)
+                    else if (err < -33739 && err >= -33750)
                     {
                         neuOverlay = Overlay.OutOfMemory;
                     }
@@ -957,7 +958,8 @@ namespace SolneDor.IVS.Decoder4Service
         }
 
         /// <summary>
-        /// Recomputes the suppression and the right from the camera's current access rights. The
+        /// Recomputes the suppression and the right from the transcoding user's rights, or else
+        /// from the camera's current access rights. The
         /// mask is replaced only when it differs from the one already set. Pictures that are not
         /// DefaultServicePicture are left untouched.
         /// </summary>
@@ -971,6 +973,16 @@ namespace SolneDor.IVS.Decoder4Service
                 if (bIgnoreUserRights)
                 {
                     bSuppressPrivacyMask = true;
+                }
+                else if (_transcodingChannel != null && _transcodingChannel.UserID != -1)
+                {
+                    if (checkUserRights(_transcodingChannel.UserID, this.Entity, RightType.PrivacyZones))
+                    {
+                        bSuppressPrivacyMask = true;
+                        bHasPrivacyRight = true;
+                    }
+                    else
+                        bHasPrivacyRight = false;
                 }
                 else if (camera.AccessRights.bPrivacyZones)
                 {
@@ -1091,7 +1103,8 @@ namespace SolneDor.IVS.Decoder4Service
             CancelMultipleFramesRequest = false;
             servicePicture.CancelMultipleFramesRequest = false;
 
-            servicePicture.SetNewImageCallback(MyDecodedImageBuffer.AddImageArray);
+            if (MyDecodedImageBuffer != null)
+                servicePicture.SetNewImageCallback(MyDecodedImageBuffer.AddImageArray);
 
             RequestNextFramePacket(false, false);
             return Error.OK;
