@@ -315,12 +315,13 @@ namespace SolneDor.IVS.Decoder4Service
 
               if ((calculatePMask && myVideoGraphSetupData.MyPrivacyMask != null) || (bReCalculatePrivacyMask && myVideoGraphSetupData.MyPrivacyMask != null))
                 {
-                    MyPrivacyMaskCopyForJPEG = myVideoGraphSetupData.MyPrivacyMask.Copy;
+                    VsPrivacyMask newMaskCopy = myVideoGraphSetupData.MyPrivacyMask.Copy;
                     if (myVideoGraphSetupData.MyPrivacyMask.Enabled)
                     {
                         SetImageEffectsFlagsFromPrivacyMask();
-                        MyPrivacyMaskCopyForJPEG.StaticMaskByteArray = RegionSelectionForm.CalculateMask(myVideoGraphSetupData.MyPrivacyMask.StaticAreas, width, height, false, true);
+                        newMaskCopy.StaticMaskByteArray = RegionSelectionForm.CalculateMask(myVideoGraphSetupData.MyPrivacyMask.StaticAreas, width, height, false, true);
                     }
+                    MyPrivacyMaskCopyForJPEG = newMaskCopy;
                     bReCalculatePrivacyMask = false;
                 }
 
@@ -961,8 +962,9 @@ namespace SolneDor.IVS.Decoder4Service
                             }
                     }
 
-                    if (applyJPEGImageEffectThread == null)
+                    if (applyJPEGImageEffectThread == null || !applyJPEGImageEffectThread.IsAlive)
                     {
+                        doJPEGImageEffectsActive = true;
                         applyJPEGImageEffectThread = new Thread(
                                 new ThreadStart(doJPEGImageEffects));
                         applyJPEGImageEffectThread.Start();
