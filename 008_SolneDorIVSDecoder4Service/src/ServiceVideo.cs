@@ -614,6 +614,9 @@ namespace SolneDor.IVS.Decoder4Service
                         // count is not decremented here.
                         NumberOfFilterGraphs--;
                     }
+                    ExportGraphEx failedGraph = myVideoGraph;
+                    myVideoGraph = null;
+                    failedGraph.Dispose();
                     if (OnError != null)
                     {
                         OnError(new ErrorEventArgs(new Error(MyVideoError)));
