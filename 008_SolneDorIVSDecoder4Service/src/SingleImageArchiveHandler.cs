@@ -82,11 +82,14 @@ namespace SolneDor.IVS.Decoder4Service
 
             internal void requestImage(GotoMode gotoMode, long tsPosition)
             {
+                _imgWrapper = null;
+                _resetEvent.Reset();
                 _decoder.RequestFrames(frameReadyCallback, gotoMode, tsPosition);
             }
 
             /// <summary>
-            /// Returns Error.Unknown and a null image on timeout. After a signal it returns OK even
+            /// Returns Error.Unknown and a null image on timeout or when no frame was stored. After a
+            /// signal that delivered a frame it returns OK even
             /// when the frame was empty or the callback stored an error; only the image's null
             /// Image shows the failure.
             /// </summary>
@@ -99,7 +102,11 @@ namespace SolneDor.IVS.Decoder4Service
                 {
                     // The event is auto-reset, so one signal releases exactly one wait. If Dispose
                     // set it, _imgWrapper may still be null here.
-                    image = _imgWrapper.ImageWithTimestamp;
+                    var wrapper = _imgWrapper;
+                    if (wrapper != null)
+                        image = wrapper.ImageWithTimestamp;
+                    else
+                        error = Error.Unknown;
                 }
                 else
                 {
