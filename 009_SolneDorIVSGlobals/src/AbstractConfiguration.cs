@@ -150,9 +150,14 @@ namespace SolneDor.IVS.Globals
             _log.Info(strMethodName + " Serialize to file " + name);
 
             FileInfo fi = null;
+            byte[] data = null;
             try
             {
                 fi = new FileInfo(name);
+                MemoryStream ms = new MemoryStream();
+                XmlSerializer serializer = new XmlSerializer(this.GetType());
+                serializer.Serialize(ms, this);
+                data = ms.ToArray();
                 // Removing the old file first stops OpenWrite from leaving old bytes past the new
                 // end.
                 fi.Delete();
@@ -160,7 +165,7 @@ namespace SolneDor.IVS.Globals
             catch (Exception e)
             {
                 _log.Error(strMethodName + " Cannot deserialize Configuration {1}", e);
-                // A failed delete abandons the store and leaves the old file in place.
+                // A failed serialize or delete abandons the store and leaves the old file in place.
                 return;
             }
 
@@ -168,13 +173,13 @@ namespace SolneDor.IVS.Globals
             try
             {
                 st = fi.OpenWrite();
-                XmlSerializer serializer = new XmlSerializer(this.GetType());
-                serializer.Serialize(st, this);
+                st.Write(data, 0, data.Length);
                 _log.Debug(strMethodName + " No Error");
             }
             catch (Exception e)
             {
                 _log.Error(strMethodName + " Cannot deserialize Configuration {2}", e);
+                throw;
             }
             finally
             {
