@@ -326,8 +326,8 @@ namespace SolneDor.IVS.Globals
 		public static Alarm CreateManualRecordingAlarm(long id)
 		{
 			// Sets _prio directly and skips the Priority setter, so MediaID keeps 11996 instead of
-			// becoming 12000 + 191. The id argument is not applied to the alarm.
-			return new Alarm() { Name = SolneDor.IVS.Globals.Constants.GetString("Alarm.NameManualRecording"), MediaID = 11996L, _prio = Alarm.PRIORITY_MANUAL };
+			// becoming 12000 + 191. The id argument becomes the alarm's id.
+			return new Alarm(id, "unnamed", -1L) { Name = SolneDor.IVS.Globals.Constants.GetString("Alarm.NameManualRecording"), MediaID = 11996L, _prio = Alarm.PRIORITY_MANUAL };
 		}
 		#endregion
 		#region property getter/setter
