@@ -61,12 +61,11 @@ namespace SolneDor.IVS.Globals
 
 				foreach (AudioCommandButton commandButton in this.Commands)
 				{
-					// Builds new buttons from Enabled, CommandText and DTMFSequence only. UseDTMF
-					// therefore takes its default of true, and solneDorButtonID its default of 0.
-					a.Commands.Add(new AudioCommandButton(commandButton.Enabled, commandButton.CommandText, commandButton.DTMFSequence));
+					// Copies every field of each button, including UseDTMF and solneDorButtonID.
+					a.Commands.Add(commandButton.Copy);
 				}
-				a.StartCommand = new AudioCommandButton(this.StartCommand.Enabled, this.StartCommand.CommandText, this.StartCommand.DTMFSequence);
-				a.StopCommand = new AudioCommandButton(this.StopCommand.Enabled, this.StopCommand.CommandText, this.StopCommand.DTMFSequence);
+				a.StartCommand = this.StartCommand.Copy;
+				a.StopCommand = this.StopCommand.Copy;
 			}
 			base.doCopy(ref copy);
 		}
