@@ -45,6 +45,7 @@ namespace SolneDor.IVS.Globals
 				copyhmd.MachinePort = MachinePort;
 				copyhmd.Bus = Bus;
 				copyhmd.Cams.Clear();
+				copyhmd.Cams.AddRange(Cams);
 			}
 
 			base.doCopy(ref copy);
