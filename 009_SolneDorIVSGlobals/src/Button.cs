@@ -83,6 +83,7 @@ namespace SolneDor.IVS.Globals
         lcCopy.Action = this.Action;
 				lcCopy.SecondAction = this.SecondAction;
         lcCopy.UseSecondAction = this.UseSecondAction;
+        lcCopy.AlarmID = AlarmID;
         lcCopy.StartAlarmID = StartAlarmID;
         lcCopy.EndAlarmID = EndAlarmID;
         lcCopy.PatrolID = PatrolID;
@@ -90,6 +91,7 @@ namespace SolneDor.IVS.Globals
         lcCopy.AssignedCam = AssignedCam;
         lcCopy.ProgramName = ProgramName;
         lcCopy.ProgramArgs = ProgramArgs;
+        lcCopy.SortKey = SortKey;
 				lcCopy.HotKey = HotKey ;
 				lcCopy.HotKeyModifierAlt = HotKeyModifierAlt ;
 				lcCopy.HotKeyModifierControl = HotKeyModifierControl ;
