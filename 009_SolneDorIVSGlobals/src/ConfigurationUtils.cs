@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.IO;
+using System.Xml;
 using System.Xml.Serialization;
 using log4net;
 using System.Reflection;
@@ -159,11 +160,22 @@ namespace SolneDor.IVS.Globals
             try
             {
                 st = fi.OpenWrite();
-                serializer.Serialize(st, obj);
+                if (ShortFormat)
+                {
+                    StringWriter sw = new StringWriter();
+                    serializer.Serialize(sw, obj);
+                    XmlDocument doc = new XmlDocument();
+                    doc.LoadXml(sw.ToString());
+                    byte[] data = Encoding.UTF8.GetBytes(doc.DocumentElement.InnerXml);
+                    st.Write(data, 0, data.Length);
+                }
+                else
+                    serializer.Serialize(st, obj);
             }
             catch (Exception e)
             {
                 _log.Error(strMethodName + " Cannot serialize Configuration {2}", e);
+                return false;
             }
             finally
             {
