@@ -260,7 +260,7 @@ namespace SolneDor.IVS.Globals
                             var defaultCaptureModeIndexFisheye4 = 1;
                             var captureModeResolutionsFisheye4 = new List<CameraResolutionDefinition>
                             {
-                                new CameraResolutionDefinition(new List<string>(), "",  "4 MP", 2144, 976),
+                                new CameraResolutionDefinition(new List<string>(), "",  "4 MP", 2144, 1944),
                                 new CameraResolutionDefinition(new List<string>(), "",  "1 MP", 1024,1024)
                             };
 
