@@ -11,7 +11,7 @@ namespace SolneDor.IVS.Globals
     /// compared with one, exported as a table, and regenerated as source code from such a table.
     /// </summary>
     [Obsolete("Not yet in use, use DEVICE_DEFINITION")]
-    public class DeviceDefinition
+    public partial class DeviceDefinition
         : IExportObject
     {
         #region Private Members
@@ -94,9 +94,7 @@ namespace SolneDor.IVS.Globals
         /// <summary>
         /// The body of this method is what Code generates; it adds each device to _allDefinitions.
         /// </summary>
-        private static void allDefinitions()
-        {
-        }
+        static partial void allDefinitions();
 
         #endregion
 
@@ -574,6 +572,11 @@ namespace SolneDor.IVS.Globals
                 int count = 0;
                 foreach( AudioCodecDefinition acd in SupportedAudioCodecs )
                 {
+                    if( count >= def.AudioCodecs.Count )
+                    {
+                        break;
+                    }
+
                     if( !string.Equals( acd.Name, def.AudioCodecs[ count ] ) )
                     {
                         System.Diagnostics.Trace.TraceInformation(Type + " AudioCodecs[ " + count + " ].Name does not match ( " + acd.Name + " != " + def.AudioCodecs[ count ] + " ]" );
@@ -786,7 +789,7 @@ namespace SolneDor.IVS.Globals
                 count = 0;
                 foreach( var smd in SupportedStreamingModes )
                 {
-                    count += smd._supportedTransmissionTypes.Count;
+                    count += smd._supportedTransmissionTypes.Count == 0 ? 1 : smd._supportedTransmissionTypes.Count;
                 }
 
                 if( count > numberOfLines )
@@ -1036,7 +1039,7 @@ namespace SolneDor.IVS.Globals
             sb.AppendLine( "" );
             sb.AppendLine( "    partial class " + className );
             sb.AppendLine( "    {" );
-            sb.AppendLine( "        private static void allDefinitions( )" );
+            sb.AppendLine( "        static partial void allDefinitions( )" );
             sb.AppendLine( "        {" );
             sb.AppendLine( "             " + className + " server;" );
             sb.AppendLine( "             StreamingModeDefinition smd;" );
@@ -1115,12 +1118,12 @@ namespace SolneDor.IVS.Globals
             List<List<string>> tmpLines = new List<List<string>>();
             tmpLines.Add( lines[ 0 ] );
             // Rows belong to the streaming mode section as long as their transmission cell (five
-            // columns right of the mode column) is filled; the first row with an empty
-            // transmission cell ends the section. A row with a filled mode cell starts a new mode,
+            // columns right of the mode column) or their mode cell is filled; the first row with
+            // both cells empty ends the section. A row with a filled mode cell starts a new mode,
             // so the rows gathered so far are written out first.
             for( int a = 1; a < lines.Count; a++ )
             {
-                if( string.IsNullOrEmpty( lines[ a ][ col + 5 ] ) )
+                if( string.IsNullOrEmpty( lines[ a ][ col + 5 ] ) && string.IsNullOrEmpty( lines[ a ][ col ] ) )
                 {
                     break;
                 }
@@ -1325,8 +1328,8 @@ namespace SolneDor.IVS.Globals
 
         /// <summary>
         /// Writes one streaming mode. The first row holds mode, default flag, codec stream count,
-        /// fps at max resolution and the hide fps flag; every row of the block gives one
-        /// transmission type.
+        /// fps at max resolution and the hide fps flag; every row of the block with a filled
+        /// transmission cell gives one transmission type.
         /// </summary>
         private void codeForOneStreamingModeDefinition(ref StringBuilder sb, List<List<string>> lines, int startCol)
         {
@@ -1380,6 +1383,11 @@ namespace SolneDor.IVS.Globals
 
             foreach( var line in lines )
             {
+                if( string.IsNullOrEmpty( line[ col ] ) )
+                {
+                    continue;
+                }
+
                 sb.AppendLine( "              smd._supportedTransmissionTypes.Add( TransmissionType." + line[ col ] + " );" );
             }
 
