@@ -55,7 +55,9 @@ namespace SolneDor.IVS.Globals
         _copy.EnableAutomaticExport = EnableAutomaticExport;
         _copy.PreAlarmDuration = PreAlarmDuration;
         _copy.AlarmFPS = AlarmFPS;
+        _copy.MachineIdentification = MachineIdentification;
         _copy.Cams.Clear();
+        _copy.Cams.AddRange(Cams);
       }
       base.doCopy(ref copy);
     }
@@ -284,7 +286,8 @@ namespace SolneDor.IVS.Globals
       }
       set
       {
-        this.CITConnector = CITManager.CONNECTOR_REIS;
+        if (value)
+          this.CITConnector = CITManager.CONNECTOR_REIS;
       }
     }
 
@@ -297,7 +300,8 @@ namespace SolneDor.IVS.Globals
       }
       set
       {
-        this.CITConnector = CITManager.CONNECTOR_PECUNIA;
+        if (value)
+          this.CITConnector = CITManager.CONNECTOR_PECUNIA;
       }
     }
 
