@@ -30,7 +30,7 @@ namespace SolneDor.IVS.Globals
                 return "DISPLAY_MODE.FILL_CONTAINER";
 
             if ( string.Equals( "Auto", str ) )
-                return "AUTO";
+                return "DISPLAY_MODE.AUTO";
 
             return "unknown";
         }
