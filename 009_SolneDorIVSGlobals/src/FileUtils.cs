@@ -92,7 +92,7 @@ namespace SolneDor.IVS.Globals
         }
 
         /// <summary>
-        /// Loads the image through a stream that is closed on return, so the file is not kept
+        /// Loads the image from the file's bytes read into memory, so the file is not kept
         /// locked the way Image.FromFile would keep it.
         /// </summary>
         public static Image ImageFromFile( string fileName )
@@ -103,10 +103,8 @@ namespace SolneDor.IVS.Globals
             }
 
             // File could be locked with fns not closed!
-            using ( FileStream fs = new FileStream( fileName, FileMode.Open, FileAccess.Read ) )
-            {
-                return Image.FromStream( fs );
-            }
+            byte[] data = File.ReadAllBytes( fileName );
+            return Image.FromStream( new MemoryStream( data ) );
         }
 
         public static string SanitizePath( string path )
