@@ -166,7 +166,7 @@ namespace SolneDor.IVS.Globals
         public override int GetHashCode()
         {
             if (IsSimple)
-                return _sValue.GetHashCode();
+                return (_sValue == null) ? 0 : ((_sValue is byte[]) ? ((byte[])_sValue).Length : _sValue.GetHashCode());
             else
                 return _cValue.GetHashCode();
         }
@@ -194,6 +194,9 @@ namespace SolneDor.IVS.Globals
             if (Status[STATUS.NULL] ^ o.Status[STATUS.NULL])
                 return false;
 
+            if (IsSimple && _sValue is byte[] && o._sValue is byte[])
+                return BytesEqual((byte[])_sValue, (byte[])o._sValue);
+
             if (IsSimple)
                 return (_sValue.Equals(o._sValue));
 
@@ -220,6 +223,21 @@ namespace SolneDor.IVS.Globals
                     if (a.Equals(b) == false)
                         return false;
                 }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Compares two byte arrays by content
+        /// </summary>
+        private static bool BytesEqual(byte[] a, byte[] b)
+        {
+            if (a.Length != b.Length)
+                return false;
+            for (int i = 0; i < a.Length; i++)
+            {
+                if (a[i] != b[i])
+                    return false;
             }
             return true;
         }
@@ -914,7 +932,8 @@ namespace SolneDor.IVS.Globals
 
 			for ( int i = 0; i < indices.Length; i++ )
 			{
-				if ( GetChildAt ( indices [ i ] ).Type != types[ i ] )
+				GObject checkedChild = GetChildAt ( indices [ i ] );
+				if ( checkedChild == null || checkedChild.Type != types[ i ] )
 				{
 					_log.Error ( funcName + " Bad GObject : index [ " + indices [ i ] + " ] should be of type [ " + types [i ] + " ] : " + GetChildAt ( indices[ i ] ) );
 					return ( false );
