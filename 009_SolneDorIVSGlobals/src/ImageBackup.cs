@@ -31,7 +31,7 @@ namespace SolneDor.IVS.Globals
             return new ImageBackup();
         }
         /// <summary>
-        /// Only Time is copied here, so the Password on a copy keeps its default value.
+        /// Time and Password are copied here.
         /// </summary>
         protected override void doCopy(ref IEntity copy)
         {
@@ -40,6 +40,7 @@ namespace SolneDor.IVS.Globals
             {
                 ImageBackup entity = (ImageBackup)copy;
                 entity.Time = Time;
+                entity.Password = Password;
             }
             base.doCopy(ref copy);
         }
