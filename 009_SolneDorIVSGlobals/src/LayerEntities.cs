@@ -545,6 +545,9 @@ namespace SolneDor.IVS.Globals
 				foreach( GridElement ge in this.GridElements ) {
 					lay.GridElements.Add( new GridElement( ge.InstallationID, ge.ID, ge.X, ge.Y, ge.Width, ge.Height ) );
 				}
+				foreach( GridElement fge in this.FocusTileGridElements ) {
+					lay.FocusTileGridElements.Add( new GridElement( fge.InstallationID, fge.ID, fge.X, fge.Y, fge.Width, fge.Height ) );
+				}
 				// Alarm zones get new GridElements, so the copy shares no tile objects with the
 				// source. No timer state is carried over.
 				foreach( AlarmZoneGridElement altge in this.AlarmZoneGridElements ) {
