@@ -104,7 +104,8 @@ namespace SolneDor.IVS.Globals
 			CultureInfo neutralCulture = ci;
 			// Walks parents until a neutral culture is found; a null input or no neutral ancestor
 			// gives the invariant culture.
-			while (neutralCulture != null && !neutralCulture.IsNeutralCulture)
+			while (neutralCulture != null && !neutralCulture.IsNeutralCulture
+				   && !CulturesEqual(neutralCulture, CultureInfo.InvariantCulture))
 			{
 				neutralCulture = neutralCulture.Parent;
 			}
