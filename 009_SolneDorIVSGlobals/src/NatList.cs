@@ -77,7 +77,7 @@ namespace SolneDor.IVS.Globals
         }
 
         /// <summary>
-        /// Only base state is copied here; Entries is not carried into the copy.
+        /// Copies base state and carries Entries into the copy.
         /// </summary>
         protected override void doCopy(ref IEntity copy)
         {
@@ -85,6 +85,7 @@ namespace SolneDor.IVS.Globals
             if (copy is NatList)
             {
                 NatList natList = (NatList)copy;
+                natList.Entries = Entries.ConvertAll(e => e == null ? null : new NatListEntry(e.OriginalAddress, e.TranslatedAddress));
             }
             base.doCopy(ref copy);
         }
