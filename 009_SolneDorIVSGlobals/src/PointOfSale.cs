@@ -47,8 +47,9 @@ namespace SolneDor.IVS.Globals
                 pos.BonSeparatorString = this.BonSeparatorString;
                 pos.MachineHost = this.MachineHost;
                 pos.MachinePort = this.MachinePort;
-                // The copy's camera list is emptied, so linked cameras are not carried over.
+                // The copy's camera list is replaced with the linked cameras of this point of sale.
                 pos.Cams.Clear();
+                pos.Cams.AddRange(this.Cams);
             }
             base.doCopy(ref copy);
         }
