@@ -176,6 +176,27 @@ namespace SolneDor.IVS.Globals
 			{
 				Profile cpy = (Profile)copy;
 				cpy.Private = this.Private;
+				cpy.VideoClassificationNormal = this.VideoClassificationNormal;
+				cpy.VideoClassificationSelected = this.VideoClassificationSelected;
+				cpy.VideoClassificationAlarm = this.VideoClassificationAlarm;
+				cpy.FpsNormal = this.FpsNormal;
+				cpy.FpsSelected = this.FpsSelected;
+				cpy.FpsAlarm = this.FpsAlarm;
+				cpy.RmNormal = this.RmNormal;
+				cpy.RmSelected = this.RmSelected;
+				cpy.RmAlarm = this.RmAlarm;
+				cpy.BlockUIChanges = this.BlockUIChanges;
+				cpy.StreamingModeNormal = this.StreamingModeNormal;
+				cpy.StreamingModeSelected = this.StreamingModeSelected;
+				cpy.StreamingModeAlarm = this.StreamingModeAlarm;
+				cpy.InactivityTimeout = this.InactivityTimeout;
+				cpy.NeedPasswordForLogoff = this.NeedPasswordForLogoff;
+				cpy.AskWhenClose = this.AskWhenClose;
+				cpy.InactivityLogoff = this.InactivityLogoff;
+				cpy.PTZLockTimeout = this.PTZLockTimeout;
+				cpy.ClientFeatureSet = this.ClientFeatureSet;
+				cpy.DefaultDisplayMapping = this.DefaultDisplayMapping;
+				cpy.DisplayMappings = this.DisplayMappings == null ? null : new List<DisplayMapping>(this.DisplayMappings);
 				foreach (long ID in this.LayerIDs)
 				{
 					cpy.LayerIDs.Add(ID);
