@@ -327,6 +327,7 @@ namespace SolneDor.IVS.Globals
                     // Each group starts as a fresh Range with IsRecording set to true, so the
                     // input objects are never modified.
                     rangeB = new Range(rangeA.InstallationID, rangeA.ID, true, rangeA.Start, rangeA.Stop);
+                    rangeB.AlarmRecordingInfos.AddRange(rangeA.AlarmRecordingInfos);
                 }
                 else if (rangeB.Intersects(rangeA, tolerance))
                 {
@@ -337,6 +338,7 @@ namespace SolneDor.IVS.Globals
                 {
                     retVal.Add(rangeB);
                     rangeB = new Range(rangeA.InstallationID, rangeA.ID, true, rangeA.Start, rangeA.Stop);
+                    rangeB.AlarmRecordingInfos.AddRange(rangeA.AlarmRecordingInfos);
                 }
             }
             // The last open group is added here. It is never null, because Count > 0 was checked
