@@ -116,6 +116,24 @@ namespace SolneDor.IVS.Globals
 
 			if (!rule.viewName.Equals(this.viewName))
 				return true;
+
+			if (rule.TriggerID != this.TriggerID)
+				return true;
+
+			if (rule.TriggerIDCalibration != this.TriggerIDCalibration)
+				return true;
+
+			if (!string.Equals(rule.EventText, this.EventText))
+				return true;
+
+			if (!object.Equals(rule.minimumFilter, this.minimumFilter))
+				return true;
+
+			if (!object.Equals(rule.maximumFilter, this.maximumFilter))
+				return true;
+
+			if (!object.Equals(rule.maxSizeChangeFilter, this.maxSizeChangeFilter))
+				return true;
 			return false;
 		}
     }
