@@ -1035,7 +1035,8 @@ namespace SolneDor.IVS.Globals
 
             /// <summary>
             /// The setting is copied into unmanaged memory for the call, and the result is read
-            /// back before both buffers are freed. The library's return code is not checked.
+            /// back before both buffers are freed. When the library reports an error, the all-zero
+            /// limit is returned.
             /// </summary>
             public ST_STREAM_LIMIT CamUtil_GetStreamLimit(ST_STREAM_SETTING stream_setting, int streamNo)
             {
@@ -1044,8 +1045,11 @@ namespace SolneDor.IVS.Globals
                 Marshal.StructureToPtr((ST_STREAM_SETTING)stream_setting, ptrSetting, true);
 
                 IntPtr ptrResult = Marshal.AllocHGlobal(Marshal.SizeOf(stStreamLimit));
-                GetStreamLimit(ptrSetting, streamNo, ptrResult);
-                stStreamLimit = (ST_STREAM_LIMIT)Marshal.PtrToStructure(ptrResult, typeof(ST_STREAM_LIMIT));
+                int ret = GetStreamLimit(ptrSetting, streamNo, ptrResult);
+                if (ret == SanyoConstants.CAMUTIL_OK)
+                {
+                    stStreamLimit = (ST_STREAM_LIMIT)Marshal.PtrToStructure(ptrResult, typeof(ST_STREAM_LIMIT));
+                }
 
                 Marshal.FreeHGlobal(ptrResult);
                 Marshal.FreeHGlobal(ptrSetting);
