@@ -76,6 +76,8 @@ namespace SolneDor.IVS.Globals
                 cpy.User = this.User;
                 cpy.Pass = this.Pass;
                 cpy.Sender = this.Sender;
+                cpy.EncryptionMethod = this.EncryptionMethod;
+                cpy.Protocol = this.Protocol;
             }
             base.doCopy(ref copy);                                // interface always
         }
