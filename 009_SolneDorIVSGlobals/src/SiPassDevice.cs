@@ -38,6 +38,8 @@ namespace SolneDor.IVS.Globals
 			{
 				SiPassDevice copySiPassDevice = (copy as SiPassDevice);
 				copySiPassDevice.REID = this.REID;
+				copySiPassDevice.User = this.User;
+				copySiPassDevice.Pass = this.Pass;
 
 				//SiPass Event Groups
 				foreach(SiPassEventGroup group in this.EventGroups)
