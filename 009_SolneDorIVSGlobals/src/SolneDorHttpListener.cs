@@ -91,7 +91,16 @@ namespace SolneDor.IVS.Globals
       {
         // The handler's result replaces the default response; the handler must not return null,
         // since its fields are read below.
-        resp = RequestHandler(req);
+        try
+        {
+          resp = RequestHandler(req);
+        }
+        catch (Exception)
+        {
+          s.Close();
+          beginAccept();
+          return;
+        }
       }
       else
       {
@@ -101,10 +110,16 @@ namespace SolneDor.IVS.Globals
 
       if (!string.IsNullOrEmpty(LogFileName))
       {
-        using (StreamWriter w = new StreamWriter(LogFileName, true))
+        try
         {
-          // Appends one line per request to the log file, opened and closed on each request.
-          w.WriteLine("{0} [{1}] {2} : {3}", DateTime.Now, s.RemoteEndPoint, req.Request, resp.ReturnCode);
+          using (StreamWriter w = new StreamWriter(LogFileName, true))
+          {
+            // Appends one line per request to the log file, opened and closed on each request.
+            w.WriteLine("{0} [{1}] {2} : {3}", DateTime.Now, s.RemoteEndPoint, req.Request, resp.ReturnCode);
+          }
+        }
+        catch (Exception)
+        {
         }
       }
 
