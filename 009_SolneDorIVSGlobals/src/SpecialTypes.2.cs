@@ -59,6 +59,7 @@ namespace SolneDor.IVS.Globals
         VsAlarmRecording ar = (VsAlarmRecording)copy;
         ar.PreAlarmTime = PreAlarmTime;
         ar.PostEventTime = PostEventTime;
+        ar.UseTimeshift = UseTimeshift;
       }
       base.doCopy(ref copy);
     }
@@ -222,7 +223,7 @@ namespace SolneDor.IVS.Globals
 
     public override int GetHashCode()
     {
-      return DisplayResolution.ToLower().GetHashCode();
+      return Width ^ (Height << 16);
     }
 
     public string DisplayResolution
