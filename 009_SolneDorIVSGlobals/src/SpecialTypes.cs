@@ -85,7 +85,15 @@ namespace SolneDor.IVS.Globals
                 ResolutionX.GetHashCode() +
                 ResolutionY.GetHashCode() +
                 myrect.GetHashCode() +
-                (mypoints == null ? 0 : mypoints.GetHashCode());
+                (mypoints == null ? 0 : PointsHashCode(mypoints));
+        }
+
+        private static int PointsHashCode(System.Drawing.Point[] points)
+        {
+            int h = 0;
+            foreach (System.Drawing.Point p in points)
+                h = unchecked(h * 31 + p.GetHashCode());
+            return h;
         }
 
         public override bool Equals(object obj)
