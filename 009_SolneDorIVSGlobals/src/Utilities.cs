@@ -253,7 +253,7 @@ namespace SolneDor.IVS.Globals
             get
             {
                 NativeMessage m;
-                return !PeekMessage(out m, IntPtr.Zero, 0, 0, 0);
+                return PeekMessage(out m, IntPtr.Zero, 0, 0, 0);
             }
         }
 
@@ -1867,7 +1867,7 @@ namespace SolneDor.IVS.Globals
             if (_wrapper == null)
             {
                 _log.WarnFormat("{0} _wrapper is not valid, using alternative version for {1}", _method, f.Text);
-                return (DialogResult) CallDelegateWithResult(_method, new Func<DialogResult>(f.ShowDialog), new object[]{});
+                return (DialogResult) (CallDelegateWithResult(_method, new Func<DialogResult>(f.ShowDialog), new object[]{}) ?? DialogResult.None);
             }
             if (_wrapper.ShowDialog == null)
             {
