@@ -130,6 +130,7 @@ namespace SolneDor.IVS.Globals
 				cpy.ProxyUser = this.ProxyUser;
 				cpy.ProxyPassword = this.ProxyPassword;
 				cpy.AudioSourceID = this.AudioSourceID;
+				cpy.Archive = this.Archive;
 				cpy.AudioCodec = this.AudioCodec;
 				cpy.AudioDefaultBitrate = this.AudioDefaultBitrate;
 				cpy.VolumeAdjustFactor = this.VolumeAdjustFactor;
