@@ -12,7 +12,7 @@ namespace SolneDor.IVS.Globals
     // is in the VIDEO_CAMERA_DEFINITION
 
     [Obsolete( "Not yet in use, use VIDEO_CAMERA_DEFINITION" )]
-    public class VideoSourceDefinition : IExportObject
+    public partial class VideoSourceDefinition : IExportObject
     {
         #region private and internal
 
@@ -32,12 +32,10 @@ namespace SolneDor.IVS.Globals
         private static List<VideoSourceDefinition> _allDefinitions;
 
         /// <summary>
-        /// Empty here, so GetAll returns an empty collection. Code produced by IExportObject.Code
-        /// defines a method with this name that adds one entry per row.
+        /// Declared here without a body, so GetAll returns an empty collection. Code produced by
+        /// IExportObject.Code implements this method and adds one entry per row.
         /// </summary>
-        private static void allDefinitions( )
-        {
-        }
+        static partial void allDefinitions( );
 
         #endregion
         #endregion
@@ -470,7 +468,7 @@ namespace SolneDor.IVS.Globals
             _sb.AppendLine( "using SolneDor.IVS;" );
             _sb.AppendLine( "using SolneDor.IVS.Globals;" );
             _sb.AppendLine( "" );
-            _sb.AppendLine( "namespace SolneDor.Tools.ExportDefinitionsExcel" );
+            _sb.AppendLine( "namespace SolneDor.IVS.Globals" );
             _sb.AppendLine( "{" );
             _sb.AppendLine( "" );
             _sb.AppendLine( " // This is auto generated code." );
@@ -478,7 +476,7 @@ namespace SolneDor.IVS.Globals
             _sb.AppendLine( "" );
             _sb.AppendLine( "    partial class VideoSourceDefinition" );
             _sb.AppendLine( "    {" );
-            _sb.AppendLine( "        private static void allDefinitions( )" );
+            _sb.AppendLine( "        static partial void allDefinitions( )" );
             _sb.AppendLine( "        {" );
             _sb.AppendLine( "             VideoSourceDefinition source;" );
             _sb.AppendLine( "" );
