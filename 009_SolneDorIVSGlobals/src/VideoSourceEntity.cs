@@ -465,8 +465,8 @@ namespace SolneDor.IVS.Globals
         lvCopy.ImageRotation = this.ImageRotation;
         lvCopy.SwitchArrowButtons = this.SwitchArrowButtons;
         lvCopy.PTZMode = this.PTZMode;
-        // Cropping is shared by reference, not copied.
-        lvCopy.Cropping = this.Cropping;
+        // Cropping is copied so the copy owns a separate object.
+        lvCopy.Cropping = this.Cropping.Copy;
         lvCopy.VCamOriginalEntityID = this.VCamOriginalEntityID;
         lvCopy.InactivityAction = (VsInactivityAction)this.InactivityAction.Copy;
 				lvCopy.NetworkFailureAction = (VsNetworkFailureAction)this.NetworkFailureAction.Copy;
