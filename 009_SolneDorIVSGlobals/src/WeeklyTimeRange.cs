@@ -231,8 +231,8 @@ namespace SolneDor.IVS.Globals
             long[] ranges = Ranges[day];
             for (int i = 0; i < ranges.Length; i += 2)
             {
-                if (ranges[i] >= start || ranges[i + 1] >= start)
-                    if (ranges[i] <= stop || ranges[i + 1] >= stop)
+                if (ranges[i + 1] >= start)
+                    if (ranges[i] <= stop)
                         intersection = true;
             }
 
