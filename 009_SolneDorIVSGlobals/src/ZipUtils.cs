@@ -152,10 +152,10 @@ namespace SolneDor.IVS.Globals
             if (_log.IsDebugEnabled)
                 _log.Debug(MethodGroup + data.Length);
 
-            // A non-zero result triggers the code-page search, including 1, which means the output
-            // grew. In that case the data is compressed a second time after the search.
+            // Only a failed zip call (-1) triggers the code-page search, after which the data is
+            // compressed a second time. A result of 1, meaning the output grew, is returned as is.
             int rc = compress(data, out result);
-            if (rc != 0)
+            if (rc < 0)
             {
                 int newDefaultCodePage = findValidDefaultCodePage();
                 if (newDefaultCodePage < 0)
