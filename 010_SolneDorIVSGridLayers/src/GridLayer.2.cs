@@ -276,11 +276,12 @@ namespace SolneDor.IVS.GridLayers
                     AddGridObject(gridElNew, idTemp);
                 }
 
-                // bAlarmZoneDefined is never reset inside the loop. Once set, it stays true for
-                // the remaining iterations.
+                // bAlarmZoneDefined is reset after use, so it applies only to the current
+                // iteration.
                 if (bAlarmZoneDefined)
                 {
                     gridObjects[gridObjects.Count - 1].ObjSelectAlarmZone2(alarmZoneGridElement.AlarmZoneIndex);
+                    bAlarmZoneDefined = false;
                 }
 
                 if ((Entity as GridLayerEntity).VideowallObjectID != -1)
