@@ -378,10 +378,10 @@ namespace SolneDor.IVS.GridLayers
                 log.Fatal(functionName + " Invoke Required");
             }
 
-            // The flyout IDs are materialised into a new list. alarmCameraIDs is stored as passed,
-            // so later enumerations see the caller's sequence.
+            // The flyout IDs and the alarm camera IDs are materialised into new lists, so later
+            // enumerations see the IDs as they were when the alarm was set.
             this.alarmArchiveFlyoutCameraIDs = new List<long>(alarmArchiveFlyoutCameraIDs);
-            this.alarmCameraIDs = alarmCameraIDs;
+            this.alarmCameraIDs = alarmCameraIDs == null ? null : new List<long>(alarmCameraIDs);
 
             this.alarmInstallationID = installationID;
             base.SetAlarm(installationID, alarmCameraIDs, alarmArchiveFlyoutCameraIDs);
