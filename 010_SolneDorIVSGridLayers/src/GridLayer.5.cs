@@ -642,7 +642,10 @@ namespace SolneDor.IVS.GridLayers
 				VideoSourceEntity videoSourceEntity = gridObject.Entity as VideoSourceEntity;
 				// ArchivePanelEx is used here without checking whether ArchivePanel is set
 				// instead.
-				ArchivePanelEx.ShowRecordingOverrideProtectionDialog((IArchiveGridObjectEx)gridObject, videoSourceEntity.MultiMediaDBID);
+				if(this.ArchivePanelEx != null)
+				{
+					ArchivePanelEx.ShowRecordingOverrideProtectionDialog((IArchiveGridObjectEx)gridObject, videoSourceEntity.MultiMediaDBID);
+				}
 			}
 		}
 
