@@ -808,8 +808,11 @@ namespace SolneDor.IVS.GridLayers
             // ArchivePanelEx.
             long time = TimeUtils.NowAsLong;
             if (ArchivePanel != null)
-                time = ArchivePanel.SelectedCamera.Time;
-            else if (ArchivePanelEx != null)
+            {
+                if (ArchivePanel.SelectedCamera != null)
+                    time = ArchivePanel.SelectedCamera.Time;
+            }
+            else if (ArchivePanelEx != null && ArchivePanelEx.Selected != null)
                 time = ArchivePanelEx.Selected.Time;
 
             // The dialog is modal. A result of zero or more is a time to jump to, and it is
