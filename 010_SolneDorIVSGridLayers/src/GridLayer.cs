@@ -600,8 +600,9 @@ namespace SolneDor.IVS.GridLayers
             GridLayerEntity grEnt;
             Error err = Error.OK;
             this.SuspendLayout();
-            // A fresh list replaces the old one. Tiles that were already added are not removed
-            // here.
+            // A fresh list replaces the old one. Tiles that were already added are removed
+            // and disposed first.
+            RemoveGridObjects();
             gridObjects = new List<GridObject>();
             grEnt = ent as GridLayerEntity;
 
