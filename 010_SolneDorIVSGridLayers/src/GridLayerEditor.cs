@@ -122,7 +122,7 @@ namespace SolneDor.IVS.GridLayers
         void layer_OnSelectionChanged(List<Int32> selectedElements)
         {
             if(Utilities.InvokeRequired){
-                Utilities.Invoke(new Action<List<Int32>>(layer_OnSelectionChanged));
+                Utilities.Invoke(new MethodInvoker(delegate { layer_OnSelectionChanged(selectedElements); }));
                 return;
             }
 
