@@ -901,7 +901,7 @@ namespace SolneDor.IVS.GridObjects
             }
 
             // Skip images arriving before the next wanted timestamp
-            if (newImageEventArgs.TimeStamp < this.aviTime + this.aviDeltaTime - 1)
+            if (newImageEventArgs.TimeStamp < this.aviTime)
             {
                 error = camera.ReadFrame(GotoMode.Next, newImageEventArgs.TimeStamp + 1);
                 if (error != Error.OK)
@@ -1015,6 +1015,7 @@ namespace SolneDor.IVS.GridObjects
         private void defaultAviError(Error error)
         {
             this.archiveCameraUserState = ArchiveCameraUserState.Stopped;
+            this.defaultaviExportStarted = false;
 
             latestAviImage = null;
             if (this.aviExport != null)
@@ -1034,7 +1035,10 @@ namespace SolneDor.IVS.GridObjects
         private void aviEnd()
         {
             if (this.cyreRix.CanAutoAviExport)
-                autoAviEnd();
+            {
+                if (this.archiveCameraUserState == ArchiveCameraUserState.AviExporting)
+                    autoAviEnd();
+            }
             else
                 if (this.defaultaviExportStarted)
                 {
