@@ -371,7 +371,7 @@ namespace SolneDor.IVS.GridObjects
 			if (Utilities.InvokeRequired)
 			{
 				log.Info(method + "'Pause' called where InvokeRequired");
-				Utilities.BeginInvoke(new MethodInvoker(this.Pause), new object[] { UserName, UserID });
+				Utilities.BeginInvoke(new PauseDelegate(Pause), new object[] { UserName, UserID, activeDirectoryUser });
 				return;
 			}
 			// The clock is frozen before the camera stops, so no tick can advance Time while the
@@ -1227,6 +1227,8 @@ namespace SolneDor.IVS.GridObjects
 			= LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
 		private delegate void GotoDelegate(GotoMode mode, long time);
+
+		private delegate void PauseDelegate(string UserName, long UserID, string activeDirectoryUser);
 
 	}
 }
