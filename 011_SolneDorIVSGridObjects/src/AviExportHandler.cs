@@ -327,7 +327,7 @@ namespace SolneDor.IVS.GridObjects
             {
                 // zip takes precedence over every other extension.
                 if (exportVideoSetupData.ZipFile) return "zip";
-                if (Encoder.ToUpperInvariant().Contains("theora".ToUpperInvariant())) return "ogg";
+                if (Encoder != null && Encoder.ToUpperInvariant().Contains("theora".ToUpperInvariant())) return "ogg";
                 if (CoreServiceProxies.CoreServiceHelper.IsSubType(EntityType.VideoSource_IP360, VideoSourceEntity) && !VideoSourceEntity.DirtyFlagOverride) return "mxg";
                 else return "avi";
             }
@@ -600,7 +600,7 @@ namespace SolneDor.IVS.GridObjects
 
             StartDateTime = DateTime.Now;
             _log.Info("Export Setup Data: ##################################################");
-            _log.Info("ContainerFormat:" + exportVideoSetupData.ContainerFormat.ToString() + " Encoder: " + exportVideoSetupData.Encoder.ToString() + " FileName: " + exportVideoSetupData.ExportFilename.ToString());
+            _log.Info("ContainerFormat:" + exportVideoSetupData.ContainerFormat.ToString() + " Encoder: " + exportVideoSetupData.Encoder + " FileName: " + exportVideoSetupData.ExportFilename.ToString());
             _log.Info("Draw TimeCode: " + exportVideoSetupData.DrawTimeCode.ToString() + " FPS: " + exportVideoSetupData.ExportFps.ToString() + " Only-I-Frames: " + exportVideoSetupData.OnlyIFrames.ToString());
             _log.Info("Scale Export: " + exportVideoSetupData.ScaleExport.ToString() + " Scale to: " + exportVideoSetupData.NewWidth.ToString() + "x" + exportVideoSetupData.NewHeight.ToString());
             _log.Info("Include Audio: " + exportVideoSetupData.WithAudio.ToString());
@@ -724,6 +724,7 @@ namespace SolneDor.IVS.GridObjects
             catch (Exception e)
             {
                 _log.Error("Error Initialising ServicePicture: " + e.Message + e.StackTrace);
+                status = ExportStatus.error;
             }
         }
 
@@ -1044,7 +1045,8 @@ namespace SolneDor.IVS.GridObjects
                     // Initialize the servicepicture.
                     InitServicePicture();
                     _log.Error("Starting Export from: " + TimeUtils.LongToDateTime(myTimeStampStart).ToString("yyyy'-'MM'-'dd HH:mm:ss.fff") + " to: " + TimeUtils.LongToDateTime(myTimeStampStop).ToString("yyyy'-'MM'-'dd HH:mm:ss.fff"));
-                    RequestFrames(MEDIA_TYPES, -1, myTimeStampStart, myTimeStampStop, 5, false);
+                    if (status != ExportStatus.error)
+                        RequestFrames(MEDIA_TYPES, -1, myTimeStampStart, myTimeStampStop, 5, false);
                 }
                 else
                 {
@@ -1260,6 +1262,12 @@ namespace SolneDor.IVS.GridObjects
         {
             ErrorCode returnCode = datenblock.Result.Code;
 
+            if (MxgExportCancelled())
+            {
+                CloseMxgFile();
+                return;
+            }
+
             if (returnCode != ErrorCode.OK)
             {
                 iFailedRequestsForMultipleFrames++;
@@ -1269,6 +1277,7 @@ namespace SolneDor.IVS.GridObjects
                     Error mlin = camera.ReadMultipleFrames(BlockverarbeitungsfunktionMxPEG, MEDIA_TYPES, -1, myTimeStampPosition + 1, myTimeStampStop, 5);
                     if (mlin.Code != ErrorCode.OK)
                     {
+                        CloseMxgFile();
                         mylastError = mlin;
                         status = ExportStatus.error;
                     }
@@ -1276,6 +1285,7 @@ namespace SolneDor.IVS.GridObjects
                 }
                 else
                 {
+                    CloseMxgFile();
                     mylastError = new Error(returnCode);
                     status = ExportStatus.error;
                     return;
@@ -1288,7 +1298,7 @@ namespace SolneDor.IVS.GridObjects
                     if (contentFrame != null && contentFrame.StartTimeStamp >= myTimeStampPosition)
                     {
                         myTimeStampPosition = contentFrame.StartTimeStamp;
-                        if (myTimeStampPosition >= myTimeStampStop)
+                        if (myTimeStampPosition >= myTimeStampStop || MxgExportCancelled())
                             break;
                         status = ExportStatus.running;
                         if (fsMxgFile == null)
@@ -1319,6 +1329,10 @@ namespace SolneDor.IVS.GridObjects
                 status = ExportStatus.finished;
                 status = ExportStatus.stopped;         
             }
+            else if (MxgExportCancelled())
+            {
+                CloseMxgFile();
+            }
             else
             {
                 // Hier NICHT mit datenblock.lastposition arbeiten, weils wohl new iteams gibt...
@@ -1327,12 +1341,28 @@ namespace SolneDor.IVS.GridObjects
                 Error mlin = camera.ReadMultipleFrames(BlockverarbeitungsfunktionMxPEG, MEDIA_TYPES, -1, myTimeStampPosition + 1, myTimeStampStop, 5);
                 if (mlin.Code != ErrorCode.OK)
                 {
+                    CloseMxgFile();
                     mylastError = mlin;
                     status = ExportStatus.error;
                 }
             }
         }
         
+        private bool MxgExportCancelled()
+        {
+            return CancelMultipleFramesRequest || status == ExportStatus.error;
+        }
+
+        private void CloseMxgFile()
+        {
+            if (fsMxgFile != null)
+            {
+                fsMxgFile.Flush();
+                fsMxgFile.Close();
+                fsMxgFile = null;
+            }
+        }
+
         #region statische Helferfunktionen
 
         /// <summary>
