@@ -182,7 +182,7 @@ namespace SolneDor.IVS.GridObjects
                 {
                     // Clearing the flag lets the next focus blend the marker again.
                     ShowServiceMessage("");
-                    if (GridObject.SolneDorBackgroundImage != null)
+                    if (cyreRix != null && GridObject.SolneDorBackgroundImage != null)
                         cyreRix.SetImageData(new NewImageEventArgs(GridObject.SolneDorBackgroundImage, 0, 3, Error.OK));
                     FocusTileBackgroundOn = false;
                 }
