@@ -248,6 +248,7 @@ namespace SolneDor.IVS.GridObjects {
             } else {
                 if (entity == null) {
                     log.Error("new entity is null");
+                    return;
                 }
                 this.SuspendLayout();
                 this.ent = entity;
@@ -1114,7 +1115,7 @@ namespace SolneDor.IVS.GridObjects {
                     this.BackColor = ColorUnselected;
                 }
                 // disable/enable display of borders when in focus
-                if (borderlessdisplay == true && IsFocusTile == false && MyAlarmZoneIndex < 0 && objSelected == false) {
+                if (borderlessdisplay == true && IsFocusTile == false && MyAlarmZoneIndex < 0 && objSelected == false && alarmMode == false) {
                     BorderWidth = 0;
                     this.SuspendLayout();
                     Contents.Location = new System.Drawing.Point(BorderWidth, BorderWidth);
