@@ -395,9 +395,14 @@ namespace SolneDor.IVS.GridObjects
             if (args is EntityChangedArgs)
             {
                 IEntity newEnt;
-                // The stored entity is replaced by a fresh copy from the manager. If GetEntityByID
-                // returns null, the next line throws.
-                CoreServiceHelper.GetIEntityMgrProxy(this.ent.InstallationID).GetEntityByID(this.ent.ID, out newEnt);
+                // The stored entity is replaced by a fresh copy from the manager. If the lookup
+                // fails, the current entity is kept.
+                Error err = CoreServiceHelper.GetIEntityMgrProxy(this.ent.InstallationID).GetEntityByID(this.ent.ID, out newEnt);
+                if (err != Error.OK || newEnt == null)
+                {
+                    log.Warn("LayoutObject.OnEntityChanged(" + this.ent.Name + "): cannot reload entity: " + (err == null ? "null" : err.ToString()));
+                    return;
+                }
                 this.ent = newEnt;
                 if (this.ent.Type == EntityType.Button)
                 {
