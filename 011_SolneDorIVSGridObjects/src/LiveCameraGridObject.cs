@@ -198,7 +198,7 @@ namespace SolneDor.IVS.GridObjects
             if (!this.InitAsService 
                 && videoSource != null 
                 && videoSource.UseTimeShiftBuffer
-                && this.cyreRix.GetType() == typeof(CyreRixs.DShowPicture))
+                && this.cyreRix != null && this.cyreRix.GetType() == typeof(CyreRixs.DShowPicture))
             {
                 Timeshift newTimeshift = new Timeshift(
                     true,
@@ -293,7 +293,7 @@ namespace SolneDor.IVS.GridObjects
             // selected-camera setting decides.
             if (this.showNetworkStats != null && !Conf.ShowNetworkStatsForAllCams)
             {
-                if (!Conf.ShowNetworkStatsForSelectedCam)
+                if (!Conf.ShowNetworkStatsForSelectedCam || !base.ObjSelected)
                 {
                     this.showNetworkStats.HideTab();
                 }
