@@ -129,7 +129,7 @@ namespace SolneDor.IVS.GridObjects
             }
 
 
-            Size NewSize = new Size(this.cyreRix.Size.Width, this.cyreRix.Size.Height);
+            Size NewSize = this.cyreRix != null ? new Size(this.cyreRix.Size.Width, this.cyreRix.Size.Height) : new Size(Height, Width);
             this.Size = NewSize;
             // Center on the layout tile, then clamp to the parent. Example: layout X 100, width 80
             // and preview width 40 give 100 + 40 - 20 = 120.
