@@ -142,6 +142,7 @@ namespace SolneDor.IVS.GridObjects
                 _instanceID = Utilities.GenerateID();
                 String _name = "[" + getName() + ".ctor]";
             }
+            instanceID = _instanceID;
             InitializeComponent();
             log.Debug(this.Handle);
             InitializeComponent();
@@ -750,10 +751,10 @@ namespace SolneDor.IVS.GridObjects
                         errnr == -33003 ||
                         errnr == -33041)
                         OVLst = Overlay.Error_Network;
-                    else if (errnr > -33000 && errnr < -34000) {
-                        if (errnr >= -33701 && errnr <= -33739)
+                    else if (errnr <= -33701 && errnr >= -33750) {
+                        if (errnr <= -33701 && errnr >= -33739)
                             OVLst = Overlay.Server_Unavailable;
-                        else if (errnr > -33739 && errnr <= -33750)
+                        else if (errnr < -33739 && errnr >= -33750)
                             OVLst = Overlay.Error_Audio;
                         else
                             OVLst = Overlay.Error_Client;
