@@ -1240,6 +1240,7 @@ namespace SolneDor.IVS.ISearch
                         urt.myrect.Height = (int)(urt.myrect.Height * sy);
                         break;
                     case SolneDor.IVS.Globals.UniversalRegionType.RegionType.Polygon:
+                    case SolneDor.IVS.Globals.UniversalRegionType.RegionType.Magic:
                         for (int i = 0; i < urt.mypoints.Length; i++)
                         {
                             urt.mypoints[i].X = (int)(urt.mypoints[i].X * sx);
@@ -1803,7 +1804,8 @@ namespace SolneDor.IVS.ISearch
                             {
 
 
-                                ISearchProgressForm.setFPSProcess("" + FpsProcess);
+                                if (ISearchProgressForm != null)
+                                    ISearchProgressForm.setFPSProcess("" + FpsProcess);
                                 // Percent of the search range covered by the newest frame: range
                                 // 10:00–11:00 with a frame at 10:15 gives 25.
                                 double percent = (((SaveSceneFrame.timestamp - SearchStart) * 100.0) / (SearchEnd - SearchStart));
@@ -2696,7 +2698,8 @@ namespace SolneDor.IVS.ISearch
                     // the bisection is looking.
                     SetTimeControlTime(RequestedImageTime, timeControl);
 
-                    ISearchProgressForm.setFPSProcess("" + FpsProcess);
+                    if (ISearchProgressForm != null)
+                        ISearchProgressForm.setFPSProcess("" + FpsProcess);
                     double percent = (((RequestedImageTime - SearchStartNeu) * 200.0) / (SearchEndNeu - SearchStartNeu));
 
                     TimeSpan difference = DateTime.Now - SearchStartedTime;
@@ -2946,8 +2949,8 @@ namespace SolneDor.IVS.ISearch
 
         /// <summary>
         /// Sets DefineStart to 0 so the next multi-frame packet is read as archive bounds, and
-        /// counts that request in RunningRequests. Also resets the preferences to defaults and
-        /// copies dead time and threshold into their controls.
+        /// counts that request in RunningRequests. Also assigns default preferences when none are
+        /// set and copies dead time and threshold into their controls.
         /// </summary>
         private void dodefineStart()
         {
@@ -2957,7 +2960,8 @@ namespace SolneDor.IVS.ISearch
                 RunningRequests++;
             aco.RequestBoundsForAvailableArchiveData(this.OnRequestedTimeSpan);
 
-            SearchPreferences = new ISearchPreferences();
+            if (SearchPreferences == null)
+                SearchPreferences = new ISearchPreferences();
             this.numericUpDownDeadTime.Value = (decimal)SearchPreferences.DeadTime;
             this.numericUpDownThreshold.Value = (decimal)SearchPreferences.PixelThreshold;
         }
@@ -3440,7 +3444,10 @@ namespace SolneDor.IVS.ISearch
             FormText FormText = new FormText();
             FormText.SetLabelText("Bitte warten");
             System.Threading.Thread.CurrentThread.SetApartmentState(System.Threading.ApartmentState.STA);
-            folderBrowserDialogResultsAsImages.ShowDialog();
+            if (folderBrowserDialogResultsAsImages.ShowDialog() != DialogResult.OK)
+            {
+                return;
+            }
             FormText.Show();
             
             for (int i = 0; i < ISearchResults.Count; i++)
