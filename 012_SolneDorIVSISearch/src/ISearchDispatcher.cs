@@ -24,6 +24,7 @@ namespace SolneDor.IVS.ISearch
         private long[] resultsAsLong;
         private Image[] resultsAsImages;
         private ISearchModul[] ISearchModules;
+        private int moduleCounter = 0;
         private DateTime tick; 
 #endregion
 
@@ -33,6 +34,9 @@ namespace SolneDor.IVS.ISearch
         {
             // create module class
             ThreadCounter = 0;
+            moduleCounter = 0;
+            resultsAsLong = null;
+            resultsAsImages = null;
             NumberOfModules = numbersOfModules;
             // The worker count is clamped to 1..4, so a zero or negative request still yields one
             // module and the division below never divides by zero.
@@ -129,7 +133,7 @@ namespace SolneDor.IVS.ISearch
             Monitor.Enter(lockvar);
             // Each thread takes the next module index under the lock, so every module is started
             // by exactly one thread, in start order rather than creation order.
-            threadNumber = ThreadCounter++;
+            threadNumber = moduleCounter++;
             Monitor.Exit(lockvar);
             
 			SearchResults currSearchResult = ISearchModules[threadNumber].StartSearch(AOI); 
