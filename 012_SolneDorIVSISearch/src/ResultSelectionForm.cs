@@ -180,7 +180,7 @@ namespace SolneDor.IVS.ISearch
                     // This throws when there are fewer images than results or an image is null.
                     // The exception is swallowed, and the item is still added without an image.
                     listView1.LargeImageList.Images.Add(resizeImage(resultImages[i], listView1.LargeImageList.ImageSize));
-                    item.ImageIndex = i;
+                    item.ImageIndex = listView1.LargeImageList.Images.Count - 1;
                 }
                 catch (Exception ex)
                 {
@@ -292,6 +292,10 @@ namespace SolneDor.IVS.ISearch
                     }
                     // Any answer other than Yes keeps the form open.
                     e.Cancel = true;
+                }
+                else
+                {
+                    IsClosed = true;
                 }
             }
             else
