@@ -463,12 +463,21 @@ namespace SolneDor.IVS.Layers
                 return;
             }
 
-            // EndInvoke rethrows any exception thrown by Init here, on the pool thread, and
-            // nothing in this method catches it.
+            // EndInvoke rethrows any exception thrown by Init here, on the pool thread; it is
+            // logged and reported to the callback as a failed initialization.
             _log.Debug(methodName + " Before EndInvoke");
 
             // Get result
-            Error err = this._init.EndInvoke(iar);
+            Error err;
+            try
+            {
+                err = this._init.EndInvoke(iar);
+            }
+            catch (Exception ex)
+            {
+                _log.Error(methodName + " " + ex.Message + ex.StackTrace);
+                err = Error.Unknown;
+            }
             _log.Debug(methodName + " " + err);
 
             // Invoke Callback:
@@ -708,8 +717,8 @@ namespace SolneDor.IVS.Layers
         public override void LayerHide()
         {
             string methodName = "[" + getName() + ".LayerHide]";
-            // _entity is dereferenced without a null check, so this needs a successful Init first.
-            _log.Debug(methodName + " Entity = " + _entity.ID + " / " + _entity.Name);
+            // _entity may still be null here if Init has not succeeded yet.
+            _log.Debug(methodName + " Entity = " + (_entity == null ? "null" : _entity.ID + " / " + _entity.Name));
             _log.Debug(methodName + (Disposing || IsDisposed ? " disposed" : " not disposed"));
             // Once disposal has begun, hiding does nothing.
             if ((Disposing || IsDisposed))
@@ -726,8 +735,8 @@ namespace SolneDor.IVS.Layers
         public override void LayerShow()
         {
             string methodName = "[" + getName() + ".LayerShow]";
-            // As in LayerHide, this needs a successful Init before it is called.
-            _log.Debug(methodName + " Entity = " + _entity.ID + " / " + _entity.Name);
+            // As in LayerHide, _entity may still be null here.
+            _log.Debug(methodName + " Entity = " + (_entity == null ? "null" : _entity.ID + " / " + _entity.Name));
             _log.Debug(methodName + (Disposing || IsDisposed ? " disposed" : " not disposed"));
             if ((Disposing || IsDisposed))
             {
