@@ -161,11 +161,15 @@ namespace SolneDor.IVS.PRImageProcessing
         /// </summary>
         public MotionDetectionResult[] Apply(FilterImage image)
         {            
-            // Masks are recomputed with the stored Width and Height, which stay unchanged, so a
-            // differently sized frame still gets masks of the old size.
+            // After Init, a differently sized frame restarts the background with that frame and
+            // takes over its Width and Height, so the masks are recomputed for the new size.
             if (image.Height != Height || 
                 image.Width != Width)
             {
+                if (InitDone)
+                {
+                    Init(image);
+                }
                 CalculateBinaryRegionMasks();
             }
 
