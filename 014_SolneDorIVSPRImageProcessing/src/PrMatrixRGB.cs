@@ -577,7 +577,7 @@ namespace SolneDor.IVS.PRImageProcessing
                 bool again = true;
                 while (again)
                 {
-                    for (int i = 0; i < myMOS.Count; i++)
+                    for (int i = 0; i < myMOS.Count; )
                     {
                         again = false;
                         for (int k = 0; k < myMOS.Count; k++)
@@ -1654,11 +1654,11 @@ namespace SolneDor.IVS.PRImageProcessing
                             sumx = sumx + (int)((edgeOperator[k, l, 0]) * image[((j + l - 1) * w) * 3 + (i + k - 1) * 3]);
                             sumy = sumy + (int)((edgeOperator[k, l, 1]) * image[((j + l - 1) * w) * 3 + (i + k - 1) * 3]);
 
-                            sumy = sumy + (int)((edgeOperator[k, l, 0]) * image[((j + l - 1) * w) * 3 + (i + k - 1) * 3 + 1]);
-                            sumxG = sumxG + (int)((edgeOperator[k, l, 1]) * image[((j + l - 1) * w) * 3 + (i + k - 1) * 3 + 1]);
+                            sumxG = sumxG + (int)((edgeOperator[k, l, 0]) * image[((j + l - 1) * w) * 3 + (i + k - 1) * 3 + 1]);
+                            sumyG = sumyG + (int)((edgeOperator[k, l, 1]) * image[((j + l - 1) * w) * 3 + (i + k - 1) * 3 + 1]);
 
-                            sumyG = sumyG + (int)((edgeOperator[k, l, 0]) * image[((j + l - 1) * w) * 3 + (i + k - 1) * 3 + 2]);
-                            sumxR = sumxR + (int)((edgeOperator[k, l, 1]) * image[((j + l - 1) * w) * 3 + (i + k - 1) * 3 + 2]);
+                            sumxR = sumxR + (int)((edgeOperator[k, l, 0]) * image[((j + l - 1) * w) * 3 + (i + k - 1) * 3 + 2]);
+                            sumyR = sumyR + (int)((edgeOperator[k, l, 1]) * image[((j + l - 1) * w) * 3 + (i + k - 1) * 3 + 2]);
                         }
                     }
                     // Only pseudoGauss puts 0.5 at [0,0,0]. Its sums are divided by 20 to bring
@@ -2193,14 +2193,14 @@ namespace SolneDor.IVS.PRImageProcessing
             // frames every 75. Between refreshes the cached masked frame is returned unchanged.
             if (Width * Height >= 700000)
             {
-                if (((time - lastFrameTime) < 200) && lastFrame != null && lastFrame.Length == data.Length)
+                if (time > lastFrameTime && ((time - lastFrameTime) < 200) && lastFrame != null && lastFrame.Length == data.Length)
                 {
                     return lastFrame;
                 }
             }
             else
             {
-                if (((time - lastFrameTime) < 75) && lastFrame != null && lastFrame.Length == data.Length)
+                if (time > lastFrameTime && ((time - lastFrameTime) < 75) && lastFrame != null && lastFrame.Length == data.Length)
                 {
                     return lastFrame;
                 }
@@ -2398,10 +2398,9 @@ namespace SolneDor.IVS.PRImageProcessing
         }
         private void pseudoerosionXY(byte[] data, int w, int h, int f)
         {
-            // pitch is h / f and offset is f / 2, so the offset comes from the granularity, not
-            // from the pitch.
+            // pitch is h / f and offset is pitch / 2, so the offset is the centre of each block.
             int pitch = h / f;
-            int offset = f / 2;
+            int offset = pitch / 2;
             for (int x = 0; x < h; x++)
             {
                 for (int y = 0; y < w; y++)
@@ -2586,14 +2585,14 @@ namespace SolneDor.IVS.PRImageProcessing
         }
         public byte[] BlurMotionOptimized(byte[] data, long time, int Width, int Height, SolneDor.IVS.Globals.VsPrivacyMask MyPrivacyMask)
         {
-            // While a result exists and frames arrive within 1000 time units of the previous one,
-            // the cached nimg is returned. maxFrameTime moves forward on each such hit, so a
-            // steady stream keeps returning the same cached frame.
-            if (nimg != null && (time - (maxFrameTime) < 1000))
+            // While a result exists and frames arrive later than, but within 1000 time units of,
+            // the last processed frame, the cached nimg is returned. maxFrameTime records the time
+            // of the last processed frame.
+            if (nimg != null && time > maxFrameTime && (time - (maxFrameTime) < 1000))
             {
-                maxFrameTime = time;
                 return nimg;
             }
+            maxFrameTime = time;
 
             // The special-feature string is compared in lower case. Any value not listed falls
             // through to the background-model pixelation.
