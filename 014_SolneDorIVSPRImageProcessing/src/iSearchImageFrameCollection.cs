@@ -28,9 +28,9 @@ namespace SolneDor.IVS.PRImageProcessing
 		{
 			if(ssif!=null)
 			{
-				// With zero or one entry the frame is appended without sorting, and that path
+				// With zero entries the frame is appended without sorting, and that path
 				// shares the caller's data array instead of cloning it.
-				if(Count>1)
+				if(Count>0)
 				{
 					int index=Count;
 					// Walks back from the end until an earlier or equal timestamp is found,
