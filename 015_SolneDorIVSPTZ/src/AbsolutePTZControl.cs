@@ -1466,10 +1466,10 @@ namespace SolneDor.IVS.PTZ
 			{
 				vertikalZeroLine.Reset();
 				
-				// The zero line sits at |max|/(max-min) of the width, which is the zero position
-				// only while min <= 0 <= max and max = -min; with the defaults -180..180 and a 360
+				// The zero line sits at -min/(max-min) of the width, which is the zero position
+				// while min <= 0 <= max; with the defaults -180..180 and a 360
 				// px panel, posX = 180/360*360 = 180.
-				int posX = (int) ((Math.Abs(this.maxPanValue) / (this.maxPanValue - this.minPanValue)) * this.pbPTPanel.Width);
+				int posX = (int) ((-this.minPanValue / (this.maxPanValue - this.minPanValue)) * this.pbPTPanel.Width);
 				// A line at x == Width falls outside the panel's client area, so it is pulled back
 				// one pixel to stay visible.
 				if (posX >= this.pbPTPanel.Width) posX = this.pbPTPanel.Width - 1;
