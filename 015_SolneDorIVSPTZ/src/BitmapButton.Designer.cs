@@ -23,6 +23,12 @@ namespace SolneDor.IVS.PTZ
                     this.allBitmaps = null;
                 }
 
+                if (this.timer1 != null)
+                {
+                    this.timer1.Stop();
+                    this.timer1.Dispose();
+                }
+
                 if (components != null)
                 {
                     components.Dispose();
