@@ -650,9 +650,10 @@ namespace SolneDor.IVS.PTZ
 						myAbsolutePTZControl.TiltValue =
 							_activeCamera.CurrentAbsoluteTiltValue;
 
-						// A new delegate is added on every call in absolute mode and the earlier
-						// one is never removed, so the number of scroll subscriptions grows with
-						// each camera or rights change.
+						// The earlier delegate is removed before a new one is added, so only one
+						// scroll subscription exists after each camera or rights change.
+						if (panTiltScrollEventHandler != null)
+							myAbsolutePTZControl.PanTiltScroll -= panTiltScrollEventHandler;
 						panTiltScrollEventHandler =
 							new AbsolutePTZControl.PanTiltScrollEventHandler(myAbsolutePTZControl_PanTiltScroll);
 						myAbsolutePTZControl.PanTiltScroll += panTiltScrollEventHandler;
@@ -664,6 +665,8 @@ namespace SolneDor.IVS.PTZ
 						myAbsolutePTZControl.ZoomValue =
 							_activeCamera.CurrentAbsoluteZoomValue;
 
+						if (zoomScrollEventHandler != null)
+							myAbsolutePTZControl.ZoomScroll -= zoomScrollEventHandler;
 						zoomScrollEventHandler =
 							new AbsolutePTZControl.ZoomScrollEventHandler(myAbsolutePTZControl_ZoomScroll);
 						myAbsolutePTZControl.ZoomScroll += zoomScrollEventHandler;
