@@ -452,13 +452,14 @@ namespace SolneDor.IVS.PTZ
 
             // States with no slice of their own fall back to the Normal image. Example: with
             // BitmapCount 2, HighLighted and Disabled both show slice 0.
+            State slice = newState;
             if (newState >= (State)BitmapCount)
             {
-                newState = State.Normal;
+                slice = State.Normal;
             }
 
-            // The fallback is stored as the state too, so later calls compare against the state
-            // actually shown.
+            // The requested state is stored, not the fallback slice, so later calls compare
+            // against the logical state.
             state = newState;
 
             // Clone below creates a new bitmap each time, so the previous one is disposed here
@@ -471,7 +472,7 @@ namespace SolneDor.IVS.PTZ
 
             int bitmapHeight = this.allBitmaps.Height / BitmapCount;
 
-            RectangleF newArea = new RectangleF(0, (int)newState * bitmapHeight, allBitmaps.Width, bitmapHeight);
+            RectangleF newArea = new RectangleF(0, (int)slice * bitmapHeight, allBitmaps.Width, bitmapHeight);
 
             pBBitmapButton.Image = this.allBitmaps.Clone(newArea, this.allBitmaps.PixelFormat);
         }
@@ -632,7 +633,10 @@ namespace SolneDor.IVS.PTZ
         private void startAutoRepeat()
         {
             if (!this.AutoRepeatMode)
+            {
+                performScroll();
                 return;
+            }
 
             if (this.autoRepeat == AutoRepeat.Stopped)
             {
