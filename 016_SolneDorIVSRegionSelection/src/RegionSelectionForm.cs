@@ -477,7 +477,7 @@ namespace SolneDor.IVS.RegionSelection
 				}
 			}
 
-			if ((this.selectionAllowed==true)&&((this.mousepressed== true) || (this.AreaOfInterestMode == 1)))
+			if ((pictureBoxMain.Image!=null)&&(this.selectionAllowed==true)&&((this.mousepressed== true) || (this.AreaOfInterestMode == 1)))
 			{
 				this.NoGridShowAll();
 				// Each move repaints from the clean copy and then draws the rubber band, so
@@ -502,6 +502,7 @@ namespace SolneDor.IVS.RegionSelection
 					gr.DrawLine(new Pen(Color.Lime, 2), PolygonPoints.Item(PolygonPoints.Count-1), new Point((int)(scaleX * e.X),(int)(scaleY * e.Y)));
 				}
 				pictureBoxMain.Refresh();
+				gr.Dispose();
 			}
 		}
 
@@ -618,6 +619,7 @@ namespace SolneDor.IVS.RegionSelection
 						urt.myrect.Height = (int)(urt.myrect.Height * scaley);
 						break;
 					case UniversalRegionType.RegionType.Polygon:
+					case UniversalRegionType.RegionType.Magic:
 						for (int macaroni_recalc = 0; macaroni_recalc < urt.mypoints.Length; macaroni_recalc++)
 						{
 							urt.mypoints[macaroni_recalc].X = (int)(urt.mypoints[macaroni_recalc].X * scalex);
@@ -639,7 +641,12 @@ namespace SolneDor.IVS.RegionSelection
 			{
 				// Every redraw starts from a fresh copy of imgRecon, which drops highlights and
 				// rubber bands.
+				Image oldImage = pictureBoxMain.Image;
 				pictureBoxMain.Image = new Bitmap(imgRecon);
+				if (oldImage != null && oldImage != imgRecon && oldImage != imgBackup && oldImage != originalImage)
+				{
+					oldImage.Dispose();
+				}
 				Graphics gr = Graphics.FromImage(pictureBoxMain.Image);
 				// Alpha 50 keeps the fill translucent so the image stays visible beneath it.
 				Color c = Color.FromArgb(50, Color.Lime);
@@ -679,6 +686,7 @@ namespace SolneDor.IVS.RegionSelection
 					}
 				}
 				pictureBoxMain.Refresh();
+				gr.Dispose();
 				// After a redraw the last region counts as selected. With no regions this is -1.
 				selectedRegion = aoi.Count-1;
 			}
