@@ -43,7 +43,7 @@ namespace SolneDor.IVS.Renderer
             lFormatBlock.wBitsPerSample = (short)16; //(m_aviHeader16 bit sample, 16 bit block align
             // 16 bits on 1 channel gives a block align of 2 bytes.
             lFormatBlock.nBlockAlign = (short)(lFormatBlock.wBitsPerSample * lFormatBlock.nChannels / 8);
-            lFormatBlock.cbSize = (short)18;  //Extension size
+            lFormatBlock.cbSize = (short)0;  //Extension size
 
             mediaType.formatSize = Marshal.SizeOf(typeof(WaveFormatEx));
             mediaType.formatPtr = Marshal.AllocCoTaskMem(mediaType.formatSize);
