@@ -42,10 +42,10 @@ namespace SolneDor.IVS.Renderer
             lFormatBlock.nSamplesPerSec = (int)8000; // 8000; (AudioChannel = 8kHz?, nSamplesPerSecweird = bitrate * dataRateCorrection)
             // A fixed value of 4000 bytes per second, which equals 8000 samples at 4 bits each.
             lFormatBlock.nAvgBytesPerSec = (int)4000;
-            // A bitrate of 32 gives 4 bits per sample. Block align then becomes 4 * 1 / 8, which
-            // is 0 in integer division.
+            // A bitrate of 32 gives 4 bits per sample. Block align is rounded up to whole bytes,
+            // so 4 * 1 bits gives 1.
             lFormatBlock.wBitsPerSample = (short)(bitrate / 8); //4
-            lFormatBlock.nBlockAlign = (short)(lFormatBlock.wBitsPerSample * lFormatBlock.nChannels / 8);
+            lFormatBlock.nBlockAlign = (short)((lFormatBlock.wBitsPerSample * lFormatBlock.nChannels + 7) / 8);
             // No extension bytes follow the WaveFormatEx header.
             lFormatBlock.cbSize = (short)0;
 
