@@ -22,9 +22,9 @@ namespace SolneDor.IVS.Renderer
 
             AMMediaType mediaType = new AMMediaType();
             mediaType.majorType = MediaType.Audio;
-            // This GUID is built but never assigned to mediaType.subType, so the subtype stays at
-            // its default value.
+            // This GUID is built and assigned to mediaType.subType.
             Guid subTypeAudioCodec = new Guid("{00000002-0000-0010-8000-00AA00389B71}"); //MEDIASUBTYPE_MSADPCM
+            mediaType.subType = subTypeAudioCodec;
             mediaType.formatType = FormatType.WaveEx;
             // sampleSize is never set, so it keeps the AMMediaType default.
             mediaType.fixedSizeSamples = true;
@@ -37,12 +37,13 @@ namespace SolneDor.IVS.Renderer
             lFormatBlock.nAvgBytesPerSec = (int)(2 * 8000);  //16000 with 16 bit
             lFormatBlock.wBitsPerSample = (short)(bitrate / 8); // 8 bit samples
             lFormatBlock.nBlockAlign = (short)(lFormatBlock.wBitsPerSample * lFormatBlock.nChannels / 8);
-            // Declares 32 extension bytes. However, formatSize covers only the bare WaveFormatEx,
-            // so no extension bytes are actually written.
+            // Declares 32 extension bytes. formatSize covers the WaveFormatEx plus these bytes,
+            // which are zero-filled.
             lFormatBlock.cbSize = (short)32;  //extra size should be at least 32
 
-            mediaType.formatSize = Marshal.SizeOf(typeof(WaveFormatEx));
+            mediaType.formatSize = Marshal.SizeOf(typeof(WaveFormatEx)) + lFormatBlock.cbSize;
             mediaType.formatPtr = Marshal.AllocCoTaskMem(mediaType.formatSize);
+            Marshal.Copy(new byte[mediaType.formatSize], 0, mediaType.formatPtr, mediaType.formatSize);
             // fDeleteOld is false here because the block was freshly allocated and holds no
             // earlier structure.
             Marshal.StructureToPtr(lFormatBlock, mediaType.formatPtr, false);
