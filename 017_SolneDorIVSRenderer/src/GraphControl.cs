@@ -1966,14 +1966,15 @@ namespace SolneDor.IVS.Renderer
             {
                 try
                 {
-                    // Abort only asks the thread to stop; the reference is kept, so no new event
-                    // thread is started after the first start.
+                    // Abort only asks the thread to stop; the reference is dropped below, so a new
+                    // event thread is started.
                     MediaEventThread.Abort();
                 }
                 catch (Exception e)
                 {
                     log.Error(e.Message + e.StackTrace);
                 }
+                MediaEventThread = null;
             }
             if (MediaEventThread == null)
             {
@@ -3337,8 +3338,7 @@ namespace SolneDor.IVS.Renderer
 
         /// <summary>
         /// Finds the Xvid encoder by name among video compressors, then among legacy filters, and
-        /// adds it to the graph. It is only connected to the current output pin when there is no
-        /// decoder reference.
+        /// adds it to the graph and connects it to the current output pin.
         /// </summary>
         public ErrorCode AddXVidEncoderToGraph(out IBaseFilter filterhandle)
         {
@@ -3394,9 +3394,8 @@ namespace SolneDor.IVS.Renderer
 
                 // connect it to the last output pin in the graph
                 IPin TempInPin = DsFindPin.ByDirection(filterhandle, PinDirection.Input, 0);
-                // RenderVideoGraph releases the decoder reference, so after a first render this is
-                // null and the encoder is connected.
-                if (MyVideoDecoder == null)
+                // The encoder is always connected to the current output pin, whether or not a
+                // decoder reference is still held.
                 {
                     hr = MyFilterGraph.Connect(VideoOutputPinToBeRendered, TempInPin);
                     if (hr < 0)
