@@ -262,6 +262,8 @@ namespace SolneDor.IVS.Renderer
         public IntPtr InputBuffer;
         public IntPtr OutputBuffer;
 
+        private int BufferSize;
+
         internal static readonly ILog log = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
 
         private static int MakeFourCC(int ch0, int ch1, int ch2, int ch3)
@@ -305,6 +307,16 @@ namespace SolneDor.IVS.Renderer
             FisheyeOptions.Flags = 0x20FF; // update image headers, buffers, fov, mount type, dewarp type and roi
         }
 
+        ~VivotekDewarping()
+        {
+            if(DewarpingHandle != IntPtr.Zero)
+            {
+                Fisheye_Release(ref DewarpingHandle);
+            }
+            Marshal.FreeCoTaskMem(InputBuffer);
+            Marshal.FreeCoTaskMem(OutputBuffer);
+        }
+
         /// <summary>
         /// Update unwarped image buffers
         /// </summary>
@@ -318,11 +330,15 @@ namespace SolneDor.IVS.Renderer
             VideoHeight = videoHeight;
             VideoStride = videoStride;
 
-            // The buffers are allocated only on the first call and sized from that call's
-            // dimensions. Later frames are written into the same memory.
-            if(InputBuffer == IntPtr.Zero)
+            // The buffers are allocated on the first call and again whenever a frame needs more
+            // memory than the current buffers hold.
+            if(InputBuffer == IntPtr.Zero || VideoWidth * VideoHeight * 4 > BufferSize)
             {
-                InputBuffer = Marshal.AllocCoTaskMem(VideoWidth * VideoHeight * 4);
+                Marshal.FreeCoTaskMem(InputBuffer);
+                Marshal.FreeCoTaskMem(OutputBuffer);
+                OutputBuffer = IntPtr.Zero;
+                BufferSize = VideoWidth * VideoHeight * 4;
+                InputBuffer = Marshal.AllocCoTaskMem(BufferSize);
             }
             // The image is treated as RGB32 at 4 bytes per pixel, so it must hold at least width *
             // height * 4 bytes, e.g. 800 x 480 gives 1,536,000. Marshal.Copy throws if it is
@@ -361,9 +377,8 @@ namespace SolneDor.IVS.Renderer
         /// <param name="e"></param>
         public void dewarping_MouseWheel(MouseEventArgs e)
         {
-            // Flags is cleared, so the next Fisheye_SetOption applies only the scale change. It
-            // keeps this value until another handler or the constructor sets it again.
-            FisheyeOptions.Flags = 0x0;
+            // Flags is not cleared, so options still pending are applied together with the
+            // scale change by the next Fisheye_SetOption.
             // Each event moves Scale by exactly one, whatever the size of Delta. A Delta of zero
             // counts as zoom out. Scale starts at 100.
             if(e.Delta > 0)
@@ -384,7 +399,6 @@ namespace SolneDor.IVS.Renderer
         /// <param name="e"></param>
         public void dewarping_RelativePT(MouseEventArgs e)
         {
-            FisheyeOptions.Flags = 0x0;
             // The mouse coordinates are passed straight through as the angle values.
             FisheyeOptions.Pitch = e.Y;
             FisheyeOptions.Flags |= (int)FisheyeOptionFlag.FE_OPTION_PITCH;
@@ -422,6 +436,7 @@ namespace SolneDor.IVS.Renderer
             // The ROI bounds are inclusive, hence the - 1, e.g. 0..639 for a width of 640.
             FisheyeOptions.OutRoi.Right = targetWidth - 1;
             FisheyeOptions.OutRoi.Bottom = targetHeight - 1;
+            FisheyeOptions.Flags |= (int)FisheyeOptionFlag.FE_OPTION_OUTROI;
 
             // update dewarping options
             int status = Fisheye_SetOption(DewarpingHandle, ref FisheyeOptions);
