@@ -109,11 +109,11 @@ namespace SolneDor.IVS.Renderer
 			try
 			{
 
-				Bitmap bmp = new Bitmap(
-					new MemoryStream(
+				using (MemoryStream bmpStream = new MemoryStream(
 						((ImageHandlerBufferData)mySyncdImageBuffer[0]).MyBuffer, 0, ((ImageHandlerBufferData)mySyncdImageBuffer[0]).MyBuffer.Length
-					)
-				);
+					))
+				using (Bitmap bmp = new Bitmap(bmpStream))
+				{
 
 
 				// Bytes per pixel, 3 unless the bitmap is 32bpp RGB. For example, 640x480 at 3
@@ -144,6 +144,7 @@ namespace SolneDor.IVS.Renderer
 				}
 
 				bmp.UnlockBits(bd);
+				}
 			}///try
 			catch (Exception ex)
 			{
