@@ -77,15 +77,15 @@ namespace SolneDor.IVS.Renderer
                 NewSample.Imageheight = this.VideoGraphSetupData.sampleheight;
                 NewSample.FrameType = (int)RealVideoFrameType.FRAMETYPE_IFRAME;
                 NewSample.TimeStamp = NextStreamTimeStamp;
-				MyNoVideoFrames.Add(NewSample);
+				MyFrames.Add(NewSample);
 
 				FramesCounter++;
 				BufferAccess.ReleaseMutex();
 				FrameNumberBufferCounter = 0;
 			}
 
-            // Reads MyFrames at the read index even on the black-frame path, which puts its frame
-            // into MyNoVideoFrames.
+            // Reads MyFrames at the read index, also on the black-frame path, which puts its frame
+            // into MyFrames.
             byte[] FrameBytes = (byte[])MyFrames[(int)FrameNumberBufferCounter].FrameData;
 			int MaxSampleSize = Marshal.ReadInt32(maxsize);
 			// A frame larger than the sample is refused rather than copied past the buffer end.
