@@ -257,22 +257,22 @@ namespace RubberbandDrawing
     /// </summary>
     public enum DrawingMode
     {
-        R2_BLACK = 0,
-        R2_COPYPEN = 1,
-        R2_MASKNOTPEN = 2,
-        R2_MASKPEN = 3,
-        R2_MASKPENNOT = 4,
-        R2_MERGENOTPEN = 5,
-        R2_MERGEPEN = 6,
-        R2_MERGEPENNOT = 7,
-        R2_NOP = 8,
-        R2_NOT = 9,
-        R2_NOTCOPYPEN = 10,
-        R2_NOTMASKPEN = 11,
-        R2_NOTMERGEPEN = 12,
-        R2_NOTXORPEN = 13,
-        R2_WHITE = 14,
-        R2_XORPEN = 15
+        R2_BLACK = 1,
+        R2_COPYPEN = 13,
+        R2_MASKNOTPEN = 3,
+        R2_MASKPEN = 9,
+        R2_MASKPENNOT = 5,
+        R2_MERGENOTPEN = 12,
+        R2_MERGEPEN = 15,
+        R2_MERGEPENNOT = 14,
+        R2_NOP = 11,
+        R2_NOT = 6,
+        R2_NOTCOPYPEN = 4,
+        R2_NOTMASKPEN = 8,
+        R2_NOTMERGEPEN = 2,
+        R2_NOTXORPEN = 10,
+        R2_WHITE = 16,
+        R2_XORPEN = 7
     }
 
     /// <summary>
