@@ -509,6 +509,7 @@ namespace SolneDor.IVS.CyreRixs {
 				ErrorMessageLabel.Text = new Error(MyErrorCode).ToStringWithoutCode();
 			} else {
 				ErrorMessageLabel2.Text = new Error(MyErrorCode).ToStringWithCode();
+				ErrorMessageLabel.Text = "";
 			}
 			ErrorMessageLabel.Show();
 			ErrorMessageLabel2.Show();
@@ -539,6 +540,7 @@ namespace SolneDor.IVS.CyreRixs {
 				ErrorMessageLabel.Text = new Error(MyErrorCode).ToStringWithoutCode();
 			} else {
 				ErrorMessageLabel2.Text = new Error(MyErrorCode).ToStringWithCode();
+				ErrorMessageLabel.Text = "";
 			}
 			ErrorMessageLabel.Show();
 			ErrorMessageLabel2.Show();
