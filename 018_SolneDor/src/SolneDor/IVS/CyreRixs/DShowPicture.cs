@@ -159,6 +159,7 @@ namespace SolneDor.IVS.CyreRixs
                 Action<bool> d = new Action<bool>(this.DShowPictureConstructorHelper);
                 object[] args = new object[]{ISearch};
                 SolneDor.IVS.Globals.Utilities.Invoke(d, args);
+                return;
             }
             try
             {
@@ -183,7 +184,8 @@ namespace SolneDor.IVS.CyreRixs
                 this.solneDorVideo1.OnError += new SolneDorVideo.OnErrorHandler(this.FireErrorEvent);
                 log.Debug(this.Handle);
                 IsISearch = ISearch;
-                SetImageEffectsFlagsFromPrivacyMask();
+                if (this.MyPrivacyMask != null)
+                    SetImageEffectsFlagsFromPrivacyMask();
                 this.JPEGinterpolatedPictureBox.Dock = DockStyle.Fill;
                 this.JPEGinterpolatedPictureBox.RenderMode = this.RenderMode;
                 this.JPEGinterpolatedPictureBox.Paint += new System.Windows.Forms.PaintEventHandler(this.JPEGinterpolatedPictureBox_Paint);
@@ -275,8 +277,11 @@ namespace SolneDor.IVS.CyreRixs
 
                 this.mpegDispose();
 
-                this.MyPrivacyMask = null;
-                this.MyPrivacyMaskCopyForJPEG = null;
+                if (this.applyJPEGImageEffectThread == null || !this.applyJPEGImageEffectThread.IsAlive)
+                {
+                    this.MyPrivacyMask = null;
+                    this.MyPrivacyMaskCopyForJPEG = null;
+                }
 
                 if (this.MyDewarping != null && this.MyDewarping.Enabled && this.MyDewarping.Manufacturer == "Grandeye")
                 {
