@@ -88,9 +88,11 @@ namespace SolneDor.IVS.CyreRixs
                 //RenderModeType überprüfen, falls Änderung -> Interpolation anpassen
                 if (this.RenderModeTypeChanged)
                 {
-                    // The flag is cleared before the mode is written, so only the first paint
-                    // after a change sets the interpolation mode on its Graphics.
+                    // The flag is cleared here; the interpolation mode is written on every paint,
+                    // since each paint receives a new Graphics.
                     this.RenderModeTypeChanged = false; //Änderung angewendet -> wieder zurücksetzen
+                }
+                {
 
                     // Quality maps to bilinear; every other value falls back to nearest neighbour.
                     if (this.renderMode == RenderModeType.HighQuality)
