@@ -140,9 +140,8 @@ namespace SolneDor.IVS.Utils
                     }
                     else
                     {
-                        // Equal priority falls back to trigger time. Equal times give -1 whichever
-                        // side comes first, so this tie-break never returns 0.
-                        res = itrigA.Time > itrigB.Time ? 1 : -1;
+                        // Equal priority falls back to trigger time. Equal times give 0.
+                        res = itrigA.Time > itrigB.Time ? 1 : (itrigA.Time < itrigB.Time ? -1 : 0);
                     }
                     break;
                 case SortByMember.StatusArchive:
@@ -163,7 +162,7 @@ namespace SolneDor.IVS.Utils
                         //if priority is equal compare time
                         if (res == 0)
                         {
-                            res = itrigA.Time > itrigB.Time ? 1 : -1;
+                            res = itrigA.Time > itrigB.Time ? 1 : (itrigA.Time < itrigB.Time ? -1 : 0);
                         }
                     }
                     else if (itrigA.Status != itrigB.Status)
@@ -175,7 +174,7 @@ namespace SolneDor.IVS.Utils
                     }
                     else
                     {
-                        res = itrigA.Time > itrigB.Time ? 1 : -1;
+                        res = itrigA.Time > itrigB.Time ? 1 : (itrigA.Time < itrigB.Time ? -1 : 0);
                     }
                     break;
                 case SortByMember.StatusLive:
@@ -185,7 +184,7 @@ namespace SolneDor.IVS.Utils
                     }
                     else
                     {
-                        res = itrigA.Time > itrigB.Time ? 1 : -1;
+                        res = itrigA.Time > itrigB.Time ? 1 : (itrigA.Time < itrigB.Time ? -1 : 0);
                     }
                     break;
                 case SortByMember.Name:
@@ -198,7 +197,7 @@ namespace SolneDor.IVS.Utils
                     }
                     else
                     {
-                        res = itrigA.Time > itrigB.Time ? 1 : -1;
+                        res = itrigA.Time > itrigB.Time ? 1 : (itrigA.Time < itrigB.Time ? -1 : 0);
                     }
 
                     break;
@@ -211,7 +210,7 @@ namespace SolneDor.IVS.Utils
                     }
                     else
                     {
-                        res = itrigA.Time > itrigB.Time ? 1 : -1;
+                        res = itrigA.Time > itrigB.Time ? 1 : (itrigA.Time < itrigB.Time ? -1 : 0);
                     }
                     break;
                 case SortByMember.Time:
@@ -221,8 +220,8 @@ namespace SolneDor.IVS.Utils
                     }
                     else
                     {
-                        // Equal trigger times fall back to an ascending name compare, so unlike
-                        // the other keys this one can return 0.
+                        // Equal trigger times fall back to an ascending name compare, which can
+                        // return 0.
                         res = String.Compare(itrigA.Alarm.Name, itrigB.Alarm.Name);
                     }
                     break;
