@@ -38,8 +38,11 @@ namespace SolneDor.IVS.Utils
     {
       base.OnClosing(e);
 
-      _proxies.ForEach(p => p.Dispose());
-      _proxies.Clear();
+      lock (_proxies)
+      {
+        _proxies.ForEach(p => p.Dispose());
+        _proxies.Clear();
+      }
       _selectedMdbIDs.Clear();
       Utilities.EndAsyncOperation();
     }
@@ -116,26 +119,29 @@ namespace SolneDor.IVS.Utils
       // runs.
       foreach (EntityIdentifier id in new List<EntityIdentifier>(_selectedMdbIDs))
       {
-        error = initProxy(id.InstallationID, id.EntityID);
-
-        // A server whose proxy fails to initialise is skipped without an entry in queryErrors.
-        // Only failed queries are reported to the operator.
-        if (error == Error.OK)
+        lock (_proxies)
         {
-          MultiMediaDBProxy tmpProxy = _proxies.Find(p => p.InstalltionID.Equals(id.InstallationID) && p.Id == id.EntityID);
-          
-          if (tmpProxy != null)
-          {
-            List<IAutomaticExportError> errors;
-            error = tmpProxy.GetAutomaticExportErrors(out errors);
+          error = initProxy(id.InstallationID, id.EntityID);
 
-            if (error == Error.OK)
+          // A server whose proxy fails to initialise is skipped without an entry in queryErrors.
+          // Only failed queries are reported to the operator.
+          if (error == Error.OK)
+          {
+            MultiMediaDBProxy tmpProxy = _proxies.Find(p => p.InstalltionID.Equals(id.InstallationID) && p.Id == id.EntityID);
+            
+            if (tmpProxy != null)
             {
-              resultList.AddRange(errors);
-            }
-            else
-            {
-              queryErrors.Add(id, error);
+              List<IAutomaticExportError> errors;
+              error = tmpProxy.GetAutomaticExportErrors(out errors);
+
+              if (error == Error.OK)
+              {
+                resultList.AddRange(errors);
+              }
+              else
+              {
+                queryErrors.Add(id, error);
+              }
             }
           }
         }
@@ -217,17 +223,19 @@ namespace SolneDor.IVS.Utils
 
     private void button2_Click(object sender, EventArgs e)
     {
-      _selectedErrors.Clear();
+      List<IAutomaticExportError> selectedErrors = new List<IAutomaticExportError>();
 
       foreach (ListViewItem item in listView1.CheckedItems)
       {
-        _selectedErrors.Add((IAutomaticExportError)item.Tag);
+        selectedErrors.Add((IAutomaticExportError)item.Tag);
       }
 
-      if (_selectedErrors.Count == 0)
+      if (selectedErrors.Count == 0)
       {
         return;
       }
+
+      _selectedErrors = selectedErrors;
 
       Thread t;
 
@@ -253,13 +261,16 @@ namespace SolneDor.IVS.Utils
     {
       foreach (IAutomaticExportError exportError in _selectedErrors)
       {
-        // The proxy is matched by MdbID only, without the installation ID. Errors whose server has
+        // The proxy is matched by installation ID and MdbID. Errors whose server has
         // no cached proxy are skipped silently.
-        MultiMediaDBProxy tmp = _proxies.Find(p => p.Id == exportError.MdbID);
-        
-        if (tmp != null)
+        lock (_proxies)
         {
-          tmp.RetryExport(exportError);
+          MultiMediaDBProxy tmp = _proxies.Find(p => p.InstalltionID.Equals(exportError.InstallationID) && p.Id == exportError.MdbID);
+        
+          if (tmp != null)
+          {
+            tmp.RetryExport(exportError);
+          }
         }
       }
 
@@ -271,11 +282,14 @@ namespace SolneDor.IVS.Utils
     {
       foreach (IAutomaticExportError exportError in _selectedErrors)
       {
-        MultiMediaDBProxy tmp = _proxies.Find(p => p.Id == exportError.MdbID);
-
-        if (tmp != null)
+        lock (_proxies)
         {
-          tmp.DiscardExport(exportError);
+          MultiMediaDBProxy tmp = _proxies.Find(p => p.InstalltionID.Equals(exportError.InstallationID) && p.Id == exportError.MdbID);
+
+          if (tmp != null)
+          {
+            tmp.DiscardExport(exportError);
+          }
         }
       }
 
