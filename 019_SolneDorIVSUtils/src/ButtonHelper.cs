@@ -469,7 +469,7 @@ namespace SolneDor.IVS.Utils
         {
             String name = "[ButtonHelper.DoStartAnnounceAction]";
             _log.Info(name);
-            IVSEventArgs eventArgs = new TriggerArgs(CoreServiceHelper.NextEventID(installationID), buttonID, -1, DateTime.Now);
+            IVSEventArgs eventArgs = new TriggerArgs(CoreServiceHelper.NextEventID(installationID), buttonID, alarmID, DateTime.Now);
             eventArgs.InstallationID = installationID;
             CoreServiceHelper.BeginAnnounce(eventArgs);
         }
@@ -548,8 +548,6 @@ namespace SolneDor.IVS.Utils
             try
             {
                 Uri uri = new Uri(url);
-                Socket _socket = new Socket(AddressFamily.Unspecified, SocketType.Stream, ProtocolType.Tcp);
-                _socket.Blocking = true;
                 IPAddress address = null;
                 try
                 {
@@ -565,6 +563,8 @@ namespace SolneDor.IVS.Utils
                     // outer handler.
                     address = Dns.GetHostEntry(uri.Host).AddressList[0];
                 }
+                Socket _socket = new Socket(address.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+                _socket.Blocking = true;
                 IPEndPoint endPoint = new IPEndPoint(address, uri.Port);
                 _socket.Connect(endPoint);
                 BufferedStream bufferedStream = new BufferedStream(new NetworkStream(_socket, FileAccess.ReadWrite));
