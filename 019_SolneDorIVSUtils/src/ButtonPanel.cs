@@ -70,6 +70,7 @@ namespace SolneDor.IVS.Utils
             t.Tick += delegate(Object obj, EventArgs e)
             {
                 t.Stop();
+                if (this.IsDisposed) return;
                 this.MyDispose();
                 this.Init();
             };
@@ -79,6 +80,14 @@ namespace SolneDor.IVS.Utils
 		}
 
 		protected override void Dispose(bool disposing) {
+			if (disposing) {
+				CoreServiceHelper.OnInstallationAdded	-= onInstallationAdded;
+				CoreServiceHelper.OnInstallationReconnected	-= onInstallationAdded;
+				CoreServiceHelper.OnInstallationRemoved	-= onInstallationRemoved;
+				CoreServiceHelper.OnInstallationDisconnected	-= onInstallationRemoved;
+				CoreServiceHelper.OnEntityChanged -= new IVSEventHandler(onEntityEvent);
+				CoreServiceHelper.OnAuthDataChanged -= new Action<AuthDataChangedEventArgs>(onAuthEvent);
+			}
 			if (disposing && (_deselectTimer != null)) {
 				_deselectTimer.Dispose();
 			}
