@@ -26,9 +26,19 @@ namespace SolneDor.IVS.Utils
             Graphics g = e.Graphics;
             g.SmoothingMode = SmoothingMode.AntiAlias;
 
-            SetOnce = true;
-            // Rebuilt on every paint so the region follows the current client size.
-            SetClickableRegion(g);
+            if (!SetOnce)
+            {
+                SetOnce = true;
+                // Rebuilt on the first paint after a resize so the region follows the current client size.
+                SetClickableRegion(g);
+            }
+        }
+
+        protected override void OnResize(System.EventArgs e)
+        {
+            SetOnce = false;
+            base.OnResize(e);
+            Invalidate();
         }
 
 
