@@ -72,7 +72,7 @@ namespace SolneDor.IVS.Utils
             var ret = new List<FtpFileInfo>();
             foreach (var line in resultString.Split('\n'))
             {
-                var fileInfo = fromLine(line);
+                var fileInfo = fromLine(line.TrimEnd('\r'));
                 if (fileInfo != null) ret.Add(fileInfo);
             }
             files = ret;
