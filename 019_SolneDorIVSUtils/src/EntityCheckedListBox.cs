@@ -585,6 +585,11 @@ namespace SolneDor.IVS.Utils
                         _log.Warn("Could not get image " + entity.MediaID);
                         return;
                     }
+                    if (listView.SmallImageList == null)
+                    {
+                        listView.SmallImageList = new ImageList();
+                        listView.SmallImageList.ColorDepth = ColorDepth.Depth32Bit;
+                    }
                     listView.SmallImageList.Images.Add(image);
                     // Records the normal icon's index. The two variants follow at +1 and +2.
                     _idToImageIndex[entity.MediaID] = listView.SmallImageList.Images.Count - 1;
