@@ -247,9 +247,8 @@ namespace SolneDor.IVS.Utils
         /// <returns>the resulting image</returns>
         public static Image AlphaImage(Image image, float alpha)
         {
-            // 24 bpp has no alpha, so the faded pixels are blended onto the bitmap's initial
-            // colour and do not stay transparent.
-            Bitmap _bitmap = new Bitmap(image.Width, image.Height, PixelFormat.Format24bppRgb);   // create the image to draw onto
+            // 32 bpp ARGB keeps the alpha channel, so the faded pixels stay transparent.
+            Bitmap _bitmap = new Bitmap(image.Width, image.Height, PixelFormat.Format32bppArgb);   // create the image to draw onto
             _bitmap.SetResolution(image.HorizontalResolution, image.VerticalResolution);
 
             Graphics _g = Graphics.FromImage(_bitmap);    // get the image graphics
@@ -337,6 +336,7 @@ namespace SolneDor.IVS.Utils
 
             // create a print dialog, set document property in order know print options
             PrintDialog _pd = new PrintDialog();
+            _pd.UseEXDialog = true;
             _pd.Document = _doc;
 
             // shows dialog and prints the document if OK has been clicked
@@ -538,9 +538,8 @@ namespace SolneDor.IVS.Utils
                     }
                 }
 
-                // Font.Height is in pixels but is used here as the point size, and it is capped by
-                // the body font.
-                _fntInfo = new Font("Arial", Math.Min(_fntInfo.Height, fntTxt.Height));
+                // The point size is capped by the body font.
+                _fntInfo = new Font("Arial", Math.Min(_fntInfo.Size, fntTxt.Size));
                 foreach (String botRow in _additionalInfo1List)
                 {
                     e.Graphics.DrawString(botRow, _fntInfo, new SolidBrush(Color.Black), textRect, StringFormat.GenericDefault);
@@ -651,8 +650,8 @@ namespace SolneDor.IVS.Utils
         /// <returns>the corresponding byte array</returns>
         public static byte[] ImageToArray(Bitmap b)
         {
-            // Three bytes per pixel with no stride padding, so this is exact only when Width*3 is
-            // a multiple of 4; otherwise the last rows are cut short.
+            // Three bytes per pixel with no stride padding; rows are copied one by one so the
+            // padding is skipped.
             byte[] _myByteArray = new byte[b.Width * b.Height * 3];	// (RGB == 3 bytes each)
 
             BitmapData _bmpData = b.LockBits(new Rectangle(0, 0, b.Width, b.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
@@ -662,7 +661,10 @@ namespace SolneDor.IVS.Utils
             try
             {
                 // copy RGB values to array
-                Marshal.Copy(_ptr, _myByteArray, 0, (b.Width * b.Height * 3));      // 3 bytes, RGB
+                for (int y = 0; y < b.Height; ++y)
+                {
+                    Marshal.Copy(new IntPtr(_ptr.ToInt64() + (long)y * _bmpData.Stride), _myByteArray, y * b.Width * 3, b.Width * 3);      // 3 bytes, RGB
+                }
             }
             catch (Exception e)
             {
@@ -742,7 +744,10 @@ namespace SolneDor.IVS.Utils
             {
                 // A copy failure is logged, and the bitmap is returned with whatever data it
                 // already had.
-                Marshal.Copy(_myByteArrayNew, 0, _ptr, (_b.Width * _b.Height) * 3);   // 3 bytes, RGB
+                for (int y = 0; y < _b.Height; ++y)
+                {
+                    Marshal.Copy(_myByteArrayNew, y * _b.Width * 3, new IntPtr(_ptr.ToInt64() + (long)y * _stride), _b.Width * 3);   // 3 bytes, RGB
+                }
             }
             catch (Exception ex)
             {
