@@ -893,6 +893,7 @@ namespace SolneDor.IVS.Utils {
 
             if (res.err.Code != ErrorCode.OK) {
                 _log.Warn(fctName + " [ id = " + id + " ] " + res.err);
+                return res.err;
             } else {
                 GObject o = res.gObj;
                 if (o.Type != GObject.TYPE.LIST || o.ChildCount != 1) {
@@ -926,6 +927,7 @@ namespace SolneDor.IVS.Utils {
 
             if (res.err.Code != ErrorCode.OK) {
                 _log.Warn(fctName + " [ id = " + id + " ] " + res.err);
+                return res.err;
             } else {
                 GObject o = res.gObj;
                 if (o.Type != GObject.TYPE.LIST || o.ChildCount != 1) {
@@ -946,6 +948,7 @@ namespace SolneDor.IVS.Utils {
 
             if (res.err.Code != ErrorCode.OK) {
                 _log.Warn(fctName + " [ id = " + id + " ] " + res.err);
+                return res.err;
             } else {
                 GObject o = res.gObj;
                 if (o.Type != GObject.TYPE.LIST || o.ChildCount != 1) {

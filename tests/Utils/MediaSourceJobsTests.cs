@@ -128,8 +128,8 @@ namespace SolneDor.Tests.Utils
             Assert.Equal(Error.OK, msp.GetRTSPInfo(42, out rtsp));
             Assert.Equal("rtsp://127.0.0.1:554/car-park", rtsp);
             Assert.Equal(Error.OK, msp.RemoveRTSPInfo(42));
-            // A failed read still answers OK, without a string.
-            Assert.Equal(Error.OK, msp.GetRTSPInfo(42, out rtsp));
+            // A failed read answers the server's error, without a string.
+            Assert.Equal(ErrorCode.MDSSeqInfoNotAvailable, msp.GetRTSPInfo(42, out rtsp).Code);
             Assert.Null(rtsp);
         }
 
