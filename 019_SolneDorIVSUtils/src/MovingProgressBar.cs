@@ -182,9 +182,11 @@ namespace SolneDor.IVS.Utils
 		    br1.Dispose();
 		    br2.Dispose();
 		    p.Dispose();
-		    // Drawing into an offscreen bitmap first avoids flicker. Neither b nor g2 is disposed
-		    // here.
+		    // Drawing into an offscreen bitmap first avoids flicker. Both b and g2 are disposed
+		    // after drawing.
 		    g.DrawImage(b, 0, 0);
+		    g2.Dispose();
+		    b.Dispose();
 		}
 
 		/// <summary>
@@ -209,7 +211,8 @@ namespace SolneDor.IVS.Utils
 
             if (pac != null)
             {
-                this.repaint(this.CreateGraphics());
+                this.repaint(pac);
+                pac.Dispose();
             }
 		}
 
