@@ -59,7 +59,7 @@ namespace SolneDor.IVS.Utils
                         // Glyph outlines start at each label's Location, so only the letters, not
                         // the label background, stay visible and clickable.
                         gpath.AddString(control.Text, control.Font.FontFamily,
-                            (int)control.Font.Style, control.Font.Size,
+                            (int)control.Font.Style, control.Font.SizeInPoints * g.DpiY / 72f,
                             control.Location, StringFormat.GenericTypographic);
 
                         lowestEdge = Math.Max(control.Bottom, lowestEdge);
