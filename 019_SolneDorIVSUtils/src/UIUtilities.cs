@@ -326,10 +326,10 @@ namespace SolneDor.IVS.Utils
             // With to "a@x", cc {"b", "c"}, subject "S" and body "B" the result is
             // "mailto:a@x?bcc=b,c&subject=S&body=B". Without cc it is
             // "mailto:a@x?subject=S&body=B".
-            buf.Append(concat + "subject=" + subject);
+            buf.Append(concat + "subject=" + Uri.EscapeDataString(subject ?? string.Empty));
 
             concat = "&";
-            buf.Append("&body=" + body);
+            buf.Append("&body=" + Uri.EscapeDataString(body ?? string.Empty));
 
             if (attach != null && attach != string.Empty)
             {
