@@ -311,7 +311,7 @@ namespace SolneDor.IVS.EyeVisInterface
 			else
 			{
 				_log.Info("[EyeVisInterface.getRTSPUrl] No RTSP URL for " + videoSource.Name + " received.");
-				string returnstring = " No RTSP URL for " + videoSource.Name + " available";
+				string returnstring = string.Empty;
 				return returnstring;
 			}
 		}
