@@ -214,6 +214,9 @@ namespace SolneDor.IVS.VideoWallInterface {
 
             // Events for other screen modules are ignored. A match needs both the module ID and
             // the installation ID, because IDs alone can repeat across installations.
+            if (VideowallScreenGridLayerEntity == null)
+                return;
+
             if (VideowallScreenGridLayerEntity.VideowallScreenModuleID == this.MyScreenModuleEntity.ID && VideowallScreenGridLayerEntity.VideowallScreenModuleInstallationID == this.MyScreenModuleEntity.InstallationID)
             {
                 IEntity currentStateEntity;
@@ -348,15 +351,18 @@ namespace SolneDor.IVS.VideoWallInterface {
 
                 if (screenModuleEntity.MyVideowallType == VideowallType.Eyevis)
                 {
-                    errorCode = EyeVisInterface.GetInstance(screenModuleEntity).loadPerspective(layerEntity, screenModuleEntity, out objectID);
+                    EyeVisInterface eyevisInstance = EyeVisInterface.GetInstance(screenModuleEntity);
+                    errorCode = eyevisInstance == null ? ErrorCode.Unknown : eyevisInstance.loadPerspective(layerEntity, screenModuleEntity, out objectID);
                 }
                 else if (screenModuleEntity.MyVideowallType == VideowallType.Barco)
                 {
-                    errorCode = BarcoInterface.GetInstance(screenModuleEntity).loadPerspective(layerEntity, screenModuleEntity, out objectID);
+                    BarcoInterface barcoInstance = BarcoInterface.GetInstance(screenModuleEntity);
+                    errorCode = barcoInstance == null ? ErrorCode.Unknown : barcoInstance.loadPerspective(layerEntity, screenModuleEntity, out objectID);
                 }
                 else if (screenModuleEntity.MyVideowallType == VideowallType.SolneDorDisplayAgent)
                 {
-                    errorCode = SolneDorDisplayAgentInterface.GetInstance(screenModuleEntity).loadPerspective(layerEntity, screenModuleEntity, out objectID);
+                    SolneDorDisplayAgentInterface agentInstance = SolneDorDisplayAgentInterface.GetInstance(screenModuleEntity);
+                    errorCode = agentInstance == null ? ErrorCode.Unknown : agentInstance.loadPerspective(layerEntity, screenModuleEntity, out objectID);
                 }
 
                 // The layer is recorded as current even if the vendor call returned an error code,
