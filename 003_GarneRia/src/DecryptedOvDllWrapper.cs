@@ -128,13 +128,13 @@ namespace GarneRia
         public static extern OV_STATUS OV_GetAllAllowedRuleTypes(IntPtr ovHandle, out OV_RULES_ALLOWED RulesAllowed);
 
         [DllImport("ImageSupport.dll")]
-        public static extern int OV_GetRulesForView(IntPtr ovHandle, OV_GUID ViewID, out OV_Rule[] RuleBuffer, int MaxRules);
+        public static extern int OV_GetRulesForView(IntPtr ovHandle, OV_GUID ViewID, [In, Out] OV_Rule[] RuleBuffer, int MaxRules);
 
         [DllImport("ImageSupport.dll")]
         public static extern int OV_GetRulesForView(IntPtr ovHandle, IntPtr ViewID, IntPtr pRuleBuffer, int MaxRules);
 
         [DllImport("ImageSupport.dll")]
-        public static extern int OV_GetAllRulesForSensor(IntPtr ovHandle, out OV_Rule[] RuleBuffer, int MaxRules);
+        public static extern int OV_GetAllRulesForSensor(IntPtr ovHandle, [In, Out] OV_Rule[] RuleBuffer, int MaxRules);
 
         [DllImport("ImageSupport.dll")]
         public static extern int OV_GetNumberOfRulesInView(IntPtr ovHandle, IntPtr ViewID);
@@ -737,7 +737,8 @@ namespace GarneRia
 
         public int GetRulesForView(IntPtr ovHandle, OV_GUID ViewID, out OV_Rule[] RuleBuffer, int MaxRules)
         {
-            return OV_GetRulesForView(ovHandle, ViewID, out RuleBuffer, MaxRules);
+            RuleBuffer = new OV_Rule[MaxRules];
+            return OV_GetRulesForView(ovHandle, ViewID, RuleBuffer, MaxRules);
         }
 
         public int GetRulesForView(IntPtr ovHandle, IntPtr ViewID, IntPtr pRuleBuffer, int MaxRules)
@@ -747,7 +748,8 @@ namespace GarneRia
 
         public int GetAllRulesForSensor(IntPtr ovHandle, out OV_Rule[] RuleBuffer, int MaxRules)
         {
-            return OV_GetAllRulesForSensor(ovHandle, out RuleBuffer, MaxRules);
+            RuleBuffer = new OV_Rule[MaxRules];
+            return OV_GetAllRulesForSensor(ovHandle, RuleBuffer, MaxRules);
         }
 
         public int GetNumberOfRulesInView(IntPtr ovHandle, IntPtr ViewID)
