@@ -230,7 +230,10 @@ namespace SolneDor.IVS.Archive
             // ID. A later trigger with the same ID replaces the earlier one.
             foreach (AlarmTriggeredArgs args in events.FindAll(filterTriggeredAlarms))
             {
-                newTriggeredAlarm = new TriggeredAlarm(args, IAlarmMgrProxy.GetInstance().GetAlarm(args.InstallationID, args.SourceID));
+                Alarm alarm = IAlarmMgrProxy.GetInstance().GetAlarm(args.InstallationID, args.SourceID);
+                if (alarm == null)
+                    continue;
+                newTriggeredAlarm = new TriggeredAlarm(args, alarm);
                 dictTriggeredAlarms[args.ID] = newTriggeredAlarm;
             }
 
