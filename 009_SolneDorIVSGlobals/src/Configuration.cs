@@ -1328,27 +1328,28 @@ namespace SolneDor.IVS.Globals
             const string methodName = "[Constants.StoreToFile]";
             _log.Info(methodName + " Serialize to file " + name);
             FileInfo fi = null;
+            byte[] data = null;
             try
             {
                 fi = new FileInfo(name);
+                MemoryStream ms = new MemoryStream();
+                new XmlSerializer(typeof(Configuration)).Serialize(ms, this);
+                data = ms.ToArray();
                 // The file is deleted first for the same reason as in saveByteArrayToFile:
-                // OpenWrite does not truncate. From this point the previous configuration file is
-                // gone, so a failure while serializing leaves no earlier copy on disk.
+                // OpenWrite does not truncate. It is deleted only once serializing has worked.
                 fi.Delete();
             }
             catch (Exception e)
             {
                 _log.Error(methodName + " Cannot deserialize Configuration {1}", e);
-                // If the delete fails, the file on disk is left untouched and nothing is
-                // serialized.
+                // If serializing or the delete fails, the file on disk is left untouched.
                 return;
             }
             Stream fs = null;
             try
             {
                 fs = fi.OpenWrite();
-                XmlSerializer xs = new XmlSerializer(typeof(Configuration));
-                xs.Serialize(fs, this);
+                fs.Write(data, 0, data.Length);
                 _log.Debug(methodName + " No Error");
             }
             catch (Exception e)
