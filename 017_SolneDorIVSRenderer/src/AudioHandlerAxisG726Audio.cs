@@ -39,14 +39,15 @@ namespace SolneDor.IVS.Renderer
             // Declared as 4000 samples per second, even though the existing comment mentions 8000.
             lFormatBlock.nSamplesPerSec = (int)4000; // 8000; (AudioChannel = 8kHz, nSamplesPerSecweird = bitrate * dataRateCorrection)
             lFormatBlock.nAvgBytesPerSec = (int)16000; //Hard coded in axis system
-            // A bitrate of 16 gives 2 bits per sample, so the block align below comes out as 0 in
-            // integer division.
+            // A bitrate of 16 gives 2 bits per sample, so the block align below is rounded up to
+            // a whole byte.
             lFormatBlock.wBitsPerSample = (short)(bitrate / 8);
-            lFormatBlock.nBlockAlign = (short)(lFormatBlock.wBitsPerSample * lFormatBlock.nChannels / 8); //not in Axis System, should be set though to nBlockSize 
+            lFormatBlock.nBlockAlign = (short)((lFormatBlock.wBitsPerSample * lFormatBlock.nChannels + 7) / 8); //not in Axis System, should be set though to nBlockSize 
             lFormatBlock.cbSize = (short)18;  //Extension size
 
-            mediaType.formatSize = Marshal.SizeOf(typeof(WaveFormatEx));
+            mediaType.formatSize = Marshal.SizeOf(typeof(WaveFormatEx)) + lFormatBlock.cbSize;
             mediaType.formatPtr = Marshal.AllocCoTaskMem(mediaType.formatSize);
+            Marshal.Copy(new byte[mediaType.formatSize], 0, mediaType.formatPtr, mediaType.formatSize);
             // Allocated with AllocCoTaskMem, and freed by the caller through
             // DsUtils.FreeAMMediaType.
             Marshal.StructureToPtr(lFormatBlock, mediaType.formatPtr, true);

@@ -49,8 +49,9 @@ namespace SolneDor.IVS.Renderer
             lFormatBlock.nBlockAlign = (short)(lFormatBlock.wBitsPerSample * lFormatBlock.nChannels / 8); //not in Axis System, should be set though to nBlockSize 
             lFormatBlock.cbSize = (short)18;  //Extension size
 
-            mediaType.formatSize = Marshal.SizeOf(typeof(WaveFormatEx));
+            mediaType.formatSize = Marshal.SizeOf(typeof(WaveFormatEx)) + lFormatBlock.cbSize;
             mediaType.formatPtr = Marshal.AllocCoTaskMem(mediaType.formatSize);
+            Marshal.Copy(new byte[mediaType.formatSize], 0, mediaType.formatPtr, mediaType.formatSize);
             // The format block is allocated with AllocCoTaskMem, so the caller must free it
             // through DsUtils.FreeAMMediaType.
             Marshal.StructureToPtr(lFormatBlock, mediaType.formatPtr, true);
