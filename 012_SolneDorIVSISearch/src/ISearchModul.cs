@@ -424,9 +424,8 @@ namespace SolneDor.IVS.ISearch
 						urt.myrect.Width = (int)(urt.myrect.Width * rx);
 						urt.myrect.Height = (int)(urt.myrect.Height * ry);
 						break;
-					// Unlimited polygons are not rescaled here but still get their resolution
-					// updated below.
 					case UniversalRegionType.RegionType.Polygon:
+					case UniversalRegionType.RegionType.Magic:
 						for (int i = 0; i < urt.mypoints.Length; i++)
 						{
 							urt.mypoints[i].X = (int)(urt.mypoints[i].X * rx);
