@@ -1206,10 +1206,10 @@ namespace SolneDor.IVS.GridObjects {
                         errorCode == -33007 ||
                         errorCode == -33003 ||
                         errorCode == -33041) MyOverlay = Overlay.Error_Network;
-                    else if (errorCode > -33000 && errorCode < -34000) {
-                        if (errorCode >= -33701 && errorCode <= -33739)
+                    else if (errorCode <= -33701 && errorCode >= -33750) {
+                        if (errorCode <= -33701 && errorCode >= -33739)
                             MyOverlay = Overlay.Error_Video;
-                        else if (errorCode > -33739 && errorCode <= -33750)
+                        else if (errorCode < -33739 && errorCode >= -33750)
                             MyOverlay = Overlay.Error_Audio;
                         else
                             MyOverlay = Overlay.Error_Client;
@@ -3385,10 +3385,10 @@ namespace SolneDor.IVS.GridObjects {
             // the image instead of showing it.
             if (errorCode == -1) MyOverlay = Overlay.Error_Unknown;
             else if (errorCode == -20100 || errorCode == -21603 || errorCode == -21656 || errorCode == -23030 || errorCode == -33007 || errorCode == -33003 || errorCode == -33041) MyOverlay = Overlay.Error_Network;
-            else if (errorCode > -33000 && errorCode < -34000) {
-                if (errorCode >= -33701 && errorCode <= -33739) {
+            else if (errorCode <= -33701 && errorCode >= -33750) {
+                if (errorCode <= -33701 && errorCode >= -33739) {
                     MyOverlay = Overlay.Error_Video;
-                } else if (errorCode > -33739 && errorCode <= -33750) {
+                } else if (errorCode < -33739 && errorCode >= -33750) {
                     MyOverlay = Overlay.Error_Audio;
                 } else {
                     MyOverlay = Overlay.Error_Client;
