@@ -54,5 +54,14 @@ namespace SolneDor.Tests.Base
             Assert.Equal("cam4|4", seen);
             Assert.Equal(42, result);
         }
+
+        [Fact]
+        public void NeutralCultureOfTheInvariantCultureIsFound()
+        {
+            var lookup = System.Threading.Tasks.Task.Run(() => LocalizationUtils.GetNeutralCulture(System.Globalization.CultureInfo.InvariantCulture));
+
+            Assert.True(lookup.Wait(5000));
+            Assert.Equal(System.Globalization.CultureInfo.InvariantCulture.LCID, lookup.Result.LCID);
+        }
     }
 }

@@ -129,6 +129,42 @@ namespace SolneDor.Tests.Cameras
             Assert.Equal(new byte[] { 3, 3, 3 }, a.Next());
         }
 
+        /// <summary>
+        /// A UDP content frame in two segments, its first one sent twice, with debug logging off:
+        /// the repeat adds nothing, and the frame is whole once the second segment has come.
+        /// </summary>
+        [Fact]
+        public void ARepeatedUdpSegmentIsCountedOnce()
+        {
+            var logger = (log4net.Repository.Hierarchy.Logger)log4net.LogManager.GetLogger(typeof(ContentFrame)).Logger;
+            log4net.Core.Level level = logger.Level;
+            logger.Level = log4net.Core.Level.Info;
+            try
+            {
+                ContentFrame cf = new ContentFrame(1);
+                cf.AddContentFrameSegment(segment(8, 0, new byte[] { 1, 2, 3, 4 }));
+                cf.AddContentFrameSegment(segment(8, 0, new byte[] { 1, 2, 3, 4 }));
+                Assert.False(cf.IsReady);
+                cf.AddContentFrameSegment(segment(8, 4, new byte[] { 5, 6, 7, 8 }));
+                Assert.True(cf.IsReady);
+                Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 }, cf.GetContentFrame());
+            }
+            finally
+            {
+                logger.Level = level;
+            }
+        }
+
+        /// <summary> A UDP segment: its 24-byte header holds the frame size and the offset. </summary>
+        private static byte[] segment(int frameSize, int offset, byte[] body)
+        {
+            byte[] s = new byte[24 + body.Length];
+            Utilities.SetInt4(frameSize, s, 16);
+            Utilities.SetInt4(offset, s, 20);
+            Array.Copy(body, 0, s, 24, body.Length);
+            return s;
+        }
+
         /// <summary> Collects the frames TcpDemux hands to a session. </summary>
         private class Receiver : IStreamReceiver
         {

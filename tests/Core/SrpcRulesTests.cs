@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using SolneDor.IVS;
 using SolneDor.IVS.CoreServer;
@@ -155,6 +157,67 @@ namespace SolneDor.Tests.Core
             finally
             {
                 idle.Dispose();
+            }
+        }
+
+        [Fact]
+        public void DisconnectWhileARequestWaitsKeepsTheLayerDisconnected()
+        {
+            SRPCLayer srpc = connect(20000);
+            try
+            {
+                SrpcResult res = null;
+                Thread t = new Thread(() => res = srpc.SendREQ(SrpcConnection.Object2GObject("Silent", 1L)));
+                t.Start();
+                Assert.True(LoggedOnClient.WaitFor(() => _server.Sessions.Count == 1));
+                Thread.Sleep(200);
+                srpc.Disconnect();
+                Assert.True(t.Join(5000));
+                Assert.Equal(ErrorCode.SRPCNotConnected, res.err.Code);
+                // The next request is refused as not connected, not sent on the closed layer.
+                Assert.Equal(ErrorCode.SRPCNotConnected, srpc.SendREQ(SrpcConnection.Object2GObject("Echo", 1L)).err.Code);
+            }
+            finally
+            {
+                srpc.Dispose();
+            }
+        }
+
+        [Fact]
+        public void ReplyCutOffByTheServerEndsTheWaitingRequest()
+        {
+            // A server that sends the header of a 100-byte reply, 10 bytes of it, and closes.
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Thread server = new Thread(() =>
+            {
+                using (Socket s = listener.AcceptSocket())
+                {
+                    byte[] buffer = new byte[4096];
+                    Thread.Sleep(500);
+                    while (s.Available > 0)
+                        s.Receive(buffer);
+                    byte[] header;
+                    NetworkLayer.CreateHeaderStatic(100, (byte)SrpcConnection.TYPE.RSP, Error.OK, out header);
+                    s.Send(header);
+                    s.Send(new byte[10]);
+                    s.Shutdown(SocketShutdown.Both);
+                }
+            });
+            server.Start();
+            SrpcConnectionInfo info = SrpcConnectionInfo.GetConnectionInfo(2L, "127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port, 5000);
+            Assert.NotNull(info);
+            SRPCLayer srpc = SRPCLayer.GetSRPC(info, 10000);
+            try
+            {
+                // The request ends with the closed connection, not with its 10 s timeout.
+                Assert.Equal(ErrorCode.SRPCConnectionClosed, srpc.SendREQ(SrpcConnection.Object2GObject("Echo", 1L)).err.Code);
+            }
+            finally
+            {
+                srpc.Dispose();
+                server.Join(5000);
+                listener.Stop();
             }
         }
     }

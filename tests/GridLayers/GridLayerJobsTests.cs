@@ -191,6 +191,24 @@ namespace SolneDor.Tests.GridLayers
         }
 
         [Fact]
+        public void SnapshotCaptionKeepsThePictureRowsOfAnyWidth()
+        {
+            // A 5-pixel row is 15 bytes, padded to 16 in the bitmap.
+            using (Bitmap picture = new Bitmap(5, 4, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+            {
+                using (Graphics gr = Graphics.FromImage(picture))
+                    gr.Clear(Color.Red);
+                using (Bitmap captioned = (Bitmap)SolneDor.IVS.Utils.ImageProcessing.PutTextBelowImage(picture, "Entrance"))
+                {
+                    Assert.Equal(5, captioned.Width);
+                    for (int y = 0; y < 4; y++)
+                        for (int x = 0; x < 5; x++)
+                            Assert.Equal(Color.Red.ToArgb(), captioned.GetPixel(x, y).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
         public void PrintShowsThePictureForACommentThenThePrinterDialog()
         {
             g.Open(g.OneCamera(CameraFixture.Entrance));
@@ -210,6 +228,16 @@ namespace SolneDor.Tests.GridLayers
                 GridUi.Dialog(d => GridUi.Common(d) && d.Text == "Print", d => ((IButtonControl)d.CancelButton).PerformClick()));
             Assert.Equal("Entrance", camera);
             Assert.Equal(new Size(320, 240), picture);
+        }
+
+        [Fact]
+        public void InitAgainReplacesTheLayersTiles()
+        {
+            IEntity layout = g.FourCameras();
+            g.Open(layout);
+            Assert.Equal(Error.OK, g.Ui.Run(() => g.Layer.Init(layout)));
+            Assert.Equal(4, g.Tiles.Count);
+            Assert.Equal(4, g.Ui.Run(() => g.Layer.Controls.OfType<GridObject>().Count()));
         }
 
         [Fact]

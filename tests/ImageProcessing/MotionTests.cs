@@ -121,6 +121,32 @@ namespace SolneDor.Tests.ImageProcessing
             Assert.True(Detector(star).Apply(new FilterImage(WithSquare(Frame(100), 15, 0, 10), W, H, 3))[0].OverThreshold);
         }
 
+        [Fact]
+        public void AFrameOfAnotherSizeAfterInitIsAnalysedAtItsOwnSize()
+        {
+            var md = Detector(Left, Right);
+            var big = new byte[2 * W * 2 * H * 3];
+            for (int i = 0; i < big.Length; i++)
+            {
+                big[i] = 100;
+            }
+
+            // The first frame of the new size becomes the background; a change in the left half
+            // of the next one fires the left region only.
+            Assert.False(md.Apply(new FilterImage((byte[])big.Clone(), 2 * W, 2 * H, 3))[0].OverThreshold);
+            for (int row = 10; row < 30; row++)
+            {
+                for (int col = 10; col < 30; col++)
+                {
+                    int i = (row * 2 * W + col) * 3;
+                    big[i] = 200; big[i + 1] = 50; big[i + 2] = 20;
+                }
+            }
+            var result = md.Apply(new FilterImage(big, 2 * W, 2 * H, 3));
+            Assert.True(result[0].OverThreshold);
+            Assert.False(result[1].OverThreshold);
+        }
+
         internal static UniversalRegionTypeCollection RegionsOf(Rectangle r)
         {
             var c = new UniversalRegionTypeCollection();

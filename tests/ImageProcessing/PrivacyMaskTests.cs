@@ -56,6 +56,29 @@ namespace SolneDor.Tests.ImageProcessing
         }
 
         [Fact]
+        public void BlueBoxModeGoesOnShowingNewFramesOnASteadyStream()
+        {
+            const int w = 160, h = 120;
+            var imaging = new PrMatrixRGB { privacySpecialFeature = "bluebox" };
+            var mask = new VsPrivacyMask();
+            var still = Frame(w, h, false);
+
+            // Two still frames fill the history; from the third on, frames arrive every 40 time
+            // units and the person appears after the first shown one.
+            imaging.BlurMotionOptimized((byte[])still.Clone(), 0, w, h, mask);
+            imaging.BlurMotionOptimized((byte[])still.Clone(), 40, w, h, mask);
+            var first = imaging.BlurMotionOptimized((byte[])still.Clone(), 80, w, h, mask);
+            byte[] last = null;
+            for (long t = 120; t <= 1200; t += 40)
+            {
+                last = imaging.BlurMotionOptimized(Frame(w, h, true), t, w, h, mask);
+            }
+
+            Assert.NotNull(first);
+            Assert.NotEqual(first, last);
+        }
+
+        [Fact]
         public void OfficeMaskGreysWhatDiffersFromTheReferenceImage()
         {
             const int w = 120, h = 90;

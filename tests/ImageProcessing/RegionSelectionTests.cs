@@ -84,6 +84,29 @@ namespace SolneDor.Tests.ImageProcessing
         }
 
         [Fact]
+        public void MagicWandRegionMaskIsScaledToTheFrame()
+        {
+            // Stored at twice the frame size, like the polygon above: (40,40) (79,40) (79,59).
+            var mask = RegionSelectionForm.CalculateMask(Regions(new UniversalRegionType(RegionType.Magic,
+                new[] { new Point(80, 80), new Point(158, 80), new Point(158, 118) }, 160, 120)), W, H);
+
+            Assert.True(Set(mask, 75, 45));
+            Assert.False(Set(mask, 45, 55));
+        }
+
+        [Fact]
+        public void PolygonModeWithoutAnImageIgnoresMouseMoves()
+        {
+            using (var form = new RegionSelectionForm())
+            {
+                form.AreaOfInterestMode = 1;
+                var box = (PictureBox)form.Controls.Find("pictureBoxMain", true)[0];
+                Mouse(box, "OnMouseMove", 10, 10);
+                Assert.Null(box.Image);
+            }
+        }
+
+        [Fact]
         public void MaskFlipsRowsAndDrawsOnlyOutlinesWithoutFill()
         {
             var rect = new UniversalRegionType(RegionType.Rectangle, new Rectangle(10, 5, 20, 10), W, H);

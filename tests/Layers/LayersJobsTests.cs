@@ -276,6 +276,19 @@ namespace SolneDor.Tests.Layers
         }
 
         [Fact]
+        public void LayerHidesAndShowsBeforeInitHasSetItsEntity()
+        {
+            // A host hides and shows the layer while its asynchronous Init has not set the entity.
+            using (Layer layer = new Layer())
+            {
+                layer.LayerHide();
+                Assert.False(layer.Enabled);
+                layer.LayerShow();
+                Assert.True(layer.Enabled);
+            }
+        }
+
+        [Fact]
         public void UserRegistryGivesAGridLayerForAGridLayerEntity()
         {
             GridLayerEntity gridLayer = GridLayerEntity.Create1x1Layer(local(TreeType.Admin, 501));

@@ -78,6 +78,14 @@ namespace SolneDor.Tests.Search
                     Assert.True(frames[2] > frames[1] && frames[1] > frames[0]);
                     Assert.InRange(frames[2], SearchSetup.RecordedAt(-5000), SearchSetup.RecordedAt(1000));
                 }
+
+                // A decoder error of the camera shows its overlay: video errors wait, audio errors
+                // are out of memory.
+                System.Reflection.MethodInfo onError = typeof(Decoder4ServiceObject).GetMethod("OnErrorEx", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance, null, new Type[] { typeof(Error) }, null);
+                onError.Invoke(live, new object[] { new Error(ErrorCode.DSGetVideoSizeError) });
+                Assert.Equal(Overlay.Waiting, live.ShowOverlay);
+                onError.Invoke(live, new object[] { new Error(ErrorCode.DSRenderAudioError) });
+                Assert.Equal(Overlay.OutOfMemory, live.ShowOverlay);
             }
             finally
             {

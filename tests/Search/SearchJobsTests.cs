@@ -34,11 +34,11 @@ namespace SolneDor.Tests.Search
             Configuration.Conf.StreamingProtocol = protocol;
         }
 
-        private long[] search(int threads, long from, long to, Rectangle region)
+        private long[] search(int threads, long from, long to, Rectangle region, ISearchDispatcher dispatcher = null)
         {
             var aoi = new UniversalRegionTypeCollection();
             aoi.Add(new UniversalRegionType(RegionType.Rectangle, region, 320, 240));
-            var dispatcher = new ISearchDispatcher();
+            dispatcher = dispatcher ?? new ISearchDispatcher();
             long[] found = null;
             var done = new ManualResetEvent(false);
             dispatcher.InitSearch(threads, from, to, f.InstallationID, CameraFixture.Entrance, null, (r, i, t) => { found = r; done.Set(); });
@@ -65,6 +65,18 @@ namespace SolneDor.Tests.Search
                 Assert.Equal(one, search(threads, from, from + 60000, digits));
 
             Assert.Empty(search(3, from, from + 60000, new Rectangle(0, 120, 320, 120)));
+        }
+
+        [Fact]
+        public void ASecondSearchOfTheSameDispatcherReportsOnlyItsOwnFinds()
+        {
+            long from = SearchSetup.RecordedAt(-30 * 60 * 1000);
+            from = from - from % 1000 + 800;
+            Rectangle digits = SearchSetup.SecondsDigits(f, from + 1200);
+            var dispatcher = new ISearchDispatcher();
+
+            Assert.NotEmpty(search(1, from, from + 10000, digits, dispatcher));
+            Assert.Empty(search(1, from, from + 10000, new Rectangle(0, 120, 320, 120), dispatcher));
         }
     }
 }
