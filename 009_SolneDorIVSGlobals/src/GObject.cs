@@ -1247,14 +1247,14 @@ namespace SolneDor.IVS.Globals
 			{
 				get 
 				{
-					return ( (((int)((_obj._status)>>((int)i))) & (0x00000001))==1 );
+					return ( ((((_obj._status)>>((int)i))) & (0x00000001))==1 );
 				}
 				set 
 				{
 					if ( value )
-						_obj._status |= ((int)1<<((int)i));
+						_obj._status |= (1<<((int)i));
 					else
-						_obj._status &= (int)(~((int)1<<((int)i)));
+						_obj._status &= (~(1<<((int)i)));
 				}
 			}
 

@@ -78,7 +78,7 @@ namespace SolneDor.IVS.Globals
 		public ATSEventTrigger() : this(-1, "ATS Event Trigger")
 		{
 		}
-		public ATSEventTrigger(long id, string name) : base(id, name, (EntityType)EntityType.TriggerIntrusionDetectionATSEvent, (long)EntityMediaID.SPC_Trigger)
+		public ATSEventTrigger(long id, string name) : base(id, name, EntityType.TriggerIntrusionDetectionATSEvent, (long)EntityMediaID.SPC_Trigger)
 		{
 		}
 
