@@ -177,7 +177,7 @@ namespace SolneDor.IVS.Globals
     }
 
     /// <summary>
-    /// None is the last value (6) rather than 0, so a default-initialized field means DefaultH264.
+    /// None is 6 rather than 0, so a default-initialized field means DefaultH264.
     /// </summary>
     public enum VideoSource
     {
