@@ -389,43 +389,43 @@ namespace SolneDor.IVS.RegionSelection
 						// Sleep required for the update method of the picturbox
 						Thread.Sleep(500);
 
-						int ktfp;
+						int position;
 						int pixelbytes = this.myImage.Width*3;
 						int tolerance = 7;
 
 						// Byte offset of the released pixel in a 3-bytes-per-pixel array with a
 						// row stride of Width*3. Example: X 10, Y 2, Width 640 gives 30 + 3840 =
 						// 3870.
-						ktfp = MouseUpPoint.X*3 + MouseUpPoint.Y*this.myImage.Width*3;
+						position = MouseUpPoint.X*3 + MouseUpPoint.Y*this.myImage.Width*3;
 						try
 						{
 							// Walks up one row at a time while the neighbour's first byte is
 							// within 7 of the current one, and marks each visited pixel by setting
 							// bytes +1 and +2 to 0 and 255. An index outside the array throws, the
 							// catch below logs it, and the marked image is not shown.
-							while ((ana[ktfp-pixelbytes]<(ana[ktfp]+tolerance)) & (ana[ktfp-pixelbytes]>(ana[ktfp]-tolerance)))
+							while ((ana[position-pixelbytes]<(ana[position]+tolerance)) & (ana[position-pixelbytes]>(ana[position]-tolerance)))
 							{
-								ana[ktfp+1]=0; ana[ktfp+2]=255;
-								ktfp=ktfp - pixelbytes;
-								if (ktfp < 0){break;}
+								ana[position+1]=0; ana[position+2]=255;
+								position=position - pixelbytes;
+								if (position < 0){break;}
 							}
-							ktfp = MouseUpPoint.X*3 + MouseUpPoint.Y*this.myImage.Width*3;
-							while ((ana[ktfp + pixelbytes] < (ana[ktfp] + tolerance)) & ana[ktfp+pixelbytes]>(ana[ktfp]-tolerance))
+							position = MouseUpPoint.X*3 + MouseUpPoint.Y*this.myImage.Width*3;
+							while ((ana[position + pixelbytes] < (ana[position] + tolerance)) & ana[position+pixelbytes]>(ana[position]-tolerance))
 							{
-								ana[ktfp + 1] = 0; ana[ktfp + 2] = 255;
-								ktfp = ktfp + pixelbytes;
+								ana[position + 1] = 0; ana[position + 2] = 255;
+								position = position + pixelbytes;
 							}
-							ktfp= MouseUpPoint.X*3 + MouseUpPoint.Y*this.myImage.Width*3;
-							while ((ana[ktfp + 3] < (ana[ktfp] + tolerance)) && (ana[ktfp + 3] > (ana[ktfp] - tolerance)))
+							position= MouseUpPoint.X*3 + MouseUpPoint.Y*this.myImage.Width*3;
+							while ((ana[position + 3] < (ana[position] + tolerance)) && (ana[position + 3] > (ana[position] - tolerance)))
 							{
-								ana[ktfp + 1] = 0; ana[ktfp + 2] = 255;
-								ktfp = ktfp + 3;
+								ana[position + 1] = 0; ana[position + 2] = 255;
+								position = position + 3;
 							}
-							ktfp = MouseUpPoint.X*3 + MouseUpPoint.Y*this.myImage.Width*3;
-							while ((ana[ktfp - 3] < (ana[ktfp] + tolerance)) && (ana[ktfp - 3] > (ana[ktfp] - tolerance)))
+							position = MouseUpPoint.X*3 + MouseUpPoint.Y*this.myImage.Width*3;
+							while ((ana[position - 3] < (ana[position] + tolerance)) && (ana[position - 3] > (ana[position] - tolerance)))
 							{
-								ana[ktfp + 1] = 0; ana[ktfp + 2] = 255;
-								ktfp = ktfp - 3;
+								ana[position + 1] = 0; ana[position + 2] = 255;
+								position = position - 3;
 							}
 
 							this.SuspendLayout();
@@ -620,10 +620,10 @@ namespace SolneDor.IVS.RegionSelection
 						break;
 					case UniversalRegionType.RegionType.Polygon:
 					case UniversalRegionType.RegionType.Magic:
-						for (int macaroni_recalc = 0; macaroni_recalc < urt.mypoints.Length; macaroni_recalc++)
+						for (int pointIndex = 0; pointIndex < urt.mypoints.Length; pointIndex++)
 						{
-							urt.mypoints[macaroni_recalc].X = (int)(urt.mypoints[macaroni_recalc].X * scalex);
-							urt.mypoints[macaroni_recalc].Y = (int)(urt.mypoints[macaroni_recalc].Y * scaley);
+							urt.mypoints[pointIndex].X = (int)(urt.mypoints[pointIndex].X * scalex);
+							urt.mypoints[pointIndex].Y = (int)(urt.mypoints[pointIndex].Y * scaley);
 						}
 						break;
 					default:
