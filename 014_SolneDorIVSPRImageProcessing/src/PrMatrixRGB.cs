@@ -1514,12 +1514,12 @@ namespace SolneDor.IVS.PRImageProcessing
                     }
                 }
                 //Draw Reference Pixels:
-                for (int people = 0; people < g.Length; people++)
+                for (int pixelIndex = 0; pixelIndex < g.Length; pixelIndex++)
                 {
                     // Pixels left at 0 in the block overlay take the live frame's value.
-                    if (g[people] == 0)
+                    if (g[pixelIndex] == 0)
                     {
-                        g[people] = a[people];
+                        g[pixelIndex] = a[pixelIndex];
                     }
                 }
 
