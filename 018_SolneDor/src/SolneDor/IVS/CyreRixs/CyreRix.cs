@@ -1253,21 +1253,21 @@ namespace SolneDor.IVS.CyreRixs {
 		/// pixel range.
 		/// </summary>
 		private void CheckBorders(ref SelectionData MySelectionData) {
-			for (int data = 0; data < MySelectionData.SelectionPoints.Length; data++) {
-				if (MySelectionData.SelectionPoints[data].X < 0f) {
-					MySelectionData.SelectionPoints[data].X = 0f;
+			for (int pointIndex = 0; pointIndex < MySelectionData.SelectionPoints.Length; pointIndex++) {
+				if (MySelectionData.SelectionPoints[pointIndex].X < 0f) {
+					MySelectionData.SelectionPoints[pointIndex].X = 0f;
 				}
 				else
-					if (MySelectionData.SelectionPoints[data].X > this.Width) {
-						MySelectionData.SelectionPoints[data].X = this.Width;
+					if (MySelectionData.SelectionPoints[pointIndex].X > this.Width) {
+						MySelectionData.SelectionPoints[pointIndex].X = this.Width;
 					}
 
-				if (MySelectionData.SelectionPoints[data].Y < 0f) {
-					MySelectionData.SelectionPoints[data].Y = 0f;
+				if (MySelectionData.SelectionPoints[pointIndex].Y < 0f) {
+					MySelectionData.SelectionPoints[pointIndex].Y = 0f;
 				}
 				else
-					if (MySelectionData.SelectionPoints[data].Y > this.Height) {
-						MySelectionData.SelectionPoints[data].Y = this.Height;
+					if (MySelectionData.SelectionPoints[pointIndex].Y > this.Height) {
+						MySelectionData.SelectionPoints[pointIndex].Y = this.Height;
 					}
 			}
 		}
@@ -1316,9 +1316,9 @@ namespace SolneDor.IVS.CyreRixs {
 					log.Debug("Drawing Line Selection");
 				} else if (MySelectionData.SelectionType == SelectionDrawMode.Polygon) {
 					log.Debug("Drawing Polygon Selection");
-					for (int Level = 1; Level < MySelectionData.SelectionPoints.Length; Level++) {
-						PointF mStart = MySelectionData.SelectionPoints[Level - 1];
-						PointF mEnd = MySelectionData.SelectionPoints[Level];
+					for (int pointIndex = 1; pointIndex < MySelectionData.SelectionPoints.Length; pointIndex++) {
+						PointF mStart = MySelectionData.SelectionPoints[pointIndex - 1];
+						PointF mEnd = MySelectionData.SelectionPoints[pointIndex];
 						Point start = new Point();
 						Point end = new Point();
 						start.X = ScreenLocation.X + (int)(mStart.X * this.Width);
