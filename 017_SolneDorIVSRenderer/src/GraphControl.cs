@@ -2467,8 +2467,8 @@ namespace SolneDor.IVS.Renderer
             MyNullRenderer = new NullRenderer();
             int hr = MyFilterGraph.AddFilter(MyNullRenderer, "NullRenderer(@SolneDor GraphControl)");
             hr = CheckForError(hr, "RenderGraph,Adding NullRenderer to FilterGraph");
-            ErrorCode liecret = ConnectFilters(VideoOutputPinToBeRendered, MyNullRenderer, ref VideoOutputPinToBeRendered, "NullRenderer");
-            if (liecret != 0)
+            ErrorCode connectResult = ConnectFilters(VideoOutputPinToBeRendered, MyNullRenderer, ref VideoOutputPinToBeRendered, "NullRenderer");
+            if (connectResult != 0)
             {
                 log.Error("Error Connecting  Nullrenderer" + CamNameString);
                 MyErrorCode = ErrorCode.DSGeneralRenderGraphError;
@@ -2482,8 +2482,8 @@ namespace SolneDor.IVS.Renderer
             MyVideoRenderer = (IBaseFilter)Activator.CreateInstance(typeof(VideoRendererOld));
             int hr = MyFilterGraph.AddFilter(MyVideoRenderer, "VideoRenderer(@SolneDor GraphControl)");
             hr = CheckForError(hr, "RenderGraph,Adding VideoRenderer to FilterGraph");
-            ErrorCode liecret = ConnectFilters(VideoOutputPinToBeRendered, MyVideoRenderer, "VideoRenderer(@SolneDor GraphControl)");
-            if (liecret != 0)
+            ErrorCode connectResult = ConnectFilters(VideoOutputPinToBeRendered, MyVideoRenderer, "VideoRenderer(@SolneDor GraphControl)");
+            if (connectResult != 0)
             {
                 log.Error("Error Connecting  VideoRenderer" + CamNameString);
                 MyErrorCode = ErrorCode.DSGeneralRenderGraphError;
@@ -2508,8 +2508,8 @@ namespace SolneDor.IVS.Renderer
             MyVideoRenderer = (IBaseFilter)Activator.CreateInstance(typeof(VideoRenderer9));
             int hr = MyFilterGraph.AddFilter(MyVideoRenderer, "Video Renderer 9");
             hr = CheckForError(hr, "RenderGraph,Adding VideoRenderer9 to FilterGraph");
-            ErrorCode liecret = ConnectFilters(VideoOutputPinToBeRendered, MyVideoRenderer, "Video Renderer 9");
-            if (liecret != 0)
+            ErrorCode connectResult = ConnectFilters(VideoOutputPinToBeRendered, MyVideoRenderer, "Video Renderer 9");
+            if (connectResult != 0)
             {
                 log.Error("Error Connecting  VideoRenderer" + CamNameString);
                 MyErrorCode = ErrorCode.DSGeneralRenderGraphError;
