@@ -231,7 +231,7 @@ namespace SolneDor.IVS.ISearch
 					if (myImage.detectionMask[x] > 0)
 						break;
 				}
-				myImage.firstByteMask = (Int32)x;
+				myImage.firstByteMask = x;
 
 				// Stops at index 3, so an empty mask yields a last offset of 3 and a first offset
 				// equal to the mask length.
@@ -240,7 +240,7 @@ namespace SolneDor.IVS.ISearch
 					if (myImage.detectionMask[x] > 0)
 						break;
 				}
-				myImage.lastByteMask = (Int32)x;
+				myImage.lastByteMask = x;
 
 				for (x = 0; x < myImage.detectionMask.Length; x = x + 3)
 				{

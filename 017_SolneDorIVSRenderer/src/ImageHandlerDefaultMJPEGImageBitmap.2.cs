@@ -203,7 +203,7 @@ namespace SolneDor.IVS.Renderer
           IntPtrSize = iRead;
         }
 				// An empty rect copies the whole frame into Scan0 with a tightly packed stride.
-				decoder.Frames[0].CopyPixels(System.Windows.Int32Rect.Empty, (IntPtr)Scan0, iRead, decoder.Frames[0].PixelWidth * size);
+				decoder.Frames[0].CopyPixels(System.Windows.Int32Rect.Empty, Scan0, iRead, decoder.Frames[0].PixelWidth * size);
 
 				//the first buffer line is the buttom line!!
 				//the MC uses the line in the order they are given.
@@ -215,7 +215,7 @@ namespace SolneDor.IVS.Renderer
 				for (Int32 i = 0; i < decoder.Frames[0].PixelHeight && (long)(i + 1) * stride <= iSize; i++)
 				{
 					Int32 k = decoder.Frames[0].PixelHeight - i - 1;
-					CopyMemory(new IntPtr(ip.ToInt64() + i * stride), new IntPtr(((IntPtr)Scan0).ToInt64() + k * stride), iRead / decoder.Frames[0].PixelHeight);
+					CopyMemory(new IntPtr(ip.ToInt64() + i * stride), new IntPtr(Scan0.ToInt64() + k * stride), iRead / decoder.Frames[0].PixelHeight);
 				}
 			}///try
 			catch (FileNotFoundException ex)

@@ -1282,8 +1282,8 @@ namespace SolneDor.IVS.CyreRixs {
 				}
 				if (MySelectionData.SelectionType == SelectionDrawMode.Rectangle) {
 					Rectangle tmp = new Rectangle();
-					PointF mStart = (PointF)MySelectionData.SelectionPoints[0];
-					PointF mEnd = (PointF)MySelectionData.SelectionPoints[1];
+					PointF mStart = MySelectionData.SelectionPoints[0];
+					PointF mEnd = MySelectionData.SelectionPoints[1];
 					if (mStart.X < mEnd.X) {
 						tmp.X = ScreenLocation.X + (int)(mStart.X * this.Width);
 						tmp.Width = (int)((mEnd.X - mStart.X) * this.Width);
