@@ -440,13 +440,13 @@ namespace SolneDor.IVS.CyreRixs
                     {
                         MyDewarping.DewarpingCallback = this.dewarpingSetImageData;
                     }
-                    string cloudName = " unknown";
+                    string camName = " unknown";
                     if (this.TheVideoSource != null)
                     {
-                        cloudName = this.TheVideoSource.Name;
+                        camName = this.TheVideoSource.Name;
                     }
 
-                    this.solneDorVideo1.Init(this.myVideoSource, _myVideoDestination, width, height, true, this.IsISearch, this.IsArchiveVideo, this.MyPrivacyMask, this.MyImageEffects, this.MyDewarping, cloudName);
+                    this.solneDorVideo1.Init(this.myVideoSource, _myVideoDestination, width, height, true, this.IsISearch, this.IsArchiveVideo, this.MyPrivacyMask, this.MyImageEffects, this.MyDewarping, camName);
                     solneDorVideo1.Selected = this.Selected;
                     if (this.InitAsService == false)
                         this.solneDorVideo1.Enabled = false;
