@@ -455,16 +455,16 @@ namespace SolneDor.IVS.BarcoInterface
                     if (!foundSource)
                     {
                         // screen scraping source wasn't found, create a new one
-                        SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.sourceInfo screenSoureInfo = new SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.sourceInfo();
+                        SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.sourceInfo screenSourceInfo = new SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.sourceInfo();
                         SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.screenScrapeSourceDetail screenSourceDetail = new SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.screenScrapeSourceDetail();
-                        screenSoureInfo.name = screenScrapingSource.Name;
-                        screenSoureInfo.tags = screenScrapingSource.ID.ToString();
+                        screenSourceInfo.name = screenScrapingSource.Name;
+                        screenSourceInfo.tags = screenScrapingSource.ID.ToString();
                         // targetType is set only for the proactive type. The order of the flags
                         // decides which one wins if several are set: complete desktop, then
                         // desktop number, then window, then area.
                         if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.PRO)
                         {
-                            screenSoureInfo.type = "PRO";
+                            screenSourceInfo.type = "PRO";
                             if (screenScrapingSource.UseCompleteDesktop)
                             {
                                 screenSourceDetail.targetType = "Desktop";
@@ -484,20 +484,20 @@ namespace SolneDor.IVS.BarcoInterface
                         }
                         if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.SCN)
                         {
-                            screenSoureInfo.type = "SCN";
+                            screenSourceInfo.type = "SCN";
                         }
                         if (screenScrapingSource.ScrapingTyp == BarcoScreenScrapingType.VNC)
                         {
-                            screenSoureInfo.type = "VNC";
+                            screenSourceInfo.type = "VNC";
                             screenSourceDetail.targetType = "VNC";
                         }
-                        screenSoureInfo.online = true;
-                        screenSoureInfo.timezone = "";
-                        screenSoureInfo.acknowledged = true;
+                        screenSourceInfo.online = true;
+                        screenSourceInfo.timezone = "";
+                        screenSourceInfo.acknowledged = true;
                         // Sources are created at a fixed size of 200 by 200. The update methods
                         // use the same values to decide whether an existing source has drifted.
-                        screenSoureInfo.height = 200;
-                        screenSoureInfo.width = 200;
+                        screenSourceInfo.height = 200;
+                        screenSourceInfo.width = 200;
                         screenSourceDetail.host = screenScrapingSource.Hostname;
                         screenSourceDetail.password = screenScrapingSource.Password;
                         // Port is cast to int before it is sent, because the SOAP field is an int.
@@ -510,11 +510,11 @@ namespace SolneDor.IVS.BarcoInterface
                         screenSourceDetail.y = screenScrapingSource.Top;
                         screenSourceDetail.width = screenScrapingSource.Width;
                         screenSourceDetail.height = screenScrapingSource.Height;
-                        _log.Info("[BarcoInterface.addScreenScrapingSource] Trying to create new screen scraping source with name: " + screenSoureInfo.name);
+                        _log.Info("[BarcoInterface.addScreenScrapingSource] Trying to create new screen scraping source with name: " + screenSourceInfo.name);
                         SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.objectId newSourceID = null;
                         try
                         {
-                            newSourceID = this.barcoCmsServer.createScreenScrapeSource(this.sessionId, screenSoureInfo, screenSourceDetail);
+                            newSourceID = this.barcoCmsServer.createScreenScrapeSource(this.sessionId, screenSourceInfo, screenSourceDetail);
                         }
                         catch (System.Web.Services.Protocols.SoapHeaderException ex)
                         {
@@ -530,7 +530,7 @@ namespace SolneDor.IVS.BarcoInterface
                                 {
                                     foreach (SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.sourceInfo fittingSourceInfo in sourcesInfo)
                                     {
-                                        if ((fittingSourceInfo.type.Equals("VNC") || fittingSourceInfo.type.Equals("PRO") || fittingSourceInfo.type.Equals("SCN")) && fittingSourceInfo.name.Equals(screenSoureInfo.name))
+                                        if ((fittingSourceInfo.type.Equals("VNC") || fittingSourceInfo.type.Equals("PRO") || fittingSourceInfo.type.Equals("SCN")) && fittingSourceInfo.name.Equals(screenSourceInfo.name))
                                         {
                                             try
                                             {
@@ -916,8 +916,8 @@ namespace SolneDor.IVS.BarcoInterface
                     // Multicast is chosen only when the profile carrying the event manager's
                     // normal classification transmits as RTP multicast. Without a profile the
                     // stream stays unicast.
-                    int profileTypeCBPs = profile.VideoClassificationNormal;
-                    if (videoSource.BaseProfileClassifications.Contains(profileTypeCBPs))
+                    int videoClassificationNormal = profile.VideoClassificationNormal;
+                    if (videoSource.BaseProfileClassifications.Contains(videoClassificationNormal))
                     {
                         if (videoSource.BaseProfileTransmission.TransmissionType == TransmissionType.RTP_Over_UDP_Multicast)
                         {
@@ -930,7 +930,7 @@ namespace SolneDor.IVS.BarcoInterface
                         // that has it decides. Later profiles are not looked at.
                         for (int i = 0; i < videoSource.VideoProfiles.Count; i++)
                         {
-                            if (videoSource.VideoProfiles[i].Classifications.Contains(profileTypeCBPs))
+                            if (videoSource.VideoProfiles[i].Classifications.Contains(videoClassificationNormal))
                             {
                                 if (videoSource.VideoProfiles[i].Transmission.TransmissionType != TransmissionType.RTP_Over_UDP_Multicast)
                                 {
@@ -1202,8 +1202,8 @@ namespace SolneDor.IVS.BarcoInterface
                                 perspectiveInfoOfLayerEntity.readOnly = true;
                                 _log.Info("[BarcoInterface.addPerspective] Perspective (" + perspectiveInfoOfLayerEntity.name + ") was already added. Checking parameters.");
 
-                                SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.objectId[] dispetIDsOfGridLayer = this.barcoCmsServer.getDisplets(this.sessionId, perspectiveInfoOfLayerEntity.perspectiveId);
-                                SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.displetInfo[] displetInfoOfGridLayer = this.barcoCmsServer.getDispletsInfo(this.sessionId, dispetIDsOfGridLayer);
+                                SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.objectId[] displetIDsOfGridLayer = this.barcoCmsServer.getDisplets(this.sessionId, perspectiveInfoOfLayerEntity.perspectiveId);
+                                SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.displetInfo[] displetInfoOfGridLayer = this.barcoCmsServer.getDispletsInfo(this.sessionId, displetIDsOfGridLayer);
                                 SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.objectId[] sourceIDsArray = this.barcoCmsServer.listSources(this.sessionId);
                                 SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.sourceInfo[] sourceInfoArray = this.barcoCmsServer.getSourcesInfo(this.sessionId, sourceIDsArray);
                                 if (layerEntity.GridElements.Count > 0)
@@ -1277,7 +1277,7 @@ namespace SolneDor.IVS.BarcoInterface
                                     if (cmsDifferent)
                                     {
                                         _log.Info("[BarcoInterface.addPerspective] Layout of " + perspectiveInfoOfLayerEntity.name + " is different to SolneDor, delete existing layout and create new one.");
-                                        this.barcoCmsServer.removeDisplets(this.sessionId, perspecinfo.perspectiveId, dispetIDsOfGridLayer);
+                                        this.barcoCmsServer.removeDisplets(this.sessionId, perspecinfo.perspectiveId, displetIDsOfGridLayer);
                                         //Add displets for each grid element
                                         foreach (SolneDor.IVS.Globals.GridElement gridElement in layerEntity.GridElements)
                                         {
