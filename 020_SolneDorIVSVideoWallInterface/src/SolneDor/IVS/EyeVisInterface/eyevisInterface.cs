@@ -1099,7 +1099,7 @@ namespace SolneDor.IVS.EyeVisInterface
 								if (windowparam.Contains("border_type=1") || windowparam.Contains("border_type=2"))
 								{
 									// standard color
-									string standarColorString = string.Format("border_c1={0}.{1}.{2}", Convert.ToInt32(CurrentZoneColor.R), 
+									string standardColorString = string.Format("border_c1={0}.{1}.{2}", Convert.ToInt32(CurrentZoneColor.R), 
 										Convert.ToInt32(CurrentZoneColor.G), Convert.ToInt32(CurrentZoneColor.B));
 									
 									// alarm color
@@ -1107,7 +1107,7 @@ namespace SolneDor.IVS.EyeVisInterface
 										Convert.ToInt32(AlarmZoneColor.G), Convert.ToInt32(AlarmZoneColor.B));
 
 									// check, if window has border decorator
-									if (windowparam.Contains(standarColorString))
+									if (windowparam.Contains(standardColorString))
 										// reponse is displayed selected
 										selectedIndex = elementCounter;
 									// check, if window has alarm mode border decorator
