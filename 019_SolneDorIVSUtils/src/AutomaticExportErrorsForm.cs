@@ -80,11 +80,11 @@ namespace SolneDor.IVS.Utils
 
       try
       {
-        MultiMediaDBProxy tmpProxy = _proxies.Find(p => p.InstalltionID.Equals(installationID) && p.Id == id);
+        MultiMediaDBProxy tmpProxy = _proxies.Find(p => p.InstallationID.Equals(installationID) && p.Id == id);
 
         if (tmpProxy == null || tmpProxy.State != ProxyState.Ready)
         {
-          _proxies.RemoveAll(p => p.InstalltionID.Equals(installationID) && p.Id == id);
+          _proxies.RemoveAll(p => p.InstallationID.Equals(installationID) && p.Id == id);
 
           if (tmpProxy != null)
           {
@@ -127,7 +127,7 @@ namespace SolneDor.IVS.Utils
           // Only failed queries are reported to the operator.
           if (error == Error.OK)
           {
-            MultiMediaDBProxy tmpProxy = _proxies.Find(p => p.InstalltionID.Equals(id.InstallationID) && p.Id == id.EntityID);
+            MultiMediaDBProxy tmpProxy = _proxies.Find(p => p.InstallationID.Equals(id.InstallationID) && p.Id == id.EntityID);
             
             if (tmpProxy != null)
             {
@@ -265,7 +265,7 @@ namespace SolneDor.IVS.Utils
         // no cached proxy are skipped silently.
         lock (_proxies)
         {
-          MultiMediaDBProxy tmp = _proxies.Find(p => p.InstalltionID.Equals(exportError.InstallationID) && p.Id == exportError.MdbID);
+          MultiMediaDBProxy tmp = _proxies.Find(p => p.InstallationID.Equals(exportError.InstallationID) && p.Id == exportError.MdbID);
         
           if (tmp != null)
           {
@@ -284,7 +284,7 @@ namespace SolneDor.IVS.Utils
       {
         lock (_proxies)
         {
-          MultiMediaDBProxy tmp = _proxies.Find(p => p.InstalltionID.Equals(exportError.InstallationID) && p.Id == exportError.MdbID);
+          MultiMediaDBProxy tmp = _proxies.Find(p => p.InstallationID.Equals(exportError.InstallationID) && p.Id == exportError.MdbID);
 
           if (tmp != null)
           {

@@ -58,7 +58,7 @@ namespace SolneDor.IVS.Utils
 			// Deselect is delayed so that a deselect followed at once by a select of another
 			// object does not remove and re-add the camera buttons in between.
 			_deselectTimer.Interval = 200;
-			_deselectTimer.Tick += new EventHandler(onDelesectTimerTick);
+			_deselectTimer.Tick += new EventHandler(onDeselectTimerTick);
 
 			UIUtilities.ApplyStyle(this);
 
@@ -276,20 +276,20 @@ namespace SolneDor.IVS.Utils
 			_log.Debug(method);
 
 			//determine location
-			int maxBottum = 0;
+			int maxBottom = 0;
 			foreach (Control element in Controls) {
-				maxBottum = Math.Max(maxBottum, element.Bottom);
+				maxBottom = Math.Max(maxBottom, element.Bottom);
 			}
 
 			// The new control goes one padding below the lowest existing bottom; with an empty
 			// panel and padding 5 the first button is placed at 5/5.
-			maxBottum += padding;
+			maxBottom += padding;
 			if (_log.IsDebugEnabled) {
-				_log.Debug(method + String.Format(" Adding  button at {0}/{1}, ClientSize.Width {2}", padding, maxBottum, ClientSize.Width));
+				_log.Debug(method + String.Format(" Adding  button at {0}/{1}, ClientSize.Width {2}", padding, maxBottom, ClientSize.Width));
 			}
 
 			//determine location of new button
-			c.Location = new System.Drawing.Point(padding, maxBottum);
+			c.Location = new System.Drawing.Point(padding, maxBottom);
 			// Spans the client width minus padding on both sides; at ClientSize.Width 200 that is
 			// 190 wide, and the anchor keeps it stretching on resize.
 			c.Width = ClientSize.Width - 2 * padding;
@@ -299,7 +299,7 @@ namespace SolneDor.IVS.Utils
 			Controls.Add(c);
 
 			//calculate and adapt size of form
-			AutoScrollMinSize = new System.Drawing.Size(minWidth, maxBottum + c.Height + padding);
+			AutoScrollMinSize = new System.Drawing.Size(minWidth, maxBottom + c.Height + padding);
 		}
 
 		//Add those actionbuttons that have affect to the currently
@@ -448,7 +448,7 @@ namespace SolneDor.IVS.Utils
 		}
 
 		//delayed deselect event, removes only previously added buttons
-		private void onDelesectTimerTick(Object sender, EventArgs args) {
+		private void onDeselectTimerTick(Object sender, EventArgs args) {
 			if (_deselectTimer != null) {
 				_deselectTimer.Stop();
 			}

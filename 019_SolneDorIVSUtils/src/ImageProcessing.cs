@@ -371,8 +371,8 @@ namespace SolneDor.IVS.Utils
             float y = 0;
             float yOffset = 10;
             float yIndentSmall = 2;
-            float minHeaderWith = 150f;
-            float calculatedHeaderWith = minHeaderWith;            
+            float minHeaderWidth = 150f;
+            float calculatedHeaderWidth = minHeaderWidth;            
 
             // Layout uses the visible clip bounds, not MarginBounds; pageRect is only logged.
             float width = e.Graphics.VisibleClipBounds.Width, height = e.Graphics.VisibleClipBounds.Height;
@@ -467,41 +467,41 @@ namespace SolneDor.IVS.Utils
             SizeF tempSize = drawing.MeasureString(SolneDor.IVS.Globals.Constants.GetString("PrintReport.CamName") + ":", fntTxt);
             // The value column starts 10 units plus the margin after the widest label, and never
             // earlier than 150.
-            if (tempSize.Width + 10 + margin > calculatedHeaderWith)
+            if (tempSize.Width + 10 + margin > calculatedHeaderWidth)
             {
-                calculatedHeaderWith = tempSize.Width + 10 + margin;
+                calculatedHeaderWidth = tempSize.Width + 10 + margin;
             }
             tempSize = drawing.MeasureString(SolneDor.IVS.Globals.Constants.GetString("PrinReport.ImageTime") + ":", fntTxt);
-            if (tempSize.Width + 10 + margin > calculatedHeaderWith)
+            if (tempSize.Width + 10 + margin > calculatedHeaderWidth)
             {
-                calculatedHeaderWith = tempSize.Width + 10 + margin;
+                calculatedHeaderWidth = tempSize.Width + 10 + margin;
             }
             tempSize = drawing.MeasureString(SolneDor.IVS.Globals.Constants.GetString("PrintReport.PrintTime") + ":", fntTxt);
-            if (tempSize.Width + 10 + margin > calculatedHeaderWith)
+            if (tempSize.Width + 10 + margin > calculatedHeaderWidth)
             {
-                calculatedHeaderWith = tempSize.Width + 10 + margin;
+                calculatedHeaderWidth = tempSize.Width + 10 + margin;
             }
             tempSize = drawing.MeasureString(SolneDor.IVS.Globals.Constants.GetString("Common.User") + ":", fntTxt);
-            if (tempSize.Width + 10 + margin > calculatedHeaderWith)
+            if (tempSize.Width + 10 + margin > calculatedHeaderWidth)
             {
-                calculatedHeaderWith = tempSize.Width + 10 + margin;
+                calculatedHeaderWidth = tempSize.Width + 10 + margin;
             }
 
             //draw headerInfo            
             e.Graphics.DrawString(SolneDor.IVS.Globals.Constants.GetString("PrintReport.CamName") + ":", fntTxt, Brushes.Black, margin, y);
-            e.Graphics.DrawString(pi.CameraName, fntTxt, Brushes.Black, calculatedHeaderWith, y);
+            e.Graphics.DrawString(pi.CameraName, fntTxt, Brushes.Black, calculatedHeaderWidth, y);
             y += yIndentSmall + textSize.Height;
 
             e.Graphics.DrawString(SolneDor.IVS.Globals.Constants.GetString("PrinReport.ImageTime") + ":", fntTxt, Brushes.Black, margin, y);
-            e.Graphics.DrawString(timeStamp2, fntTxt, Brushes.Black, calculatedHeaderWith, y);
+            e.Graphics.DrawString(timeStamp2, fntTxt, Brushes.Black, calculatedHeaderWidth, y);
             y += yIndentSmall + textSize.Height;
 
             e.Graphics.DrawString(SolneDor.IVS.Globals.Constants.GetString("PrintReport.PrintTime") + ":", fntTxt, Brushes.Black, margin, y);
-            e.Graphics.DrawString(timeStamp1, fntTxt, Brushes.Black, calculatedHeaderWith, y);
+            e.Graphics.DrawString(timeStamp1, fntTxt, Brushes.Black, calculatedHeaderWidth, y);
             y += yIndentSmall + textSize.Height;
 
             e.Graphics.DrawString(SolneDor.IVS.Globals.Constants.GetString("Common.User") + ":", fntTxt, Brushes.Black, margin, y);
-            e.Graphics.DrawString(pi.UserName, fntTxt, Brushes.Black, calculatedHeaderWith, y);
+            e.Graphics.DrawString(pi.UserName, fntTxt, Brushes.Black, calculatedHeaderWidth, y);
             y += yOffset + textSize.Height;
 
             e.Graphics.DrawLine(new System.Drawing.Pen(Brushes.Black), 0, y, width, y);
@@ -509,7 +509,7 @@ namespace SolneDor.IVS.Utils
             //draw comments
             y += 1 + yOffset;
             // The comment area starts at the fixed 150, not at the computed value column.
-            RectangleF textRect = new RectangleF(minHeaderWith, y, width - minHeaderWith - margin, height - y - margin);
+            RectangleF textRect = new RectangleF(minHeaderWidth, y, width - minHeaderWidth - margin, height - y - margin);
             List<String> _additionalInfo1List = new List<String>();
             List<String> _additionalInfo2List = new List<String>();
             // AdditonalInfo2 is gathered but never printed.
@@ -544,7 +544,7 @@ namespace SolneDor.IVS.Utils
                 {
                     e.Graphics.DrawString(botRow, _fntInfo, new SolidBrush(Color.Black), textRect, StringFormat.GenericDefault);
                     y += _fntInfo.Height;
-                    textRect = new RectangleF(minHeaderWith, y, width - minHeaderWith - margin, height - y - margin);
+                    textRect = new RectangleF(minHeaderWidth, y, width - minHeaderWidth - margin, height - y - margin);
                 }
 
                 y += yOffset;
@@ -554,7 +554,7 @@ namespace SolneDor.IVS.Utils
 
             // display comments            
 			e.Graphics.DrawString(SolneDor.IVS.Globals.Constants.GetString("PrintReport.Comment") + ":", fntTxt, Brushes.Black, margin, y);
-            textRect = new RectangleF(minHeaderWith, y, width - minHeaderWith - margin, height - y - margin);
+            textRect = new RectangleF(minHeaderWidth, y, width - minHeaderWidth - margin, height - y - margin);
             e.Graphics.DrawString(pi.Comment, fntTxt, Brushes.Black, textRect);
 
             // draw SolneDor name

@@ -19,7 +19,7 @@ namespace SolneDor.IVS.Utils
         /// </summary>
         private const float PROGRESS = 25f;
         private ManualExporter _exporter;
-        public delegate Error GetAdditionalDataHandler(long videoSourceID, long from, long to, out byte[] additionalata);
+        public delegate Error GetAdditionalDataHandler(long videoSourceID, long from, long to, out byte[] additionalData);
         private GetAdditionalDataHandler getAdditionalData;
         
         public ManualExportDialog(ManualExporter exporter)

@@ -312,19 +312,19 @@ namespace SolneDor.IVS.Utils
                     {
                         string msg = error.ToString();
                         string desc = "";
-                        IEntity mdbEntitiy;
-                        Error error_new = CoreServiceHelper.GetIEntityMgrProxy(source.InstallationID).GetEntityByID(source.MultiMediaDBID, out mdbEntitiy);
+                        IEntity mdbEntity;
+                        Error error_new = CoreServiceHelper.GetIEntityMgrProxy(source.InstallationID).GetEntityByID(source.MultiMediaDBID, out mdbEntity);
 
                         if (error_new == Error.OK)
                         {
-                            if (String.IsNullOrEmpty(((MultimediaDatabase)mdbEntitiy).ManualExportTemporaryPath))
+                            if (String.IsNullOrEmpty(((MultimediaDatabase)mdbEntity).ManualExportTemporaryPath))
                             {
                                 msg = Constants.GetString("Export.NoTempDirMsg");
                                 desc = Constants.GetString("Export.NoTempDirDesc");
                             }
                             else
                             {
-                                msg = string.Format(Constants.GetString("Export.InvalidTempDirMsg"), ((MultimediaDatabase)mdbEntitiy).ManualExportTemporaryPath);
+                                msg = string.Format(Constants.GetString("Export.InvalidTempDirMsg"), ((MultimediaDatabase)mdbEntity).ManualExportTemporaryPath);
                                 desc = Constants.GetString("Export.InvalidTempDirDesc");
                             }
 
@@ -402,12 +402,12 @@ namespace SolneDor.IVS.Utils
                         {
                             string msg = error.ToString();
                             string desc = "";
-                            IEntity mdbEntitiy;
-                            Error error_new = CoreServiceHelper.GetIEntityMgrProxy(source.InstallationID).GetEntityByID(source.MultiMediaDBID, out mdbEntitiy);
+                            IEntity mdbEntity;
+                            Error error_new = CoreServiceHelper.GetIEntityMgrProxy(source.InstallationID).GetEntityByID(source.MultiMediaDBID, out mdbEntity);
 
                             if (error_new == Error.OK)
                             {                        
-                                msg = string.Format(CommonStrings.ForgottenStrings["RE.DirectoryInvalid"], ((MultimediaDatabase)(IEntity)mdbEntitiy).ManualExportTemporaryPath);
+                                msg = string.Format(CommonStrings.ForgottenStrings["RE.DirectoryInvalid"], ((MultimediaDatabase)(IEntity)mdbEntity).ManualExportTemporaryPath);
                                 desc = "Please set a valid directory in the configuration mode.";
                             }
                             setError(error, msg, desc); 

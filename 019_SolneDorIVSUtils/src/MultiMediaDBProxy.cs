@@ -49,7 +49,7 @@ namespace SolneDor.IVS.Utils
 
         public ProxyState State { get { return _state; } }
         public long Id { get { return _id; } }
-        public Guid InstalltionID { get { return _installationID; } }
+        public Guid InstallationID { get { return _installationID; } }
 
         /// <summary>
         /// Locates the database service and opens one connection to it, so an unreachable
