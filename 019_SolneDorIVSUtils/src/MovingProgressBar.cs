@@ -199,20 +199,20 @@ namespace SolneDor.IVS.Utils
 		    // _delta cycles 0..2*(barwidth-1)+1, which is about two bar widths, the length of one
 		    // two-colour period, so the loop looks seamless.
 		    _delta = (_delta > 2 * (_barwidth - 1)) ? 0 : _delta + 1;
-            Graphics pac = null;
+            Graphics graphics = null;
 		    try
             {
-		        pac = this.CreateGraphics();
+		        graphics = this.CreateGraphics();
             }
 		    catch(Exception) 
             {
  
             }
 
-            if (pac != null)
+            if (graphics != null)
             {
-                this.repaint(pac);
-                pac.Dispose();
+                this.repaint(graphics);
+                graphics.Dispose();
             }
 		}
 

@@ -68,30 +68,30 @@ namespace SolneDor.IVS.Utils
                 case (int)RoundCornerIndex.SOUTHEAST: 
                     Rectangle left = new Rectangle(0, 0, r.Width - roundCornerRadius, r.Height);
                     gpath.AddRectangle(left);
-                    Rectangle lowercenter = new Rectangle(0, 0, r.Width , r.Height - roundCornerRadius);
-                    gpath.AddRectangle(lowercenter);
-                    Rectangle topcenter = new Rectangle(r.Width - 2 * roundCornerRadius, r.Height - roundCornerRadius * 2, roundCornerRadius * 2, roundCornerRadius * 2);
-                    gpath.AddEllipse(topcenter);
+                    Rectangle upper = new Rectangle(0, 0, r.Width , r.Height - roundCornerRadius);
+                    gpath.AddRectangle(upper);
+                    Rectangle br = new Rectangle(r.Width - 2 * roundCornerRadius, r.Height - roundCornerRadius * 2, roundCornerRadius * 2, roundCornerRadius * 2);
+                    gpath.AddEllipse(br);
                     break;
 
                 // This case rounds the bottom-left corner.
                 case (int)RoundCornerIndex.NORTHWEST:
-                    Rectangle righter = new Rectangle(roundCornerRadius, 0, r.Width - roundCornerRadius, r.Height);
-                    gpath.AddRectangle(righter);
-                    Rectangle bottomrighter = new Rectangle(0, 0, r.Width, r.Height - roundCornerRadius);
-                    gpath.AddRectangle(bottomrighter);
-                    Rectangle bottomlefter = new Rectangle(0, r.Height - roundCornerRadius * 2, roundCornerRadius * 2, roundCornerRadius * 2);
-                    gpath.AddEllipse(bottomlefter);
+                    Rectangle rightSide = new Rectangle(roundCornerRadius, 0, r.Width - roundCornerRadius, r.Height);
+                    gpath.AddRectangle(rightSide);
+                    Rectangle upperSide = new Rectangle(0, 0, r.Width, r.Height - roundCornerRadius);
+                    gpath.AddRectangle(upperSide);
+                    Rectangle bl = new Rectangle(0, r.Height - roundCornerRadius * 2, roundCornerRadius * 2, roundCornerRadius * 2);
+                    gpath.AddEllipse(bl);
                     break;
 
                 // Any index not matched above rounds the top-right corner.
                 default:
-                    Rectangle notrounded = new Rectangle(0, 0, r.Width - roundCornerRadius, r.Height );
-                    gpath.AddRectangle(notrounded);
-                    Rectangle nottrounded = new Rectangle(0, roundCornerRadius, r.Width, r.Height - roundCornerRadius);
-                    gpath.AddRectangle(nottrounded);
-                    Rectangle nonrightbottom = new Rectangle(r.Width - 2*roundCornerRadius -1, 0, roundCornerRadius * 2, roundCornerRadius * 2);
-                    gpath.AddEllipse(nonrightbottom);
+                    Rectangle leftSide = new Rectangle(0, 0, r.Width - roundCornerRadius, r.Height );
+                    gpath.AddRectangle(leftSide);
+                    Rectangle lowerSide = new Rectangle(0, roundCornerRadius, r.Width, r.Height - roundCornerRadius);
+                    gpath.AddRectangle(lowerSide);
+                    Rectangle tr = new Rectangle(r.Width - 2*roundCornerRadius -1, 0, roundCornerRadius * 2, roundCornerRadius * 2);
+                    gpath.AddEllipse(tr);
                     break;
             }
             Region = new Region(gpath);
