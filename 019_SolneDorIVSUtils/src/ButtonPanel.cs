@@ -66,7 +66,7 @@ namespace SolneDor.IVS.Utils
             // which subscribes to button and rights events and builds the list; until then the
             // panel stays empty.
             System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
-            t.Interval = Convert.ToInt32(10000);
+            t.Interval = 10000;
             t.Tick += delegate(Object obj, EventArgs e)
             {
                 t.Stop();

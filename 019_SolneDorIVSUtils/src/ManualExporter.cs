@@ -407,7 +407,7 @@ namespace SolneDor.IVS.Utils
 
                             if (error_new == Error.OK)
                             {                        
-                                msg = string.Format(CommonStrings.ForgottenStrings["RE.DirectoryInvalid"], ((MultimediaDatabase)(IEntity)mdbEntity).ManualExportTemporaryPath);
+                                msg = string.Format(CommonStrings.ForgottenStrings["RE.DirectoryInvalid"], ((MultimediaDatabase)mdbEntity).ManualExportTemporaryPath);
                                 desc = "Please set a valid directory in the configuration mode.";
                             }
                             setError(error, msg, desc); 
