@@ -13,9 +13,9 @@ namespace SolneDor.IVS.Utils
 	{
 		private int			 _delta;
 		private int			 _barwidth = 15;
-		private System.Drawing.Color _c1 = System.Drawing.Color.DarkBlue;
-		private System.Drawing.Color _c2 = System.Drawing.Color.LightBlue;
-		private System.Drawing.Color _c3 = System.Drawing.Color.Black;
+		private System.Drawing.Color _color1 = System.Drawing.Color.DarkBlue;
+		private System.Drawing.Color _color2 = System.Drawing.Color.LightBlue;
+		private System.Drawing.Color _borderColor = System.Drawing.Color.Black;
 		private System.Timers.Timer _timer;
 		private bool		 _started;
 		private System.ComponentModel.Container components = null;
@@ -64,12 +64,12 @@ namespace SolneDor.IVS.Utils
 		{
 			get
 			{
-				return(_c1);
+				return(_color1);
 			}
 
 			set
 			{
-				_c1 = value;
+				_color1 = value;
 			}
 		}
 
@@ -80,12 +80,12 @@ namespace SolneDor.IVS.Utils
 		{
 			get
 			{
-				return(_c2);
+				return(_color2);
 			}
 
 			set
 			{
-				_c2 = value;
+				_color2 = value;
 			}
 		}
 
@@ -96,12 +96,12 @@ namespace SolneDor.IVS.Utils
 		{
 			get
 			{
-				return(_c3);
+				return(_borderColor);
 			}
 
 			set
 			{
-				_c3 = value;
+				_borderColor = value;
 			}
 		}
 
@@ -152,9 +152,9 @@ namespace SolneDor.IVS.Utils
 		{
 		    Bitmap b = new Bitmap(this.Width, this.Height);
 		    Graphics g2 = Graphics.FromImage(b);
-		    Brush br1 = new SolidBrush(_c1);
-		    Brush br2 = new SolidBrush(_c2);
-		    Pen	  p	  = new Pen(_c3);
+		    Brush br1 = new SolidBrush(_color1);
+		    Brush br2 = new SolidBrush(_color2);
+		    Pen	  p	  = new Pen(_borderColor);
 
             // Starting at -3 fills the left edge as the stripes shift right by up to about two bar
             // widths.
