@@ -1005,17 +1005,17 @@ namespace SolneDor.IVS.CoreServiceProxies
       // Login data comes from the transient credentials stored in the installation settings, so a
       // reconnect only works if an earlier login filled them in.
       Guid ID = (Guid)state;
-      InstallationSettings llgp = Configuration.Conf.GetInstallationSettingsCopy (ID);
+      InstallationSettings settings = Configuration.Conf.GetInstallationSettingsCopy (ID);
 
       Guid installationID;
       LoginInfo loginInfo = new LoginInfo ();
-      loginInfo.Host = llgp.EntityMgr.Host;
-      loginInfo.Port = llgp.EntityMgr.Port;
-      loginInfo.User = llgp.Authentication.TransientUsername;
-      loginInfo.Pass = llgp.Authentication.TransientPass;
-      loginInfo.Pass2 = llgp.Authentication.TransientPass2;
-      loginInfo.Profile = llgp.Authentication.TransientProfile;
-      loginInfo.UseAdLogin = llgp.Authentication.UseADLogin;
+      loginInfo.Host = settings.EntityMgr.Host;
+      loginInfo.Port = settings.EntityMgr.Port;
+      loginInfo.User = settings.Authentication.TransientUsername;
+      loginInfo.Pass = settings.Authentication.TransientPass;
+      loginInfo.Pass2 = settings.Authentication.TransientPass2;
+      loginInfo.Profile = settings.Authentication.TransientProfile;
+      loginInfo.UseAdLogin = settings.Authentication.UseADLogin;
 
       // The flag is read on every pass, so RemoveInstallation setting it false ends the loop after
       // the current attempt; there is no other way out while logins keep failing.

@@ -2135,11 +2135,11 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			List<Int64> invalidSubtypeIDs = new List<Int64>();
 			// An explicit stack instead of recursion. Each entry pairs a node with the type of its
 			// parent.
-			List<KeyValuePair<EntityType, GObject>> captain = new List<KeyValuePair<EntityType, GObject>>();
-			captain.Add( new KeyValuePair<EntityType, GObject>( EntityType.Unknown, result.gObj ) );
-			while( captain.Count > 0 ) {
-				KeyValuePair<EntityType, GObject> kvp = captain[ captain.Count - 1 ];
-				captain.RemoveAt( captain.Count - 1 );
+			List<KeyValuePair<EntityType, GObject>> stack = new List<KeyValuePair<EntityType, GObject>>();
+			stack.Add( new KeyValuePair<EntityType, GObject>( EntityType.Unknown, result.gObj ) );
+			while( stack.Count > 0 ) {
+				KeyValuePair<EntityType, GObject> kvp = stack[ stack.Count - 1 ];
+				stack.RemoveAt( stack.Count - 1 );
 				EntityType parentType = kvp.Key;
 				GObject go = kvp.Value;
 				// Each node has 3 or 4 children. The last child always holds the subtypes, and the
@@ -2158,7 +2158,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
 				EntityType type = (EntityType)id;
 				_typeTree.AddValue( type, parentType );
 				foreach( GObject child in go.GetChildAt( go.ChildCount - 1 ).GetChildren() ) {
-					captain.Add( new KeyValuePair<EntityType, GObject>( type, child ) );
+					stack.Add( new KeyValuePair<EntityType, GObject>( type, child ) );
 				}
 			}
 			Entity.SetTypeHierarchy( _typeTree );

@@ -235,15 +235,15 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
             lock (syncRoot)
             {
                 _log.Warn(fctName + " count=" + count + ", head=" + head + ", tail=" + tail);
-                StringBuilder collabs = new StringBuilder();
-                collabs.Append(fctName);
+                StringBuilder slots = new StringBuilder();
+                slots.Append(fctName);
                 for (int i = 0; i < buffer.Length; i++)
                 {
-                    collabs.Append(" [");
-                    collabs.Append(buffer[i] == null ? " " : buffer[i].Request.Name);
-                    collabs.Append("]");
+                    slots.Append(" [");
+                    slots.Append(buffer[i] == null ? " " : buffer[i].Request.Name);
+                    slots.Append("]");
                 }
-                _log.Warn(collabs.ToString());
+                _log.Warn(slots.ToString());
             }
         }
     }
