@@ -25,7 +25,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                     GObject.TYPE.LIST, 
                     GObject.TYPE.LIST })) return;
             // ID
-            long idA = gObj.GetChildAt(0).AsInt8;
+            long entityID = gObj.GetChildAt(0).AsInt8;
 
             foreach (GObject rightGObj in gObj.GetChildAt(1).GetChildren())
             {
@@ -43,9 +43,9 @@ namespace SolneDor.IVS.CoreServiceProxies
                     _log.Debug(prefix + " " + rightGObj.GetChildAt(1).AsInt8);
                     _log.Debug(prefix + " " + (RightType)(rightGObj.GetChildAt(1).AsInt8));
                 }
-                long idB = rightGObj.GetChildAt(0).AsInt8;
+                long rightID = rightGObj.GetChildAt(0).AsInt8;
                 RightType rt = (RightType)(rightGObj.GetChildAt(1).AsInt8);
-                list.Add(new Right(this.InstallationID, idB, idA, rt, groupID, timeID, digitalInputID));
+                list.Add(new Right(this.InstallationID, rightID, entityID, rt, groupID, timeID, digitalInputID));
             }
             foreach (GObject child in gObj.GetChildAt(2).GetChildren())
             {
