@@ -30,13 +30,13 @@ namespace SolneDor.IVS.CoreServiceProxies
             }
 
             #region CONFIG
-            // For config events, the source id values 3 and 1051 and an entity type of TimeRange
-            // each trigger their own reload. A single event can match more than one block, and
-            // then rights are checked again for each match.
+            // For config events, the source ids of the AuthorizationMgr (3) and the Calendar (1051)
+            // and an entity type of TimeRange each trigger their own reload. A single event can
+            // match more than one block, and then rights are checked again for each match.
             if (args.Type == EventType.EntityChanged)
             {
                 #region Expert Mode, Calendar, Installation
-                if (args.SourceID == 3)
+                if (args.SourceID == (long)EntityID.AuthorizationMgr)
                 {
                     if (_log.IsDebugEnabled)
                     {
@@ -64,7 +64,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                     fireAuthDataChangedComplete();
                     fireAuthEvent(args);
                 }
-                if (args.SourceID == 1051)
+                if (args.SourceID == (long)EntityID.Calendar)
                 {
                     if (_log.IsDebugEnabled)
                     {

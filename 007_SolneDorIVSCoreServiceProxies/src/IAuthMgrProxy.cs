@@ -722,7 +722,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                 // Group ID 1020 is treated as the administrator group. This throws if
                 // _groupsOfCurrentUser has not been set yet.
                 for (int i = 0; i < _groupsOfCurrentUser.Count; i++)
-					if (_groupsOfCurrentUser[i].GroupID == 1020)
+					if (_groupsOfCurrentUser[i].GroupID == Constants.ID_ADMIN_GROUP)
 						return true;
 
 				return false;
