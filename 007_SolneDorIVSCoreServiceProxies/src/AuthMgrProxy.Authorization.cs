@@ -34,7 +34,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
                 return res.err;
             }
             EntityMgrProxy entityMgr = (EntityMgrProxy)CoreServiceHelper.GetIEntityMgrProxy(InstallationID);
-            EntityChangedArgs args = new EntityChangedArgs(entityMgr.NextID, (long)EntityChangedArgs.EChangeType.ModificationChange, (long)-1, System.DateTime.Now, (EntityType)EntityType.EntityMgr);
+            EntityChangedArgs args = new EntityChangedArgs(entityMgr.NextID, (long)EntityChangedArgs.EChangeType.ModificationChange, (long)-1, System.DateTime.Now, EntityType.EntityMgr);
             args.InstallationID = InstallationID;
             entityMgr.notify(args);
             return Error.OK;
@@ -57,7 +57,7 @@ namespace SolneDor.IVS.CoreServiceProxies {
                 return res.err;
             }
             EntityMgrProxy entityMgr = (EntityMgrProxy)CoreServiceHelper.GetIEntityMgrProxy(InstallationID);
-            EntityChangedArgs args = new EntityChangedArgs(entityMgr.NextID, (long)EntityChangedArgs.EChangeType.ModificationChange, (long)-1, System.DateTime.Now, (EntityType)EntityType.EntityMgr);
+            EntityChangedArgs args = new EntityChangedArgs(entityMgr.NextID, (long)EntityChangedArgs.EChangeType.ModificationChange, (long)-1, System.DateTime.Now, EntityType.EntityMgr);
             args.InstallationID = InstallationID;
             entityMgr.notify(args);
             return Error.OK;
