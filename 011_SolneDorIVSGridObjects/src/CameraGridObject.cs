@@ -1185,11 +1185,11 @@ namespace SolneDor.IVS.GridObjects {
                     // On the main stream, these codes return before the picture is stopped. No
                     // overlay or message is shown for them there.
                     if (MyStreamType == StreamType.Live) {
-                        if (errorCode == -21656 ||
-                            errorCode == -23170 ||
-                            errorCode == -23171 ||
-                            errorCode == -23172 ||
-                            errorCode == -21603)
+                        if (errorCode == (int)ErrorCode.CMTcpNotReachable ||
+                            errorCode == (int)ErrorCode.MDSReadNextFrameFailed ||
+                            errorCode == (int)ErrorCode.MDSReadPrevFrameFailed ||
+                            errorCode == (int)ErrorCode.MDSReadNearFrameFailed ||
+                            errorCode == (int)ErrorCode.CMNetwork)
                             return;
                     }
 
@@ -1198,14 +1198,14 @@ namespace SolneDor.IVS.GridObjects {
 
                     Overlay MyOverlay = Overlay.NoImageAvailable;
 
-                    if (errorCode == -1) MyOverlay = Overlay.Error_Unknown;
-                    else if (errorCode == -20100 ||
-                        errorCode == -21603 ||
-                        errorCode == -21656 ||
-                        errorCode == -23030 ||
-                        errorCode == -33007 ||
-                        errorCode == -33003 ||
-                        errorCode == -33041) MyOverlay = Overlay.Error_Network;
+                    if (errorCode == (int)ErrorCode.Unknown) MyOverlay = Overlay.Error_Unknown;
+                    else if (errorCode == (int)ErrorCode.SslTcpNotReachable ||
+                        errorCode == (int)ErrorCode.CMNetwork ||
+                        errorCode == (int)ErrorCode.CMTcpNotReachable ||
+                        errorCode == (int)ErrorCode.MDNetwork ||
+                        errorCode == (int)ErrorCode.ClientCreateSRPC ||
+                        errorCode == (int)ErrorCode.ClientDisconnected ||
+                        errorCode == (int)ErrorCode.ClientContentStreamTCPConnectionBroken) MyOverlay = Overlay.Error_Network;
                     else if (errorCode <= -33701 && errorCode >= -33750) {
                         if (errorCode <= -33701 && errorCode >= -33739)
                             MyOverlay = Overlay.Error_Video;
@@ -1213,9 +1213,9 @@ namespace SolneDor.IVS.GridObjects {
                             MyOverlay = Overlay.Error_Audio;
                         else
                             MyOverlay = Overlay.Error_Client;
-                    } else if (errorCode == -33599)
+                    } else if (errorCode == (int)ErrorCode.CameraAccessDenied)
                         MyOverlay = Overlay.AccesDenied;
-                    else if (errorCode == -33151)
+                    else if (errorCode == (int)ErrorCode.ClientArchiveNoImage)
                         MyOverlay = Overlay.NoImageAvailable;
                     else
                         MyOverlay = Overlay.Error_Server;
@@ -1224,7 +1224,7 @@ namespace SolneDor.IVS.GridObjects {
                     ShowErrorMessage(errorEventArgs.Result.Code);
 
                     // For this code, only the message is shown and the overlay is not set.
-                    if(errorCode == -33042)
+                    if(errorCode == (int)ErrorCode.ClientLowSystemResources)
                         return;
 
                     // The overlay is applied only while the tile is started (LastVisible).
@@ -1252,11 +1252,11 @@ namespace SolneDor.IVS.GridObjects {
                     int errorCode = (int)serviceError.Code;
 
                     if (MyStreamType == StreamType.Live) {
-                        if (errorCode == -21656 ||
-                            errorCode == -23170 ||
-                            errorCode == -23171 ||
-                            errorCode == -23172 ||
-                            errorCode == -21603)
+                        if (errorCode == (int)ErrorCode.CMTcpNotReachable ||
+                            errorCode == (int)ErrorCode.MDSReadNextFrameFailed ||
+                            errorCode == (int)ErrorCode.MDSReadPrevFrameFailed ||
+                            errorCode == (int)ErrorCode.MDSReadNearFrameFailed ||
+                            errorCode == (int)ErrorCode.CMNetwork)
                             return;
                     }
 
@@ -1269,22 +1269,22 @@ namespace SolneDor.IVS.GridObjects {
 
                     Overlay MyOverlay = Overlay.Server_Unavailable;
 
-                    if (errorCode == -1) MyOverlay = Overlay.Error_Unknown;
-                    else if (errorCode == -20100 ||
-                        errorCode == -21603 ||
-                        errorCode == -21656 ||
-                        errorCode == -23030 ||
-                        errorCode == -33007 ||
-                        errorCode == -33003 ||
-                        errorCode == -33041) MyOverlay = Overlay.Error_Network;
-                    else if (errorCode == -33599) MyOverlay = Overlay.AccesDenied;
+                    if (errorCode == (int)ErrorCode.Unknown) MyOverlay = Overlay.Error_Unknown;
+                    else if (errorCode == (int)ErrorCode.SslTcpNotReachable ||
+                        errorCode == (int)ErrorCode.CMNetwork ||
+                        errorCode == (int)ErrorCode.CMTcpNotReachable ||
+                        errorCode == (int)ErrorCode.MDNetwork ||
+                        errorCode == (int)ErrorCode.ClientCreateSRPC ||
+                        errorCode == (int)ErrorCode.ClientDisconnected ||
+                        errorCode == (int)ErrorCode.ClientContentStreamTCPConnectionBroken) MyOverlay = Overlay.Error_Network;
+                    else if (errorCode == (int)ErrorCode.CameraAccessDenied) MyOverlay = Overlay.AccesDenied;
                     else
                         MyOverlay = Overlay.Error_Server;
                     // Service errors show a service message, while camera errors show an error
                     // message.
                     ShowServiceMessage(serviceError.Code);
 
-                    if (errorCode == -33042)
+                    if (errorCode == (int)ErrorCode.ClientLowSystemResources)
                         return;
 
                     if (LastVisible) {
@@ -3383,8 +3383,8 @@ namespace SolneDor.IVS.GridObjects {
 
             // This maps error codes to overlays with the same rules OnErrorEx uses, but returns
             // the image instead of showing it.
-            if (errorCode == -1) MyOverlay = Overlay.Error_Unknown;
-            else if (errorCode == -20100 || errorCode == -21603 || errorCode == -21656 || errorCode == -23030 || errorCode == -33007 || errorCode == -33003 || errorCode == -33041) MyOverlay = Overlay.Error_Network;
+            if (errorCode == (int)ErrorCode.Unknown) MyOverlay = Overlay.Error_Unknown;
+            else if (errorCode == (int)ErrorCode.SslTcpNotReachable || errorCode == (int)ErrorCode.CMNetwork || errorCode == (int)ErrorCode.CMTcpNotReachable || errorCode == (int)ErrorCode.MDNetwork || errorCode == (int)ErrorCode.ClientCreateSRPC || errorCode == (int)ErrorCode.ClientDisconnected || errorCode == (int)ErrorCode.ClientContentStreamTCPConnectionBroken) MyOverlay = Overlay.Error_Network;
             else if (errorCode <= -33701 && errorCode >= -33750) {
                 if (errorCode <= -33701 && errorCode >= -33739) {
                     MyOverlay = Overlay.Error_Video;
@@ -3394,8 +3394,8 @@ namespace SolneDor.IVS.GridObjects {
                     MyOverlay = Overlay.Error_Client;
                 }
             } else {
-                if (errorCode == -33599) MyOverlay = Overlay.AccesDenied;
-                else if (errorCode == -33151) MyOverlay = Overlay.NoImageAvailable;
+                if (errorCode == (int)ErrorCode.CameraAccessDenied) MyOverlay = Overlay.AccesDenied;
+                else if (errorCode == (int)ErrorCode.ClientArchiveNoImage) MyOverlay = Overlay.NoImageAvailable;
                 else
                     MyOverlay = Overlay.Error_Server;
             }

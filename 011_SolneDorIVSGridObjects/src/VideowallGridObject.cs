@@ -741,15 +741,15 @@ namespace SolneDor.IVS.GridObjects
                     // The result code is mapped to an overlay image. Codes that match no listed
                     // value fall through to Server_Error.
                     int errnr = (int)errorEventArgs.Result.Code;
-                    if (errnr == -1)
+                    if (errnr == (int)ErrorCode.Unknown)
                         OVLst = Overlay.Lost_Connection;
-                    else if (errnr == -20100 ||
-                        errnr == -21603 ||
-                        errnr == -21656 ||
-                        errnr == -23030 ||
-                        errnr == -33007 ||
-                        errnr == -33003 ||
-                        errnr == -33041)
+                    else if (errnr == (int)ErrorCode.SslTcpNotReachable ||
+                        errnr == (int)ErrorCode.CMNetwork ||
+                        errnr == (int)ErrorCode.CMTcpNotReachable ||
+                        errnr == (int)ErrorCode.MDNetwork ||
+                        errnr == (int)ErrorCode.ClientCreateSRPC ||
+                        errnr == (int)ErrorCode.ClientDisconnected ||
+                        errnr == (int)ErrorCode.ClientContentStreamTCPConnectionBroken)
                         OVLst = Overlay.Error_Network;
                     else if (errnr <= -33701 && errnr >= -33750) {
                         if (errnr <= -33701 && errnr >= -33739)
@@ -759,9 +759,9 @@ namespace SolneDor.IVS.GridObjects
                         else
                             OVLst = Overlay.Error_Client;
                     } else {
-                        if (errnr == -33599)
+                        if (errnr == (int)ErrorCode.CameraAccessDenied)
                             OVLst = Overlay.AccesDenied;
-                        else if (errnr == -33151)
+                        else if (errnr == (int)ErrorCode.ClientArchiveNoImage)
                             OVLst = Overlay.NoImageAvailable;
                         else
                             OVLst = Overlay.Error_Server;
@@ -769,7 +769,7 @@ namespace SolneDor.IVS.GridObjects
                     ShowErrorMessage(errorEventArgs.Result.Code);
                     // For this code the error message is still shown, but the overlay stays
                     // unchanged.
-                    if (errnr == -33042) return;
+                    if (errnr == (int)ErrorCode.ClientLowSystemResources) return;
                     // The overlay is applied only while the grid object counts as visible.
                     if (LastVisible) ShowOverlay = OVLst;
                 }
@@ -807,25 +807,25 @@ namespace SolneDor.IVS.GridObjects
                     Overlay OVLst = Overlay.Waiting;
 
                     int errnr = (int)err.Code;
-                    if (errnr == -1)
+                    if (errnr == (int)ErrorCode.Unknown)
                         OVLst = Overlay.Lost_Connection;
-                    else if (errnr == -20100 ||
-                        errnr == -21603 ||
-                        errnr == -21656 ||
-                        errnr == -23030 ||
-                        errnr == -33007 ||
-                        errnr == -33003 ||
-                        errnr == -33041)
+                    else if (errnr == (int)ErrorCode.SslTcpNotReachable ||
+                        errnr == (int)ErrorCode.CMNetwork ||
+                        errnr == (int)ErrorCode.CMTcpNotReachable ||
+                        errnr == (int)ErrorCode.MDNetwork ||
+                        errnr == (int)ErrorCode.ClientCreateSRPC ||
+                        errnr == (int)ErrorCode.ClientDisconnected ||
+                        errnr == (int)ErrorCode.ClientContentStreamTCPConnectionBroken)
                         OVLst = Overlay.Error_Network;
                     else {
-                        if (errnr == -33599)
+                        if (errnr == (int)ErrorCode.CameraAccessDenied)
                             OVLst = Overlay.AccesDenied;
                     else
                             OVLst = Overlay.Error_Server;
                     }
                     ShowServiceMessage(err.Code);
                     // For this code the service message is shown, but the overlay stays unchanged.
-                    if (errnr == -33042) return;
+                    if (errnr == (int)ErrorCode.ClientLowSystemResources) return;
                     if (LastVisible) ShowOverlay = OVLst;
                 }
                 else {
