@@ -722,7 +722,7 @@ namespace SolneDor.IVS.GridLayers
                     errOp = gridObject.Init();
                 }
                 //handler for border selection (alarm)
-                if ((long)this.Entity.Type == 651L || this.Entity.Type == EntityType.GridLayer)
+                if (this.Entity.Type == EntityType.VideowallLayer || this.Entity.Type == EntityType.GridLayer)
                 {
                     gridObject.OnBorderChanged += this.GridLayer_OnBorderChanged;
                 }

@@ -1035,9 +1035,9 @@ namespace SolneDor.IVS.GridObjects
 				{
 					return AudioMode.None;
 				}
-				// The intercom subtype is checked before the audio flag, so such cameras report
+				// The AudioSource subtype is checked before the audio flag, so such sources report
 				// Intercom even when bWithAudio is false.
-				if (CoreServiceHelper.IsSubType((EntityType) 250L, camera.Ent))
+				if (CoreServiceHelper.IsSubType(EntityType.AudioSource, camera.Ent))
 				{
 					return AudioMode.Intercom;
 				}
