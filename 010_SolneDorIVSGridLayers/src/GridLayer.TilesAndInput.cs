@@ -863,7 +863,7 @@ namespace SolneDor.IVS.GridLayers
                         {
                             CameraGridObject camGridObject = gridObject as CameraGridObject;
                             // Camera tiles can refuse to pop out.
-                            if ((bool)camGridObject.SuppressFlyoutRequest)
+                            if (camGridObject.SuppressFlyoutRequest)
                                 return;
                         }
                         requestFlyout(gridObject);

@@ -2722,7 +2722,7 @@ namespace SolneDor.IVS.GridObjects {
             if (ratioImage > ratioCtrl) {
                 if (ratioImage <= 0) return;
                 // Scale bitmap to width of control
-                newWidth = (int)this.Contents.ClientSize.Width;
+                newWidth = this.Contents.ClientSize.Width;
                 if (newWidth < 8)
                     newWidth = 8;
                 newHeight = (int)(Contents.ClientSize.Width / ratioImage);

@@ -97,7 +97,7 @@ namespace SolneDor.IVS.GridObjects
                 Height = this.TargetSize.Width;
                 if (Height < Constants.MIN_IMAGE_SIZE)
                     Height = Constants.MIN_IMAGE_SIZE;
-                Width = (int)((int)this.TargetSize.Width / PicRatio);
+                Width = (int)(this.TargetSize.Width / PicRatio);
                 if (Width < Constants.MIN_IMAGE_SIZE)
                     Width = Constants.MIN_IMAGE_SIZE;
             }
@@ -106,7 +106,7 @@ namespace SolneDor.IVS.GridObjects
                 Width = this.TargetSize.Height;
                 if (Width < Constants.MIN_IMAGE_SIZE)
                     Width = Constants.MIN_IMAGE_SIZE;
-                Height = (int)((int)this.TargetSize.Height * PicRatio);
+                Height = (int)(this.TargetSize.Height * PicRatio);
                 if (Height < Constants.MIN_IMAGE_SIZE)
                     Height = Constants.MIN_IMAGE_SIZE;
 
