@@ -97,11 +97,11 @@ namespace SolneDor.IVS.GridLayers
       {
           resolutionInfo = resolutionInfo + " (" + gridObject.ImageWidth + "x" + gridObject.ImageHeight + ")";
       }
-      MyContextMenuItem cineInfoItem = new MyContextMenuItem();
-      cineInfoItem.ID = ILayerContextMenuItemID.ResolutionInfo;
-      cineInfoItem.Text = resolutionInfo;
-      cineInfoItem.Enabled = false;
-      cineInfoItem.Image = this.popupImageList.Images[0];
+      MyContextMenuItem resolutionInfoItem = new MyContextMenuItem();
+      resolutionInfoItem.ID = ILayerContextMenuItemID.ResolutionInfo;
+      resolutionInfoItem.Text = resolutionInfo;
+      resolutionInfoItem.Enabled = false;
+      resolutionInfoItem.Image = this.popupImageList.Images[0];
 
       MyContextMenuItem originalSizeItem = new MyContextMenuItem();
       originalSizeItem.ID = ILayerContextMenuItemID.OriginalSize;
@@ -166,8 +166,8 @@ namespace SolneDor.IVS.GridLayers
 
       long maxAge = CoreServiceHelper.GetIAuthMgrProxy(gridObject.Entity.InstallationID).UserInfo.RestrictArchiveTime;
       long[] allPossibleTimes = new long[] { 5, 10, 15, 30, 60};
-      ILayerContextMenuItemID[] getScatter = new ILayerContextMenuItemID[] { ILayerContextMenuItemID.ArchiveFlyout_05min, ILayerContextMenuItemID.ArchiveFlyout_10min, ILayerContextMenuItemID.ArchiveFlyout_15min, ILayerContextMenuItemID.ArchiveFlyout_30min, ILayerContextMenuItemID.ArchiveFlyout_60min };
-      ILayerContextMenuItemID[] getMultiSearch = new ILayerContextMenuItemID[] { ILayerContextMenuItemID.ISearchFlyout_05min, ILayerContextMenuItemID.ISearchFlyout_10min, ILayerContextMenuItemID.ISearchFlyout_15min, ILayerContextMenuItemID.ISearchFlyout_30min, ILayerContextMenuItemID.ISearchFlyout_60min };
+      ILayerContextMenuItemID[] archiveFlyoutIDs = new ILayerContextMenuItemID[] { ILayerContextMenuItemID.ArchiveFlyout_05min, ILayerContextMenuItemID.ArchiveFlyout_10min, ILayerContextMenuItemID.ArchiveFlyout_15min, ILayerContextMenuItemID.ArchiveFlyout_30min, ILayerContextMenuItemID.ArchiveFlyout_60min };
+      ILayerContextMenuItemID[] iSearchFlyoutIDs = new ILayerContextMenuItemID[] { ILayerContextMenuItemID.ISearchFlyout_05min, ILayerContextMenuItemID.ISearchFlyout_10min, ILayerContextMenuItemID.ISearchFlyout_15min, ILayerContextMenuItemID.ISearchFlyout_30min, ILayerContextMenuItemID.ISearchFlyout_60min };
 
       bool[] possibleExportTimes = new bool[allPossibleTimes.Length];
       // Index 0 (5 minutes) is never narrowed by maxAge, because the loop below starts at 1 and
@@ -208,7 +208,7 @@ namespace SolneDor.IVS.GridLayers
       for (int index = 0; index < allPossibleTimes.Length; index++)
       {
           MyContextMenuItem item = new MyContextMenuItem();
-          item.ID = getScatter[index];
+          item.ID = archiveFlyoutIDs[index];
           item.Text = string.Format(Constants.GetString("GridLayer.ArchiveFlyoutTime"), allPossibleTimes[index]);
           item.Enabled = possibleExportTimes[index];
           alarmArchiveFlyoutItem.addEntry(item);
@@ -233,7 +233,7 @@ namespace SolneDor.IVS.GridLayers
       for (int index = 0; index < allPossibleTimes.Length; index++)
       {
           MyContextMenuItem item = new MyContextMenuItem();
-          item.ID = getMultiSearch[index];
+          item.ID = iSearchFlyoutIDs[index];
           item.Text = string.Format(Constants.GetString("GridLayer.ArchiveFlyoutTime"), allPossibleTimes[index]);
           item.Enabled = possibleExportTimes[index];
           mulitSearchFlyoutItem.addEntry(item);
@@ -593,7 +593,7 @@ namespace SolneDor.IVS.GridLayers
       // Alarm recording entries are for live operation only, never in archive or config mode.
       bool showRightFlyoutMenuEntries = !isArchiveMode && !configMode;
 
-      returnValue.Add(cineInfoItem);
+      returnValue.Add(resolutionInfoItem);
       returnValue.Add(MyContextMenuItem.CreateSeparator());
 
 
