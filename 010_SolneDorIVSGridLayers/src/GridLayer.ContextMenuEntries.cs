@@ -70,7 +70,7 @@ namespace SolneDor.IVS.GridLayers
       // from an earlier menu, and the caption is built from that.
       switch (cameraGridObject?.LastFrameType)
       {
-          case 0:
+          case (int)CameraGridObject.FrameType.JPEG:
               StreamFormat = "MJPEG(DirectShow)";
               break;
           case (int)CameraGridObject.FrameType.Mjpeg:
