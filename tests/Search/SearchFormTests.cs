@@ -16,7 +16,7 @@ namespace SolneDor.Tests.Search
 {
     /// <summary>
     /// The ISearch form over the archive of the stand-in's camera, opened from a grid layer's
-    /// menu as 010's GridLayer.6 opens it, on the program's UI thread.
+    /// menu as 010's GridLayer.MenuClicks.cs opens it, on the program's UI thread.
     /// </summary>
     [Collection("CoreServer")]
     public class SearchFormTests : IClassFixture<CameraFixture>, IDisposable
