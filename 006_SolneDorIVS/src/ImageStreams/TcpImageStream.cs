@@ -338,14 +338,14 @@ namespace SolneDor.IVS.ImageStreams
             // Frame layout: bytes 4..11 hold the timestamp, bytes 12..15 the frame type, and the
             // payload starts at offset 20. Every branch below strips these 20 bytes.
             long timeStamp = (long)Utils.ToUlong(data[4], data[5], data[6], data[7], data[8], data[9], data[10], data[11]);
-            int whatIsThis = (int)Utils.ToUint(data[12], data[13], data[14], data[15]);
+            int frameType = (int)Utils.ToUint(data[12], data[13], data[14], data[15]);
 
             // Counts every dequeued frame, including ones dropped below. processedSegmentCounter
             // is incremented only at the end of the method, so early returns never reach it.
             completeFramesCounter++;
             if (log.IsInfoEnabled) FrameCounter++;
 
-            switch (whatIsThis)
+            switch (frameType)
             {
                 case ImageProvider.IMAGE_JPEG:
                     if (inputQueue.Count > 30)
@@ -445,35 +445,35 @@ namespace SolneDor.IVS.ImageStreams
                 {
                     // Frames of types 49 and 51 are never reclassified. Any other frame whose
                     // payload at offset 20 checks as MxPEG is treated as MxPEG from here on.
-                    if (whatIsThis != 51 && whatIsThis != 49 && Utils.CheckForMxPEG(data, 20)) whatIsThis = ImageProvider.IMAGE_MxPEG;
+                    if (frameType != 51 && frameType != 49 && Utils.CheckForMxPEG(data, 20)) frameType = ImageProvider.IMAGE_MxPEG;
 
-                    if (whatIsThis == ImageProvider.IMAGE_MxPEG || bUseMxPEG)
+                    if (frameType == ImageProvider.IMAGE_MxPEG || bUseMxPEG)
                     {
                         byte[] ImageData = new byte[data.Length - 20];
                         Array.Copy(data, 20, ImageData, 0, data.Length - 20);
-                        if (whatIsThis == ImageProvider.IMAGE_JPEG)
-                            whatIsThis = ImageProvider.IMAGE_MxPEG_DIGEST_JPEG;
-                        imageArgs = new NewImageEventArgs(ImageData, timeStamp, whatIsThis, Error.OK);
+                        if (frameType == ImageProvider.IMAGE_JPEG)
+                            frameType = ImageProvider.IMAGE_MxPEG_DIGEST_JPEG;
+                        imageArgs = new NewImageEventArgs(ImageData, timeStamp, frameType, Error.OK);
                         // bUseMxPEG is never cleared, so after one MxPEG frame every later Mobotix
                         // frame is forwarded raw, and JPEG frames are relabelled as digest JPEG.
                         bUseMxPEG = true;
                     }
-                    else if (whatIsThis == ImageProvider.IMAGE_JPEG)
+                    else if (frameType == ImageProvider.IMAGE_JPEG)
                     {
-                        whatIsThis = ImageProvider.IMAGE_JPEG_BITMAP;
+                        frameType = ImageProvider.IMAGE_JPEG_BITMAP;
                         MemoryStream memStream = new MemoryStream(data, 20, data.Length - 20); // put the data in a memory stream of the appropriate start point and length
                         Bitmap TestBitmap = new Bitmap(memStream);
-                        imageArgs = new NewImageEventArgs(TestBitmap, timeStamp, whatIsThis, Error.OK);
+                        imageArgs = new NewImageEventArgs(TestBitmap, timeStamp, frameType, Error.OK);
                     }
                     else
                     {
                         byte[] ImageData = new byte[data.Length - 20]; // use raw data for H264 and H265
                         Array.Copy(data, 20, ImageData, 0, data.Length - 20);
-                        imageArgs = new NewImageEventArgs(ImageData, timeStamp, whatIsThis, Error.OK);
+                        imageArgs = new NewImageEventArgs(ImageData, timeStamp, frameType, Error.OK);
                     }
                 }
                 else {
-                    switch(whatIsThis) { 
+                    switch(frameType) { 
                         case ImageProvider.IMAGE_JPEG:
                             // With the optimized mode outside config mode, JPEG bytes are passed
                             // on undecoded. Otherwise they are decoded into a Bitmap and the type
@@ -481,11 +481,11 @@ namespace SolneDor.IVS.ImageStreams
                             if (!bConfigMode && UseOptimizedJPEGMode){
                                 byte[] ImageData = new byte[data.Length - 20];
                                 Array.Copy(data, 20, ImageData, 0, data.Length - 20); // for JPG the raw data will be forwarded
-                                imageArgs = new NewImageEventArgs(ImageData, timeStamp, whatIsThis, Error.OK);
+                                imageArgs = new NewImageEventArgs(ImageData, timeStamp, frameType, Error.OK);
                             }
                             else{
-                                whatIsThis = ImageProvider.IMAGE_JPEG_BITMAP;
-                                imageArgs = new NewImageEventArgs(new Bitmap(new MemoryStream(data, 20, data.Length - 20)), timeStamp, whatIsThis, Error.OK);
+                                frameType = ImageProvider.IMAGE_JPEG_BITMAP;
+                                imageArgs = new NewImageEventArgs(new Bitmap(new MemoryStream(data, 20, data.Length - 20)), timeStamp, frameType, Error.OK);
                             }
                             break;
                         case ImageProvider.IMAGE_JPEG2000_I:
@@ -494,14 +494,14 @@ namespace SolneDor.IVS.ImageStreams
                             {
                                 byte[] ImageData = new byte[data.Length - 20];
                                 Array.Copy(data, 20, ImageData, 0, data.Length - 20);
-                                imageArgs = new NewImageEventArgs(ImageData, timeStamp, whatIsThis, Error.OK);
+                                imageArgs = new NewImageEventArgs(ImageData, timeStamp, frameType, Error.OK);
                             }
                             break;
                         default:
                             {
                                 byte[] ImageData = new byte[data.Length - 20];
                                 Array.Copy(data, 20, ImageData, 0, data.Length - 20);
-                                imageArgs = new NewImageEventArgs(ImageData, timeStamp, whatIsThis, Error.OK);
+                                imageArgs = new NewImageEventArgs(ImageData, timeStamp, frameType, Error.OK);
                             }
                             break;
                     }
@@ -529,7 +529,7 @@ namespace SolneDor.IVS.ImageStreams
             catch (OutOfMemoryException) { log.Error("[TcpImageStream.sendFrame] OutOfMemoryException while reading image."); OutOfMemory = true; inputQueue.Clear(); inputQueue.TrimToSize();
                 // The queue has already been emptied to free memory. Subscribers get an image with
                 // no data and this error code instead of a frame.
-                Globals.Utilities.Invoke(x, new Object[2] { this, new NewImageEventArgs(null, timeStamp, whatIsThis, new Error(unchecked((ErrorCode)(-33042)))) });
+                Globals.Utilities.Invoke(x, new Object[2] { this, new NewImageEventArgs(null, timeStamp, frameType, new Error(unchecked((ErrorCode)(-33042)))) });
             }
             catch (Exception ex)
             {
