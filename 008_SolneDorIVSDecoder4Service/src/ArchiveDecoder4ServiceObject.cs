@@ -360,7 +360,7 @@ namespace SolneDor.IVS.Decoder4Service
             // timestamp+1 instead of showing it.
             if (this.archiveCameraUserState != ArchiveCameraUserState.Started &&
                 this.archiveCameraUserState != ArchiveCameraUserState.ShowEveryFrameStarted &&
-                newImageEventArgs.FrameType == 16)
+                newImageEventArgs.FrameType == FRAME_TYPE.AUDIO)
             {
                 //Openning and closing of the 'Archive Video' directly resulted in a black screen when one didn't use synchronization.
                 //So jumping to next frame was the simplest code for that.

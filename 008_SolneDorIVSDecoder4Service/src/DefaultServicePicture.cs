@@ -812,7 +812,7 @@ namespace SolneDor.IVS.Decoder4Service
                     break;
                 int local = ((SingleContentFrame)ImagesData[step]).FrameType;
                 NewImageEventArgs imgEventArgs;
-                if (local.Equals(0) || ((SingleContentFrame)ImagesData[step]).FrameType.Equals(2))
+                if (local.Equals(FRAME_TYPE.JPEG) || ((SingleContentFrame)ImagesData[step]).FrameType.Equals(FRAME_TYPE.GRANDEYE_JPEG))
                 {
                     //JPEG 
                     if (myExportVideoSetupData.ExportAviFile)//if in export mode we will have to 

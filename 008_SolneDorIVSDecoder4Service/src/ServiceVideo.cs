@@ -275,8 +275,8 @@ namespace SolneDor.IVS.Decoder4Service
                 if (VideoInitRunning == false && myVideoGraph == null)
                 {
                     // only start video for supported video frame types
-                    if (NewFrame.FrameType != 33 && NewFrame.FrameType != 0 &&
-                        NewFrame.FrameType != 2 && NewFrame.FrameType != 3)
+                    if (NewFrame.FrameType != FRAME_TYPE.MPEG4_IFRAME && NewFrame.FrameType != FRAME_TYPE.JPEG &&
+                        NewFrame.FrameType != FRAME_TYPE.GRANDEYE_JPEG && NewFrame.FrameType != FRAME_TYPE.BITMAP)
                     {
                         return ErrorCode.OK;
                     }
@@ -401,7 +401,7 @@ namespace SolneDor.IVS.Decoder4Service
             {
                 // Only frame type 16 is pushed, and only once a graph exists. Audio arriving
                 // before the first video frame is discarded.
-                if (FrameType == 16 && myVideoGraph != null && AudioInitRunning == false)
+                if (FrameType == FRAME_TYPE.AUDIO && myVideoGraph != null && AudioInitRunning == false)
                 {
                     ErrorCode Result = ErrorCode.OK;
 

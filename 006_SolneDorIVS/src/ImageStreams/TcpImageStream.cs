@@ -398,7 +398,7 @@ namespace SolneDor.IVS.ImageStreams
                     }
                     break;
 
-                case 16:
+                case FRAME_TYPE.AUDIO:
                     // These Audio frames are only received if the device has no voip so object them 
                     // and do not try to display them.
                     if (!isVOIP)
@@ -445,7 +445,7 @@ namespace SolneDor.IVS.ImageStreams
                 {
                     // Frames of types 49 and 51 are never reclassified. Any other frame whose
                     // payload at offset 20 checks as MxPEG is treated as MxPEG from here on.
-                    if (frameType != 51 && frameType != 49 && Utils.CheckForMxPEG(data, 20)) frameType = ImageProvider.IMAGE_MxPEG;
+                    if (frameType != FRAME_TYPE.VA_RFRAME && frameType != FRAME_TYPE.VA_TFRAME && Utils.CheckForMxPEG(data, 20)) frameType = ImageProvider.IMAGE_MxPEG;
 
                     if (frameType == ImageProvider.IMAGE_MxPEG || bUseMxPEG)
                     {

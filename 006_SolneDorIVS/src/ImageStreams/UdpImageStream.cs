@@ -742,7 +742,7 @@ namespace SolneDor.IVS.ImageStreams
 			switch (frameType)
 			{
 				//JPEG
-				case 0:
+				case ImageProvider.IMAGE_JPEG:
 					// Store maximum segment count per cotent frame
 					this.MaximumSegmentsPerContentFrame = contentFrame.SegmentCount;
 					// Queue limits are counted in segments and scale with the largest segment
@@ -757,7 +757,7 @@ namespace SolneDor.IVS.ImageStreams
 					break;
 
 				// I-Frame
-				case 33:
+				case ImageProvider.IMAGE_JPEG2000_I:
 					// Store maximum segment count per cotent frame
 					this.MaximumSegmentsPerContentFrame = contentFrame.SegmentCount;
 					// I-frames get the most room (65 per segment unit) and P-frames 50, plus 33
@@ -785,8 +785,8 @@ namespace SolneDor.IVS.ImageStreams
 					break;
 
 				// P-Frame
-				case 34:
-				case 35:
+				case ImageProvider.IMAGE_JPEG2000_P_26X:
+				case ImageProvider.IMAGE_JPEG2000_P:
 					// Store maximum segment count per cotent frame
 					this.MaximumSegmentsPerContentFrame = contentFrame.SegmentCount;
 
@@ -816,7 +816,7 @@ namespace SolneDor.IVS.ImageStreams
 					break;
 
 				// Audio-Frame
-				case 16:
+				case FRAME_TYPE.AUDIO:
 					// Audio is held back during the wait only when entityType is not a subtype of
 					// EntityClass.IOPortAudio. Such audio also sets anyAudioFrameReceived, which
 					// enlarges the video queue limits.
@@ -847,7 +847,7 @@ namespace SolneDor.IVS.ImageStreams
 						// remove additional header info
 						Array.Copy(cachedFrame, HEADERSIZE, newFrame, 0, cachedFrame.Length - HEADERSIZE);
 
-						if (frameType == 0)
+						if (frameType == ImageProvider.IMAGE_JPEG)
 						{
 							frameType = ImageProvider.IMAGE_MxPEG_DIGEST_JPEG;
 						}
@@ -859,7 +859,7 @@ namespace SolneDor.IVS.ImageStreams
 					}
 					else
 					{
-						if (frameType == 0)
+						if (frameType == ImageProvider.IMAGE_JPEG)
 						{
 							frameType = ImageProvider.IMAGE_JPEG_BITMAP;
 
@@ -882,7 +882,7 @@ namespace SolneDor.IVS.ImageStreams
 				{
 					switch (frameType)
 					{
-						case 0:
+						case ImageProvider.IMAGE_JPEG:
 							{
 								// JPEG-Image
 								// for configmode: always create full images, also when optimized JPEG mode is on
