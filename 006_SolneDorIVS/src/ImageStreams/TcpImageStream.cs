@@ -529,7 +529,7 @@ namespace SolneDor.IVS.ImageStreams
             catch (OutOfMemoryException) { log.Error("[TcpImageStream.sendFrame] OutOfMemoryException while reading image."); OutOfMemory = true; inputQueue.Clear(); inputQueue.TrimToSize();
                 // The queue has already been emptied to free memory. Subscribers get an image with
                 // no data and this error code instead of a frame.
-                Globals.Utilities.Invoke(x, new Object[2] { this, new NewImageEventArgs(null, timeStamp, frameType, new Error(unchecked((ErrorCode)(-33042)))) });
+                Globals.Utilities.Invoke(x, new Object[2] { this, new NewImageEventArgs(null, timeStamp, frameType, new Error(ErrorCode.ClientLowSystemResources)) });
             }
             catch (Exception ex)
             {
