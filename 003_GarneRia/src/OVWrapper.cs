@@ -774,7 +774,7 @@ namespace GarneRia
                 ptrY = Marshal.AllocHGlobal(size);
                 ptrU = Marshal.AllocHGlobal(size);
                 ptrV = Marshal.AllocHGlobal(size);
-                mtime=(long*)(IntPtr)Marshal.AllocHGlobal(8);
+                mtime=(long*)Marshal.AllocHGlobal(8);
             }
             Marshal.Copy(ybuffer, 0, ptrY, ybuffer.Length);
             Marshal.Copy(uBuffer, 0, ptrU, uBuffer.Length);
@@ -1206,17 +1206,17 @@ namespace GarneRia
             ovTheHandle = System.IntPtr.Zero;
             if (pEvocBuffer != IntPtr.Zero)
             {
-                Marshal.FreeHGlobal((IntPtr)this.pEvocBuffer);
+                Marshal.FreeHGlobal(this.pEvocBuffer);
             }
             try
             {
-                Marshal.FreeHGlobal((IntPtr)this.pHeapBase);
+                Marshal.FreeHGlobal(this.pHeapBase);
                 // Four memory resources are assumed here.
                 for (int i = 0; i < 4; i++)
                 {
                     if (memResources != null)
                     {
-                        Marshal.FreeHGlobal((IntPtr)memResources[i].pMemBase);
+                        Marshal.FreeHGlobal(memResources[i].pMemBase);
                     }
                 }
                 Marshal.FreeHGlobal((IntPtr)this.mtime);

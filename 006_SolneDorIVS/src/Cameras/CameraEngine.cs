@@ -628,7 +628,7 @@ namespace SolneDor.IVS.Cameras
                 this.entPort = -1;
 
                 camSm.SmEvent = (int)SmEvents.EV_Disonnected;
-                this.camError = (Error)error;
+                this.camError = error;
                 return;
             }
 
@@ -638,7 +638,7 @@ namespace SolneDor.IVS.Cameras
 
                 this.entHost = string.Empty;
                 this.entPort = -1;
-                this.camError = (Error)error;
+                this.camError = error;
                 camSm.SmEvent = (int)SmEvents.EV_Disonnected;
                 return;
             }
@@ -941,9 +941,9 @@ namespace SolneDor.IVS.Cameras
                         }
                         else
                         {
-                            log.Error("OpenVCSStream returned with error: " + (Error)error);
+                            log.Error("OpenVCSStream returned with error: " + error);
 
-                            this.camError = (Error)error;
+                            this.camError = error;
                             camSm.SmEvent = (int)SmEvents.EV_Disonnected;
                         }
                         break;
@@ -953,9 +953,9 @@ namespace SolneDor.IVS.Cameras
                 default:
                     {
 
-                        log.Error("OpenVCSStream returned with error: " + (Error)error);
+                        log.Error("OpenVCSStream returned with error: " + error);
 
-                        this.camError = (Error)error;
+                        this.camError = error;
                         camSm.SmEvent = (int)SmEvents.EV_Disonnected;
                         break;
                     }
@@ -986,18 +986,18 @@ namespace SolneDor.IVS.Cameras
                         }
                         else
                         {
-                            log.Error("OpenContentStream returned with error: " + (Error)error);
+                            log.Error("OpenContentStream returned with error: " + error);
 
-                            this.camError = (Error)error;
+                            this.camError = error;
                             camSm.SmEvent = (int)SmEvents.EV_Disonnected;
                         }
                         break;
                     }
                 default:
                     {
-                        log.Error("OpenContentStream returned with error: " + (Error)error);
+                        log.Error("OpenContentStream returned with error: " + error);
 
-                        this.camError = (Error)error;
+                        this.camError = error;
                         camSm.SmEvent = (int)SmEvents.EV_Disonnected;
                         break;
                     }
@@ -1027,9 +1027,9 @@ namespace SolneDor.IVS.Cameras
             }
             else
             {
-                log.Error("SetStreamParams returned with error: " + (Error)error);
+                log.Error("SetStreamParams returned with error: " + error);
 
-                this.camError = (Error)error;
+                this.camError = error;
                 camSm.SmEvent = (int)SmEvents.EV_Disonnected;
             }
         }
@@ -1404,17 +1404,17 @@ namespace SolneDor.IVS.Cameras
         {
             if (error.Code != ErrorCode.OK)
             {
-                log.Error("doRequests returned with error: " + (Error)error);
+                log.Error("doRequests returned with error: " + error);
 
 
-                this.camError = (Error)error;
+                this.camError = error;
                 camSm.SmEvent = (int)SmEvents.EV_Disonnected;
             }
         }
 
         void gotStartLiveStreamingCallback(Error error)
         {
-            this.camError = (Error)error;
+            this.camError = error;
 
             if (error != Error.OK)
             {
@@ -1447,7 +1447,7 @@ namespace SolneDor.IVS.Cameras
 
         void gotStopStreamingCallback(Error error)
         {
-            this.camError = (Error)error;
+            this.camError = error;
 
             if (error != Error.OK)
             {
@@ -1465,7 +1465,7 @@ namespace SolneDor.IVS.Cameras
 
         void gotJumpInStreamCallback(Error error)
         {
-            this.camError = (Error)error;
+            this.camError = error;
 
             if (error != Error.OK)
             {
@@ -1479,7 +1479,7 @@ namespace SolneDor.IVS.Cameras
 
         void gotReadFrameCallback(Error error)
         {
-            this.camError = (Error)error;
+            this.camError = error;
 
             if (error != Error.OK)
             {
@@ -1498,7 +1498,7 @@ namespace SolneDor.IVS.Cameras
 
             if (error != Error.OK)
             {
-                log.Error("Lock returned with error: " + (Error)error);
+                log.Error("Lock returned with error: " + error);
                 // A failed lock or unlock triggers a reconnect, like any other request failure.
                 camSm.SmEvent = (int)SmEvents.EV_Disonnected;
             }
@@ -1508,7 +1508,7 @@ namespace SolneDor.IVS.Cameras
         {
             if (error != Error.OK)
             {
-                log.Error("Unlock returned with error: " + (Error)error);
+                log.Error("Unlock returned with error: " + error);
                 camSm.SmEvent = (int)SmEvents.EV_Disonnected;
             }
         }
@@ -1560,7 +1560,7 @@ namespace SolneDor.IVS.Cameras
             if (err != Error.OK)
             {
                 log.Error("Entity " + this.ent.Name + "[ID: " + this.ent.ID + "] returned with error: " + err);
-                this.camError = (Error)err;
+                this.camError = err;
                 camSm.SmEvent = (int)SmEvents.EV_Disonnected;
                 return;
             }
@@ -1865,7 +1865,7 @@ namespace SolneDor.IVS.Cameras
 
         void camServiceCallback(Error error)
         {
-            this.camError = (Error)error;
+            this.camError = error;
 
             if (error != Error.OK)
             {

@@ -175,7 +175,7 @@ namespace SolneDor.IVS.ImageStreams
             // share one array instance.
             foreach (UdpImageStream ims in UdpMulticastDemuxEx.imageStreams.Values)
             {
-                UdpImageStream rtpReceiver = (UdpImageStream)ims;
+                UdpImageStream rtpReceiver = ims;
                 if (rtpReceiver.EntityID != entityId)
                 {
                     continue;

@@ -423,7 +423,7 @@ namespace SolneDor.IVS.ImageStreams
                 // ms gives 1800 / 60000 * 1000 = 30 fps.
                 if (MSSinceLastStatistic >= 60000)
                 {
-                    double FpSwithAudio = ((double)FrameCounter / (double)((double)MSSinceLastStatistic)) * ((double)1000);
+                    double FpSwithAudio = ((double)FrameCounter / MSSinceLastStatistic) * ((double)1000);
 
                     log.Info("####################TCPImageStream Frame Statistic:################################");
                     log.Info("Frames received: " + FrameCounter + " in " + ((int)MSSinceLastStatistic) + "ms => " + (FpSwithAudio) + "fps");
