@@ -805,12 +805,12 @@ namespace GarneRia
             // The interval is measured from the previous call, in milliseconds. On the first call
             // it is measured from when this object was created.
             tack = DateTime.Now - tick;
-            xLprocessFrame((uint)(tack.TotalMilliseconds));
+            processFrames((uint)(tack.TotalMilliseconds));
             tick = DateTime.Now;
             
         }
 
-        private void xLprocessFrame(uint diffl)
+        private void processFrames(uint diffl)
         {
             try
             {
