@@ -517,7 +517,7 @@ namespace SolneDor.IVS.Archive
                 // This specific error code is reported as an informational notice showing the
                 // configured maximum, not as a failure. Any other non-OK result is shown as an
                 // error, and parsing still goes on with whatever events came back.
-                if ((int)result.Value.Code == -26202)
+                if (result.Value.Code == ErrorCode.EvtResultLimitExceeded)
                 {
                     _log.Info(_method + " " + result.Value);
                     Utilities.ShowInfo(
@@ -576,7 +576,7 @@ namespace SolneDor.IVS.Archive
 
             foreach (KeyValuePair<Guid, Error> result in results)
             {
-                if ((int)result.Value.Code == -26202)
+                if (result.Value.Code == ErrorCode.EvtResultLimitExceeded)
                 {
                     _log.Info(_method + " " + result.Value);
                     Utilities.ShowInfo(
