@@ -356,7 +356,7 @@ namespace SolneDor.IVS.Archive
 
             // The first four bytes must equal the fixed begin marker; anything else is dropped and
             // the timeline position is left as already set above.
-            if (beginHeader != -1599029040)
+            if (beginHeader != unchecked((int)AudioHeader.AUDIO_HEADER_BEGIN))
             {
                log.Error("Audio OnNewImage: Error: audioData without AUDIO_HEADER_BEGIN");
                return;
