@@ -1595,7 +1595,7 @@ namespace SolneDor.IVS.Archive
 
                 if (_logTime.IsDebugEnabled)
                 {
-                    _logTime.Debug("[ArchivePanel.SetTimeFromTimeCtrl Camera " + _cam.CameraID + " Goto " + l + " / " + TimeUtils.LongToDateTime((long)l));
+                    _logTime.Debug("[ArchivePanel.SetTimeFromTimeCtrl Camera " + _cam.CameraID + " Goto " + l + " / " + TimeUtils.LongToDateTime(l));
                 }
             }
 

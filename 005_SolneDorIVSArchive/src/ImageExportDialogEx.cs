@@ -769,7 +769,7 @@ namespace SolneDor.IVS.Archive
                     // nudSize counts MiB, so 100 gives 104,857,600 bytes. Zero means no splitting.
                     // Multiplying as long keeps the maximum, 1048576 MiB (2^40 bytes), from
                     // overflowing.
-                    return (long) ((long) nudSize.Value * 1024 * 1024);
+                    return (long) nudSize.Value * 1024 * 1024;
                 }
             }
             set
