@@ -397,8 +397,7 @@ namespace SolneDor.IVS.Archive
 
         Error IArchiveMediaInfoEx.UpdateRanges()
         {
-            Error patzerError = _mediaInfo.UpdateRanges();
-            return (patzerError);
+            return _mediaInfo.UpdateRanges();
         }
 
         Error IArchiveMediaInfoEx.GetAlarmRecording(DateTime time, out Range range)
