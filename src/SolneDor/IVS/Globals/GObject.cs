@@ -195,7 +195,7 @@ namespace SolneDor.IVS.Globals
                 return false;
 
             if (IsSimple && _sValue is byte[] && o._sValue is byte[])
-                return BytesEqual((byte[])_sValue, (byte[])o._sValue);
+                return System.Linq.Enumerable.SequenceEqual((byte[])_sValue, (byte[])o._sValue);
 
             if (IsSimple)
                 return (_sValue.Equals(o._sValue));
@@ -223,21 +223,6 @@ namespace SolneDor.IVS.Globals
                     if (a.Equals(b) == false)
                         return false;
                 }
-            }
-            return true;
-        }
-
-        /// <summary>
-        /// Compares two byte arrays by content
-        /// </summary>
-        private static bool BytesEqual(byte[] a, byte[] b)
-        {
-            if (a.Length != b.Length)
-                return false;
-            for (int i = 0; i < a.Length; i++)
-            {
-                if (a[i] != b[i])
-                    return false;
             }
             return true;
         }
