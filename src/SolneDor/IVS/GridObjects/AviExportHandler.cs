@@ -1319,11 +1319,7 @@ namespace SolneDor.IVS.GridObjects
             }
             if (myTimeStampPosition >= myTimeStampStop)
             {
-                if (fsMxgFile != null)
-                {
-                    fsMxgFile.Flush();
-                    fsMxgFile.Close();
-                }
+                CloseMxgFile();
                 StopDateTime = DateTime.Now;
                 // finished then stopped, so the setter logs the final report before the end state.
                 status = ExportStatus.finished;
