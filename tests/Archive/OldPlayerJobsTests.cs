@@ -188,6 +188,116 @@ namespace SolneDor.Tests.Archive
             }
         }
 
+        /// <summary> A camera's recorder that holds nothing for it: the look-up finds no recording. </summary>
+        private class NothingRecorded : MediaSourceProxy
+        {
+            public NothingRecorded(IEntity entity) : base(entity) { }
+
+            protected override Error afterUpdateRanges()
+            {
+                lock (_alarmRanges)
+                {
+                    _normalRanges.Clear();
+                    _alarmRanges.Clear();
+                }
+                return Error.OK;
+            }
+        }
+
+        /// <summary> The old player over recorders that hold nothing. </summary>
+        private class PlayerWithoutRecordings : ArchivePanel
+        {
+            public override MediaSourceProxy GetMediaProxy(Guid installationID, long camID)
+            {
+                lock (this)
+                {
+                    if (!_mediaProxies.ContainsKey(camID))
+                        _mediaProxies[camID] = new NothingRecorded(CoreServiceHelper.GetIEntityMgrProxy(installationID).GetLocalEntityCopy(TreeType.Admin, camID));
+                    return _mediaProxies[camID];
+                }
+            }
+        }
+
+        /// <summary> A camera in the player that writes down what it is asked to do. </summary>
+        private class AskedCamera : IArchiveCamera
+        {
+            private readonly List<string> calls = new List<string>();
+
+            public AskedCamera(Guid installation, long camera)
+            {
+                InstallationID = installation;
+                CameraID = camera;
+            }
+
+            private Error call(string what)
+            {
+                lock (calls) calls.Add(what);
+                return Error.OK;
+            }
+
+            public string[] Seen
+            {
+                get { lock (calls) return calls.ToArray(); }
+            }
+
+            public Guid InstallationID { get; private set; }
+            public long CameraID { get; private set; }
+            public long Time { get { return 0; } }
+            public bool CanAutoAviExport { get { return false; } }
+            public Error SetStreamParameter(float speed) { return call("speed " + speed); }
+            public Error Start(long time) { return call("start " + time); }
+            public Error Pause() { return call("pause"); }
+            public Error Stop() { return call("stop"); }
+            public Error SetStreamParameterForShowEveryFrame(float speed) { return call("every frame speed " + speed); }
+            public Error StartShowEveryFrame(long time) { return call("every frame start " + time); }
+            public Error PauseShowEveryFrame() { return call("every frame pause"); }
+            public Error StopShowEveryFrame() { return call("every frame stop"); }
+            public Error Goto(GotoMode mode, long time) { return call(mode + " " + time); }
+            public void StartExportAvi(IntPtr hwnd, long start, long stop, string name, int framerate, int width, int height) { }
+            public void AbortExportAvi() { }
+        }
+
+        /// <summary>
+        /// A camera with nothing recorded, selected in the old player: play and the steps find
+        /// nothing to show and are ignored, the camera is not moved.
+        /// </summary>
+        [Fact]
+        public void PlayAndStepsAreIgnoredForACameraWithNothingRecorded()
+        {
+            using (TileUi ui = new TileUi())
+            {
+                ArchivePanel panel = ui.Run(() => new PlayerWithoutRecordings { Dock = DockStyle.Bottom, Height = 160 });
+                AskedCamera camera = new AskedCamera(f.InstallationID, CameraFixture.CarPark);
+                try
+                {
+                    ui.Run(() =>
+                    {
+                        panel.Init();
+                        ui.Form.Controls.Clear();
+                        ui.Form.Controls.Add(panel);
+                        panel.Register(camera);
+                    });
+                    CameraFixture.WaitFor(() => camera.Seen.Any(c => c.StartsWith("Nearest ")), 10000, "the camera registered");
+                    ui.Run(() => panel.RegisterSelected(camera));
+                    int asked = camera.Seen.Length;
+
+                    ui.Run(() => panel.SetPlayFromExternal());
+                    Assert.False(ui.Run(() => panel.IsPlaying));
+                    ui.Run(() => panel.SingleStepForwardFromExternal());
+                    ui.Run(() => panel.SingleStepBackwardFromExternal());
+                    Assert.DoesNotContain(camera.Seen.Skip(asked), c => c.StartsWith("start") || c.StartsWith("Next") || c.StartsWith("Previous") || c.StartsWith("Nearest"));
+                }
+                finally
+                {
+                    ui.Run(() =>
+                    {
+                        panel.MyDispose();
+                        panel.Dispose();
+                    });
+                }
+            }
+        }
+
         /// <summary>
         /// The camera's layer as the host's grid layer opens it for the AVI dialog: it shows the
         /// camera's archive tile (011's ArchiveCameraGridObject) bound to the dialog as its panel.

@@ -1176,7 +1176,12 @@ namespace SolneDor.IVS.Archive
                 // check lower bounds
 
                 Range first = GetRange(ranges, 0);
-                if (time < first.Start)
+                if (first == null)
+                {
+                    // No recording at all: a gap with nothing before and nothing after it.
+                    return new MyRange(false, 0, long.MaxValue);
+                }
+                else if (time < first.Start)
                 {
                     // A time before the first recording is reported as a gap from 0 up to the
                     // first range's start.
