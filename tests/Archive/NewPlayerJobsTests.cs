@@ -99,6 +99,7 @@ namespace SolneDor.Tests.Archive
             private long time;
             private bool playing;
             private float speed = 1;
+            private readonly List<IArchiveRestriction> restrictions = new List<IArchiveRestriction>();
 
             public FakeTile(Guid installation, long camera, int position, long time)
             {
@@ -134,9 +135,10 @@ namespace SolneDor.Tests.Archive
             public ToolStripItem[] ContextMenuItems { get { return new ToolStripItem[0]; } }
             public void ContextMenuOpening() { }
             public System.Drawing.Image GetImage() { return null; }
-            public bool HasRestrictions { get { return false; } }
-            public IEnumerable<IArchiveRestriction> Restrictions { get { return new IArchiveRestriction[0]; } }
-            public void AddRestriction(IArchiveRestriction restriction) { }
+            public bool HasRestrictions { get { return restrictions.Count > 0; } }
+            public IEnumerable<IArchiveRestriction> Restrictions { get { return restrictions.ToArray(); } }
+            /// <summary> Given before the tile registers, so no change is announced. </summary>
+            public void AddRestriction(IArchiveRestriction restriction) { restrictions.Add(restriction); }
             public void RemoveRestriction(IArchiveRestriction restriction) { }
             public void RemoveAllRestrictions() { }
             public event Action<IArchiveGridObjectEx> RestrictionsChanged { add { } remove { } }
@@ -208,14 +210,20 @@ namespace SolneDor.Tests.Archive
 
         /// <summary>
         /// The two cameras' tiles registered with the player at the time, the entrance selected;
-        /// their recordings are known to the player first, as after a tile's first look-up.
+        /// their recordings are known to the player first, as after a tile's first look-up. The
+        /// restrictions are those a layer puts on all its tiles (GridLayer.AddIArchiveRestriction).
         /// </summary>
-        private FakeTile[] fakeTiles(long at)
+        private FakeTile[] fakeTiles(long at, params IArchiveRestriction[] restrictions)
         {
             foreach (long camera in new[] { CameraFixture.Entrance, CameraFixture.CarPark })
                 Assert.Equal(Error.OK, ((MediaSourceProxy)controller.GetIArchiveMediaInfoEx(f.InstallationID, camera)).UpdateRanges());
             FakeTile entrance = new FakeTile(f.InstallationID, CameraFixture.Entrance, 0, at);
             FakeTile carPark = new FakeTile(f.InstallationID, CameraFixture.CarPark, 1, at);
+            foreach (IArchiveRestriction restriction in restrictions)
+            {
+                entrance.AddRestriction(restriction);
+                carPark.AddRestriction(restriction);
+            }
             IArchivePanelEx player = ui.Run(() => panel.GetIArchivePanelEx());
             ui.Run(() =>
             {
@@ -322,6 +330,56 @@ namespace SolneDor.Tests.Archive
             waitFor(() => entrance.Seen.Last().StartsWith("play " + first + " ") && carPark.Seen.Last().StartsWith("play " + first + " "), "both tiles playing after the gap");
             Assert.True(entrance.IsPlaying && carPark.IsPlaying);
             ui.Run(() => controller.Pause());
+        }
+
+        /// <summary>
+        /// Play pressed at the last time of a recording that a gap follows starts at the first time
+        /// of the next one. The layer shows only alarm recordings: two, ten seconds apart.
+        /// </summary>
+        [Fact]
+        public void PlayAtTheEndOfARecordingStartsAtTheNextRecording()
+        {
+            MediaSourceProxy entranceRecordings = new MediaSourceProxy(f.Entity(CameraFixture.Entrance));
+            long firstStart = now - 20 * 60000;
+            firstStart -= firstStart % Frame;
+            long firstStop = firstStart + 10000, nextStart = firstStop + 10000, nextStop = nextStart + 10000, marked = 0;
+            Assert.Equal(Error.OK, entranceRecordings.MarkAlarmRecording(ref firstStart, ref firstStop, ref marked));
+            marked = 0;
+            Assert.Equal(Error.OK, entranceRecordings.MarkAlarmRecording(ref nextStart, ref nextStop, ref marked));
+            FakeTile[] both = fakeTiles(firstStop, new AlarmRecordingsRestriction(-1));
+
+            ui.Run(() => controller.StartPlayForward());
+            Assert.StartsWith("play " + nextStart + " ", both[0].Seen.Last());
+            Assert.StartsWith("play " + nextStart + " ", both[1].Seen.Last());
+            ui.Run(() => controller.Pause());
+        }
+
+        /// <summary>
+        /// Dragging the timeline with the left button seeks the selected tile again and again as the
+        /// drag goes on (at most every 50 ms), not only at its first move.
+        /// </summary>
+        [Fact]
+        public void DraggingTheTimelineKeepsSeekingTheSelectedTile()
+        {
+            long at = now - 60000;
+            at -= at % Frame;
+            FakeTile[] both = fakeTiles(at);
+            FakeTile entrance = both[0];
+            MediaSourceControl row = rows.Single(r => ui.Run(() => r.IArchiveProxyEx.CameraID) == CameraFixture.Entrance);
+            RecordingsPanel recordings = ui.Run(() => TileUi.Part<RecordingsPanel>(row, "recordingsPanel1"));
+            int asked = entrance.Seen.Length;
+
+            // The user scrubs a pixel back and forth, a move every 10 ms for 300 ms.
+            ui.Run(() => TileUi.Mouse(recordings, "OnMouseDown", 100, 5));
+            for (int i = 0; i < 30; i++)
+            {
+                int x = 100 + i % 2;
+                ui.Run(() => TileUi.Mouse(recordings, "OnMouseMove", x, 5));
+                Thread.Sleep(10);
+            }
+            settle(both);
+            string[] seeks = entrance.Seen.Skip(asked).Where(c => c.StartsWith("Nearest ")).ToArray();
+            Assert.True(seeks.Length > 1, "seeks during the drag: " + string.Join(", ", seeks));
         }
 
         [Fact]

@@ -1576,9 +1576,10 @@ namespace SolneDor.IVS.Archive
           {
             state = getSynchronizedState(gridObject.Time + 1);
           }
+          // The gap ends just before the next recording, so playback starts there.
           if (state.Stop < TimeUtils.MaxAsLong)
           {
-            setGridObjectPlayForward(gridObject, state.Stop - 1);
+            setGridObjectPlayForward(gridObject, state.Stop + 1);
           }
           else
           {

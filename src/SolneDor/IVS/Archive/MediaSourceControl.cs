@@ -670,9 +670,9 @@ namespace SolneDor.IVS.Archive
 				if (lastMouseMove - _lastMouseMove > 50)
 				{
 					_archiveObject.Goto(GotoMode.Nearest, CurrentTime);
+					_lastMouseMove = lastMouseMove;
 				}
 
-				_lastMouseMove = lastMouseMove;
 				_oldMousePosition = newMousePosition;
 			}
 			else
