@@ -983,6 +983,9 @@ namespace SolneDor.IVS.CoreServiceProxies {
 		/// <param name="req">Request</param>
 		/// <param name="timeout">Request timeout in ms</param>
 		/// <returns>Result</returns>
+		/// <remarks>Requests from several threads take turns, so one cannot dispose the
+		/// connection that another has opened for its request.</remarks>
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 		protected virtual SrpcResult send(GObject req, int timeout) {
 			string location = "[" + getName() + ".send]";
 			if(_log.IsDebugEnabled) {

@@ -41,11 +41,13 @@ namespace SolneDor.IVS.CoreServiceProxies
 
         /// <summary>
         /// This adapter exists only to fit the delegate signature. It ignores cb, but because cb is
-        /// a ref parameter it is copied back out by EndInvoke unchanged.
+        /// a ref parameter it is copied back out by EndInvoke unchanged. An exception becomes
+        /// Error.Unknown here, since EndInvoke would rethrow it before copying cb back.
         /// </summary>
         private Error InitClient(int timeout, ref Action<Error> cb)
         {
-            return InitClient(timeout);
+            try { return InitClient(timeout); }
+            catch (Exception e) { _log.Error("[" + getName() + ".InitClient]", e); return Error.Unknown; }
         }
 
         /// <summary>
@@ -119,7 +121,8 @@ namespace SolneDor.IVS.CoreServiceProxies
         /// </summary>
         private Error InitService(int timeout, ref Action<Error> cb)
         {
-            return InitService(timeout);
+            try { return InitService(timeout); }
+            catch (Exception e) { _log.Error("[" + getName() + ".InitService]", e); return Error.Unknown; }
         }
 
         /// <summary>

@@ -30,8 +30,11 @@ namespace SolneDor.IVS.CoreServiceProxies {
 
 		private delegate Error InitDelegate(LoginProfileComment profilecomment, IEnumerable<EventType> eventTypes, int timeout, int queue, ref InitCallback cb);
 
+		// An exception becomes Error.Unknown here, since EndInvoke would rethrow it before copying
+		// cb back.
 		private Error InitClient(LoginProfileComment profilecomment, IEnumerable<EventType> eventTypes, int timeout, int queue, ref InitCallback cb) {
-			return InitClient(profilecomment, eventTypes, timeout, queue);
+			try { return InitClient(profilecomment, eventTypes, timeout, queue); }
+			catch (Exception e) { _log.Error("[" + getName() + ".InitClient]", e); return Error.Unknown; }
 		}
 
 		private void EndInit(IAsyncResult iar) {
@@ -45,8 +48,6 @@ namespace SolneDor.IVS.CoreServiceProxies {
 			InitCallback cb = null;
 			Error err = Error.Unknown;
 			try {
-				// If InitClient throws, err stays Error.Unknown and cb stays null. The callback is
-				// then handed over as null.
 				err = initDelegate.EndInvoke(ref cb, iar);
 			} catch (Exception e) {
 				_log.Error(method, e);
