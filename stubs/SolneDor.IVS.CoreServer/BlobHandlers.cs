@@ -1,8 +1,8 @@
 // Stand-in core server: the image blobs of the installation (entity images, the disabled and
 // unavailable marks, the template the entity proxy copies for an image it cannot find) and the
-// entity manager's blob requests GetBlobsByType and GetBlobByID. The data file lists the blobs
-// (<blobs>); their pictures are blank placeholders of one colour, drawn at start-up as PNG in the
-// three data slots of an image blob: native size, 16x16 and 32x32.
+// entity manager's blob requests GetBlobsByType, GetBlobByID, SetBlob and DeleteBlob. The data
+// file lists the blobs (<blobs>); their pictures are blank placeholders of one colour, drawn at
+// start-up as PNG in the three data slots of an image blob: native size, 16x16 and 32x32.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -83,6 +83,29 @@ namespace SolneDor.IVS.CoreServer
                 if (!_inst.Blobs.TryGetValue(asLong(Arg(req, 0)), out blob))
                     throw new ServerError(ErrorCode.EntIDNotFound);
                 return blobToGObject(Reply(req), blob);
+            });
+            Register("SetBlob", (s, req) =>
+            {
+                // [id, type, data slots]; a NULL slot is stored empty.
+                InstBlob blob = new InstBlob();
+                blob.ID = asLong(Arg(req, 0));
+                blob.Type = asLong(Arg(req, 1));
+                List<byte[]> slots = new List<byte[]>();
+                foreach (GObject slot in Arg(req, 2).GetChildren())
+                    slots.Add(slot.Status[GObject.STATUS.NULL] ? new byte[0] : slot.AsByteArray);
+                blob.Data = slots.ToArray();
+                lock (_inst)
+                    _inst.Blobs[blob.ID] = blob;
+                return result(req);
+            });
+            Register("DeleteBlob", (s, req) =>
+            {
+                lock (_inst)
+                {
+                    if (!_inst.Blobs.Remove(asLong(Arg(req, 0))))
+                        throw new ServerError(ErrorCode.EntIDNotFound);
+                }
+                return result(req);
             });
         }
 

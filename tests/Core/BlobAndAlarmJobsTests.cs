@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Threading;
 using SolneDor.IVS;
 using SolneDor.IVS.CoreServer;
 using SolneDor.IVS.CoreServiceProxies;
@@ -48,6 +49,50 @@ namespace SolneDor.Tests.Core
             Assert.Equal(Error.OK, CoreServiceHelper.GetIEntityMgrProxy(inst).GetBlobByID(12345L, out blob));
             Assert.Equal(12345L, blob.ID);
             Assert.Equal(Color.White.ToArgb(), centre(ImageBlobHelper.GetImage(inst, 12345L, 16)));
+        }
+
+        [Fact]
+        public void AGuidMappingOnAnotherInstallationIsReadReplacedAndDeletedThereAndItsAsyncOperationsPair()
+        {
+            Installation second = Installation.Load(LoggedOnClient.DataFile);
+            second.ID = Guid.NewGuid();
+            int starts = 0, ends = 0;
+            using (CoreServer other = new CoreServer(second))
+            {
+                other.Start(0);
+                Guid inst;
+                Assert.Equal(Error.OK, CoreServiceHelper.AddSolneDorInstallation(LoggedOnClient.Login(other, "operator", "secret"), out inst));
+                // The host counts its pending operations; they count only with ShowError set.
+                Utilities.RegisterDelegates(new DefaultDelegateWrapper
+                {
+                    ShowError = (msg, err, desc) => { },
+                    StartAsyncOperation = () => Interlocked.Increment(ref starts),
+                    EndAsyncOperation = () => Interlocked.Increment(ref ends)
+                });
+                try
+                {
+                    // Not the default installation (the first logged on), whose relations stay empty.
+                    Assert.NotEqual(inst, CoreServiceHelper.GetIEntityMgrProxy().InstallationID);
+                    // The client sees the stored mapping once the server's change event is in.
+                    ImageBlobHelper.addGuidBlob(inst, 501L, "guid-1", false);
+                    Assert.True(LoggedOnClient.WaitFor(() => ImageBlobHelper.getBlobGuid(inst, 501L) == "guid-1"), "guid-1 read back");
+
+                    // Replacing deletes the old blob, then the mapping and its blob are deleted.
+                    ImageBlobHelper.addGuidBlob(inst, 501L, "guid-2", true);
+                    Assert.True(LoggedOnClient.WaitFor(() => ImageBlobHelper.getBlobGuid(inst, 501L) == "guid-2"), "guid-2 read back");
+                    ImageBlobHelper.deleteRelationAndBlob(inst, 501L);
+                    Assert.True(LoggedOnClient.WaitFor(() => !ImageBlobHelper.EntityHasRelation(inst, 501L, BlobEntityRelationType.ENTITY_ID_TO_GUID)), "mapping deleted");
+                    // Two stores and two deletes.
+                    LoggedOnClient.WaitFor(() => Volatile.Read(ref ends) >= 4);
+                    Assert.Equal(4, Volatile.Read(ref ends));
+                    Assert.Equal(starts, ends);
+                }
+                finally
+                {
+                    Utilities.DeregisterDelegates();
+                    CoreServiceHelper.RemoveInstallation(inst);
+                }
+            }
         }
 
         [Fact]

@@ -346,19 +346,18 @@ namespace SolneDor.IVS.CoreServiceProxies
         }
 
         /// <summary>
-        /// The installationID argument is not used; the default proxy's installation is queried.
         /// Returns an empty string when no mapping exists.
         /// </summary>
         public static string getBlobGuid(Guid installationID, long sourceID)
         {
             string guid = "";
             List<BlobEntityRelationEntry> blobRelations = new List<BlobEntityRelationEntry>();
-            if (EntityHasRelation(CoreServiceHelper.GetIEntityMgrProxy().InstallationID, sourceID, BlobEntityRelationType.ENTITY_ID_TO_GUID, out blobRelations))
+            if (EntityHasRelation(installationID, sourceID, BlobEntityRelationType.ENTITY_ID_TO_GUID, out blobRelations))
             {
                 if (blobRelations.Count > 0)
                 {
                     IBlob retIBlob;
-                    Error err = CoreServiceHelper.GetIEntityMgrProxy().GetBlobByID(blobRelations[0].BlobID, out retIBlob);
+                    Error err = CoreServiceHelper.GetIEntityMgrProxy(installationID).GetBlobByID(blobRelations[0].BlobID, out retIBlob);
                     if (err == Error.OK && retIBlob != null)
                     {
                         // The first blob slot holds the GUID as UTF-8 text, as written by
@@ -445,6 +444,7 @@ namespace SolneDor.IVS.CoreServiceProxies
                         {
                             // Deletion is asynchronous while the relation entity is saved after
                             // each removed entry.
+                            Utilities.StartAsyncOperation();
                             entityMgrProxy.BeginDeleteBlob(deleteBlob_Callback, temp.BlobID);
                             relation.deleteItemFromList(temp);
                             entityMgrProxy.SetEntity(relation);
@@ -469,9 +469,7 @@ namespace SolneDor.IVS.CoreServiceProxies
         public static void deleteRelationAndBlob(Guid installationID, long sourceID)
         {
             List<BlobEntityRelationEntry> blobRelations = new List<BlobEntityRelationEntry>();
-            // Existence is checked on the default proxy's installation, but the deletions go to
-            // the installationID argument.
-            if (EntityHasRelation(CoreServiceHelper.GetIEntityMgrProxy().InstallationID, sourceID, BlobEntityRelationType.ENTITY_ID_TO_GUID, out blobRelations))
+            if (EntityHasRelation(installationID, sourceID, BlobEntityRelationType.ENTITY_ID_TO_GUID, out blobRelations))
             {
                 IEntity entity;
                 ICEntityMgrProxy entityMgrProxy = CoreServiceHelper.GetIConfigEntityMgrProxy(installationID);
@@ -482,6 +480,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
                     foreach (BlobEntityRelationEntry temp in blobRelations)
                     {
+                        Utilities.StartAsyncOperation();
                         entityMgrProxy.BeginDeleteBlob(deleteBlob_Callback, temp.BlobID);
                         relation.deleteItemFromList(temp);
                         entityMgrProxy.SetEntity(relation);
