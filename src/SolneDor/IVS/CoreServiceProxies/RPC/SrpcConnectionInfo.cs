@@ -327,12 +327,9 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
         {
             if (_socket != null)
             {
-                // Only a connected socket is closed. An unconnected socket is dropped without
-                // Close.
-                if (_socket.Connected)
-                {
-                    _socket.Close();
-                }
+                // An unconnected socket is closed too, so a connect still pending on it cannot
+                // complete later.
+                _socket.Close();
                 _socket = null;
             }
         }
