@@ -105,6 +105,19 @@ namespace SolneDor.Tests.Core
         }
 
         [Fact]
+        public void TriggerActionRequestCarriesItsDataAcrossTheWire()
+        {
+            TriggerActionReq sent = new TriggerActionReq { ClientID = 3, ActionID = 42, Duration = 5, Data = new byte[] { 7, 8 } };
+
+            TriggerActionReq read = (TriggerActionReq)SrpcRequestObject.CreateFromGObject(GObject.Deserialize(sent.ToGObject().Serialize()));
+
+            Assert.Equal(42L, read.ActionID);
+            Assert.Equal(new byte[] { 7, 8 }, read.Data);
+            sent.Data = null;
+            Assert.Null(((TriggerActionReq)SrpcRequestObject.CreateFromGObject(sent.ToGObject())).Data);
+        }
+
+        [Fact]
         public void ReplyIsAcceptedOnlyUnderTheRequestName()
         {
             SRPCLayer srpc = connect(5000);

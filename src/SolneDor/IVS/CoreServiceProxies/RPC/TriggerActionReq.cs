@@ -65,8 +65,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
 
     /// <summary>
     /// Always writes the seven-child client layout in the order FromGObject reads it. ServiceID is
-    /// never written, and the data child is added as an empty byte array, so the contents of Data
-    /// are not sent.
+    /// never written; a null Data goes as a null data child.
     /// </summary>
     public override GObject ToGObject()
     {
@@ -77,7 +76,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
       obj.AddChild(new GObject("alarmszenario", AlarmScenarioEntityID));
       obj.AddChild(new GObject("alarm", AlarmID));
       obj.AddChild(new GObject("duration", Duration));
-      obj.AddChild(new GObject(GObject.TYPE.BYTEARRAY, "data", true));
+      obj.AddChild(Data != null ? new GObject("data", Data) : new GObject(GObject.TYPE.BYTEARRAY, "data", true));
       return obj;
     }
 
