@@ -43,5 +43,20 @@ namespace SolneDor.Tests.Base
             Assert.True(read.GetChildAt(1).Status[GObject.STATUS.NULL]);
             Assert.Equal(GObject.TYPE.INT8, read.GetChildAt(1).Type);
         }
+
+        [Fact]
+        public void CitEventListsEveryGenericPairAfterAnEmptyOne()
+        {
+            GObject evt = new GObject(GObject.TYPE.LIST, "event", false);
+            evt.AddChild(new GObject(5L));
+            evt.AddChild(new GObject("M1"));
+            evt.AddChild(new GObject("B7"));
+            evt.AddChild(new GObject(GObject.TYPE.STRING, "customData", true));
+            evt.AddChild(new GObject(1));
+            evt.AddChild(new GObject(0L));
+            evt.AddChild(new GObject("generic", System.Text.Encoding.UTF8.GetBytes("<pair name=\"empty\"/><pair name=\"amount\">20</pair><pair name=\"note\">x</pair>")));
+
+            Assert.Equal("empty: , amount: 20, note: x", CITEvent.EventFromGObject(evt).GenericTextData);
+        }
     }
 }

@@ -114,12 +114,12 @@ namespace SolneDor.IVS.Globals
 								
 								if (xmlReader.AttributeCount > 0) {
 									elementName = xmlReader.GetAttribute(0);
-									// Moves past the start tag so ReadString returns the content;
-									// an empty element has none, so the content is set to empty.
-									xmlReader.Read();
+									// An empty element has no content; for any other the reader
+									// moves past the start tag so ReadString returns the content.
 									if (isEmpty) {
 										elementContent = "";
 									} else {
+										xmlReader.Read();
 										elementContent = xmlReader.ReadString();
 									}
 									
