@@ -278,5 +278,21 @@ namespace SolneDor.Tests.GridLayers
             Assert.Empty(((GridLayerEntity)g.Layer.Entity).AlarmZoneGridElements);
             Assert.Equal(new[] { 3, 3 }, zones);
         }
+
+        [Fact]
+        public void AlarmZoneSourceReplacedFromAnotherThreadShowsTheNewCamera()
+        {
+            g.Open(g.FourCameras());
+            g.Ui.Run(() => g.Layer.selectAlarmZone(2, 3, false));
+            Rectangle place = g.Ui.Run(() => g.Tiles[2].Bounds);
+            AlarmZoneGridElement zone = (AlarmZoneGridElement)Assert.Single(((GridLayerEntity)g.Layer.Entity).AlarmZoneGridElements);
+
+            // Called from the test's thread, not the window's: the layer hands the call over.
+            g.Layer.ReplaceAlarmGridElementSource(zone, g.F.InstallationID, CameraFixture.Entrance, 0);
+            // The new tile is added at the end, in the zone's place.
+            Assert.Equal(new long[] { 501, 502, 504, 501 }, g.Tiles.Select(t => t.Entity.ID));
+            CameraFixture.WaitFor(() => g.Ui.Run(() => g.Tiles[3].Bounds) == place, 5000, "the new tile in the zone's place");
+            Assert.Equal(3, g.Ui.Run(() => g.Tiles[3].MyAlarmZoneIndex));
+        }
     }
 }

@@ -419,7 +419,7 @@ namespace SolneDor.IVS.GridLayers
             if (Utilities.InvokeRequired)
             {
                 ReplaceAlarmGridElementSourceDelegate _myDelegate = ReplaceAlarmGridElementSource;
-                Utilities.Invoke(_myDelegate, destag, SourceID, timeToBlink);
+                Utilities.Invoke(_myDelegate, destag, SourceInstallationID, SourceID, timeToBlink);
                 return;
             }
 
