@@ -521,8 +521,7 @@ namespace SolneDor.IVS.PTZ
             }
 
             /// <summary>
-            /// Only the Zoom right is tested here, while IsAuthorizedForActiveCamera also requires
-            /// the PTZ right.
+            /// Requires the PTZ right, as IsAuthorizedForActiveCamera does.
             /// </summary>
             private bool checkPTZRight()
             {
