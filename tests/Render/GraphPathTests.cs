@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using DirectShowLib;
 using DirectShowLib.StandIn;
@@ -96,6 +97,38 @@ namespace SolneDor.Tests.Render
                 Assert.False(video.Running);
                 Assert.False(audio.Running);
                 Assert.True(handler.Stop);
+            }
+        }
+
+        [Fact]
+        public void JpegRefusedAtTheGraphLimitIsShownOnceTheLimitIsLifted()
+        {
+            const int w = 64, h = 48;
+            SolneDorFrameData frame = new SolneDorFrameData { FrameData = Pictures.Jpeg(Pictures.Quadrants(w, h)), FrameType = FRAME_TYPE.JPEG, TimeStamp = 1000, Imagewidth = w, Imageheight = h, VideoSource = VideoSource.DefaultMJPEG, Continue = true };
+            FilterGraph[] before = FilterGraph.Created;
+            int max = SolneDorVideo.MaxNumberOfFilterGraphs;
+            // No OnError subscriber; this video counts its graphs against the limit.
+            using (SolneDorVideo video = new SolneDorVideo())
+            {
+                typeof(SolneDorVideo).GetField("UseMaxNumberOfVideoWindows", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(video, true);
+                video.Init(VideoSource.DefaultMJPEG, w, h, false, false, false, new VsPrivacyMask(), ImageEffectsFlags.None, "test");
+                try
+                {
+                    SolneDorVideo.MaxNumberOfFilterGraphs = 0;
+                    video.PushNewVideoSample(frame, ImageEffectsFlags.None);
+                    Assert.Null(video.myVideoGraph);
+                }
+                finally
+                {
+                    SolneDorVideo.MaxNumberOfFilterGraphs = max;
+                }
+
+                frame.TimeStamp += 40;
+                Assert.Equal(ErrorCode.OK, video.PushNewVideoSample(frame, ImageEffectsFlags.None));
+                Assert.NotNull(video.myVideoGraph);
+                FilterGraph graph = FilterGraph.Created.Except(before).Single();
+                Assert.True(graph.Running);
+                WaitFor(() => Find(graph, "Video Renderer").ReceivedSamples == 1, "the frame on the renderer");
             }
         }
     }

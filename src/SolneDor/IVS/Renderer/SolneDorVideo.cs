@@ -131,7 +131,9 @@ namespace SolneDor.IVS.Renderer
         public delegate ErrorCode PushNewTrackingDataSampleDelegate(SolneDorTrackingData NewFrame);
         #endregion
 
-        private OnErrorHandler errorHandler;
+        // Starts with an empty handler, so an error reported before anyone subscribes (or after
+        // all have left) throws nothing and leaves no init flag set.
+        private OnErrorHandler errorHandler = delegate { };
         public delegate void OnErrorHandler(ErrorEventArgs args);
         /// <summary>
         /// Add and remove are synchronized on the instance, so subscriptions from several threads
@@ -657,9 +659,6 @@ namespace SolneDor.IVS.Renderer
                         }
                         if (myError != ErrorCode.OK)
                         {
-                            // Called without a null check, unlike the one at the end of this
-                            // method. With no OnError subscriber this throws, and the outer catch
-                            // turns the error into ErrorUnexpected.
                             errorHandler(new ErrorEventArgs(new Error(myError)));
                             MyVideoError = myError;
                         }
