@@ -30,9 +30,7 @@ namespace SolneDor.IVS.Renderer
             mediaType.temporalCompression = false;
 
             WaveFormatEx lFormatBlock = new WaveFormatEx();
-            // Uses tag 0x2, the same as the MS ADPCM handler, so the two handlers produce
-            // identical format blocks.
-            lFormatBlock.wFormatTag = (short)0x2;  //USED: WAVE_FORMAT_ADPCM
+            lFormatBlock.wFormatTag = (short)0x11;  //USED: WAVE_FORMAT_IMA_ADPCM
             lFormatBlock.nChannels = (short)1; 
             lFormatBlock.nSamplesPerSec = (int)8000; // 8000; (AudioChannel = 8kHz)
             lFormatBlock.nAvgBytesPerSec = (int)(2 * 8000);  //16000 with 16 bit
