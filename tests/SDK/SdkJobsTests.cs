@@ -130,6 +130,7 @@ namespace SolneDor.Tests.SDK
                 Assert.True(canPTZ);
                 Assert.Equal(Error.OK, vm.CheckPTZ(Entrance, out canPTZ));
                 Assert.False(canPTZ);
+                Assert.Equal(ErrorCode.ClientInvalidEntity, vm.CheckPTZ(99999L, out canPTZ).Code);
 
                 // The gate relay's other state, beside it under the video server.
                 long low = CoreServiceHelper.NextID(s.Installation), found;

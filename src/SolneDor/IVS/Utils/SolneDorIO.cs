@@ -27,9 +27,9 @@ namespace SolneDor.IVS.Utils
             IEntityMgrProxy proxy = CoreServiceHelper.GetIEntityMgrProxy(installationID);
 
             IEntity videoSourceEntity = proxy.GetLocalEntity(videoSourceID);
-            // Only video inputs and their subtypes have a camera definition, so anything else is
-            // reported as not found.
-            if (!proxy.IsSubType(EntityType.VideoSource, videoSourceEntity.Type))
+            // Only video inputs and their subtypes have a camera definition, so anything else, or
+            // an ID missing from the tree, is reported as not found.
+            if (videoSourceEntity == null || !proxy.IsSubType(EntityType.VideoSource, videoSourceEntity.Type))
             {
                 return new Error(ErrorCode.ClientInvalidEntity);
             }
