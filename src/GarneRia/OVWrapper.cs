@@ -1211,10 +1211,11 @@ namespace GarneRia
             try
             {
                 Marshal.FreeHGlobal(this.pHeapBase);
-                // Four memory resources are assumed here.
+                // Four memory resources are assumed here. Resource 1 holds the storage base that
+                // StorageOpen returned, which this object did not allocate.
                 for (int i = 0; i < 4; i++)
                 {
-                    if (memResources != null)
+                    if (memResources != null && i != 1)
                     {
                         Marshal.FreeHGlobal(memResources[i].pMemBase);
                     }
