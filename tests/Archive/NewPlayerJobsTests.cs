@@ -403,6 +403,40 @@ namespace SolneDor.Tests.Archive
         }
 
         /// <summary>
+        /// A pane without a camera and one whose camera the installation does not have come and go:
+        /// the player leaves them out and goes on placing the tiles, and after these rebuilds a frame
+        /// the selected tile shows is passed on to the other tile once.
+        /// </summary>
+        [Fact]
+        public void PanesWithoutACameraAreLeftOutAndEachTileTimeIsPassedOnOnce()
+        {
+            long at = now - 60000;
+            at -= at % Frame;
+            FakeTile[] both = fakeTiles(at);
+            FakeTile entrance = both[0], carPark = both[1];
+            FakeTile[] strays = { new FakeTile(f.InstallationID, -1, 2, at), new FakeTile(f.InstallationID, 599, 3, at) };
+            IArchivePanelEx player = ui.Run(() => panel.GetIArchivePanelEx());
+            System.Func<int> placed = () => entrance.Seen.Count(c => c == "Nearest " + at);
+
+            // Each rebuild of the visible set places the tiles at the selected tile's time again.
+            int before = placed();
+            ui.Run(() => { foreach (FakeTile stray in strays) player.Register(stray); });
+            waitFor(() => placed() > before, "the tiles placed again beside the panes without a camera");
+            settle(both);
+            Assert.Equal(2, rows.Length);
+            before = placed();
+            ui.Run(() => { foreach (FakeTile stray in strays) player.Deregister(stray); });
+            waitFor(() => placed() > before, "the tiles placed again without them");
+            settle(both);
+
+            int asked = carPark.Seen.Length;
+            long shown = at + 5 * Frame;
+            entrance.Report(shown);
+            settle(both);
+            Assert.Equal(new[] { "Nearest " + shown }, carPark.Seen.Skip(asked).ToArray());
+        }
+
+        /// <summary>
         /// A tile of the program (011's ArchiveCameraGridObjectEx), as the grid layer makes it,
         /// registers with the player: its row appears, and selecting it makes it the player's.
         /// </summary>

@@ -678,8 +678,8 @@ namespace SolneDor.IVS.Archive
       private System.Timers.Timer _timer;
 
       /// <summary>
-      /// Negative IDs return null. The first Get creates the proxy and (re)starts the refresh
-      /// timer, which Clear stops.
+      /// Negative IDs, and entities missing from the local copy, return null. The first Get creates
+      /// the proxy and (re)starts the refresh timer, which Clear stops.
       /// </summary>
       internal IArchiveMediaInfoEx Get(Guid installationID, long mediaSourceID)
       {
@@ -694,6 +694,8 @@ namespace SolneDor.IVS.Archive
           {
 
             mediaProxy = _createMediaSourceProxy(installationID, mediaSourceID);
+            if (mediaProxy == null)
+              return null;
             mediaProxy.RangesUpdated += _onRangesUpdated;
             _mediaProxies.SetValue(installationID, mediaSourceID, mediaProxy);
           }
@@ -1343,13 +1345,21 @@ namespace SolneDor.IVS.Archive
           _storedGotoMode = GotoMode.None;
         }
 
+        // The old proxies stop forwarding their panes' time changes, so each change is handled once.
+        foreach (IArchiveProxyEx oldProxy in _archiveProxies)
+          oldProxy.TimeChanged -= _timeChangedFromGridObject;
         _archiveProxies.Clear();
         Dictionary<IArchiveMediaInfoEx, Action<IArchiveMediaInfoEx>> actions =
           new Dictionary<IArchiveMediaInfoEx, Action<IArchiveMediaInfoEx>>();
 
         foreach (IArchiveGridObjectEx gridObject in _goManager.GetVisible())
         {
-          ArchiveProxy archiveProxy = new ArchiveProxy(this, _mspManager.Get(gridObject.InstallationID, gridObject.CameraID), gridObject);
+          // A pane without a camera, or with one missing from the local copy, has no media info
+          // and gets no proxy.
+          IArchiveMediaInfoEx paneMediaInfo = _mspManager.Get(gridObject.InstallationID, gridObject.CameraID);
+          if (paneMediaInfo == null)
+            continue;
+          ArchiveProxy archiveProxy = new ArchiveProxy(this, paneMediaInfo, gridObject);
           archiveProxy.Speed = speed;
 
           // The ranges are still unknown, or end before the target time. A one-shot handler
