@@ -695,7 +695,9 @@ namespace SolneDor.IVS.Archive
 			if(_archiveObject != null)
 			{//lastValid time is only usefull for live cameras.
 				resultTime = Math.Max(resultTime, earliestValidTime);
-				resultTime = Math.Min(resultTime, latestValidTime);
+				// A latest time of 0 or less is no bound, as in setTime.
+				if (latestValidTime > 0)
+					resultTime = Math.Min(resultTime, latestValidTime);
 			}
 			return resultTime;
 		}
