@@ -893,11 +893,14 @@ namespace SolneDor.IVS.Archive
 
         /// <summary>
         /// This always returns a list, possibly empty, and never null. Each of these getters also
-        /// overwrites _rangesValid with the validity of the proxy it read from.
+        /// overwrites _rangesValid with the validity of the proxy it read from. They read the cache
+        /// under the lock GetMediaProxy fills it under, since the UI thread reads while a tile's
+        /// registration adds.
         /// </summary>
         public IList<Range> GetCumulatedRanges(long id)
         {
             List<Range> ret = null;
+            lock (this)
             if (!_mediaProxies.ContainsKey(id))
             {
                 _log.Warn("[ArchivePanel.GetCumulatedRanges] ID " + id + " not in cache, should not happen");
@@ -920,6 +923,7 @@ namespace SolneDor.IVS.Archive
         public IList<Range> GetNormalRanges(long id)
         {
             List<Range> ret = null;
+            lock (this)
             if (!_mediaProxies.ContainsKey(id))
             {
                 _log.Warn("[ArchivePanel.GetNormalRanges] ID " + id + " not in cache, should not happen");
@@ -942,6 +946,7 @@ namespace SolneDor.IVS.Archive
         public IList<Range> GetAlarmRanges(long id)
         {
             List<Range> ret = null;
+            lock (this)
             if (!_mediaProxies.ContainsKey(id))
             {
                 _log.Warn("[ArchivePanel.GetAlarmRanges] ID " + id + " not in cache, should not happen");
@@ -989,6 +994,7 @@ namespace SolneDor.IVS.Archive
             // The camera's ranges must already have been loaded by prepareCamera (through Register
             // or UpdateTimeRange). Without them this returns an error, and the ref values are left
             // untouched.
+            lock (this)
             if (!_mediaProxies.ContainsKey(cam.CameraID))
             {
                 _log.Error("[ArchivePanel.GetRange] No Data for cam : " + cam);
@@ -1397,6 +1403,7 @@ namespace SolneDor.IVS.Archive
         {
             get 
             {
+                lock (this)
                 if (_cam != null && _mediaProxies.ContainsKey(_cam.CameraID))
                 {
                     return _mediaProxies[_cam.CameraID];    
