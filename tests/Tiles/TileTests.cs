@@ -177,6 +177,8 @@ namespace SolneDor.Tests.Tiles
             System.Collections.Generic.List<AviExportHandler.ExportStatus> states = new System.Collections.Generic.List<AviExportHandler.ExportStatus>();
             // As 005's AviExportDialogEx.StartAviExport sets it up for the tile's camera: span, file,
             // container and no transcoding (the only codec choice where no encoder is registered).
+            // Encoder is left unset (null), as a host driving the handler directly may: the handler
+            // takes null like the dialog's "" for no transcoding.
             AviExportHandler export = ui.Run(() =>
             {
                 AviExportHandler h = new AviExportHandler();
@@ -185,7 +187,6 @@ namespace SolneDor.Tests.Tiles
                 h.startTime = from;
                 h.stopTime = from + 2000;
                 h.ContainerFormat = "avi";
-                h.Encoder = "";
                 h.hwinConfigWindow = ui.Form.Handle;
                 h.setFilename(file, true);
                 return h;

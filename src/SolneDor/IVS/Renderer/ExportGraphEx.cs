@@ -150,7 +150,7 @@ namespace SolneDor.IVS.Renderer
                 // A frame is routed to the first additional handler whose width, height and video
                 // source all match. Two handlers with identical settings would therefore never
                 // both receive frames.
-                for (int i = 0; i < MyAdditionalImageHandlers.Length; i++)
+                for (int i = 0; MyAdditionalImageHandlers != null && i < MyAdditionalImageHandlers.Length; i++)
                 {
                     if (NewFrame.Imagewidth == MyAdditionalImageHandlers[i].Width && NewFrame.Imageheight == MyAdditionalImageHandlers[i].Height && vs == MyAdditionalImageHandlers[i].MyVideoSource)
                     {
@@ -510,7 +510,7 @@ namespace SolneDor.IVS.Renderer
             }
             else
             {
-                innHR = AddVideoEncoder(myGraphSetupData.Encoder);
+                innHR = AddVideoEncoder(myGraphSetupData.Encoder ?? "");
                 if (innHR != ErrorCode.OK) //check for any errors reported
                 {
                     MyErrorCode = innHR;
