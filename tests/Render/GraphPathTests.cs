@@ -131,5 +131,22 @@ namespace SolneDor.Tests.Render
                 WaitFor(() => Find(graph, "Video Renderer").ReceivedSamples == 1, "the frame on the renderer");
             }
         }
+
+        [Fact]
+        public void AGraphThatFailsToBuildIsNotCountedAgainstTheLimit()
+        {
+            const int w = 64, h = 48;
+            // MxPEG, as DShowPicture hands it on for a Mobotix camera: GraphControl has no image
+            // handler for it, so the graph cannot be built.
+            SolneDorFrameData frame = new SolneDorFrameData { FrameData = Pictures.Jpeg(Pictures.Quadrants(w, h)), FrameType = FRAME_TYPE.JPEG, TimeStamp = 1000, Imagewidth = w, Imageheight = h, VideoSource = VideoSource.MxPEG, Continue = true };
+            int graphs = SolneDorVideo.NumberOfFilterGraphs;
+            using (SolneDorVideo video = new SolneDorVideo())
+            {
+                video.Init(VideoSource.MxPEG, w, h, false, false, false, new VsPrivacyMask(), ImageEffectsFlags.None, "test");
+                Assert.NotEqual(ErrorCode.OK, video.PushNewVideoSample(frame, ImageEffectsFlags.None));
+            }
+            // Dispose stopped the video: the failed graph's slot is given back once only.
+            Assert.Equal(graphs, SolneDorVideo.NumberOfFilterGraphs);
+        }
     }
 }

@@ -1043,13 +1043,16 @@ namespace SolneDor.IVS.Renderer
                 if (MyVideoError != ErrorCode.OK)
                 {
                     log.Error("[Renderer.SolneDorVideo]New Filtergraph Initialisation failed for " + this.VideoGraphSetupData.myVideoSource.ToString() + " #" + MyVideoNumber.ToString());
-                    // A failed init gives back the slot it just took. InternalAudioInit does not
+                    // A failed init gives back the slot it just took, and its graph, so that
+                    // neither Stop nor the next init counts it again. InternalAudioInit does not
                     // do the same on failure: its slot stays counted until Stop sees a non-null
                     // myAudioGraph.
                     lock (NumberOfGraphsLock)
                     {
                         NumberOfFilterGraphs--;
                     }
+                    myVideoGraph.CloseInterfaces();
+                    myVideoGraph = null;
                     errorHandler(new ErrorEventArgs(new Error(MyVideoError)));
                     return this.MyVideoError;
                 }
