@@ -218,8 +218,7 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
       if (_log.IsDebugEnabled)
         _log.DebugFormat("{0}", pre);
 
-      // Nothing in this class stops or clears the IPv6 listener, so this loop keeps running; it
-      // ends only with the process, since the thread is a background thread.
+      // Loops until Dispose stops and clears the IPv6 listener, as for IPv4.
       while (null != _tcpListenerV6)
       {
         Socket connection = null;
@@ -380,13 +379,24 @@ namespace SolneDor.IVS.CoreServiceProxies.RPC
       {
         try
         {
-          // Stopping the listener unblocks the IPv4 accept thread so it can exit. Threads for
+          // Stopping a listener unblocks its accept thread so it can exit. Threads for
           // connections already accepted are not stopped.
           _tcpListener.Stop();
         }
         finally
         {
           _tcpListener = null;
+        }
+      }
+      if (_tcpListenerV6 != null)
+      {
+        try
+        {
+          _tcpListenerV6.Stop();
+        }
+        finally
+        {
+          _tcpListenerV6 = null;
         }
       }
       // After this, Register and Deregister throw NullReferenceException, because they use the
