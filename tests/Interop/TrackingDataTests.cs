@@ -33,6 +33,11 @@ namespace SolneDor.Tests.Interop
                 Assert.Equal(sent[i], received[i].target);
                 Assert.Equal(0, received[i].colorIndex);
             }
+
+            // A frame of the header alone carries no targets.
+            received = TrackingData.CreateTargetsFromTFrame(TrackingData.CreateTFrame(new byte[0], 123456789L), out rest);
+            Assert.Empty(received);
+            Assert.Empty(rest);
         }
 
         [Fact]

@@ -130,6 +130,8 @@ namespace SolneDor.IVS.Globals
 
             //copy back the image data
             System.Runtime.InteropServices.Marshal.Copy(ImageHelperClass.ImageToArray(simg, true), 0, pbuffer, imgarray.Length);
+            simg.Dispose();
+            img.Dispose();
             return ErrorCode.OK;
         }
 
@@ -158,8 +160,8 @@ namespace SolneDor.IVS.Globals
         public static byte[] RemoveTFrameHeader(byte[] tframe)
         {
             // The header is a 4-byte size followed by an 8-byte timestamp, as CreateTFrame writes
-            // it. A frame of 12 bytes or fewer is returned unchanged rather than as an empty body.
-            if (tframe.Length > 12)
+            // it. A frame of the header alone gives an empty body; a shorter one is returned unchanged.
+            if (tframe.Length >= 12)
             {
                 byte[] buffer = new byte[tframe.Length - 12];
                 Array.Copy(tframe, 12, buffer, 0, buffer.Length);
