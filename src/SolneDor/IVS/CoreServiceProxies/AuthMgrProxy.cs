@@ -182,11 +182,13 @@ namespace SolneDor.IVS.CoreServiceProxies
 
         /// <summary>
         /// This adapter only fits SetUserDelegate. The ref cb parameter lets the callback ride
-        /// along with the call and come back from EndInvoke.
+        /// along with the call and come back from EndInvoke. An exception becomes Error.Unknown
+        /// here, since EndInvoke would rethrow it before copying cb back.
         /// </summary>
         private Error SetUser(string user, string pass, string pass2, int timeout, ref Action<Error> cb)
         {
-            return SetUser(user, pass, pass2, timeout);
+            try { return SetUser(user, pass, pass2, timeout); }
+            catch (Exception e) { _log.Error("[" + getName() + ".SetUser]", e); return Error.Unknown; }
         }
 
         private void EndSetUser(IAsyncResult iar)
@@ -319,12 +321,14 @@ namespace SolneDor.IVS.CoreServiceProxies
         /// <summary>
         /// The synchronous check is reached through an explicit IAuthMgrProxy cast because that is
         /// the overload with the out UserEntity parameter. The entity goes into a local and is
-        /// dropped, so callers of the asynchronous form get only the Error.
+        /// dropped, so callers of the asynchronous form get only the Error. An exception becomes
+        /// Error.Unknown here, since EndInvoke would rethrow it before copying cb back.
         /// </summary>
         private Error IsAuthorized(string user, string pass, string pass2, int timeout, ref Action<Error> cb)
         {
             UserEntity _tmp;
-            return ((IAuthMgrProxy)this).IsAuthorized(user, pass, pass2, timeout, out _tmp);
+            try { return ((IAuthMgrProxy)this).IsAuthorized(user, pass, pass2, timeout, out _tmp); }
+            catch (Exception e) { _log.Error("[" + getName() + ".IsAuthorized]", e); return Error.Unknown; }
         }
 
         /// <summary>
@@ -952,11 +956,14 @@ namespace SolneDor.IVS.CoreServiceProxies
 
         /// <summary>
         /// This adapter only fits GetUserInfoDelegate. The out info filled by the synchronous call
-        /// is what EndInvoke returns later.
+        /// is what EndInvoke returns later. An exception becomes Error.Unknown with no info here,
+        /// since EndInvoke would rethrow it before copying cb back.
         /// </summary>
         private Error GetUserInfo(long id, int timeout, ref GetUserInfoCallback cb, out UserInfo info)
         {
-            return GetUserInfo(id, timeout, out info);
+            info = null;
+            try { return GetUserInfo(id, timeout, out info); }
+            catch (Exception e) { _log.Error("[" + getName() + ".GetUserInfo]", e); return Error.Unknown; }
         }
 
         private void EndGetUserInfo(IAsyncResult iar)
