@@ -945,23 +945,24 @@ namespace GarneRia
             string ret = string.Empty;
             DefaultGuid = CreateGuid4Ov();
 
-            // A leading zero byte marks the first default id as never set, so it is filled only
-            // once.
-            if (FirstDefaultGuid.value[0] == 0)
+            // No value, or a leading zero byte, marks the first default id as never set, so it is
+            // filled only once.
+            if (FirstDefaultGuid.value == null || FirstDefaultGuid.value[0] == 0)
             {
                 FirstDefaultGuid = new OV_GUID();
                 FirstDefaultGuid.value = (byte[])DefaultGuid.value.Clone();
             }
             DefaultGuidDummy = CreateGuid4Ov();
-            // The view-id buffer is allocated once and then reused on every later call.
+            // The view-id buffer is allocated and listed for dispose once, then reused on every
+            // later call.
             if (pviewid == IntPtr.Zero)
             {
                 pviewid = Marshal.AllocHGlobal(16);
+                allPointers.Add(pviewid);
             }
             Marshal.Copy(DefaultGuid.value, 0, this.pviewid, 16);
             ret = "Set ViewID " + OVLib.SetDefaultViewID(ovTheHandle, pviewid) + "\n";
             _log.Debug("SetDefaultID: " + Guid2String(DefaultGuid));
-            allPointers.Add(pviewid);
             return ret;
         }
 

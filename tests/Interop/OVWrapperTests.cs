@@ -27,6 +27,8 @@ namespace SolneDor.Tests.Interop
 
                 Assert.True(wrapper.InitMemory(4, 2, new byte[16]));
                 Assert.False(wrapper.isInitialized());
+                // No view was added, so the first default id is still unset.
+                Assert.Equal("Set ViewID OV_STATUS_FAIL\n", wrapper.SetDefaultID());
                 wrapper.processFrameRGB(new byte[4 * 2 * 3], 4, 2);
                 wrapper.getNextEvent();
                 Assert.Null(wrapper.GetTargets());
