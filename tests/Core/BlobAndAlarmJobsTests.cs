@@ -96,6 +96,39 @@ namespace SolneDor.Tests.Core
         }
 
         [Fact]
+        public void TheFirstPictureOfASourceIsNullOnceItsBlobCannotBeFetched()
+        {
+            Installation second = Installation.Load(LoggedOnClient.DataFile);
+            second.ID = Guid.NewGuid();
+            using (CoreServer other = new CoreServer(second))
+            {
+                other.Start(0);
+                Guid inst;
+                Assert.Equal(Error.OK, CoreServiceHelper.AddSolneDorInstallation(LoggedOnClient.Login(other, "operator", "secret"), out inst));
+                try
+                {
+                    ImageBlobHelper.ICPAReferenceAdd(inst, 501L, new Bitmap(8, 8));
+                    List<BlobEntityRelationEntry> pictures = null;
+                    Assert.True(LoggedOnClient.WaitFor(() => ImageBlobHelper.EntityHasRelation(inst, 501L, BlobEntityRelationType.ICPA, out pictures)), "relation read back");
+                    Assert.True(LoggedOnClient.WaitFor(() => { lock (other.Installation) return other.Installation.Blobs.ContainsKey(pictures[0].BlobID); }), "picture stored");
+                    Assert.NotNull(ImageBlobHelper.ICPAReferenceGetFirst(inst, 501L));
+
+                    // With the server gone the relation stays in the client's copy, but the
+                    // picture cannot be fetched.
+                    IEntityMgrProxy proxy = CoreServiceHelper.GetIEntityMgrProxy(inst);
+                    other.Dispose();
+                    Assert.True(LoggedOnClient.WaitFor(() => proxy.State != ProxyState.Ready));
+                    Assert.True(ImageBlobHelper.ICPAHasReferences(inst, 501L));
+                    Assert.Null(ImageBlobHelper.ICPAReferenceGetFirst(inst, 501L));
+                }
+                finally
+                {
+                    CoreServiceHelper.RemoveInstallation(inst);
+                }
+            }
+        }
+
+        [Fact]
         public void AnAlarmTriggeredAtTheServerIsListedForItsProfileUntilItIsConfirmed()
         {
             IAlarmMgrProxy alarms = IAlarmMgrProxy.GetInstance();

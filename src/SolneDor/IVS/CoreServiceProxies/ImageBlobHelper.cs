@@ -244,7 +244,7 @@ namespace SolneDor.IVS.CoreServiceProxies
 
         /// <summary>
         /// Returns only the first linked picture, or null when there is none or the relation entity
-        /// cannot be read.
+        /// or the picture cannot be read.
         /// </summary>
         public static Image ICPAReferenceGetFirst(Guid installationID, long sourceID)
         {
@@ -259,10 +259,10 @@ namespace SolneDor.IVS.CoreServiceProxies
                 if (relations.Count > 0)
                 {
                     IBlob retBlob;
-                    CoreServiceHelper.GetIEntityMgrProxy(installationID).GetBlobByID(relations[0].BlobID, out retBlob);
                     // The stream is left open because a Bitmap built from a stream needs it for
                     // the image's lifetime.
-                    ret = new Bitmap(new MemoryStream(((DefaultBlob)retBlob).GetData( 0)));
+                    if (CoreServiceHelper.GetIEntityMgrProxy(installationID).GetBlobByID(relations[0].BlobID, out retBlob) == Error.OK)
+                        ret = new Bitmap(new MemoryStream(((DefaultBlob)retBlob).GetData( 0)));
                 }
             }
 
