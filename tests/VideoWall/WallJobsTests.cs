@@ -12,6 +12,7 @@ using SolneDor.IVS.Utils;
 using SolneDor.Tests.Core;
 using SolneDor.Tests.Tiles;
 using Xunit;
+using Barco = SolneDor.IVS.BarcoInterface.BarcoInterface;
 using Wall = SolneDor.IVS.VideoWallInterface.VideoWallInterface;
 
 namespace SolneDor.Tests.VideoWall
@@ -103,6 +104,19 @@ namespace SolneDor.Tests.VideoWall
             Assert.True(wall.changeDispletSource(_wall.Modules[type], layer, layer.GridElements[0]));
             string[] expected = { "504 0 0 50 50", "502 50 0 50 50", "503 0 50 50 50", "504 50 50 50 50" };
             WallFixture.WaitUntil(() => _wall.Shown(type).OrderBy(t => t).SequenceEqual(expected.OrderBy(t => t)), "the changed tile");
+        }
+
+        [Fact]
+        public void AlarmZoneSourcesChangeInOneBatchAndAZoneWithoutADispletIsLeftOut()
+        {
+            GridLayerEntity layer = _wall.Layer2x2();
+            _wall.Load(VideowallType.Barco, layer);
+
+            // Camera 504 into the top left tile; the second zone fits no displet of the layer.
+            AlarmZoneGridElement[] zones = { new AlarmZoneGridElement(0, new GridElement(_wall.InstallationID, 504, 0, 0, 50, 50)),
+                new AlarmZoneGridElement(1, new GridElement(_wall.InstallationID, 503, 25, 25, 50, 50)) };
+            Assert.True(Barco.GetInstance(_wall.Modules[VideowallType.Barco]).changeAlarmDispletsSources(layer.VideowallObjectID, zones));
+            Assert.Equal(new[] { "504 0 0 50 50", "502 50 0 50 50", "503 0 50 50 50", "504 50 50 50 50" }, _wall.Shown(VideowallType.Barco));
         }
 
         [Theory]

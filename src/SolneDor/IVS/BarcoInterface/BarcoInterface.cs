@@ -1962,8 +1962,7 @@ namespace SolneDor.IVS.BarcoInterface
                     if (existingDisplets.Length > 0)
                     {
                         // The arrays are sized by the number of alarm elements. Slots are filled
-                        // in match order, so elements without a matching displet leave trailing
-                        // entries unset.
+                        // in match order, and are cut to the matched ones before the batch call.
                         SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.objectId[] displetIDArray = new SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.objectId[alarmGridElements.Length];
                         SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.displetInfo[] displetInfoArray = new SolneDor.IVS.VideoWallInterface.BarcoCMSManagement.displetInfo[alarmGridElements.Length];
                         string[] decorators = new string[alarmGridElements.Length];
@@ -2007,13 +2006,16 @@ namespace SolneDor.IVS.BarcoInterface
                                 }
                             }
                         }
-                        // set multiple displets
+                        // set multiple displets: only the slots that a matched element filled
+                        Array.Resize(ref displetIDArray, index);
+                        Array.Resize(ref displetInfoArray, index);
                         this.barcoCmsServer.setDispletsInfo(this.sessionId, displetIDArray, displetInfoArray, new string[] { "source" });
                         //add decorators
                         for (int i = 0; i < displetIDArray.Length; i++)
                         {
                             this.addTextDecorator(displetIDArray[i], decorators[i]);
                         }
+                        alarmDispSwitched = index > 0;
                     }
                 }
                 catch (Exception ex)
