@@ -130,7 +130,7 @@ namespace SolneDor.IVS.Globals
 
             //copy back the image data
             System.Runtime.InteropServices.Marshal.Copy(ImageHelperClass.ImageToArray(simg, true), 0, pbuffer, imgarray.Length);
-            simg.Dispose();
+            // AddEyeCandy draws on img and returns it, so simg is the same image.
             img.Dispose();
             return ErrorCode.OK;
         }
