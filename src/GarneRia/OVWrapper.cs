@@ -244,6 +244,7 @@ namespace GarneRia
             else
             {
                 _log.Fatal("Ov Handle is Nullpointer");
+                return false;
             }
             string states = string.Empty;
             // Storage access, streaming, default-view and connected flags are applied after the
@@ -730,6 +731,7 @@ namespace GarneRia
         {
             Bitmap yuvImage = new Bitmap(im);
             byte[,] yuv = this.RGBArray2All(this.ImageToArray(yuvImage));
+            yuvImage.Dispose();
             return yuv;
         }
 

@@ -25,7 +25,8 @@ namespace SolneDor.Tests.Interop
                 var wrapper = new OVWrapper();
                 wrapper.setUncrypted(uncrypted);
 
-                Assert.True(wrapper.InitMemory(4, 2, new byte[16]));
+                // The library refuses the instance (a zero handle), and InitMemory says so.
+                Assert.False(wrapper.InitMemory(4, 2, new byte[16]));
                 Assert.False(wrapper.isInitialized());
                 // No view was added, so the first default id is still unset.
                 Assert.Equal("Set ViewID OV_STATUS_FAIL\n", wrapper.SetDefaultID());
@@ -39,7 +40,7 @@ namespace SolneDor.Tests.Interop
 
                 string[] lines = log.GetEvents().Select(e => e.RenderedMessage).ToArray();
                 Assert.Contains("Ov Handle is Nullpointer", lines);
-                Assert.Contains("0.0.0.0", lines);
+                Assert.DoesNotContain("0.0.0.0", lines);
                 Assert.Contains("AddRule: OV_STATUS_FAIL", lines);
                 Assert.Contains("Dispose: OV_STATUS_FAIL", lines);
             }
