@@ -329,8 +329,8 @@ namespace SolneDor.IVS.Renderer
             {
 
                 log.Error("[Renderer.VideoGraphControl]Error in InitGraphControl" + CamNameString, ex);
+                MyErrorCode = ErrorCode.DSSetupGraphError;
             }
-            // Exceptions are only logged, so callers learn of failures only through MyErrorCode.
             return MyErrorCode;
         }
         public override void StartHandler()
@@ -580,9 +580,8 @@ namespace SolneDor.IVS.Renderer
             {
 
                 log.Error("[Renderer.VideoGraphControl]Error in InitGraphControlInternal" + CamNameString, ex);
+                MyErrorCode = ErrorCode.DSSetupGraphError;
             }
-            // Step errors are returned directly, while exceptions are only logged. In that case
-            // the stored MyErrorCode is returned and can still be SUCCESS.
             return MyErrorCode;
         }
 
