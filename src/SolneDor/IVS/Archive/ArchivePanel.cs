@@ -846,8 +846,14 @@ namespace SolneDor.IVS.Archive
             MediaSourceProxy msp = GetMediaProxy(installationID, id);
 
             startAsyncOperation();
-            msp.UpdateRanges();
-            endAsyncOperation();
+            try
+            {
+                msp.UpdateRanges();
+            }
+            finally
+            {
+                endAsyncOperation();
+            }
         }
 
         public Error UpdateContentStreamStatus(IArchiveCamera cam, ContentInfo ci)
