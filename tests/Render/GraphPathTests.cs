@@ -148,5 +148,20 @@ namespace SolneDor.Tests.Render
             // Dispose stopped the video: the failed graph's slot is given back once only.
             Assert.Equal(graphs, SolneDorVideo.NumberOfFilterGraphs);
         }
+
+        [Fact]
+        public void AnAviExportWhoseSecondStreamHasNoImageHandlerFailsToBuild()
+        {
+            // A JPEG recording with a second stream that AviExportHandler's analyser reads as H261:
+            // the AVI export has no image handler for it. The graph is set up as DefaultServicePicture
+            // does for an AVI export; it reports the failure, and disposing it does not throw.
+            ExportVideoSetupData export = new ExportVideoSetupData { ExportAviFile = true, Encoder = "", ContainerFormat = "avi", CamName = "test" };
+            export.ExportFilename = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".avi");
+            export.VideoGraphSetupData = new VideoGraphSetupData { myVideoSource = VideoSource.DefaultMJPEG, myVideoDestination = VideoDestination.AVIFile, InitAsService = true, samplewidth = W, sampleheight = H };
+            export.VideoGraphSetupData.AdditionalVideoGraphSetupData = new[] { new AdditionalVideoGraphSetupData { myVideoSource = VideoSource.H261, samplewidth = 640, sampleheight = 480 } };
+            using (ExportGraphEx graph = new ExportGraphEx())
+                Assert.Equal(ErrorCode.DSSetupGraphError, graph.InitExportGraphControl(export));
+            System.IO.File.Delete(export.ExportFilename);
+        }
     }
 }

@@ -356,7 +356,9 @@ namespace SolneDor.IVS.Renderer
             {
                 foreach (var eximhandler in MyAdditionalImageHandlers)
                 {
-                    eximhandler.StopHandler();
+                    // A graph whose setup failed may hold no handler for a stream.
+                    if (eximhandler != null)
+                        eximhandler.StopHandler();
                 }
             }
             if (MyAudioHandler != null)
