@@ -299,6 +299,36 @@ namespace SolneDor.Tests.Archive
         }
 
         /// <summary>
+        /// A camera unknown to the client's copy of the installation, registered in the old player:
+        /// its ranges cannot be loaded, but the host's busy state begun for them ends, and the
+        /// camera is still positioned.
+        /// </summary>
+        [Fact]
+        public void RegisteringAnUnknownCameraEndsTheHostsBusyState()
+        {
+            int started = 0, ended = 0;
+            using (UiHost host = new UiHost())
+            using (ArchivePanel panel = new ArchivePanel())
+            {
+                Utilities.RegisterDelegates(new DefaultDelegateWrapper
+                {
+                    Invoker = host.Main,
+                    ShowError = (msg, err, desc) => host.Messages.Add("error " + err),
+                    StartAsyncOperation = () => System.Threading.Interlocked.Increment(ref started),
+                    EndAsyncOperation = () => System.Threading.Interlocked.Increment(ref ended)
+                });
+                panel.Init();
+                AskedCamera camera = new AskedCamera(f.InstallationID, 599);
+
+                panel.Register(camera);
+                CameraFixture.WaitFor(() => camera.Seen.Any(c => c.StartsWith("Nearest ")), 10000, "the camera registered");
+
+                Assert.Equal(1, started);
+                Assert.Equal(started, ended);
+            }
+        }
+
+        /// <summary>
         /// The camera's layer as the host's grid layer opens it for the AVI dialog: it shows the
         /// camera's archive tile (011's ArchiveCameraGridObject) bound to the dialog as its panel.
         /// </summary>
